@@ -1,0 +1,26 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ChangeFee;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ChangeFeeFragment")]
+    public class ChangeFeeFragment : Finances.Claims.ClaimFlow.DocumentPickerFragment<ChangeFeeExpenseViewModel>
+    {
+        /// <summary>
+        /// The layout binds to ChangeFeeExpenseViewModel members.
+        /// </summary>
+        protected override int FragmentId => Resource.Layout.fragment_change_fee;
+    }
+}

@@ -1,0 +1,29 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+using DocumentPickerFragment = Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow.DocumentPickerFragment<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging.CommLodgingExpenseViewModel>;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.CommLodgingFragment")]
+    public class CommLodgingFragment : DocumentPickerFragment
+    {
+        /// <summary>
+        /// Shares fragment_commlodging with CommLodgingDepFragment, so layout changes affect both
+        /// steps.
+        /// </summary>
+        protected override int FragmentId => Resource.Layout.fragment_commlodging;
+    }
+}

@@ -1,0 +1,43 @@
+using Android.Content;
+using Android.Runtime;
+using AndroidX.AppCompat.Widget;
+using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
+using MvvmCross.Platforms.Android.Binding.Views;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Galvifen.Freedom7.Mobile.Droid.Adapters.List;
+using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
+using Galvifen.Freedom7.Mobile.ViewModels.Models;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Overview screen built on BaseFragment rather than the document picker, so it gets no picker
+    /// behaviour. Presented in the nav_claims_flow container of MainClaimFlowViewModel; the
+    /// Register string is the Java-side name used on recreation and must stay stable.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.nav_claims_flow,
+        true,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        null,
+        false,
+        null,
+        "",
+        MvxPopBackStack.Inclusive)]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.FCOverviewFragment")]
+    public class FCOverviewFragment : BaseFragment<FCOverviewViewModel>
+    {
+        /// <summary>
+        /// Uses the shared claim overview layout by Resource constant.
+        /// </summary>
+        protected override int FragmentId { get { return Resource.Layout.fragment_claim_overview; } }
+    }
+}

@@ -1,0 +1,39 @@
+using Android.Content;
+using Android.Runtime;
+using AndroidX.AppCompat.Widget;
+using MvvmCross.Platforms.Android.Binding.Views;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherServices;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Presented in the nav_claims_flow container of MainClaimFlowViewModel with Inclusive
+    /// pop-back-stack handling. The Register string is the Java class name Android restores by, so
+    /// keep it in step with saved state.
+    /// </summary>
+    [MvxFragmentPresentation(
+       typeof(MainClaimFlowViewModel),
+       Resource.Id.nav_claims_flow,
+       true,
+       int.MinValue,
+       int.MinValue,
+       int.MinValue,
+       int.MinValue,
+       int.MinValue,
+       null,
+       false,
+       null,
+       "",
+       MvxPopBackStack.Inclusive)]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.HPHomeRenovationsforDisabledFragment")]
+    public class HPHomeRenovationsforDisabledFragment : DocumentPickerFragment<HPHomeRenovationsforDisabledViewModel>
+    {
+        /// <summary>
+        /// Layout given as a literal id rather than a Resource constant; it is returned unchanged.
+        /// </summary>
+        protected override int FragmentId { get { return 2131493173; } }
+    }
+}

@@ -1,0 +1,40 @@
+using Android.Content;
+using Android.Runtime;
+using AndroidX.AppCompat.Widget;
+using MvvmCross.Platforms.Android.Binding.Views;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MedicalExpenses;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Presented in the nav_claims_flow container of MainClaimFlowViewModel with Inclusive
+    /// pop-back-stack handling. The Register string is the Java class name Android restores by, so
+    /// keep it stable across renames.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.nav_claims_flow,
+        true,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        int.MinValue,
+        null,
+        false,
+        null,
+        "",
+        MvxPopBackStack.Inclusive)]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.TransferMedicalExpenseFragment")]
+    public class TransferMedicalExpenseFragment : DocumentPickerFragment<TransferMedicalExpenseViewModel>
+    {
+        /// <summary>
+        /// Literal layout id, the same value MedicalExamExpenseFragment returns; changing one does
+        /// not change the other.
+        /// </summary>
+        protected override int FragmentId { get { return 2131493124; } }
+    }
+}

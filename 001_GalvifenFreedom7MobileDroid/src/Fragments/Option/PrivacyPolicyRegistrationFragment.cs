@@ -1,0 +1,53 @@
+using Android.Runtime;
+using Android.Webkit;
+using Android.Views;
+using Android.OS;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
+using Galvifen.Freedom7.Mobile.Droid.Helpers.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.Constants;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
+using MvvmCross.Binding.BindingContext;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
+{
+    [MvxFragmentPresentation(typeof(MainRegistrationViewModel), Resource.Id.content_frame, true)]
+    [Register("galvifen.freedom7.mobile.droid.fragments.option.PrivacyPolicyRegistrationFragment")]
+    public class PrivacyPolicyRegistrationFragment : BaseFragment<PrivacyPolicyRegistrationMenuViewModel>
+    {
+        private WebView _webView;
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            Activity.Title = ViewModel.Title;
+
+            var view = base.OnCreateView(inflater, container, savedInstanceState);
+
+            var set = this.SetBinding<PrivacyPolicyRegistrationFragment, PrivacyPolicyRegistrationMenuViewModel>();
+            set.Apply();
+
+            _webView = view.FindViewById<WebView>(Resource.Id.NeedHelpWebView);
+            HttpViewClient client = new HttpViewClient(Activity, ViewModel);
+            _webView.SetWebViewClient(client);
+            _webView.Settings.JavaScriptEnabled = true;
+            _webView.Settings.TextZoom = 100;
+
+            ViewModel.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "Text")
+                {
+                    if (!string.IsNullOrEmpty(ViewModel.Text))
+                    {
+                        _webView.LoadData(ViewModel.Text, "text/html", "Unicode");
+                    }
+                }
+            };
+
+            return view;
+        }
+
+        protected override int FragmentId => 2131493317;
+    }
+
+}

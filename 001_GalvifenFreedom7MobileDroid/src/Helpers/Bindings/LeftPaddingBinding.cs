@@ -1,0 +1,43 @@
+using System;
+using Android.Views;
+using MvvmCross.Platforms.Android.Binding.Target;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
+{
+    /// <summary>
+    /// Sets only the left padding and keeps top, right and bottom as they are.
+    /// </summary>
+    public class LeftPaddingBinding : MvxAndroidTargetBinding
+    {
+        private readonly View _targetView;
+
+        public LeftPaddingBinding(View view) : base(view)
+        {
+            _targetView = view;
+        }
+
+        protected override void SetValueImpl(object target, object value)
+        {
+            if (value == null) return;
+
+            // This path takes the value as raw pixels, with no density scaling.
+            _targetView.SetPadding((int)value, _targetView.PaddingTop, _targetView.PaddingRight, _targetView.PaddingBottom);
+        }
+
+        public override void SetValue(object value)
+        {
+            if (value == null) return;
+
+            // Converts dp to pixels, rounding to the nearest pixel. For example, 10 dp at a
+            // density of 2.625 gives 26.25 + 0.5, which truncates to 26 px.
+            var scale = _targetView.Resources.DisplayMetrics.Density;
+            var paddingDp = (int)(((int)value) * scale + 0.5f);
+
+            _targetView.SetPadding(paddingDp, _targetView.PaddingTop, _targetView.PaddingRight, _targetView.PaddingBottom);
+        }
+
+        public override Type TargetType => _targetView == null ? typeof(View) : _targetView.GetType();
+
+        public override MvvmCross.Binding.MvxBindingMode DefaultMode => MvvmCross.Binding.MvxBindingMode.OneWay;
+    }
+}

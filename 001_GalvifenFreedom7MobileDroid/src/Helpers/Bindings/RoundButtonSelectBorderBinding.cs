@@ -1,0 +1,40 @@
+using System;
+using Android.Views;
+using MvvmCross.Binding;
+using MvvmCross.Platforms.Android.Binding.Target;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
+{
+    /// <summary>
+    /// Like RoundButtonSelectBinding, except that unselected shows a bordered round drawable
+    /// instead of the plain one.
+    /// </summary>
+    public class RoundButtonSelectBorderBinding : MvxAndroidTargetBinding
+    {
+        public override Type TargetType => typeof(bool);
+
+        public RoundButtonSelectBorderBinding(View view) : base(view)
+        {
+        }
+
+        protected override void SetValueImpl(object target, object value)
+        {
+            // Non-bool values leave the background untouched.
+            if (target is View && value is bool)
+            {
+                SetBackground((View)target, (bool)value);
+            }
+
+        }
+
+        public override MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
+
+        void SetBackground(View target, bool isSelected)
+        {
+            if (isSelected)
+                target.Background = AndroidX.Core.Content.ContextCompat.GetDrawable(target.Context, Droid.Resource.Drawable.round_button_selected);
+            else
+                target.Background = AndroidX.Core.Content.ContextCompat.GetDrawable(target.Context, Droid.Resource.Drawable.round_button_unselected_border);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
+
+namespace Galvifen.Freedom7.Mobile.Services.Contracts
+{
+	/// <summary>
+	/// All calls are scoped to a move by its id.
+	/// </summary>
+	public interface ITaskService
+	{
+		Task<List<CheckListGroup>> GetCheckList(int moveId);
+
+		Task<IEnumerable<TaskModel>> GetTasks(int moveId);
+
+		Task<TaskModel> Get(int moveId, int taskId);
+
+		Task<TaskModel> Create(int moveId, TaskModel task);
+
+		Task<TaskModel> Update(int moveId, TaskModel task);
+
+		Task Delete(int moveId, int taskId);
+
+		Task SetTaskViewed(int moveId, int taskId);
+	}
+}

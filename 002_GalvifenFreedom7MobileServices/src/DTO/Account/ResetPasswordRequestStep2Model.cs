@@ -1,0 +1,13 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Account
+{
+    /// <summary>
+    /// Step two of the reset; the flag tells whether the code entered passed.
+    /// </summary>
+    public class ResetPasswordRequestStep2Model
+    {
+        public string Email { get; set; }
+        public string SecurityQuestion { get; set; }
+
+        public bool ConfirmationCodeIsValid { get; set; }
+    }
+}

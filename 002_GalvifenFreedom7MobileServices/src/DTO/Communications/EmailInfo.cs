@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Communications
+{
+    /// <summary>
+    /// Email header without a body.
+    /// </summary>
+    public class EmailInfo
+    {
+        public string Id {get;set;}
+        public Participant Sender { get; set; }
+        public List<Participant> Addressees { get; set; }
+        public string Subject { get; set; }
+        public DateTimeOffset MessageTime { get; set; }
+    }
+}

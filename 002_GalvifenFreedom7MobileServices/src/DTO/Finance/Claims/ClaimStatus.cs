@@ -1,0 +1,17 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
+{
+    /// <summary>
+    /// Numbers are not in order of progress; Returned is 5 even though it follows Submitted.
+    /// </summary>
+    public enum ClaimStatus
+    {
+        Draft = 0,
+        Submitted = 1,
+        Rejected = 2,
+        PartiallyApproved = 3,
+        Approved = 4,
+        Returned = 5,
+        Reviewed = 6,
+        Reconciled = 7,
+    }
+}

@@ -1,0 +1,20 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
+{
+    /// <summary>
+    /// BooleanAndTooltip is 100, set apart from the 0 to 9 range of the other kinds.
+    /// </summary>
+    public enum DynamicFieldType
+    {
+        String = 0,
+        Integer = 1,
+        Decimal = 2,
+        Date = 3,
+        Boolean = 4,
+        Dropdown = 5,
+        StaticInstruction = 6,
+        BooleanReceiptRequired = 7,
+        BooleanTripPersonSelect = 8,
+        BooleanRequired = 9,
+        BooleanAndTooltip = 100
+    }
+}

@@ -1,0 +1,12 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
+{
+    /// <summary>
+    /// Starts at 1, unlike ReceiptStatus, which starts Available at 0.
+    /// </summary>
+    public enum ExpenseStatus
+    {
+        Draft = 1,
+        Assigned = 2,
+        Submitted = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
+{
+    public enum Tax2Type
+    {
+        /// <summary>
+        /// Implicit numbers: PST is 0 and QST is 1.
+        /// </summary>
+        PST,
+        QST
+    }
+}

@@ -1,0 +1,33 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts
+{
+    /// <summary>
+    /// Receipt page model
+    /// </summary>
+    public class ReceiptPageModel
+    {
+        /// <summary>
+        /// Gets or sets receipt page id
+        /// </summary>
+        public int ReceiptPageId { get; set; }
+
+        /// <summary>
+        /// Gets or sets filename
+        /// </summary>
+        public string FileName { get; set; }
+
+        /// <summary>
+        /// Gets or sets size
+        /// </summary>
+        public decimal Size { get; set; }
+
+        /// <summary>
+        /// Gets or sets raw data
+        /// </summary>
+        public byte[] RawData { get; set; }
+
+        /// <summary>
+        /// Gets or sets content type
+        /// </summary>
+        public string ContentType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Galvifen.Freedom7.Mobile.Services.DTO.PRA
+{
+    public class PraPages
+    {
+        public List<PraPage> Pages { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
+{
+    public class MoveSupplierServiceTypeModel 
+    {
+        public string Rate { get; set; }
+
+        public SupplierLocation Location { get; set; }
+
+        public ServiceType Type { get; set; }
+
+        public List<SupplierModel> Suppliers { get; set; }
+    }
+
+    public class ServiceType
+    {
+        public string ServiceTypeId { get; set; }
+
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
+{
+    /// <summary>
+    /// Cancelled (6) comes before CancelRequestSent (7), so the numbers do not follow the order of
+    /// events.
+    /// </summary>
+    public enum TripStatus
+    {
+        Draft = 0,
+        Submitted = 1,
+        SubmittedToHRG = 2,
+        Booked = 3,
+        Returned = 4,
+        Processing = 5,
+        Cancelled = 6,
+        CancelRequestSent = 7
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Constants;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
+
+namespace Galvifen.Freedom7.Mobile.Services.Services.MoveChooser
+{
+    public class MoveChooserService : BaseHttpService, IMoveChooserService
+    {
+        /// <summary>
+        /// Get list of all moves
+        /// </summary>
+        /// <returns>List of all available moves</returns>
+        public Task<List<MoveChooserItem>> GetAllMoves()
+        {
+            var url = UrlConstants.GetAllMoves;
+            return HttpService.Get<List<MoveChooserItem>>(url);
+        }
+
+        /// <summary>
+        /// Get current selected move
+        /// </summary>
+        /// <returns>Selected move</returns>
+        public async Task<MoveChooserItem> GetCurrentMove()
+        {
+            // Reads the current move from the server's IsCurrent flag, not from
+            // AppSettings.CurrentMove, and fetches the whole list each time.
+            List<MoveChooserItem> moves = await GetAllMoves();
+
+            // Null when no move is flagged current; if several are, the first in server order
+            // wins.
+            MoveChooserItem selectedMove = moves.FirstOrDefault(m => m.IsCurrent);
+
+            return selectedMove;
+        }
+
+        /// <summary>
+        /// Set the current selected move
+        /// </summary>
+        public Task SetCurrentMove(MoveChooserItem item)
+        {
+
+            // Stores the choice in local settings only; no server call is made, so it completes at
+            // once.
+            AppSettings.CurrentMove = item;
+
+            return Task.FromResult(0);
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Constants;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
+using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
+
+namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
+{
+	/// <summary>
+	/// CurrentSupplierType is in-memory state that is not loaded or sent by any method here.
+	/// </summary>
+	public class SupplierService : BaseHttpService, ISupplierService
+	{
+		public MoveSupplierServiceTypeModel CurrentSupplierType { get; set; }
+
+		public Task<List<MoveSupplierServiceTypeModel>> GetServiceTypes(int moveId)
+		{
+			var endpoint = UrlConstants.GetSuppliersServiceTypes(moveId);
+			var response = HttpService.Get<List<MoveSupplierServiceTypeModel>>(endpoint);
+			return response;
+		}
+
+		public Task<List<SupplierModel>> GetSuppliers(int moveId, int serviceAreaId, string servicetypeId)
+		{
+			var endpoint = UrlConstants.GetSuppliers(moveId, serviceAreaId, servicetypeId);
+			var response = HttpService.Get<List<SupplierModel>>(endpoint);
+			return response;
+		}
+
+		/// <summary>
+		/// NP suppliers take an extra location that also appears in their unassign and delete
+		/// calls.
+		/// </summary>
+		public Task<List<SupplierModel>> GetNPSuppliers(int moveId, int serviceAreaId, string servicetypeId, int location)
+		{
+			var endpoint = UrlConstants.GetNpSuppliers(moveId, serviceAreaId, servicetypeId, location);
+			var response = HttpService.Get<List<SupplierModel>>(endpoint);
+			return response;
+		}
+
+		public Task<MoveSupplierModel> AssignSupplier(int moveId, MoveSupplierModel supplier)
+		{
+			var endpoint = UrlConstants.AssignSupplier(moveId);
+			var response = HttpService.Post<MoveSupplierModel>(endpoint, supplier);
+			return response;
+		}
+
+		public Task UnassignSupplier(int moveId, string supplierId, int location, string serviceTypeId)
+		{
+			var endpoint = UrlConstants.DeleteSupplier(moveId, supplierId, location, serviceTypeId);
+			var response = HttpService.Delete(endpoint);
+			return response;
+		}
+
+		/// <summary>
+		/// Create and Modify share one endpoint; POST creates and PUT modifies.
+		/// </summary>
+		public Task<SupplierModel> CreateNPSupplier(int moveId, SupplierModel supplier)
+		{
+			var endpoint = UrlConstants.ChangeNpSupplier(moveId);
+			var response = HttpService.Post<SupplierModel>(endpoint, supplier);
+			return response;
+		}
+
+		public Task<SupplierModel> ModifyNPSupplier(int moveId, SupplierModel supplier)
+		{
+			var endpoint = UrlConstants.ChangeNpSupplier(moveId);
+			var response = HttpService.Put<SupplierModel>(endpoint, supplier);
+			return response;
+		}
+
+		public Task UnassignAndDeleteNPSupplier(int moveId, string supplierId, int location)
+		{
+			var endpoint = UrlConstants.UnassignDeleteNpSupplier(moveId, supplierId, location);
+			var response = HttpService.Delete(endpoint);
+			return response;
+		}
+
+		public Task<MoveSupplierModel> AssignNPSupplier(int moveId, MoveSupplierModel supplier)
+		{
+			var endpoint = UrlConstants.AssignNpSupplier(moveId);
+			var response = HttpService.Post<MoveSupplierModel>(endpoint, supplier);
+			return response;
+		}
+
+		public Task UnassignNPSupplier(int moveId, string supplierId, int location, string serviceTypeId)
+		{
+			// Argument order differs from DeleteSupplier: serviceTypeId comes before location
+			// here.
+			var endpoint = UrlConstants.UnassignNpSupplier(moveId, supplierId, serviceTypeId, location);
+			var response = HttpService.Delete(endpoint);
+			return response;
+		}
+
+		/// <summary>
+		/// Posts the candidate supplier and gets back matching existing suppliers; an empty result
+		/// means none were found.
+		/// </summary>
+		public Task<IEnumerable<SupplierModel>> CheckExists(int moveId, SupplierModel supplier)
+		{
+			var endpoint = UrlConstants.CheckExistsNpSupplier(moveId);
+			var response = HttpService.Post<IEnumerable<SupplierModel>>(endpoint, supplier);
+			return response;
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Constants;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
+
+namespace Galvifen.Freedom7.Mobile.Services.Services.Tasks
+{
+	/// <summary>
+	/// Methods return the HttpService task directly without awaiting, so exceptions surface only
+	/// when the caller awaits.
+	/// </summary>
+	public class TaskService : BaseHttpService, ITaskService
+	{
+		public Task<List<CheckListGroup>> GetCheckList(int moveId)
+		{
+			string endpoint = UrlConstants.Checklist(moveId);
+			var response = HttpService.Get<List<CheckListGroup>>(endpoint);
+			return response;
+		}
+
+		public Task<IEnumerable<TaskModel>> GetTasks(int moveId)
+		{
+			var endpoint = UrlConstants.GetTasks(moveId);
+			var response = HttpService.Get<IEnumerable<TaskModel>>(endpoint);
+			return response;
+		}
+
+		public Task<TaskModel> Get(int moveId, int taskId)
+		{
+			var endpoint = UrlConstants.Task(moveId, taskId);
+			var response = HttpService.Get<TaskModel>(endpoint);
+			return response;
+		}
+
+		public Task<TaskModel> Create(int moveId, TaskModel task)
+		{
+			var endpoint = UrlConstants.SendTask(moveId);
+			var response = HttpService.Post<TaskModel>(endpoint, task);
+			return response;
+		}
+
+		/// <summary>
+		/// Uses the same endpoint as Create; PUT versus POST distinguishes update from creation.
+		/// </summary>
+		public Task<TaskModel> Update(int moveId, TaskModel task)
+		{
+			var endpoint = UrlConstants.SendTask(moveId);
+			var response = HttpService.Put<TaskModel>(endpoint, task);
+			return response;
+		}
+
+		public Task Delete(int moveId, int taskId)
+		{
+			var endpoint = UrlConstants.Task(moveId, taskId);
+			var response = HttpService.Delete(endpoint);
+			return response;
+		}
+
+		public Task SetTaskViewed(int moveId, int taskId)
+		{
+			var endpoint = UrlConstants.TaskViewed(moveId, taskId);
+			// Sends an empty string as the body, so the endpoint alone marks the task as viewed.
+			var response = HttpService.Put(endpoint, string.Empty);
+			return response;
+		}
+	}
+}

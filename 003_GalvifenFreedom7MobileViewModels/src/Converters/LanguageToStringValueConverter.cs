@@ -1,0 +1,41 @@
+using Galvifen.Freedom7.Mobile.Services.DTO.Language;
+using MvvmCross.Converters;
+using MvvmCross.Localization;
+using System;
+using System.Globalization;
+
+namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
+{
+    public class LanguageToStringValueConverter : MvxValueConverter<Language?, string>
+    {
+        protected override string Convert(Language? value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var localBinder = new MvxLanguageBinder(null, null);
+
+            if (value == Language.Fr)
+                return "Français";
+
+            if (value == Language.En)
+                return "English";
+
+            // Null or any unmatched language shows the dropdown hint text.
+            return localBinder.GetText("COMMON_DROPDOWNHINT");
+        }
+
+        protected override Language? ConvertBack(string value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Lower-casing makes the match case-insensitive, so "ENGLISH" and "English" both map
+            // to En.
+            value = value?.ToLower();
+
+            if (value == "français" || value == "french")
+                return Language.Fr;
+
+            if (value == "english")
+                return Language.En;
+
+            // Unknown or null text maps back to no language, not to a default.
+            return null;
+        }
+    }
+}

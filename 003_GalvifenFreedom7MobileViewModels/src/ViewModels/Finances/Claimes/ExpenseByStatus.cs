@@ -1,0 +1,20 @@
+namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
+{
+    using System.Collections.Generic;
+    using Freedom7.Mobile.Services.Resource;
+    using MvvmCross.Localization;
+
+    public class ExpenseByStatus
+    {
+        public string Status { get; set; }
+
+        public List<ExpenseDetail> Expenses { get; set; }
+
+        /// <summary>
+        /// A new binder is built on every read, keyed by this type's name, so renaming the class
+        /// changes which text keys are looked up.
+        /// </summary>
+        public IMvxLanguageBinder TextSource =>
+            new MvxLanguageBinder(Freedom7ModelsConstants.Freedom7ModelsNamespace, GetType().Name);
+    }
+}

@@ -1,0 +1,23 @@
+namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared
+{
+    /// <summary>
+    /// Specifies input type for inputs.
+    /// </summary>
+    public enum InputType
+    {
+        /// <summary>
+        /// Input type text.
+        /// </summary>
+        Text,
+        
+        /// <summary>
+        /// Input type number.
+        /// </summary>
+        Number,
+        
+        /// <summary>
+        /// Input type decimal number.
+        /// </summary>
+        Decimal,
+    }
+}
