@@ -1,3 +1,4 @@
+using System;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 
 namespace Galvifen.Freedom7.Mobile.Services.Constants
@@ -10,21 +11,32 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 	public static class UrlConstants
 	{
 		/// <summary>
-		/// Base of every API link in this class. It is a const, so its value is copied into each
-		/// calling assembly at compile time. Those assemblies must be rebuilt before a change here
-		/// reaches them.
+		/// Base of every API link in this class.
 		/// </summary>
-		public const string pref = "https://api.portal.example/Freedom7API/api";
+		public static readonly string pref = ServerAddress("https://api.portal.example/Freedom7API/api");
 		/// <summary>
 		/// Base of the knowledge-centre host. prefKM, RecaptchaUrl and the content links are all
 		/// built from it.
 		/// </summary>
-		public const string prefLocal = "https://kc.portal.example";
+		public static readonly string prefLocal = ServerAddress("https://kc.portal.example");
 
 		/// <summary>
 		/// The version check uses its own host, not pref. Changing pref does not move this address.
 		/// </summary>
-		public const string mobileVersionUri = "https://q1.versioncheck.example/Freedom7API/api/common/curMobVer";
+		public static readonly string mobileVersionUri = ServerAddress("https://q1.versioncheck.example/Freedom7API/api/common/curMobVer");
+
+		/// <summary>
+		/// Keeps the path of the address; its scheme and host come from the environment variable
+		/// FREEDOM7_SERVER (for example http://127.0.0.1:5080) when that is set.
+		/// </summary>
+		public static string ServerAddress(string address)
+		{
+			var server = Environment.GetEnvironmentVariable("FREEDOM7_SERVER");
+			if (string.IsNullOrEmpty(server))
+				return address;
+			return new Uri(server).GetLeftPart(UriPartial.Authority) + address.Substring(new Uri(address).GetLeftPart(UriPartial.Authority).Length);
+		}
+
 		/// <summary>
 		/// This segment goes into the finances paths below. Paths written with a literal
 		/// "finances1" or "finances" do not follow it. Changing this constant moves only the paths
@@ -499,7 +511,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
 		/// <summary>
 		/// Static field initializers run in the order they are written. This one can read prefLocal
-		/// because prefLocal is a const, which needs no initializer. The value keeps its trailing
+		/// because prefLocal is written above it. The value keeps its trailing
 		/// slash, and GetConsentInfo, GetPrivacyPoliceInfo and GetNeedHelpInfo add their segment
 		/// after it.
 		/// </summary>

@@ -28,7 +28,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<bool> DeleteAdvance(int moveId, int advanceId);
         Task<AdvanceReadonlyModel> GetReadonlyAdvance(int moveId, int advanceId);
         Task<bool> SubmitAdvance(int moveId, int advanceId);
-        Task<List<DTO.Finance.Expenses.ExpenseCategoryModel>> GetExpenseCategories(int moveId);
+        Task<List<Mobile.Services.DTO.Finance.Expenses.ExpenseCategoryModel>> GetExpenseCategories(int moveId);
         Task<List<AdvanceDocumentsFolderModel>> GetDocumentsForAdvance(int moveId);
         Task<List<DynamicFieldInfo>> GetCategoryDynamicFields(int moveId, int categoryId);
         /// <summary>

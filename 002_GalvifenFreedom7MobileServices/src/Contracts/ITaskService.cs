@@ -6,6 +6,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
 {
 	/// <summary>
 	/// All calls are scoped to a move by its id.
+	/// System tasks come from the move plan and user tasks are created by the member; see TaskType.
 	/// </summary>
 	public interface ITaskService
 	{

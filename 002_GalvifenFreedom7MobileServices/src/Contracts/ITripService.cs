@@ -8,6 +8,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
 	/// <summary>
 	/// Besides HTTP calls, implementations hold per-instance state: the current trip and the
 	/// selected dependants.
+	/// Trip ids are strings here, while most other services use int ids.
 	/// </summary>
 	public interface ITripService
 	{
@@ -18,8 +19,15 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
 		Task<bool> DeleteTrip(int moveId, string tripId);
 		Task<bool> CancelTrip(int moveId, string tripId);
 
+		/// <summary>
+		/// typeId picks which trip type's dynamic fields are returned.
+		/// </summary>
 		Task<List<DynamicFieldInfo>> GetDynamicFields(int moveId, int typeId);
 
+		/// <summary>
+		/// Create, save and submit variants differ in whether the trip ends up as a draft or is
+		/// sent on.
+		/// </summary>
 		Task<TripModel> CreateNewTrip(int moveId, TripModel tripModel);
 		Task<TripModel> SaveNewTrip(int moveId, TripModel tripModel);
 		Task<List<RentalVehicleSize>> GetMatrixOfVehicleSize(int moveId);
@@ -33,8 +41,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
 		Task<List<TripListModel>> GetTrips(int moveId, TripFilterParameters filterParameters);
 		Task<List<ParentTripModel>> GetParentTrips(int moveId, TripFilterParameters filterParameters);
 		Task<List<TripTypeModel>> GetTripTypes(int moveId);
-		Task<List<DTO.ScreenTextModel>> GetTripScreenTextByPolicy(int moveId);
-		Task<List<DTO.ScreenTextModel>> GetTripEditScreenTextByPolicy(int moveId);
+		Task<List<Mobile.Services.DTO.ScreenTextModel>> GetTripScreenTextByPolicy(int moveId);
+		Task<List<Mobile.Services.DTO.ScreenTextModel>> GetTripEditScreenTextByPolicy(int moveId);
 		Task<TripModel> SubmitTrip(int moveId, string tripId);
 
 		Task<TripModel> UpdateAndSubmitTrip(int moveId, TripModel tripModel);
@@ -45,6 +53,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
 
 		/// <summary>
 		/// Returns the stored list itself, so callers that modify it change the service's state.
+		/// Picked dependants and the current trip live in memory only, so they must be cleared
+		/// between trips.
 		/// </summary>
 		List<int> GetSelectedDependants();
 

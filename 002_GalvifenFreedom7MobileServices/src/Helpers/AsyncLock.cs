@@ -10,12 +10,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
     /// </summary>
     public class AsyncLock
     {
-        private readonly AsyncSemaphore m_semaphore;
+        private readonly SemaphoreSlim m_semaphore;
         private readonly Task<Releaser> m_releaser;
 
         public AsyncLock()
         {
-            m_semaphore = new AsyncSemaphore(1);
+            m_semaphore = new SemaphoreSlim(1);
             // A cached completed task, so an uncontended LockAsync allocates no new Releaser task.
             m_releaser = Task.FromResult(new Releaser(this));
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
 {
-    public class MoveSupplierServiceTypeModel 
+    public partial class MoveSupplierServiceTypeModel 
     {
         public string Rate { get; set; }
 

@@ -3,7 +3,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
     /// <summary>
     /// Links a service type for the move to the supplier chosen for it, if one has been.
     /// </summary>
-    public class MoveSupplierServiceTypeModel
+    public partial class MoveSupplierServiceTypeModel
     {
         public int ServiceAreaID { get; set;}
         public string ServiceAreaName { get; set; }

@@ -18,7 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.UserProfile
         /// written as null.
         /// </summary>
         [JsonConverter(typeof(StringEnumConverter))]
-        public Language?  LanguagePreference { get; set; }
+        public Language.Language?  LanguagePreference { get; set; }
 
         public Boolean ActivateEmailNotification { get; set; }
 

@@ -230,7 +230,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
             // One category list is shared by all four advances, so changing one advance's
             // categories changes them all. The comments list is shared the same way.
             var cat = new List<AdvanceCategoryReadonlyModel>();
-            cat.Add(new Services.DTO.Finance.Advances.AdvanceCategoryReadonlyModel
+            cat.Add(new DTO.Finance.Advances.AdvanceCategoryReadonlyModel
             {
                 ExpenseCategoryId = 1,
                 ExpenseCategoryName = "HHT",
@@ -241,7 +241,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
                 RequestedComments = "rec"
             });
 
-            cat.Add(new Services.DTO.Finance.Advances.AdvanceCategoryReadonlyModel
+            cat.Add(new DTO.Finance.Advances.AdvanceCategoryReadonlyModel
             {
                 ExpenseCategoryId = 2,
                 ExpenseCategoryName = "Home Sale",
@@ -251,7 +251,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
                 ApprovedComments = "app",
                 RequestedComments = "rec"
             });
-            cat.Add(new Services.DTO.Finance.Advances.AdvanceCategoryReadonlyModel
+            cat.Add(new DTO.Finance.Advances.AdvanceCategoryReadonlyModel
             {
                 ExpenseCategoryId = 3,
                 ExpenseCategoryName = "Sposal Expenses",
@@ -264,20 +264,20 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
 
             // CreatedDate is taken while the constructor runs, so all three comments carry almost
             // the same timestamp.
-            var comments = new List<Services.DTO.Finance.Advances.FinanceCommentsModel>();
-            comments.Add(new Services.DTO.Finance.Advances.FinanceCommentsModel
+            var comments = new List<DTO.Finance.Advances.FinanceCommentsModel>();
+            comments.Add(new DTO.Finance.Advances.FinanceCommentsModel
             {
                 Author = "kotik",
                 Comments = "Even though the new style in IOS 7 makes buttons almost only a text label, I would like to create a button with a single line border around it.",
                 CreatedDate = DateTimeOffset.Now
             });
-            comments.Add(new Services.DTO.Finance.Advances.FinanceCommentsModel
+            comments.Add(new DTO.Finance.Advances.FinanceCommentsModel
             {
                 Author = "myshka",
                 Comments = "Even though the new style in IOS 7 makes buttons almost only a text label, I would like to create a button with a single line border around it.",
                 CreatedDate = DateTimeOffset.Now
             });
-            comments.Add(new Services.DTO.Finance.Advances.FinanceCommentsModel
+            comments.Add(new DTO.Finance.Advances.FinanceCommentsModel
             {
                 Author = "sinichka",
                 Comments = "Even though the new style in IOS 7 makes buttons almost only a text label, I would like to create a button with a single line border around it.",

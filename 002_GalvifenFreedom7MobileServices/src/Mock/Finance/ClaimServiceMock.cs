@@ -118,21 +118,21 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
                 ClaimId = claim.ClaimId,               
                 SubmittedDate = claim.SubmittedDate,
                 ReviewedDate = DateTimeOffset.Now,
-                Comments = new List<Services.DTO.Finance.Claims.FinanceCommentsModel>() {
-                    new Services.DTO.Finance.Claims.FinanceCommentsModel   ()
+                Comments = new List<DTO.Finance.Claims.FinanceCommentsModel>() {
+                    new DTO.Finance.Claims.FinanceCommentsModel   ()
                     {
                     Author = "Baba Yaga",
                     Comments = "Jili byli ded da baba. A table view uses cell objects to draw its visible rows and then caches those objects as long as the rows are visible. Cells inherit from the UITableViewCell class.",
                     CreatedDate = claim.CreatedDate
 
                     },
-                    new Services.DTO.Finance.Claims.FinanceCommentsModel()
+                    new DTO.Finance.Claims.FinanceCommentsModel()
                     {
                     Author = "Belosnezhka",
                     Comments = "Jili byli sem gnomov. The smaller area on the right side of the cell is reserved for accessory views: disclosure indicators, detail disclosure controls, control objects such as sliders or switches, and custom views.",
                     CreatedDate = claim.CreatedDate
                     },
-                    new Services.DTO.Finance.Claims.FinanceCommentsModel()
+                    new DTO.Finance.Claims.FinanceCommentsModel()
                     {
                     Author = "Buratino",
                     Comments = "Jil byl karabas-barabas.",
@@ -157,7 +157,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             return _dynamicList;
         }
 
-        public async Task UpdateClaim(int moveId, ClaimModel model) {
+        public async Task<ClaimModel> UpdateClaim(int moveId, ClaimModel model) {
 
             // The stored claim is neither replaced nor changed, whether or not it is found, and
             // the call completes without error.
@@ -167,7 +167,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             {
             }
 
-            await Task.FromResult(0);
+            return await Task.FromResult(model);
         }
 
         public async Task UpdateCurrentClaim(ClaimModel model) {
@@ -175,7 +175,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             await Task.FromResult(0);
         }
 
-        public async Task CreateClaim(int moveId, ClaimModel model) {
+        public async Task<ClaimModel> CreateClaim(int moveId, ClaimModel model) {
             await Task.Delay(250);
 
             // The new id is the current maximum plus one. With the seeded ids 1 to 8 the first
@@ -188,6 +188,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             // The caller's instance is stored as is, so later changes the caller makes to it show
             // up in every lookup. Only _claims grows; _claimList is not extended.
             _claims.Add(model);
+            return model;
         }
 
         public async Task Delete(int moveId, int claimId) {
@@ -240,7 +241,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             return _claims.AsQueryable();
         }
 
-        public async Task<IQueryable<ClaimListModel>> GetClaimList(int moveId) {
+        public async Task<IEnumerable<ClaimListModel>> GetClaimList(int moveId) {
             // The projection is deferred. Categories and amounts are read when the caller
             // enumerates, not when this method returns.
             return await Task.FromResult(_claims.Select(c => new ClaimListModel() {
@@ -1029,7 +1030,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             };
         }
 
-        public async Task<List<ClaimMealAllowancesModel>> CalculateMealAllowances(int moveId, CalculateMealAllowances model)
+        public async Task<IEnumerable<ClaimMealAllowancesModel>> CalculateMealAllowances(int moveId, CalculateMealAllowances model)
         {
             // Days counts whole days only and the +1 includes both ends. A start on day 1 and an
             // end on day 3 give 2 + 1 = 3 entries. An end before the start gives zero or fewer,
@@ -1104,9 +1105,9 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             return await Task.FromResult(model.MealAllowances);
         }
 
-        public async Task<ClaimReadonlyModel> AcknowledgeClaim(int moveid, ClaimReadonlyModel claimModel)
+        public async Task AcknowledgeClaim(int moveid, ClaimReadonlyModel claimModel)
         {
-            // The returned model is marked Reconciled even when no stored claim matches its id. In
+            // The model passed in is marked Reconciled even when no stored claim matches its id. In
             // that case _claims is not changed.
             var claim = _claims.FirstOrDefault(c => c.ClaimId == claimModel.ClaimId);
 
@@ -1116,8 +1117,22 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             }
 
             claimModel.Status = ClaimStatus.Reconciled;
-
-            return claimModel;
         }
+
+        public Task<ClaimModel> GetCurrentClaim(int moveId, bool isNew = false) => throw new NotImplementedException();
+        public Task<byte[]> GetClaimReport(int moveid, int ClaimId) => throw new NotImplementedException();
+        public async Task<ClaimModel> CreateAndSubmitClaim(int moveid, ClaimModel claim) => await SubmitClaim(moveid, await CreateClaim(moveid, claim));
+        public Task<ClaimModel> UpdateAndSubmit(int moveid, ClaimModel claim) => SubmitClaim(moveid, claim);
+        public Task SubmitSpecificClaim(int moveId, ClaimModel claim) => SubmitClaim(moveId, claim);
+        public Task<string> GetToken() => throw new NotImplementedException();
+        public Task<ClaimDraft> GetClaimDraft(int moveId, int claimId) => throw new NotImplementedException();
+        public Task<ClaimDraft> CreateClaimDraft(ClaimDraft claimDraft) => throw new NotImplementedException();
+        public Task<ClaimDraft> UpdateClaimDraft(ClaimDraft claimDraft) => throw new NotImplementedException();
+        public Task<ClaimMealAllowancesModel> CalculateMealAllowance(int moveId, CalculateMealAllowances calculateMealAllowances) => throw new NotImplementedException();
+        public Task<List<ClaimReadonlyModel>> GetClaimDetails(int moveid, int claimId) => throw new NotImplementedException();
+        public Task<ClaimReadonlyModel> GetClaimDetailExpenses(int moveid, int claimId) => throw new NotImplementedException();
+        public Task<ClaimReadonlyModel> GetReadOnlyClaim(int moveId, int ClaimId) => GetClaimDetail(moveId, ClaimId);
+        public Task<ClaimDraft> UnsubmitDraft(int moveId, int claimId) => throw new NotImplementedException();
+        public Task<ClaimCeilling> CeilingRate(int moveid, ClaimCeillingRateInput input) => throw new NotImplementedException();
     }
 }

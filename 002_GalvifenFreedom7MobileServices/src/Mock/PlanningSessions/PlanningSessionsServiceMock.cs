@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.DTO.Notes;
 using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 namespace Galvifen.Freedom7.Mobile.Services.Mock.PlanningSessions

@@ -442,5 +442,14 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Trips
         }
       };
     }
+
+    List<int> _selectedDependants = new List<int>();
+    TripModel _currentTrip;
+
+    public List<int> GetSelectedDependants() => _selectedDependants;
+    public void ClearSelectedDependants() => _selectedDependants.Clear();
+    public void SetSelectedDependants(List<int> selectedDependants) => _selectedDependants = selectedDependants;
+    public TripModel GetCurrentTrip() => _currentTrip;
+    public void UpdateCurrentTrip(TripModel model) => _currentTrip = model;
   }
 }

@@ -71,9 +71,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.UserService
             return _userProfile;
         }
 
-        public Task UpdatePassword(ChangePasswordModel password)
+        public async Task<bool> UpdatePassword(ChangePasswordModel password)
         {
-            return Task.Delay(250);
+            await Task.Delay(250);
+            return true;
         }
 
         public Task UpdateUserProfile(UserProfileInfo userProfile)

@@ -28,6 +28,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Account
             return await HttpService.Post<string>(url, model);
         }
 
+        public Task<bool> SetupPassword(ConfirmMoveRegistrationModel model)
+        {
+            string url = UrlConstants.SetupPassword;
+            return HttpService.Post<bool>(url, model);
+        }
+
         public Task<bool> ValidateEmailToken(string token)
         {
             // The URL is built from the stored registration token, and the token argument is not

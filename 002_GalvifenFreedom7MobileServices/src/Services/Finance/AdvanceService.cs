@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
@@ -80,6 +81,25 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
         {
             string url = UrlConstants.GetAdvances(moveId);
             return await HttpService.Get<List<AdvanceListModel>>(url);
+        }
+
+        /// <summary>
+        /// The move's draft expenses, offered for an advance by category and sub type.
+        /// </summary>
+        public async Task<List<AdvanceCreateExpenseModel>> GetAvailableExpenses(int moveId)
+        {
+            string url = UrlConstants.Expenses(moveId);
+            List<ExpenseModel> expenses = await HttpService.Get<List<ExpenseModel>>(url);
+            return expenses
+                .Where(s => s.Status == ExpenseStatus.Draft)
+                .Select(s => new AdvanceCreateExpenseModel
+                {
+                    ExpenseCategoryId = s.ExpenseCategoryId,
+                    ExpenseSubTypeId = s.ExpenseSubTypeId,
+                    ExpenseSubTypeName = s.ExpenseSubTypeName,
+                    IsValid = s.IsValid
+                })
+                .ToList();
         }
 
         public Task<List<DynamicFieldInfo>> GetCategoryDynamicFields(int moveId, int categoryId)

@@ -1,3 +1,4 @@
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Google_API;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -14,10 +15,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Google_API
     {
         private string APIKey;
 
-        private const string GooglePlacesUrl = "https://maps.googleapis.com/maps/api/place/textsearch/json";
-        private const string GoogleGeocodeUrl = "https://maps.googleapis.com/maps/api/geocode/json";
-        private const string GooglePlaceDetailsUrl = "https://maps.googleapis.com/maps/api/place/details/json";
-        private const string GooglePhotoUrl = "https://maps.googleapis.com/maps/api/place/photo";
+        private static readonly string GooglePlacesUrl = UrlConstants.ServerAddress("https://maps.googleapis.com/maps/api/place/textsearch/json");
+        private static readonly string GoogleGeocodeUrl = UrlConstants.ServerAddress("https://maps.googleapis.com/maps/api/geocode/json");
+        private static readonly string GooglePlaceDetailsUrl = UrlConstants.ServerAddress("https://maps.googleapis.com/maps/api/place/details/json");
+        private static readonly string GooglePhotoUrl = UrlConstants.ServerAddress("https://maps.googleapis.com/maps/api/place/photo");
 
         public GooglePlacesService()
         {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.ReconRecovery;
-using Galvifen.Freedom7.Mobile.Services.DTO.FMO.RequestExemption;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 using Galvifen.Freedom7.Web.FinanceModels;
 

@@ -159,7 +159,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         /// Type is a field, not a property, unlike its neighbours. It must stay a field for code
         /// that reflects over properties only to skip it.
         /// </summary>
-        public Services.DTO.Trips.PersonDataType Type;
+        public DTO.Trips.PersonDataType Type;
         public bool selected { get; set; }
         public decimal DependantId { get; set; }
     }

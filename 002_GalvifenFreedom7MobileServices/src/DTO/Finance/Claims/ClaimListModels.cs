@@ -35,10 +35,10 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         /// </summary>
         public string EligibleAmountFormatted => EligibleAmount == null ? "$0.00" : EligibleAmount.Value.ToString("C2");
         /// <summary>
-        /// Eligible amount is hidden while a claim is New or Submitted and shown in every other
+        /// Eligible amount is hidden while a claim is Draft or Submitted and shown in every other
         /// status.
         /// </summary>
-        public bool ShowEligibleAmount => Status != ClaimStatus.New && Status != ClaimStatus.Submitted;
+        public bool ShowEligibleAmount => Status != ClaimStatus.Draft && Status != ClaimStatus.Submitted;
         public bool IsSubmitted => Status == ClaimStatus.Submitted;
         public string Payee { get; set; }
         public int ExpenseCategoryId { get; set; }

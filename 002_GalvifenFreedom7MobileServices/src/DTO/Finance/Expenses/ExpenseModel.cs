@@ -2,7 +2,6 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
 {
     using System;
     using System.Collections.Generic;
-    using Galvifen.Freedom7.Mobile.Services.DTO.Exceptions.Finance;
     using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 
     /// <summary>
