@@ -14,6 +14,17 @@ namespace Acr.Settings
         bool Remove(string key);
         bool Contains(string key);
         void Clear();
+        event EventHandler<SettingChangeEventArgs> Changed;
+    }
+
+    public class SettingChangeEventArgs : EventArgs
+    {
+        public SettingChangeEventArgs(string key)
+        {
+            Key = key;
+        }
+
+        public string Key { get; }
     }
 
     public static class CrossSettings
@@ -29,6 +40,11 @@ namespace Acr.Settings
     internal class JsonFileSettings : ISettings
     {
         private readonly object _lock = new object();
+
+        /// <summary>
+        /// Raised after Set, Remove and Clear (Clear with a null key), outside the lock.
+        /// </summary>
+        public event EventHandler<SettingChangeEventArgs> Changed;
 
         public T Get<T>(string key, T defaultValue)
         {
@@ -57,6 +73,7 @@ namespace Acr.Settings
                 }
                 Save(values);
             }
+            Changed?.Invoke(this, new SettingChangeEventArgs(key));
         }
 
         public bool Remove(string key)
@@ -69,8 +86,9 @@ namespace Acr.Settings
                     return false;
                 }
                 Save(values);
-                return true;
             }
+            Changed?.Invoke(this, new SettingChangeEventArgs(key));
+            return true;
         }
 
         public bool Contains(string key)
@@ -87,6 +105,7 @@ namespace Acr.Settings
             {
                 Save(new JObject());
             }
+            Changed?.Invoke(this, new SettingChangeEventArgs(null));
         }
 
         private static string FilePath

@@ -9,7 +9,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Build.Tasks.StronglyTypedResourceBuilder", "15.1.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Strings {
+    internal partial class Strings {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -1016,6 +1016,11168 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources {
         internal static string _MOBILE_MEALS_ALLOWANCE_TITLE {
             get {
                 return ResourceManager.GetString("_MOBILE_MEALS_ALLOWANCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MEMBERINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_MEMBERINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MILEAGETOTAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_MILEAGETOTAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MMDDYYYY {
+            get {
+                return ResourceManager.GetString("_MOBILE_MMDDYYYY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MORE {
+            get {
+                return ResourceManager.GetString("_MOBILE_MORE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVECHOOSER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVECHOOSER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVEPLANNER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVEPLANNER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVETO {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVETO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYBUDGET {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYBUDGET", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYBUDGETTOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYBUDGETTOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYRELOCATIONPOLICY {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYRELOCATIONPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYSUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYSUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAME {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAMEOFREGISTEREDOWNERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAMEOFREGISTEREDOWNERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NEEDHELP {
+            get {
+                return ResourceManager.GetString("_MOBILE_NEEDHELP", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NEXT {
+            get {
+                return ResourceManager.GetString("_MOBILE_NEXT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NO {
+            get {
+                return ResourceManager.GetString("_MOBILE_NO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTIFICATIONLISTTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTIFICATIONLISTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTIFICATIONS {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTIFICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTSELECTED {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTSELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_OK {
+            get {
+                return ResourceManager.GetString("_MOBILE_OK", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_ORIGIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PARTICIPATEDSUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_PARTICIPATEDSUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDNOTMATCHPOLICY {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDNOTMATCHPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDRESETMESSAGEWASSENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDRESETMESSAGEWASSENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDRULE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDRULE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PERSON {
+            get {
+                return ResourceManager.GetString("_MOBILE_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASEENTERNONNEGATIVENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASEENTERNONNEGATIVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASEENTERPERCENTAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASEENTERPERCENTAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASESELECTLANGUAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASESELECTLANGUAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_POSTALCODE {
+            get {
+                return ResourceManager.GetString("_MOBILE_POSTALCODE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_POSTALCODEZIPCODE {
+            get {
+                return ResourceManager.GetString("_MOBILE_POSTALCODEZIPCODE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROCEED {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROCEED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROCESSDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROCESSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROGRESSDIALOGTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROGRESSDIALOGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCEOTHER {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCEOTHER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCESTATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCESTATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PURCHASED {
+            get {
+                return ResourceManager.GetString("_MOBILE_PURCHASED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_QUICKTIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_QUICKTIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RATE_PERSON {
+            get {
+                return ResourceManager.GetString("_MOBILE_RATE_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECORDINGLISTTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECORDINGLISTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECORDINGS {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECORDINGS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REFERENCENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_REFERENCENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RELOCATINGHG {
+            get {
+                return ResourceManager.GetString("_MOBILE_RELOCATINGHG", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RELOCATIONPOLICYKNOWLEDGECENTER {
+            get {
+                return ResourceManager.GetString("_MOBILE_RELOCATIONPOLICYKNOWLEDGECENTER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REMAININGESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_REMAININGESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REQUESTEDCOMMENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_REQUESTEDCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RESERVIST {
+            get {
+                return ResourceManager.GetString("_MOBILE_RESERVIST", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RETURNDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_RETURNDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_ROOM {
+            get {
+                return ResourceManager.GetString("_MOBILE_ROOM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SAMEASPRINCIPAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_SAMEASPRINCIPAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTANOPTION {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTANOPTION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTCLAIM {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTCLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTED {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTMOVE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTMOVE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTRELATIONTOMEMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTRELATIONTOMEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SIGNIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_SIGNIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SORT {
+            get {
+                return ResourceManager.GetString("_MOBILE_SORT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SPOUSEINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_SPOUSEINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMIT {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMIT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMITTEDDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMITTEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALADVANCED {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALADVANCED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALREMAININGESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALREMAININGESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKDELETEDIALOGTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKDELETEDIALOGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKNAME {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKNAME", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKS {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TAX1AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TAX1AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TAX2AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TAX2AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_TIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TINLABEL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TINLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TO {
+            get {
+                return ResourceManager.GetString("_MOBILE_TO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_INCIDENTAL_AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_INCIDENTAL_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_MEAL_AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_MEAL_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_MISC_ALLOWANCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_MISC_ALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALAMOUNTTOOLTIP {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALAMOUNTTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALAPPROVEDAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALAPPROVEDAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALCUSTOM {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALCUSTOM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALELIGIBLEAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALELIGIBLEAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALINCIDENTALAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALINCIDENTALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMEALAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMEALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMILEAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMISCALLOWANCES {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMISCALLOWANCES", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALPERSONALIZED {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALPERSONALIZED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALREQUESTEDAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALREQUESTEDAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALTRAVELDISTANCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALTRAVELDISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRANSACTIONDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRANSACTIONDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRAVEL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPDEPARTUREDATETITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPDEPARTUREDATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRUE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRUE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TYPE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TYPE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOAD_MULTIPAGE_RECEIPT {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOAD_MULTIPAGE_RECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOAD_SINGLEPAGE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOAD_SINGLEPAGE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOADDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOADDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATECAPTCHA {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATECAPTCHA", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE_MILEAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE_MILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONMESSAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONMESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VEHICLEINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_VEHICLEINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIEWEXPENSE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIEWEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIEWMOVEPROFILE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIEWMOVEPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WARNING {
+            get {
+                return ResourceManager.GetString("_MOBILE_WARNING", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WELCOMETOTSW {
+            get {
+                return ResourceManager.GetString("_MOBILE_WELCOMETOTSW", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WRITEACOMMENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_WRITEACOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_YES {
+            get {
+                return ResourceManager.GetString("_MOBILE_YES", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ACCEPTBTN {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ACCEPTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ANDROIDLINKTEXT {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ANDROIDLINKTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ANDROIDURL {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ANDROIDURL", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_CONSENTHEADER {
+            get {
+                return ResourceManager.GetString("ACCOUNT_CONSENTHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DECLINEBTN {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DECLINEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DECLINECONSENTDLG {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DECLINECONSENTDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DISCLAIMER {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DISCLAIMER", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_IOSLINKTEXT {
+            get {
+                return ResourceManager.GetString("ACCOUNT_IOSLINKTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_IOSURL {
+            get {
+                return ResourceManager.GetString("ACCOUNT_IOSURL", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_NEEDHELP {
+            get {
+                return ResourceManager.GetString("ACCOUNT_NEEDHELP", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_PRIVPOLICY {
+            get {
+                return ResourceManager.GetString("ACCOUNT_PRIVPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_SERVERREQUESTERROR {
+            get {
+                return ResourceManager.GetString("ACCOUNT_SERVERREQUESTERROR", resourceCulture);
+            }
+        }
+        
+        internal static string ADD_NEW_PHONE_NUMBER {
+            get {
+                return ResourceManager.GetString("ADD_NEW_PHONE_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string ADDRESS_LETTER_TERMISSION {
+            get {
+                return ResourceManager.GetString("ADDRESS_LETTER_TERMISSION", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ADDUSERBTN {
+            get {
+                return ResourceManager.GetString("ADMIN_ADDUSERBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ALL {
+            get {
+                return ResourceManager.GetString("ADMIN_ALL", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_DISABLED {
+            get {
+                return ResourceManager.GetString("ADMIN_DISABLED", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_EMAILCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_EMAILCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ENABLED {
+            get {
+                return ResourceManager.GetString("ADMIN_ENABLED", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_NAMECOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_NAMECOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ROLESCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_ROLESCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_SEARCHBTN {
+            get {
+                return ResourceManager.GetString("ADMIN_SEARCHBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_STATUSCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_STATUSCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCE_BALANCE {
+            get {
+                return ResourceManager.GetString("ADVANCE_BALANCE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADDCATEGORYBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADDCATEGORYBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADDDOCSBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADDDOCSBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADVANCEDETAILS {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADVANCEDETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADVSUBMITDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADVSUBMITDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ALLST {
+            get {
+                return ResourceManager.GetString("ADVANCES_ALLST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_APPROVEDST {
+            get {
+                return ResourceManager.GetString("ADVANCES_APPROVEDST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNESTIMATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNFUNDING {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNFUNDING", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CANCELBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNACTIONS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNACTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNAPPRAMOUNT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNAPPRAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNAPPROVCOMMENT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNAPPROVCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCOMMENT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCREATEDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNPROCDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNPROCDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNREQAMOUNT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNREQAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNSUBMITDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNSUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COMMENTS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COMMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COMMENTSREQUIRED {
+            get {
+                return ResourceManager.GetString("ADVANCES_COMMENTSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CREATEDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CREATETITLE {
+            get {
+                return ResourceManager.GetString("ADVANCES_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DATEFROM {
+            get {
+                return ResourceManager.GetString("ADVANCES_DATEFROM", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DATETO {
+            get {
+                return ResourceManager.GetString("ADVANCES_DATETO", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DELETEADVANCEDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_DELETEADVANCEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DELETEBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCCOLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCCOLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCCOLUMNNAME {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCCOLUMNNAME", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCSSELECTED {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCSSELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCSUPLOADDESC {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCSUPLOADDESC", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFBIRTH {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFBIRTH", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFEXPENSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFSERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFSERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFSERVICETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFSERVICETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATES_OF_SERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATES_OF_SERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATESOFPAYMENTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATESOFPAYMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DELETEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DELETECLAIMDLG {
+            get {
+                return ResourceManager.GetString("CLAIMS_DELETECLAIMDLG", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPARTUREGREATERRETURN {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPARTUREGREATERRETURN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANT_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANT_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTS_SELECTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTS_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DESTINATIONLOCATIONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_DESTINATIONLOCATIONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DINNERLOCATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_DINNERLOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DRAFTSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_DRAFTSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DRAFTST {
+            get {
+                return ResourceManager.GetString("CLAIMS_DRAFTST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DYNAMICFIELDSLOADING {
+            get {
+                return ResourceManager.GetString("CLAIMS_DYNAMICFIELDSLOADING", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITCLAIM {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITCLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITPROFILE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ENTERNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_ENTERNAME", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ERROR_MESSAGE_FIELD_REQUIRED {
+            get {
+                return ResourceManager.GetString("CLAIMS_ERROR_MESSAGE_FIELD_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSARRIVAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSARRIVAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSDEPARTURE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSDEPARTURE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSESHEADER {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSESHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXTENDEDHHTLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXTENDEDHHTLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_FOREXFEESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_FOREXFEESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_FROM {
+            get {
+                return ResourceManager.GetString("CLAIMS_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_GENERALCOMMENTSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_GENERALCOMMENTSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_GOONHHT {
+            get {
+                return ResourceManager.GetString("CLAIMS_GOONHHT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HAVINGQUESTIONS {
+            get {
+                return ResourceManager.GetString("CLAIMS_HAVINGQUESTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HGEREPORTINFO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HGEREPORTINFO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTAFTERCOSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTAFTERCOSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTOVERVIEWINFO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTOVERVIEWINFO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTOVERVIEWTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTOVERVIEWTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_BENEFIT_NOT_ZERO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_BENEFIT_NOT_ZERO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_CHECKBOX_LABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_CHECKBOX_LABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_ENTITLED {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_ENTITLED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_MAX_BENEFIT_VALIDATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_MAX_BENEFIT_VALIDATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOWTRAVELLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOWTRAVELLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HP_PURCHASER {
+            get {
+                return ResourceManager.GetString("CLAIMS_HP_PURCHASER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HVAC_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HVAC_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HYDROTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HYDROTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_IFTOWTRAILERTOOLTIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_IFTOWTRAILERTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INCIDENTALAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_INCIDENTALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INCIDENTALS {
+            get {
+                return ResourceManager.GetString("CLAIMS_INCIDENTALS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INVALID {
+            get {
+                return ResourceManager.GetString("CLAIMS_INVALID", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INVALIDEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_INVALIDEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_KNOWLEDGECENTER {
+            get {
+                return ResourceManager.GetString("CLAIMS_KNOWLEDGECENTER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LAUNCHLOCATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_LAUNCHLOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LEAVEHHTLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_LEAVEHHTLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOCATIONOFSERVICETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOCATIONOFSERVICETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOCATIONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOCATIONTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LODGINGSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LODGINGSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LODGINGTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LODGINGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOSTRECEIPT {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOSTRECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MAXDEPENDANTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_MAXDEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("CLAIMS_MAXLENGTH255", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEAL_ALLOWANCES {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEAL_ALLOWANCES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALRATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALRATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCESINSTR {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCESINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCESSECTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCESSECTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSNORTHAMERICAINFOA {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSNORTHAMERICAINFOA", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSNORTHAMERICAINFOB {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSNORTHAMERICAINFOB", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSYESNOLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSYESNOLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEDICALTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEDICALTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEMBER {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MILEAGE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MILEAGERATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MILEAGERATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MIS_TEXT {
+            get {
+                return ResourceManager.GetString("CLAIMS_MIS_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MISCALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MISCALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MODETRAVELLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_MODETRAVELLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MYRELOPOLICY {
+            get {
+                return ResourceManager.GetString("CLAIMS_MYRELOPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NEW_PROVINCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_NEW_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NEW_TICKET {
+            get {
+                return ResourceManager.GetString("CLAIMS_NEW_TICKET", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NO_INTERNATION_SUPPORT {
+            get {
+                return ResourceManager.GetString("CLAIMS_NO_INTERNATION_SUPPORT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NOBUTTON {
+            get {
+                return ResourceManager.GetString("CLAIMS_NOBUTTON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NONE {
+            get {
+                return ResourceManager.GetString("CLAIMS_NONE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NOTAPPROVEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_NOTAPPROVEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OF {
+            get {
+                return ResourceManager.GetString("CLAIMS_OF", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ONSITEDISTANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ONSITEDISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ORIGINLOCATIONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_ORIGINLOCATIONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TO_FROM_CARRIER {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TO_FROM_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TRAN_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TRAN_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEA {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEA", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEB {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEB", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEC {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEC", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLED {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PARTIALLY_APPROVED_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_PARTIALLY_APPROVED_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PERSON {
+            get {
+                return ResourceManager.GetString("CLAIMS_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER {
+            get {
+                return ResourceManager.GetString("CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PET_SHIPPING_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PET_SHIPPING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PHONETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PHONETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMV {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMV", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMV_PROMILESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMV_PROMILESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMVP_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMVP_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMVPASSENGER {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMVPASSENGER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PRIVATELODGING {
+            get {
+                return ResourceManager.GetString("CLAIMS_PRIVATELODGING", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PUBLIC_TRANS_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PUBLIC_TRANS_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PUBLICTRANSPORTATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_PUBLICTRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSAPPRAISAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSAPPRAISAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECENTTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECENTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECONCILEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECONCILEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REI_CONFIRMATION_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REI_CONFIRMATION_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP_DEPENDANT {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP_DEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP_SPOUSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP_SPOUSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELOCATING_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELOCATING_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTAL_CAR_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTAL_CAR_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTALCAR {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTALCAR", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTALTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTALTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTDOWNLOADERRORBODY {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTDOWNLOADERRORBODY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTDOWNLOADERRORTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTDOWNLOADERRORTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTNOTIFICATIONBODY {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTNOTIFICATIONBODY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTNOTIFICATIONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTNOTIFICATIONTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REQSUBMITMSG {
+            get {
+                return ResourceManager.GetString("CLAIMS_REQSUBMITMSG", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REQUESTEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_REQUESTEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RETURN_EARLY_FROM_TRIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_RETURN_EARLY_FROM_TRIP", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RETURNEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_RETURNEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REVIEWEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REVIEWEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REVIEWEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_REVIEWEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RTLTS_FORM_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CLAIMS_RTLTS_FORM_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RV_LODGING_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RV_LODGING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SAVEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCATEGORY {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCLAIMSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCLAIMSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCLAIMTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCLAIMTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTEXPENSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTEXPENSEORMEALS {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTEXPENSEORMEALS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTVEHICLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTVEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SKIPMILEAGEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SKIPMILEAGEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SPOUSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SPOUSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_START_DATE_LESS_THAN_END_DATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_START_DATE_LESS_THAN_END_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_STATUS {
+            get {
+                return ResourceManager.GetString("CLAIMS_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMIT_SUCCESS_MESSAGE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMIT_SUCCESS_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMIT_SUCCESS_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMIT_SUCCESS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDON_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDON_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDON_TIME_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDON_TIME_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUMMARYTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUMMARYTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXI_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXI_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXI_TO_FROM_CARRIER {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXI_TO_FROM_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXISERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXISERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXITITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXITITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TDRA_SUBMIT_DETAILS_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TDRA_SUBMIT_DETAILS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TEMPDUTYLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TEMPDUTYLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TO {
+            get {
+                return ResourceManager.GetString("CLAIMS_TO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to To the destination.
+        /// </summary>
+        internal static string CLAIMS_TO_DESTINATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_TO_DESTINATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to To/from carrier.
+        /// </summary>
+        internal static string CLAIMS_TO_FROM_CARRIER {
+            get {
+                return ResourceManager.GetString("CLAIMS_TO_FROM_CARRIER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total.
+        /// </summary>
+        internal static string CLAIMS_TOTAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TOTAL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total allowance.
+        /// </summary>
+        internal static string CLAIMS_TOTALALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TOTALALLOWANCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total.
+        /// </summary>
+        internal static string CLAIMS_TOTALLC {
+            get {
+                return ResourceManager.GetString("CLAIMS_TOTALLC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total travel distance.
+        /// </summary>
+        internal static string CLAIMS_TOTALTRAVELDISTANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TOTALTRAVELDISTANCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Transportation.
+        /// </summary>
+        internal static string CLAIMS_TRANSPORTATIONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRANSPORTATIONTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travel dates.
+        /// </summary>
+        internal static string CLAIMS_TRAVELDATES {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELDATES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travel dates.
+        /// </summary>
+        internal static string CLAIMS_TRAVELDATESLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELDATESLABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travel documents.
+        /// </summary>
+        internal static string CLAIMS_TRAVELDOCSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELDOCSTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to End date.
+        /// </summary>
+        internal static string CLAIMS_TRAVELENDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELENDLABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travelers.
+        /// </summary>
+        internal static string CLAIMS_TRAVELERS {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELERS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travel expense.
+        /// </summary>
+        internal static string CLAIMS_TRAVELEXPENSETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELEXPENSETITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travellers.
+        /// </summary>
+        internal static string CLAIMS_TRAVELLERSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELLERSTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start date.
+        /// </summary>
+        internal static string CLAIMS_TRAVELSTARTLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVELSTARTLABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Apply.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOAPPLY {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOAPPLY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOCANCEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOCANCEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dependent info.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFODEPENDENTINFOTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFODEPENDENTINFOTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Date of birth.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFODOB {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFODOB", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Female.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOFEMALE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOFEMALE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to First name.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOFIRSTNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOFIRSTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gender.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOGENDER {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOGENDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Info to spouse.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOINFOTOSPOUSELABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOINFOTOSPOUSELABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last name.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOLASTNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOLASTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Male.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOMALE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOMALE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Member info.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOMEMBERINFOTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOMEMBERINFOTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Middle name.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOMIDDLENAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOMIDDLENAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Care.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFORELATIONCARE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFORELATIONCARE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Child.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFORELATIONCHILD {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFORELATIONCHILD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Relation.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFORELATIONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFORELATIONLABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Relocate with spouse.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFORELOCATEWITHSPOUSELABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFORELOCATEWITHSPOUSELABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Service couple.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOSERVICECOUPLELABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOSERVICECOUPLELABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Spouse info.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOSPOUSEINFOTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOSPOUSEINFOTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Travel identification number.
+        /// </summary>
+        internal static string CLAIMS_TRAVINFOTIN {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRAVINFOTIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Posting.
+        /// </summary>
+        internal static string CLAIMS_TRIPDETAILSPOSTINGLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPDETAILSPOSTINGLABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Trip details.
+        /// </summary>
+        internal static string CLAIMS_TRIPDETAILSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPDETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add person.
+        /// </summary>
+        internal static string CLAIMS_TRIPPEOPLEADDBUTTONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPPEOPLEADDBUTTONTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to People subtitle.
+        /// </summary>
+        internal static string CLAIMS_TRIPPEOPLESUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPPEOPLESUBTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to People.
+        /// </summary>
+        internal static string CLAIMS_TRIPPEOPLETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPPEOPLETITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Questions.
+        /// </summary>
+        internal static string CLAIMS_TRIPQUESTIONSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TRIPQUESTIONSTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Submit.
+        /// </summary>
+        internal static string CLAIMS_UAT_SUBMIT_UNACCOMPANIED_BAGGAGE {
+            get {
+                return ResourceManager.GetString("CLAIMS_UAT_SUBMIT_UNACCOMPANIED_BAGGAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Uanccompanied baggage.
+        /// </summary>
+        internal static string CLAIMS_UNACCOMPANIED_BAGGAGE_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_UNACCOMPANIED_BAGGAGE_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Valid.
+        /// </summary>
+        internal static string CLAIMS_VALID {
+            get {
+                return ResourceManager.GetString("CLAIMS_VALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Place of registration.
+        /// </summary>
+        internal static string CLAIMS_VEHICLE_PLACE_OF_REGISTRATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_VEHICLE_PLACE_OF_REGISTRATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Province.
+        /// </summary>
+        internal static string CLAIMS_VEHICLEPROVINCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_VEHICLEPROVINCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Vehicle type.
+        /// </summary>
+        internal static string CLAIMS_VEHICLETYPE {
+            get {
+                return ResourceManager.GetString("CLAIMS_VEHICLETYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to YES.
+        /// </summary>
+        internal static string CLAIMS_YESBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_YESBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Yes.
+        /// </summary>
+        internal static string CLAIMS_YESBUTTON {
+            get {
+                return ResourceManager.GetString("CLAIMS_YESBUTTON", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clean date is required.
+        /// </summary>
+        internal static string CLEAN_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("CLEAN_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Admin.
+        /// </summary>
+        internal static string CLIENTMENU_ADMIN {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_ADMIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Agreements.
+        /// </summary>
+        internal static string CLIENTMENU_AGREEMENTS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_AGREEMENTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Analytics report.
+        /// </summary>
+        internal static string CLIENTMENU_ANALYTICSREPORT {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_ANALYTICSREPORT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Contact us.
+        /// </summary>
+        internal static string CLIENTMENU_CONTACTUS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_CONTACTUS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Documents / Downloads.
+        /// </summary>
+        internal static string CLIENTMENU_DOCUMENTS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_DOCUMENTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fact sheets.
+        /// </summary>
+        internal static string CLIENTMENU_FACTSHEETS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_FACTSHEETS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to FAQ.
+        /// </summary>
+        internal static string CLIENTMENU_FAQ {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_FAQ", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        internal static string CLIENTMENU_HELP {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hide panel.
+        /// </summary>
+        internal static string CLIENTMENU_HIDEPANEL {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_HIDEPANEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Knowledge centre.
+        /// </summary>
+        internal static string CLIENTMENU_KNOWLEDGECENTRE {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_KNOWLEDGECENTRE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Predefined report.
+        /// </summary>
+        internal static string CLIENTMENU_PREDEFREPORT {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_PREDEFREPORT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quick tips.
+        /// </summary>
+        internal static string CLIENTMENU_QUICKTIPS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_QUICKTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Relocations.
+        /// </summary>
+        internal static string CLIENTMENU_RELOCATIONS {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_RELOCATIONS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reporting.
+        /// </summary>
+        internal static string CLIENTMENU_REPORTING {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_REPORTING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User guide.
+        /// </summary>
+        internal static string CLIENTMENU_USERGUIDE {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_USERGUIDE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to VIP.
+        /// </summary>
+        internal static string CLIENTMENU_VIP {
+            get {
+                return ResourceManager.GetString("CLIENTMENU_VIP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string CLIENTUSER_CANCELBTN {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you want to exit the create dialog?.
+        /// </summary>
+        internal static string CLIENTUSER_CANCELCREATEDLG {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_CANCELCREATEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you want to exit the edit page?.
+        /// </summary>
+        internal static string CLIENTUSER_CANCELEDITDLG {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_CANCELEDITDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  Create date.
+        /// </summary>
+        internal static string CLIENTUSER_CREATEDATE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create client user.
+        /// </summary>
+        internal static string CLIENTUSER_CREATETITLE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update client user.
+        /// </summary>
+        internal static string CLIENTUSER_EDITTITLE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EDITTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email.
+        /// </summary>
+        internal static string CLIENTUSER_EMAIL {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirm email.
+        /// </summary>
+        internal static string CLIENTUSER_EMAILCONFIRM {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILCONFIRM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_EMAILCONFIRMREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILCONFIRMREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email already exists.
+        /// </summary>
+        internal static string CLIENTUSER_EMAILEXISTS {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILEXISTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email format is invalid.
+        /// </summary>
+        internal static string CLIENTUSER_EMAILINVALID {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILINVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_EMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The email address and confirmation email address do not match..
+        /// </summary>
+        internal static string CLIENTUSER_EMAILSNOTMATCH {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_EMAILSNOTMATCH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enabled.
+        /// </summary>
+        internal static string CLIENTUSER_ENABLED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_ENABLED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to First name.
+        /// </summary>
+        internal static string CLIENTUSER_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Language preference.
+        /// </summary>
+        internal static string CLIENTUSER_LANGPREF {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_LANGPREF", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose a language preference.
+        /// </summary>
+        internal static string CLIENTUSER_LANGPREFPLACEHOLDER {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_LANGPREFPLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_LANGPREFREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_LANGPREFREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last name.
+        /// </summary>
+        internal static string CLIENTUSER_LASTNAME {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_LASTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 30 characters maxlength.
+        /// </summary>
+        internal static string CLIENTUSER_MAXLENGTH30 {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_MAXLENGTH30", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 300 characters maxlength.
+        /// </summary>
+        internal static string CLIENTUSER_MAXLENGTH300 {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_MAXLENGTH300", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 50 characters maxlength.
+        /// </summary>
+        internal static string CLIENTUSER_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Request new verification code.
+        /// </summary>
+        internal static string CLIENTUSER_NEWVERIFCODEBTN {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_NEWVERIFCODEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string CLIENTUSER_OKBTN {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_OKBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Phone number.
+        /// </summary>
+        internal static string CLIENTUSER_PHONE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_PHONE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Extension.
+        /// </summary>
+        internal static string CLIENTUSER_PHONEEXT {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_PHONEEXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is required.
+        /// </summary>
+        internal static string CLIENTUSER_PHONEREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_PHONEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Resend temp password.
+        /// </summary>
+        internal static string CLIENTUSER_RESENDTEMPPASSBTN {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_RESENDTEMPPASSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you want to resend the temp password?.
+        /// </summary>
+        internal static string CLIENTUSER_RESENDTEMPPASSDLG {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_RESENDTEMPPASSDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Roles.
+        /// </summary>
+        internal static string CLIENTUSER_ROLES {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_ROLES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose roles.
+        /// </summary>
+        internal static string CLIENTUSER_ROLESPLACEHOLDER {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_ROLESPLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select role(s).
+        /// </summary>
+        internal static string CLIENTUSER_ROLESREQUIRED {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_ROLESREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Salutation.
+        /// </summary>
+        internal static string CLIENTUSER_SALUTATION {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_SALUTATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose a salutation.
+        /// </summary>
+        internal static string CLIENTUSER_SALUTATIONPLACEHOLDER {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_SALUTATIONPLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save.
+        /// </summary>
+        internal static string CLIENTUSER_SAVEBTN {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Verification code.
+        /// </summary>
+        internal static string CLIENTUSER_VERIFCODE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_VERIFCODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you want to exit the create page, Verification code link will expire once the you exit..
+        /// </summary>
+        internal static string CLIENTUSER_VERIFCODEDLG {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_VERIFCODEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to the last used link will expire.
+        /// </summary>
+        internal static string CLIENTUSER_VERIFCODEEXPIRE {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_VERIFCODEEXPIRE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you want to exit the edit page, Verification code link will expire once the you exit..
+        /// </summary>
+        internal static string CLIENTUSER_VERIFCODEEXPIREONEDIT {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_VERIFCODEEXPIREONEDIT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the button to generate the client user&apos;s password verification code.
+        ///.
+        /// </summary>
+        internal static string CLIENTUSER_VERIFCODEINSTR {
+            get {
+                return ResourceManager.GetString("CLIENTUSER_VERIFCODEINSTR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closed by TPSP.
+        /// </summary>
+        internal static string CLOSED_BY_TPSP {
+            get {
+                return ResourceManager.GetString("CLOSED_BY_TPSP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closing date origin.
+        /// </summary>
+        internal static string CLOSEING_DATE_ORIGIN {
+            get {
+                return ResourceManager.GetString("CLOSEING_DATE_ORIGIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closing date destination.
+        /// </summary>
+        internal static string CLOSING_DATE_DESTINATION {
+            get {
+                return ResourceManager.GetString("CLOSING_DATE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closing date purchase.
+        /// </summary>
+        internal static string CLOSING_DATE_PURCHASE {
+            get {
+                return ResourceManager.GetString("CLOSING_DATE_PURCHASE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closing date is required.
+        /// </summary>
+        internal static string CLOSING_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("CLOSING_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Closing date sale.
+        /// </summary>
+        internal static string CLOSING_DATE_SALE {
+            get {
+                return ResourceManager.GetString("CLOSING_DATE_SALE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Collapse all.
+        /// </summary>
+        internal static string COLLAPSE_ALL {
+            get {
+                return ResourceManager.GetString("COLLAPSE_ALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Collection antic appraisal.
+        /// </summary>
+        internal static string COLLECTION_ANTIC_APPRAISAL {
+            get {
+                return ResourceManager.GetString("COLLECTION_ANTIC_APPRAISAL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Collection antiques appraisal.
+        /// </summary>
+        internal static string COLLECTION_ANTIQUES_APPR {
+            get {
+                return ResourceManager.GetString("COLLECTION_ANTIQUES_APPR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Comments.
+        /// </summary>
+        internal static string COMMENTS {
+            get {
+                return ResourceManager.GetString("COMMENTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All.
+        /// </summary>
+        internal static string COMMON_ALL {
+            get {
+                return ResourceManager.GetString("COMMON_ALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search by date range.
+        /// </summary>
+        internal static string COMMON_DATEHINT {
+            get {
+                return ResourceManager.GetString("COMMON_DATEHINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search by subject or participant.
+        /// </summary>
+        internal static string COMMON_DROPDOWNFOLDERHINT {
+            get {
+                return ResourceManager.GetString("COMMON_DROPDOWNFOLDERHINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search by fund name or symbol.
+        /// </summary>
+        internal static string COMMON_DROPDOWNFUNDHINT {
+            get {
+                return ResourceManager.GetString("COMMON_DROPDOWNFUNDHINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search by keyword or phrase.
+        /// </summary>
+        internal static string COMMON_DROPDOWNHINT {
+            get {
+                return ResourceManager.GetString("COMMON_DROPDOWNHINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Are you sure you wish to exit this information?  Select Cancel to go back and save your information..
+        /// </summary>
+        internal static string COMMON_LEAVEPAGEWARNING {
+            get {
+                return ResourceManager.GetString("COMMON_LEAVEPAGEWARNING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Next.
+        /// </summary>
+        internal static string COMMON_NEXTBTN {
+            get {
+                return ResourceManager.GetString("COMMON_NEXTBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Previous.
+        /// </summary>
+        internal static string COMMON_PREVIOUSBTN {
+            get {
+                return ResourceManager.GetString("COMMON_PREVIOUSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Communication type.
+        /// </summary>
+        internal static string COMMUNICATION_TYPE {
+            get {
+                return ResourceManager.GetString("COMMUNICATION_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Completed.
+        /// </summary>
+        internal static string COMPLETED {
+            get {
+                return ResourceManager.GetString("COMPLETED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirmed.
+        /// </summary>
+        internal static string CONFIRMED {
+            get {
+                return ResourceManager.GetString("CONFIRMED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Contact method.
+        /// </summary>
+        internal static string CONTACT_METHOD {
+            get {
+                return ResourceManager.GetString("CONTACT_METHOD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Continue.
+        /// </summary>
+        internal static string CONTINUE {
+            get {
+                return ResourceManager.GetString("CONTINUE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All.
+        /// </summary>
+        internal static string CORRESPONDENCE_ALL {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_ALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Audio.
+        /// </summary>
+        internal static string CORRESPONDENCE_AUDIO {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_AUDIO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Chat.
+        /// </summary>
+        internal static string CORRESPONDENCE_CHAT {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_CHAT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Chat with.
+        /// </summary>
+        internal static string CORRESPONDENCE_CHATWITH {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_CHATWITH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email.
+        /// </summary>
+        internal static string CORRESPONDENCE_EMAIL {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_EMAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to From: {0}.
+        /// </summary>
+        internal static string CORRESPONDENCE_FROM {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_FROM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Participants.
+        /// </summary>
+        internal static string CORRESPONDENCE_PARTICIPANTS {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_PARTICIPANTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sent at.
+        /// </summary>
+        internal static string CORRESPONDENCE_SENTAT {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_SENTAT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Started at.
+        /// </summary>
+        internal static string CORRESPONDENCE_STARTEDAT {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_STARTEDAT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start time.
+        /// </summary>
+        internal static string CORRESPONDENCE_STARTTIME {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_STARTTIME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to To: {0}.
+        /// </summary>
+        internal static string CORRESPONDENCE_TO {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_TO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Video.
+        /// </summary>
+        internal static string CORRESPONDENCE_VIDEO {
+            get {
+                return ResourceManager.GetString("CORRESPONDENCE_VIDEO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cos red date.
+        /// </summary>
+        internal static string COS_RED_DATE {
+            get {
+                return ResourceManager.GetString("COS_RED_DATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cosrfd date is required.
+        /// </summary>
+        internal static string COSRFD_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("COSRFD_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cost of marketing.
+        /// </summary>
+        internal static string COST_OF_MARKETING {
+            get {
+                return ResourceManager.GetString("COST_OF_MARKETING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Canada.
+        /// </summary>
+        internal static string COUNTRY_CANADA {
+            get {
+                return ResourceManager.GetString("COUNTRY_CANADA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Country code.
+        /// </summary>
+        internal static string COUNTRY_CODE {
+            get {
+                return ResourceManager.GetString("COUNTRY_CODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Would you like to create a new planning session to save the updates to the case file?.
+        /// </summary>
+        internal static string CREATE_SESSION_DIALOG_MESSAGE {
+            get {
+                return ResourceManager.GetString("CREATE_SESSION_DIALOG_MESSAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All finances.
+        /// </summary>
+        internal static string DASHBOARD_ALLFINANCESBTN {
+            get {
+                return ResourceManager.GetString("DASHBOARD_ALLFINANCESBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All knowledge centre.
+        /// </summary>
+        internal static string DASHBOARD_ALLKNOWLEDGECENTREBTN {
+            get {
+                return ResourceManager.GetString("DASHBOARD_ALLKNOWLEDGECENTREBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All tasks.
+        /// </summary>
+        internal static string DASHBOARD_ALLTASKSBTN {
+            get {
+                return ResourceManager.GetString("DASHBOARD_ALLTASKSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Co-browsing.
+        /// </summary>
+        internal static string DASHBOARD_COBROWSING {
+            get {
+                return ResourceManager.GetString("DASHBOARD_COBROWSING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom funding.
+        /// </summary>
+        internal static string DASHBOARD_CUSTOMFUNDING {
+            get {
+                return ResourceManager.GetString("DASHBOARD_CUSTOMFUNDING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Destination.
+        /// </summary>
+        internal static string DASHBOARD_DESTINATIONGROUP {
+            get {
+                return ResourceManager.GetString("DASHBOARD_DESTINATIONGROUP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dismiss.
+        /// </summary>
+        internal static string DASHBOARD_DISMISSBTN {
+            get {
+                return ResourceManager.GetString("DASHBOARD_DISMISSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Finances.
+        /// </summary>
+        internal static string DASHBOARD_FINANCESGROUP {
+            get {
+                return ResourceManager.GetString("DASHBOARD_FINANCESGROUP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Top 5.
+        /// </summary>
+        internal static string DASHBOARD_KC_TOP_FIVE {
+            get {
+                return ResourceManager.GetString("DASHBOARD_KC_TOP_FIVE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Knowledge centre.
+        /// </summary>
+        internal static string DASHBOARD_KNOWLEDGECENTRENGROUP {
+            get {
+                return ResourceManager.GetString("DASHBOARD_KNOWLEDGECENTRENGROUP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to More.
+        /// </summary>
+        internal static string DASHBOARD_MOREBTN {
+            get {
+                return ResourceManager.GetString("DASHBOARD_MOREBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Person funding.
+        /// </summary>
+        internal static string DASHBOARD_PERSONFUNDING {
+            get {
+                return ResourceManager.GetString("DASHBOARD_PERSONFUNDING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to What would you really like to do?.
+        /// </summary>
+        internal static string DASHBOARD_PLANNINGSESSIONBODY {
+            get {
+                return ResourceManager.GetString("DASHBOARD_PLANNINGSESSIONBODY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  Welcome back!.
+        /// </summary>
+        internal static string DASHBOARD_PLANNINGSESSIONTITLE {
+            get {
+                return ResourceManager.GetString("DASHBOARD_PLANNINGSESSIONTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tasks.
+        /// </summary>
+        internal static string DASHBOARD_TASKSGROUP {
+            get {
+                return ResourceManager.GetString("DASHBOARD_TASKSGROUP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total claimed.
+        /// </summary>
+        internal static string DASHBOARD_TOTALCLAIMED {
+            get {
+                return ResourceManager.GetString("DASHBOARD_TOTALCLAIMED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total estimate.
+        /// </summary>
+        internal static string DASHBOARD_TOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("DASHBOARD_TOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total loaded.
+        /// </summary>
+        internal static string DASHBOARD_TOTALLOADED {
+            get {
+                return ResourceManager.GetString("DASHBOARD_TOTALLOADED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Date for firm sale.
+        /// </summary>
+        internal static string DATE_FIRM_SALE {
+            get {
+                return ResourceManager.GetString("DATE_FIRM_SALE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Case File.
+        /// </summary>
+        internal static string DEFAULT_SESSION_CATEGORY {
+            get {
+                return ResourceManager.GetString("DEFAULT_SESSION_CATEGORY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Would you like to save the updates to the case file or create a new planning session?.
+        /// </summary>
+        internal static string DELETE_SESSION_DIALOG_MESSAGE {
+            get {
+                return ResourceManager.GetString("DELETE_SESSION_DIALOG_MESSAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dependent employees selected.
+        /// </summary>
+        internal static string DEPENDANTS_SELECTED {
+            get {
+                return ResourceManager.GetString("DEPENDANTS_SELECTED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Google Maps Platform rendered by the Android SDK.
+        /// </summary>
+        internal static string DESTINATION_GOOGLEMAPDISCLAIMER {
+            get {
+                return ResourceManager.GetString("DESTINATION_GOOGLEMAPDISCLAIMER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hospitals.
+        /// </summary>
+        internal static string DESTINATION_HOSPITALS {
+            get {
+                return ResourceManager.GetString("DESTINATION_HOSPITALS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Phone Number.
+        /// </summary>
+        internal static string DESTINATION_PHONE {
+            get {
+                return ResourceManager.GetString("DESTINATION_PHONE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rating.
+        /// </summary>
+        internal static string DESTINATION_RATING {
+            get {
+                return ResourceManager.GetString("DESTINATION_RATING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Restaurants.
+        /// </summary>
+        internal static string DESTINATION_RESTAURANTS {
+            get {
+                return ResourceManager.GetString("DESTINATION_RESTAURANTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Schools.
+        /// </summary>
+        internal static string DESTINATION_SCHOOLS {
+            get {
+                return ResourceManager.GetString("DESTINATION_SCHOOLS", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_ATTACH_FOLLOWING {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_ATTACH_FOLLOWING", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_ATTACHMENTS {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_ATTACHMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_ATTACHMENTS_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_ATTACHMENTS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_DOCUMENT_AGREEMENT {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_DOCUMENT_AGREEMENT", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_DOCUMENT_MORTGAGE_APPRAISAL {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_DOCUMENT_MORTGAGE_APPRAISAL", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_DOCUMENT_SALE_AGREEMENT {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_DOCUMENT_SALE_AGREEMENT", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_EQUITY_ASSISTANCE_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_EQUITY_ASSISTANCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_EXPENSE_DETAILS {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_EXPENSE_DETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_EXPENSES_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_EXPENSES_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_DESTINATION_ADDRESS {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_DESTINATION_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_DESTINATION_DETAILS {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_DESTINATION_DETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_LOT_SIZE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_LOT_SIZE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_OCCUPIED_PRINCIPAL_RESIDENCE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_OCCUPIED_PRINCIPAL_RESIDENCE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_POSTAL_ZIP_CODE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_POSTAL_ZIP_CODE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_PROVINCE_STATE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_PROVINCE_STATE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_GENERALINFO_PURCHASER_NAMES {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_GENERALINFO_PURCHASER_NAMES", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_HOME_EQUITY_ELIGIBILITY {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_HOME_EQUITY_ELIGIBILITY", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_JUSTIFICATION_DETAILS_REQUIREMENT {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_JUSTIFICATION_DETAILS_REQUIREMENT", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_LEGALFEE_DISBURSEMENT_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_LEGALFEE_DISBURSEMENT_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_PERCENTAGE_ERROR_MESSAGE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_PERCENTAGE_ERROR_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_SUMMARY_SUBTITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_SUMMARY_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_SUMMARY_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_SUMMARY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_SUPPORTING_DOCUMENTS_TEXT_1 {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_SUPPORTING_DOCUMENTS_TEXT_1", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_SUPPORTING_DOCUMENTS_TEXT_2 {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_SUPPORTING_DOCUMENTS_TEXT_2", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_PURCHASE_THIRD_PARTY_PROVIDER_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_PURCHASE_THIRD_PARTY_PROVIDER_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_SALE_DOCUMENT_HOME_APPRAISAL {
+            get {
+                return ResourceManager.GetString("HOME_SALE_DOCUMENT_HOME_APPRAISAL", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_SALE_ORIGIN_ADDRESS_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_SALE_ORIGIN_ADDRESS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_SALE_ORIGIN_DETAILS_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_SALE_ORIGIN_DETAILS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_SALE_SUMMARY_SUBTITLE {
+            get {
+                return ResourceManager.GetString("HOME_SALE_SUMMARY_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOME_SALE_SUMMARY_TITLE {
+            get {
+                return ResourceManager.GetString("HOME_SALE_SUMMARY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string HOMEPURCHASE_FINANCIALINT {
+            get {
+                return ResourceManager.GetString("HOMEPURCHASE_FINANCIALINT", resourceCulture);
+            }
+        }
+        
+        internal static string HOW_DID_TRAVEL_DESTINATION {
+            get {
+                return ResourceManager.GetString("HOW_DID_TRAVEL_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string HOW_DID_YOU_TRAVEL_BACK {
+            get {
+                return ResourceManager.GetString("HOW_DID_YOU_TRAVEL_BACK", resourceCulture);
+            }
+        }
+        
+        internal static string HOW_DID_YOU_TRAVEL_P_R_A {
+            get {
+                return ResourceManager.GetString("HOW_DID_YOU_TRAVEL_P_R_A", resourceCulture);
+            }
+        }
+        
+        internal static string HS_HOME_EQUITY_ASSISTANCE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_HOME_EQUITY_ASSISTANCE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_LAND_TITLES_CONVERSION_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_LAND_TITLES_CONVERSION_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_LEGAL_FEES_DISBURSEMENTS_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_LEGAL_FEES_DISBURSEMENTS_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_LEGAL_TAX_COURIER_SERVICE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_LEGAL_TAX_COURIER_SERVICE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_MARKETING_INCENTIVE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_MARKETING_INCENTIVE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_MORTGAGE_APPRAISAL_FEE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_MORTGAGE_APPRAISAL_FEE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_MORTGAGE_EARLY_REPAYMENT_PENALTY_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_MORTGAGE_EARLY_REPAYMENT_PENALTY_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_POWER__ATTORNEY_FEES_DISBURSEMENT_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_POWER__ATTORNEY_FEES_DISBURSEMENT_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_PRIVATE_SELLING_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_PRIVATE_SELLING_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HS_REAL_ESTATE_COMMISSIONS_RECEIPTS {
+            get {
+                return ResourceManager.GetString("HS_REAL_ESTATE_COMMISSIONS_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string HWNENABSKEMTOUST {
+            get {
+                return ResourceManager.GetString("HWNENABSKEMTOUST", resourceCulture);
+            }
+        }
+        
+        internal static string I_DID_NOT_PETS_SERVICE {
+            get {
+                return ResourceManager.GetString("I_DID_NOT_PETS_SERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string IAADJHOCQJIAULKV {
+            get {
+                return ResourceManager.GetString("IAADJHOCQJIAULKV", resourceCulture);
+            }
+        }
+        
+        internal static string IDGXIJBTXQYLLWNO {
+            get {
+                return ResourceManager.GetString("IDGXIJBTXQYLLWNO", resourceCulture);
+            }
+        }
+        
+        internal static string IF_YOU_HAVE_RECIVED_OFFER_PURCHASE {
+            get {
+                return ResourceManager.GetString("IF_YOU_HAVE_RECIVED_OFFER_PURCHASE", resourceCulture);
+            }
+        }
+        
+        internal static string IF_YOU_TRAVEL_DESTINATION_PRIOR_MOVE_DEPENDANTS {
+            get {
+                return ResourceManager.GetString("IF_YOU_TRAVEL_DESTINATION_PRIOR_MOVE_DEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string IF_YOU_TRAVEL_DESTINATION_PRIOR_SALE_ORIGIN_RESIDENCE {
+            get {
+                return ResourceManager.GetString("IF_YOU_TRAVEL_DESTINATION_PRIOR_SALE_ORIGIN_RESIDENCE", resourceCulture);
+            }
+        }
+        
+        internal static string IJXBKESGHHQWCBWD {
+            get {
+                return ResourceManager.GetString("IJXBKESGHHQWCBWD", resourceCulture);
+            }
+        }
+        
+        internal static string INCOMPLETE {
+            get {
+                return ResourceManager.GetString("INCOMPLETE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTION_BUILDING_STRUCTURAL_RECEIPTS {
+            get {
+                return ResourceManager.GetString("INSPECTION_BUILDING_STRUCTURAL_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_HOME_BUILDING_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_HOME_BUILDING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_HVAC_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_HVAC_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_PYRITE_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_PYRITE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_RADON_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_RADON_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_SEPTIC_SYSTEM_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_SEPTIC_SYSTEM_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_SPECIALIZED_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_SPECIALIZED_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_SUBTITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_SURVEY_LOCATION_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_SURVEY_LOCATION_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_TERMITE_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_TERMITE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_WATER_POTABILITY_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_WATER_POTABILITY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_WOOD_BASEMENT_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_WOOD_BASEMENT_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSPECTIONS_WOOD_ENERGY_TITLE {
+            get {
+                return ResourceManager.GetString("INSPECTIONS_WOOD_ENERGY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_BUILD_MOVE_TIMELINE {
+            get {
+                return ResourceManager.GetString("INSTR_BUILD_MOVE_TIMELINE", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_INCURED_EXPENSE {
+            get {
+                return ResourceManager.GetString("INSTR_INCURED_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_PAGE_ANY_ROOM_EXPENSES {
+            get {
+                return ResourceManager.GetString("INSTR_PAGE_ANY_ROOM_EXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_PAGE_FOR_ROOM_COST {
+            get {
+                return ResourceManager.GetString("INSTR_PAGE_FOR_ROOM_COST", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_SELECT_ALL_APPLY {
+            get {
+                return ResourceManager.GetString("INSTR_SELECT_ALL_APPLY", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_SELECT_DATE_TRAVELLER {
+            get {
+                return ResourceManager.GetString("INSTR_SELECT_DATE_TRAVELLER", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_THIS_RTA_CLAIM {
+            get {
+                return ResourceManager.GetString("INSTR_THIS_RTA_CLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_TWO_PAGE_COMMING_UP {
+            get {
+                return ResourceManager.GetString("INSTR_TWO_PAGE_COMMING_UP", resourceCulture);
+            }
+        }
+        
+        internal static string INSTR_WE_UNABLE {
+            get {
+                return ResourceManager.GetString("INSTR_WE_UNABLE", resourceCulture);
+            }
+        }
+        
+        internal static string INTENTION_DESTINATION {
+            get {
+                return ResourceManager.GetString("INTENTION_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string INTEREST_RATE_DESTINATION {
+            get {
+                return ResourceManager.GetString("INTEREST_RATE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string INTERIM_MEAL_LOGIN_MISCELLANEOUS {
+            get {
+                return ResourceManager.GetString("INTERIM_MEAL_LOGIN_MISCELLANEOUS", resourceCulture);
+            }
+        }
+        
+        internal static string IOS_LOGINDISCLAIMER {
+            get {
+                return ResourceManager.GetString("IOS_LOGINDISCLAIMER", resourceCulture);
+            }
+        }
+        
+        internal static string IS_THE_CROWN_CURRENTLY_PAYING {
+            get {
+                return ResourceManager.GetString("IS_THE_CROWN_CURRENTLY_PAYING", resourceCulture);
+            }
+        }
+        
+        internal static string IS_THIS_PROPERTY_COOWNED {
+            get {
+                return ResourceManager.GetString("IS_THIS_PROPERTY_COOWNED", resourceCulture);
+            }
+        }
+        
+        internal static string IS_YOUR_DESTINATION_HOME_FURNISHED {
+            get {
+                return ResourceManager.GetString("IS_YOUR_DESTINATION_HOME_FURNISHED", resourceCulture);
+            }
+        }
+        
+        internal static string IS_YOUR_ORIGIN_HOME_FURNISHED {
+            get {
+                return ResourceManager.GetString("IS_YOUR_ORIGIN_HOME_FURNISHED", resourceCulture);
+            }
+        }
+        
+        internal static string ISEFGEXSHFTYIOCW {
+            get {
+                return ResourceManager.GetString("ISEFGEXSHFTYIOCW", resourceCulture);
+            }
+        }
+        
+        internal static string ITEMIZE_INTREST_CHARGES {
+            get {
+                return ResourceManager.GetString("ITEMIZE_INTREST_CHARGES", resourceCulture);
+            }
+        }
+        
+        internal static string ITGLTOEKTSGUIYOB {
+            get {
+                return ResourceManager.GetString("ITGLTOEKTSGUIYOB", resourceCulture);
+            }
+        }
+        
+        internal static string IWROYEIUKXYYPYWA {
+            get {
+                return ResourceManager.GetString("IWROYEIUKXYYPYWA", resourceCulture);
+            }
+        }
+        
+        internal static string IWSNDGMFAIUKSXVC {
+            get {
+                return ResourceManager.GetString("IWSNDGMFAIUKSXVC", resourceCulture);
+            }
+        }
+        
+        internal static string JARXKRDGJNMFIQQG {
+            get {
+                return ResourceManager.GetString("JARXKRDGJNMFIQQG", resourceCulture);
+            }
+        }
+        
+        internal static string JBXBQLPHNUSVJOXG {
+            get {
+                return ResourceManager.GetString("JBXBQLPHNUSVJOXG", resourceCulture);
+            }
+        }
+        
+        internal static string JDMGMGKXOWVRADOH {
+            get {
+                return ResourceManager.GetString("JDMGMGKXOWVRADOH", resourceCulture);
+            }
+        }
+        
+        internal static string JKCSUOIRMTOFAJBD {
+            get {
+                return ResourceManager.GetString("JKCSUOIRMTOFAJBD", resourceCulture);
+            }
+        }
+        
+        internal static string JUSTIFICATION_DETAIL {
+            get {
+                return ResourceManager.GetString("JUSTIFICATION_DETAIL", resourceCulture);
+            }
+        }
+        
+        internal static string JXQJCGDQSMLPMLJY {
+            get {
+                return ResourceManager.GetString("JXQJCGDQSMLPMLJY", resourceCulture);
+            }
+        }
+        
+        internal static string JYIIEYCECBKVSELE {
+            get {
+                return ResourceManager.GetString("JYIIEYCECBKVSELE", resourceCulture);
+            }
+        }
+        
+        internal static string KC_AGREEMENTS {
+            get {
+                return ResourceManager.GetString("KC_AGREEMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string KC_ARTICLEHELPFUL {
+            get {
+                return ResourceManager.GetString("KC_ARTICLEHELPFUL", resourceCulture);
+            }
+        }
+        
+        internal static string KC_CANCELBTN {
+            get {
+                return ResourceManager.GetString("KC_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string KC_CATEGORYLABEL {
+            get {
+                return ResourceManager.GetString("KC_CATEGORYLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string KC_CONTACTUS {
+            get {
+                return ResourceManager.GetString("KC_CONTACTUS", resourceCulture);
+            }
+        }
+        
+        internal static string KC_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("KC_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string KC_DOWNLOAD {
+            get {
+                return ResourceManager.GetString("KC_DOWNLOAD", resourceCulture);
+            }
+        }
+        
+        internal static string KC_FEEDBACKHEADER {
+            get {
+                return ResourceManager.GetString("KC_FEEDBACKHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string KC_FEEDBACKTEXT {
+            get {
+                return ResourceManager.GetString("KC_FEEDBACKTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string KC_FILENAME {
+            get {
+                return ResourceManager.GetString("KC_FILENAME", resourceCulture);
+            }
+        }
+        
+        internal static string KC_HELPFULNOOPTION1 {
+            get {
+                return ResourceManager.GetString("KC_HELPFULNOOPTION1", resourceCulture);
+            }
+        }
+        
+        internal static string KC_HELPFULNOOPTION2 {
+            get {
+                return ResourceManager.GetString("KC_HELPFULNOOPTION2", resourceCulture);
+            }
+        }
+        
+        internal static string KC_HELPFULNOOPTION3 {
+            get {
+                return ResourceManager.GetString("KC_HELPFULNOOPTION3", resourceCulture);
+            }
+        }
+        
+        internal static string KC_HELPFULNOOPTION4 {
+            get {
+                return ResourceManager.GetString("KC_HELPFULNOOPTION4", resourceCulture);
+            }
+        }
+        
+        internal static string KC_HELPFULNOOPTION5 {
+            get {
+                return ResourceManager.GetString("KC_HELPFULNOOPTION5", resourceCulture);
+            }
+        }
+        
+        internal static string KC_NOBTN {
+            get {
+                return ResourceManager.GetString("KC_NOBTN", resourceCulture);
+            }
+        }
+        
+        internal static string KC_OTHERLABEL {
+            get {
+                return ResourceManager.GetString("KC_OTHERLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string KC_SEARCHLABEL {
+            get {
+                return ResourceManager.GetString("KC_SEARCHLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string KC_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("KC_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string KC_THANKSFEEDBACK {
+            get {
+                return ResourceManager.GetString("KC_THANKSFEEDBACK", resourceCulture);
+            }
+        }
+        
+        internal static string KC_YESBTN {
+            get {
+                return ResourceManager.GetString("KC_YESBTN", resourceCulture);
+            }
+        }
+        
+        internal static string KFAEYUKAQSXWNCXP {
+            get {
+                return ResourceManager.GetString("KFAEYUKAQSXWNCXP", resourceCulture);
+            }
+        }
+        
+        internal static string KJAASNBQNEKYBVQK {
+            get {
+                return ResourceManager.GetString("KJAASNBQNEKYBVQK", resourceCulture);
+            }
+        }
+        
+        internal static string KKLWOSOHDKUCODMK {
+            get {
+                return ResourceManager.GetString("KKLWOSOHDKUCODMK", resourceCulture);
+            }
+        }
+        
+        internal static string KLDRWRKWTJXYQVWM {
+            get {
+                return ResourceManager.GetString("KLDRWRKWTJXYQVWM", resourceCulture);
+            }
+        }
+        
+        internal static string KLQFCESXJEDCHRJY {
+            get {
+                return ResourceManager.GetString("KLQFCESXJEDCHRJY", resourceCulture);
+            }
+        }
+        
+        internal static string KPAKOWQGFKAVQLNW {
+            get {
+                return ResourceManager.GetString("KPAKOWQGFKAVQLNW", resourceCulture);
+            }
+        }
+        
+        internal static string KPPQHEUSDKCMCWBJ {
+            get {
+                return ResourceManager.GetString("KPPQHEUSDKCMCWBJ", resourceCulture);
+            }
+        }
+        
+        internal static string KVRRJWOVBYWQLUEY {
+            get {
+                return ResourceManager.GetString("KVRRJWOVBYWQLUEY", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_INTEREST_RATE {
+            get {
+                return ResourceManager.GetString("LABEL_INTEREST_RATE", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_INTEREST_RATE_EMPTY {
+            get {
+                return ResourceManager.GetString("LABEL_INTEREST_RATE_EMPTY", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_LOAN_PRINCIPAL {
+            get {
+                return ResourceManager.GetString("LABEL_LOAN_PRINCIPAL", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_POSTAL_ZIPCOE {
+            get {
+                return ResourceManager.GetString("LABEL_POSTAL_ZIPCOE", resourceCulture);
+            }
+        }
+        
+        internal static string LABOUR_ALTERING_LOCK {
+            get {
+                return ResourceManager.GetString("LABOUR_ALTERING_LOCK", resourceCulture);
+            }
+        }
+        
+        internal static string LABOUR_ALTERING_LOCKS_RECEIPTS {
+            get {
+                return ResourceManager.GetString("LABOUR_ALTERING_LOCKS_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string LAND_TRANSFER_RECEIPTS {
+            get {
+                return ResourceManager.GetString("LAND_TRANSFER_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string LANGUAGE_NAME {
+            get {
+                return ResourceManager.GetString("LANGUAGE_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string LEASE_LIABILITY_NOT {
+            get {
+                return ResourceManager.GetString("LEASE_LIABILITY_NOT", resourceCulture);
+            }
+        }
+        
+        internal static string LEAVE_DATE_MUST_NOT_ARRIVE_DATE {
+            get {
+                return ResourceManager.GetString("LEAVE_DATE_MUST_NOT_ARRIVE_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_ATTENDING_POWER_ATTORNEY_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_ATTENDING_POWER_ATTORNEY_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_ATTENDING_POWER_ATTORNEY_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_ATTENDING_POWER_ATTORNEY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_COURIER_SERVICE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_COURIER_SERVICE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_COURIER_SERVICE_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_COURIER_SERVICE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_DISBURSEMENT_RECEIPTS {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_DISBURSEMENT_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_DISBURSEMENTS_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_DISBURSEMENTS_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_DISBURSEMENTS_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_DISBURSEMENTS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_LAND_TRANSFER_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_LAND_TRANSFER_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_LAND_TRANSFER_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_LAND_TRANSFER_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_TITLE_INSURANCE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_TITLE_INSURANCE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_FEES_TITLE_INSURANCE_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_FEES_TITLE_INSURANCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_TAX_SUBTITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_TAX_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LEGAL_TAX_TITLE {
+            get {
+                return ResourceManager.GetString("LEGAL_TAX_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string LETTER_OF_COMPLAIENCE {
+            get {
+                return ResourceManager.GetString("LETTER_OF_COMPLAIENCE", resourceCulture);
+            }
+        }
+        
+        internal static string LIST_AGREEMENT_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("LIST_AGREEMENT_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LIST_AGREMENT_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("LIST_AGREMENT_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LIST_PRICE_REQUIRED {
+            get {
+                return ResourceManager.GetString("LIST_PRICE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LISTING_AGREEMENT_DATE {
+            get {
+                return ResourceManager.GetString("LISTING_AGREEMENT_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string LMVYSKQKADHRTFYP {
+            get {
+                return ResourceManager.GetString("LMVYSKQKADHRTFYP", resourceCulture);
+            }
+        }
+
+        internal static string LMWPUJDONPYMHHPU {
+            get {
+                return ResourceManager.GetString("LMWPUJDONPYMHHPU", resourceCulture);
+            }
+        }
+        
+        internal static string LNRDANBSTQHHDORT {
+            get {
+                return ResourceManager.GetString("LNRDANBSTQHHDORT", resourceCulture);
+            }
+        }
+        
+        internal static string LOAD_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("LOAD_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LOAN_AMOUNR {
+            get {
+                return ResourceManager.GetString("LOAN_AMOUNR", resourceCulture);
+            }
+        }
+        
+        internal static string LOCATION_HINT {
+            get {
+                return ResourceManager.GetString("LOCATION_HINT", resourceCulture);
+            }
+        }
+        
+        internal static string LOCATION_IS_REQUIRED {
+            get {
+                return ResourceManager.GetString("LOCATION_IS_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LOCATION_POSTING {
+            get {
+                return ResourceManager.GetString("LOCATION_POSTING", resourceCulture);
+            }
+        }
+        
+        internal static string LOCATION_SERVICE_PROVIDER {
+            get {
+                return ResourceManager.GetString("LOCATION_SERVICE_PROVIDER", resourceCulture);
+            }
+        }
+        
+        internal static string LOCATION_SERVICE_PROVIDER_REQUIRED {
+            get {
+                return ResourceManager.GetString("LOCATION_SERVICE_PROVIDER_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_BIOMETRICS {
+            get {
+                return ResourceManager.GetString("LOGIN_BIOMETRICS", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_EMAIL {
+            get {
+                return ResourceManager.GetString("LOGIN_EMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_EMAILISINVALID {
+            get {
+                return ResourceManager.GetString("LOGIN_EMAILISINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_EMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("LOGIN_EMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_FIRSTTIMHEADER {
+            get {
+                return ResourceManager.GetString("LOGIN_FIRSTTIMHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_FIRSTTIMTXT {
+            get {
+                return ResourceManager.GetString("LOGIN_FIRSTTIMTXT", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_FORGOTPASS {
+            get {
+                return ResourceManager.GetString("LOGIN_FORGOTPASS", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_LOGIN {
+            get {
+                return ResourceManager.GetString("LOGIN_LOGIN", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_PASSWORD {
+            get {
+                return ResourceManager.GetString("LOGIN_PASSWORD", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_REGISTER {
+            get {
+                return ResourceManager.GetString("LOGIN_REGISTER", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_REGISTEREDHEADER {
+            get {
+                return ResourceManager.GetString("LOGIN_REGISTEREDHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_REGISTEREDTXT {
+            get {
+                return ResourceManager.GetString("LOGIN_REGISTEREDTXT", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_REMEMEMAIL {
+            get {
+                return ResourceManager.GetString("LOGIN_REMEMEMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_SIGNIN {
+            get {
+                return ResourceManager.GetString("LOGIN_SIGNIN", resourceCulture);
+            }
+        }
+        
+        internal static string LOGIN_WELCOME {
+            get {
+                return ResourceManager.GetString("LOGIN_WELCOME", resourceCulture);
+            }
+        }
+        
+        internal static string LSUVNWGRXVCKWVSO {
+            get {
+                return ResourceManager.GetString("LSUVNWGRXVCKWVSO", resourceCulture);
+            }
+        }
+        
+        internal static string LVLUFHIPJFEYDPFB {
+            get {
+                return ResourceManager.GetString("LVLUFHIPJFEYDPFB", resourceCulture);
+            }
+        }
+        
+        internal static string LVWGAQRUIRYEXAEW {
+            get {
+                return ResourceManager.GetString("LVWGAQRUIRYEXAEW", resourceCulture);
+            }
+        }
+        
+        internal static string MCDMJIIJQUTOCYKG {
+            get {
+                return ResourceManager.GetString("MCDMJIIJQUTOCYKG", resourceCulture);
+            }
+        }
+        
+        internal static string MDIWBVHPWKXIDNGX {
+            get {
+                return ResourceManager.GetString("MDIWBVHPWKXIDNGX", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBER {
+            get {
+                return ResourceManager.GetString("MEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_CANCELBTN {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_CLOSEFILEBTN {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_CLOSEFILEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_LEAVEBTN {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_LEAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_LEAVEPAGEDLG {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_LEAVEPAGEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_NOTES {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_NOTES", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_OBSERVATIONS {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_OBSERVATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_SAVEBTN {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MEMBERFILE_TOPWARNING {
+            get {
+                return ResourceManager.GetString("MEMBERFILE_TOPWARNING", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_AGREEMENTS {
+            get {
+                return ResourceManager.GetString("MENU_AGREEMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_COMMUNICATIONS {
+            get {
+                return ResourceManager.GetString("MENU_COMMUNICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_CONTACTUS {
+            get {
+                return ResourceManager.GetString("MENU_CONTACTUS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_CORRESPONDENCE {
+            get {
+                return ResourceManager.GetString("MENU_CORRESPONDENCE", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_DASHBOARD {
+            get {
+                return ResourceManager.GetString("MENU_DASHBOARD", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_DESTINATION {
+            get {
+                return ResourceManager.GetString("MENU_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_DOCUMENTS {
+            get {
+                return ResourceManager.GetString("MENU_DOCUMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_FACTSHEETS {
+            get {
+                return ResourceManager.GetString("MENU_FACTSHEETS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_FAQ {
+            get {
+                return ResourceManager.GetString("MENU_FAQ", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_FINANCES {
+            get {
+                return ResourceManager.GetString("MENU_FINANCES", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_HELP {
+            get {
+                return ResourceManager.GetString("MENU_HELP", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_HIDEPANEL {
+            get {
+                return ResourceManager.GetString("MENU_HIDEPANEL", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_KNOWLEDGECENTRE {
+            get {
+                return ResourceManager.GetString("MENU_KNOWLEDGECENTRE", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_MOBILEAPP {
+            get {
+                return ResourceManager.GetString("MENU_MOBILEAPP", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_MOVEPLANNER {
+            get {
+                return ResourceManager.GetString("MENU_MOVEPLANNER", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_NOTIFICATIONS {
+            get {
+                return ResourceManager.GetString("MENU_NOTIFICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_QUICKTIPS {
+            get {
+                return ResourceManager.GetString("MENU_QUICKTIPS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_RECORDINGS {
+            get {
+                return ResourceManager.GetString("MENU_RECORDINGS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_RELOCATIONPOLICY {
+            get {
+                return ResourceManager.GetString("MENU_RELOCATIONPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_SUPPLIERS {
+            get {
+                return ResourceManager.GetString("MENU_SUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_TASKS {
+            get {
+                return ResourceManager.GetString("MENU_TASKS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_TRIPS {
+            get {
+                return ResourceManager.GetString("MENU_TRIPS", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_USERGUIDE {
+            get {
+                return ResourceManager.GetString("MENU_USERGUIDE", resourceCulture);
+            }
+        }
+        
+        internal static string MENU_VIP {
+            get {
+                return ResourceManager.GetString("MENU_VIP", resourceCulture);
+            }
+        }
+        
+        internal static string MENUFOOTER_COPYRIGHT {
+            get {
+                return ResourceManager.GetString("MENUFOOTER_COPYRIGHT", resourceCulture);
+            }
+        }
+        
+        internal static string MENUFOOTER_PRIVACY {
+            get {
+                return ResourceManager.GetString("MENUFOOTER_PRIVACY", resourceCulture);
+            }
+        }
+        
+        internal static string MINIMUM_DISTANCE_MESSAGE {
+            get {
+                return ResourceManager.GetString("MINIMUM_DISTANCE_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MISCELLANEOUS_EXPENSE_TITLE {
+            get {
+                return ResourceManager.GetString("MISCELLANEOUS_EXPENSE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MISSING_BANK_INFORMATION_MESSAGE {
+            get {
+                return ResourceManager.GetString("MISSING_BANK_INFORMATION_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ABOUT_VERSION {
+            get {
+                return ResourceManager.GetString("MOBILE_ABOUT_VERSION", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ADVANCES_CREATEDATE {
+            get {
+                return ResourceManager.GetString("MOBILE_ADVANCES_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ADVANCES_RELOARDLOADHISTORY {
+            get {
+                return ResourceManager.GetString("MOBILE_ADVANCES_RELOARDLOADHISTORY", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ADVANCESCANNOTSUBMIT {
+            get {
+                return ResourceManager.GetString("MOBILE_ADVANCESCANNOTSUBMIT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ADVANCESVALIDATIONERROR {
+            get {
+                return ResourceManager.GetString("MOBILE_ADVANCESVALIDATIONERROR", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ANDROID_DISCLAIMER {
+            get {
+                return ResourceManager.GetString("MOBILE_ANDROID_DISCLAIMER", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CLAIM_ALLOWANCE {
+            get {
+                return ResourceManager.GetString("MOBILE_CLAIM_ALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CLAIMS_KILOMETRERATESLOOKUP {
+            get {
+                return ResourceManager.GetString("MOBILE_CLAIMS_KILOMETRERATESLOOKUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CLAIMS_MEALANDIMRATESLOOKUP {
+            get {
+                return ResourceManager.GetString("MOBILE_CLAIMS_MEALANDIMRATESLOOKUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CLAIMS_MILEAGE {
+            get {
+                return ResourceManager.GetString("MOBILE_CLAIMS_MILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CLAIMS_SUBMITTEDDATE {
+            get {
+                return ResourceManager.GetString("MOBILE_CLAIMS_SUBMITTEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_COMMUNICATIONPARTISIPATIONS {
+            get {
+                return ResourceManager.GetString("MOBILE_COMMUNICATIONPARTISIPATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_CUSTOMFUNDING {
+            get {
+                return ResourceManager.GetString("MOBILE_CUSTOMFUNDING", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DASHBOARD_KNOWLEDGECENTREGROUP {
+            get {
+                return ResourceManager.GetString("MOBILE_DASHBOARD_KNOWLEDGECENTREGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DASHBOARD_TASKGROUP {
+            get {
+                return ResourceManager.GetString("MOBILE_DASHBOARD_TASKGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DOCUMENT_UPLOADED {
+            get {
+                return ResourceManager.GetString("MOBILE_DOCUMENT_UPLOADED", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DOCUMENTS_TITLE {
+            get {
+                return ResourceManager.GetString("MOBILE_DOCUMENTS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DOWNLOADERROR {
+            get {
+                return ResourceManager.GetString("MOBILE_DOWNLOADERROR", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_DOWNLOADSTARTED {
+            get {
+                return ResourceManager.GetString("MOBILE_DOWNLOADSTARTED", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_ERROR {
+            get {
+                return ResourceManager.GetString("MOBILE_ERROR", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_EXPENSES_NORECEIPTSFOUNDDLG {
+            get {
+                return ResourceManager.GetString("MOBILE_EXPENSES_NORECEIPTSFOUNDDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_EXPENSES_SELECTCLAIMREQUIRED {
+            get {
+                return ResourceManager.GetString("MOBILE_EXPENSES_SELECTCLAIMREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_FINANCES_SORT_A_Z {
+            get {
+                return ResourceManager.GetString("MOBILE_FINANCES_SORT_A_Z", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_FINANCES_SORT_Z_A {
+            get {
+                return ResourceManager.GetString("MOBILE_FINANCES_SORT_Z_A", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_FINANCESGROUP {
+            get {
+                return ResourceManager.GetString("MOBILE_FINANCESGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_KCCANNOTDISPLAY {
+            get {
+                return ResourceManager.GetString("MOBILE_KCCANNOTDISPLAY", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LENGTHMORETHAN200 {
+            get {
+                return ResourceManager.GetString("MOBILE_LENGTHMORETHAN200", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LOGIN_CANCELANDSTARTFORGOTPASSWORD {
+            get {
+                return ResourceManager.GetString("MOBILE_LOGIN_CANCELANDSTARTFORGOTPASSWORD", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LOGIN_CHECKYOURSPAM {
+            get {
+                return ResourceManager.GetString("MOBILE_LOGIN_CHECKYOURSPAM", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LOGIN_CONFIRMATIONCODE {
+            get {
+                return ResourceManager.GetString("MOBILE_LOGIN_CONFIRMATIONCODE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LOGIN_DIDNGETTHEEMAIL {
+            get {
+                return ResourceManager.GetString("MOBILE_LOGIN_DIDNGETTHEEMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_LOGIN_EMAILADDRESS {
+            get {
+                return ResourceManager.GetString("MOBILE_LOGIN_EMAILADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_MOVEPROFILE_DEPENDANTS_INFO {
+            get {
+                return ResourceManager.GetString("MOBILE_MOVEPROFILE_DEPENDANTS_INFO", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_MOVEPROFILE_VERBIAGE {
+            get {
+                return ResourceManager.GetString("MOBILE_MOVEPROFILE_VERBIAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_MYBUDGET_RELOCARDVERBIAGE {
+            get {
+                return ResourceManager.GetString("MOBILE_MYBUDGET_RELOCARDVERBIAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_MYBUDGET_TOTALLOADEDTO {
+            get {
+                return ResourceManager.GetString("MOBILE_MYBUDGET_TOTALLOADEDTO", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_MYBUDGETTOTALLOADEDTORELOCARD {
+            get {
+                return ResourceManager.GetString("MOBILE_MYBUDGETTOTALLOADEDTORELOCARD", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PERSONFUNDING {
+            get {
+                return ResourceManager.GetString("MOBILE_PERSONFUNDING", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PRA_SAVEDRAFT {
+            get {
+                return ResourceManager.GetString("MOBILE_PRA_SAVEDRAFT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PRASUBMITVIDEO_FILENAME {
+            get {
+                return ResourceManager.GetString("MOBILE_PRASUBMITVIDEO_FILENAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PRAVALIDATION_PERCENTLIMIT {
+            get {
+                return ResourceManager.GetString("MOBILE_PRAVALIDATION_PERCENTLIMIT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PREFDEPTIME {
+            get {
+                return ResourceManager.GetString("MOBILE_PREFDEPTIME", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PREFERRED_LANGUAGE {
+            get {
+                return ResourceManager.GetString("MOBILE_PREFERRED_LANGUAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_PREFRETURNTIME {
+            get {
+                return ResourceManager.GetString("MOBILE_PREFRETURNTIME", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("MOBILE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_RECEIPTS_CANCEL {
+            get {
+                return ResourceManager.GetString("MOBILE_RECEIPTS_CANCEL", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_RECEIPTS_SELECT {
+            get {
+                return ResourceManager.GetString("MOBILE_RECEIPTS_SELECT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_RECEIPTS_TITLE {
+            get {
+                return ResourceManager.GetString("MOBILE_RECEIPTS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_RECOUNT {
+            get {
+                return ResourceManager.GetString("MOBILE_RECOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_SEEALL {
+            get {
+                return ResourceManager.GetString("MOBILE_SEEALL", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_SPECINSTRUCTIONS {
+            get {
+                return ResourceManager.GetString("MOBILE_SPECINSTRUCTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_SUPPLIER_MY {
+            get {
+                return ResourceManager.GetString("MOBILE_SUPPLIER_MY", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_SUPPLIER_PARTICIPATING {
+            get {
+                return ResourceManager.GetString("MOBILE_SUPPLIER_PARTICIPATING", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDEPARTCITY {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDEPARTCITY", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDEPARTDATE {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDEPARTDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDESIREDAIRPORT {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDESIREDAIRPORT", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDESIREDAIRPORT_DESTINATION {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDESIREDAIRPORT_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDESIREDAIRPORTLENGTH {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDESIREDAIRPORTLENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPDESTCITY {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPDESTCITY", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPMODEOFTRAVEL {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPMODEOFTRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPPREFDEPARTTIME {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPPREFDEPARTTIME", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPPREFRETURNTIME {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPPREFRETURNTIME", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPRETURNDATE {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPRETURNDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPSDEPENDANTSINFORMATION {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPSDEPENDANTSINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPSSELECTDEPENDANTS {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPSSELECTDEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string MOBILE_TRIPSUBMITDATE {
+            get {
+                return ResourceManager.GetString("MOBILE_TRIPSUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MODE_OF_TRANS_OFFSITE {
+            get {
+                return ResourceManager.GetString("MODE_OF_TRANS_OFFSITE", resourceCulture);
+            }
+        }
+        
+        internal static string MONTHLY_RENT_INTERNATIONAL {
+            get {
+                return ResourceManager.GetString("MONTHLY_RENT_INTERNATIONAL", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_DEFAULT_INSUEANCE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("MORTGAGE_DEFAULT_INSUEANCE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_APPRAISAL_FEE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_APPRAISAL_FEE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_APPRAISAL_FEE_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_APPRAISAL_FEE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_BRIDGE_FINANCING_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_BRIDGE_FINANCING_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_BRIDGE_FINANCING_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_BRIDGE_FINANCING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_DEFAULT_INSURANCE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_DEFAULT_INSURANCE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_DISCHARGE_FEES_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_DISCHARGE_FEES_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_DISCHARGE_FEES_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_DISCHARGE_FEES_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_EQUITY_ASSISTANCE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_EQUITY_ASSISTANCE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_EQUITY_ASSISTANCE_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_EQUITY_ASSISTANCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_SHORT_TERM_LOAN_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_SHORT_TERM_LOAN_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_SHORT_TERM_LOAN_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_SHORT_TERM_LOAN_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_SUBTITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_FINANCING_TITLE {
+            get {
+                return ResourceManager.GetString("MORTGAGE_FINANCING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_INTEREST_RATE_DIFF_RECEIPTS {
+            get {
+                return ResourceManager.GetString("MORTGAGE_INTEREST_RATE_DIFF_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string MORTGAGE_PRINCIPAL {
+            get {
+                return ResourceManager.GetString("MORTGAGE_PRINCIPAL", resourceCulture);
+            }
+        }
+        
+        internal static string MOVE_REGISTRATION_REQUEST_ERROR_BODY {
+            get {
+                return ResourceManager.GetString("MOVE_REGISTRATION_REQUEST_ERROR_BODY", resourceCulture);
+            }
+        }
+        
+        internal static string MOVE_REGISTRATION_REQUEST_ERROR_TITLE {
+            get {
+                return ResourceManager.GetString("MOVE_REGISTRATION_REQUEST_ERROR_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_ADDMOVE {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_ADDMOVE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_ADDMOVEHEADER {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_ADDMOVEHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_CANCELBTN {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_COSDATE {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_COSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_COSDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_COSDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_FIRSTNAMELENGTH {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_FIRSTNAMELENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_LASTNAME {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_LASTNAMELENGTH {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAMELENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVEPROFILE {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVEPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVETO {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVETO", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_REFNUMBER {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_REFNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDDEPENDANTBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDDEPENDANTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDRESS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDRESSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDRESSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDVEHICLEBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDVEHICLEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_APPRAISEDVALUE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_APPRAISEDVALUE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_APPRAISEDVALUETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_APPRAISEDVALUETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_BASICINFOTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_BASICINFOTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CANCELBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CITY {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CITY", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CITYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CITYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CLOSEDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CLOSEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CLOSEDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CLOSEDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_COUNTRY {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_COUNTRY", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_COUNTRYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_COUNTRYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTRELATION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTRELATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTRELATIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTRELATIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPRELOCATING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPRELOCATING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTADDRESS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTDESCRIPTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTDESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTDESCRIPTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTDESCRIPTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINATION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINATIONGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINATIONGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DISCLOSURECONSENT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DISCLOSURECONSENT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DOB {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DOB", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_EDITBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FAMILYDETAILTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FAMILYDETAILTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDCALCCHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDCALCCHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDESTCALCCHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDESTCALCCHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDESTSAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDESTSAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDSAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDSAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDERFEMALE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDERFEMALE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDERMALE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDERMALE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HAVEDEPENDANT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HAVEDEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNERINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNERINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNERORRENTER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNERORRENTER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEPHONE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEPHONE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INTENTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INTENTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INTNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INTNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISCOOWNED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISCOOWNED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISCORENTED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISCORENTED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISFIRSTMOVE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISFIRSTMOVE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISINCOMEPRODUCING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISINCOMEPRODUCING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISINCOMEPRODUCING2 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISINCOMEPRODUCING2", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LASTNAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGDATETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGDATETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGEXPIRYDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGEXPIRYDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGEXPIRYDATETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGEXPIRYDATETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTPRICETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTPRICETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOCATEDINTHIRDLOC {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOCATEDINTHIRDLOC", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOCATIONLTSGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOCATIONLTSGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LONGTERMSTORAGE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LONGTERMSTORAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOTSIZEOVER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOTSIZEOVER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAILINDADDRINSTR {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAILINDADDRINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAILINGADDRESSGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAILINGADDRESSGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAKEMODELREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAKEMODELREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MARITALSTATUS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MARITALSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MARITALSTATUSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MARITALSTATUSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH1000 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH1000", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH20 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH20", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH255", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH30 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH30", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH40 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH40", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH500 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH500", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE20 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE20", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE50 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE50", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE99 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE99", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MEMBERINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MEMBERINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MIDDLENAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MIDDLENAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MINVALUE1 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MINVALUE1", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MISCELLTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MISCELLTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOBILEPHONE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOBILEPHONE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MONTHRENT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MONTHRENT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MONTHRENTREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MONTHRENTREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVEDETAILTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVEDETAILTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPECHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPECHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPESAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPESAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NOLBL {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NOLBL", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NONNEGATIVE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NONNEGATIVE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBERACRES {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBERACRES", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBERACRESREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBERACRESREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OCCUPIEDPERC {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OCCUPIEDPERC", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OCCUPIEDPERCREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OCCUPIEDPERCREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OKBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGIN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OWNEDANDSOLDPROP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OWNEDANDSOLDPROP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCCOWNED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCCOWNED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCCOWNEDREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCCOWNEDREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCENTAGE100 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCENTAGE100", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTRAVELMETHOD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTRAVELMETHOD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTYPE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTYPE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTYPETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTYPETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PHONEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PHONEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_POSTALCODE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_POSTALCODE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_POSTALCODEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_POSTALCODEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PRINCIPALRESIDENCEGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PRINCIPALRESIDENCEGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCEOTHERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCEOTHERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PURCHPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PURCHPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PURCHPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PURCHPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REGISTEREDOWNERS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REGISTEREDOWNERS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REGISTEREDOWNERSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REGISTEREDOWNERSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RELOCATINGHG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RELOCATINGHG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RENTER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RENTER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RENTERINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RENTERINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REPLYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REPLYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RESERVIST {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RESERVIST", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBERTOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBERTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SALEPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SALEPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SALEPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SALEPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SAVEBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SERVICECOUPLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SERVICECOUPLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSEMOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSEMOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSERELOCATING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSERELOCATING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SUCCESSDLDHEAD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SUCCESSDLDHEAD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TIN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TIN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TINTOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TINTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_USEPRINCIPALADDR {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_USEPRINCIPALADDR", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VALUEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VALUEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEMODEL {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEMODEL", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPLATENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPLATENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPLATENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPLATENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCEOTHERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCEOTHERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCEREQUIRED", resourceCulture);
+            }
+        }
+
+        internal static string PROFILE_LASTNAME {
+            get {
+                return ResourceManager.GetString("PROFILE_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_LEAVEPAGEDLG {
+            get {
+                return ResourceManager.GetString("PROFILE_LEAVEPAGEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_MAXLENGTH30 {
+            get {
+                return ResourceManager.GetString("PROFILE_MAXLENGTH30", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("PROFILE_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NAMETOOLTIP {
+            get {
+                return ResourceManager.GetString("PROFILE_NAMETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWEMAIL {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWEMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWEMAILINVALID {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWEMAILINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWEMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWEMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWPASS {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWPASS", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWPASSINVALID {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWPASSINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NEWPASSREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_NEWPASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NOLBL {
+            get {
+                return ResourceManager.GetString("PROFILE_NOLBL", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NOTIFACTIVATE {
+            get {
+                return ResourceManager.GetString("PROFILE_NOTIFACTIVATE", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_NUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_NUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PASSNOTMATCH {
+            get {
+                return ResourceManager.GetString("PROFILE_PASSNOTMATCH", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PASSREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_PASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PASSSUCCESSDLGHEADER {
+            get {
+                return ResourceManager.GetString("PROFILE_PASSSUCCESSDLGHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PASSSUCCESSDLGTEXT {
+            get {
+                return ResourceManager.GetString("PROFILE_PASSSUCCESSDLGTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PASSWORD {
+            get {
+                return ResourceManager.GetString("PROFILE_PASSWORD", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PHONE {
+            get {
+                return ResourceManager.GetString("PROFILE_PHONE", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PHONEEXT {
+            get {
+                return ResourceManager.GetString("PROFILE_PHONEEXT", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PHONEREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_PHONEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_PROFILESUCCESS {
+            get {
+                return ResourceManager.GetString("PROFILE_PROFILESUCCESS", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_ROLES {
+            get {
+                return ResourceManager.GetString("PROFILE_ROLES", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SALUTATION {
+            get {
+                return ResourceManager.GetString("PROFILE_SALUTATION", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SAVEBTN {
+            get {
+                return ResourceManager.GetString("PROFILE_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SECURANSWER {
+            get {
+                return ResourceManager.GetString("PROFILE_SECURANSWER", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SECURANSWERREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_SECURANSWERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SECURQUESTION {
+            get {
+                return ResourceManager.GetString("PROFILE_SECURQUESTION", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SECURQUESTREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_SECURQUESTREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SIGNOUTBTN {
+            get {
+                return ResourceManager.GetString("PROFILE_SIGNOUTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("PROFILE_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMBER {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMCONFIRM {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMCONFIRM", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMCONFIRMREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMCONFIRMREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMLENGTH {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMLENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMNOTMATCH {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMNOTMATCH", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_TRANSITNUMREQUIRED {
+            get {
+                return ResourceManager.GetString("PROFILE_TRANSITNUMREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PROFILE_YESLBL {
+            get {
+                return ResourceManager.GetString("PROFILE_YESLBL", resourceCulture);
+            }
+        }
+        
+        internal static string PUHMTOFFNRQBDGHL {
+            get {
+                return ResourceManager.GetString("PUHMTOFFNRQBDGHL", resourceCulture);
+            }
+        }
+        
+        internal static string PURCHASER_NAME_REQUIRED {
+            get {
+                return ResourceManager.GetString("PURCHASER_NAME_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string PVEDJEKTOQOJQYTE {
+            get {
+                return ResourceManager.GetString("PVEDJEKTOQOJQYTE", resourceCulture);
+            }
+        }
+        
+        internal static string QCVFNLRPMGMCHFMF {
+            get {
+                return ResourceManager.GetString("QCVFNLRPMGMCHFMF", resourceCulture);
+            }
+        }
+        
+        internal static string QKIUOXIAOPEPPSCM {
+            get {
+                return ResourceManager.GetString("QKIUOXIAOPEPPSCM", resourceCulture);
+            }
+        }
+        
+        internal static string QPLHCYSVFVKJFACT {
+            get {
+                return ResourceManager.GetString("QPLHCYSVFVKJFACT", resourceCulture);
+            }
+        }
+        
+        internal static string QQSQAAWBBUTMXOAM {
+            get {
+                return ResourceManager.GetString("QQSQAAWBBUTMXOAM", resourceCulture);
+            }
+        }
+        
+        internal static string QVKJIOQGWQQPXLOO {
+            get {
+                return ResourceManager.GetString("QVKJIOQGWQQPXLOO", resourceCulture);
+            }
+        }
+        
+        internal static string QXCWCRWCHMOLBSOC {
+            get {
+                return ResourceManager.GetString("QXCWCRWCHMOLBSOC", resourceCulture);
+            }
+        }
+        
+        internal static string RE_HOMEOWNERRENTER {
+            get {
+                return ResourceManager.GetString("RE_HOMEOWNERRENTER", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_ALLBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_ALLBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_ASSIGNEDBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_ASSIGNEDBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_ASSIGNEDST {
+            get {
+                return ResourceManager.GetString("RECEIPTS_ASSIGNEDST", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_AVAILABLEBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_AVAILABLEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_AVAILABLEST {
+            get {
+                return ResourceManager.GetString("RECEIPTS_AVAILABLEST", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_CANCELBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_CREATEEXPENSEBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_CREATEEXPENSEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_DELETEBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_DELETERECEIPT {
+            get {
+                return ResourceManager.GetString("RECEIPTS_DELETERECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_DELETERECEIPTDLG {
+            get {
+                return ResourceManager.GetString("RECEIPTS_DELETERECEIPTDLG", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_DOWNLOADBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_DOWNLOADBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_FROM {
+            get {
+                return ResourceManager.GetString("RECEIPTS_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_MULTIPAGERECEIPTSBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_MULTIPAGERECEIPTSBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_RECEIPTDETAILS {
+            get {
+                return ResourceManager.GetString("RECEIPTS_RECEIPTDETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_RECEIPTFILE {
+            get {
+                return ResourceManager.GetString("RECEIPTS_RECEIPTFILE", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_SELECTFILESBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_SELECTFILESBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_SINGLEPAGERECEIPTSBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_SINGLEPAGERECEIPTSBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_STATUS {
+            get {
+                return ResourceManager.GetString("RECEIPTS_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_SUBMITTEDBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_SUBMITTEDBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_SUBMITTEDST {
+            get {
+                return ResourceManager.GetString("RECEIPTS_SUBMITTEDST", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_TO {
+            get {
+                return ResourceManager.GetString("RECEIPTS_TO", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_UNKNOWNST {
+            get {
+                return ResourceManager.GetString("RECEIPTS_UNKNOWNST", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_UPLOAD {
+            get {
+                return ResourceManager.GetString("RECEIPTS_UPLOAD", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_UPLOADBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_UPLOADBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECEIPTS_VIEWEXPENSEBTN {
+            get {
+                return ResourceManager.GetString("RECEIPTS_VIEWEXPENSEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RECON_CONSENT_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("RECON_CONSENT_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string RECON_CONSENT_DIALOG {
+            get {
+                return ResourceManager.GetString("RECON_CONSENT_DIALOG", resourceCulture);
+            }
+        }
+        
+        internal static string RECON_CONSENT_PLEASE_CONFIRM {
+            get {
+                return ResourceManager.GetString("RECON_CONSENT_PLEASE_CONFIRM", resourceCulture);
+            }
+        }
+        
+        internal static string RECON_CONSENT_QUESTION {
+            get {
+                return ResourceManager.GetString("RECON_CONSENT_QUESTION", resourceCulture);
+            }
+        }
+        
+        internal static string RECON_CONSENT_TITLE {
+            get {
+                return ResourceManager.GetString("RECON_CONSENT_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_BACKBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_BACKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CANCELACCOUNTCONFIRM {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CANCELACCOUNTCONFIRM", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CANCELACCOUNTCREATION {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CANCELACCOUNTCREATION", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CANCELBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CLOSEBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CLOSEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CONFIRMEMAIL {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CONFIRMEMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_CONFIRMEMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_CONFIRMEMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_COSDATE {
+            get {
+                return ResourceManager.GetString("REGISTRATION_COSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_COSDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_COSDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_DESTINATION {
+            get {
+                return ResourceManager.GetString("REGISTRATION_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_EMAIL {
+            get {
+                return ResourceManager.GetString("REGISTRATION_EMAIL", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_EMAILISINVALID {
+            get {
+                return ResourceManager.GetString("REGISTRATION_EMAILISINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_EMAILNOTMATCH {
+            get {
+                return ResourceManager.GetString("REGISTRATION_EMAILNOTMATCH", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_EMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_EMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_EMAILSUCCESSMSG {
+            get {
+                return ResourceManager.GetString("REGISTRATION_EMAILSUCCESSMSG", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_FINISHBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_FINISHBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("REGISTRATION_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_HEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_HEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_INVALIDREGISTRATIONLINK {
+            get {
+                return ResourceManager.GetString("REGISTRATION_INVALIDREGISTRATIONLINK", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_INVALIDTOKEN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_INVALIDTOKEN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_LANGPREF {
+            get {
+                return ResourceManager.GetString("REGISTRATION_LANGPREF", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_LANGPREFREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_LANGPREFREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_LASTNAME {
+            get {
+                return ResourceManager.GetString("REGISTRATION_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_LINKCONFIRMCLIENTHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_LINKCONFIRMCLIENTHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_MOVECONFIRMHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_MOVECONFIRMHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_MOVENUMBERINSTR {
+            get {
+                return ResourceManager.GetString("REGISTRATION_MOVENUMBERINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_MOVENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_MOVENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_MOVEREGHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_MOVEREGHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_NEXTBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_NEXTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_OKBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_ORIGIN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSCONFIRM {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSCONFIRM", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSCONFIRMREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSCONFIRMREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSINVALID {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSNOTMATCH {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSNOTMATCH", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSRULE1 {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSRULE1", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSRULE2 {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSRULE2", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSRULE3 {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSRULE3", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSRULE4 {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSRULE4", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSRULETITLE {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSRULETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_PASSWORD {
+            get {
+                return ResourceManager.GetString("REGISTRATION_PASSWORD", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_REGISTERBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_REGISTERBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_REGISTRATIONSUCCESSHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_REGISTRATIONSUCCESSHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_REGISTRATIONSUCCESSHEADERCLIENT {
+            get {
+                return ResourceManager.GetString("REGISTRATION_REGISTRATIONSUCCESSHEADERCLIENT", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_REGISTRATIONSUCCESSMSG {
+            get {
+                return ResourceManager.GetString("REGISTRATION_REGISTRATIONSUCCESSMSG", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_REGISTRATIONSUCCESSMSGCLIENT {
+            get {
+                return ResourceManager.GetString("REGISTRATION_REGISTRATIONSUCCESSMSGCLIENT", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SECURANSWER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SECURANSWER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SECURANSWERREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SECURANSWERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SECURQUESTION {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SECURQUESTION", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SECURQUESTREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SECURQUESTREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SETUPACCOUNTCLIENTHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SETUPACCOUNTCLIENTHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("REGISTRATION_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_TEMPPASS {
+            get {
+                return ResourceManager.GetString("REGISTRATION_TEMPPASS", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_TEMPPASSINSTR {
+            get {
+                return ResourceManager.GetString("REGISTRATION_TEMPPASSINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_TEMPPASSREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_TEMPPASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_USERNAMEHEADER {
+            get {
+                return ResourceManager.GetString("REGISTRATION_USERNAMEHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_VERIFCODE {
+            get {
+                return ResourceManager.GetString("REGISTRATION_VERIFCODE", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_VERIFCODEINSTR {
+            get {
+                return ResourceManager.GetString("REGISTRATION_VERIFCODEINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_VERIFCODEREQUIRED {
+            get {
+                return ResourceManager.GetString("REGISTRATION_VERIFCODEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string REGISTRATION_WITH_NEW_PROFESSIONAL_ASSOCIATE {
+            get {
+                return ResourceManager.GetString("REGISTRATION_WITH_NEW_PROFESSIONAL_ASSOCIATE", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_AUTHDATE {
+            get {
+                return ResourceManager.GetString("RELOCATION_AUTHDATE", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_CLOSEDST {
+            get {
+                return ResourceManager.GetString("RELOCATION_CLOSEDST", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNAUTHDATE {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNAUTHDATE", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNCOSDATE {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNCOSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNDESTINATION {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNDESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNFLOWCOST {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNFLOWCOST", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNMEMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNMEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNMOVENUMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNMOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNORIGIN {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNREFNUMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNREFNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("RELOCATION_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_COSDATE {
+            get {
+                return ResourceManager.GetString("RELOCATION_COSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_DESTINATION {
+            get {
+                return ResourceManager.GetString("RELOCATION_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_FROM {
+            get {
+                return ResourceManager.GetString("RELOCATION_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_MEMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_MEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_OPENST {
+            get {
+                return ResourceManager.GetString("RELOCATION_OPENST", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_ORIGIN {
+            get {
+                return ResourceManager.GetString("RELOCATION_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_PENDINGST {
+            get {
+                return ResourceManager.GetString("RELOCATION_PENDINGST", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_RECONCILEDST {
+            get {
+                return ResourceManager.GetString("RELOCATION_RECONCILEDST", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_REFNUMBER {
+            get {
+                return ResourceManager.GetString("RELOCATION_REFNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_SEARCHBTN {
+            get {
+                return ResourceManager.GetString("RELOCATION_SEARCHBTN", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_SEARCHING {
+            get {
+                return ResourceManager.GetString("RELOCATION_SEARCHING", resourceCulture);
+            }
+        }
+        
+        internal static string RELOCATION_TO {
+            get {
+                return ResourceManager.GetString("RELOCATION_TO", resourceCulture);
+            }
+        }
+        
+        internal static string REMAINING_TERM_ORIGIN {
+            get {
+                return ResourceManager.GetString("REMAINING_TERM_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string RENT_IN_ADVANCED {
+            get {
+                return ResourceManager.GetString("RENT_IN_ADVANCED", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_CAR_CARRIER {
+            get {
+                return ResourceManager.GetString("RENTAL_CAR_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_CAR_DEST {
+            get {
+                return ResourceManager.GetString("RENTAL_CAR_DEST", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_ENDDATE_LABEL {
+            get {
+                return ResourceManager.GetString("RENTAL_ENDDATE_LABEL", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_EXPENSE_SUMMARY_DESTINATION_LEASE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSE_SUMMARY_DESTINATION_LEASE", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_EXPENSE_SUMMARY_HGE_REPORT {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSE_SUMMARY_HGE_REPORT", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_EXPENSE_SUMMARY_ORIGIN_LEASE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSE_SUMMARY_ORIGIN_LEASE", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_EXPENSES_ORIGIN_ADDRESS_TITLE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSES_ORIGIN_ADDRESS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string RENTAL_EXPENSES_ORIGIN_DETAILS_TITLE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSES_ORIGIN_DETAILS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Principal address of destination?.
+        /// </summary>
+        internal static string RENTAL_EXPENSES_PRINCIPAL_ADDRESS_TITLE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSES_PRINCIPAL_ADDRESS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rental expense at destination.
+        /// </summary>
+        internal static string RENTAL_EXPENSES_PRINCIPAL_DETAILS_TITLE {
+            get {
+                return ResourceManager.GetString("RENTAL_EXPENSES_PRINCIPAL_DETAILS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start date.
+        /// </summary>
+        internal static string RENTAL_STARTDATE_LABEL {
+            get {
+                return ResourceManager.GetString("RENTAL_STARTDATE_LABEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string REPORT_CANCELBTN {
+            get {
+                return ResourceManager.GetString("REPORT_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The changes will be discarded..
+        /// </summary>
+        internal static string REPORT_CHANGEDLG {
+            get {
+                return ResourceManager.GetString("REPORT_CHANGEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear.
+        /// </summary>
+        internal static string REPORT_CLEARBTN {
+            get {
+                return ResourceManager.GetString("REPORT_CLEARBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string REPORT_DELETEBTN {
+            get {
+                return ResourceManager.GetString("REPORT_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The saved filter will be deleted..
+        /// </summary>
+        internal static string REPORT_DELETEDLG {
+            get {
+                return ResourceManager.GetString("REPORT_DELETEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Download.
+        /// </summary>
+        internal static string REPORT_DOWNLOADBTN {
+            get {
+                return ResourceManager.GetString("REPORT_DOWNLOADBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fields.
+        /// </summary>
+        internal static string REPORT_FILTER {
+            get {
+                return ResourceManager.GetString("REPORT_FILTER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Should not exceed 50 characters..
+        /// </summary>
+        internal static string REPORT_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("REPORT_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name.
+        /// </summary>
+        internal static string REPORT_NAME {
+            get {
+                return ResourceManager.GetString("REPORT_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string REPORT_OKBTN {
+            get {
+                return ResourceManager.GetString("REPORT_OKBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Refresh.
+        /// </summary>
+        internal static string REPORT_REFRESHBTN {
+            get {
+                return ResourceManager.GetString("REPORT_REFRESHBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A saved filter with the same name already exists..
+        /// </summary>
+        internal static string REPORT_SAMENAMEDLG {
+            get {
+                return ResourceManager.GetString("REPORT_SAMENAMEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save as new.
+        /// </summary>
+        internal static string REPORT_SAVEASNEWBTN {
+            get {
+                return ResourceManager.GetString("REPORT_SAVEASNEWBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save.
+        /// </summary>
+        internal static string REPORT_SAVEBTN {
+            get {
+                return ResourceManager.GetString("REPORT_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Successfully saved..
+        /// </summary>
+        internal static string REPORT_SAVESAUCCESS {
+            get {
+                return ResourceManager.GetString("REPORT_SAVESAUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is not a valid decimal number.
+        /// </summary>
+        internal static string REPORT_VALUEDECIMAL {
+            get {
+                return ResourceManager.GetString("REPORT_VALUEDECIMAL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value is not a valid integer number.
+        /// </summary>
+        internal static string REPORT_VALUEINTEGER {
+            get {
+                return ResourceManager.GetString("REPORT_VALUEINTEGER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value cannot be empty.
+        /// </summary>
+        internal static string REPORT_VALUENOTEMPTY {
+            get {
+                return ResourceManager.GetString("REPORT_VALUENOTEMPTY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value required.
+        /// </summary>
+        internal static string REPORT_VALUEREQUIRED {
+            get {
+                return ResourceManager.GetString("REPORT_VALUEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View.
+        /// </summary>
+        internal static string REPORT_VIEWBTN {
+            get {
+                return ResourceManager.GetString("REPORT_VIEWBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Requested date.
+        /// </summary>
+        internal static string REQUESTED_DATE {
+            get {
+                return ResourceManager.GetString("REQUESTED_DATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reschedule notes.
+        /// </summary>
+        internal static string REQUESTED_SESSION_COMMENTS_NOTE {
+            get {
+                return ResourceManager.GetString("REQUESTED_SESSION_COMMENTS_NOTE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Requested time of reschedule request.
+        /// </summary>
+        internal static string REQUESTED_SESSION_TIME_NOTE {
+            get {
+                return ResourceManager.GetString("REQUESTED_SESSION_TIME_NOTE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select a requested time where none of the selected participants has Privacy-turned-on appointment.
+        /// </summary>
+        internal static string REQUESTED_SESSION_TIME_PRIVACY {
+            get {
+                return ResourceManager.GetString("REQUESTED_SESSION_TIME_PRIVACY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Requested time.
+        /// </summary>
+        internal static string REQUESTED_TIME {
+            get {
+                return ResourceManager.GetString("REQUESTED_TIME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to We are confirming if you want to reset your password. If so, please select Yes..
+        /// </summary>
+        internal static string RESETPASS_CONFIRMATIONPOPUPHEADER {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMATIONPOPUPHEADER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirmation Code.
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODE {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Instructions for resetting your password have been sent to you. Once you receive the email, please retrieve the code from this email.
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODEINSTRUCTION1 {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODEINSTRUCTION1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type the code and choose Confirm Password Change in the field below..
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODEINSTRUCTION2 {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODEINSTRUCTION2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirm Reset Your Password....
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODEINSTRUCTIONTITLE {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODEINSTRUCTIONTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invalid code..
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODEINVALID {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODEINVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirmation code required..
+        /// </summary>
+        internal static string RESETPASS_CONFIRMCODEREQUIRED {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMCODEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirm new password.
+        /// </summary>
+        internal static string RESETPASS_CONFIRMNEWPASS {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMNEWPASS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  Confirmation new password required..
+        /// </summary>
+        internal static string RESETPASS_CONFIRMPASSREQUIRED {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMPASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Redirecting you to login page....
+        /// </summary>
+        internal static string RESETPASS_CONFIRMREDIRECTLOGON {
+            get {
+                return ResourceManager.GetString("RESETPASS_CONFIRMREDIRECTLOGON", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reset your password electronically! Your employment provider uses a secure reset service to provide quick, easy and more secure options for you to reset your password without the help of a HelpDesk Line.
+        /// 
+        ///  Please verify your information to begin resetting your password..
+        /// </summary>
+        internal static string RESETPASS_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("RESETPASS_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email.
+        /// </summary>
+        internal static string RESETPASS_EMAIL {
+            get {
+                return ResourceManager.GetString("RESETPASS_EMAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not a valid email address..
+        /// </summary>
+        internal static string RESETPASS_EMAILISINVALID {
+            get {
+                return ResourceManager.GetString("RESETPASS_EMAILISINVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email required..
+        /// </summary>
+        internal static string RESETPASS_EMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("RESETPASS_EMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Forgot password?.
+        /// </summary>
+        internal static string RESETPASS_FOGOTHEADER {
+            get {
+                return ResourceManager.GetString("RESETPASS_FOGOTHEADER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This information is considered confidential and will be encrypted using the strongest levels of encryption available..
+        /// </summary>
+        internal static string RESETPASS_FOGOTINSTRTXT {
+            get {
+                return ResourceManager.GetString("RESETPASS_FOGOTINSTRTXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to After you have submitted the required information, we will send you an email with further instructions on how to reset your password. For security reasons, this email will be sent to the email address that is on file..
+        /// </summary>
+        internal static string RESETPASS_FOLLOWEMAILINSTR {
+            get {
+                return ResourceManager.GetString("RESETPASS_FOLLOWEMAILINSTR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reset Your Password.
+        /// </summary>
+        internal static string RESETPASS_HEADER {
+            get {
+                return ResourceManager.GetString("RESETPASS_HEADER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New password.
+        /// </summary>
+        internal static string RESETPASS_NEWPASS {
+            get {
+                return ResourceManager.GetString("RESETPASS_NEWPASS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your password does not meet the new password requirements..
+        /// </summary>
+        internal static string RESETPASS_NEWPASSINVALID {
+            get {
+                return ResourceManager.GetString("RESETPASS_NEWPASSINVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New password required..
+        /// </summary>
+        internal static string RESETPASS_NEWPASSREQUIRED {
+            get {
+                return ResourceManager.GetString("RESETPASS_NEWPASSREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Password must match..
+        /// </summary>
+        internal static string RESETPASS_PASSNOTMATCH {
+            get {
+                return ResourceManager.GetString("RESETPASS_PASSNOTMATCH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Success.
+        /// </summary>
+        internal static string RESETPASS_POPUPHEADER {
+            get {
+                return ResourceManager.GetString("RESETPASS_POPUPHEADER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reset password.
+        /// </summary>
+        internal static string RESETPASS_RESETPASSBTN {
+            get {
+                return ResourceManager.GetString("RESETPASS_RESETPASSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You have successfully reset your password. For security, your password will expire in 90 days. please remember your new password and choose Login to enter the portal..
+        /// </summary>
+        internal static string RESETPASS_RESETPASSWORDSUCCESS {
+            get {
+                return ResourceManager.GetString("RESETPASS_RESETPASSWORDSUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to To reset your password, start by confirming a few personal details. for a faster reset, make sure your answers to the secure questions match what is in our database..
+        /// </summary>
+        internal static string RESETPASS_RESETPOPUPTXT {
+            get {
+                return ResourceManager.GetString("RESETPASS_RESETPOPUPTXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Secure answer is required..
+        /// </summary>
+        internal static string RESETPASS_SECURANSWERREQUIRED {
+            get {
+                return ResourceManager.GetString("RESETPASS_SECURANSWERREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Submit code.
+        /// </summary>
+        internal static string RESETPASS_SUBMITCODEBTN {
+            get {
+                return ResourceManager.GetString("RESETPASS_SUBMITCODEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update Password.
+        /// </summary>
+        internal static string RESETPASS_UPDPASSBTN {
+            get {
+                return ResourceManager.GetString("RESETPASS_UPDPASSBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your receipt was successfully uploaded. It can now be seen in Transfer Files..
+        /// </summary>
+        internal static string RESULT_RECEIPT_UPLOAD_SUCCESS {
+            get {
+                return ResourceManager.GetString("RESULT_RECEIPT_UPLOAD_SUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Return to owned residence.
+        /// </summary>
+        internal static string RETURN_TO_OWNED_RESIDENCE {
+            get {
+                return ResourceManager.GetString("RETURN_TO_OWNED_RESIDENCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Return trip to finalize .
+        /// </summary>
+        internal static string RETURN_TRIP_TO_FINALIZE {
+            get {
+                return ResourceManager.GetString("RETURN_TRIP_TO_FINALIZE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Return trip to long term storage.
+        /// </summary>
+        internal static string RETURN_TRIP_TO_LONG_TERM_STORAGE {
+            get {
+                return ResourceManager.GetString("RETURN_TRIP_TO_LONG_TERM_STORAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Home side.
+        /// </summary>
+        internal static string ROBUTFJSAWEFWTNK {
+            get {
+                return ResourceManager.GetString("ROBUTFJSAWEFWTNK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All the information is optional and strictly confidential. The optional information needs to be populated when the request is for a corrected invoice..
+        /// </summary>
+        internal static string RQMOJVPJVARUNYMK {
+            get {
+                return ResourceManager.GetString("RQMOJVPJVARUNYMK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTA.
+        /// </summary>
+        internal static string RTA_SHORT_NAME {
+            get {
+                return ResourceManager.GetString("RTA_SHORT_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTDRA.
+        /// </summary>
+        internal static string RTDRA_SHORT_NAME {
+            get {
+                return ResourceManager.GetString("RTDRA_SHORT_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTFS.
+        /// </summary>
+        internal static string RTFS_SHORT_NAME {
+            get {
+                return ResourceManager.GetString("RTFS_SHORT_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTLS.
+        /// </summary>
+        internal static string RWHUWWMHKNCCUYXO {
+            get {
+                return ResourceManager.GetString("RWHUWWMHKNCCUYXO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sale price of residence at origin.
+        /// </summary>
+        internal static string SALE_PRICE_AT_ORIGIN {
+            get {
+                return ResourceManager.GetString("SALE_PRICE_AT_ORIGIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TSLPPA.
+        /// </summary>
+        internal static string SARBHIGXTQNRGSII {
+            get {
+                return ResourceManager.GetString("SARBHIGXTQNRGSII", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TSOSF.
+        /// </summary>
+        internal static string SBFUULHNRNIYWBPC {
+            get {
+                return ResourceManager.GetString("SBFUULHNRNIYWBPC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to All.
+        /// </summary>
+        internal static string SEARCH_ALL {
+            get {
+                return ResourceManager.GetString("SEARCH_ALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Correspondence.
+        /// </summary>
+        internal static string SEARCH_CORRESPONDENCE {
+            get {
+                return ResourceManager.GetString("SEARCH_CORRESPONDENCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Documents.
+        /// </summary>
+        internal static string SEARCH_DOCUMENTS {
+            get {
+                return ResourceManager.GetString("SEARCH_DOCUMENTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Factsheets.
+        /// </summary>
+        internal static string SEARCH_FACTSHEETS {
+            get {
+                return ResourceManager.GetString("SEARCH_FACTSHEETS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to FAQ.
+        /// </summary>
+        internal static string SEARCH_FAQ {
+            get {
+                return ResourceManager.GetString("SEARCH_FAQ", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to items found.
+        /// </summary>
+        internal static string SEARCH_ITEMSFOUND {
+            get {
+                return ResourceManager.GetString("SEARCH_ITEMSFOUND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quick Tips.
+        /// </summary>
+        internal static string SEARCH_QUICKTIPS {
+            get {
+                return ResourceManager.GetString("SEARCH_QUICKTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Recordings.
+        /// </summary>
+        internal static string SEARCH_RECORDINGS {
+            get {
+                return ResourceManager.GetString("SEARCH_RECORDINGS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Go.
+        /// </summary>
+        internal static string SEARCH_SEARCHBTN {
+            get {
+                return ResourceManager.GetString("SEARCH_SEARCHBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search....
+        /// </summary>
+        internal static string SEARCH_SEARCHHINT {
+            get {
+                return ResourceManager.GetString("SEARCH_SEARCHHINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Selected.
+        /// </summary>
+        internal static string SEARCH_SELECTED {
+            get {
+                return ResourceManager.GetString("SEARCH_SELECTED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User Guide.
+        /// </summary>
+        internal static string SEARCH_USERGUIDE {
+            get {
+                return ResourceManager.GetString("SEARCH_USERGUIDE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to VIP.
+        /// </summary>
+        internal static string SEARCH_VIP {
+            get {
+                return ResourceManager.GetString("SEARCH_VIP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Second mortgage for resale of unsold origin residence receipts.
+        /// </summary>
+        internal static string SECOND_MORTGAGE_UNSOLD_RESIDENCE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("SECOND_MORTGAGE_UNSOLD_RESIDENCE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select the following categories.
+        /// </summary>
+        internal static string SELECT_CATEGORIES {
+            get {
+                return ResourceManager.GetString("SELECT_CATEGORIES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select date(s) from",&quot; below.
+        /// </summary>
+        internal static string SELECT_DATE_TEMPORARY_DUTY {
+            get {
+                return ResourceManager.GetString("SELECT_DATE_TEMPORARY_DUTY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select date(s) from claim period below.
+        /// </summary>
+        internal static string SELECT_DATE_WISH_CLAIM {
+            get {
+                return ResourceManager.GetString("SELECT_DATE_WISH_CLAIM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select the closing date..
+        /// </summary>
+        internal static string SELECT_ENTER_CLOSING_DATE {
+            get {
+                return ResourceManager.GetString("SELECT_ENTER_CLOSING_DATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select or enter a date from which the destination lodgings were in use.
+        /// </summary>
+        internal static string SELECT_ENTER_DATE {
+            get {
+                return ResourceManager.GetString("SELECT_ENTER_DATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select at least one day..
+        /// </summary>
+        internal static string SELECT_ONE_DAY {
+            get {
+                return ResourceManager.GetString("SELECT_ONE_DAY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please select a valid invoice or receipt..
+        /// </summary>
+        internal static string SELECT_VALID_INVOICE_RECEIPT {
+            get {
+                return ResourceManager.GetString("SELECT_VALID_INVOICE_RECEIPT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Home staging.
+        /// </summary>
+        internal static string SELLING_COSTS_HOME_STAGING_TITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_HOME_STAGING_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Marketing incentive.
+        /// </summary>
+        internal static string SELLING_COSTS_MARKETING_INCENTIVE_TITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_MARKETING_INCENTIVE_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Private expenses paid.
+        /// </summary>
+        internal static string SELLING_COSTS_PRIVATE_EXPENSES_TITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_PRIVATE_EXPENSES_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Real estate commissions.
+        /// </summary>
+        internal static string SELLING_COSTS_REAL_ESTATE_COMMISSIONS_TITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_REAL_ESTATE_COMMISSIONS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Selling Costs.
+        /// </summary>
+        internal static string SELLING_COSTS_SUBTITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_SUBTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Full Selling costs for an unsold .
+        /// </summary>
+        internal static string SELLING_COSTS_TITLE {
+            get {
+                return ResourceManager.GetString("SELLING_COSTS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Survey or certificate of location receipts.
+        /// </summary>
+        internal static string SERVEY_CERTIFICATE_LOCATION_RECEIPTS {
+            get {
+                return ResourceManager.GetString("SERVEY_CERTIFICATE_LOCATION_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Relocation assistance class.
+        /// </summary>
+        internal static string SESSION_CATEGORY {
+            get {
+                return ResourceManager.GetString("SESSION_CATEGORY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Settings.
+        /// </summary>
+        internal static string SETTINGS {
+            get {
+                return ResourceManager.GetString("SETTINGS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your corporation will assume responsibility for brokerage, legal fees, and/or administrative processing fees in separate line items on your tax invoice or closing statement. Please include each of these fees on separate line items and the totals below.
+        /// </summary>
+        internal static string SGSIHOWBOARGQUCR {
+            get {
+                return ResourceManager.GetString("SGSIHOWBOARGQUCR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to What is the net mortgage mortgages amount registered on the new residence and the plus admin fee &amp; legal fees &amp; registration fee both the amount is same?.
+        /// </summary>
+        internal static string SHIUAFKUELFYTJHE {
+            get {
+                return ResourceManager.GetString("SHIUAFKUELFYTJHE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  No.
+        /// </summary>
+        internal static string SHORTDIALOG_CANCELBTN {
+            get {
+                return ResourceManager.GetString("SHORTDIALOG_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Confirmation.
+        /// </summary>
+        internal static string SHORTDIALOG_TITLECONFIRM {
+            get {
+                return ResourceManager.GetString("SHORTDIALOG_TITLECONFIRM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Yes.
+        /// </summary>
+        internal static string SHORTDIALOG_YESBTN {
+            get {
+                return ResourceManager.GetString("SHORTDIALOG_YESBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Shortterm loan interest paid (bridge financing) receipts.
+        /// </summary>
+        internal static string SHORTTERM_LOAN_INTEREST_RECEIPTS {
+            get {
+                return ResourceManager.GetString("SHORTTERM_LOAN_INTEREST_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single page receipt.
+        /// </summary>
+        internal static string SINGLEPAGE_RECEIPT {
+            get {
+                return ResourceManager.GetString("SINGLEPAGE_RECEIPT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TSPMRP.
+        /// </summary>
+        internal static string SNVPXOSYTMJWYTWO {
+            get {
+                return ResourceManager.GetString("SNVPXOSYTMJWYTWO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TSOSROBA.
+        /// </summary>
+        internal static string SOEMJVSEVOCEMULR {
+            get {
+                return ResourceManager.GetString("SOEMJVSEVOCEMULR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TSOSPOA.
+        /// </summary>
+        internal static string SOMRJBRVAVGTYTFO {
+            get {
+                return ResourceManager.GetString("SOMRJBRVAVGTYTFO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start date of destination lodgings.
+        /// </summary>
+        internal static string START_DATE_DESTINATION {
+            get {
+                return ResourceManager.GetString("START_DATE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select a valid start date.
+        /// </summary>
+        internal static string START_DATE_DESTINATION_NL {
+            get {
+                return ResourceManager.GetString("START_DATE_DESTINATION_NL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Core.
+        /// </summary>
+        internal static string STATEMENT_CORE {
+            get {
+                return ResourceManager.GetString("STATEMENT_CORE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom.
+        /// </summary>
+        internal static string STATEMENT_CUSTOM {
+            get {
+                return ResourceManager.GetString("STATEMENT_CUSTOM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Expenses claimed.
+        /// </summary>
+        internal static string STATEMENT_EXPENSES_CLAIMED {
+            get {
+                return ResourceManager.GetString("STATEMENT_EXPENSES_CLAIMED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Core Mortgage Information.
+        /// </summary>
+        internal static string STATEMENT_INFORMATION_CORE {
+            get {
+                return ResourceManager.GetString("STATEMENT_INFORMATION_CORE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Personalized.
+        /// </summary>
+        internal static string STATEMENT_PERSONALIZED {
+            get {
+                return ResourceManager.GetString("STATEMENT_PERSONALIZED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        /// Looks up a localized string similar to Total Funding.
+        /// </summary>
+        internal static string STATEMENT_TOTAL_FUNDING {
+            get {
+                return ResourceManager.GetString("STATEMENT_TOTAL_FUNDING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Status not known.
+        /// </summary>
+        internal static string STATUS_UNKNOWN {
+            get {
+                return ResourceManager.GetString("STATUS_UNKNOWN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to How long did you stay at shared private lodging?.
+        /// </summary>
+        internal static string STAY_PRIVATE_LODGING {
+            get {
+                return ResourceManager.GetString("STAY_PRIVATE_LODGING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Is your home subject to more than one mortgage (cross posted)?.
+        /// </summary>
+        internal static string SUB_TITLE_IF_YOU_ARE_CROSS_POSTED {
+            get {
+                return ResourceManager.GetString("SUB_TITLE_IF_YOU_ARE_CROSS_POSTED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Submitted date.
+        /// </summary>
+        internal static string SUBMITTED_DATE {
+            get {
+                return ResourceManager.GetString("SUBMITTED_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string SUBTITLE_CATEGORY_CLAIM_CONNECTION_DISCONNECTION_FEE {
+            get {
+                return ResourceManager.GetString("SUBTITLE_CATEGORY_CLAIM_CONNECTION_DISCONNECTION_FEE", resourceCulture);
+            }
+        }
+        
+        internal static string SUBTITLE_CATEGORY_CLAIM_COSTS_ASSOCIATED {
+            get {
+                return ResourceManager.GetString("SUBTITLE_CATEGORY_CLAIM_COSTS_ASSOCIATED", resourceCulture);
+            }
+        }
+        
+        internal static string SUBTITLE_CATEGORY_CLAIM_MISCELLANEOUS {
+            get {
+                return ResourceManager.GetString("SUBTITLE_CATEGORY_CLAIM_MISCELLANEOUS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You have elected not to sell your origin home. You will be referred to our Home Management Partner for advice and information on rental property management.
+        /// </summary>
+        internal static string SUBTITLE_ELECTED_NOT_TO_SALE {
+            get {
+                return ResourceManager.GetString("SUBTITLE_ELECTED_NOT_TO_SALE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to is available to help reduce some of the costs you will incur if you choose to not sell your home in the origin and as such for the privilege of renting your space you may request compensation to offset these costs by submitting a claim. Please review the rent estimate calculator. Enter the information that can be justified or if necessary, contact your Local real estate partner to determine the true market value of rent. The maximum amount company will pay is $550.00 per month..
+        /// </summary>
+        internal static string SUBTITLE_REAL_ESTATE_INCENTIVE {
+            get {
+                return ResourceManager.GetString("SUBTITLE_REAL_ESTATE_INCENTIVE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to If your spouse incurred a cost that was agreed to on their behalf, they will need to accept through this portal to get your claim reviewed. No funding can be provided for costs incurred by your spouse prior to their acceptance..
+        /// </summary>
+        internal static string SUBTITLE_SPOUCE_INCURED_COST {
+            get {
+                return ResourceManager.GetString("SUBTITLE_SPOUCE_INCURED_COST", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Use the category above that aligns with the receipt(s) you are submitting.
+        /// </summary>
+        internal static string SUBTITLE_USE_CATECORY_TO_CLAIM_COST {
+            get {
+                return ResourceManager.GetString("SUBTITLE_USE_CATECORY_TO_CLAIM_COST", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Address.
+        /// </summary>
+        internal static string SUPPLIER_ADDRESS {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ADDRESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Address 2.
+        /// </summary>
+        internal static string SUPPLIER_ADDRESS2 {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ADDRESS2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Address required..
+        /// </summary>
+        internal static string SUPPLIER_ADDRESSREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ADDRESSREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string SUPPLIER_CANCELBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to City.
+        /// </summary>
+        internal static string SUPPLIER_CITY {
+            get {
+                return ResourceManager.GetString("SUPPLIER_CITY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to City required..
+        /// </summary>
+        internal static string SUPPLIER_CITYREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_CITYREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Company name.
+        /// </summary>
+        internal static string SUPPLIER_COMPANYNAME {
+            get {
+                return ResourceManager.GetString("SUPPLIER_COMPANYNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Company name required..
+        /// </summary>
+        internal static string SUPPLIER_COMPANYNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_COMPANYNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Country.
+        /// </summary>
+        internal static string SUPPLIER_COUNTRY {
+            get {
+                return ResourceManager.GetString("SUPPLIER_COUNTRY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Country required..
+        /// </summary>
+        internal static string SUPPLIER_COUNTRYREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_COUNTRYREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Create.
+        /// </summary>
+        internal static string SUPPLIER_CREATE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_CREATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The supplier profile will be removed..
+        /// </summary>
+        internal static string SUPPLIER_DELETEDLG {
+            get {
+                return ResourceManager.GetString("SUPPLIER_DELETEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Destination address.
+        /// </summary>
+        internal static string SUPPLIER_DESTINATIONADDRESS {
+            get {
+                return ResourceManager.GetString("SUPPLIER_DESTINATIONADDRESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Destination.
+        /// </summary>
+        internal static string SUPPLIER_DESTINATIONTAB {
+            get {
+                return ResourceManager.GetString("SUPPLIER_DESTINATIONTAB", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email.
+        /// </summary>
+        internal static string SUPPLIER_EMAIL {
+            get {
+                return ResourceManager.GetString("SUPPLIER_EMAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not a valid email address..
+        /// </summary>
+        internal static string SUPPLIER_EMAILINVALID {
+            get {
+                return ResourceManager.GetString("SUPPLIER_EMAILINVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Email required..
+        /// </summary>
+        internal static string SUPPLIER_EMAILREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_EMAILREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter supplier type....
+        /// </summary>
+        internal static string SUPPLIER_ENTERTYPE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ENTERTYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to First name.
+        /// </summary>
+        internal static string SUPPLIER_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("SUPPLIER_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to First name required..
+        /// </summary>
+        internal static string SUPPLIER_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to items found.
+        /// </summary>
+        internal static string SUPPLIER_ITEMSFOUND {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ITEMSFOUND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last name.
+        /// </summary>
+        internal static string SUPPLIER_LASTNAME {
+            get {
+                return ResourceManager.GetString("SUPPLIER_LASTNAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last name required..
+        /// </summary>
+        internal static string SUPPLIER_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Supplier address and contact information.
+        /// </summary>
+        internal static string SUPPLIER_LEGENDADDRESS {
+            get {
+                return ResourceManager.GetString("SUPPLIER_LEGENDADDRESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Supplier Contact Information.
+        /// </summary>
+        internal static string SUPPLIER_LEGENDCONTACT {
+            get {
+                return ResourceManager.GetString("SUPPLIER_LEGENDCONTACT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Should not exceed 10 characters..
+        /// </summary>
+        internal static string SUPPLIER_MAXLENGTH10 {
+            get {
+                return ResourceManager.GetString("SUPPLIER_MAXLENGTH10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Should not exceed 30 characters..
+        /// </summary>
+        internal static string SUPPLIER_MAXLENGTH30 {
+            get {
+                return ResourceManager.GetString("SUPPLIER_MAXLENGTH30", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Should not exceed 40 characters..
+        /// </summary>
+        internal static string SUPPLIER_MAXLENGTH40 {
+            get {
+                return ResourceManager.GetString("SUPPLIER_MAXLENGTH40", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Should not exceed 50 characters..
+        /// </summary>
+        internal static string SUPPLIER_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("SUPPLIER_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to My.
+        /// </summary>
+        internal static string SUPPLIER_MY {
+            get {
+                return ResourceManager.GetString("SUPPLIER_MY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No supplier found..
+        /// </summary>
+        internal static string SUPPLIER_NOFOUND {
+            get {
+                return ResourceManager.GetString("SUPPLIER_NOFOUND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No supplier found. Select New.
+        /// </summary>
+        internal static string SUPPLIER_NOFOUNDNP {
+            get {
+                return ResourceManager.GetString("SUPPLIER_NOFOUNDNP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string SUPPLIER_OKBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_OKBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Origin address.
+        /// </summary>
+        internal static string SUPPLIER_ORIGINADDRESS {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ORIGINADDRESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Origin.
+        /// </summary>
+        internal static string SUPPLIER_ORIGINTAB {
+            get {
+                return ResourceManager.GetString("SUPPLIER_ORIGINTAB", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Participating.
+        /// </summary>
+        internal static string SUPPLIER_PARTICIPATING {
+            get {
+                return ResourceManager.GetString("SUPPLIER_PARTICIPATING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Main phone number.
+        /// </summary>
+        internal static string SUPPLIER_PHONE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_PHONE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Main phone number required..
+        /// </summary>
+        internal static string SUPPLIER_PHONEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_PHONEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Postal code.
+        /// </summary>
+        internal static string SUPPLIER_POSTALCODE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_POSTALCODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Postal code required..
+        /// </summary>
+        internal static string SUPPLIER_POSTALCODEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_POSTALCODEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Province.
+        /// </summary>
+        internal static string SUPPLIER_PROVINCE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_PROVINCE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Province required..
+        /// </summary>
+        internal static string SUPPLIER_PROVINCEREQUIRED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_PROVINCEREQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The changes will be discarded..
+        /// </summary>
+        internal static string SUPPLIER_REMOVEDLG {
+            get {
+                return ResourceManager.GetString("SUPPLIER_REMOVEDLG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save.
+        /// </summary>
+        internal static string SUPPLIER_SAVEBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search.
+        /// </summary>
+        internal static string SUPPLIER_SEARCHBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SEARCHBTN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search...
+        /// </summary>
+        internal static string SUPPLIER_SEARCHPLACEHOLDER {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SEARCHPLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search suppliers.
+        /// </summary>
+        internal static string SUPPLIER_SEARCHSUPPLIERSTITLE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SEARCHSUPPLIERSTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select.
+        /// </summary>
+        internal static string SUPPLIER_SELECT {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECT", resourceCulture);
+            }
+        }
+        internal static string SUPPLIER_SELECTBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SELECTED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SELECTEXISTING {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTEXISTING", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SERVICEAREA {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SERVICEAREA", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SUPPLIERSTITLE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SUPPLIERSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_WEBSITE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_WEBSITE", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPORT {
+            get {
+                return ResourceManager.GetString("SUPPORT", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPORT_WEB_VIEW_ERROR {
+            get {
+                return ResourceManager.GetString("SUPPORT_WEB_VIEW_ERROR", resourceCulture);
+            }
+        }
+        
+        internal static string SWXTCVVYLOIDUWWL {
+            get {
+                return ResourceManager.GetString("SWXTCVVYLOIDUWWL", resourceCulture);
+            }
+        }
+        
+        internal static string SXAEOUFKBDNGKGIL {
+            get {
+                return ResourceManager.GetString("SXAEOUFKBDNGKGIL", resourceCulture);
+            }
+        }
+        
+        internal static string SXRJLTIKGBVSCRON {
+            get {
+                return ResourceManager.GetString("SXRJLTIKGBVSCRON", resourceCulture);
+            }
+        }
+        
+        internal static string TAKE_PHOTO {
+            get {
+                return ResourceManager.GetString("TAKE_PHOTO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_ADDTASKBTN {
+            get {
+                return ResourceManager.GetString("TASK_ADDTASKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CALENDARTAB {
+            get {
+                return ResourceManager.GetString("TASK_CALENDARTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCEL_BTN_NO {
+            get {
+                return ResourceManager.GetString("TASK_CANCEL_BTN_NO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCEL_BTN_YES {
+            get {
+                return ResourceManager.GetString("TASK_CANCEL_BTN_YES", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCELBTN {
+            get {
+                return ResourceManager.GetString("TASK_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CATEGORY {
+            get {
+                return ResourceManager.GetString("TASK_CATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CATEGORYREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_CATEGORYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CHECKLISTTAB {
+            get {
+                return ResourceManager.GetString("TASK_CHECKLISTTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNCREATEDATE {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNCREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNDUEDATE {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNDUEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNNAME {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNNAME", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMMENTS {
+            get {
+                return ResourceManager.GetString("TASK_COMMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMPLETED {
+            get {
+                return ResourceManager.GetString("TASK_COMPLETED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMPLETEDCKB {
+            get {
+                return ResourceManager.GetString("TASK_COMPLETEDCKB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COPMLETEDDATE {
+            get {
+                return ResourceManager.GetString("TASK_COPMLETEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COPMLETEDDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_COPMLETEDDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CREATEDATE {
+            get {
+                return ResourceManager.GetString("TASK_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CREATETITLE {
+            get {
+                return ResourceManager.GetString("TASK_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DELETEBTN {
+            get {
+                return ResourceManager.GetString("TASK_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DELETEDLG {
+            get {
+                return ResourceManager.GetString("TASK_DELETEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("TASK_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DESCRIPTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_DESCRIPTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DETAILSTITLE {
+            get {
+                return ResourceManager.GetString("TASK_DETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUE {
+            get {
+                return ResourceManager.GetString("TASK_DUE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUEDATE {
+            get {
+                return ResourceManager.GetString("TASK_DUEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUEDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_DUEDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EDITBTN {
+            get {
+                return ResourceManager.GetString("TASK_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EDITTITLE {
+            get {
+                return ResourceManager.GetString("TASK_EDITTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EXPIREDST {
+            get {
+                return ResourceManager.GetString("TASK_EXPIREDST", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_FROM {
+            get {
+                return ResourceManager.GetString("TASK_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_LISTTAB {
+            get {
+                return ResourceManager.GetString("TASK_LISTTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH150 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH150", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH200 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH200", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH6500 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH6500", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NAME {
+            get {
+                return ResourceManager.GetString("TASK_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_NAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NEWST {
+            get {
+                return ResourceManager.GetString("TASK_NEWST", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("TASK_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_OKBTN {
+            get {
+                return ResourceManager.GetString("TASK_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_SAVEBTN {
+            get {
+                return ResourceManager.GetString("TASK_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUS {
+            get {
+                return ResourceManager.GetString("TASK_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUSCOMPLETED {
+            get {
+                return ResourceManager.GetString("TASK_STATUSCOMPLETED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUSINCOMPLETE {
+            get {
+                return ResourceManager.GetString("TASK_STATUSINCOMPLETE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TASKBTN {
+            get {
+                return ResourceManager.GetString("TASK_TASKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TASKSTAB {
+            get {
+                return ResourceManager.GetString("TASK_TASKSTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TIMELINETAB {
+            get {
+                return ResourceManager.GetString("TASK_TIMELINETAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TO {
+            get {
+                return ResourceManager.GetString("TASK_TO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_WEEKOF {
+            get {
+                return ResourceManager.GetString("TASK_WEEKOF", resourceCulture);
+            }
+        }
+        
+        internal static string TDRA_SHORT_NAME {
+            get {
+                return ResourceManager.GetString("TDRA_SHORT_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string TEBKGOARPTGDAREX {
+            get {
+                return ResourceManager.GetString("TEBKGOARPTGDAREX", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_BASIC_ILM {
+            get {
+                return ResourceManager.GetString("TEXT_BASIC_ILM", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_BOARDING {
+            get {
+                return ResourceManager.GetString("TEXT_BOARDING", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_CLEAN {
+            get {
+                return ResourceManager.GetString("TEXT_CLEAN", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_COMMERCIAL {
+            get {
+                return ResourceManager.GetString("TEXT_COMMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_DATES {
+            get {
+                return ResourceManager.GetString("TEXT_DATES", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_HGE_REPORT {
+            get {
+                return ResourceManager.GetString("TEXT_HGE_REPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_INTERIM_MEAL_LOGGING {
+            get {
+                return ResourceManager.GetString("TEXT_INTERIM_MEAL_LOGGING", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LEAVE_FOR_DESTINATION {
+            get {
+                return ResourceManager.GetString("TEXT_LEAVE_FOR_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LOAD {
+            get {
+                return ResourceManager.GetString("TEXT_LOAD", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LOT_SIZE {
+            get {
+                return ResourceManager.GetString("TEXT_LOT_SIZE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_MOVE_TIMELINE {
+            get {
+                return ResourceManager.GetString("TEXT_MOVE_TIMELINE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PACK {
+            get {
+                return ResourceManager.GetString("TEXT_PACK", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PLEASE_ATTACHE_HGE_REPORT {
+            get {
+                return ResourceManager.GetString("TEXT_PLEASE_ATTACHE_HGE_REPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PRIVATE {
+            get {
+                return ResourceManager.GetString("TEXT_PRIVATE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_RENT {
+            get {
+                return ResourceManager.GetString("TEXT_RENT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_REQUIRED {
+            get {
+                return ResourceManager.GetString("TEXT_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_SHIPMENT {
+            get {
+                return ResourceManager.GetString("TEXT_SHIPMENT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_START_DATE {
+            get {
+                return ResourceManager.GetString("TEXT_START_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_SUMMARY {
+            get {
+                return ResourceManager.GetString("TEXT_SUMMARY", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_TRAVEL_NEW_LOCATION {
+            get {
+                return ResourceManager.GetString("TEXT_TRAVEL_NEW_LOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNDECIDED {
+            get {
+                return ResourceManager.GetString("TEXT_UNDECIDED", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNLOAD {
+            get {
+                return ResourceManager.GetString("TEXT_UNLOAD", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNPACK {
+            get {
+                return ResourceManager.GetString("TEXT_UNPACK", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_NO {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_NO", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_YES_ADDITIONAL_DAY {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_YES_ADDITIONAL_DAY", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_YES_PROVIDE_LTS {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_YES_PROVIDE_LTS", resourceCulture);
+            }
+        }
+        
+        internal static string THIS_CLAIM_OVER_EXPENSE {
+            get {
+                return ResourceManager.GetString("THIS_CLAIM_OVER_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string THRJEGCTPEJIYYPC {
+            get {
+                return ResourceManager.GetString("THRJEGCTPEJIYYPC", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_AGREE_TRANSPORTATOIN {
+            get {
+                return ResourceManager.GetString("TITLE_AGREE_TRANSPORTATOIN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_AIRLINE {
+            get {
+                return ResourceManager.GetString("TITLE_AIRLINE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_ALLERM {
+            get {
+                return ResourceManager.GetString("TITLE_ALLERM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CABLE_SETEILLITE {
+            get {
+                return ResourceManager.GetString("TITLE_CABLE_SETEILLITE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHANGE_ADDRESS {
+            get {
+                return ResourceManager.GetString("TITLE_CHANGE_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHECK_IN {
+            get {
+                return ResourceManager.GetString("TITLE_CHECK_IN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHECK_OUT {
+            get {
+                return ResourceManager.GetString("TITLE_CHECK_OUT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_COMMERCIAL_DEPENDANT_CARE {
+            get {
+                return ResourceManager.GetString("TITLE_COMMERCIAL_DEPENDANT_CARE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CRATING_CHARGES {
+            get {
+                return ResourceManager.GetString("TITLE_CRATING_CHARGES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CREDIT_VERIFICATION {
+            get {
+                return ResourceManager.GetString("TITLE_CREDIT_VERIFICATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CURRENCY_EXCHANGE_FEE {
+            get {
+                return ResourceManager.GetString("TITLE_CURRENCY_EXCHANGE_FEE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CV_RESUME {
+            get {
+                return ResourceManager.GetString("TITLE_CV_RESUME", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DEPENTANT_SEPARATE_ROOM {
+            get {
+                return ResourceManager.GetString("TITLE_DEPENTANT_SEPARATE_ROOM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DEST_LEASE_START_DATE {
+            get {
+                return ResourceManager.GetString("TITLE_DEST_LEASE_START_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DRIVER_LICENSE {
+            get {
+                return ResourceManager.GetString("TITLE_DRIVER_LICENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DRIVING_RECORD {
+            get {
+                return ResourceManager.GetString("TITLE_DRIVING_RECORD", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_ELECTRICAL_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_ELECTRICAL_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_FOREIGN_COST {
+            get {
+                return ResourceManager.GetString("TITLE_FOREIGN_COST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_GAS_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_GAS_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOME_INSP_BUIL_STRUC {
+            get {
+                return ResourceManager.GetString("TITLE_HOME_INSP_BUIL_STRUC", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOME_SALE_CLAIM_SUMMARY {
+            get {
+                return ResourceManager.GetString("TITLE_HOME_SALE_CLAIM_SUMMARY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOT_TUBE {
+            get {
+                return ResourceManager.GetString("TITLE_HOT_TUBE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HYDRO_CONENCT {
+            get {
+                return ResourceManager.GetString("TITLE_HYDRO_CONENCT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_I_DID_NOT_USE {
+            get {
+                return ResourceManager.GetString("TITLE_I_DID_NOT_USE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INSURANCE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("TITLE_INSURANCE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INTERNATIONAL_DRIVING_LICENSE {
+            get {
+                return ResourceManager.GetString("TITLE_INTERNATIONAL_DRIVING_LICENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INTERNET_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_INTERNET_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LEASE_LIABILITY {
+            get {
+                return ResourceManager.GetString("TITLE_LEASE_LIABILITY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LETTER_COMPLIANCE {
+            get {
+                return ResourceManager.GetString("TITLE_LETTER_COMPLIANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOGGIN_NUMBER {
+            get {
+                return ResourceManager.GetString("TITLE_LOGGIN_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOGGING_DEPENDANT {
+            get {
+                return ResourceManager.GetString("TITLE_LOGGING_DEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOSS_EXCHANGE {
+            get {
+                return ResourceManager.GetString("TITLE_LOSS_EXCHANGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOSS_ON_EXCHANGE {
+            get {
+                return ResourceManager.GetString("TITLE_LOSS_ON_EXCHANGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MEALS_INCIDENTS {
+            get {
+                return ResourceManager.GetString("TITLE_MEALS_INCIDENTS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MEDICAL_EXAM {
+            get {
+                return ResourceManager.GetString("TITLE_MEDICAL_EXAM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MIBILE_PAD {
+            get {
+                return ResourceManager.GetString("TITLE_MIBILE_PAD", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MORTGAGE_DISCHARGE {
+            get {
+                return ResourceManager.GetString("TITLE_MORTGAGE_DISCHARGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MORTGAGE_INTEREST {
+            get {
+                return ResourceManager.GetString("TITLE_MORTGAGE_INTEREST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_NON_COMMERCIAL {
+            get {
+                return ResourceManager.GetString("TITLE_NON_COMMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_HOME_PURCHASE {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_HOME_PURCHASE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_INFORMATION {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_INFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PASSPORT_PHOTO {
+            get {
+                return ResourceManager.GetString("TITLE_PASSPORT_PHOTO", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PERSONAL_MOTOR {
+            get {
+                return ResourceManager.GetString("TITLE_PERSONAL_MOTOR", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PERSONAL_MOTOR_ACR {
+            get {
+                return ResourceManager.GetString("TITLE_PERSONAL_MOTOR_ACR", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_COMERCIAL {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_COMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_MODIFICATION {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_MODIFICATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_PREPARATION {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_PREPARATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PROPERTY_INSURANCE {
+            get {
+                return ResourceManager.GetString("TITLE_PROPERTY_INSURANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PROPERTY_MAINTANANCE {
+            get {
+                return ResourceManager.GetString("TITLE_PROPERTY_MAINTANANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PUBLIC_TRANSPORT {
+            get {
+                return ResourceManager.GetString("TITLE_PUBLIC_TRANSPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RENT_IN_ADVANCE {
+            get {
+                return ResourceManager.GetString("TITLE_RENT_IN_ADVANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RENTAL_INSPECTOIN {
+            get {
+                return ResourceManager.GetString("TITLE_RENTAL_INSPECTOIN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RETURN_TRIP_ASSIST {
+            get {
+                return ResourceManager.GetString("TITLE_RETURN_TRIP_ASSIST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RODON {
+            get {
+                return ResourceManager.GetString("TITLE_RODON", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SELECT_ADDITIONAL_TRANSPORTATION_FEE {
+            get {
+                return ResourceManager.GetString("TITLE_SELECT_ADDITIONAL_TRANSPORTATION_FEE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMENT_PETS {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMENT_PETS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMENT_VEHICLE {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMENT_VEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMNT_VEHICLE {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMNT_VEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SIT_COST {
+            get {
+                return ResourceManager.GetString("TITLE_SIT_COST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SOMETHIG_WRONG {
+            get {
+                return ResourceManager.GetString("TITLE_SOMETHIG_WRONG", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SPOUSAL_EMPLOYMNT {
+            get {
+                return ResourceManager.GetString("TITLE_SPOUSAL_EMPLOYMNT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SPOUSE_DETAILS {
+            get {
+                return ResourceManager.GetString("TITLE_SPOUSE_DETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SUNDRY_SPECIALIZED {
+            get {
+                return ResourceManager.GetString("TITLE_SUNDRY_SPECIALIZED", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TAXES_PROPERTY {
+            get {
+                return ResourceManager.GetString("TITLE_TAXES_PROPERTY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TELE_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_TELE_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_THIRD_PARTY {
+            get {
+                return ResourceManager.GetString("TITLE_THIRD_PARTY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRANSMITTAL_FILES {
+            get {
+                return ResourceManager.GetString("TITLE_TRANSMITTAL_FILES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_DEPOT {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_DEPOT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_EXPENSES {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_EXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_OBTAINING {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_OBTAINING", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_US_FEDERAL {
+            get {
+                return ResourceManager.GetString("TITLE_US_FEDERAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_UTILITIES {
+            get {
+                return ResourceManager.GetString("TITLE_UTILITIES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_VEHICLE_REGISTRATION {
+            get {
+                return ResourceManager.GetString("TITLE_VEHICLE_REGISTRATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_VISA_EXPENSE {
+            get {
+                return ResourceManager.GetString("TITLE_VISA_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WATTER_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_WATTER_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WHAT_TYPE_COMMERCIAL_CARRIER {
+            get {
+                return ResourceManager.GetString("TITLE_WHAT_TYPE_COMMERCIAL_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WHAT_TYPE_DEPEND {
+            get {
+                return ResourceManager.GetString("TITLE_WHAT_TYPE_DEPEND", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WOOD_BASEMENT {
+            get {
+                return ResourceManager.GetString("TITLE_WOOD_BASEMENT", resourceCulture);
+            }
+        }
+        
+        internal static string TIYMRHCDCXCRMYGR {
+            get {
+                return ResourceManager.GetString("TIYMRHCDCXCRMYGR", resourceCulture);
+            }
+        }
+        
+        internal static string TMEKAPISCAOAXCKT {
+            get {
+                return ResourceManager.GetString("TMEKAPISCAOAXCKT", resourceCulture);
+            }
+        }
+        
+        internal static string TO {
+            get {
+                return ResourceManager.GetString("TO", resourceCulture);
+            }
+        }
+        
+        internal static string TOPNOTIFICATIONS_NOTIFICATIONS {
+            get {
+                return ResourceManager.GetString("TOPNOTIFICATIONS_NOTIFICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string TOPNOTIFICATIONS_TASKS {
+            get {
+                return ResourceManager.GetString("TOPNOTIFICATIONS_TASKS", resourceCulture);
+            }
+        }
+        
+        internal static string TOTAL_INTEREST_OCCURED {
+            get {
+                return ResourceManager.GetString("TOTAL_INTEREST_OCCURED", resourceCulture);
+            }
+        }
+        
+        internal static string TOTAL_PAYABLE_AMOUNT {
+            get {
+                return ResourceManager.GetString("TOTAL_PAYABLE_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string TPSP_TEXT {
+            get {
+                return ResourceManager.GetString("TPSP_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string TQMWGJSXNKWCXGVU {
+            get {
+                return ResourceManager.GetString("TQMWGJSXNKWCXGVU", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSACTION_TYPE {
+            get {
+                return ResourceManager.GetString("TRANSACTION_TYPE", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSFER_MED {
+            get {
+                return ResourceManager.GetString("TRANSFER_MED", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSFER_MEDICAL_DENTAL {
+            get {
+                return ResourceManager.GetString("TRANSFER_MEDICAL_DENTAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_MEDICAL_DENTAL {
+            get {
+                return ResourceManager.GetString("TRAVEL_MEDICAL_DENTAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_START_DATE_3_DAYS_LESS {
+            get {
+                return ResourceManager.GetString("TRAVEL_START_DATE_3_DAYS_LESS", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_TIN_TOOLTIP {
+            get {
+                return ResourceManager.GetString("TRAVEL_TIN_TOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_BOOKEDSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_BOOKEDSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CANCEL_REQUEST_SENT_STATUS {
+            get {
+                return ResourceManager.GetString("TRIP_CANCEL_REQUEST_SENT_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CANCELBTN {
+            get {
+                return ResourceManager.GetString("TRIP_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CANCELDLG {
+            get {
+                return ResourceManager.GetString("TRIP_CANCELDLG", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CANCELLED_STATUS {
+            get {
+                return ResourceManager.GetString("TRIP_CANCELLED_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CANNOTCHANGEDLG {
+            get {
+                return ResourceManager.GetString("TRIP_CANNOTCHANGEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CARRENTALDEST {
+            get {
+                return ResourceManager.GetString("TRIP_CARRENTALDEST", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CARRENTALSIZE {
+            get {
+                return ResourceManager.GetString("TRIP_CARRENTALSIZE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CHILD_TITLE {
+            get {
+                return ResourceManager.GetString("TRIP_CHILD_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNACTIONS {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNACTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNBOOKING {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNBOOKING", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNDEPARTURE {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNDEPARTURE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNRETURN {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNRETURN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_COLUMNTRIPTYPE {
+            get {
+                return ResourceManager.GetString("TRIP_COLUMNTRIPTYPE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CREATETITLE {
+            get {
+                return ResourceManager.GetString("TRIP_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CURRENT_STATUS_ACTIVE {
+            get {
+                return ResourceManager.GetString("TRIP_CURRENT_STATUS_ACTIVE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CURRENT_STATUS_EDITED {
+            get {
+                return ResourceManager.GetString("TRIP_CURRENT_STATUS_EDITED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CURRENT_STATUS_LATEST {
+            get {
+                return ResourceManager.GetString("TRIP_CURRENT_STATUS_LATEST", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_CURRENT_STATUS_ORIGINAL {
+            get {
+                return ResourceManager.GetString("TRIP_CURRENT_STATUS_ORIGINAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DELETEBTN {
+            get {
+                return ResourceManager.GetString("TRIP_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DELETEDLG {
+            get {
+                return ResourceManager.GetString("TRIP_DELETEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DEPARTCITY {
+            get {
+                return ResourceManager.GetString("TRIP_DEPARTCITY", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DEPARTCITYREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_DEPARTCITYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DEPARTDATE {
+            get {
+                return ResourceManager.GetString("TRIP_DEPARTDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DEPARTDATEGREATER {
+            get {
+                return ResourceManager.GetString("TRIP_DEPARTDATEGREATER", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DEPARTDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_DEPARTDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DESIREDAIRPORT {
+            get {
+                return ResourceManager.GetString("TRIP_DESIREDAIRPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DESIREDAIRPORT_DESTINATION {
+            get {
+                return ResourceManager.GetString("TRIP_DESIREDAIRPORT_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DESIREDAIRPORTTOOLTIP {
+            get {
+                return ResourceManager.GetString("TRIP_DESIREDAIRPORTTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DESTCITY {
+            get {
+                return ResourceManager.GetString("TRIP_DESTCITY", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DESTCITYREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_DESTCITYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DETAILSTITLE {
+            get {
+                return ResourceManager.GetString("TRIP_DETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DRAFTSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_DRAFTSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_DYNAMICFIEDSLOAD {
+            get {
+                return ResourceManager.GetString("TRIP_DYNAMICFIEDSLOAD", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_EDIT_INFO_DIALOG {
+            get {
+                return ResourceManager.GetString("TRIP_EDIT_INFO_DIALOG", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_EDIT_INFO_DIALOG_POLICY_V2 {
+            get {
+                return ResourceManager.GetString("TRIP_EDIT_INFO_DIALOG_POLICY_V2", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_EDITBTN {
+            get {
+                return ResourceManager.GetString("TRIP_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_EDITTITLE {
+            get {
+                return ResourceManager.GetString("TRIP_EDITTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_GENERALTITLE {
+            get {
+                return ResourceManager.GetString("TRIP_GENERALTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_INSTRUCTIONS {
+            get {
+                return ResourceManager.GetString("TRIP_INSTRUCTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_MAXLENGTH1000 {
+            get {
+                return ResourceManager.GetString("TRIP_MAXLENGTH1000", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("TRIP_MAXLENGTH255", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_MODEOFTRAVEL {
+            get {
+                return ResourceManager.GetString("TRIP_MODEOFTRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_MODEOFTRAVELREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_MODEOFTRAVELREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_MODEOFTRAVELTOOLTIP {
+            get {
+                return ResourceManager.GetString("TRIP_MODEOFTRAVELTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_PREFDEPARTTIME {
+            get {
+                return ResourceManager.GetString("TRIP_PREFDEPARTTIME", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_PREFDEPARTTIMETOOLTIP {
+            get {
+                return ResourceManager.GetString("TRIP_PREFDEPARTTIMETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_PREFRETURNTIME {
+            get {
+                return ResourceManager.GetString("TRIP_PREFRETURNTIME", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_PREFRETURNTIMETOOLTIP {
+            get {
+                return ResourceManager.GetString("TRIP_PREFRETURNTIMETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_PROCESSING_STATUS {
+            get {
+                return ResourceManager.GetString("TRIP_PROCESSING_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_RETURNDATE {
+            get {
+                return ResourceManager.GetString("TRIP_RETURNDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_RETURNDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_RETURNDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_RETURNEDSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_RETURNEDSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SAVEBTN {
+            get {
+                return ResourceManager.GetString("TRIP_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SELECTLEASTONETRAVELLER {
+            get {
+                return ResourceManager.GetString("TRIP_SELECTLEASTONETRAVELLER", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_STATUS {
+            get {
+                return ResourceManager.GetString("TRIP_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITTED_CANEDIT_FALSE {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITTED_CANEDIT_FALSE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITTED_DATE_PAST {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITTED_DATE_PAST", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITTEDHRGSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITTEDHRGSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_SUBMITTEDSTATUS {
+            get {
+                return ResourceManager.GetString("TRIP_SUBMITTEDSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TIMEINVALID {
+            get {
+                return ResourceManager.GetString("TRIP_TIMEINVALID", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TITLE {
+            get {
+                return ResourceManager.GetString("TRIP_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPMODEOFTRAVELAIR {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPMODEOFTRAVELAIR", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPMODEOFTRAVELCARRENTAL {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPMODEOFTRAVELCARRENTAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPMODEOFTRAVELMARY {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPMODEOFTRAVELMARY", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPMODEOFTRAVELTRAIN {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPMODEOFTRAVELTRAIN", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPS_INFO_DIALOG {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPS_INFO_DIALOG", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPS_INFO_DIALOG_POLICY_V2 {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPS_INFO_DIALOG_POLICY_V2", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPSTITLE {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPSVERBIAGE {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPSVERBIAGE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPTYPE {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPTYPE", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_TRIPTYPEREQUIRED {
+            get {
+                return ResourceManager.GetString("TRIP_TRIPTYPEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIP_UNCHECKED {
+            get {
+                return ResourceManager.GetString("TRIP_UNCHECKED", resourceCulture);
+            }
+        }
+        
+        internal static string TRIPS_PREFERRED_TIMES_AFTERNOON {
+            get {
+                return ResourceManager.GetString("TRIPS_PREFERRED_TIMES_AFTERNOON", resourceCulture);
+            }
+        }
+        
+        internal static string TRIPS_PREFERRED_TIMES_EVENING {
+            get {
+                return ResourceManager.GetString("TRIPS_PREFERRED_TIMES_EVENING", resourceCulture);
+            }
+        }
+        
+        internal static string TRIPS_PREFERRED_TIMES_MORNING {
+            get {
+                return ResourceManager.GetString("TRIPS_PREFERRED_TIMES_MORNING", resourceCulture);
+            }
+        }
+        
+        internal static string TWVQDSJXKCBGSEFS {
+            get {
+                return ResourceManager.GetString("TWVQDSJXKCBGSEFS", resourceCulture);
+            }
+        }
+        
+        internal static string ULYFHITMDXXDWJFI {
+            get {
+                return ResourceManager.GetString("ULYFHITMDXXDWJFI", resourceCulture);
+            }
+        }
+        
+        internal static string UOLBGIQLCXEJPIXH {
+            get {
+                return ResourceManager.GetString("UOLBGIQLCXEJPIXH", resourceCulture);
+            }
+        }
+        
+        internal static string UPLOAD_RECEIPT {
+            get {
+                return ResourceManager.GetString("UPLOAD_RECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string VALID_AMOUNT_REQUIRED {
+            get {
+                return ResourceManager.GetString("VALID_AMOUNT_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string VALID_CITY_REQUIRED {
+            get {
+                return ResourceManager.GetString("VALID_CITY_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string VALID_COUNTRY_REQUIRED {
+            get {
+                return ResourceManager.GetString("VALID_COUNTRY_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string VALID_SERVICE_PROVIDER_REQUIRED {
+            get {
+                return ResourceManager.GetString("VALID_SERVICE_PROVIDER_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string VALIDATION_ERROR {
+            get {
+                return ResourceManager.GetString("VALIDATION_ERROR", resourceCulture);
+            }
+        }
+        
+        internal static string VALUE_BETWEEN_0_100 {
+            get {
+                return ResourceManager.GetString("VALUE_BETWEEN_0_100", resourceCulture);
+            }
+        }
+        
+        internal static string VALUE_IS_REQUIRED {
+            get {
+                return ResourceManager.GetString("VALUE_IS_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string VALUE_MUSTBE_GREATER_THAN0 {
+            get {
+                return ResourceManager.GetString("VALUE_MUSTBE_GREATER_THAN0", resourceCulture);
+            }
+        }
+        
+        internal static string VALUE_REQUIRED_FIELD {
+            get {
+                return ResourceManager.GetString("VALUE_REQUIRED_FIELD", resourceCulture);
+            }
+        }
+        
+        internal static string VBNTELKDSIWPXXVG {
+            get {
+                return ResourceManager.GetString("VBNTELKDSIWPXXVG", resourceCulture);
+            }
+        }
+        
+        internal static string VCJWTMMLRDCKYDQI {
+            get {
+                return ResourceManager.GetString("VCJWTMMLRDCKYDQI", resourceCulture);
+            }
+        }
+        
+        internal static string VEHICLE_DOCUMENT_REGISTRATION {
+            get {
+                return ResourceManager.GetString("VEHICLE_DOCUMENT_REGISTRATION", resourceCulture);
+            }
+        }
+        
+        internal static string VEHICLE_PMV_SHIPPING {
+            get {
+                return ResourceManager.GetString("VEHICLE_PMV_SHIPPING", resourceCulture);
+            }
+        }
+        
+        internal static string VEHICLE_SAFETY_CERTIFICATE {
+            get {
+                return ResourceManager.GetString("VEHICLE_SAFETY_CERTIFICATE", resourceCulture);
+            }
+        }
+        
+        internal static string VGJGTXUTVXBCIHQY {
+            get {
+                return ResourceManager.GetString("VGJGTXUTVXBCIHQY", resourceCulture);
+            }
+        }
+        
+        internal static string VIP_PAGE_TITLE {
+            get {
+                return ResourceManager.GetString("VIP_PAGE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string VIVKHPXLEJVUPIIA {
+            get {
+                return ResourceManager.GetString("VIVKHPXLEJVUPIIA", resourceCulture);
+            }
+        }
+        
+        internal static string VJUMTNXFBQYUTQDU {
+            get {
+                return ResourceManager.GetString("VJUMTNXFBQYUTQDU", resourceCulture);
+            }
+        }
+        
+        internal static string VKLDYUGEGOOODSPD {
+            get {
+                return ResourceManager.GetString("VKLDYUGEGOOODSPD", resourceCulture);
+            }
+        }
+        
+        internal static string VPETLBREYRSYEUHN {
+            get {
+                return ResourceManager.GetString("VPETLBREYRSYEUHN", resourceCulture);
+            }
+        }
+        
+        internal static string VXTMSMOFMVWPEGSF {
+            get {
+                return ResourceManager.GetString("VXTMSMOFMVWPEGSF", resourceCulture);
+            }
+        }
+        
+        internal static string WE_ARE_EXPERINCING_TECHNICAL_ISSUE {
+            get {
+                return ResourceManager.GetString("WE_ARE_EXPERINCING_TECHNICAL_ISSUE", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_LOCAL_TRANSPORT_USE {
+            get {
+                return ResourceManager.GetString("WHAT_LOCAL_TRANSPORT_USE", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_MODE_DID_ONSITE {
+            get {
+                return ResourceManager.GetString("WHAT_MODE_DID_ONSITE", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_MODE_TRAN_EMPLOYMENT {
+            get {
+                return ResourceManager.GetString("WHAT_MODE_TRAN_EMPLOYMENT", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_MODE_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("WHAT_MODE_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_SERTIVE_DID_USE {
+            get {
+                return ResourceManager.GetString("WHAT_SERTIVE_DID_USE", resourceCulture);
+            }
+        }
+        
+        internal static string WHAT_SERVICES_DID_YOU_SEE {
+            get {
+                return ResourceManager.GetString("WHAT_SERVICES_DID_YOU_SEE", resourceCulture);
+            }
+        }
+        
+        internal static string WHEN_YOU_GOTO_SECTION {
+            get {
+                return ResourceManager.GetString("WHEN_YOU_GOTO_SECTION", resourceCulture);
+            }
+        }
+        
+        internal static string WHO_ATTENDS_CALL {
+            get {
+                return ResourceManager.GetString("WHO_ATTENDS_CALL", resourceCulture);
+            }
+        }
+        
+        internal static string WILL_THIRD_PARTY_TPSP {
+            get {
+                return ResourceManager.GetString("WILL_THIRD_PARTY_TPSP", resourceCulture);
+            }
+        }
+        
+        internal static string WMEQGOVVOPCYGUXJ {
+            get {
+                return ResourceManager.GetString("WMEQGOVVOPCYGUXJ", resourceCulture);
+            }
+        }
+        
+        internal static string WNIMQPVHLEDLRSKE {
+            get {
+                return ResourceManager.GetString("WNIMQPVHLEDLRSKE", resourceCulture);
+            }
+        }
+        
+        internal static string WRITVJMGIKEQLNAW {
+            get {
+                return ResourceManager.GetString("WRITVJMGIKEQLNAW", resourceCulture);
+            }
+        }
+        
+        internal static string XECCWUOKCDHBQRYV {
+            get {
+                return ResourceManager.GetString("XECCWUOKCDHBQRYV", resourceCulture);
+            }
+        }
+        
+        internal static string YDQFOWISNUQPXBSD {
+            get {
+                return ResourceManager.GetString("YDQFOWISNUQPXBSD", resourceCulture);
+            }
+        }
+        
+        internal static string YES_I_CONFIRM_OCCUPIED {
+            get {
+                return ResourceManager.GetString("YES_I_CONFIRM_OCCUPIED", resourceCulture);
+            }
+        }
+        
+        internal static string YNXGBSFYXXCEENNX {
+            get {
+                return ResourceManager.GetString("YNXGBSFYXXCEENNX", resourceCulture);
+            }
+        }
+        
+        internal static string YONSUDXAYQWMHTFQ {
+            get {
+                return ResourceManager.GetString("YONSUDXAYQWMHTFQ", resourceCulture);
+            }
+        }
+        
+        internal static string YOU_ARE_NOT_ELLIGIBLE_CROWN_CLAIM {
+            get {
+                return ResourceManager.GetString("YOU_ARE_NOT_ELLIGIBLE_CROWN_CLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string YOU_SELECTES_UNACCOMPANIED_TRAVEL {
+            get {
+                return ResourceManager.GetString("YOU_SELECTES_UNACCOMPANIED_TRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string YOUR_CLAIM_NOT_SUBMITTED {
+            get {
+                return ResourceManager.GetString("YOUR_CLAIM_NOT_SUBMITTED", resourceCulture);
+            }
+        }
+        
+        internal static string YOUR_KILOMETER_ALLOWENCE {
+            get {
+                return ResourceManager.GetString("YOUR_KILOMETER_ALLOWENCE", resourceCulture);
+            }
+        }
+        
+        internal static string YOUR_MOVE_PROFILE_PURRES {
+            get {
+                return ResourceManager.GetString("YOUR_MOVE_PROFILE_PURRES", resourceCulture);
+            }
+        }
+        
+        internal static string YOUR_MOVE_PROFILE_RENT {
+            get {
+                return ResourceManager.GetString("YOUR_MOVE_PROFILE_RENT", resourceCulture);
             }
         }
     }

@@ -1017,5 +1017,5249 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources {
                 return ResourceManager.GetString("_MOBILE_MEALS_ALLOWANCE_TITLE", resourceCulture);
             }
         }
+
+        internal static string _MOBILE_MEMBERINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_MEMBERINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MILEAGETOTAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_MILEAGETOTAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MMDDYYYY {
+            get {
+                return ResourceManager.GetString("_MOBILE_MMDDYYYY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MORE {
+            get {
+                return ResourceManager.GetString("_MOBILE_MORE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVECHOOSER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVECHOOSER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVEPLANNER {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVEPLANNER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MOVETO {
+            get {
+                return ResourceManager.GetString("_MOBILE_MOVETO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYBUDGET {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYBUDGET", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYBUDGETTOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYBUDGETTOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYRELOCATIONPOLICY {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYRELOCATIONPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_MYSUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_MYSUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAME {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAMEOFREGISTEREDOWNERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAMEOFREGISTEREDOWNERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_NAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NEEDHELP {
+            get {
+                return ResourceManager.GetString("_MOBILE_NEEDHELP", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NEXT {
+            get {
+                return ResourceManager.GetString("_MOBILE_NEXT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NO {
+            get {
+                return ResourceManager.GetString("_MOBILE_NO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTIFICATIONLISTTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTIFICATIONLISTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTIFICATIONS {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTIFICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_NOTSELECTED {
+            get {
+                return ResourceManager.GetString("_MOBILE_NOTSELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_OK {
+            get {
+                return ResourceManager.GetString("_MOBILE_OK", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_ORIGIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PARTICIPATEDSUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_PARTICIPATEDSUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDNOTMATCHPOLICY {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDNOTMATCHPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDRESETMESSAGEWASSENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDRESETMESSAGEWASSENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PASSWORDRULE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PASSWORDRULE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PERSON {
+            get {
+                return ResourceManager.GetString("_MOBILE_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASEENTERNONNEGATIVENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASEENTERNONNEGATIVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASEENTERPERCENTAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASEENTERPERCENTAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PLEASESELECTLANGUAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PLEASESELECTLANGUAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_POSTALCODE {
+            get {
+                return ResourceManager.GetString("_MOBILE_POSTALCODE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_POSTALCODEZIPCODE {
+            get {
+                return ResourceManager.GetString("_MOBILE_POSTALCODEZIPCODE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROCEED {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROCEED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROCESSDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROCESSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROGRESSDIALOGTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROGRESSDIALOGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCEOTHER {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCEOTHER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PROVINCESTATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_PROVINCESTATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_PURCHASED {
+            get {
+                return ResourceManager.GetString("_MOBILE_PURCHASED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_QUICKTIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_QUICKTIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RATE_PERSON {
+            get {
+                return ResourceManager.GetString("_MOBILE_RATE_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECORDINGLISTTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECORDINGLISTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RECORDINGS {
+            get {
+                return ResourceManager.GetString("_MOBILE_RECORDINGS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REFERENCENUMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_REFERENCENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RELOCATINGHG {
+            get {
+                return ResourceManager.GetString("_MOBILE_RELOCATINGHG", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RELOCATIONPOLICYKNOWLEDGECENTER {
+            get {
+                return ResourceManager.GetString("_MOBILE_RELOCATIONPOLICYKNOWLEDGECENTER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REMAININGESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_REMAININGESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_REQUESTEDCOMMENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_REQUESTEDCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RESERVIST {
+            get {
+                return ResourceManager.GetString("_MOBILE_RESERVIST", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_RETURNDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("_MOBILE_RETURNDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_ROOM {
+            get {
+                return ResourceManager.GetString("_MOBILE_ROOM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SAMEASPRINCIPAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_SAMEASPRINCIPAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTANOPTION {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTANOPTION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTCLAIM {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTCLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTED {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTMOVE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTMOVE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SELECTRELATIONTOMEMBER {
+            get {
+                return ResourceManager.GetString("_MOBILE_SELECTRELATIONTOMEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SIGNIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_SIGNIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SORT {
+            get {
+                return ResourceManager.GetString("_MOBILE_SORT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SPOUSEINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_SPOUSEINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMIT {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMIT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBMITTEDDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBMITTEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALADVANCED {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALADVANCED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUBTOTALREMAININGESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUBTOTALREMAININGESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_SUPPLIERS {
+            get {
+                return ResourceManager.GetString("_MOBILE_SUPPLIERS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKDELETEDIALOGTITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKDELETEDIALOGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKNAME {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKNAME", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TASKS {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASKS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TAX1AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TAX1AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TAX2AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TAX2AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TIN {
+            get {
+                return ResourceManager.GetString("_MOBILE_TIN", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TINLABEL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TINLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TO {
+            get {
+                return ResourceManager.GetString("_MOBILE_TO", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_INCIDENTAL_AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_INCIDENTAL_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_MEAL_AMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_MEAL_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTAL_MISC_ALLOWANCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTAL_MISC_ALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALACTUAL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALACTUAL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALAMOUNTTOOLTIP {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALAMOUNTTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALAPPROVEDAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALAPPROVEDAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALCUSTOM {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALCUSTOM", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALELIGIBLEAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALELIGIBLEAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALINCIDENTALAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALINCIDENTALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMEALAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMEALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMILEAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALMISCALLOWANCES {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALMISCALLOWANCES", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALPERSONALIZED {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALPERSONALIZED", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALREQUESTEDAMOUNT {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALREQUESTEDAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TOTALTRAVELDISTANCE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TOTALTRAVELDISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRANSACTIONDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRANSACTIONDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRAVEL {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPDEPARTUREDATETITLE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPDEPARTUREDATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TRUE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TRUE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_TYPE {
+            get {
+                return ResourceManager.GetString("_MOBILE_TYPE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOAD_MULTIPAGE_RECEIPT {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOAD_MULTIPAGE_RECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOAD_SINGLEPAGE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOAD_SINGLEPAGE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_UPLOADDATE {
+            get {
+                return ResourceManager.GetString("_MOBILE_UPLOADDATE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATECAPTCHA {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATECAPTCHA", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE_MILEAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE_MILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VALIDATIONMESSAGE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VALIDATIONMESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VEHICLEINFORMATION {
+            get {
+                return ResourceManager.GetString("_MOBILE_VEHICLEINFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIEWEXPENSE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIEWEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIEWMOVEPROFILE {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIEWMOVEPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_VIPS {
+            get {
+                return ResourceManager.GetString("_MOBILE_VIPS", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WARNING {
+            get {
+                return ResourceManager.GetString("_MOBILE_WARNING", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WELCOMETOTSW {
+            get {
+                return ResourceManager.GetString("_MOBILE_WELCOMETOTSW", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_WRITEACOMMENT {
+            get {
+                return ResourceManager.GetString("_MOBILE_WRITEACOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string _MOBILE_YES {
+            get {
+                return ResourceManager.GetString("_MOBILE_YES", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ACCEPTBTN {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ACCEPTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ANDROIDLINKTEXT {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ANDROIDLINKTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_ANDROIDURL {
+            get {
+                return ResourceManager.GetString("ACCOUNT_ANDROIDURL", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_CONSENTHEADER {
+            get {
+                return ResourceManager.GetString("ACCOUNT_CONSENTHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DECLINEBTN {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DECLINEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DECLINECONSENTDLG {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DECLINECONSENTDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_DISCLAIMER {
+            get {
+                return ResourceManager.GetString("ACCOUNT_DISCLAIMER", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_IOSLINKTEXT {
+            get {
+                return ResourceManager.GetString("ACCOUNT_IOSLINKTEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_IOSURL {
+            get {
+                return ResourceManager.GetString("ACCOUNT_IOSURL", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_NEEDHELP {
+            get {
+                return ResourceManager.GetString("ACCOUNT_NEEDHELP", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_PRIVPOLICY {
+            get {
+                return ResourceManager.GetString("ACCOUNT_PRIVPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string ACCOUNT_SERVERREQUESTERROR {
+            get {
+                return ResourceManager.GetString("ACCOUNT_SERVERREQUESTERROR", resourceCulture);
+            }
+        }
+        
+        internal static string ADD_NEW_PHONE_NUMBER {
+            get {
+                return ResourceManager.GetString("ADD_NEW_PHONE_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string ADDRESS_LETTER_TERMISSION {
+            get {
+                return ResourceManager.GetString("ADDRESS_LETTER_TERMISSION", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ADDUSERBTN {
+            get {
+                return ResourceManager.GetString("ADMIN_ADDUSERBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ALL {
+            get {
+                return ResourceManager.GetString("ADMIN_ALL", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_DISABLED {
+            get {
+                return ResourceManager.GetString("ADMIN_DISABLED", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_EMAILCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_EMAILCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ENABLED {
+            get {
+                return ResourceManager.GetString("ADMIN_ENABLED", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_NAMECOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_NAMECOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_ROLESCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_ROLESCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_SEARCHBTN {
+            get {
+                return ResourceManager.GetString("ADMIN_SEARCHBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADMIN_STATUSCOLUMN {
+            get {
+                return ResourceManager.GetString("ADMIN_STATUSCOLUMN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCE_BALANCE {
+            get {
+                return ResourceManager.GetString("ADVANCE_BALANCE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADDCATEGORYBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADDCATEGORYBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADDDOCSBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADDDOCSBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADVANCEDETAILS {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADVANCEDETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ADVSUBMITDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_ADVSUBMITDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_ALLST {
+            get {
+                return ResourceManager.GetString("ADVANCES_ALLST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_APPROVEDST {
+            get {
+                return ResourceManager.GetString("ADVANCES_APPROVEDST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNESTIMATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_BUDGETCOLUMNFUNDING {
+            get {
+                return ResourceManager.GetString("ADVANCES_BUDGETCOLUMNFUNDING", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CANCELBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNACTIONS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNACTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNAPPRAMOUNT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNAPPRAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNAPPROVCOMMENT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNAPPROVCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCOMMENT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNCREATEDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNCREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNPROCDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNPROCDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNREQAMOUNT {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNREQAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COLUMNSUBMITDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_COLUMNSUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COMMENTS {
+            get {
+                return ResourceManager.GetString("ADVANCES_COMMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_COMMENTSREQUIRED {
+            get {
+                return ResourceManager.GetString("ADVANCES_COMMENTSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CREATEDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_CREATETITLE {
+            get {
+                return ResourceManager.GetString("ADVANCES_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DATEFROM {
+            get {
+                return ResourceManager.GetString("ADVANCES_DATEFROM", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DATETO {
+            get {
+                return ResourceManager.GetString("ADVANCES_DATETO", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DELETEADVANCEDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_DELETEADVANCEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DELETEBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCCOLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCCOLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCCOLUMNNAME {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCCOLUMNNAME", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCSSELECTED {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCSSELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DOCSUPLOADDESC {
+            get {
+                return ResourceManager.GetString("ADVANCES_DOCSUPLOADDESC", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DRAFTST {
+            get {
+                return ResourceManager.GetString("ADVANCES_DRAFTST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_DYNAMICFIELDSLOADING {
+            get {
+                return ResourceManager.GetString("ADVANCES_DYNAMICFIELDSLOADING", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_EDITBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_EDITTITLE {
+            get {
+                return ResourceManager.GetString("ADVANCES_EDITTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_FINANCETITLE {
+            get {
+                return ResourceManager.GetString("ADVANCES_FINANCETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("ADVANCES_MAXLENGTH255", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_OKBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_POSITIVENUMBER {
+            get {
+                return ResourceManager.GetString("ADVANCES_POSITIVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_PROCESSDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_PROCESSDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REJECTEDST {
+            get {
+                return ResourceManager.GetString("ADVANCES_REJECTEDST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_RELOCOLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("ADVANCES_RELOCOLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_RELOCOLUMNDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_RELOCOLUMNDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_RELOCOLUMNLOADED {
+            get {
+                return ResourceManager.GetString("ADVANCES_RELOCOLUMNLOADED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REMAINESTIM {
+            get {
+                return ResourceManager.GetString("ADVANCES_REMAINESTIM", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REMAINESTIMTOOLTIP {
+            get {
+                return ResourceManager.GetString("ADVANCES_REMAINESTIMTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REMOVEFILEDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_REMOVEFILEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQADVANCEBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQADVANCEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQAMOUNTREQUIRED {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQAMOUNTREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQSUBMITDDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQSUBMITDDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQSUBMITMSG {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQSUBMITMSG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQUESTEDAMOUNT {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQUESTEDAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_REQUESTEDAMOUNTTOTAL {
+            get {
+                return ResourceManager.GetString("ADVANCES_REQUESTEDAMOUNTTOTAL", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SAVEBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SELECTBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_SELECTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SELECTCATEGORYDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_SELECTCATEGORYDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SLCTDOCSDLG {
+            get {
+                return ResourceManager.GetString("ADVANCES_SLCTDOCSDLG", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_STATUS {
+            get {
+                return ResourceManager.GetString("ADVANCES_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("ADVANCES_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SUBMITDT {
+            get {
+                return ResourceManager.GetString("ADVANCES_SUBMITDT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_SUBMITTEDST {
+            get {
+                return ResourceManager.GetString("ADVANCES_SUBMITTEDST", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_TOTAL {
+            get {
+                return ResourceManager.GetString("ADVANCES_TOTAL", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_VIEWRELOCARD {
+            get {
+                return ResourceManager.GetString("ADVANCES_VIEWRELOCARD", resourceCulture);
+            }
+        }
+        
+        internal static string ADVANCES_VIEWTOTALESTIMATE {
+            get {
+                return ResourceManager.GetString("ADVANCES_VIEWTOTALESTIMATE", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_CHATWITH {
+            get {
+                return ResourceManager.GetString("ADVISOR_CHATWITH", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_GENERALCHAT {
+            get {
+                return ResourceManager.GetString("ADVISOR_GENERALCHAT", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_GENERALMAILBOX {
+            get {
+                return ResourceManager.GetString("ADVISOR_GENERALMAILBOX", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_JOINMEETINGBTN {
+            get {
+                return ResourceManager.GetString("ADVISOR_JOINMEETINGBTN", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_LIVEMEETINGTOOLTIP {
+            get {
+                return ResourceManager.GetString("ADVISOR_LIVEMEETINGTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string ADVISOR_TITLE {
+            get {
+                return ResourceManager.GetString("ADVISOR_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string AGVMNWAHYPDVXBSH {
+            get {
+                return ResourceManager.GetString("AGVMNWAHYPDVXBSH", resourceCulture);
+            }
+        }
+        
+        internal static string AIOXFJUUMTPQALTU {
+            get {
+                return ResourceManager.GetString("AIOXFJUUMTPQALTU", resourceCulture);
+            }
+        }
+        
+        internal static string AMENDMENT_DATE_OPTIONAL {
+            get {
+                return ResourceManager.GetString("AMENDMENT_DATE_OPTIONAL", resourceCulture);
+            }
+        }
+        
+        internal static string AMOUNT_SUBMITTED {
+            get {
+                return ResourceManager.GetString("AMOUNT_SUBMITTED", resourceCulture);
+            }
+        }
+        
+        internal static string ANHPURANOTUUHMOD {
+            get {
+                return ResourceManager.GetString("ANHPURANOTUUHMOD", resourceCulture);
+            }
+        }
+        
+        internal static string APP_FEEDBACK {
+            get {
+                return ResourceManager.GetString("APP_FEEDBACK", resourceCulture);
+            }
+        }
+        
+        internal static string APP_FEEDBACK_GIVE {
+            get {
+                return ResourceManager.GetString("APP_FEEDBACK_GIVE", resourceCulture);
+            }
+        }
+        
+        internal static string APP_FEEDBACK_MESSAGE_ANDROID {
+            get {
+                return ResourceManager.GetString("APP_FEEDBACK_MESSAGE_ANDROID", resourceCulture);
+            }
+        }
+        
+        internal static string APP_FEEDBACK_MESSAGE_IOS {
+            get {
+                return ResourceManager.GetString("APP_FEEDBACK_MESSAGE_IOS", resourceCulture);
+            }
+        }
+        
+        internal static string APP_UPDATE_MESSAGE {
+            get {
+                return ResourceManager.GetString("APP_UPDATE_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string APP_UPDATE_NOW {
+            get {
+                return ResourceManager.GetString("APP_UPDATE_NOW", resourceCulture);
+            }
+        }
+        
+        internal static string APP_UPDATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("APP_UPDATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string APPLY_FOR_SQ {
+            get {
+                return ResourceManager.GetString("APPLY_FOR_SQ", resourceCulture);
+            }
+        }
+        
+        internal static string APPRAISAL_DATE_REQUIRED {
+            get {
+                return ResourceManager.GetString("APPRAISAL_DATE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string APPRAISED_VALUE_REQUIRED {
+            get {
+                return ResourceManager.GetString("APPRAISED_VALUE_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string APPROVAL_DATE {
+            get {
+                return ResourceManager.GetString("APPROVAL_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string ARE_YOU_HOME_OWNER_RENTER {
+            get {
+                return ResourceManager.GetString("ARE_YOU_HOME_OWNER_RENTER", resourceCulture);
+            }
+        }
+        
+        internal static string ARRIVE_AT_DESTINATION {
+            get {
+                return ResourceManager.GetString("ARRIVE_AT_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string AT_LEAST_ONE_NIGHT {
+            get {
+                return ResourceManager.GetString("AT_LEAST_ONE_NIGHT", resourceCulture);
+            }
+        }
+        
+        internal static string ATLEAST_ONE_FORM_MUST_ATTACHED {
+            get {
+                return ResourceManager.GetString("ATLEAST_ONE_FORM_MUST_ATTACHED", resourceCulture);
+            }
+        }
+        
+        internal static string ATLEAST_ONE_RECEIPT_MUST_ATTACHED {
+            get {
+                return ResourceManager.GetString("ATLEAST_ONE_RECEIPT_MUST_ATTACHED", resourceCulture);
+            }
+        }
+        
+        internal static string ATTACH_BANK_STATEMENT {
+            get {
+                return ResourceManager.GetString("ATTACH_BANK_STATEMENT", resourceCulture);
+            }
+        }
+        
+        internal static string ATTACH_DESTINATION_LEASE_TEXT {
+            get {
+                return ResourceManager.GetString("ATTACH_DESTINATION_LEASE_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ATTACH_LEASE_DESTINATION {
+            get {
+                return ResourceManager.GetString("ATTACH_LEASE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string ATTACH_ORIGIN_LEASE_TEXT {
+            get {
+                return ResourceManager.GetString("ATTACH_ORIGIN_LEASE_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ATTACHED_INVOICE_MESSAGE {
+            get {
+                return ResourceManager.GetString("ATTACHED_INVOICE_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string AUTOMATED_TELLER_MACHIN {
+            get {
+                return ResourceManager.GetString("AUTOMATED_TELLER_MACHIN", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_ASK_VM_CC {
+            get {
+                return ResourceManager.GetString("BAGGAGE_ASK_VM_CC", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_ASK_VM_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("BAGGAGE_ASK_VM_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_ASK_VM_PS {
+            get {
+                return ResourceManager.GetString("BAGGAGE_ASK_VM_PS", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_ASK_VM_TITLE {
+            get {
+                return ResourceManager.GetString("BAGGAGE_ASK_VM_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_CCS {
+            get {
+                return ResourceManager.GetString("BAGGAGE_CCS", resourceCulture);
+            }
+        }
+        
+        internal static string BAGGAGE_SS {
+            get {
+                return ResourceManager.GetString("BAGGAGE_SS", resourceCulture);
+            }
+        }
+        
+        internal static string BHESXVBAUADDFVMA {
+            get {
+                return ResourceManager.GetString("BHESXVBAUADDFVMA", resourceCulture);
+            }
+        }
+        
+        internal static string BIOMETRICS_AUTHENTICATION_REASON {
+            get {
+                return ResourceManager.GetString("BIOMETRICS_AUTHENTICATION_REASON", resourceCulture);
+            }
+        }
+        
+        internal static string BIOMETRICS_AUTHENTICATION_TITLE {
+            get {
+                return ResourceManager.GetString("BIOMETRICS_AUTHENTICATION_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string BISYNRVCBWFSNUYO {
+            get {
+                return ResourceManager.GetString("BISYNRVCBWFSNUYO", resourceCulture);
+            }
+        }
+        
+        internal static string BQRPXNQYYARUBSDA {
+            get {
+                return ResourceManager.GetString("BQRPXNQYYARUBSDA", resourceCulture);
+            }
+        }
+        
+        internal static string BRIDGE_FINANCING_INTEREST_RECEIPTS {
+            get {
+                return ResourceManager.GetString("BRIDGE_FINANCING_INTEREST_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string BTYXNVUDWYNFGBDH {
+            get {
+                return ResourceManager.GetString("BTYXNVUDWYNFGBDH", resourceCulture);
+            }
+        }
+        
+        internal static string BY_SUBMITTING_CLAIM {
+            get {
+                return ResourceManager.GetString("BY_SUBMITTING_CLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string CAMERA {
+            get {
+                return ResourceManager.GetString("CAMERA", resourceCulture);
+            }
+        }
+        
+        internal static string CAMERA_ACCESS {
+            get {
+                return ResourceManager.GetString("CAMERA_ACCESS", resourceCulture);
+            }
+        }
+        
+        internal static string CAMERA_ACCESS_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CAMERA_ACCESS_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CANCELLED {
+            get {
+                return ResourceManager.GetString("CANCELLED", resourceCulture);
+            }
+        }
+        
+        internal static string CANCELLED_BY {
+            get {
+                return ResourceManager.GetString("CANCELLED_BY", resourceCulture);
+            }
+        }
+        
+        internal static string CARRIER_SHIPPING_VM_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CARRIER_SHIPPING_VM_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CARRIER_SHIPPING_VM_TITLE {
+            get {
+                return ResourceManager.GetString("CARRIER_SHIPPING_VM_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CEFEMRXTLIKFVGGH {
+            get {
+                return ResourceManager.GetString("CEFEMRXTLIKFVGGH", resourceCulture);
+            }
+        }
+        
+        internal static string CHANGES_ADDRESS {
+            get {
+                return ResourceManager.GetString("CHANGES_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string CHOOSE_PHOTO {
+            get {
+                return ResourceManager.GetString("CHOOSE_PHOTO", resourceCulture);
+            }
+        }
+        
+        internal static string CINSJLJSEXUNAKQQ {
+            get {
+                return ResourceManager.GetString("CINSJLJSEXUNAKQQ", resourceCulture);
+            }
+        }
+        
+        internal static string ClAIM_FERRY_TEXT {
+            get {
+                return ResourceManager.GetString("ClAIM_FERRY_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ClAIM_GAS_TEXT {
+            get {
+                return ResourceManager.GetString("ClAIM_GAS_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ClAIM_ITEM_TEXT {
+            get {
+                return ResourceManager.GetString("ClAIM_ITEM_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string ClAIM_RTFS_ATTACH_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("ClAIM_RTFS_ATTACH_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string ClAIM_TOLLS_TEXT {
+            get {
+                return ResourceManager.GetString("ClAIM_TOLLS_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMDRAFT_ERROR {
+            get {
+                return ResourceManager.GetString("CLAIMDRAFT_ERROR", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ACKNOWLEDGEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_ACKNOWLEDGEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ADDEXPENSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ADDEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ADDEXPENSEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_ADDEXPENSEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ADDEXPENSEBUTTON {
+            get {
+                return ResourceManager.GetString("CLAIMS_ADDEXPENSEBUTTON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ADDVEHICLEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_ADDVEHICLEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ALL {
+            get {
+                return ResourceManager.GetString("CLAIMS_ALL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ALLOWANCESEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_ALLOWANCESEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ALLOWANCETOTAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_ALLOWANCETOTAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_AMOUNTAPPROVEDTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_AMOUNTAPPROVEDTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_AMOUNTREQUESTEDTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_AMOUNTREQUESTEDTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_AMOUNTTAXTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_AMOUNTTAXTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_APPROVEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_APPROVEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ATTACHHHTFORMBUTTON {
+            get {
+                return ResourceManager.GetString("CLAIMS_ATTACHHHTFORMBUTTON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ATTACHHHTFORMLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_ATTACHHHTFORMLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ATTACHHHTFORMTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ATTACHHHTFORMTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_BFLOCATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_BFLOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_BOTH_ORIGIN_DESTINATION_ADDRESS {
+            get {
+                return ResourceManager.GetString("CLAIMS_BOTH_ORIGIN_DESTINATION_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CANCELBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CARRIERTRANTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CARRIERTRANTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CARRIERTYPETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CARRIERTYPETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CATEGORY {
+            get {
+                return ResourceManager.GetString("CLAIMS_CATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATDITSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATDITSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATDITTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATDITTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATEGORY {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHHTSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHHTSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHHTTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHHTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHPSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHPSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHPTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHPTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHSSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHSSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATHSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATHSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATMTDSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATMTDSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATMTDTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATMTDTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATRTDRASUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATRTDRASUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATRTDRATITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATRTDRATITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATSETSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATSETSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATSETTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATSETTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATTDRASUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATTDRASUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATTDRATITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATTDRATITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATUTSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATUTSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMCATUTTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMCATUTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMDETAILS {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMDETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMNAME", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPEHOMEEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPEHOMEEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPEMOVEMENTEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPEMOVEMENTEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPEOTHEREXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPEOTHEREXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPERENTALEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPERENTALEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPERETURNTRIPS {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPERETURNTRIPS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAIMTYPETRAVEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAIMTYPETRAVEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CLAMEMILEAGEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_CLAMEMILEAGEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLACTIONS {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLACTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLALLOWANCES {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLALLOWANCES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLCATEGORY {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLCOMMENT {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLCOMMENT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLCREATEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLCREATEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLELIGBLEAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLELIGBLEAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLFUNDING {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLFUNDING", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLMERCHANT {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLMERCHANT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLNAME", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLREQAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLREQAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLSTATUS {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLSUBMITDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLSUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COLSUBTYPE {
+            get {
+                return ResourceManager.GetString("CLAIMS_COLSUBTYPE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COMCARRIERDISTANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_COMCARRIERDISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COMMENTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_COMMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COMMENTSOPTIONAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_COMMENTSOPTIONAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COMMERCIALTRAN {
+            get {
+                return ResourceManager.GetString("CLAIMS_COMMERCIALTRAN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_COMTRAVELERQ {
+            get {
+                return ResourceManager.GetString("CLAIMS_COMTRAVELERQ", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CONFIRMSUBMIT {
+            get {
+                return ResourceManager.GetString("CLAIMS_CONFIRMSUBMIT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CREATECLAIM {
+            get {
+                return ResourceManager.GetString("CLAIMS_CREATECLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CREATEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_CREATEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_CREATEDDATELABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_CREATEDDATELABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATE_OF_PAYMENT_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATE_OF_PAYMENT_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEHINT {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEHINT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFBIRTH {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFBIRTH", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFEXPENSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFSERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFSERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATEOFSERVICETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATEOFSERVICETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATES_OF_SERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATES_OF_SERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DATESOFPAYMENTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_DATESOFPAYMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DELETEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DELETECLAIMDLG {
+            get {
+                return ResourceManager.GetString("CLAIMS_DELETECLAIMDLG", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPARTUREGREATERRETURN {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPARTUREGREATERRETURN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANT_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANT_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTS_SELECTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTS_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DEPENDANTSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_DEPENDANTSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DESTINATIONLOCATIONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_DESTINATIONLOCATIONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DINNERLOCATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_DINNERLOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DRAFTSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_DRAFTSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DRAFTST {
+            get {
+                return ResourceManager.GetString("CLAIMS_DRAFTST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_DYNAMICFIELDSLOADING {
+            get {
+                return ResourceManager.GetString("CLAIMS_DYNAMICFIELDSLOADING", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITCLAIM {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITCLAIM", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EDITPROFILE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EDITPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ENTERNAME {
+            get {
+                return ResourceManager.GetString("CLAIMS_ENTERNAME", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ERROR_MESSAGE_FIELD_REQUIRED {
+            get {
+                return ResourceManager.GetString("CLAIMS_ERROR_MESSAGE_FIELD_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSARRIVAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSARRIVAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSDEPARTURE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSDEPARTURE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSEDETAILSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSEDETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSESHEADER {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSESHEADER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXPENSETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXPENSETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_EXTENDEDHHTLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_EXTENDEDHHTLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_FOREXFEESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_FOREXFEESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_FROM {
+            get {
+                return ResourceManager.GetString("CLAIMS_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_GENERALCOMMENTSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_GENERALCOMMENTSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_GOONHHT {
+            get {
+                return ResourceManager.GetString("CLAIMS_GOONHHT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HAVINGQUESTIONS {
+            get {
+                return ResourceManager.GetString("CLAIMS_HAVINGQUESTIONS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HGEREPORTINFO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HGEREPORTINFO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTAFTERCOSLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTAFTERCOSLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTOVERVIEWINFO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTOVERVIEWINFO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HHTOVERVIEWTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HHTOVERVIEWTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_BENEFIT_NOT_ZERO {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_BENEFIT_NOT_ZERO", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_CHECKBOX_LABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_CHECKBOX_LABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_ENTITLED {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_ENTITLED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOME_EQUITY_MAX_BENEFIT_VALIDATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOME_EQUITY_MAX_BENEFIT_VALIDATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HOWTRAVELLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_HOWTRAVELLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HP_PURCHASER {
+            get {
+                return ResourceManager.GetString("CLAIMS_HP_PURCHASER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HVAC_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HVAC_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_HYDROTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_HYDROTITLE", resourceCulture);
+            }
+        }
+
+        internal static string CLAIMS_IFTOWTRAILERTOOLTIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_IFTOWTRAILERTOOLTIP", resourceCulture);
+            }
+        }
+
+        internal static string CLAIMS_INCIDENTALAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_INCIDENTALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INCIDENTALS {
+            get {
+                return ResourceManager.GetString("CLAIMS_INCIDENTALS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INVALID {
+            get {
+                return ResourceManager.GetString("CLAIMS_INVALID", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_INVALIDEXPENSES {
+            get {
+                return ResourceManager.GetString("CLAIMS_INVALIDEXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_KNOWLEDGECENTER {
+            get {
+                return ResourceManager.GetString("CLAIMS_KNOWLEDGECENTER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LAUNCHLOCATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_LAUNCHLOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LEAVEHHTLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_LEAVEHHTLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOCATIONOFSERVICETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOCATIONOFSERVICETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOCATIONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOCATIONTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LODGINGSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LODGINGSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LODGINGTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_LODGINGTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_LOSTRECEIPT {
+            get {
+                return ResourceManager.GetString("CLAIMS_LOSTRECEIPT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MAXDEPENDANTS {
+            get {
+                return ResourceManager.GetString("CLAIMS_MAXDEPENDANTS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("CLAIMS_MAXLENGTH255", resourceCulture);
+            }
+        }
+
+        internal static string CLAIMS_MEAL_ALLOWANCES {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEAL_ALLOWANCES", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALAMOUNT {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALAMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALRATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALRATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCESINSTR {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCESINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSALLOWANCESSECTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSALLOWANCESSECTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSNORTHAMERICAINFOA {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSNORTHAMERICAINFOA", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSNORTHAMERICAINFOB {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSNORTHAMERICAINFOB", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEALSYESNOLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEALSYESNOLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEDICALTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEDICALTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MEMBER {
+            get {
+                return ResourceManager.GetString("CLAIMS_MEMBER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MILEAGE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MILEAGE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MILEAGERATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MILEAGERATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MIS_TEXT {
+            get {
+                return ResourceManager.GetString("CLAIMS_MIS_TEXT", resourceCulture);
+            }
+        }
+
+        internal static string CLAIMS_MISCALLOWANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_MISCALLOWANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MODETRAVELLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_MODETRAVELLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_MYRELOPOLICY {
+            get {
+                return ResourceManager.GetString("CLAIMS_MYRELOPOLICY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NEW_PROVINCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_NEW_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NEW_TICKET {
+            get {
+                return ResourceManager.GetString("CLAIMS_NEW_TICKET", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NO_INTERNATION_SUPPORT {
+            get {
+                return ResourceManager.GetString("CLAIMS_NO_INTERNATION_SUPPORT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NOBUTTON {
+            get {
+                return ResourceManager.GetString("CLAIMS_NOBUTTON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NONE {
+            get {
+                return ResourceManager.GetString("CLAIMS_NONE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_NOTAPPROVEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_NOTAPPROVEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OF {
+            get {
+                return ResourceManager.GetString("CLAIMS_OF", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ONSITEDISTANCE {
+            get {
+                return ResourceManager.GetString("CLAIMS_ONSITEDISTANCE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_ORIGINLOCATIONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_ORIGINLOCATIONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TO_FROM_CARRIER {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TO_FROM_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TRAN_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TRAN_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHER_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHER_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHEREXPENSESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHEREXPENSESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEA {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEA", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEB {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEB", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLEC {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLEC", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSSUBTITLED {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSSUBTITLED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_OTHERSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_OTHERSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PARTIALLY_APPROVED_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_PARTIALLY_APPROVED_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PERSON {
+            get {
+                return ResourceManager.GetString("CLAIMS_PERSON", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER {
+            get {
+                return ResourceManager.GetString("CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PET_SHIPPING_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PET_SHIPPING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PHONETITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PHONETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMV {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMV", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMV_PROMILESTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMV_PROMILESTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMVP_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMVP_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PMVPASSENGER {
+            get {
+                return ResourceManager.GetString("CLAIMS_PMVPASSENGER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PRIVATELODGING {
+            get {
+                return ResourceManager.GetString("CLAIMS_PRIVATELODGING", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PUBLIC_TRANS_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_PUBLIC_TRANS_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_PUBLICTRANSPORTATION {
+            get {
+                return ResourceManager.GetString("CLAIMS_PUBLICTRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSAPPRAISAL {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSAPPRAISAL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECEIPTSTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECEIPTSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECENTTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECENTTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RECONCILEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_RECONCILEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REI_CONFIRMATION_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REI_CONFIRMATION_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP_DEPENDANT {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP_DEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELATIONSHIP_SPOUSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELATIONSHIP_SPOUSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RELOCATING_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_RELOCATING_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTAL_CAR_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTAL_CAR_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTALCAR {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTALCAR", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RENTALTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RENTALTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTDOWNLOADERRORBODY {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTDOWNLOADERRORBODY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTDOWNLOADERRORTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTDOWNLOADERRORTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTNOTIFICATIONBODY {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTNOTIFICATIONBODY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REPORTNOTIFICATIONTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REPORTNOTIFICATIONTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REQSUBMITMSG {
+            get {
+                return ResourceManager.GetString("CLAIMS_REQSUBMITMSG", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REQUESTEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_REQUESTEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RETURN_EARLY_FROM_TRIP {
+            get {
+                return ResourceManager.GetString("CLAIMS_RETURN_EARLY_FROM_TRIP", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RETURNEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_RETURNEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REVIEWEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_REVIEWEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_REVIEWEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_REVIEWEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RTLTS_FORM_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("CLAIMS_RTLTS_FORM_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_RV_LODGING_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_RV_LODGING_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SAVEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCATEGORY {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCLAIMSUBTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCLAIMSUBTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTCLAIMTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTCLAIMTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTEXPENSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTEXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTEXPENSEORMEALS {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTEXPENSEORMEALS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SELECTVEHICLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SELECTVEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SKIPMILEAGEBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SKIPMILEAGEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SPOUSE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SPOUSE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_START_DATE_LESS_THAN_END_DATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_START_DATE_LESS_THAN_END_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_STATUS {
+            get {
+                return ResourceManager.GetString("CLAIMS_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMIT_SUCCESS_MESSAGE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMIT_SUCCESS_MESSAGE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMIT_SUCCESS_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMIT_SUCCESS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITEDDATE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDON_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDON_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDON_TIME_FORMATTED {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDON_TIME_FORMATTED", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDONLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDONLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUBMITTEDST {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUBMITTEDST", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_SUMMARYTITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_SUMMARYTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXI_ON_SITE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXI_ON_SITE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXI_TO_FROM_CARRIER {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXI_TO_FROM_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXISERVICE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXISERVICE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TAXITITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TAXITITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TDRA_SUBMIT_DETAILS_TITLE {
+            get {
+                return ResourceManager.GetString("CLAIMS_TDRA_SUBMIT_DETAILS_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TEMPDUTYLABEL {
+            get {
+                return ResourceManager.GetString("CLAIMS_TEMPDUTYLABEL", resourceCulture);
+            }
+        }
+        
+        internal static string CLAIMS_TO {
+            get {
+                return ResourceManager.GetString("CLAIMS_TO", resourceCulture);
+            }
+        }
+
+        internal static string MOVECHOOSER_LASTNAME {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_LASTNAMELENGTH {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAMELENGTH", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVEPROFILE {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVEPROFILE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_MOVETO {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_MOVETO", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_REFNUMBER {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_REFNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVECHOOSER_SUBMITBTN {
+            get {
+                return ResourceManager.GetString("MOVECHOOSER_SUBMITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDDEPENDANTBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDDEPENDANTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDRESS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDRESSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDRESSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ADDVEHICLEBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ADDVEHICLEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_APPRAISEDVALUE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_APPRAISEDVALUE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_APPRAISEDVALUETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_APPRAISEDVALUETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_BASICINFOTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_BASICINFOTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CANCELBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CITY {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CITY", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CITYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CITYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CLOSEDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CLOSEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_CLOSEDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_CLOSEDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_COUNTRY {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_COUNTRY", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_COUNTRYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_COUNTRYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTRELATION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTRELATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPENDANTRELATIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPENDANTRELATIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DEPRELOCATING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DEPRELOCATING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTADDRESS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTDESCRIPTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTDESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTDESCRIPTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTDESCRIPTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINATION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINATIONGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINATIONGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DESTINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DESTINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DISCLOSURECONSENT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DISCLOSURECONSENT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_DOB {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_DOB", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_EDITBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FAMILYDETAILTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FAMILYDETAILTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FIRSTNAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FIRSTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FIRSTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FIRSTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDCALCCHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDCALCCHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDESTCALCCHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDESTCALCCHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDESTSAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDESTSAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_FUNDSAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_FUNDSAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDERFEMALE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDERFEMALE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_GENDERMALE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_GENDERMALE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HAVEDEPENDANT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HAVEDEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNERINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNERINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEOWNERORRENTER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEOWNERORRENTER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_HOMEPHONE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_HOMEPHONE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INSTRUCTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INSTRUCTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INTENTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INTENTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_INTNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_INTNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISCOOWNED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISCOOWNED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISCORENTED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISCORENTED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISFIRSTMOVE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISFIRSTMOVE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISINCOMEPRODUCING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISINCOMEPRODUCING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ISINCOMEPRODUCING2 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ISINCOMEPRODUCING2", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LASTNAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LASTNAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LASTNAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LASTNAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGDATETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGDATETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGEXPIRYDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGEXPIRYDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTININGEXPIRYDATETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTININGEXPIRYDATETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LISTPRICETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LISTPRICETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOCATEDINTHIRDLOC {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOCATEDINTHIRDLOC", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOCATIONLTSGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOCATIONLTSGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LONGTERMSTORAGE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LONGTERMSTORAGE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_LOTSIZEOVER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_LOTSIZEOVER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAILINDADDRINSTR {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAILINDADDRINSTR", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAILINGADDRESSGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAILINGADDRESSGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAKEMODELREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAKEMODELREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MARITALSTATUS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MARITALSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MARITALSTATUSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MARITALSTATUSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH1000 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH1000", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH20 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH20", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH255 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH255", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH30 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH30", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH40 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH40", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXLENGTH500 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXLENGTH500", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE20 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE20", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE50 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE50", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MAXVALUE99 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MAXVALUE99", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MEMBERINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MEMBERINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MIDDLENAME {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MIDDLENAME", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MINVALUE1 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MINVALUE1", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MISCELLTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MISCELLTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOBILEPHONE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOBILEPHONE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MONTHRENT {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MONTHRENT", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MONTHRENTREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MONTHRENTREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVEDETAILTITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVEDETAILTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPECHANGDLG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPECHANGDLG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_MOVETYPESAVESUCCESSDLD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_MOVETYPESAVESUCCESSDLD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NOLBL {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NOLBL", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NONNEGATIVE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NONNEGATIVE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBERACRES {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBERACRES", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_NUMBERACRESREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_NUMBERACRESREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OCCUPIEDPERC {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OCCUPIEDPERC", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OCCUPIEDPERCREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OCCUPIEDPERCREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OKBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGIN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGIN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALDATE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALDATE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ORIGINALPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ORIGINALPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_OWNEDANDSOLDPROP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_OWNEDANDSOLDPROP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCCOWNED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCCOWNED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCCOWNEDREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCCOWNEDREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PERCENTAGE100 {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PERCENTAGE100", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTRAVELMETHOD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTRAVELMETHOD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTYPE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTYPE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PETSTYPETOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PETSTYPETOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PHONEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PHONEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_POSTALCODE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_POSTALCODE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_POSTALCODEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_POSTALCODEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PRINCIPALRESIDENCEGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PRINCIPALRESIDENCEGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCEOTHERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCEOTHERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PROVINCEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PROVINCEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PURCHPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PURCHPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_PURCHPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_PURCHPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REGISTEREDOWNERS {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REGISTEREDOWNERS", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REGISTEREDOWNERSREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REGISTEREDOWNERSREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RELOCATINGHG {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RELOCATINGHG", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RENTER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RENTER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RENTERINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RENTERINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_REPLYREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_REPLYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_RESERVIST {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_RESERVIST", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_ROOMNUMBERTOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_ROOMNUMBERTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SALEPRICE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SALEPRICE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SALEPRICEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SALEPRICEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SAVEBTN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SERVICECOUPLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SERVICECOUPLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSEMOVENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSEMOVENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SPOUSERELOCATING {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SPOUSERELOCATING", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_SUCCESSDLDHEAD {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_SUCCESSDLDHEAD", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TIN {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TIN", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TINTOOLTIP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TINTOOLTIP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_TITLE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_TITLE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_USEPRINCIPALADDR {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_USEPRINCIPALADDR", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VALUEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VALUEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEINFOGROUP {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEINFOGROUP", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEINTENTION {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEINTENTION", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEMODEL {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEMODEL", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPLATENUMBER {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPLATENUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPLATENUMBERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPLATENUMBERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCE {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCE", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCEOTHERREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCEOTHERREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEPROVINCEREQUIRED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEPROVINCEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string MOVEPROFILE_VEHICLEREGISTERED {
+            get {
+                return ResourceManager.GetString("MOVEPROFILE_VEHICLEREGISTERED", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SELECTBTN {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTBTN", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SELECTED {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTED", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SELECTEXISTING {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SELECTEXISTING", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SERVICEAREA {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SERVICEAREA", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_SUPPLIERSTITLE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_SUPPLIERSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPLIER_WEBSITE {
+            get {
+                return ResourceManager.GetString("SUPPLIER_WEBSITE", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPORT {
+            get {
+                return ResourceManager.GetString("SUPPORT", resourceCulture);
+            }
+        }
+        
+        internal static string SUPPORT_WEB_VIEW_ERROR {
+            get {
+                return ResourceManager.GetString("SUPPORT_WEB_VIEW_ERROR", resourceCulture);
+            }
+        }
+        
+        internal static string SWXTCVVYLOIDUWWL {
+            get {
+                return ResourceManager.GetString("SWXTCVVYLOIDUWWL", resourceCulture);
+            }
+        }
+        
+        internal static string SXAEOUFKBDNGKGIL {
+            get {
+                return ResourceManager.GetString("SXAEOUFKBDNGKGIL", resourceCulture);
+            }
+        }
+        
+        internal static string SXRJLTIKGBVSCRON {
+            get {
+                return ResourceManager.GetString("SXRJLTIKGBVSCRON", resourceCulture);
+            }
+        }
+        
+        internal static string TAKE_PHOTO {
+            get {
+                return ResourceManager.GetString("TAKE_PHOTO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_ADDTASKBTN {
+            get {
+                return ResourceManager.GetString("TASK_ADDTASKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CALENDARTAB {
+            get {
+                return ResourceManager.GetString("TASK_CALENDARTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCEL_BTN_NO {
+            get {
+                return ResourceManager.GetString("TASK_CANCEL_BTN_NO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCEL_BTN_YES {
+            get {
+                return ResourceManager.GetString("TASK_CANCEL_BTN_YES", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CANCELBTN {
+            get {
+                return ResourceManager.GetString("TASK_CANCELBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CATEGORY {
+            get {
+                return ResourceManager.GetString("TASK_CATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CATEGORYREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_CATEGORYREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CHECKLISTTAB {
+            get {
+                return ResourceManager.GetString("TASK_CHECKLISTTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNCATEGORY {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNCATEGORY", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNCREATEDATE {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNCREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNDUEDATE {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNDUEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNNAME {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNNAME", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COLUMNSTATUS {
+            get {
+                return ResourceManager.GetString("TASK_COLUMNSTATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMMENTS {
+            get {
+                return ResourceManager.GetString("TASK_COMMENTS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMPLETED {
+            get {
+                return ResourceManager.GetString("TASK_COMPLETED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COMPLETEDCKB {
+            get {
+                return ResourceManager.GetString("TASK_COMPLETEDCKB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COPMLETEDDATE {
+            get {
+                return ResourceManager.GetString("TASK_COPMLETEDDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_COPMLETEDDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_COPMLETEDDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CREATEDATE {
+            get {
+                return ResourceManager.GetString("TASK_CREATEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_CREATETITLE {
+            get {
+                return ResourceManager.GetString("TASK_CREATETITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DELETEBTN {
+            get {
+                return ResourceManager.GetString("TASK_DELETEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DELETEDLG {
+            get {
+                return ResourceManager.GetString("TASK_DELETEDLG", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("TASK_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DESCRIPTIONREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_DESCRIPTIONREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DETAILSTITLE {
+            get {
+                return ResourceManager.GetString("TASK_DETAILSTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUE {
+            get {
+                return ResourceManager.GetString("TASK_DUE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUEDATE {
+            get {
+                return ResourceManager.GetString("TASK_DUEDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_DUEDATEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_DUEDATEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EDITBTN {
+            get {
+                return ResourceManager.GetString("TASK_EDITBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EDITTITLE {
+            get {
+                return ResourceManager.GetString("TASK_EDITTITLE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_EXPIREDST {
+            get {
+                return ResourceManager.GetString("TASK_EXPIREDST", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_FROM {
+            get {
+                return ResourceManager.GetString("TASK_FROM", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_LISTTAB {
+            get {
+                return ResourceManager.GetString("TASK_LISTTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH150 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH150", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH200 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH200", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH50 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH50", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_MAXLENGTH6500 {
+            get {
+                return ResourceManager.GetString("TASK_MAXLENGTH6500", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NAME {
+            get {
+                return ResourceManager.GetString("TASK_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NAMEREQUIRED {
+            get {
+                return ResourceManager.GetString("TASK_NAMEREQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NEWST {
+            get {
+                return ResourceManager.GetString("TASK_NEWST", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_NONFUTUREDATE {
+            get {
+                return ResourceManager.GetString("TASK_NONFUTUREDATE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_OKBTN {
+            get {
+                return ResourceManager.GetString("TASK_OKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_SAVEBTN {
+            get {
+                return ResourceManager.GetString("TASK_SAVEBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUS {
+            get {
+                return ResourceManager.GetString("TASK_STATUS", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUSCOMPLETED {
+            get {
+                return ResourceManager.GetString("TASK_STATUSCOMPLETED", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_STATUSINCOMPLETE {
+            get {
+                return ResourceManager.GetString("TASK_STATUSINCOMPLETE", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TASKBTN {
+            get {
+                return ResourceManager.GetString("TASK_TASKBTN", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TASKSTAB {
+            get {
+                return ResourceManager.GetString("TASK_TASKSTAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TIMELINETAB {
+            get {
+                return ResourceManager.GetString("TASK_TIMELINETAB", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_TO {
+            get {
+                return ResourceManager.GetString("TASK_TO", resourceCulture);
+            }
+        }
+        
+        internal static string TASK_WEEKOF {
+            get {
+                return ResourceManager.GetString("TASK_WEEKOF", resourceCulture);
+            }
+        }
+        
+        internal static string TDRA_SHORT_NAME {
+            get {
+                return ResourceManager.GetString("TDRA_SHORT_NAME", resourceCulture);
+            }
+        }
+        
+        internal static string TEBKGOARPTGDAREX {
+            get {
+                return ResourceManager.GetString("TEBKGOARPTGDAREX", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_BASIC_ILM {
+            get {
+                return ResourceManager.GetString("TEXT_BASIC_ILM", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_BOARDING {
+            get {
+                return ResourceManager.GetString("TEXT_BOARDING", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_CLEAN {
+            get {
+                return ResourceManager.GetString("TEXT_CLEAN", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_COMMERCIAL {
+            get {
+                return ResourceManager.GetString("TEXT_COMMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_DATES {
+            get {
+                return ResourceManager.GetString("TEXT_DATES", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_HGE_REPORT {
+            get {
+                return ResourceManager.GetString("TEXT_HGE_REPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_INTERIM_MEAL_LOGGING {
+            get {
+                return ResourceManager.GetString("TEXT_INTERIM_MEAL_LOGGING", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LEAVE_FOR_DESTINATION {
+            get {
+                return ResourceManager.GetString("TEXT_LEAVE_FOR_DESTINATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LOAD {
+            get {
+                return ResourceManager.GetString("TEXT_LOAD", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_LOT_SIZE {
+            get {
+                return ResourceManager.GetString("TEXT_LOT_SIZE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_MOVE_TIMELINE {
+            get {
+                return ResourceManager.GetString("TEXT_MOVE_TIMELINE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PACK {
+            get {
+                return ResourceManager.GetString("TEXT_PACK", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PLEASE_ATTACHE_HGE_REPORT {
+            get {
+                return ResourceManager.GetString("TEXT_PLEASE_ATTACHE_HGE_REPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_PRIVATE {
+            get {
+                return ResourceManager.GetString("TEXT_PRIVATE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_RENT {
+            get {
+                return ResourceManager.GetString("TEXT_RENT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_REQUIRED {
+            get {
+                return ResourceManager.GetString("TEXT_REQUIRED", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_SHIPMENT {
+            get {
+                return ResourceManager.GetString("TEXT_SHIPMENT", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_START_DATE {
+            get {
+                return ResourceManager.GetString("TEXT_START_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_SUMMARY {
+            get {
+                return ResourceManager.GetString("TEXT_SUMMARY", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_TRAVEL_NEW_LOCATION {
+            get {
+                return ResourceManager.GetString("TEXT_TRAVEL_NEW_LOCATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNDECIDED {
+            get {
+                return ResourceManager.GetString("TEXT_UNDECIDED", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNLOAD {
+            get {
+                return ResourceManager.GetString("TEXT_UNLOAD", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_UNPACK {
+            get {
+                return ResourceManager.GetString("TEXT_UNPACK", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_NO {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_NO", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_YES_ADDITIONAL_DAY {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_YES_ADDITIONAL_DAY", resourceCulture);
+            }
+        }
+        
+        internal static string TEXT_YOU_SELECTED_YES_PROVIDE_LTS {
+            get {
+                return ResourceManager.GetString("TEXT_YOU_SELECTED_YES_PROVIDE_LTS", resourceCulture);
+            }
+        }
+        
+        internal static string THIS_CLAIM_OVER_EXPENSE {
+            get {
+                return ResourceManager.GetString("THIS_CLAIM_OVER_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string THRJEGCTPEJIYYPC {
+            get {
+                return ResourceManager.GetString("THRJEGCTPEJIYYPC", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_AGREE_TRANSPORTATOIN {
+            get {
+                return ResourceManager.GetString("TITLE_AGREE_TRANSPORTATOIN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_AIRLINE {
+            get {
+                return ResourceManager.GetString("TITLE_AIRLINE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_ALLERM {
+            get {
+                return ResourceManager.GetString("TITLE_ALLERM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CABLE_SETEILLITE {
+            get {
+                return ResourceManager.GetString("TITLE_CABLE_SETEILLITE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHANGE_ADDRESS {
+            get {
+                return ResourceManager.GetString("TITLE_CHANGE_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHECK_IN {
+            get {
+                return ResourceManager.GetString("TITLE_CHECK_IN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CHECK_OUT {
+            get {
+                return ResourceManager.GetString("TITLE_CHECK_OUT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_COMMERCIAL_DEPENDANT_CARE {
+            get {
+                return ResourceManager.GetString("TITLE_COMMERCIAL_DEPENDANT_CARE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CRATING_CHARGES {
+            get {
+                return ResourceManager.GetString("TITLE_CRATING_CHARGES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CREDIT_VERIFICATION {
+            get {
+                return ResourceManager.GetString("TITLE_CREDIT_VERIFICATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CURRENCY_EXCHANGE_FEE {
+            get {
+                return ResourceManager.GetString("TITLE_CURRENCY_EXCHANGE_FEE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_CV_RESUME {
+            get {
+                return ResourceManager.GetString("TITLE_CV_RESUME", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DEPENTANT_SEPARATE_ROOM {
+            get {
+                return ResourceManager.GetString("TITLE_DEPENTANT_SEPARATE_ROOM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DEST_LEASE_START_DATE {
+            get {
+                return ResourceManager.GetString("TITLE_DEST_LEASE_START_DATE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DRIVER_LICENSE {
+            get {
+                return ResourceManager.GetString("TITLE_DRIVER_LICENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_DRIVING_RECORD {
+            get {
+                return ResourceManager.GetString("TITLE_DRIVING_RECORD", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_ELECTRICAL_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_ELECTRICAL_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_FOREIGN_COST {
+            get {
+                return ResourceManager.GetString("TITLE_FOREIGN_COST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_GAS_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_GAS_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOME_INSP_BUIL_STRUC {
+            get {
+                return ResourceManager.GetString("TITLE_HOME_INSP_BUIL_STRUC", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOME_SALE_CLAIM_SUMMARY {
+            get {
+                return ResourceManager.GetString("TITLE_HOME_SALE_CLAIM_SUMMARY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HOT_TUBE {
+            get {
+                return ResourceManager.GetString("TITLE_HOT_TUBE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_HYDRO_CONENCT {
+            get {
+                return ResourceManager.GetString("TITLE_HYDRO_CONENCT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_I_DID_NOT_USE {
+            get {
+                return ResourceManager.GetString("TITLE_I_DID_NOT_USE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INSURANCE_RECEIPTS {
+            get {
+                return ResourceManager.GetString("TITLE_INSURANCE_RECEIPTS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INTERNATIONAL_DRIVING_LICENSE {
+            get {
+                return ResourceManager.GetString("TITLE_INTERNATIONAL_DRIVING_LICENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_INTERNET_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_INTERNET_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LEASE_LIABILITY {
+            get {
+                return ResourceManager.GetString("TITLE_LEASE_LIABILITY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LETTER_COMPLIANCE {
+            get {
+                return ResourceManager.GetString("TITLE_LETTER_COMPLIANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOGGIN_NUMBER {
+            get {
+                return ResourceManager.GetString("TITLE_LOGGIN_NUMBER", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOGGING_DEPENDANT {
+            get {
+                return ResourceManager.GetString("TITLE_LOGGING_DEPENDANT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOSS_EXCHANGE {
+            get {
+                return ResourceManager.GetString("TITLE_LOSS_EXCHANGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_LOSS_ON_EXCHANGE {
+            get {
+                return ResourceManager.GetString("TITLE_LOSS_ON_EXCHANGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MEALS_INCIDENTS {
+            get {
+                return ResourceManager.GetString("TITLE_MEALS_INCIDENTS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MEDICAL_EXAM {
+            get {
+                return ResourceManager.GetString("TITLE_MEDICAL_EXAM", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MIBILE_PAD {
+            get {
+                return ResourceManager.GetString("TITLE_MIBILE_PAD", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MORTGAGE_DISCHARGE {
+            get {
+                return ResourceManager.GetString("TITLE_MORTGAGE_DISCHARGE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MORTGAGE_INTEREST {
+            get {
+                return ResourceManager.GetString("TITLE_MORTGAGE_INTEREST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_NON_COMMERCIAL {
+            get {
+                return ResourceManager.GetString("TITLE_NON_COMMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_HOME_PURCHASE {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_HOME_PURCHASE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_INFORMATION {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_INFORMATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_OTHER_TRANSPORTATION {
+            get {
+                return ResourceManager.GetString("TITLE_OTHER_TRANSPORTATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PASSPORT_PHOTO {
+            get {
+                return ResourceManager.GetString("TITLE_PASSPORT_PHOTO", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PERSONAL_MOTOR {
+            get {
+                return ResourceManager.GetString("TITLE_PERSONAL_MOTOR", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PERSONAL_MOTOR_ACR {
+            get {
+                return ResourceManager.GetString("TITLE_PERSONAL_MOTOR_ACR", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_COMERCIAL {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_COMERCIAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_MODIFICATION {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_MODIFICATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PMV_PREPARATION {
+            get {
+                return ResourceManager.GetString("TITLE_PMV_PREPARATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PROPERTY_INSURANCE {
+            get {
+                return ResourceManager.GetString("TITLE_PROPERTY_INSURANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PROPERTY_MAINTANANCE {
+            get {
+                return ResourceManager.GetString("TITLE_PROPERTY_MAINTANANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_PUBLIC_TRANSPORT {
+            get {
+                return ResourceManager.GetString("TITLE_PUBLIC_TRANSPORT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RENT_IN_ADVANCE {
+            get {
+                return ResourceManager.GetString("TITLE_RENT_IN_ADVANCE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RENTAL_INSPECTOIN {
+            get {
+                return ResourceManager.GetString("TITLE_RENTAL_INSPECTOIN", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RETURN_TRIP_ASSIST {
+            get {
+                return ResourceManager.GetString("TITLE_RETURN_TRIP_ASSIST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_RODON {
+            get {
+                return ResourceManager.GetString("TITLE_RODON", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SELECT_ADDITIONAL_TRANSPORTATION_FEE {
+            get {
+                return ResourceManager.GetString("TITLE_SELECT_ADDITIONAL_TRANSPORTATION_FEE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMENT_PETS {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMENT_PETS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMENT_VEHICLE {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMENT_VEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SHIPMNT_VEHICLE {
+            get {
+                return ResourceManager.GetString("TITLE_SHIPMNT_VEHICLE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SIT_COST {
+            get {
+                return ResourceManager.GetString("TITLE_SIT_COST", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SOMETHIG_WRONG {
+            get {
+                return ResourceManager.GetString("TITLE_SOMETHIG_WRONG", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SPOUSAL_EMPLOYMNT {
+            get {
+                return ResourceManager.GetString("TITLE_SPOUSAL_EMPLOYMNT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SPOUSE_DETAILS {
+            get {
+                return ResourceManager.GetString("TITLE_SPOUSE_DETAILS", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_SUNDRY_SPECIALIZED {
+            get {
+                return ResourceManager.GetString("TITLE_SUNDRY_SPECIALIZED", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TAXES_PROPERTY {
+            get {
+                return ResourceManager.GetString("TITLE_TAXES_PROPERTY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TELE_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_TELE_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_THIRD_PARTY {
+            get {
+                return ResourceManager.GetString("TITLE_THIRD_PARTY", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRANSMITTAL_FILES {
+            get {
+                return ResourceManager.GetString("TITLE_TRANSMITTAL_FILES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_DEPOT {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_DEPOT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_EXPENSES {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_EXPENSES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_TRAVEL_OBTAINING {
+            get {
+                return ResourceManager.GetString("TITLE_TRAVEL_OBTAINING", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_US_FEDERAL {
+            get {
+                return ResourceManager.GetString("TITLE_US_FEDERAL", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_UTILITIES {
+            get {
+                return ResourceManager.GetString("TITLE_UTILITIES", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_VEHICLE_REGISTRATION {
+            get {
+                return ResourceManager.GetString("TITLE_VEHICLE_REGISTRATION", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_VISA_EXPENSE {
+            get {
+                return ResourceManager.GetString("TITLE_VISA_EXPENSE", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WATTER_CONNECT {
+            get {
+                return ResourceManager.GetString("TITLE_WATTER_CONNECT", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WHAT_TYPE_COMMERCIAL_CARRIER {
+            get {
+                return ResourceManager.GetString("TITLE_WHAT_TYPE_COMMERCIAL_CARRIER", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WHAT_TYPE_DEPEND {
+            get {
+                return ResourceManager.GetString("TITLE_WHAT_TYPE_DEPEND", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_WOOD_BASEMENT {
+            get {
+                return ResourceManager.GetString("TITLE_WOOD_BASEMENT", resourceCulture);
+            }
+        }
+        
+        internal static string TIYMRHCDCXCRMYGR {
+            get {
+                return ResourceManager.GetString("TIYMRHCDCXCRMYGR", resourceCulture);
+            }
+        }
+        
+        internal static string TMEKAPISCAOAXCKT {
+            get {
+                return ResourceManager.GetString("TMEKAPISCAOAXCKT", resourceCulture);
+            }
+        }
+        
+        internal static string TO {
+            get {
+                return ResourceManager.GetString("TO", resourceCulture);
+            }
+        }
+        
+        internal static string TOPNOTIFICATIONS_NOTIFICATIONS {
+            get {
+                return ResourceManager.GetString("TOPNOTIFICATIONS_NOTIFICATIONS", resourceCulture);
+            }
+        }
+        
+        internal static string TOPNOTIFICATIONS_TASKS {
+            get {
+                return ResourceManager.GetString("TOPNOTIFICATIONS_TASKS", resourceCulture);
+            }
+        }
+        
+        internal static string TOTAL_INTEREST_OCCURED {
+            get {
+                return ResourceManager.GetString("TOTAL_INTEREST_OCCURED", resourceCulture);
+            }
+        }
+        
+        internal static string TOTAL_PAYABLE_AMOUNT {
+            get {
+                return ResourceManager.GetString("TOTAL_PAYABLE_AMOUNT", resourceCulture);
+            }
+        }
+        
+        internal static string TPSP_TEXT {
+            get {
+                return ResourceManager.GetString("TPSP_TEXT", resourceCulture);
+            }
+        }
+        
+        internal static string TQMWGJSXNKWCXGVU {
+            get {
+                return ResourceManager.GetString("TQMWGJSXNKWCXGVU", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSACTION_TYPE {
+            get {
+                return ResourceManager.GetString("TRANSACTION_TYPE", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSFER_MED {
+            get {
+                return ResourceManager.GetString("TRANSFER_MED", resourceCulture);
+            }
+        }
+        
+        internal static string TRANSFER_MEDICAL_DENTAL {
+            get {
+                return ResourceManager.GetString("TRANSFER_MEDICAL_DENTAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_MEDICAL_DENTAL {
+            get {
+                return ResourceManager.GetString("TRAVEL_MEDICAL_DENTAL", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_START_DATE_3_DAYS_LESS {
+            get {
+                return ResourceManager.GetString("TRAVEL_START_DATE_3_DAYS_LESS", resourceCulture);
+            }
+        }
+        
+        internal static string TRAVEL_TIN_TOOLTIP {
+            get {
+                return ResourceManager.GetString("TRAVEL_TIN_TOOLTIP", resourceCulture);
+            }
+        }
     }
 }

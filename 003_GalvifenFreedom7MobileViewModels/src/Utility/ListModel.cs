@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using MvvmCross.Base;
+
+namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
+{
+    /// <summary>
+    /// A bindable list that can also raise changes of its own properties.
+    /// </summary>
+    public class ListModel<T> : ObservableCollection<T>
+    {
+        public ListModel()
+        {
+        }
+
+        public ListModel(IEnumerable<T> collection) : base(collection)
+        {
+        }
+
+        protected void RaisePropertyChanged<TProperty>(Expression<Func<TProperty>> property)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(this.GetPropertyNameFromExpression(property)));
+        }
+    }
+}
