@@ -2,13 +2,16 @@
 // uses it (camelCase out, any case in), error bodies in the ErrorModel shape HttpService reads, and
 // the Bearer token check of every call that needs a signed-in user.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.Error;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace Freedom7Server
@@ -63,6 +66,44 @@ namespace Freedom7Server
         public static IResult Error(int status, string message) => Json(new ErrorModel { Message = message }, status);
 
         public static void Fail(int status, string message) => throw new ApiException(status, message);
+
+        /// <summary>
+        /// The OData query options the app puts on some list addresses: $filter with "Property eq
+        /// literal" terms joined by "and" (literals: true, false, numbers, 'text'), $orderby
+        /// "Property [asc|desc]" and $top. Property names match in any case.
+        /// </summary>
+        public static List<T> Query<T>(HttpContext ctx, IEnumerable<T> items)
+        {
+            var q = ctx.Request.Query;
+            var rows = items.Select(i => (Item: i, Json: JObject.FromObject(i))).ToList();
+            try
+            {
+                foreach (var term in q["$filter"].ToString().Split(" and ", StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                {
+                    var parts = term.Trim('(', ')').Split(" eq ", 2, StringSplitOptions.TrimEntries);
+                    if (parts.Length != 2)
+                        Fail(400, $"The query option $filter '{term}' is not supported.");
+                    var literal = JToken.Parse(parts[1]);
+                    rows = rows.Where(r => JToken.DeepEquals(Field(r.Json, parts[0]), literal)).ToList();
+                }
+                var order = q["$orderby"].ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (order.Length > 0)
+                {
+                    Func<(T Item, JObject Json), object> key = r => (Field(r.Json, order[0]) as JValue)?.Value;
+                    rows = (order.Length > 1 && order[1].Equals("desc", StringComparison.OrdinalIgnoreCase) ? rows.OrderByDescending(key) : rows.OrderBy(key)).ToList();
+                }
+                if (q.ContainsKey("$top"))
+                    rows = rows.Take(int.Parse(q["$top"])).ToList();
+            }
+            catch (Exception e) when (e is JsonException || e is FormatException)
+            {
+                Fail(400, "The query is invalid. " + e.Message);
+            }
+            return rows.Select(r => r.Item).ToList();
+        }
+
+        static JToken Field(JObject row, string name) =>
+            row.GetValue(name, StringComparison.OrdinalIgnoreCase) ?? throw new ApiException(400, $"Could not find a property named '{name}'.");
 
         /// <summary>
         /// The app sends its language as Accept-Language ("en" or "fr").

@@ -11,7 +11,8 @@
 // wait to be registered or added (see seed.json for their names, move numbers and dates).
 //
 // Stand-in routes of its own: GET /_mailbox/{email} shows the last e-mail "sent" to that address
-// (with its confirmation code); GET /recaptcha issues a one-use reCAPTCHA token.
+// (with its confirmation code); GET /recaptcha issues a one-use reCAPTCHA token; POST
+// /_travelagent/{moveId}/trips/{tripId}/book books a submitted trip as the travel agency would.
 using System;
 using System.Linq;
 using System.Net;
@@ -66,6 +67,11 @@ namespace Freedom7Server
             Account.Map(api, user);
             Moves.Map(api, user);
             Dictionaries.Map(api, user);
+            Dashboard.Map(app, api, user);
+            Tasks.Map(api, user);
+            Trips.Map(api, user);
+            Documents.Map(api, user);
+            PlanningSessions.Map(api, user);
             StandIn.Map(app);
             app.MapFallback((HttpContext ctx) => Api.Error(404, $"No HTTP resource was found that matches the request URI '{ctx.Request.Path}'."));
 

@@ -1,7 +1,8 @@
 // Stand-in for the Freedom7 server: routes that stand in for outside services. GET /recaptcha is the
 // reCAPTCHA page the app shows in its WebView (UrlConstants.RecaptchaUrl): it issues a one-use token,
 // shows it, and hands it to the app's RecaptchaService.Send. GET /_mailbox/{email} is this stand-in's
-// own route: the last e-mail "sent" to that address, with its confirmation code.
+// own route: the last e-mail "sent" to that address, with its confirmation code. POST
+// /_travelagent/{moveId}/trips/{tripId}/book is the travel agency booking a submitted trip.
 using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -31,6 +32,7 @@ namespace Freedom7Server
                     mail = store.Mailbox.LastOrDefault(m => string.Equals(m.To, email, StringComparison.OrdinalIgnoreCase));
                 return mail == null ? Api.Error(404, $"No e-mail has been sent to {email}.") : Api.Json(mail);
             });
+            app.MapPost("/_travelagent/{moveId:int}/trips/{tripId}/book", (int moveId, string tripId, Store store) => Trips.Book(store, moveId, tripId));
         }
     }
 }

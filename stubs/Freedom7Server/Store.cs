@@ -1,13 +1,19 @@
 // Stand-in for the Freedom7 server: the in-memory store. It is filled from seed.json (accounts,
 // moves, security questions, dictionaries, settings: only what the user cannot create through the
 // app) and keeps everything the routes create: sessions, registrations, reset codes, reCAPTCHA
-// tokens, the stand-in mailbox, and per-move collections for the later areas.
+// tokens, the stand-in mailbox, and per-move collections for the later areas (tasks, trips,
+// documents, planning sessions, notifications ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using Galvifen.Freedom7.Mobile.Services.DTO;
+using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
+using Galvifen.Freedom7.Mobile.Services.DTO.KnowledgeCenter;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
+using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.UserProfile;
 using Newtonsoft.Json;
 using Lang = Galvifen.Freedom7.Mobile.Services.DTO.Language.Language;
@@ -50,6 +56,25 @@ namespace Freedom7Server
         public string Owner;
         public bool ConsentSubmitted;
         public MoveChooserItem Move;
+        /// <summary>
+        /// The move's profile as the relocation office holds it; trip travellers and the family
+        /// details of planning sessions are read from it.
+        /// </summary>
+        public MoveProfile Profile;
+        /// <summary>
+        /// The funding of the move's policy; what is spent is computed from the store.
+        /// </summary>
+        public BudgetEnvelopes Budget;
+        /// <summary>
+        /// A sensitive file: the app shows Seed.SensitiveFileMessage before booking a session.
+        /// </summary>
+        public bool SensitiveFile;
+        /// <summary>
+        /// The office's system tasks and notifications of the move; moved into the store's
+        /// per-move lists on load.
+        /// </summary>
+        public List<TaskModel> Tasks;
+        public List<Notification> Notifications;
     }
 
     public class Session
@@ -122,6 +147,17 @@ namespace Freedom7Server
         public List<MoveRecord> Moves = new List<MoveRecord>();
         public List<SeedItem> SecurityQuestions = new List<SeedItem>();
         public Dictionary<string, List<SeedItem>> Dictionaries = new Dictionary<string, List<SeedItem>>();
+
+        // Content and policy of the office (Dashboard, Tasks, Trips, Documents, PlanningSessions).
+        public string InternalNotification = "";
+        public string ExternalNotification = "";
+        public string SensitiveFileMessage = "";
+        public List<DashboardItem> DashboardItems = new List<DashboardItem>();
+        public List<CheckListSeedGroup> CheckList = new List<CheckListSeedGroup>();
+        public TripPolicy Trips = new TripPolicy();
+        public Dictionary<string, List<ScreenTextModel>> ScreenTexts = new Dictionary<string, List<ScreenTextModel>>();
+        public DocumentLimits Documents = new DocumentLimits();
+        public SessionOffice PlanningSessions = new SessionOffice();
     }
 
     public class Store
@@ -140,6 +176,10 @@ namespace Freedom7Server
         public readonly List<MoveRecord> Moves;
         public readonly List<SeedItem> SecurityQuestions;
         public readonly Dictionary<string, List<SeedItem>> Dictionaries;
+        /// <summary>
+        /// The seeded content and policy (read only).
+        /// </summary>
+        public readonly Seed Content;
         public readonly List<Registration> Registrations = new List<Registration>();
         public readonly List<PasswordReset> Resets = new List<PasswordReset>();
         public readonly List<Mail> Mailbox = new List<Mail>();
@@ -157,6 +197,15 @@ namespace Freedom7Server
             Moves = seed.Moves;
             SecurityQuestions = seed.SecurityQuestions;
             Dictionaries = new Dictionary<string, List<SeedItem>>(seed.Dictionaries, StringComparer.OrdinalIgnoreCase);
+            Content = seed;
+            seed.ScreenTexts = new Dictionary<string, List<ScreenTextModel>>(seed.ScreenTexts, StringComparer.OrdinalIgnoreCase);
+            foreach (var m in Moves)
+            {
+                ForMove<TaskModel>(m.Move.MoveId).AddRange(m.Tasks ?? new List<TaskModel>());
+                ForMove<Notification>(m.Move.MoveId).AddRange(m.Notifications ?? new List<Notification>());
+                m.Tasks = null;
+                m.Notifications = null;
+            }
             foreach (var a in seed.Accounts)
             {
                 var account = new UserAccount { Profile = a.Profile, CurrentMoveId = a.CurrentMoveId };

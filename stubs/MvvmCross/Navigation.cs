@@ -63,6 +63,8 @@ namespace MvvmCross.Navigation
 
         Task<TResult> Navigate<TResult>(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
 
+        Task Navigate(IMvxViewModel viewModel, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
+
         Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default);
 
         Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default);
@@ -114,6 +116,11 @@ namespace MvvmCross.Navigation
             where TViewModel : IMvxViewModel
         {
             return ShowViewModel(CreateViewModel(typeof(TViewModel)), null, presentationBundle);
+        }
+
+        public Task Navigate(IMvxViewModel viewModel, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
+        {
+            return ShowViewModel(viewModel, null, presentationBundle);
         }
 
         public Task Navigate<TViewModel, TParameter>(TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)

@@ -14,6 +14,7 @@ namespace Android.Content
         public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
         public const string DownloadService = "download";
+        public const string CameraService = "camera";
 
         private Resources _resources;
         private Android.Views.LayoutInflater _inflater;
@@ -49,6 +50,8 @@ namespace Android.Content
                     return _inflater ??= new Android.Views.LayoutInflater(this);
                 case DownloadService:
                     return new DownloadManager();
+                case CameraService:
+                    return new Android.Hardware.Camera2.CameraManager();
                 default:
                     return null;
             }

@@ -238,10 +238,16 @@ namespace Android.Media
 
 namespace Android.Hardware.Camera2
 {
-    /// <summary>There is no camera here: these are the shapes of the camera callbacks, never called.</summary>
+    /// <summary>There is no camera here (CameraManager lists none): these are the shapes of the camera calls and callbacks, never reached.</summary>
     public class CameraDevice : Java.Lang.Object
     {
         public void Close()
+        {
+        }
+
+        public CaptureRequest.Builder CreateCaptureRequest(CameraTemplate templateType) => new CaptureRequest.Builder();
+
+        public void CreateCaptureSession(System.Collections.Generic.IList<Android.Views.Surface> outputs, CameraCaptureSession.StateCallback callback, Android.OS.Handler handler)
         {
         }
 
@@ -268,6 +274,16 @@ namespace Android.Hardware.Camera2
     {
         public int SetRepeatingRequest(CaptureRequest request, CaptureCallback listener, Android.OS.Handler handler) => 0;
 
+        public int Capture(CaptureRequest request, CaptureCallback listener, Android.OS.Handler handler) => 0;
+
+        public void StopRepeating()
+        {
+        }
+
+        public void Close()
+        {
+        }
+
         public abstract class StateCallback : Java.Lang.Object
         {
             public abstract void OnConfigured(CameraCaptureSession session);
@@ -290,6 +306,9 @@ namespace Android.Hardware.Camera2
     public sealed class CaptureRequest : Java.Lang.Object
     {
         public static readonly Key ControlAfMode = new Key("android.control.afMode");
+        public static readonly Key ControlAfTrigger = new Key("android.control.afTrigger");
+        public static readonly Key ControlAePrecaptureTrigger = new Key("android.control.aePrecaptureTrigger");
+        public static readonly Key ControlAeMode = new Key("android.control.aeMode");
 
         public sealed class Key : Java.Lang.Object
         {
@@ -304,6 +323,10 @@ namespace Android.Hardware.Camera2
         public sealed class Builder : Java.Lang.Object
         {
             public void Set(Key key, object value)
+            {
+            }
+
+            public void AddTarget(Android.Views.Surface outputTarget)
             {
             }
 

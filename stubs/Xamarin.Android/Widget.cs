@@ -44,6 +44,12 @@ namespace Android.Widget
         }
     }
 
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context)
@@ -55,6 +61,8 @@ namespace Android.Widget
         }
 
         public GravityFlags Gravity { get; set; }
+
+        public Orientation Orientation { get; set; }
 
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs)
         {
@@ -796,6 +804,41 @@ namespace Android.Widget
         public int DividerHeight { get; set; }
 
         public void SetSelectionAfterHeaderView() => SetSelection(0);
+
+        private readonly List<View> _headers = new List<View>();
+        private readonly List<View> _footers = new List<View>();
+
+        /// <summary>Header views stand before the items, footer views after them.</summary>
+        public void AddHeaderView(View view)
+        {
+            _headers.Add(view);
+            LayoutItems();
+        }
+
+        public void AddFooterView(View view)
+        {
+            _footers.Add(view);
+            LayoutItems();
+        }
+
+        protected override void LayoutItems()
+        {
+            base.LayoutItems();
+            AddHeadersAndFooters();
+        }
+
+        protected void AddHeadersAndFooters()
+        {
+            for (var i = 0; i < _headers.Count; i++)
+            {
+                AddView(_headers[i], i);
+            }
+
+            foreach (var footer in _footers)
+            {
+                AddView(footer);
+            }
+        }
     }
 
     public class Spinner : AdapterView
@@ -968,6 +1011,8 @@ namespace Android.Widget
                     AddView(ExpandableListAdapter.GetChildView(group, child, child == children - 1, null, this));
                 }
             }
+
+            AddHeadersAndFooters();
         }
 
         public interface IOnGroupClickListener
@@ -1046,6 +1091,11 @@ namespace Android.Widget
         public void SetMediaController(MediaController controller)
         {
         }
+
+        /// <summary>The listener is kept; the stand-in never prepares a video, so it is not called.</summary>
+        public Android.Media.MediaPlayer.IOnPreparedListener OnPreparedListener { get; private set; }
+
+        public void SetOnPreparedListener(Android.Media.MediaPlayer.IOnPreparedListener listener) => OnPreparedListener = listener;
 
         public void Start()
         {

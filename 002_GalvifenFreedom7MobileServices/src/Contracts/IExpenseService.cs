@@ -15,7 +15,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<ExpenseModel> UpdateExpense(int moveId, ExpenseModel model);
         Task<ExpenseModel> GetExpense(int moveId, int expenseId);
         Task<List<ExpenseModel>> GetExpenses(int moveId, ExpensesFilterParameters _filterParameters);
-        Task DeleteExpense(int moveId, int expenseId);
+        Task<bool> DeleteExpense(int moveId, int expenseId);
         Task<List<ExpenseCategoryModel>> GetExpenseCategories(int moveId);
         /// <summary>
         /// Subtypes belong to a category, so the category must be chosen first.

@@ -28,6 +28,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// </summary>
         MoveSupplierServiceTypeModel CurrentSupplierType { get; set; }
         /// <summary>
+        /// A supplier just created, for the selection screen to pick when it shows again.
+        /// </summary>
+        SupplierModel ToBeSelected { get; set; }
+        /// <summary>
         /// Returns suppliers that match the given one, so a duplicate can be caught before it is
         /// created.
         /// </summary>

@@ -92,6 +92,9 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
 
         public const string IsPRAFlowKey = "IsPRAFlowBool";
 
+        public const string IsUploadingKey = "IsUploading";
+        public const string MyBudgetDateKey = "MyBudgetDate";
+
         /// <summary>
         /// Returns the store's result for the removal; the bulk removers below ignore that result.
         /// </summary>
@@ -493,6 +496,21 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
         {
             get => CrossSettings.Current.Get(IsPRAFlowKey, false);
             set => CrossSettings.Current.Set(IsPRAFlowKey, value);
+        }
+
+        public static bool IsUploading
+        {
+            get => CrossSettings.Current.Get(IsUploadingKey, false);
+            set => CrossSettings.Current.Set(IsUploadingKey, value);
+        }
+
+        /// <summary>
+        /// When the budget shown was last brought up to date on the server; null when unknown.
+        /// </summary>
+        public static DateTimeOffset? MyBudgetDate
+        {
+            get => CrossSettings.Current.Get(MyBudgetDateKey, default(DateTimeOffset?));
+            set => CrossSettings.Current.Set(MyBudgetDateKey, value);
         }
     }
 }

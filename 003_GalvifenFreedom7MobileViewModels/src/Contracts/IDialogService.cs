@@ -33,5 +33,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Contracts
         /// Asks for a store review on some of the calls, counting them in AppSettings.
         /// </summary>
         Task AppRaterAsync();
+
+        /// <summary>
+        /// The token of the reCAPTCHA check of the page at url; empty when it was not solved.
+        /// </summary>
+        Task<string> ShowRecaptcha(string url);
+
+        /// <summary>
+        /// Asks for a line of text; null when cancelled.
+        /// </summary>
+        Task<string> InputDialog(string title, string message);
     }
 }

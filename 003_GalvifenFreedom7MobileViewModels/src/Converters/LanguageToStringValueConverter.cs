@@ -12,10 +12,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
         {
             var localBinder = new MvxLanguageBinder(null, null);
 
-            if (value == Language.Fr)
+            if (value == Language.FR)
                 return "Français";
 
-            if (value == Language.En)
+            if (value == Language.EN)
                 return "English";
 
             // Null or any unmatched language shows the dropdown hint text.
@@ -25,14 +25,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
         protected override Language? ConvertBack(string value, Type targetType, object parameter, CultureInfo culture)
         {
             // Lower-casing makes the match case-insensitive, so "ENGLISH" and "English" both map
-            // to En.
+            // to EN.
             value = value?.ToLower();
 
             if (value == "français" || value == "french")
-                return Language.Fr;
+                return Language.FR;
 
             if (value == "english")
-                return Language.En;
+                return Language.EN;
 
             // Unknown or null text maps back to no language, not to a default.
             return null;

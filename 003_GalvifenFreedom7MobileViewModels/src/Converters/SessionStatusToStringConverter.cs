@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Web.FinanceModels.Trip;
 using MvvmCross.Localization;
 using System;
 

@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Mobile.Resources;
 using System.Resources;
 using MvvmCross.Localization;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;

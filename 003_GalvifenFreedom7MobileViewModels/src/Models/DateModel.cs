@@ -126,13 +126,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models
                 {
                     var maxDate = DateValues.GetMaxDateTimeOffset(true);
                     _dialogService.ShowDatePicker(
-                        selectedDate: Date,
+                        date: Date,
                         minDate: DateValues.GetMinDateTimeOffset(true),
-                        maxDate: maxDate, localConfirmCallBack: date =>
+                        maxDate: maxDate, setUpDateAction: date =>
                         {
                             Date = date;
                         },
-                        localDismissCallback: () => { Date = null; });
+                        clearDateAction: () => { Date = null; });
                 }));
             }
         }

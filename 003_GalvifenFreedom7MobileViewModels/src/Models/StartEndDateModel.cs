@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Galvifen.Freedom7.Mobile.Services.Localization.Utils;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using MvvmCross.Base;

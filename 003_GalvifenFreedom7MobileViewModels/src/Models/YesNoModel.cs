@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Galvifen.Freedom7.Mobile.Services.Localization.Utils;
 using MvvmCross.Commands;
 using MvvmCross.Localization;
 using MvvmCross.ViewModels;

@@ -75,6 +75,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         public MoveChooserItem CurrentMoveSetting => cpk;
 
         /// <summary>
+        /// Backing field of the CurrentMove property that screens showing the move declare.
+        /// </summary>
+        protected MoveChooserItem _currentMove;
+
+        /// <summary>
         /// The rules are added here, before the derived constructor body runs, so they may only
         /// read the view model's state inside their delegates.
         /// </summary>

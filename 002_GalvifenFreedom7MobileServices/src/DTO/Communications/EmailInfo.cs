@@ -13,5 +13,6 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Communications
         public List<Participant> Addressees { get; set; }
         public string Subject { get; set; }
         public DateTimeOffset MessageTime { get; set; }
+        public List<Attachment> Attachments { get; set; }
     }
 }

@@ -20,6 +20,11 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.PRA
         AddressOptional = 13,
         Currency = 14,
         Title = 20,
-        CheckBox = 21
+        CheckBox = 21,
+        /// <summary>
+        /// Never sent by the server: the confirmation that the app adds at the end of the PRA
+        /// preview.
+        /// </summary>
+        PraConfirmationText = 22
     }
 }

@@ -5,5 +5,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions
         public string Method { get; set; }
 
         public string Details { get; set; }
+
+        public string CategoryDescription { get; set; }
     }
 }

@@ -42,5 +42,9 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions
         public string CancelledBy { get; set; }
 
         public string NotificationDescription { get; set; }
+
+        public string FirstName { get; set; }
+
+        public string IntermediateType { get; set; }
     }
 }

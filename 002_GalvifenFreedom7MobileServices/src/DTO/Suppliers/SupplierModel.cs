@@ -43,6 +43,14 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
         public string State { get; set; }
         public string Zip { get; set; }
         public int Location { get; set; }
+        public string RepresentativeFirstName { get; set; }
+        public string RepresentativeLastName { get; set; }
+        public string Phone { get; set; }
+        public string Email { get; set; }
+        public string Country { get; set; }
+        public string WebSiteUrl { get; set; }
+        public string Latitude { get; set; }
+        public string Longitude { get; set; }
     }
 
     /// <summary>

@@ -7,5 +7,10 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         public string TripTypeName { get; set; }
 
         public bool ReturnDateRequired { get; set; }
+
+        /// <summary>
+        /// A trip of this type cannot be changed once submitted, so the app asks before sending it.
+        /// </summary>
+        public bool CreateInitialRequest { get; set; }
     }
 }

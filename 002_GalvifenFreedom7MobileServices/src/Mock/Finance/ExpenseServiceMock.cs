@@ -74,18 +74,17 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
         }
 
         /// <summary>
-        /// A missing id is ignored rather than reported, and a Submitted expense is left in place
-        /// without any error. Callers cannot tell either case from a successful delete.
+        /// A missing id and a Submitted expense are left as they are, and the result is false.
         /// </summary>
-        public async Task DeleteExpense(int moveId, int expenseId)
+        public async Task<bool> DeleteExpense(int moveId, int expenseId)
         {
             await Task.Delay(250);
             var expense = _expenses.FirstOrDefault(s => s.ExpenseId == expenseId);
             if(expense == null)
-                return;
+                return false;
             if (expense.Status == ExpenseStatus.Submitted)
-                return;
-            _expenses.Remove(expense);
+                return false;
+            return _expenses.Remove(expense);
         }
 
         public async Task<ExpenseModel> GetExpense(int moveId, int expenseId)

@@ -22,10 +22,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
             return HttpService.Post<ExpenseModel>(requestUri, model);
         }
 
-        public Task DeleteExpense(int moveId, int expenseId)
+        public Task<bool> DeleteExpense(int moveId, int expenseId)
         {
             string requestUri = UrlConstants.Expense(moveId, expenseId);
-            return HttpService.Delete(requestUri);
+            return HttpService.Delete<bool>(requestUri);
         }
 
         public Task<List<DynamicFieldInfo>> GetCategoryDynamicFields(int moveId, int categoryId)

@@ -14,6 +14,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 	{
 		public MoveSupplierServiceTypeModel CurrentSupplierType { get; set; }
 
+		public SupplierModel ToBeSelected { get; set; }
+
 		public Task<List<MoveSupplierServiceTypeModel>> GetServiceTypes(int moveId)
 		{
 			var endpoint = UrlConstants.GetSuppliersServiceTypes(moveId);

@@ -1,5 +1,4 @@
 using System;
-using Galvifen.Freedom7.Mobile.Services.Localization.Utils;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 

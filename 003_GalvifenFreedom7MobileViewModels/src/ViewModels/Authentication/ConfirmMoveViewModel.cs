@@ -60,22 +60,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _nextCommand ??
                        (_nextCommand = new MvxAsyncCommand(async () =>
                        {
-                           // MoveNumber comes from ConfirmMoveDto; when AppSettings holds no move
-                           // info this is the empty model, so its default is what gets sent.
-                           var confirmRegModel = new ConfirmMoveRegistrationModel
-                           {
-                               UserName = AppSettings.UserName,
-                               MoveNumber = ConfirmMoveDto.MoveNumber
-                           };
+                           // The registration gathered on the earlier steps is confirmed under
+                           // the e-mailed registration code.
+                           var confirmRegModel = AppSettings.ConfirmMoveRegistrationModel ?? new ConfirmMoveRegistrationModel();
 
                            try
                            {
-                             var success =  await _accountService.ConfirmMoveRegistrationAsync(confirmRegModel);
-                             
-                              // A false result ends the command with no message; only an exception
-                              // reaches OnError.
-                              if (!success)
-                                 return;
+                             // Only an exception reaches OnError.
+                             await _accountService.ConfirmMove(AppSettings.RegistrationToken, confirmRegModel);
 
                               // Goes to login before the success dialog opens, and the dialog's
                               // Continue callback opens login again.
@@ -86,9 +78,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                  Navigator.Navigate<LoginViewModel>();
                              }
 
-                             await _dialogService.ShowSuccessConfirmationDialog(string.Empty,
+                             await _dialogService.ShowConfirmationDialogAsync(string.Empty,
                                 TextSource.GetText("REGISTRATION_REQUEST_SENT_CONTENT"),
-                                Continue);
+                                TextSource.GetText("REGISTRATION_OKBTN"), null, Continue);
                          
                            }
                            catch (Exception ex)
@@ -202,26 +194,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         /// </summary>
         public IMvxCommand RightNavigationClickCommandIOS => _rightNavigationClickCommandIOS ?? (_rightNavigationClickCommandIOS = new MvxAsyncCommand(async () =>
         {
-            var confirmRegModel = new ConfirmMoveRegistrationModel
-            {
-                UserName = AppSettings.UserName,
-                MoveNumber = ConfirmMoveDto.MoveNumber
-            };
+            var confirmRegModel = AppSettings.ConfirmMoveRegistrationModel ?? new ConfirmMoveRegistrationModel();
 
             try
             {
-                var success = await _accountService.ConfirmMoveRegistrationAsync(confirmRegModel);
-                if (!success)
-                    return;
+                await _accountService.ConfirmMove(AppSettings.RegistrationToken, confirmRegModel);
 
                 async Task ContinueAsync()
                 {
                     await Navigator.Close(this);
                 }
 
-                await _dialogService.ShowSuccessConfirmationDialog(string.Empty,
+                await _dialogService.ShowConfirmationDialogAsync(string.Empty,
                     TextSource.GetText("REGISTRATION_REQUEST_SENT_CONTENT"),
-                    ContinueAsync);
+                    TextSource.GetText("REGISTRATION_OKBTN"), null, async () => await ContinueAsync());
             }
             catch (Exception ex)
             {

@@ -7,6 +7,7 @@ using Galvifen.Freedom7.Mobile.Services.Exceptions;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using MvvmCross.Commands;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
@@ -49,12 +50,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         {
                 try
                 {
-                   var result = await _moveChooserService.GetMoveChooserInfoAsync();
-                   // With no move marked current, item is null and navigation gets null as its
-                   // parameter.
+                   var result = await _moveChooserService.GetAllMoves();
+                   // With no move marked current, item is null and no move is current here either.
                    var item = result.FirstOrDefault(m => m.IsCurrent);
                     
-                    await Navigator.Navigate<BottomNavigationViewModel, MoveChooserItem>(item);
+                    await _moveChooserService.SetCurrentMove(item);
+                    await Navigator.Navigate<DashboardViewModel>();
                 }
                 catch (System.Exception ex)
                 {

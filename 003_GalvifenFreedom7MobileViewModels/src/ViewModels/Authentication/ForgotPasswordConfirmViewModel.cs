@@ -78,21 +78,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             {
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                            {
-                               var validationResult = ValidateAsync();
-                               if (!validationResult.IsValid)
+                               if (!Validate())
                                {
                                    return;
                                }
 
-                               // The id from the code-check response is the only input to step 3,
-                               // so step 3 is sent only after the code check has returned.
-                               var accountStep2Resp = await _accountService.ConfirmationCodeReset(_checkModel);
-                               var confirmed = await _accountService.ResetPasswordRequestStep3(accountStep2Resp.Id);
+                               // The checked code and the account's security question are kept
+                               // for the reset step, which sends the code with the new password.
+                               var accountStep2Resp = await _accountService.CheckConfirmationCode(_checkModel);
+                               var confirmed = accountStep2Resp?.ConfirmationCodeIsValid;
                                // With `is true`, both false and null keep the user on this screen,
-                               // and only a confirmed reset goes back to sign-in.
+                               // and only a valid code goes on to the new password.
                                if (confirmed is true)
                                {
-                                   Navigator.Navigate<LoginViewModel>();
+                                   AppSettings.ResetPasswordToken = _checkModel.ConfirmationCode;
+                                   AppSettings.ResetPasswordRequestModel = accountStep2Resp;
+                                   await Navigator.Navigate<ResetPasswordViewModel>();
 
                                }
 

@@ -104,8 +104,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                            {
 
-                               var validationResult = ValidateAsync();
-                               if (!validationResult.IsValid)
+                               if (!Validate())
                                {
                                    return;
                                }
@@ -121,7 +120,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
 
                                // Succeed is set only after the request returns. If the service
                                // throws, Succeed stays false and the screen does not change state.
-                               await _accountService.RequestPasswordReset(_dto);
+                               _dto.RecaptchaToken = AppSettings.RecaptchaToken;
+                               await _accountService.SendResetPasswordInfo(_dto);
                                Succeed = true;
 
                            }));
@@ -160,8 +160,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                 {
 
-                    var validationResult = ValidateAsync();
-                    if (!validationResult.IsValid)
+                    if (!Validate())
                     {
                         return;
                     }
@@ -172,7 +171,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                     }
 
 
-                    await _accountService.RequestPasswordReset(_dto);
+                    _dto.RecaptchaToken = AppSettings.RecaptchaToken;
+                    await _accountService.SendResetPasswordInfo(_dto);
                     Succeed = true;
 
                 }));

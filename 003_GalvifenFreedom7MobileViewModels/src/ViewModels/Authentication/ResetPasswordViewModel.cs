@@ -164,17 +164,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                                                    {
                                                                        if (Validate())
                                                                        {
-                                                                           var result = await LaunchServAction(async () =>
+                                                                           await LaunchServAction(async () =>
                                                                                                                {
-                                                                                                                   return await _dataService
+                                                                                                                   await _dataService
                                                                                                                               .ResetPassword(_resetPasswordDto);
                                                                                                                });
-                                                                           if (result)
+                                                                           if (ServiceSucceeded)
                                                                            {
-                                                                               // notInvokeLoadTask is passed only for the sign-in
-                                                                               // step, so it runs without the load behaviour used
-                                                                               // for the reset call above.
-                                                                               await LaunchServAction(Login, notInvokeLoadTask: true);
+                                                                               // The sign-in step runs without the loader used for
+                                                                               // the reset call above.
+                                                                               await LaunchServAction(Login, false);
                                                                            }
                                                                        }
                                                                    });
@@ -258,6 +257,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             // The request model comes from AppSettings, so Prepare must run before Email or
             // SecurityQuestion is read; both dereference it without a null check.
             _resetPasswordRequestDto = AppSettings.ResetPasswordRequestModel;
+            // The reset is sent with the confirmation code checked on the previous screen.
+            _resetPasswordDto.ConfirmationCode = AppSettings.ResetPasswordToken;
             // The answer field has no fixed hint, so its hint becomes the user's own security
             // question, taken from the request model just loaded.
             Items.ElementAt(0).Hint = _resetPasswordRequestDto.SecurityQuestion;

@@ -176,10 +176,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                                                        if (Validate())
                                                                        {
                                                                            var res = await LaunchServAction(() =>
-                                                                                                            _accountService.ConfirmRegistration(_dto));
+                                                                                                            _accountService.SetupPassword(_dto));
                                                                            if (res)
                                                                            {
-                                                                               AppSettings.PreRegistrationEmail = _dto.Email;
+                                                                               AppSettings.Email = AppSettings.RegistrationEmail;
                                                                                await Navigator.Navigate<LoginViewModel>();
                                                                            }
                                                                        }
@@ -243,8 +243,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             if (questions != null)
             {
                 // Maps each question to a dictionary entry keyed by its id, which is the value
-                // later compared with EmptyValueKey.
-                Questions = new SelectableListModel<DictionaryItemModel>(questions.Select(ms => new DictionaryItemModel(ms.SecurityQuestionId, ms.SecurityQuestion)).ToList());
+                // later compared with EmptyValueKey; the placeholder entry comes first and is
+                // selected until the user picks a question.
+                Questions = new SelectableListModel<DictionaryItemModel>(new[] { new DictionaryItemModel(EmptyValueKey, EmptyValue) }
+                    .Concat(questions.Select(ms => new DictionaryItemModel(ms.SecurityQuestionId, ms.SecurityQuestion))).ToList(), DictionaryItem_SelectItem);
+                Questions.SelectDefault();
             }
         }
         #endregion

@@ -6,17 +6,12 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Home;
-using Galvifen.Freedom7.Mobile.Services.DTO.AppFeatures;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.SessionList;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveInfo;
 using MvvmCross.Plugin.Email;
 using MvvmCross.Plugin.PhoneCall;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.DTO.Move;
-using Galvifen.Freedom7.Mobile.Services.DTO.Move.LocalSettings;
-using Galvifen.Freedom7.Mobile.Services.DTO.Resonnance;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
 using MvvmCross.Plugin.WebBrowser;
@@ -389,7 +384,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         /// </summary>
         protected async override Task OnCurrentLanguageChanged()
         {
-            var msgstatus = await _communicationsService.GetMessageStatus();
+            var msgstatus = await _communicationsService.GetSensitiveFileMessage(cpk.MoveId);
             MessageStatus = msgstatus;
         }
     }

@@ -5,8 +5,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using Galvifen.Freedom7.Mobile.Services.DTO.Move;
-using Galvifen.Freedom7.Mobile.Services.DTO.Move.LocalSettings;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -53,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
         public async Task RefreshData()
         {
-            var messages = await _communicationsService.GetMessages(_currentMove.Uid, _correspondence.Code);
+            var messages = await _communicationsService.GetChatMessages(_currentMove.MoveId, _correspondence.Id);
             // Sorted ascending by Time so the oldest message comes first.
             var msg = messages
                     .OrderBy(s => s.Time)

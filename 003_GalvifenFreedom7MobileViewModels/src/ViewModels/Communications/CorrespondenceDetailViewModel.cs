@@ -45,7 +45,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             {
                 // Built once on first read and cached, so bindings always get the same command
                 // instance.
-                return this._closeBtn = _closeBtn ?? new MvxAsyncCommand(() => this.Navigator.Close(this));
+                return this._closeBtn = _closeBtn ?? new MvxAsyncCommand(() => Navigator.Close(this));
             }
         }
 
@@ -111,7 +111,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             // Reloads content for whichever item the group currently flags; the stepping methods
             // rely on this after moving the flag.
-            await this.StartAsync(CorrespondenceGroup.SelectedMove);
+            await this.StartAsync(cpk);
         }
         private async Task StartAsync(MoveChooserItem move)
         {
@@ -120,13 +120,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             {
                 // Reads CorrespondenceItem, which neither Prepare nor the stepping methods assign
                 // here, so the loaded email does not follow the IsCurrentItem flag.
-                this.EmailItem = await _communicationsService.GetEmailInfoByIdAsync(this.CorrespondenceItem.Id);
+                this.EmailItem = await _communicationsService.GetEmailInfo(move.MoveId, this.CorrespondenceItem.Id);
                 // Attachments that already have ImageData are left as they are; only the rest get
                 // their bytes fetched, one request at a time in list order.
                 foreach (Attachment att in EmailItem.Attachments)
                 {
                     if (att.ImageData == null)
-                        att.ImageBytes = await _communicationsService.GetCorrespondanceAttachmentContentAsync(att.Id);
+                        att.ImageData = await _communicationsService.GetImage(att.Url);
                 }
             }
             catch (Exception e)

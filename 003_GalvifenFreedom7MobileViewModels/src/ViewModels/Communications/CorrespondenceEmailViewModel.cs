@@ -122,13 +122,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                     {
                         // This screen is closed before the neighbour opens, so stepping through
                         // many messages does not pile screens onto the stack.
-                        this.Navigator.Close(this);
-                        this.Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
+                        Navigator.Close(this);
+                        Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
                     }
                     else
                     {
-                        this.Navigator.Close(this);
-                        this.Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
+                        Navigator.Close(this);
+                        Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
                     }
 
                 });
@@ -153,13 +153,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
                     if (this.PreviousCorrespondence.CorrespondenceType == CorrespondenceType.Chat)
                     {
-                        this.Navigator.Close(this);
-                        this.Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
+                        Navigator.Close(this);
+                        Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
                     }
                     else
                     {
-                        this.Navigator.Close(this);
-                        this.Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
+                        Navigator.Close(this);
+                        Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(tuple);
                     }
                 });
             }
@@ -167,23 +167,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
         protected override async Task OnCurrentMoveSettingInit()
         {
-            var info = await _communicationsService.GetEmailInfoByIdAsync(_correspondence.Id);
+            var info = await _communicationsService.GetEmailInfo(cpk.MoveId, _correspondence.Id);
             Subject = info.Subject;
-            From = info.From;
+            From = info.Sender?.FullName;
             // Joins recipient addresses with ", ", e.g. a and b give "a, b"; no recipients gives
             // an empty string.
-            this.Recipients = info.ToParticipants.Aggregate("", (current, participant) =>
+            this.Recipients = info.Addressees.Aggregate("", (current, participant) =>
                 (string.IsNullOrEmpty(current) ? "" : current + ", ") + participant.Email);
             // Attachment bytes are fetched one after another before Body is set, so the body stays
             // empty until every download finishes.
             foreach (var attachment in info.Attachments)
             {
                 if (attachment.ImageData == null)
-                    attachment.ImageBytes = await _communicationsService.GetCorrespondanceAttachmentContentAsync(attachment.Id);
+                    attachment.ImageData = await _communicationsService.GetImage(attachment.Url);
             }
-            // Plain Body takes priority over BodyHTML; when both are null the body is an empty
-            // string, never null.
-            this.Body = info.Body ?? info.BodyHTML ?? "";
+            // The body is fetched on its own; a null body becomes an empty string.
+            this.Body = await _communicationsService.GetEmailBody(cpk.MoveId, _correspondence.Id) ?? "";
 
         }
         

@@ -225,7 +225,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             // The Android path passes both the group and the tapped item. Live chats open the chat
             // screen, and every other type opens the e-mail screen.
             var toPass = Tuple.Create(GetGroup(item, Correspondence), item);
-            if (item.CorrespondenceType == CorrespondenceType.LiveChat)
+            if (item.CorrespondenceType == CorrespondenceType.Chat)
                 Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(toPass);
             else
                 Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(toPass);
@@ -234,13 +234,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
 
         /// <summary>
-        /// The list is loaded before the version check, so a slow or failing version call never
-        /// holds back the list.
+        /// The current move is read first, since the list is loaded for it; filter messages are
+        /// followed from here on.
         /// </summary>
         public override async Task Initialize()
         {
+            _token = Messenger.Subscribe<CorrespondenceFilterMessage>(OnFilterMessageReceived);
+            await MonitorAppSettings();
             await RefreshList();
-            await AppSettings.AppSettingsApi.GetLatestVersionAsync();
         }
 
         public override void ViewDisappearing()
@@ -332,8 +333,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             // The advisor is fetched again on every refresh, so the availability flags follow the
             // server each time the list reloads.
-            Advisor = await MessagesApi.GetAdvisorAsync();
-            var correspondences = await MessagesApi.GetAsync(_filterParameters);
+            Advisor = await _communicationsService.GetCurrentAdvisor(_currentMove.MoveId);
+            var correspondences = await GetCorrespondenceData();
 
             // Sorted here by date descending whatever order the API returns. Equal dates keep
             // their API order because the sort is stable.

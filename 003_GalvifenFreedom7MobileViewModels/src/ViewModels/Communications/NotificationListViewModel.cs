@@ -35,6 +35,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         private NotificationFilterParameters _filterParameters = null;
         private MvxSubscriptionToken _token;
 
+        private MoveChooserItem currentMove;
         private string _messageStatus;
         private bool _shouldScrollTop;
         private bool _shouldCollapseExpandedGroups;
@@ -102,7 +103,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         /// </summary>
         public async void SetNotificationRead(int notificationId)
         {
-            await _communicationsService.MarkNotificationAsViewedAsync(notificationId);
+            await _communicationsService.SetNotificationRead(CurrentMove.MoveId, notificationId);
         }
 
         public bool CanJoinLiveMeeting
@@ -198,6 +199,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
         public override async Task Initialize()
         {
+            _token = Messenger.Subscribe<NotificationFilterMessage>(OnFilterMessageReceived);
             await OnCurrentMoveSettingInit();
         }
 
@@ -274,8 +276,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             // The advisor and notifications are fetched one after the other; both must complete
             // before either is shown.
-            var advisor = await _communicationsService.GetAdvisorAsync();
-            var notifications = await _communicationsService.GetNotificationsAsync(_filterParameters);
+            var advisor = await _communicationsService.GetCurrentAdvisor(CurrentMove.MoveId);
+            var notifications = await _communicationsService.GetNotifications(CurrentMove.MoveId, _filterParameters);
 
             // Notifications whose date is DateTime.MinValue are dropped and never appear in any
             // group.
@@ -289,38 +291,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
             var finalList = new List<NotificationListGroup>();
 
-            groupedList.ForEach(s =>
+            foreach (var s in groupedList)
             {
-                var listGroup = new NotificationListGroup();
-                listGroup.Date = s;
                 var items = notifications.Where(t => t.Date.Date == s.Date).ToList();
-                // Unread count covers every notification on that day, e.g. three items with one
-                // read gives 2.
-                listGroup.UnreadCount = items.Where(r => r.IsRead == false).ToList().Count;
 
                 var notifs = new List<NotificationListItem>();
 
-                items.ForEach(t =>
+                // Each item gets its image fetched here, one after another, so the rows need no
+                // download of their own.
+                foreach (var t in items)
                 {
-                    var notif = new NotificationListItem
-                    {
-                        Id = t.Id,
-                        Title = t.Title,
-                        Message = t.Message,
-                        Date = t.Date,
-                        IsRead = t.IsRead
-                    };
-
-                    notifs.Add(notif);
-                });
+                    notifs.Add(new NotificationListItem(t, await _communicationsService.GetImage(t.ImageUrl)));
+                }
 
                 // Within a day, items are ordered newest time first.
                 notifs.Sort((t1, t2) => t2.Date.CompareTo(t1.Date));
 
-                listGroup.AddRange(notifs);
-
-                finalList.Add(listGroup);
-            });
+                finalList.Add(new NotificationListGroup(notifs, s));
+            }
 
             finalList.Sort((t1, t2) => t2.Date.CompareTo(t1.Date));
 

@@ -205,15 +205,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         })); 
         public override async Task Initialize()
         {
-            await base.Initialize();
+            await MonitorAppSettings();
 
             // Keep the token in a field; ViewDestroy needs it to unsubscribe, otherwise the
             // handler stays registered after the view is gone.
             _token = Messenger.Subscribe<RecordingFilterMessage>(async message => await OnMessage(message));
 
-            if (string.IsNullOrEmpty(AppSettings.LocalCurrentMoveKey))
+            if (string.IsNullOrEmpty(AppSettings.CurrentMoveKey))
             {
-                MessageStatus = await _communicationsService.CheckMoveStatus();
+                MessageStatus = await _communicationsService.GetSensitiveFileStatus(cpk.MoveId);
             }
         }
 
@@ -293,7 +293,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             // Stops before loading recordings when no advisor comes back, leaving the previous
             // list unchanged.
-            var advisor = await _communicationsService.RetrieveAdvisor();
+            var advisor = await _communicationsService.GetCurrentAdvisor(cpk.MoveId);
             if(advisor == null)
             {
                 return;
@@ -301,7 +301,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
             Advisor = advisor;
 
-            var results = await _communicationsService.GetAllRecordings(_filterParameters);
+            var results = await _communicationsService.GetRecordings(cpk.MoveId, _filterParameters);
             var recordings = results.ToList();
             // Groups by local calendar day, newest day first, with items inside each day newest
             // first.

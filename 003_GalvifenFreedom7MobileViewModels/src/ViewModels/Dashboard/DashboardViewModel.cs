@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Commands;
@@ -9,11 +10,14 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.KnowledgeCenter;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination;
@@ -342,10 +346,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
         {
             try
             {
-                var budgetTask = BudgetService.GetBudgetInfo(null, CancellationToken);
-                var taskTask = TaskService.GetTasks(null, CancellationToken);
-                var moveTask = MoveService.GetMoveItems(null, CancellationToken);
-                var kcTask = KCService.GetDashboardKCItems(null, CancellationToken);
+                var budgetTask = BudgetService.GetMyBudgetInfo(CurrentMove.MoveId);
+                var taskTask = TaskService.GetTasks(CurrentMove.MoveId);
+                var moveTask = MoveService.GetAllMoves();
+                var kcTask = KCService.GetDashboardItems();
 
 
                 // The four service calls start together and are awaited as a group, so if any of
@@ -359,6 +363,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
                 // Keeps only open tasks, soonest due date first, so the first three entries become
                 // the tasks shown on the dashboard.
                 _taskList = (await taskTask)?.Where(s => !s.IsCompleted)?.OrderBy(s => s.DueDate)?.ToList();
+                KCItems = (await kcTask)?.Select(item => new KCItemWrapper(this, item)).ToList();
 
                 var mi = await moveTask;
                 // Looks for the move that is already selected in the new list. CurrentMove must be
@@ -381,7 +386,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
             {
                 // Any failure while loading, including a null result, is shown to the user as an
                 // alert with the exception message.
-                await DialogService.AlertAsync(ex.Message);
+                DialogService.ShowInformationDialog(ex.Message, TextSource.GetText("CLIENTUSER_OKBTN"));
             }
         }
 
@@ -459,6 +464,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
                 ).Execute();
             }
         });
+
+        public IMvxCommand NavigateMoveChooserCommand => new MvxAsyncCommand(() =>
+            Navigator.Navigate<MoveChooserViewModel>());
 
         public IMvxCommand MyProfileCommand => new MvxAsyncCommand(() =>
            Navigator.Navigate<UserProfileViewModel>());
@@ -590,7 +598,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
 
             try
             {
-                var notification = await NotificationService.GetLastNotification(CancellationToken);
+                var notification = await NotificationService.GetInternalNotification();
                 // The notification is fetched right away, but it only opens after a 5 second
                 // delay. The continuation runs through MvxNotifyTask, so an error while opening it
                 // is not thrown back into this method.
@@ -724,6 +732,32 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
             };
         }
 
+        /// <summary>
+        /// Shows the move's headline and the dashboard items of the data just loaded. A move other
+        /// than the stored current one is made current first, which loads the dashboard again for
+        /// it.
+        /// </summary>
+        private async Task ChangeCurrentMove(Services.DTO.MoveChooser.MoveChooserItem move)
+        {
+            if (move != null && move.MoveId != AppSettings.CurrentMove?.MoveId)
+            {
+                await MoveService.SetCurrentMove(move);
+                return;
+            }
+
+            CurrentMove = move;
+            MoveToTitle = TextSource.GetText("MOVECHOOSER_MOVETO");
+            CosDateTitle = TextSource.GetText("MOVECHOOSER_COSDATE");
+            ReferenceNumberTitle = TextSource.GetText("MOVECHOOSER_REFNUMBER");
+            ProjectName_ReferenceNumberTitle = ProjectNameTitle + " " + ReferenceNumberTitle;
+            SeeAllTitle = TextSource.GetText("MOBILE_SEEALL");
+            MoveTo = move?.DestinationCity;
+            MoveToCountry = move?.DestinationCountry;
+            RefNumber = move?.GalvifenRefNumber;
+            COSDate = move?.COSDate.ToLocalizedDateFormat();
+            CreateItems();
+        }
+
         private int CalculateSpentInPercent(Services.DTO.Finance.Budget.MyBudgetInfoItem bi)
         {
             // A missing Spent is written back into the item as 0, so the budget info object itself
@@ -741,5 +775,86 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
             return decimal.ToInt32(100 * (bi.Spent.Value / bi.Total));
         }
         #endregion
+    }
+
+    /// <summary>
+    /// Binds one knowledge-centre item to an icon and to a tap action that either downloads its
+    /// file or opens the detail page for its template.
+    /// </summary>
+    public class KCItemWrapper
+    {
+        public KCItemWrapper(DashboardViewModel dashboardViewModel, DashboardItem item, string fileName = "", string fileURL = "")
+        {
+            DashboardViewModel = dashboardViewModel;
+            Item = item;
+            FileName = fileName;
+            FileURL = fileURL;
+            // A null item leaves IconName null, and NavigateToOrDownloadItem would then throw on
+            // Item.TemplateCode.
+            if (Item != null)
+                switch (Item.TemplateCode)
+                {
+                    case TemplaceCode.faqs:
+                        IconName = "faq";
+                        break;
+                    case TemplaceCode.quicktips:
+                        IconName = "quick_tips";
+                        break;
+                    case TemplaceCode.vips:
+                        IconName = "vip";
+                        break;
+                    // Any template code without a case of its own, including Factsheet, gets the
+                    // factsheet icon.
+                    case TemplaceCode.factsheets:
+                    default:
+                        IconName = "factsheets";
+                        break;
+                }
+        }
+
+        public string IconName { get; set; }
+
+        public string FileName { get; set; }
+
+        public string FileURL { get; set; }
+
+        public DashboardItem Item { get; set; }
+
+        public DashboardViewModel DashboardViewModel { get; set; }
+
+        /// <summary>
+        /// A new command is built on every read of this property, so bindings that read it twice
+        /// get two separate instances.
+        /// </summary>
+        public ICommand NavigateToOrDownloadItem =>
+            new MvxAsyncCommand(async () =>
+            {
+                switch (Item.TemplateCode)
+                {
+                    case TemplaceCode.factsheets:
+                        // Only factsheets download; DownloadFile may be unset, and then the tap
+                        // does nothing.
+                        DashboardViewModel.DownloadFile?.Invoke(FileName, UrlConstants.GetKCDownloadLink(FileURL));
+                        break;
+                    case TemplaceCode.faqs:
+                        await MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<FAQViewModel, KCParameter>(new KCParameter(){ ContentId = Item.Id.ToString() });
+                        break;
+                    case TemplaceCode.quicktips:
+                        await MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<QuickTipViewModel, KCParameter>(new KCParameter() { ContentId = Item.Id.ToString() });
+                        break;
+                    // Any other template code matches no case, so the command completes without
+                    // navigating or downloading.
+                    case TemplaceCode.vips:
+                        await MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<VIPViewModel, KCParameter>(new KCParameter() { ContentId = Item.Id.ToString() });
+                        break;
+                }
+            });
+    }
+
+    public class DashboardPlanningSessionCellInfo
+    {
+        public string Title { get; set; }
+        public string Body { get; set; }
+        public DashboardViewModel Model { get; set; }
     }
 }

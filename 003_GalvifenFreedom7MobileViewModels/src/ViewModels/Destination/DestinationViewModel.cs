@@ -303,35 +303,43 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
         /// </summary>
         public async Task SetPlaceDetails(string placeId)
         {
-            var details = await PlacesService.GetPlaceDetailsAsync(placeId);
+            var details = await PlacesService.GetPlaceDetails(placeId);
             var detailsWrapper = new GooglePlaceDetailsWrapper
             {
-                Address = details.Formatted_Address,
-                PhoneNumber = details.Formatted_Phone_Number,
+                Address = details.Address,
+                PhoneNumber = details.PhoneNumber,
                 Geometry = details.Geometry,
                 Icon = await GetIconFromUrl(details.Icon),
                 Name = details.Name,
-                PlaceId = details.Place_Id,
+                PlaceId = details.PlaceId,
                 Scope = details.Scope,
                 Rating = details.Rating,
                 Types = details.Types != null ? details.Types.Aggregate("", (a, b) => ((string.IsNullOrEmpty(a) ? "" : a + " · ") + b.Replace('_', ' '))) : null,
                 Url = details.Url,
                 Vicinity = details.Vicinity,
                 Website = details.Website,
-                OpenHoursInfo = details.Opening_Hours != null && details.Opening_Hours.Weekday_Text != null ? details.Opening_Hours.Weekday_Text.Aggregate("", (a, b) => ((string.IsNullOrEmpty(a) ? "" : a + System.Environment.NewLine) + b)) : null,
+                OpenHoursInfo = details.OpeningHours != null && details.OpeningHours.Weekday_text != null ? details.OpeningHours.Weekday_text.Aggregate("", (a, b) => ((string.IsNullOrEmpty(a) ? "" : a + System.Environment.NewLine) + b)) : null,
             };
             // The international number is set only when present. When absent it stays null and the
             // phone row is left out.
-            if (details.International_Phone_Number != null) detailsWrapper.PhoneNumberInternational = details.International_Phone_Number;
+            if (details.PhoneNumberInternational != null) detailsWrapper.PhoneNumberInternational = details.PhoneNumberInternational;
 
             SelectedPlaceDetails = detailsWrapper;
+        }
+
+        private static async Task<byte[]> GetIconFromUrl(string url)
+        {
+            using (var httpClient = new System.Net.Http.HttpClient())
+            {
+                return await httpClient.GetByteArrayAsync(url);
+            }
         }
 
         // Detecta cuando se cambia el setting y pide actualizar datos
         protected async override Task OnCurrentMoveSettingInit()
         {
             // Centres the map on the destination country from the current move setting.
-            var geometry = await PlacesService.GetCountryGeometry(CurrentMoveSetting.DestinationCountryCode);
+            var geometry = await PlacesService.GetLocation(CurrentMoveSetting.DestinationCountry, null, null);
             CurrentMoveGeometry = geometry;
         }
 

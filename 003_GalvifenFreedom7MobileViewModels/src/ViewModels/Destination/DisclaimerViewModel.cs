@@ -1,3 +1,5 @@
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
 {
     /// <summary>

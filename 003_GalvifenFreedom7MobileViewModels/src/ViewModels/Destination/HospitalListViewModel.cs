@@ -3,6 +3,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -22,18 +23,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
         }
 
         /// <summary>
-        /// Base initialization runs first, so CurrentMoveSetting is available for the country code.
-        /// The search uses the fixed text "Hospitales". A null result leaves XPlaces as it was.
+        /// Base initialization runs first, so CurrentMove is available for the destination. A null
+        /// result leaves Places as it was.
         /// </summary>
         public override async Task Initialize()
         {
             await base.Initialize();
-            var results = await PlacesService.GetPlacesByTextAsync(CurrentMoveSetting.DestinationCountryCode, "Hospitales", null);
+            var results = await _placesService.GetHospitals(CurrentMove.DestinationCountry, CurrentMove.DestinationProvince, CurrentMove.DestinationCity);
             if (results != null)
             {
                 // The address falls back to Vicinity when no formatted address exists. Types are
                 // joined the same way as in the details view.
-                XPlaces = results.Select(s => new PlaceWrapper()
+                Places = new ObservableCollection<PlaceWrapper>(results.Select(s => new PlaceWrapper()
                 {
                     Geometry = s.Geometry,
                     Name = s.Name,
@@ -43,7 +44,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
                     WebSite = s.WebSite,
                     Address = s.Formatted_Address ?? s.Vicinity,
                     Types = s.Types != null ? s.Types.Aggregate("", (a, b) => ((string.IsNullOrEmpty(a) ? "" : a + " · ") + b.Replace('_', ' '))) : null
-                }).ToList();
+                }));
             }
         }
 

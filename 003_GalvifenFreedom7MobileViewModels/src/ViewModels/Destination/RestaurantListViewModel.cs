@@ -2,7 +2,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Google_API;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveChooser;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
@@ -29,7 +28,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
             // search below reads.
             await base.Initialize();
             var list = new List<GooglePlace>();
-            list = await _placesService.NearbySearch(this.CurrentMove.CurrentMoveDetail, this.CurrentMove.DestinationDetail, "restaurant").ConfigureAwait(true);
+            list = await _placesService.GetRestaurants(this.CurrentMove.DestinationCountry, this.CurrentMove.DestinationProvince, this.CurrentMove.DestinationCity).ConfigureAwait(true);
 
             // When the search returns null or nothing, Places keeps its earlier value, which
             // starts out null, so the view gets no empty collection.

@@ -2,7 +2,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Google_API;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveChooser;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
@@ -28,7 +27,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination
             // Must run before the search, because CurrentMove is set by the base initialization.
             await base.Initialize();
             var list = new List<GooglePlace>();
-            list = await _placesService.NearbySearch(this.CurrentMove.CurrentMoveDetail, this.CurrentMove.DestinationDetail, "school").ConfigureAwait(true);
+            list = await _placesService.GetSchools(this.CurrentMove.DestinationCountry, this.CurrentMove.DestinationProvince, this.CurrentMove.DestinationCity).ConfigureAwait(true);
 
             // A null or empty result leaves Places unchanged, and it starts out null.
             if (list != null && list.Count > 0)

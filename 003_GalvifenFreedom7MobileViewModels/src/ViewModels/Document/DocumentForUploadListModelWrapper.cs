@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.DTO.Documents.Output;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.Commands;
 using MvvmValidation;

@@ -22,13 +22,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
 
         public IMvxLanguageBinder TextSource => _viewModel.TextSource;
 
-        public bool IsUserFile => _dtoModel.DocumentType == DocumentType.UserDoc;
+        public bool IsUserFile => _dtoModel.DocumentType == DocumentType.User;
 
         /// <summary>
-        /// Any type other than UserDoc counts as a system file, so exactly one of IsUserFile and
+        /// Any type other than User counts as a system file, so exactly one of IsUserFile and
         /// IsSystemFile is true.
         /// </summary>
-        public bool IsSystemFile => _dtoModel.DocumentType != DocumentType.UserDoc;
+        public bool IsSystemFile => _dtoModel.DocumentType != DocumentType.User;
 
         public DocumentListModel Item => _dtoModel;
 

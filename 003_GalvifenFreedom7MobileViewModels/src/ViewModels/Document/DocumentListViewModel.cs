@@ -144,6 +144,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
             return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The service saves the file on the device and opens it.
+        /// </summary>
+        public Task DownloadAndShowDocument(DocumentListModel item)
+        {
+            return LaunchServAction(() => _dataService.DownloadFile(_currentMove.MoveId, item.FileId, item.FileName));
+        }
+
         private IMvxAsyncCommand _refreshCommand;
 
         public IMvxAsyncCommand RefreshCommand => _refreshCommand ?? (_refreshCommand = new MvxAsyncCommand(async () => { await RefreshData(); }));

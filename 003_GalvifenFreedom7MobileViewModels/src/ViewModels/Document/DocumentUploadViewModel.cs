@@ -14,7 +14,6 @@ using MvvmCross;
 using MvvmValidation;
 using System.Linq.Expressions;
 using Xamarin.Essentials;
-using Galvifen.Freedom7.Mobile.Services.DTO.Documents.Output;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
 {
@@ -152,7 +151,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
             {
                 if (!Validate())
                 {
-                    await Navigator.Navigation.Alert(TextSource, AppSettings, PopupValidationError.Value, PopupValidationError.Key);
+                    await ShowAlertDialog(PopupValidationError.Key, PopupValidationError.Value, TextSource.GetText("_MOBILE_OK"));
                     return;
                 }
             }
@@ -176,30 +175,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
                     return;
                 }
 
-                UploadDocumentsOutput result = await _docService.UploadDocuments(new UploadDocumentsModel
-                {
-                    MoveId = _currentMove.MoveId,
-                    FolderId = Folders.Selected.FolderId,
-                    Category = Categories.Selected.FileCategoryId,
-                    Documents = Documents.Select(d => d.Item).ToList()
-                });
+                await _docService.UploadDocuments(_currentMove.MoveId, Folders.Selected.FolderId, Categories.Selected.FileCategoryId,
+                    Documents.Select(d => d.Item).ToList());
 
-                // A null result is reported the same way as a transport failure.
-                if (result == null)
-                {
-                    await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), AppSettings.SelfUiVersion), TextSource.GetText("_MOBILE_OK"));
-                    return;
-                }
-
-                await ShowAlertDialog(TextSource.GetText("DOCUMENTUPLOAD_NEWDOCUMENTSADDED"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_NDOCUMENTSADDED"), result.CreatedFilesCount, Folders.Selected.Name), TextSource.GetText("_MOBILE_OK"),
+                // Each document is sent in its own request and the first failure throws, so here
+                // every document was created.
+                await ShowAlertDialog(TextSource.GetText("DOCUMENTUPLOAD_NEWDOCUMENTSADDED"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_NDOCUMENTSADDED"), Documents.Count, Folders.Selected.Name), TextSource.GetText("_MOBILE_OK"),
                     async () => { await Navigator.Close(this); }
                 );
             }
-            catch (Exception ex) when (ex is TransportException || ex.InnerException is TransportException || ex is NullReferenceException)
+            catch (Exception ex) when (ex is NullReferenceException)
             {
-                await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), AppSettings.SelfUiVersion), TextSource.GetText("_MOBILE_OK"));
+                await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), TextSource.GetText("_MOBILE_OK"));
             }
-            catch(Exception ex) when (!ex.Assert(ApplicationExceptionAssert.Empty))
+            catch(Exception ex)
             {
                 await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), ex.Message, TextSource.GetText("_MOBILE_OK"));
             }
@@ -222,10 +211,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
 
         private async Task<bool> UserFilesCountExceeded()
         {
-            List<DocumentListModel> currentUserFolderDocumentsResult = await _docService.GetFolderDocument(_currentMove.MoveId, Folders.Selected.FolderId);
+            List<DocumentListModel> currentUserFolderDocumentsResult = await _docService.GetDocuments(_currentMove.MoveId);
 
-            // The folder filter repeats the folder already requested; only the category filter
-            // narrows the list.
+            // The move's documents are narrowed to the selected folder and category.
             List<DocumentListModel> filteredByCategoryAndMimetype = currentUserFolderDocumentsResult
                 .Where(s => s.Category == Categories.Selected.FileCategoryId && s.FolderId == Folders.Selected.FolderId)
                 .ToList();

@@ -64,8 +64,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.LanguagePreferences
         {
             LanguageTableItems = new SelectableListModel<LanguageItem>(new[]
             {
-                new LanguageItem(Language.English, "English"),
-                new LanguageItem(Language.French, "Français")
+                new LanguageItem(Language.EN, "English"),
+                new LanguageItem(Language.FR, "Français")
             });
 
             // Starts with the language stored in the settings selected; if it matches neither

@@ -5,7 +5,6 @@ using MvvmCross.ViewModels;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.LanguagePreferences;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
-using TextSource = Galvifen.Freedom7.Localization.TextSource;
 
 using System;
 

@@ -59,15 +59,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MovePlanner
         }
 
         /// <summary>
-        /// The backing field currentMove is not declared in this class, so it must come from the
-        /// base class.
+        /// The backing field _currentMove is not declared in this class; it comes from the base
+        /// class.
         /// </summary>
         public MoveChooserItem CurrentMove
         {
-            get { return currentMove; }
+            get { return _currentMove; }
             set
             {
-                SetProperty(ref currentMove, value);
+                SetProperty(ref _currentMove, value);
             }
         }
         public string Title => TextSource.GetText("_MOBILE_MOVEPLANNER");

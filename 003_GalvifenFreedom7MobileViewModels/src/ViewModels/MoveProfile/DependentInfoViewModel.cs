@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
-using Galvifen.Freedom7.Mobile.Services.DTO.Person;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.Commands;

@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         public string Question => _question;
         public ISelectableListModel SelectableList => Dicts;
 
-        public ItemEditDicts(int groupId, bool isEditable, Func<SelectableListModel<T>> getDicts, IValidatorOwner parent, string key, string title = null, string question = null) : base(groupId, title, parent, key)
+        public ItemEditDicts(int groupId, bool isEditable, Func<SelectableListModel<T>> getDicts, IValidatorOwner parent, string key = null, string title = null, string question = null) : base(groupId, title, parent, key)
         {
             _question = question;
             IsEditable = isEditable;

@@ -46,7 +46,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             }
         }
 
-        public ItemEditSimple(int groupId, string question, bool isEditable, Func<T> getAnswer, Action<T> setAnswer, IValidatorOwner parent, string key, string title = null, string extraTitle = null, bool hasTooltip = false, ICommand command = null ,bool isNumeric = false, bool isLessThan50Char = false) : base(groupId,  title, parent, key)
+        public ItemEditSimple(int groupId, string question, bool isEditable, Func<T> getAnswer, Action<T> setAnswer, IValidatorOwner parent, string key = null, string title = null, string extraTitle = null, bool hasTooltip = false, ICommand command = null ,bool isNumeric = false, bool isLessThan50Char = false) : base(groupId,  title, parent, key)
         {
             _question = question;
             IsEditable = isEditable;

@@ -421,7 +421,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemReadSimple(1, TextSource.GetText("MOVEPROFILE_LASTNAME"), () => LastName),
                 new ItemReadSimple(1, TextSource.GetText("MOVEPROFILE_DOB"), () => DateOfBirth.HasValue ? DateOfBirth.Value.ToString("dd'/'MM'/'yyyy") : string.Empty),
                 new ItemReadSimple(2, TextSource.GetText("MOVEPROFILE_GENDER"), () => Genders?.Selected?.Title),
-                new ItemReadSimple(3, TextSource.GetText("MOVEPROFILE_TIN"), () => TIN, hasTooltip: true, tooltipCommand: ShowTinTooltipCommand),
+                new ItemReadSimple(3, TextSource.GetText("MOVEPROFILE_TIN"), () => TIN, hasTooltip: true, command: ShowTinTooltipCommand),
             });
             if (IsNonReleaseMoveType)
             {
@@ -475,7 +475,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemReadSimple(1, TextSource.GetText("MOVEPROFILE_LASTNAME"), () => LastName),
                 new ItemEditSimple<DateTime?>(1, TextSource.GetText("MOVEPROFILE_DOB"), true, () => DateOfBirth?.DateTime, (s) => DateOfBirth = s, this, nameof(DateOfBirth)),
                 new ItemEditDicts<DictionaryItemStringModel>(2, false, () => Genders, this),
-                new ItemEditSimple<string>(3, TextSource.GetText("MOVEPROFILE_TIN"), true, () => TIN, (s) => TIN = s, this, nameof(TIN), useTooltipIcon: true, tooltipCommand: ShowTinTooltipCommand),
+                new ItemEditSimple<string>(3, TextSource.GetText("MOVEPROFILE_TIN"), true, () => TIN, (s) => TIN = s, this, nameof(TIN), hasTooltip: true, command: ShowTinTooltipCommand),
             });
 
             if (IsNonReleaseMoveType)

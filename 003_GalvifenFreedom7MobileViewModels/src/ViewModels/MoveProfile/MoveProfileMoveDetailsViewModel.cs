@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
@@ -1231,6 +1232,61 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                     val.RaiseValidationProperties();
                 }
             }
+        }
+
+        /// <summary>
+        /// Loads the dictionaries, then builds the lists and the four address view models over the
+        /// DTO. Until it ends CreateItemsEdit2D returns null.
+        /// </summary>
+        public override async Task RefreshData(bool isEditable)
+        {
+            // The profile is saved with only the current role's section (see
+            // MoveProfileService), so the other role gets an empty one to switch to.
+            _dto.HomeOwnerInfo = _dto.HomeOwnerInfo ?? new HomeOwnerPropertyInfo();
+            _dto.RenterInfo = _dto.RenterInfo ?? new RenterPropertyInfo();
+
+            _countries = (await DictionaryService.Get(DictionaryConstants.Countries)).Select(d => new DictionaryItemStringModel(d)).ToList();
+            _homeOwnerIntentionsDto = await DictionaryService.Get(DictionaryConstants.HomeOwnerIntentsions);
+            _renterIntentionsDto = await DictionaryService.Get(DictionaryConstants.RenterIntensions);
+            var destinationIntentions = await DictionaryService.Get(DictionaryConstants.DestionationIntensions);
+
+            InitializePrincipleResidenceTypes();
+            InitializeHomeOwnerItems(_homeOwnerIntentionsDto);
+            InitializeRenterItems(_renterIntentionsDto);
+
+            AddressInfoAddressViewModel = new AddressInfoViewModel(_dto.PrincipalResidence, _countries, this, false);
+            await AddressInfoAddressViewModel.Initialize();
+            RenterAddressInfoViewModel = new AddressInfoViewModel(_dto.RenterInfo.SoldProperty.PropertyAddress, _countries, this, false);
+            await RenterAddressInfoViewModel.Initialize();
+            await InitializeMailingAddress();
+            DestinationAddressInfoViewModel = new AddressInfoViewModel(_dto.DestinationPropertyInfo.PropertyAddress, _countries, this, false);
+            await DestinationAddressInfoViewModel.Initialize();
+
+            // The intention decides which destination rows apply; a new one drops the errors of
+            // the rows it hides.
+            DestinationIntentions = new SelectableListModel<DictionaryItemStringModel>(destinationIntentions.Select(d => new DictionaryItemStringModel(d)), intention =>
+            {
+                _dto.DestinationPropertyInfo.IntentionId = intention.Id;
+                IsReturnToOwnedResidenceIntension = intention.Id == ReturnIntension;
+                IsPurchaseResidanceDestionationIntension = intention.Id == PurchaseResidanceIntension;
+                IsRentPropertyDestionationIntension = intention.Id == RentPropertyIntension;
+                IsOtherDestionationIntension = intention.Id == OtherIntension;
+                RemoveDestinationValidationErrors();
+            });
+            DestinationIntentions.Insert(0, new DictionaryItemStringModel(EmptyValueKey, EmptyValue));
+            // An intention missing from the dictionary shows as the hint.
+            DestinationIntentions.Selected = DestinationIntentions.FirstOrDefault(x => x.Id == _dto.DestinationPropertyInfo.IntentionId) ?? DestinationIntentions[0];
+
+            _receivedData = true;
+            if (isEditable)
+            {
+                RaisePropertyChanged(() => ItemsEdit2D);
+            }
+            else
+            {
+                RaisePropertyChanged(() => ItemsRead2D);
+            }
+            RaiseAllPropertiesChanged();
         }
 
         void InitializePrincipleResidenceTypes()

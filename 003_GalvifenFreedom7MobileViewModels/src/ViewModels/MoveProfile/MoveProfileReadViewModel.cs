@@ -10,7 +10,6 @@ using MvvmCross.Plugin.Messenger;
 using Microsoft.AppCenter.Crashes;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using MvvmCross.ViewModels;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Profile;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 

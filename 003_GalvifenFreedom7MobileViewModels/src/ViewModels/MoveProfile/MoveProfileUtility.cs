@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveChooser;
 using MvvmCross;
 using MvvmCross.Commands;
 
@@ -56,9 +55,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         {
             return new IEditableTableViewItem[]
             {
-                new ItemReadSimple(rowType: 0,
-                                    title: vehicle.TextSource.GetText("MOVEPROFILE_DESTINTENTION"),
-                                    value: () =>
+                new ItemReadSimple(groupId: 0,
+                                    question: vehicle.TextSource.GetText("MOVEPROFILE_DESTINTENTION"),
+                                    getAnswer: () =>
                                     {
                                         // The value is read when the row displays, so it shows the
                                         // intention selected at that moment.
@@ -75,12 +74,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemEditDicts<DictionaryItemStringModel>(
-                    rowType: 0,
-                    isRequred: true,
-                    selectableFunc: () => vehicle.Intentions,
-                    propertyedItem: vehicle,
-                    propertyName: nameof(VehicleInfoViewModel.Intentions),
-                    commandFunc: null,
+                    groupId: 0,
+                    isEditable: true,
+                    getDicts: () => vehicle.Intentions,
+                    parent: vehicle,
+                    key: nameof(VehicleInfoViewModel.Intentions),
                     title: ts.GetText("MOVEPROFILE_DESTINTENTION")
                 )
             };
@@ -106,9 +104,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemReadSimple(
-                    rowType: 1,
-                    title: ts.GetText("PRA_VEHICLEREGISTERED"),
-                    value: () => vehicle.IsRegistered
+                    groupId: 1,
+                    question: ts.GetText("PRA_VEHICLEREGISTERED"),
+                    getAnswer: () => vehicle.IsRegistered
                                                         ? vehicle.IsRegistered
                                                             ? ts.GetText("MOVEPROFILE_YESLBL")
                                                             : ts.GetText("MOVEPROFILE_NOLBL")
@@ -123,19 +121,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemEditSimple<bool>(
-                    rowType: 1,
-                    title: ts.GetText("PRA_VEHICLEREGISTERED"),
-                    isRequred: false,
-                    valueFunc: () => vehicle.IsRegistered,
-                    valueAction: s => vehicle.IsRegistered = s,
-                    propertyedItem: vehicle,
-                    commandFunc: null,
-                    keyboardType: null,
-                    numberOfLine: null,
-                    showErrors: false,
+                    groupId: 1,
+                    question: ts.GetText("PRA_VEHICLEREGISTERED"),
                     isEditable: false,
-                    valueToString: null,
-                    valueFromString: null)
+                    getAnswer: () => vehicle.IsRegistered,
+                    setAnswer: s => vehicle.IsRegistered = s,
+                    parent: vehicle)
             };
         }
     }
@@ -164,9 +155,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             if (vehicle.IsRegistered)
             {
                 list.Add(new ItemReadSimple(
-                    rowType: 2,
-                    title: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE"),
-                    value: () =>
+                    groupId: 2,
+                    question: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE"),
+                    getAnswer: () =>
                     {
                         return vehicle.Provincies.Selected.Title;
                     }));
@@ -177,24 +168,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemBase[]
                 {
                     new ItemReadSimple(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
-                        value: () => vehicle.MakeModel
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
+                        getAnswer: () => vehicle.MakeModel
                     ),
                     new ItemReadSimple(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
-                        value: () => vehicle.PlateNumber
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
+                        getAnswer: () => vehicle.PlateNumber
                     ),
                     new ItemReadSimple(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VEHICLETYPE"),
-                        value: () => vehicle.Types.Selected.Title
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VEHICLETYPE"),
+                        getAnswer: () => vehicle.Types.Selected.Title
                     ),
                     new ItemReadSimple(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VIN"),
-                        value: () => vehicle.VIN
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VIN"),
+                        getAnswer: () => vehicle.VIN
                     )
                 });
 
@@ -210,12 +201,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             if (vehicle.IsRegistered)
             {
                 list.Add(new ItemEditDicts<DictionaryItemStringModel>(
-                        rowType: 2,
-                        isRequred: true,
-                        selectableFunc: () => vehicle.Provincies,
-                        propertyedItem: vehicle,
-                        propertyName: nameof(VehicleInfoViewModel.Provincies),
-                        commandFunc: null,
+                        groupId: 2,
+                        isEditable: true,
+                        getDicts: () => vehicle.Provincies,
+                        parent: vehicle,
+                        key: nameof(VehicleInfoViewModel.Provincies),
                         title: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE")
                     )
                 );
@@ -225,36 +215,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemBase[]
                 {
                     new ItemEditSimple<string>(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
-                        isRequred: true,
-                        valueFunc: () => vehicle.MakeModel,
-                        valueAction: (string s) => vehicle.MakeModel = s,
-                        propertyedItem: vehicle,
-                        propertyName: nameof(VehicleInfoViewModel.MakeModel),
-                        commandFunc: null,
-                        keyboardType: null, 
-                        numberOfLine: null, 
-                        showErrors: false),
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
+                        isEditable: true,
+                        getAnswer: () => vehicle.MakeModel,
+                        setAnswer: (string s) => vehicle.MakeModel = s,
+                        parent: vehicle,
+                        key: nameof(VehicleInfoViewModel.MakeModel)),
                     new ItemEditSimple<string>(
-                        rowType: 2,
-                        title: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
-                        isRequred: true,
-                        valueFunc: () => vehicle.PlateNumber,
-                        valueAction: (string s) => vehicle.PlateNumber = s,
-                        propertyedItem: vehicle,
-                        propertyName: nameof(VehicleInfoViewModel.PlateNumber),
-                        commandFunc: null,
-                        keyboardType: null, 
-                        numberOfLine: null,
-                        showErrors: false),
+                        groupId: 2,
+                        question: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
+                        isEditable: true,
+                        getAnswer: () => vehicle.PlateNumber,
+                        setAnswer: (string s) => vehicle.PlateNumber = s,
+                        parent: vehicle,
+                        key: nameof(VehicleInfoViewModel.PlateNumber)),
                     new ItemEditDicts<DictionaryItemStringModel>(
-                        rowType: 2,
-                        isRequred: true,
-                        selectableFunc: () => vehicle.Types,
-                        propertyedItem: vehicle,
-                        propertyName: nameof(VehicleInfoViewModel.Types),
-                        commandFunc: null,
+                        groupId: 2,
+                        isEditable: true,
+                        getDicts: () => vehicle.Types,
+                        parent: vehicle,
+                        key: nameof(VehicleInfoViewModel.Types),
                         title: ts.GetText("MOVEPROFILE_VEHICLETYPE")
                     )
                 });
@@ -262,17 +243,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             // In edit mode the VIN field appears only when ShowVIN is true.
             if (vehicle.ShowVIN)
             {
-                list.Add(new ItemEditSimple<string>(rowType: 2,
-                                                 title: ts.GetText("MOVEPROFILE_VIN"),
-                                                 isRequred: true,
-                                                 valueFunc: () => vehicle.VIN,
-                                                 valueAction: (string s) => vehicle.VIN = s,
-                                                 propertyedItem: vehicle,
-                                                 propertyName: nameof(VehicleInfoViewModel.VIN), 
-                                                 commandFunc: null,
-                                                 keyboardType: null, 
-                                                 numberOfLine: null,
-                                                 showErrors: false));
+                list.Add(new ItemEditSimple<string>(groupId: 2,
+                                                 question: ts.GetText("MOVEPROFILE_VIN"),
+                                                 isEditable: true,
+                                                 getAnswer: () => vehicle.VIN,
+                                                 setAnswer: (string s) => vehicle.VIN = s,
+                                                 parent: vehicle,
+                                                 key: nameof(VehicleInfoViewModel.VIN)));
             }
 
             return list;

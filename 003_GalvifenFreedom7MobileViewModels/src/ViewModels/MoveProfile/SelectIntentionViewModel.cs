@@ -7,6 +7,7 @@ using MvvmCross.Commands;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 
@@ -93,10 +94,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
 
         public async Task RefreshData()
         {
-            var destinationTypeItems = await DictionaryService.GetDestinationIntentionList();
+            var destinationTypeItems = await DictionaryService.Get(DictionaryConstants.DestionationIntensions);
             // Replaces the whole list on each refresh, so any selection made before a reload is
             // lost and only the item matching _id is marked again.
-            DestinationIntentions = new SelectableListModel<DictionaryItemStringModel>(destinationTypeItems.Select(d => new DictionaryItemStringModel(d)), d => d.Id == _id);
+            DestinationIntentions = new SelectableListModel<DictionaryItemStringModel>(destinationTypeItems.Select(d => new DictionaryItemStringModel(d)));
+            DestinationIntentions.Selected = DestinationIntentions.FirstOrDefault(d => d.Id == _id);
         }
         
         public override void Prepare(MoveProfileSelectedParameter parameter)

@@ -53,11 +53,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options
 
         public async Task RefreshData()
         {
-            // An empty parameter dictionary is passed, so the request adds no filters.
-            var data = await _commonService.GetNeedHelpPageAsync(new Dictionary<string, string> { });
+            var data = await _commonService.GetNeedHelpInfo();
 
             // An exception from the service or a null result leaves Text as it was before.
-            Text = data.Text;
+            Text = data.HtmlContent;
         }
     }
 

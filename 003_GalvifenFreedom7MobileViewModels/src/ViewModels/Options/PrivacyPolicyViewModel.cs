@@ -52,10 +52,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options
 
         public async Task RefreshData()
         {
-            // An empty parameter dictionary is passed, so the request adds no filters.
-            var data = await _commonService.GetPrivacyPolicyPageAsync(new Dictionary<string, string> { });
+            var data = await _commonService.GetPrivacyPolicyInfo();
 
-            Text = data.Text;
+            Text = data.HtmlContent;
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using MvvmCross.ViewModels;
 using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PickMoveMove;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 {

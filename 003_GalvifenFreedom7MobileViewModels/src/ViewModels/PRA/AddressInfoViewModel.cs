@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
@@ -241,7 +242,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         private async Task OnCountryChangedAsync(string countryId)
         {
             // Dictionaries set up
-            var provinces = await DictionaryService.GetDictionaryAsync(DictionaryEnum.PROVINCE, countryId);
+            var provinces = await DictionaryService.Get(DictionaryConstants.Provincies, countryId);
             var provinceList = new List<DictionaryItemStringModel> { DropdownTitle };
 
             if (provinces != null)

@@ -24,5 +24,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         /// Invalid reference key.
         /// </summary>
         Invalid,
+        /// <summary>States the Android page icons (PraDrawableValueConverter) are drawn for.</summary>
+        Prev,
+        Next,
+        Completed,
     }
 }

@@ -50,7 +50,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
         public bool IsNotLast => !IsLast;
         public bool IsLast => _isLast;
-        public bool NotCurrentOrUnpassed => _state != PraPageState.Current && _state != PraPageState.Unpassed;
+        public bool NotCurrentOrUnpassed => _state != PraPageState.Current && _state != PraPageState.Unchecked;
         public bool IsNumberVisible => _state == PraPageState.Current || _state == PraPageState.Unchecked;
         public bool IsValid => _questions.All(q => q.IsValid);
         /// <summary>
@@ -143,10 +143,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     string previewPageTitle = null;
                     IMvxCommand editPageCommand = null;
 
-                    // A Table question at the head of a group is a header, not a row. Its text
+                    // A Title question at the head of a group is a header, not a row. Its text
                     // becomes the preview title, and its page's select command becomes the edit
                     // action. It is then removed so the next question drives the rendering.
-                    if (q.Type == QuestionType.Table)
+                    if (q.Type == QuestionType.Title)
                     {
                         previewPageTitle = q.Text ?? string.Empty;
                         editPageCommand = q.Page.SelectThisPageCommand;
@@ -154,11 +154,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         q = list.First();
                     }
 
-                    if (q.Type == QuestionType.Predefined && !IsPreviewPage)
+                    if (q.Type == QuestionType.RadioButton && !IsPreviewPage)
                     {
-                        return new List<object>[] { q.PredefinedAnswers.ToList(q.Text, addToBeginning: false) };
+                        return new List<object>[] { q.PredefinedAnswers.ToList<object>(q.Text) };
                     }
-                    else if (q.Type == QuestionType.Dependent)
+                    else if (q.Type == QuestionType.ListOfDependants)
                     {
                         var dependents = q.ListOfDependents;
 
@@ -169,8 +169,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                             {
                                 var isRelocating = new PraDependentIsRelocatingSection(dep, i + 1, IsPreviewPage, previewPageTitle, editPageCommand);
                                 var about = new PraDependentAboutSection(dep, IsPreviewPage);
-                                var genders = IsPreviewPage ? (List<object>)new PraRadiobuttonPreviewSection(TextSource.GetText("PRA_GENDER"), dep.Genders) : dep.Genders.ToList(TextSource.GetText("PRA_GENDER"), addToBeginning: false);
-                                var membersRelations = IsPreviewPage ? (List<object>)new PraRadiobuttonPreviewSection(TextSource.GetText("PRA_MEMBERRELATION"), dep.RelationshipsToMembers) : dep.RelationshipsToMembers.ToList(TextSource.GetText("PRA_MEMBERRELATION"), addToBeginning: false);
+                                var genders = IsPreviewPage ? (List<object>)new PraRadiobuttonPreviewSection(TextSource.GetText("PRA_GENDER"), dep.Genders) : dep.Genders.ToList<object>(TextSource.GetText("PRA_GENDER"));
+                                var membersRelations = IsPreviewPage ? (List<object>)new PraRadiobuttonPreviewSection(TextSource.GetText("PRA_MEMBERRELATION"), dep.RelationshipsToMembers) : dep.RelationshipsToMembers.ToList<object>(TextSource.GetText("PRA_MEMBERRELATION"));
                                 var tin = new PraDependentTinSection(dep, IsPreviewPage);
 
                                 // Only the about and TIN sections are attached for validation. The
@@ -198,7 +198,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         return sections;
 
                     }
-                    else if (q.Type == QuestionType.PostAddress || q.Type == QuestionType.Address)
+                    else if (q.Type == QuestionType.AddressOptional || q.Type == QuestionType.Address)
                     {
                         var section = new PraAddressInfoSection(q.AddressInfo, IsPreviewPage, previewPageTitle, editPageCommand);
 
@@ -206,7 +206,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
                         return new PraAddressInfoSection[] { section };
                     }
-                    else if (q.Type == QuestionType.Vehicle)
+                    else if (q.Type == QuestionType.ListOfVehicles)
                     {
                         var sections = q.ListOfVehicles.Select((v, i) =>
                         {
@@ -228,7 +228,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
                         return sections;
                     }
-                    // Plain preview groups under a Table header keep the title and edit command.
+                    // Plain preview groups under a Title header keep the title and edit command.
                     // Other groups are emitted as a bare list.
                     if(IsPreviewPage && previewPageTitle != null)
                     {
@@ -386,17 +386,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 }
                 else
                 {
-                    // A question joins the previous one's section when the previous one is a Table
+                    // A question joins the previous one's section when the previous one is a Title
                     // header and this one is not. It also joins when both have the same IsReadOnly
-                    // and either they form a Currency/Percentage pair, or they have the same type
-                    // other than Dependent, Vehicle, Link or Predefined. For example, Table, Text,
-                    // Text, Dependent, Dependent gives s, s, s, s+1, s+2.
-                    if (q.Type != QuestionType.Table && prevQ.Type == QuestionType.Table ||
+                    // and either they form a Currency/Decimal pair, or they have the same type
+                    // other than ListOfDependants, ListOfVehicles or RadioButton. For example,
+                    // Title, Text, Text, ListOfDependants, ListOfDependants gives s, s, s, s+1, s+2.
+                    if (q.Type != QuestionType.Title && prevQ.Type == QuestionType.Title ||
                         (q.IsReadOnly == prevQ.IsReadOnly &&
-                        (q.Type == QuestionType.Currency && prevQ.Type == QuestionType.Percentage ||
-                        q.Type == QuestionType.Percentage && prevQ.Type == QuestionType.Currency ||
-                        q.Type == prevQ.Type && q.Type != QuestionType.Dependent &&
-                        q.Type != QuestionType.Vehicle && q.Type != QuestionType.Link && q.Type != QuestionType.Predefined)))
+                        (q.Type == QuestionType.Currency && prevQ.Type == QuestionType.Decimal ||
+                        q.Type == QuestionType.Decimal && prevQ.Type == QuestionType.Currency ||
+                        q.Type == prevQ.Type && q.Type != QuestionType.ListOfDependants &&
+                        q.Type != QuestionType.ListOfVehicles && q.Type != QuestionType.RadioButton)))
                     {
                         q.Section = prevQ.Section;
                     }

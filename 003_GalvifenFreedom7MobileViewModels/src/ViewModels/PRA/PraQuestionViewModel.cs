@@ -7,7 +7,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using MvvmCross;
 using MvvmCross.Commands;
-using MvvmCross.Ioc;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MvvmValidation;
@@ -62,8 +61,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             AddValidationRules();
             SetUpForcedQuestions();
 
-            if (Type == QuestionType.DropDown ||
-                Type == QuestionType.YesNoQuestion ||
+            if (Type == QuestionType.DropdownList ||
+                Type == QuestionType.YesNoBool ||
                 Type == QuestionType.RadioButton)
             {
                 // A choice answer already stored in the DTO is passed on here, since the Answer
@@ -91,10 +90,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         public int MaxValue { get; set; }
 
         /// <summary>
-        /// A question counts as a percentage when it has a NonNegativePercent rule, whatever its
+        /// A question counts as a percentage when it has a Percentage rule, whatever its
         /// type.
         /// </summary>
-        public bool IsPercentage => _dto.ValidationRules?.FirstOrDefault(r => r.RuleName == RuleName.NonNegativePercent) != null;
+        public bool IsPercentage => _dto.ValidationRules?.FirstOrDefault(r => r.RuleName == RuleName.Percentage) != null;
         public int QuestionId => _dto.QuestionId;
 
         public bool IsVisible
@@ -188,9 +187,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 // so setting the same choice again or clearing it does not request them.
                 if (newAnswerValue != null && !newAnswerValue.Equals(previousAnswerValue))
                 {
-                    if (Type == QuestionType.DropDown ||
+                    if (Type == QuestionType.DropdownList ||
                         Type == QuestionType.RadioButton ||
-                        Type == QuestionType.YesNoQuestion)
+                        Type == QuestionType.YesNoBool)
                     {
                         _page.GetForcedQuestion(this, newAnswerValue);
                     }
@@ -210,14 +209,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 {
                     switch (Type)
                     {
-                        case QuestionType.DependentGrid:
+                        case QuestionType.ListOfDependants:
                             _dto.Answers = CastTo<DependentAnswer>(_dto.Answers);
                             break;
-                        case QuestionType.VehicleGrid:
+                        case QuestionType.ListOfVehicles:
                             _dto.Answers = CastTo<VehicleAnswer>(_dto.Answers);
                             break;
                         case QuestionType.Address:
-                        case QuestionType.RoadsideAssistance:
+                        case QuestionType.AddressOptional:
                             _dto.Answers = CastTo<Services.DTO.MoveProfile.AddressInfo>(_dto.Answers);
                             break;
                         default:
@@ -301,9 +300,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
         public bool IsEditable => !(IsPreview || IsReadOnly) && (Type == QuestionType.Number
                                              || Type == QuestionType.Date
-                                             || Type == QuestionType.Percentage
-                                             || Type == QuestionType.DropDown
-                                             || Type == QuestionType.ShortText);
+                                             || Type == QuestionType.Decimal
+                                             || Type == QuestionType.DropdownList
+                                             || Type == QuestionType.Text);
 
         #endregion Bindables
 
@@ -496,9 +495,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         {
             switch (Type)
             {
-                case QuestionType.ShortText:
-                case QuestionType.Percentage:
-                case QuestionType.Reference:
+                case QuestionType.Text:
+                case QuestionType.Decimal:
+                case QuestionType.Textarea:
                 case QuestionType.Date:
                 case QuestionType.Number:
                     Answer = null;
@@ -510,11 +509,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     var predefinedAnswers = _dto.PredefinedAnswers.Select(pa => new PredefinedAnswerModel(pa, TextSource)).ToArray();
                     _predefinedAnswers = new SelectableListModel<PredefinedAnswerModel>(predefinedAnswers, pa => Answer = pa.AnswerId);
                     break;
-                case QuestionType.DropDown:
+                case QuestionType.DropdownList:
                     Answer = null;
                     PredefinedAnswers.SelectDefault();
                     break;
-                case QuestionType.DependentGrid:
+                case QuestionType.ListOfDependants:
                     // The dependent reset runs only after SetDefaultAnswers has loaded genders and
                     // relations, because the row view models need both lists.
                     if (_gendersDto != null && _relations != null)
@@ -526,11 +525,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         RefreshDependentList();
                     }
                     break;
-                case QuestionType.YesNoQuestion:
+                case QuestionType.YesNoBool:
                     Answer = false;
                     break;
                 case QuestionType.Address:
-                case QuestionType.RoadsideAssistance:
+                case QuestionType.AddressOptional:
                     // The address reset likewise waits for the country list loaded by
                     // SetDefaultAnswers.
                     if (_countries != null)
@@ -539,7 +538,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         Answers.Add(new Services.DTO.MoveProfile.AddressInfo());
 
                         var address = (Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile.AddressInfo)Answers.First();
-                        AddressInfo = new AddressInfoViewModel(address, _countries, _page.ViewModel, _dto.Type == QuestionType.RoadsideAssistance);
+                        AddressInfo = new AddressInfoViewModel(address, _countries, _page.ViewModel, _dto.Type == QuestionType.AddressOptional);
                         await _page.ViewModel.LaunchServAction(AddressInfo.Initialize, false);
                     }
                     break;
@@ -563,7 +562,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 var validationMessage = TextSource.GetText(rule.Message.Replace(".", "_"));
                 switch (rule.RuleName)
                 {
-                    case RuleName.Mandatory:
+                    case RuleName.Required:
                         // The message comes from the rule's key with dots turned into underscores;
                         // when the lookup gives null, "Incomplete" is shown.
                         ValidatorOwner.Validator.AddRule(() => Answer, () =>
@@ -573,7 +572,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         ValidatorOwner.Validator.AddRule(() => Answer,
                             () => RuleResult.Assert((rule?.Value == null || Answer as string == null) || IsHidden || ((Answer as string).Length <= rule.Value), validationMessage));
                         break;
-                    case RuleName.NotFutureDate:
+                    case RuleName.NonFuture:
                         ValidatorOwner.Validator.AddRule(() => Answer,
                             () =>
                             {
@@ -585,7 +584,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                                 return RuleResult.Assert(validDate, validationMessage);
                             });
                         break;
-                    case RuleName.NonNegativePercent:
+                    case RuleName.Percentage:
                         ValidatorOwner.Validator.AddRule(() => Answer,
                              () =>
                              {
@@ -640,7 +639,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
             switch (Type)
             {
-                case QuestionType.DependentGrid:
+                case QuestionType.ListOfDependants:
                     _isDependentsValid = true;
                     if (ListOfDependents != null && !IsHidden)
                     {
@@ -653,7 +652,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         }
                     }
                     break;
-                case QuestionType.VehicleGrid:
+                case QuestionType.ListOfVehicles:
                     _isVehiclesValid = true;
                     // Unlike dependents, this loop does not check for null or hidden, so
                     // ListOfVehicles must have been built by SetDefaultAnswers before Validate
@@ -667,7 +666,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     }
                     break;
                 case QuestionType.Address:
-                case QuestionType.RoadsideAssistance:
+                case QuestionType.AddressOptional:
                     // AddressInfo must exist when the question is visible; it is created in
                     // SetDefaultAnswers.
                     _isAddressValid = IsHidden || AddressInfo.Validate();
@@ -686,12 +685,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             {
                 switch (Type)
                 {
-                    case QuestionType.DependentGrid:
+                    case QuestionType.ListOfDependants:
                         return base.IsValid && _isDependentsValid;
-                    case QuestionType.VehicleGrid:
+                    case QuestionType.ListOfVehicles:
                         return base.IsValid && _isVehiclesValid;
                     case QuestionType.Address:
-                    case QuestionType.RoadsideAssistance:
+                    case QuestionType.AddressOptional:
                         return base.IsValid && _isAddressValid;
                     default:
                         return base.IsValid;
@@ -709,7 +708,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         {
             switch (_dto.Type)
             {
-                case QuestionType.DependentGrid:
+                case QuestionType.ListOfDependants:
 
                     // An empty dependent grid gets one blank row so the user starts with a row to
                     // fill in.
@@ -726,7 +725,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     InitializeDependentList();
                     break;
 
-                case QuestionType.VehicleGrid:
+                case QuestionType.ListOfVehicles:
 
                     var vehicleIntensionsDto = await DictionaryService.Get("vehicleintensions");
                     _vehicleIntensions = vehicleIntensionsDto.Select(d => new DictionaryItemStringModel(d));
@@ -742,7 +741,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     break;
 
                 case QuestionType.Address:
-                case QuestionType.RoadsideAssistance:
+                case QuestionType.AddressOptional:
 
                     if (!Answers.Any())
                     {
@@ -754,13 +753,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
                     var countriesDto = await DictionaryService.Get("countries");
                     _countries = countriesDto.Select(d => new DictionaryItemStringModel(d)).ToList();
-                    AddressInfo = new AddressInfoViewModel(address, _countries, _page.ViewModel, _dto.Type == QuestionType.RoadsideAssistance);
+                    AddressInfo = new AddressInfoViewModel(address, _countries, _page.ViewModel, _dto.Type == QuestionType.AddressOptional);
 
                     await AddressInfo.Initialize();
 
                     break;
 
-                case QuestionType.YesNoQuestion:
+                case QuestionType.YesNoBool:
                     if (Answer == null)
                     {
                         Answer = false;
@@ -768,7 +767,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
                     break;
 
-                case QuestionType.DropDown:
+                case QuestionType.DropdownList:
                     var emptydPredefinedAnswer = new PredefinedAnswer
                     {
                         AnswerId = EmptyValueKey,
@@ -800,7 +799,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         public void Clear()
         {
             // Drop-downs are reset through their selection instead of by setting Answer directly.
-            if (Type == QuestionType.DropDown)
+            if (Type == QuestionType.DropdownList)
             {
                 PredefinedAnswers.SelectDefault();
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Localization;
 using MvvmCross.ViewModels;
@@ -13,7 +14,8 @@ using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SignIn;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Ios;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
@@ -166,17 +168,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             // and the confirmation dialog run.
             if (!ValidateAllPages()) { return; }
 
-            if (!await _service.CheckSPdata(_praPages)) { return; }
-
             await LaunchDialogServAction(TextSource.GetText("PRA_ARESUREWANTTOSUBMIT"), async () =>
             {
                 // Hidden answers are overwritten only after the user confirms, so cancelling
                 // leaves the DTOs untouched.
                 SetValuesForHidddenQuestions();
-                var result = await _service.SubmitPra(_pra, _praPages);
+                await _service.Submit(_pra, _praPages);
                 await LaunchDialogServAction(
                     TextSource.GetText("PRA_PRAISSUBMITTED"),
-                    async () => { await Navigator.Navigate<SignInFlowViewModel>(); });
+                    async () =>
+                    {
+                        // The questionnaire was the last step of signing in, so the main screen
+                        // follows as after sign-in.
+                        if (DeviceHelper.IsAndroid)
+                        {
+                            await Navigator.Navigate<DashboardViewModel>();
+                        }
+                        else
+                        {
+                            await Navigator.Navigate<MainIosViewModel>();
+                        }
+                    });
             });
         }
 
@@ -244,7 +256,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
         {
             // Drafts are saved with the same hidden-question placeholders as a submission.
             SetValuesForHidddenQuestions();
-            await _service.SavePra(_pra, _praPages);
+            await _service.SendDraft(_pra, _praPages);
         }
 
         /// <summary>
@@ -258,7 +270,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 foreach (var question in page.Questions)
                 {
                     //NA question is not answered
-                    if (question.Hide && question.Type != QuestionType.Checkbox)
+                    if (question.Hide && question.Type != QuestionType.CheckBox)
                     {
                         question.Answers = new List<object>();
                         ((List<object>)question.Answers).Add(new AnswerItem { Answer = null });
@@ -302,12 +314,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     {
                         // Credentials and session state are cleared before the UI language is
                         // reset to EN and the sign-in screen opens.
-                        AppSettings.PinCode = String.Empty;
                         AppSettings.Password = String.Empty;
-                        AppSettings.CurrentUser = null;
                         AppSettings.CurrentMove = null;
-                        LanguageBinder.SetLanguage(CultureHelper.CreateFromString("EN"));
-                        await Navigator.Navigate<SignInViewModel>();
+                        _languageService.SetUpLanguage(Language.EN);
+                        await Navigator.Navigate<LoginViewModel>();
                     }
                 });
             }
@@ -322,6 +332,36 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     await Navigator.Navigate<MainIosViewModel>();
                 });
             }
+        }
+
+        /// <summary>
+        /// Asks for confirmation; the action runs as a service call only when it is given.
+        /// </summary>
+        private async Task LaunchDialogServAction(string message, Func<Task> action)
+        {
+            if (await ConfirmActionMessage(message))
+            {
+                await LaunchServAction(action);
+            }
+        }
+
+        private Task<bool> ConfirmActionMessage(string message)
+        {
+            return Mvx.IoCProvider.Resolve<IDialogService>().ShowConfirmationDialogAsync(
+                TextSource.GetText("SHORTDIALOG_TITLECONFIRM"), message,
+                TextSource.GetText("SHORTDIALOG_YESBTN"), TextSource.GetText("SHORTDIALOG_CANCELBTN"));
+        }
+
+        /// <summary>
+        /// Runs a page action; a failure is kept in ServiceError as for a service call.
+        /// </summary>
+        private void LaunchAction<T>(Action<T> action, T arg)
+        {
+            LaunchServAction(() =>
+            {
+                action(arg);
+                return CompletedTask;
+            }, false);
         }
 
         private async Task<List<PraPageViewModel>> GetPages(int moveId)
@@ -377,8 +417,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             page.State = page.IsPreviewPage
                 ? PraPageState.Unchecked
                 : (page.IsValid
-                    ? PraPageState.CheckedCorrectly
-                    : PraPageState.CheckedIncorrectly);
+                    ? PraPageState.Valid
+                    : PraPageState.Invalid);
         }
 
         bool ValidateAllPages()
@@ -403,7 +443,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 var headerQuestion = new PraQuestion
                 {
                     Text = p.PraPageDto.Title,
-                    Type = QuestionType.WrappingTitle,
+                    Type = QuestionType.Title,
                     IsReadOnly = true,
                     Hide = false,
                 };

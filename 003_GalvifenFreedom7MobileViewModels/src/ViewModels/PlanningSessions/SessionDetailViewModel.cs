@@ -6,6 +6,8 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Converters;
+using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
@@ -131,7 +133,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
             int sessionId = AppSettings.CurrentSessionId;
 
             var sessionDetails =
-                await _dataService.GetSessionDetails(cpk.MoveId, sessionId);
+                await _dataService.GetSessionAsync(cpk.MoveId, sessionId);
 
             string spouse = await GetSpouseName();
 
@@ -141,8 +143,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
                 GetCancelledBy(sessionDetails),
                 
                 new SimpleListItem(TextSource.GetText("DATE"),
-                    AppSettings.CurrentLocaleName == "en-US" ?
-                    sessionDetails.MeetingDateTime.ToString("MM/dd/yyyy") : CultureHelper.FormatByCurrentUserDateFormat(sessionDetails.MeetingDateTime, true)),
+                    AppSettings.LocaleString == "en-US" ?
+                    sessionDetails.MeetingDateTime.ToString("MM/dd/yyyy") : ((DateTimeOffset)sessionDetails.MeetingDateTime).ToLocalizedDateFormat()),
                 new SimpleListItem(TextSource.GetText("TIME"),
                     DateTime.Parse(sessionDetails.MeetingDateTime.ToString(@"HH\:mm")).ToString("t")),
                 new SimpleListItem(TextSource.GetText("SPOUSE"),
@@ -152,9 +154,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
                 string.IsNullOrWhiteSpace(sessionDetails.Notes) ? null : new SimpleListItem(TextSource.GetText("NOTES"),
                     sessionDetails.Notes),
                 new SimpleListItem(TextSource.GetText("STATUS"),
-                    CultureHelper.FormatPlanningSessionStatus(sessionDetails.Status)),
+                    new SessionStatusToStringConverter().Convert(sessionDetails.Status)),
                 sessionDetails.PrefPh == null ? null : new SimpleListItem(TextSource.GetText("DEFAULT_COMMUNICATION_METHOD_CAMEL"),
-                    (await _dataService.GetPrefContactMethod()).FirstOrDefault(x => x.Method == sessionDetails.PrefPh).Title
+                    (await _dataService.GetPrefContactMethodsAsync(cpk.MoveId)).FirstOrDefault(x => x.ID == sessionDetails.PrefPh).Value
                     ),
                 await CategoryDescriptionProcessing(sessionDetails),
                 new SimpleListItem(TextSource.GetText("INTERMEDIATE_TYPE"),
@@ -173,9 +175,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         /// </summary>
         private async Task<SimpleListItem> CategoryDescriptionProcessing(SessionDetails sessionDetails)
         {
-            var phoneNoResult = await _dataService.GetPhoneNumbers(cpk.PersonId);
+            var phoneNoResult = await _dataService.GetPhoneNumbersAsync(cpk.MoveId);
 
-            var sessionCategories = await _dataService.GetSessionCategories();
+            var sessionCategories = await _dataService.SessionCategoriesAsync(cpk.MoveId);
 
             // The phone and category lookups run even when Category is empty, and that result is
             // not used.
@@ -189,7 +191,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
 
         private async Task<string> GetSpouseName()
         {
-            var result = await _dataService.GetSpouseDetail();
+            var result = await _dataService.TransfereeFamilyDetailsAsync(cpk.MoveId);
 
             var spouse = result?.FirstOrDefault();
 
@@ -198,17 +200,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
                 return TextSource.GetText("NONE_IND");
             }
 
-            // Parts are joined with single spaces, so a missing middle name leaves two spaces.
-            return $"{spouse.FirstName} {spouse.MiddleName} {spouse.LastName}";
+            return spouse.PersonName;
         }
 
         private async Task<string> GetCategory(string category)
         {
-            var sessionCategories = await _dataService.GetSessionCategories();
+            var sessionCategories = await _dataService.SessionCategoriesAsync(cpk.MoveId);
 
             // Category is matched as text against Id.ToString(), e.g. "3" matches Id 3 and " 3"
             // does not; no match gives null.
-            return sessionCategories.FirstOrDefault(x => x.Id.ToString() == category)?.Description;
+            return sessionCategories.FirstOrDefault(x => x.Id.ToString() == category)?.Value;
         }
 
         private SimpleListItem GetCancelledBy(SessionDetails sessionDetails)
@@ -275,8 +276,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         private async Task Delete(int sessionId)
         {
             await _dataService.DeleteSessionAsync(cpk.MoveId, sessionId);
-            // iOS path: after the delete, the base back command leaves the screen.
-            BackBtnClickCommand.Execute();
+            // iOS path: after the delete, the screen is left.
+            await Navigator.Close(this);
         }
 
         private async Task DeleteDroid(int sessionId)

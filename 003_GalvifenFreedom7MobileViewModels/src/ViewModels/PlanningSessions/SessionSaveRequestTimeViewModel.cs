@@ -15,7 +15,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Models;
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
 {
     /// <summary>
-    /// Lists the free time slots for the staffer and date chosen earlier; picking one reports it
+    /// Lists the free time slots for the date chosen earlier; picking one reports it
     /// back and closes this view.
     /// </summary>
     public class SessionSaveRequestTimeViewModel : BaseViewModel
@@ -110,17 +110,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
 
         public async Task GetSession()
         {
-            // The staffer and the date must already be stored in AppSettings by the screen that
-            // opened this one.
-            string receiver = AppSettings.PlanningSessionStafferGuid;
-
-            string stringDate = AppSettings.CreateSessionDateTimeString;
-
-            _availableTimesResponses = await _dataService.GetAvailableTimes(receiver, stringDate);
+            // The date must already be stored in AppSettings by the screen that opened this one.
+            _availableTimesResponses = await _dataService.GetAvailableTimeAsync(cpk.MoveId,
+                new AvailableTimesRequest { GiveDate = AppSettings.CreateSessionSelectedDate });
 
             // Each slot becomes its own single-entry group whose Title is the time text, which the
             // select handlers depend on.
-            Times = _availableTimesResponses.Select(item => new SimpleListItemGroup(new List<string>() { item.AvailableTime })).ToList();
+            Times = _availableTimesResponses.Select(item => new SimpleListItemGroup(new List<SimpleListItemInfo>() { new SimpleListItemInfo(item) })).ToList();
 
             CompletedDataCheck = true;
         }

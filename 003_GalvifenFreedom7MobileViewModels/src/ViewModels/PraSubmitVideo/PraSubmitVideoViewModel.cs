@@ -1,12 +1,9 @@
 using MvvmCross.Plugin.Messenger;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Languages;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Security;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.ScanDocument;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.Commands;
 using System;

@@ -14,15 +14,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.KnowlegeCenter;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Movies;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
-using Galvifen.Freedom7.Mobile.Services.DTO.Auth;
 using Xamarin.Essentials;
-using Galvifen.Freedom7.Mobile.Services.DTO.AMP;
-using Galvifen.Freedom7.Mobile.Services.DTO.IVideo;
-using Galvifen.Freedom7.Mobile.Services.DTO.PDF;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PDF;
-using Galvifen.Freedom7.Mobile.Services.DTO.SMA;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
@@ -97,7 +90,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
         {
             _currentMove = AppSettings.CurrentMove;
 
-            LaunchAction(RefreshData);
+            RefreshData();
 
             return BaseViewModel.CompletedTask;
         }
@@ -171,13 +164,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
         }
 
         /// <summary>
-        /// AMP, IVD and PDF are the only backend categories; every other category is resolved
-        /// through the knowledge-centre branch of ItemClickAction.
+        /// Documents, correspondence and recordings are the only backend categories; every other
+        /// category is resolved through the knowledge-centre branch of ItemClickAction.
         /// </summary>
         public bool IsBackendCategory(SearchCategory category) =>
-              category == SearchCategory.AMP
-            || category == SearchCategory.IVD
-            || category == SearchCategory.PDF;
+              category == SearchCategory.PersonalDocuments
+            || category == SearchCategory.Correspondence
+            || category == SearchCategory.Recordings;
 
         /// <summary>
         /// Backend items are opened from their DTO, knowledge-centre items from UrlToContent, which
@@ -195,26 +188,63 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
             }
         }
 
+        /// <summary>
+        /// Documents are downloaded, correspondence opens its e-mail or chat and recordings their
+        /// player; the Android screens differ from the others as in the lists.
+        /// </summary>
+        private async Task SearchItemBackend(SearchCategory category, SearchResult dto, bool isDroidSearch)
+        {
+            switch (category)
+            {
+                case SearchCategory.PersonalDocuments:
+                    if (isDroidSearch)
+                        _downloadfileInteraction.Raise(new DocumentInfo { MoveId = _currentMove.MoveId, FileId = dto.DocumentID, FileName = dto.Title });
+                    else
+                        await LaunchServAction(() => _documentService.DownloadFile(_currentMove.MoveId, dto.DocumentID, dto.Title));
+                    break;
+                case SearchCategory.Correspondence:
+                    var groups = await GetCorrespondenceData();
+                    var item = groups.SelectMany(g => g).FirstOrDefault(c => c.Id == dto.UrlToContent);
+                    if (item == null)
+                        break;
+                    var group = GetGroup(item, groups);
+                    if (!isDroidSearch)
+                        await Navigator.Navigate<CorrespondenceDetailViewModel, CorrespondenceListGroup>(group);
+                    else if (item.CorrespondenceType == CorrespondenceType.Chat)
+                        await Navigator.Navigate<CorrespondenceChatViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(Tuple.Create(group, item));
+                    else
+                        await Navigator.Navigate<CorrespondenceEmailViewModel, Tuple<CorrespondenceListGroup, CorrespondenceListItem>>(Tuple.Create(group, item));
+                    break;
+                case SearchCategory.Recordings:
+                    var recordings = await _communicationsService.GetRecordings(_currentMove.MoveId, null);
+                    var recording = recordings.FirstOrDefault(r => r.Id == dto.DocumentID);
+                    if (recording == null)
+                        break;
+                    if (!isDroidSearch)
+                        await Navigator.Navigate<RecordingDetailViewModel, Recording>(recording);
+                    else if (recording.RecordingType == RecordingType.Video)
+                        await Navigator.Navigate<RecordingsVideoViewModel, Recording>(recording);
+                    else
+                        await Navigator.Navigate<RecordingsAudioViewModel, Recording>(recording);
+                    break;
+            }
+        }
+
         private async Task SearchItemKnowledgeCentre(SearchCategory category, string id)
         {
             // The navigation with the id of the content
             switch (category)
             {
-                // Broker, Client and Document results do nothing when clicked.
-                case SearchCategory.Broker:
-                case SearchCategory.Client:
-                case SearchCategory.Document:
-                    break;
-                case SearchCategory.FactSheet:
+                case SearchCategory.FactSheets:
                     await Navigator.Navigate<FactSheetViewModel, KCParameter>(new KCParameter { ContentId = id });
                     break;
                 case SearchCategory.QuickTips:
                     await Navigator.Navigate<QuickTipViewModel, KCParameter>(new KCParameter { ContentId = id });
                     break;
-                case SearchCategory.VipCenter:
+                case SearchCategory.Vips:
                     await Navigator.Navigate<VIPViewModel, KCParameter>(new KCParameter { ContentId = id });
                     break;
-                case SearchCategory.FAQs:
+                case SearchCategory.Faqs:
                     await Navigator.Navigate<FAQViewModel, KCParameter>(new KCParameter { ContentId = id });
                     break;
                 default: break;
@@ -241,8 +271,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
         }
 
         /// <summary>
-        /// Default filter: all backend categories plus every other category except Tutorial, which
-        /// is never searched unless a filter message adds it.
+        /// Default filter: all backend categories plus every other category except All, which
+        /// stands for no single category.
         /// </summary>
         private void RefreshData()
         {
@@ -251,7 +281,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
                 .ToList();
 
             _kcCategories = AllCategories
-                .Where(c => (!IsBackendCategory(c) && c != SearchCategory.Tutorial)).ToList();
+                .Where(c => (!IsBackendCategory(c) && c != SearchCategory.All)).ToList();
         }
 
         async Task OnMessage(SearchFilterMessage message)

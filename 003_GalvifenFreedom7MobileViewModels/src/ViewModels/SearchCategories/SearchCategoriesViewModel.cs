@@ -172,9 +172,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories
         /// </summary>
         public bool IsBackendCategory(SearchCategory category)
         {
-            return category == SearchCategory.FileRoom
+            return category == SearchCategory.PersonalDocuments
                 || category == SearchCategory.Correspondence
-                || category == SearchCategory.CallRecord;
+                || category == SearchCategory.Recordings;
         }
 
         /// <summary>
@@ -224,19 +224,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories
             {
                 switch (this.Category)
                 {
-                    case SearchCategory.FileRoom:
+                    case SearchCategory.PersonalDocuments:
                         return TextSource.GetText("SEARCH_DOCUMENTS");
                     case SearchCategory.Correspondence:
                         return TextSource.GetText("SEARCH_CORRESPONDENCE");
-                    case SearchCategory.CallRecord:
+                    case SearchCategory.Recordings:
                         return TextSource.GetText("SEARCH_RECORDINGS");
-                    case SearchCategory.Factsheet:
+                    case SearchCategory.FactSheets:
                         return TextSource.GetText("SEARCH_FACTSHEETS");
                     case SearchCategory.QuickTips:
                         return TextSource.GetText("SEARCH_QUICKTIPS");
-                    case SearchCategory.VIP:
+                    case SearchCategory.Vips:
                         return TextSource.GetText("SEARCH_VIP");
-                    case SearchCategory.FAQ:
+                    case SearchCategory.Faqs:
                         return TextSource.GetText("SEARCH_FAQ");
                     case SearchCategory.All:
                         return TextSource.GetText("SEARCH_ALL");

@@ -19,5 +19,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared
         /// Input type decimal number.
         /// </summary>
         Decimal,
+        /// <summary>Kinds of input the Android edit dialog and EditTextTypeBinding offer.</summary>
+        Multiline,
+        Password,
+        Regular,
+        Email,
     }
 }

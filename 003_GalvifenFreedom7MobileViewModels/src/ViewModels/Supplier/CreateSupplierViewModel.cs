@@ -1,6 +1,4 @@
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Common;
-using Galvifen.Freedom7.Mobile.Services.DTO.Customer;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
@@ -107,10 +105,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string CompanyName
         {
-            get { return _supplier.CompanyName; }
+            get { return _supplier.Name; }
             set
             {
-                _supplier.CompanyName = value;
+                _supplier.Name = value;
                 RemoveValidationError(value, "CompanyName");
                 RaisePropertyChanged(() => CompanyName);
             }
@@ -140,10 +138,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string Address
         {
-            get { return _supplier.Address; }
+            get { return _supplier.AddressLine1; }
             set
             {
-                _supplier.Address = value;
+                _supplier.AddressLine1 = value;
                 RemoveValidationError(value, "Address");
                 RaisePropertyChanged(() => Address);
             }
@@ -151,10 +149,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string PostalCode
         {
-            get { return _supplier.PostalCode; }
+            get { return _supplier.Zip; }
             set
             {
-                _supplier.PostalCode = value;
+                _supplier.Zip = value;
                 RemoveValidationError(value, "PostalCode");
                 RaisePropertyChanged(() => PostalCode);
                 // Items is raised as well because the postal code cell is not editable in place
@@ -176,10 +174,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string Province
         {
-            get { return _supplier.Province; }
+            get { return _supplier.State; }
             set
             {
-                _supplier.Province = value;
+                _supplier.State = value;
                 RemoveValidationError(value, "Province");
                 RaisePropertyChanged(() => Province);
             }
@@ -244,17 +242,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
             if (Validate() == false)
                 return;
 
-            // Saving goes ahead only if whoever handles DuplicateSuppliersMessage completes the
-            // task with true; the duplicate candidates are fetched before the message is
-            // published.
-            if (await Messenger.PublishOfTaskWithCancellation<DuplicateSuppliersMessage>(new DuplicateSuppliersMessage(this)
+            // Saving goes ahead only when the server knows no matching supplier; otherwise the
+            // matches are offered on the list of existing suppliers instead.
+            var duplicates = await _supplierService.CheckExists(cpk.MoveId, _supplier);
+            if (duplicates.Any())
             {
-                Suppliers = await _supplierService.GetDuplicateCandidates(_supplier)
-            }))
+                AppSettings.ExistingSuppliers = duplicates;
+                await Navigator.Close(this);
+                await Navigator.Navigate<SupplierListViewModel>();
+            }
+            else
             {
                 // A null result means the save failed; the screen stays open and shows the generic
                 // error so the data entered is kept.
-                var result = await _supplierService.AddSupplier(_supplier);
+                var result = await _supplierService.CreateNPSupplier(cpk.MoveId, _supplier);
 
                 if (result != null)
                 {
@@ -266,7 +267,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
                 }
                 else
                 {
-                    Alert(TextSource.GetText("GENERIC_ERROR_SAVE"));
+                    _dialogService.ShowInformationDialog(TextSource.GetText("GENERIC_ERROR_SAVE"), TextSource.GetText("SUPPLIER_OKBTN"));
                 }
             }
         }
@@ -342,7 +343,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
             if (PostalCode == null)
                 return null;
 
-            var postalCode = await _supplierService.GetPostalCode(PostalCode);
+            var postalCode = await _commonService.GetAddressByPostalCode(PostalCode);
             return postalCode;
         }
 

@@ -92,7 +92,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
         /// </summary>
         public async Task Filter(string text)
         {
-            ServiceAreas = (await _supplierService.GetServiceAreas(text)).Select(a=> new ServiceAreaModelWrapper(a,this)).ToList();
+            ServiceAreas = (await _commonService.GetServiceAreasByFilter(text)).Select(a=> new ServiceAreaModelWrapper(a,this)).ToList();
         }
         public async Task RefreshData()
         {

@@ -30,6 +30,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
         /// Builds a new async command on every read; harmless only because each instance just
         /// closes this view model.
         /// </summary>
+        private IMvxCommand _showMoveInfoMenu => new MvxAsyncCommand(() => Navigator.Navigate<MoveInfo.MoveInfoViewModel>());
         private IMvxCommand _backBtnClickCommand
         {
             get
@@ -82,9 +83,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
         public override void Prepare()
         {
             _location = AppSettings.CurrentSupplierLocation;
-            // Only the Items location shows the destination title; every other location value
-            // falls through to the origin title.
-            if (_location == SupplierLocation.Items)
+            // Only the destination location shows the destination title; every other location
+            // value falls through to the origin title.
+            if (_location == SupplierLocation.Destination)
             {
 
                 Title = TextSource.GetText("SUPPLIER_DESTINATIONADDRESS");
@@ -122,12 +123,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
         }
 
         /// <summary>
-        /// Fetches all offerable service types and keeps only those for the location captured in
+        /// Fetches the move's service types and keeps only those for the location captured in
         /// Prepare, so Prepare must run first.
         /// </summary>
         public async Task RefreshData()
         {
-            var serviceTypes = await _supplierService.GetServiceItemsToOfferAsync();
+            var serviceTypes = await _supplierService.GetServiceTypes(CurrentMove.MoveId);
 
             // The collection is replaced rather than cleared, so bindings see one Services change
             // per refresh.

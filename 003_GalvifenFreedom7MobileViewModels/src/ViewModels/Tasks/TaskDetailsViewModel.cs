@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
@@ -21,6 +22,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
     public class TaskDetailsViewModel : BaseViewModel<object>
     {
         private int _taskId;
+        private MoveChooserItem _currentMove;
         private object _param;
 
         private readonly ITaskService _dataService;
@@ -87,7 +89,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             }
         }
 
-        public bool IsSystemTask => TaskDto.Type == TaskType.BestPractice;
+        public bool IsSystemTask => TaskDto.Type == TaskType.System;
         public DateTimeOffset? CompletedDate
         {
             get => TaskDto.CompletedDate;
@@ -230,8 +232,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 _confirmRemoveTaskCommand = _confirmRemoveTaskCommand ?? new MvxAsyncCommand(() =>
                 {
-                    // Only custom tasks can be removed; for others the command does nothing.
-                    if (TaskDto.Type == TaskType.Custom)
+                    // Only user tasks can be removed; for others the command does nothing.
+                    if (TaskDto.Type == TaskType.User)
                     {
                         _dialogService.ShowConfirmationDialog(
                             TextSource.GetText("SHORTDIALOG_TITLECONFIRM"),
@@ -264,7 +266,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                     // The task is removed only if the view actually closed.
                     if (await Navigator.Close(this))
                     {
-                        await _dataService.Remove(_currentMove.MoveId, TaskDto);
+                        await _dataService.Delete(_currentMove.MoveId, TaskDto.TaskId);
                     }
                 });
                 return _removeTaskCommand;

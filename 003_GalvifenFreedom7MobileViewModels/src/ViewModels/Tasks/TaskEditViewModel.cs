@@ -1,11 +1,10 @@
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Helpers.Extencions;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Web.FinanceModels.Finances.Expenses;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
@@ -35,7 +34,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         bool _switchToggledOnDroid;
 
         public const string EmptyValueKey = "";
-        public string EmptyValue => TextSource.GetText(nameof(UIResource.COMMON_DROPDOWNHINT));
+        public string EmptyValue => TextSource.GetText("COMMON_DROPDOWNHINT");
 
 
         
@@ -162,9 +161,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             }
         }
 
-        public string DueDateLabel => TextSource.GetText(nameof(UIResource.TASK_DUEDATE));
+        public string DueDateLabel => TextSource.GetText("TASK_DUEDATE");
 
-        public string  CompletedDateLabel => TextSource.GetText(nameof(UIResource.TASK_COPMLETEDDATE));
+        public string  CompletedDateLabel => TextSource.GetText("TASK_COPMLETEDDATE");
 
 
         public DateTimeOffset? DueDate
@@ -230,7 +229,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             get
             {
-                return TaskDto.IsCompleted? TextSource.GetText(nameof(UIResource.TASK_COMPLETED)): TextSource.GetText(nameof(UIResource.TASK_STATUSINCOMPLETE));
+                return TaskDto.IsCompleted? TextSource.GetText("TASK_COMPLETED"): TextSource.GetText("TASK_STATUSINCOMPLETE");
             }
         }
 
@@ -265,7 +264,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             }
         }
 
-        public bool IsSystemTask => (TaskDto is { Type: TaskType.FirstInspection });
+        public bool IsSystemTask => (TaskDto is { Type: TaskType.System });
 
         #endregion
 
@@ -276,26 +275,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 return _updateTaskCommand ?? (_updateTaskCommand = new MvxCommand(async () =>
                 {
-                    // The route is set before the call. On success the user goes back. On error
-                    // the processed errors are merged into it and shown through the Validator, and
-                    // navigation still goes through Router.Route with the merged result.
-                    NextRoute = new NextRouting { Action = Routings.Back, PrevActions = new List<Routings> { Routings.Task } };
-                    _dialogService.ShowLoading();
-                    // The message is picked before saving, because the save may give the task an
-                    // Id and the choice depends on whether it was new.
-                    var text = (TaskDto.Id == 0) ? TextSource.GetText(nameof(UIResource.COMMON_SAVED)) : TextSource.GetText(nameof(UIResource.COMMON_UPDATED));
-                    var task = await _dataService.UpdateTaskAsync(_taskId, TaskDto, cpk);
-                    if (task.Error.Code == 0)
+                    // Errors are shown through the Validator and nothing is sent. On success the
+                    // user goes back, and screens showing the task reload it.
+                    if (!Validate())
                     {
-                        _dialogService.Alert(text);
+                        return;
                     }
-                    else
-                        NextRoute.Merge(task.Error.ProcessErrors(Validator));
-
-                    // The loading indicator is hidden on both the success and the error path. An
-                    // exception from UpdateTaskAsync would skip this line.
-                    _dialogService.HideLoading();
-                    await Router.Route(NextRoute, this);
+                    // The message is picked before saving, because a new task has Id 0 and is
+                    // created, while an existing one is updated.
+                    var text = (TaskDto.TaskId == 0) ? TextSource.GetText("COMMON_SAVED") : TextSource.GetText("COMMON_UPDATED");
+                    await LaunchServAction(() => TaskDto.TaskId == 0 ? _dataService.Create(cpk.MoveId, TaskDto) : _dataService.Update(cpk.MoveId, TaskDto));
+                    if (ServiceSucceeded)
+                    {
+                        _dialogService.ShowInformationDialog(text, TextSource.GetText("TASK_OKBTN"));
+                        Messenger.Publish(new TaskChangedMessage(this));
+                        await Navigator.Close(this);
+                    }
 
                 }));
             }
@@ -354,24 +349,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         #region Validstion
         public override void AddValidationRules()
         {
-            Validator.AddRequiredRule(()=> Description, TextSource.GetText(nameof(UIResource.TASK_NAMEREQUIRED)));
+            Validator.AddRequiredRule(()=> Description, TextSource.GetText("TASK_NAMEREQUIRED"));
             // When Description is null the lifted comparison is false, so this rule fails too,
             // next to the required rule.
-            Validator.AddRule(() => Description, () => RuleResult.Assert((TaskDto.Description?.Length <= 200), TextSource.GetText(nameof(UIResource.MOBILE_LENGTHMORETHAN200))));
-            Validator.AddRule(nameof(DueDate), () => RuleResult.Assert(DueDate.HasValue, TextSource.GetText(nameof(UIResource.TASK_DUEDATEREQUIRED))));
-            Validator.AddRule(()=>Categories, () => RuleResult.Assert(!String.IsNullOrEmpty(TaskDto.CategoryId), TextSource.GetText(nameof(UIResource.CLAIMS_SELECTCATEGORY))));
+            Validator.AddRule(() => Description, () => RuleResult.Assert((TaskDto.Description?.Length <= 200), TextSource.GetText("MOBILE_LENGTHMORETHAN200")));
+            Validator.AddRule(nameof(DueDate), () => RuleResult.Assert(DueDate.HasValue, TextSource.GetText("TASK_DUEDATEREQUIRED")));
+            Validator.AddRule(()=>Categories, () => RuleResult.Assert(!String.IsNullOrEmpty(TaskDto.CategoryId), TextSource.GetText("CLAIMS_SELECTCATEGORY")));
             // The check is on dates only: a completion time later today passes, and any later day
             // fails. DateTime.Compare returns a value below 1 for earlier or equal dates.
             Validator.AddRule(nameof(CompletedDate), () => RuleResult.Assert(!CompletedDate.HasValue || DateTime.Compare(CompletedDate.Value.Date, DateTimeOffset.Now.Date) < 1
-                              , TextSource.GetText(nameof(UIResource.TASK_NONFUTUREDATE))));
+                              , TextSource.GetText("TASK_NONFUTUREDATE")));
             
             // Once a task is completed, its completion date becomes required. The user can clear
             // it with the picker after the flag was set.
             Validator.AddRule(nameof(CompletedDate), () => RuleResult.Assert((IsCompleted ? CompletedDate.HasValue : true)
-                                , TextSource.GetText(nameof(UIResource._MOBILE_ENTERVALIDDATE))));
+                                , TextSource.GetText("_MOBILE_ENTERVALIDDATE")));
             // The limit here is 6500 characters, whatever the message key says.
             Validator.AddRule(nameof(Comments), () => RuleResult.Assert(String.IsNullOrEmpty(TaskDto.Comments) || TaskDto.Comments.Length <= 6500
-                            , TextSource.GetText(nameof(UIResource._MOBILE_LENGTHMORETHAN150))));
+                            , TextSource.GetText("_MOBILE_LENGTHMORETHAN150")));
 
 
         }
@@ -489,34 +484,31 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             // The task is fetched again only when it already exists on the server, so data that
             // changed since the list was loaded is shown. A successful reply with no item replaces
             // the task with an empty TaskModel.
-            if (_taskDto.Id != 0)
+            if (_taskDto.TaskId != 0)
             {
-                var result = await _dataService.GetTaskAsync(_taskDto.Id, cpk);
-                if (result.Error.Code == 0)
+                var task = await _dataService.Get(cpk.MoveId, _taskDto.TaskId);
+                if (task != null)
                 {
-                    var task = result.Item;
-                    if (task != null)
-                    {
-                        TaskDto = task;
-                    }
-                    else
-                    {
-                        TaskDto = new TaskModel();
-                    }
+                    TaskDto = task;
                 }
-                else result.ErrorRooting(this);
+                else
+                {
+                    TaskDto = new TaskModel();
+                }
             }
 
-            Title = TextSource.GetText(nameof(UIResource._MOBILE_TASK), TaskDto.GetTypeText());
+            Title = TaskDto.TaskId == 0 ? TextSource.GetText("TASK_CREATETITLE") : TextSource.GetText("TASK_EDITTITLE");
             // Categories are loaded only once for each instance. The selection callback writes the
             // chosen Id back into the task and removes the category error.
             if(Categories ==  null)
             {
-                var dropdowns = await _dictionaryService.GetList(DictionaryType.ClaimCategory,1,500,null,null);
-                // WithDefault adds the empty entry, so a task with no category yet starts with
-                // nothing selected.
-                var model = dropdowns.Select(d => new DictionaryItemStringModel(d)).ToList().WithDefault();
-                model.SelectValue(c => c.Id == TaskDto.CategoryId, c =>
+                var dropdowns = await _dictionaryService.Get(DictionaryConstants.TaskCategories);
+                // The empty entry comes first, so a task with no category yet starts with nothing
+                // selected.
+                var model = new SelectableListModel<DictionaryItemStringModel>(dropdowns.Select(d => new DictionaryItemStringModel(d)));
+                model.Insert(0, new DictionaryItemStringModel(EmptyValueKey, EmptyValue));
+                model.Selected = model.FirstOrDefault(c => c.Id == (TaskDto.CategoryId ?? EmptyValueKey));
+                model.SetAction(c =>
                 {
                     TaskDto.CategoryId = c.Id;
                     RemoveValidationError(c.Id, nameof(Categories));
@@ -548,7 +540,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Description))
                     {
-                        Hint = TextSource.GetText(nameof(UIResource._MOBILE_TASKNAME)),
+                        Hint = TextSource.GetText("_MOBILE_TASKNAME"),
                         ItemType = ItemType.Edit,
                         GetText = () => Description,
                         SetTextAction = s => Description = s
@@ -558,21 +550,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 var Category = new Item(this, nameof(Categories))
                 {
                     ItemType = ItemType.Select,
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_CATEGORY)),
+                    Hint = TextSource.GetText("TASK_CATEGORY"),
                     GetCategory = () => Categories
                 };
 
                 var dueDateItem = new Item(this, nameof(DueDate))
                 {
                     ItemType = ItemType.Date,
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_DUEDATE)),
+                    Hint = TextSource.GetText("TASK_DUEDATE"),
                     GetDate = () => DueDate.HasValue ? DueDate.Value.DateTime : DateTime.Now,
                     SetDate = s => DueDate = s,
                 };
 
                 var isComletedItem = new Item(this, null)
                 {
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_COMPLETED)),
+                    Hint = TextSource.GetText("TASK_COMPLETED"),
                     ItemType = ItemType.Switch,
                     GetBool = () => IsCompleted,
                     SetBool = s => IsCompleted = s,
@@ -592,7 +584,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, null)
                     {
-                        Hint = TextSource.GetText(nameof(UIResource.TASK_CREATEDATE)),
+                        Hint = TextSource.GetText("TASK_CREATEDATE"),
                         ItemType = ItemType.Read,
                         GetText = () => CreatedDate.ToString("dd'/'MM'/'yyyy")
                     }
@@ -602,7 +594,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Comments))
                     {
-                        Hint = TextSource.GetText(nameof(UIResource.TASK_DESCRIPTION)),
+                        Hint = TextSource.GetText("TASK_DESCRIPTION"),
                         ItemType = ItemType.Comment,
                         GetText = () => Comments
                     }
@@ -612,7 +604,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 var isComletedItem = new Item(this, null)
                 {
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_COMPLETED)),
+                    Hint = TextSource.GetText("TASK_COMPLETED"),
                     ItemType = ItemType.Switch,
                     GetBool = () => IsCompleted,
                     SetBool = s => IsCompleted = s,
@@ -623,20 +615,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText(nameof(UIResource._MOBILE_TASKNAME)),
+                    Hint = TextSource.GetText("_MOBILE_TASKNAME"),
                     ItemType = ItemType.Read,
                     GetText = () => TaskDto.Description
                 });
 
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_CATEGORY)),
+                    Hint = TextSource.GetText("TASK_CATEGORY"),
                     ItemType = ItemType.Read,
                     GetText = () => Categories.Selected.Title
                 });
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText(nameof(UIResource.TASK_DUEDATE)),
+                    Hint = TextSource.GetText("TASK_DUEDATE"),
                     ItemType = ItemType.Read,
                     GetText = () => DueDate == null ? String.Empty : TaskDto.DueDate.Value.ToString("dd'/'MM'/'yyyy")
                 });
@@ -646,7 +638,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                     isComletedItem,
                     new Item(this, "CompletedDate")
                     {
-                        Hint = TextSource.GetText(nameof(UIResource.TASK_COPMLETEDDATE)),
+                        Hint = TextSource.GetText("TASK_COPMLETEDDATE"),
                         ItemType = ItemType.Date,
                         GetDate = () => CompletedDate.Value.DateTime,
                         SetDate = s => CompletedDate = s,
@@ -656,7 +648,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Comments))
                     {
-                        Hint = TextSource.GetText(nameof(UIResource.TASK_DESCRIPTION)),
+                        Hint = TextSource.GetText("TASK_DESCRIPTION"),
                         ItemType = ItemType.Comment,
                         GetText = () => Comments
                     }
@@ -666,7 +658,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, null)
                     {
-                        Hint = TextSource.GetText(nameof(UIResource.TASK_CREATEDATE)),
+                        Hint = TextSource.GetText("TASK_CREATEDATE"),
                         ItemType = ItemType.Read,
                         GetText = () => TaskDto.CreatedDate.ToString("dd'/'MM'/'yyyy")
                     }

@@ -210,8 +210,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                    FromDueDate,
                    null,
                    null,
-                   action: date => FromDueDate = date,
-                   clearAction: () => FromDueDate = null
+                   setUpDateAction: date => FromDueDate = date,
+                   clearDateAction: () => FromDueDate = null
                );
            }));
 
@@ -221,8 +221,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                  ToDueDate,
                  null,
                  null,
-                 action: date => ToDueDate = date,
-                 clearAction: () => ToDueDate = null
+                 setUpDateAction: date => ToDueDate = date,
+                 clearDateAction: () => ToDueDate = null
              );
         }));
 

@@ -5,6 +5,7 @@ using MvvmCross.Commands;
 using Galvifen.Freedom7.Mobile.Services.Services;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
@@ -78,7 +79,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 return new MvxAsyncCommand(()=>
                 {
-                    return Navigator.Navigate<TaskEditViewModel>();
+                    return Navigator.Navigate<TaskEditViewModel, CheckListItem>(new CheckListItem());
                 });
             }
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
@@ -263,9 +265,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 await this.OnMessage(message);
             });
 
-            // Passing initialize: true makes the base class call OnCurrentMoveSettingInit, so
+            // Passing true makes the base class call OnCurrentMoveSettingInit, so
             // CurrentMove is set during initialization.
-            await MonitorAppSettings(initialize: true);
+            await MonitorAppSettings(initCurrentMoveSetting: true);
         }
         string _parameter;
 
@@ -364,6 +366,28 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 
         private ScreenTextModel _tripDetailScreenTextModel;
+        private MoveChooserItem _currentMove;
+        private IMvxCommand _showMoveInfoMenuCommand;
+
+        /// <summary>
+        /// Loads the parent trip named by the parameter and lists it first, followed by its child
+        /// trips, with the policy text of the info dialog.
+        /// </summary>
+        public Task RefreshData()
+        {
+            return LaunchServAction(async () =>
+            {
+                var parent = (await DataService.GetParentTrips(CurrentMove.MoveId, _filterParameters)).FirstOrDefault(t => t.TripId == _parameter);
+                var trips = new List<ChildTripModel>();
+                if (parent != null)
+                {
+                    trips.Add(new ChildTripModel(parent));
+                    trips.AddRange(parent.ChildTrips ?? new List<ChildTripModel>());
+                }
+                Trips = new ObservableCollection<ChildTripsModelWrapper>(trips.Select(t => new ChildTripsModelWrapper(t, this)));
+                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(CurrentMove.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
+            });
+        }
 
         private async Task OnMessage(TripsFilterMessage message)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
@@ -63,9 +64,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
         public override async Task Initialize()
         {
-            // With initialize: true the base class calls OnCurrentMoveSettingInit, which loads the
+            // With true the base class calls OnCurrentMoveSettingInit, which loads the
             // dependants.
-            await MonitorAppSettings(initialize: true);
+            await MonitorAppSettings(initCurrentMoveSetting: true);
         }
 
         protected override Task OnCurrentMoveSettingInit()
@@ -76,6 +77,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         }
 
         IMvxCommand _backCommand;
+
+        /// <summary>
+        /// The dependants chosen for the current trip, as stored in the trip service.
+        /// </summary>
+        private async Task RefreshData()
+        {
+            SelectedDependants = DataService.GetSelectedDependants();
+            var persons = await DataService.GetMovePersons(_currentMove.MoveId);
+            Dependants = persons
+                .Where(p => SelectedDependants.Contains(p.PersonId))
+                .Select(p => new TripEditDependantWrapper(p) { Selected = true })
+                .ToList();
+        }
        
     }
 }

@@ -151,7 +151,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                         // Boolean fields get 16 for the last two layout arguments; all other
                         // fields get 0.
-                        bool isBooleanField = fieldInfo.TypeInfo.FieldType == DynamicFieldType.BOOLEAN;
+                        bool isBooleanField = fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanRequired;
 
                         wrapperCollection.Add(new TripsDynamicFieldDetailsWrapper(fieldInfo,
                             new DynamicFieldValueWrapper(
@@ -166,7 +166,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 // them; a trip with no persons leaves the earlier selection in place.
                 if (TripDto.Persons != null && TripDto.Persons.Count > 0)
                 {
-                    DataService.SetSelectedDependants(TripDto.Persons.Where(s => s.Type == PersonDataType.DEPENDANT).Select(s => s.PersonId).ToList());
+                    DataService.SetSelectedDependants(TripDto.Persons.Where(s => s.Type == PersonDataType.Dependents).Select(s => s.PersonId).ToList());
                 }
             }
 
@@ -190,9 +190,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 int numberOfPersons = 0;
                 foreach (var entry in DynamicFieldsWrapper)
                 {
-                    // Only PERSON fields ticked "true" (any letter case) are counted;
+                    // Only BooleanTripPersonSelect fields ticked "true" (any case) are counted;
                     // AdditionalInfo holds the PersonDataType as an integer.
-                    if (entry.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.PERSON &&
+                    if (entry.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanTripPersonSelect &&
                         !string.IsNullOrEmpty(entry.DynamicFieldValue.FieldValue) &&
                         entry.DynamicFieldValue.FieldValue.ToLower() == "true")
                     {
@@ -201,7 +201,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                         // adds every selected dependant at once. Example: employee and spouse
                         // ticked plus a dependant field ticked with 2 selected dependants gives 1
                         // + 1 + 2 = 4, matching a size with MinTravelers 3 and MaxTravelers 5.
-                        if (personType == PersonDataType.EMPLOYEE || personType == PersonDataType.SPOUSE)
+                        if (personType == PersonDataType.Member || personType == PersonDataType.Spouse)
                         {
                             numberOfPersons++;
                         }
@@ -250,9 +250,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
             }
         }
 
-        public bool CanRemoveTrip => TripDto.TripStatus == TripStatus.DRAFT || TripDto.TripStatus == TripStatus.SUBMITTED || TripDto.TripStatus == TripStatus.OPEN;
+        public bool CanRemoveTrip => TripDto.TripStatus == TripStatus.Draft || TripDto.TripStatus == TripStatus.Submitted || TripDto.TripStatus == TripStatus.Booked;
 
-        public bool CanEditTrip => TripDto.TripStatus == TripStatus.DRAFT || TripDto.TripStatus == TripStatus.SUBMITTED || TripDto.TripStatus == TripStatus.OPEN;
+        public bool CanEditTrip => TripDto.TripStatus == TripStatus.Draft || TripDto.TripStatus == TripStatus.Submitted || TripDto.TripStatus == TripStatus.Booked;
 
         public string TripType
         {
@@ -283,11 +283,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         public string VehicleSize => CalculateVehicleSize();
 
         /// <summary>
-        /// Falls back to OPEN and OUTBOUND_TRIP while no trip is loaded.
+        /// Falls back to Booked and Original while no trip is loaded.
         /// </summary>
-        public TripStatus Status => TripDto?.TripStatus ?? TripStatus.OPEN;
+        public TripStatus Status => TripDto?.TripStatus ?? TripStatus.Booked;
 
-        public CurrentStatus CurrentStatus => TripDto?.currentStatus ?? Services.DTO.Trips.CurrentStatus.OUTBOUND_TRIP;
+        public CurrentStatus CurrentStatus => TripDto?.currentStatus ?? Services.DTO.Trips.CurrentStatus.Original;
 
         public string DepartureCity => TripDto.DepartureCity;
 
@@ -303,14 +303,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
         public string ModeOfTravelName => TripDto.ModeOfTravel.ToString().ToLowercaseNamingConvention();
 
-        public bool TravelModeIsAir => ModeOfTravel == TripModeOfTravelType.AIR;
+        public bool TravelModeIsAir => ModeOfTravel == TripModeOfTravelType.Air;
 
         /// <summary>
-        /// Any status other than DRAFT counts as submitted, which adds the submit date row.
+        /// Any status other than Draft counts as submitted, which adds the submit date row.
         /// </summary>
-        public bool TripIsSubmitted => Status != TripStatus.DRAFT;
+        public bool TripIsSubmitted => Status != TripStatus.Draft;
 
-        public bool ModelTravelNotCarRental => ModeOfTravel != TripModeOfTravelType.CAR_RENTAL;
+        public bool ModelTravelNotCarRental => ModeOfTravel != TripModeOfTravelType.CarRental;
 
         /// <summary>
         /// A car is involved when travel is by car rental, or by another mode with a rental at the
@@ -356,11 +356,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
             {
                 return _submitCommand ?? (_submitCommand = new MvxCommand(() =>
                 {
-                    // Only the first BOOLEAN field is checked: if it is true the loop stops, and
-                    // if it is empty or false its own validation message blocks submission.
+                    // Only the first BooleanRequired field is checked: if it is true the loop stops,
+                    // and if it is empty or false its own validation message blocks submission.
                     foreach (var entry in DynamicFieldsWrapper)
                     {
-                        if (entry.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BOOLEAN)
+                        if (entry.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanRequired)
                         {
                             if (!String.IsNullOrEmpty(entry.DynamicFieldValue.FieldValue) &&
                                 bool.Parse(entry.DynamicFieldValue.FieldValue))
@@ -447,7 +447,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                     // Submitted or open trips are cancelled, and only when their departure date is
                     // still ahead and the server allows editing; other statuses go to the delete
                     // confirmation below.
-                    if (TripDto.TripStatus == TripStatus.SUBMITTED || TripDto.TripStatus == TripStatus.OPEN)
+                    if (TripDto.TripStatus == TripStatus.Submitted || TripDto.TripStatus == TripStatus.Booked)
                     {
                         if (TripDto.DepartureDate < DateTimeOffset.Now)
                         {
@@ -470,7 +470,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                                 if (ServiceSucceeded)
                                 {
-                                    await NavigateBackDirtyClose();
+                                    await Navigator.Close(this);
                                 }
                             });
                         return;
@@ -483,7 +483,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                             if (ServiceSucceeded)
                             {
-                                await NavigateBackDirtyClose();
+                                await Navigator.Close(this);
                             }
                         });
                 }));
@@ -498,7 +498,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 {
                     // Submitted or open trips must still be ahead of departure and editable;
                     // drafts go straight to the edit screen.
-                    if (TripDto.TripStatus == TripStatus.SUBMITTED || TripDto.TripStatus == TripStatus.OPEN)
+                    if (TripDto.TripStatus == TripStatus.Submitted || TripDto.TripStatus == TripStatus.Booked)
                     {
                         if (TripDto.DepartureDate < DateTimeOffset.Now)
                         {
@@ -507,7 +507,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                         }
                     }
 
-                    if (TripDto.TripStatus == TripStatus.SUBMITTED || TripDto.TripStatus == TripStatus.OPEN)
+                    if (TripDto.TripStatus == TripStatus.Submitted || TripDto.TripStatus == TripStatus.Booked)
                     {
                         if (!TripDto.CanEdit)
                         {

@@ -70,17 +70,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         private async Task RefreshData()
 		{
             // gets all the dependants
-            var dependants = await DataService.GetAll(DataService.CurrentTrip.CpkId);
+            var dependants = await DataService.GetMovePersons(cpk.MoveId);
 
             // removes all the policyholder(s)
-            dependants.RemoveAll(s => s.Type == PersonDataType.Policyholder);
+            dependants.RemoveAll(s => s.Type == PersonDataType.Member);
 
             // gets all already selected dependants
-            var selectedDependants = AppSettings.SelectedDependants;
+            var selectedDependants = DataService.GetSelectedDependants();
 
             // initalizes
             Dependants = dependants.Select(s => new TripEditDependantWrapper(s) {
-                Selected = (selectedDependants?.Contains(s.PersonId) ?? false) || (DataService.CurrentTrip.Insureds?.Contains(s.PersonId) ?? false)
+                Selected = (selectedDependants?.Contains(s.PersonId) ?? false) || (DataService.GetCurrentTrip()?.Persons?.Any(p => p.PersonId == s.PersonId) ?? false)
             }).ToList();
 		}
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO;
+using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -163,23 +164,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 		public async Task DoRefreshData()
 		{
-			var modeOfTravel = await DictionaryService.GetModeOfTravels();
-			var preferredTimeLabels = await DictionaryService.GetPreferredTravelTimes();
+			// Both lists are the enum values in order with their localized titles; the ids start at
+			// 0 (the titles' first entry is the empty one).
+			var modeOfTravel = ModeOfTravelsTitles.Skip(1).Select((title, i) => new DictionaryItem { Id = i.ToString(), Title = title });
+			var preferredTimeLabels = PreferredTimeOfTravelTitles.Skip(1).Select((title, i) => new DictionaryItem { Id = i.ToString(), Title = title });
 			_allTripTypes = await DataService.GetTripTypes(cpk.MoveId);
 			if (OpenMode == TripOpenMode.Create)
-                _tripDetailScreenTextModel = await DialogService.GetInformationText();
+                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
             else
             {
-                _tripDetailScreenTextModel = await DialogService.GetInformationText();
+                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
 
-                var trip = await DataService.GetTrip(_currentTripId, cpk.MoveId);
+                var trip = await DataService.GetTrip(cpk.MoveId, _currentTripId);
                 // A TripDto that is already set, for example after a failed submit refreshes the
                 // data, takes precedence over the server copy for status, dynamic fields and
-                // persons, so unsaved edits are not lost. Dependants fill in only when the server
-                // copy has none.
+                // persons, so unsaved edits are not lost. The chosen dependants stay in the trip
+                // service.
                 if (TripDto != null)
                 {
-                    trip.NewDependants = trip.NewDependants ?? TripDto?.NewDependants;
                     trip.TripStatus = TripDto?.TripStatus ?? trip.TripStatus;
                     trip.currentStatus = TripDto?.currentStatus ?? trip.currentStatus;
                     trip.DynamicFields = TripDto?.DynamicFields ?? trip.DynamicFields;
@@ -189,19 +191,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 TripDto = trip;
             }
 
-			_movePersons = await DataService.GetTripPersonData(cpk.MoveId);
-            TripTypes = new SelectableListModel<DictionaryItemModel>(CreateDictionaryItemList(_allTripTypes.Select(d => new DictionaryItemModel(d.TripTypeId, d.TripTypeName)).ToList()));
-			// Selecting by the trip's own type id and then writing Selected.Id back keeps TripDto
-			// in step with whatever the list actually selected. This matters when the stored id is
-			// not in the list. It needs TripDto to be non-null, which holds only in edit mode or
-			// after an earlier load.
-			TripTypes.SelectedId = TripDto.TripTypeId;
+			_movePersons = await DataService.GetMovePersons(cpk.MoveId);
+            TripTypes = new SelectableListModel<DictionaryItemModel>(_allTripTypes.Select(d => new DictionaryItemModel(d.TripTypeId, d.TripTypeName)).ToList());
+			// Selecting by the trip's own type id, or the first type when the list lacks it, and
+			// then writing Selected.Id back keeps TripDto in step with whatever the list actually
+			// selected. It needs TripDto to be non-null, which holds only in edit mode or after an
+			// earlier load.
+			TripTypes.Selected = TripTypes.FirstOrDefault(t => t.Id == TripDto.TripTypeId) ?? TripTypes.FirstOrDefault();
 			TripDto.TripTypeId = TripTypes.Selected.Id;
 			// Dynamic fields depend on the selected trip type, so they are loaded only after
 			// TripTypes has a selection.
 			await RefreshDynamicFields();
-			ModeOfTravel = new SelectableListModel<DictionaryItemModel>(CreateDictionaryItemList(modeOfTravel.Select(d => new DictionaryItemModel(d)).ToList()));
-			ModeOfTravel.SelectedId = (int)TripDto.ModeOfTravel;
+			ModeOfTravel = new SelectableListModel<DictionaryItemModel>(modeOfTravel.Select(d => new DictionaryItemModel(d)).ToList());
+			ModeOfTravel.Selected = ModeOfTravel.FirstOrDefault(m => m.Id == (int)TripDto.ModeOfTravel);
 			ModeOfTravel.SetAction(c =>
 			{
 				TripDto.ModeOfTravel = (TripModeOfTravelType)c.Id;
@@ -216,33 +218,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			// stored value is shifted down by one to select it. Example: a stored Afternoon of 2
 			// selects lookup id 1, and picking lookup id 1 writes back 2. PreferredDepartureTime
 			// must have a value here, since .Value is read without a check.
-			PreferredDepartureTravelTime.SelectedId = (int)TripDto.PreferredDepartureTime.Value - 1; //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
+			PreferredDepartureTravelTime.Selected = PreferredDepartureTravelTime.FirstOrDefault(t => t.Id == (int)TripDto.PreferredDepartureTime.Value - 1); //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
 			PreferredDepartureTravelTime.SetAction(c => TripDto.PreferredDepartureTime = (PreferredTimeForTravel)(c.Id + 1));
 			PreferredReturnTravelTime = new SelectableListModel<DictionaryItemModel>(preferredTimeLabels.Select(d => new DictionaryItemModel(d)).ToList());
 			// Same shift as the departure time: lookup id = enum value - 1, and the action below
 			// adds 1 back. PreferredReturnTime must have a value here too.
-			PreferredReturnTravelTime.SelectedId = (int)TripDto.PreferredReturnTime.Value - 1; //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
+			PreferredReturnTravelTime.Selected = PreferredReturnTravelTime.FirstOrDefault(t => t.Id == (int)TripDto.PreferredReturnTime.Value - 1); //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
 			PreferredReturnTravelTime.SetAction(c => TripDto.PreferredReturnTime = (PreferredTimeForTravel)(c.Id + 1));
-			_vehicleSizes = await DictionaryService.GetRentalVehicleSizes();
-			// Required-date validation is added according to the selected trip type. First throws
-			// if the selected id is missing from _allTripTypes.
-			if (_allTripTypes.First(s => s.TripTypeId == TripTypes.Selected.Id).DepartureDateRequired)
-			{
-				base.AddValidationFor(() => DepartureDate);
-			}
-
-			if (_allTripTypes.First(s => s.TripTypeId == TripTypes.Selected.Id).ReturnDateRequired)
-			{
-				base.AddValidationFor(() => ReturnDate);
-			}
+			// The required dates are checked by the rules of AddValidationRules, the return date
+			// according to the selected trip type.
+			_vehicleSizes = await DataService.GetMatrixOfVehicleSize(cpk.MoveId);
 
 
 			base.RaisePropertyChanged(() => Items2D);
 			base.RaisePropertyChanged(() => Items);
 
-			// A null CarRentalRequiredAtDest is set to 1 or 0 before the view binds to it.
-			// CarRequiredAtDest reads the same field, so a null becomes 0.
-			TripDto.CarRentalRequiredAtDest = TripDto.CarRentalRequiredAtDest ?? (CarRequiredAtDest ? 1 : 0);
+			// CarRentalRequiredAtDest is set to 1 or 0 before the view binds to it.
+			// CarRequiredAtDest reads the same field, so any value but 1 becomes 0.
+			TripDto.CarRentalRequiredAtDest = CarRequiredAtDest ? 1 : 0;
 			base.RaisePropertyChanged(() => CarRequiredAtDest);
 
             base.RaisePropertyChanged(() => VehicleSize);
@@ -260,13 +253,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 		/// <summary>
 		/// Rebuilds DynamicFieldsWrapper from the field definitions for the selected trip type.
-		/// Every field except a Divider gets a value in TripDto.DynamicFields and a wrapper whose
-		/// changes refresh the vehicle size and the item list. Nothing happens while TripDto is
-		/// null.
+		/// Every field except a static instruction gets a value in TripDto.DynamicFields and a
+		/// wrapper whose changes refresh the vehicle size and the item list. Nothing happens while
+		/// TripDto is null.
 		/// </summary>
 		private async Task RefreshDynamicFields()
 		{
-			var fields = await DataService.GetTripDynamicFields(cpk.MoveId, TripTypes.Selected.Id);
+			var fields = await DataService.GetDynamicFields(cpk.MoveId, TripTypes.Selected.Id);
 			if (TripDto != null)
 			{
 				if (DynamicFieldsWrapper == null)
@@ -285,11 +278,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 				foreach (var fieldInfo in fields)
 				{
-					if (fieldInfo.FormInfo != null)
-						fieldInfo.FormInfo.InstructionsPosition = PreferredPosition.After;
-
-					// Dividers are skipped, so they get no stored value and no row.
-					if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Divider) continue;
+					// Static instructions are skipped, so they get no stored value and no row.
+					if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.StaticInstruction) continue;
 
 					DynamicFieldValue fieldValue = TripDto.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId);
 					if (fieldValue == null)
@@ -303,22 +293,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 					}
 
 					string val = fieldValue.FieldValue;
-					// Empty values get a per-type default: "false" for Boolean, January 1 of the
-					// current year for DateTime, "0" for ListBox, and a single space otherwise.
+					// Empty values get a per-type default: "false" for a person checkbox, January 1
+					// of the current year for Date, "0" for Dropdown, and a single space otherwise.
 					// The default goes into a second DynamicFieldValue for the same FieldId. The
 					// placeholder added above is kept.
 					if (string.IsNullOrEmpty(val))
 					{
-						if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Boolean)
+						if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanTripPersonSelect)
 						{
 							val = "false";
 						}
-						else if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.DateTime)
+						else if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Date)
 						{
 							var year = DateTime.Now.Year;
 							val = new DateTime(year, 1, 1).ToShortDateString();
 						}
-						else if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.ListBox)
+						else if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
 						{
 							val = "0";
 						}
@@ -354,25 +344,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 							RemoveValidationError(dynamicFieldValue.FieldValue, fieldInfo.FieldName);
 							if (bool.TryParse(dynamicFieldValue.FieldValue, out var isChecked) && isChecked)
 							{
-								// A Boolean field whose AdditionalInfo parses to 1 selects all
-								// spouse persons as dependants when it is checked. int.Parse
-								// throws if AdditionalInfo is not a number.
-								if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Boolean &&
+								// A person field whose AdditionalInfo parses to 1 (Dependents)
+								// selects all dependants when it is checked. int.Parse throws if
+								// AdditionalInfo is not a number.
+								if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanTripPersonSelect &&
 								!String.IsNullOrEmpty(fieldInfo.TypeInfo.AdditionalInfo) &&
 								int.Parse(fieldInfo.TypeInfo.AdditionalInfo) == 1)
 								{
 									DataService.SetSelectedDependants(_movePersons
-										.Where(s => s.Type == PersonDataType.Spouse).Select(s => s.PersonId).ToList());
+										.Where(s => s.Type == PersonDataType.Dependents).Select(s => s.PersonId).ToList());
 								}
 							}
 						}
 					});
 
-					DynamicFieldsWrapper.Add(new TripsDynamicFieldDetailsWrapper
-					{
-						DynamicFieldValue = dynamicFieldValue,
-						DynamicFieldInfo = fieldInfo
-					});
+					DynamicFieldsWrapper.Add(new TripsDynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, readOnly: false));
 				}
 			}
 		}
@@ -380,7 +366,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 		/// <summary>
 		/// Despite its name, this builds the request from the screen state. It copies the trip
 		/// type, replaces DynamicFields with the wrapper values, and sets Persons from the checked
-		/// Boolean traveler fields. It must run before any validation that reads TripDto.
+		/// person fields. It must run before any validation that reads TripDto.
 		/// </summary>
 		private void ValidateData()
 		{
@@ -407,19 +393,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 
                 var fieldType = dynamicField.DynamicFieldInfo.TypeInfo;
-				if (fieldType.FieldType == DynamicFieldType.Boolean)
+				if (fieldType.FieldType == DynamicFieldType.BooleanTripPersonSelect)
 				{
 					if (dynamicField.DynamicFieldValue.FieldValue?.ToLower() == "true")
 					{
-						// AdditionalInfo of a Boolean field holds the PersonDataType number that
+						// AdditionalInfo of a person field holds the PersonDataType number that
 						// the checkbox stands for. Convert.ToInt32 turns null into 0 and throws on
 						// non-numeric text.
 						var personDataType = (PersonDataType) Convert.ToInt32(fieldType.AdditionalInfo);
 						switch (personDataType)
 						{
-							// Checking the spouse field adds only the persons currently marked as
-							// selected dependants, not every spouse.
-							case PersonDataType.Spouse:
+							// Checking the dependants field adds only the persons currently marked
+							// as selected dependants, not every dependant.
+							case PersonDataType.Dependents:
 							{
 								if (!String.IsNullOrEmpty(dynamicField.DynamicFieldValue.FieldValue) &&
 								    dynamicField.DynamicFieldValue.FieldValue.ToLower() == "true")
@@ -434,8 +420,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 								break;
 							}
-							// Client and every other type add all move persons of that type.
-							case PersonDataType.Client:
+							// Member and every other type add all move persons of that type.
+							case PersonDataType.Member:
 							{
 								persons.AddRange(_movePersons.Where(s => s.Type == personDataType)
 									.Select(s => new TripPersonModel
@@ -828,8 +814,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 		}
 
 		/// <summary>
-		/// Counts travelers from the checked Boolean fields. Client and Child fields add one each.
-		/// Any other type adds the number of selected dependants. Example: client plus a spouse
+		/// Counts travelers from the checked person fields. Member and Spouse fields add one each.
+		/// Any other type adds the number of selected dependants. Example: member plus a dependants
 		/// field with two selected dependants gives 3, and the first size whose
 		/// MinTravelers..MaxTravelers range contains 3 is returned. If no range matches, the result
 		/// is null. It is an empty string when no car is needed.
@@ -842,12 +828,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 				foreach (var f in DynamicFieldsWrapper)
 				{
-					if (f.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.Boolean &&
+					if (f.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanTripPersonSelect &&
 						!string.IsNullOrEmpty(f.DynamicFieldValue.FieldValue) &&
 						f.DynamicFieldValue.FieldValue.ToLower() == "true")
 					{
 						var personType = (PersonDataType) Convert.ToInt32(f.DynamicFieldInfo.TypeInfo.AdditionalInfo);
-						if (personType == PersonDataType.Client || personType == PersonDataType.Child)
+						if (personType == PersonDataType.Member || personType == PersonDataType.Spouse)
 							numberOfPersons++;
 						else
 							numberOfPersons += DataService.GetSelectedDependants().Count;
@@ -977,7 +963,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 		}));
 
 		/// <summary>
-		/// Validates only the traveler rule and the required Checkbox dynamic fields, not the rules
+		/// Validates only the traveler rule and the required checkbox dynamic fields, not the rules
 		/// from AddValidationRules. Each temporary rule is removed right after use, so repeated
 		/// taps do not stack duplicate rules.
 		/// </summary>
@@ -996,7 +982,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 					{
 						foreach (var dynamicField in DynamicFieldsWrapper)
 						{
-							if (dynamicField.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.Checkbox)
+							if (dynamicField.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanRequired)
 							{
 								var fieldInfo = dynamicField.DynamicFieldInfo;
 								var rulekey = fieldInfo.FieldName;
@@ -1011,7 +997,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 									}
 									else
 									{
-										if (fieldInfo.TypeInfo.FieldType != DynamicFieldType.Checkbox)
+										if (fieldInfo.TypeInfo.FieldType != DynamicFieldType.BooleanRequired)
 										{
 											isValid = !string.IsNullOrEmpty(fieldValue.FieldValue);
 										}
@@ -1056,14 +1042,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                         {
                             DialogService.ShowConfirmationDialog(TextSource.GetText("SHORTDIALOG_TITLECONFIRM"), TextSource.GetText("TRIP_CANNOTCHANGEDLG"), "Yes", "No", async () =>
                             {
-                                await DataService.UpdateCurrentTrip(TripDto);
+                                DataService.UpdateCurrentTrip(TripDto);
                                 await LaunchServAction(SubmitAction, false);
-                            },
-                            () => { });
+                            });
                         }
                         else
                         {
-                            await DataService.UpdateCurrentTrip(TripDto);
+                            DataService.UpdateCurrentTrip(TripDto);
                             await LaunchServAction(SubmitAction, false);
 
                         }
@@ -1093,8 +1078,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			}
 
             TripModel resultTrip = null;
-            // A trip with no id is created. Amended or approved trips are submitted as a child
-            // trip. Any other trip is updated and submitted.
+            // A trip with no id is created. A booked trip is changed by submitting a child trip.
+            // Any other trip is updated and submitted.
             if (String.IsNullOrEmpty(TripDto.TripId) )
             {
                 resultTrip = await DataService.CreateNewTrip(cpk.MoveId, TripDto);
@@ -1102,7 +1087,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
             }
 
-            else if (TripDto.TripStatus == TripStatus.Ammended || TripDto.TripStatus == TripStatus.Approved)
+            else if (TripDto.TripStatus == TripStatus.Booked)
             {
                 resultTrip = await DataService.SubmitChildTrip(cpk.MoveId, TripDto);
             }
@@ -1148,7 +1133,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 					foreach (var dynamicField in DynamicFieldsWrapper)
 					{
-						if (dynamicField.DynamicFieldInfo.TypeInfo.FieldType != DynamicFieldType.Checkbox)
+						if (dynamicField.DynamicFieldInfo.TypeInfo.FieldType != DynamicFieldType.BooleanRequired)
 							continue;
 
 						IValidationRule rule = Validator.AddRule(dynamicField.DynamicFieldInfo.FieldName, () =>
@@ -1324,7 +1309,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			{
                 if (i.TypeOfCell == TypeOfCell.Instructions)
                 {
-                    Navigator.Navigate<SpecialInstructionsViewModel, PageInfoParameter>(new PageInfoParameter { Text = SpecialInstructions });
+                    Navigator.Navigate<SpecialInstructionsViewModel, Tooltip.PageInfoParameter>(new Tooltip.PageInfoParameter { Text = SpecialInstructions });
                 }
 			}
 

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
-using Galvifen.Freedom7.Mobile.Services.DTO.Move;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
-using Galvifen.Freedom7.Mobile.Services.DTO.Vendor;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
@@ -40,9 +39,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         #region Commands
 
         /// <summary>
-        /// Both info commands read _tripScreenTextModel.DisplayText, and no code in this file
-        /// assigns that field. When DisplayText is non-empty it is placed into the policy text as
-        /// format argument {0}. Otherwise the plain info text is shown.
+        /// Both info commands read _tripScreenTextModel.DisplayText, which RefreshData loads. When
+        /// DisplayText is non-empty it is placed into the policy text as format argument {0}.
+        /// Otherwise the plain info text is shown.
         /// </summary>
         public IMvxCommand ShowInfoCommand => new MvxCommand(() =>
         {
@@ -277,6 +276,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         private TripFilterParameters _filterParameters = new TripFilterParameters();
 
         #endregion
+
+        /// <summary>
+        /// Loads the move's trips, each with its child trips, and the policy text of the info
+        /// dialog.
+        /// </summary>
+        public Task RefreshData()
+        {
+            return LaunchServAction(async () =>
+            {
+                var trips = await DataService.GetParentTrips(CurrentMove.MoveId, _filterParameters);
+                Trips = new ObservableCollection<TripListModelWrapper>(trips.Select(t => new TripListModelWrapper(t, this)));
+                _tripScreenTextModel = (await DataService.GetTripScreenTextByPolicy(CurrentMove.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
+            });
+        }
 
         #region Navigation Items
 

@@ -15,7 +15,7 @@ using MvvmCross.ViewModels;
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 {
     /// <summary>
-    /// Carries which person's details to show. Only Employee and Spouse load data.
+    /// Carries which person's details to show. Only Member and Spouse load data.
     /// </summary>
     public class TripPersonParameter
     {
@@ -28,12 +28,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
         /// <summary>
         /// Prepare runs before Initialize and stores the parameter that RefreshData needs later.
-        /// Any type other than Employee gets the spouse title.
+        /// Any type other than Member gets the spouse title.
         /// </summary>
         public override void Prepare(TripPersonParameter parameter)
         {
             _parameter = parameter;
-            if (parameter.PersonDataType == PersonDataType.Employee)
+            if (parameter.PersonDataType == PersonDataType.Member)
             {
                 Title = TextSource.GetText("PRA_MEMINFOPAGE");
             }
@@ -65,9 +65,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         {
             var service = Mvx.IoCProvider.Resolve<ITripService>();
             // For any other person type nothing is loaded and person stays null.
-            if (_parameter.PersonDataType == PersonDataType.Employee || _parameter.PersonDataType == PersonDataType.Spouse)
+            if (_parameter.PersonDataType == PersonDataType.Member || _parameter.PersonDataType == PersonDataType.Spouse)
             {
-                List<TripPersonDataModel> persons = await GetServData<int, List<TripPersonDataModel>>(service.GetMovePersons, _currentMove.MoveId);
+                List<TripPersonDataModel> persons = await LaunchServAction(() => service.GetMovePersons(_currentMove.MoveId));
                 if (ServiceSucceeded && persons != null)
                 {
                     // First throws if the list holds no person of the requested type. When the

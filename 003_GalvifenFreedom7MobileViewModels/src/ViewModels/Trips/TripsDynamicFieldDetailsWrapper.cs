@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
-using Galvifen.Freedom7.Mobile.Services.DTO.Family;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
@@ -56,10 +55,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
             {
                 switch (personDataType)
                 {
-                    case PersonDataType.Employee:
+                    case PersonDataType.Member:
                         return TextSource.GetText("PRA_MEMINFOPAGE");
 
-                    case PersonDataType.Dependants:
+                    case PersonDataType.Dependents:
                         return TextSource.GetText("MOBILE_TRIPSDEPENDANTSINFORMATION");
 
                     case PersonDataType.Spouse:
@@ -89,7 +88,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 // The callback runs before navigation, so the owning screen can save state first.
                 _beforeNavigate?.Invoke();
 
-                if (personDataType == PersonDataType.Employee || personDataType == PersonDataType.Spouse)
+                if (personDataType == PersonDataType.Member || personDataType == PersonDataType.Spouse)
                 {
                     await navigationService.Navigate<TripPersonViewModel, TripPersonParameter>(
                         new TripPersonParameter

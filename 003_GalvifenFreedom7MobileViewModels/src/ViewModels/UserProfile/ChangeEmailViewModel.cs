@@ -141,8 +141,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                         // Overwrites any value set through the ConfirmationCode property with the
                         // one from the dialog.
                         _changeEmailConfirmationDto.ConfirmationCode = code;
-                        await _dataService.ConfirmEmailChange(_changeEmailConfirmationDto);
-                        await _dialogService.Alert
+                        await _dataService.ConfirmEmail(_changeEmailConfirmationDto);
+                        await _dialogService.ShowConfirmationDialogAsync
                         (
                             TextSource.GetText("PROFILE_EMAILDLGHEADER"),
                             TextSource.GetText("PROFILE_EMAILCONFIRMSUCCESS"),

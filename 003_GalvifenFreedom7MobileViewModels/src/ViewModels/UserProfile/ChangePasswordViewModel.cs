@@ -195,17 +195,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                     if (!Validate())
                         return;
 
-                    if (!await _dialogService.Confirm(TextSource.GetText("PROFILE_CHANGEPASSDLGQUESTION"),
-                                                      null,
+                    if (!await _dialogService.ShowConfirmationDialogAsync(null,
+                                                      TextSource.GetText("PROFILE_CHANGEPASSDLGQUESTION"),
                                                       TextSource.GetText("PROFILE_OKBUTTON"),
                                                       TextSource.GetText("CANCEL")))
                         return;
 
-                    // The wait dialog is left open here because on success PersistChanges shows an
-                    // alert whose button logs the user out; navigation back happens only when the
-                    // service reports success.
-                    if (await this.RunSafe(PersistChanges(), autoCloseWaitDialog: false))
-                        await Navigator.Back();
+                    // On success PersistChanges shows an alert whose button logs the user out;
+                    // navigation back happens only when the service reports success.
+                    if (await LaunchServAction(PersistChanges))
+                        await Navigator.Close(this);
                 });
                 return _change;
             }
@@ -233,19 +232,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
         }
 
         /// <summary>
-        /// On failure the service's Notification text is shown as-is. The success check is repeated
-        /// for the return value so the caller can decide whether to navigate back.
+        /// A change the server refuses with an error reaches the caller's LaunchServAction, which
+        /// shows its message. The result is returned so the caller can decide whether to navigate
+        /// back.
         /// </summary>
         private async Task<bool> PersistChanges()
         {
-            var result = await _dataService.ChangePassword(_changePasswordDto);
-            if (result.Result == Web.OperationResult.SuccessResult)
-                await _dialogService.Alert(TextSource.GetText("MYACCOUNT_PASSCHANGED"), null,
+            var result = await _dataService.UpdatePassword(_changePasswordDto);
+            if (result)
+                await _dialogService.ShowConfirmationDialogAsync(TextSource.GetText("MYACCOUNT_PASSCHANGED"), null,
                                                            TextSource.GetText("MYACCOUNT_LOGOUT"),
-                                                           PerformLogout);
+                                                           null, () => LogOut());
             else
-                await _dialogService.Alert(result.Notification, "", TextSource.GetText("_MOBILE_OK"));
-            return result.Result == Web.OperationResult.SuccessResult;
+                await _dialogService.ShowConfirmationDialogAsync(TextSource.GetText("GENERIC_ERROR_SAVE"), "", TextSource.GetText("_MOBILE_OK"));
+            return result;
         }
 
         /// <summary>

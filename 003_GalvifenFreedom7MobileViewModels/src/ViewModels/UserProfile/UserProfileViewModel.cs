@@ -377,7 +377,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                         break;
 
                     case ItemType.Button:
-                        await SignOut();
+                        await LogOut();
                         break;
 
                     case ItemType.Show:
@@ -645,25 +645,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
             {
                 new GenericObjectModel
                 {
-                    ObjectId = (int)Language.English,
+                    ObjectId = (int)Language.EN,
                     ObjectName = TextSource.GetText("ENGLISH")
                 },
                 new GenericObjectModel
                 {
-                    ObjectId = (int)Language.French,
+                    ObjectId = (int)Language.FR,
                     ObjectName = TextSource.GetText("FRENCH")
                 }
             };
 
             // Only two positions are mapped here: English is 0 and anything else is 1. The
             // selection lookup below compares these against the ObjectId values, so it finds a
-            // match only while Language.English and Language.French convert to 0 and 1.
-            var langId = UserProfileDto.LanguagePreference == Language.English ? 0 : 1;
+            // match only while Language.EN and Language.FR convert to 0 and 1.
+            var langId = UserProfileDto.LanguagePreference == Language.EN ? 0 : 1;
 
             LanguagePreferences =
            new SelectableListModel<DictionaryItemModel>(
                preferencesList.Select(ms => new DictionaryItemModel(ms.ObjectId, ms.ObjectName)),
-               (b) => { langId = b.Id; UserProfileDto.LanguagePreference = (langId == 0) ? Language.English : Language.French; });
+               (b) => { langId = b.Id; UserProfileDto.LanguagePreference = (langId == 0) ? Language.EN : Language.FR; });
 
             // When the profile has no language, the first entry (English) is selected. The lookup
             // uses langId, which is 1 when the preference is null, but that value is only reached

@@ -1,3 +1,5 @@
+using System;
+
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Budget
 {
     public class MyBudgetInfo
@@ -7,6 +9,11 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Budget
         public MyBudgetInfoItem TotalEstimate { get; set; }
         public MyBudgetInfoItem TotalClaimed { get; set; }
         public MyBudgetInfoItem TotalLoadedToReloCard { get; set; }
+
+        /// <summary>
+        /// When the server last brought the budget up to date.
+        /// </summary>
+        public DateTimeOffset? LastSyncTime { get; set; }
     }
 
     /// <summary>

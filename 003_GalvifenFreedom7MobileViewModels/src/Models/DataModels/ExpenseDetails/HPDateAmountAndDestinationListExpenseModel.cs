@@ -48,7 +48,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
             // The list is refilled in place rather than replaced, so bindings to DestinationList
             // stay attached.
             DestinationList.Clear();
-            DestinationList.AddRange(destinations);
+            destinations.ForEach(DestinationList.Add);
 
             // Without an explicit selection, the current Destination is matched by Title; if
             // nothing matches, the first item is selected, and on an empty list the selection

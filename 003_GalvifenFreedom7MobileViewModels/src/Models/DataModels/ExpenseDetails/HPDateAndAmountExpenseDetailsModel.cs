@@ -3,14 +3,8 @@ using MvvmCross;
 using ValidationResult = MvvmValidation.ValidationResult;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.Views;
-using Galvifen.Freedom7.Mobile.ViewModels.Services;
 using Acr.Settings;
-using Galvifen.Freedom7.Web.FinanceModels.Enumerations;
-using static Galvifen.Freedom7.Mobile.ViewModels.Models.EnumerationModels;
-using Galvifen.Freedom7.Mobile.Services.DTO.ClaimSubmission;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Policy;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using PluginFingerprintMessages = Plugin.Fingerprint;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using MvvmValidation;
 using MvvmCross;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.ClaimSubmission;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using Galvifen.Freedom7.Web.FinanceModels.Models;
 using MvvmValidation;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails

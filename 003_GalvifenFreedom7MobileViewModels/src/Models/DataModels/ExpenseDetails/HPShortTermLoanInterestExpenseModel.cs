@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Web.FinanceModels.Models;
 using MvvmValidation;
 using MvvmCross;
 

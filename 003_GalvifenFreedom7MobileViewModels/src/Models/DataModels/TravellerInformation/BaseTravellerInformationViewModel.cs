@@ -240,6 +240,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.TravellerInforma
             await Navigator.Close(this);
         }
 
+        private void OnTINInfoClick()
+        {
+            _dialogService.ShowInformationDialog(TextSource.GetText("_MOBILE_TINLABEL"), TextSource.GetText("CLIENTUSER_OKBTN"));
+        }
+
         public override void AddValidationRules()
         {
             // The base rules are added first, and these required rules follow.

@@ -91,88 +91,57 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 
         public async Task RefreshData()
         {
-            var expCategories = await AdvanceService.GetExpenseCategories(1, cpk);
+            var expCategories = await AdvanceService.GetExpenseCategories(cpk.MoveId);
 
             if (expCategories != null)
             {
                 var currenctCategory = expCategories.FirstOrDefault(IsCurrentCategory);
                 if (currenctCategory != null)
                 {
-                    AdvanceCategoryDTO.AllowedCurrency = currenctCategory.AllowedCurrency;
-                    AdvanceCategoryDTO.RequestedAmount = currenctCategory.RequestedAmount;
+                    IsTripExpenseCategory = currenctCategory.IsTripExpenseCategory;
                 }
             }
 
-            var fields = await AdvanceService.GetDynamicFieldsInfo((int)ExpenseSourceType.AdvanceRequest,
-                AdvanceCategoryDTO.ExpenseCategoryId,
-                cpk);
+            var fields = await AdvanceService.GetCategoryDynamicFields(cpk.MoveId, AdvanceCategoryDTO.ExpenseCategoryId);
 
             if (fields != null)
             {
-                foreach (var fieldInfo in fields)
+                if (AdvanceCategoryDTO.DynamicFields == null)
                 {
-                    var dynamicFieldValue = AdvanceCategoryDTO.DynamicFields?.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId);
-                    dynamicFieldValue?.SetFieldInfo(fieldInfo);
-
-                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.DropDown || fieldInfo.TypeInfo.FieldType == DynamicFieldType.MultiSelectDropDown)
-                    {
-                        var dropDown = await DictionaryService.GetDictionaryItems(fieldInfo.TypeInfo.DictionaryId, null, new List<string> { "ExpenseDropDownDictionary" }, cpk);
-
-                        // Runs the inner build once per dictionary item, so the same list is
-                        // rebuilt that many times with the same result. An empty dictionary skips
-                        // it, leaving DropDownValues unset.
-                        foreach (var item in dropDown)
-                        {
-                            var values = new List<DictionaryItemStringModel>();
-                            int i = 0;
-                            foreach (var value in dropDown.Where(value => !value.IsInactive))
-                            {
-                                values.Add(new DictionaryItemStringModel(i, value.DictionaryItemId, value.Description, true));
-                                // SelectedDpdValue first holds the stored dictionary item id and
-                                // is replaced by its position among active items. For example,
-                                // stored id 42 at the third active entry becomes index 2.
-                                if (!string.IsNullOrEmpty(dynamicFieldValue?.FieldValue) && (value.DictionaryItemId == dynamicFieldValue?.SelectedDpdValue))
-                                {
-                                    dynamicFieldValue.SelectedDpdValue = i;
-                                }
-
-                                i++;
-
-                            }
-                            // Assumes a matching stored value exists for every drop-down field.
-                            // The null-conditional checks above do not protect this assignment.
-                            dynamicFieldValue.DropDownValues = new SelectableListModel<DictionaryItemStringModel>(values);
-                            if (values.Count > 0)
-                            {
-                                // Relies on SelectedDpdValue now being a valid index. If the
-                                // stored id was not found among active items, the raw id stays and
-                                // may fall outside the list.
-                                dynamicFieldValue.FieldValue = values[dynamicFieldValue.SelectedDpdValue].TextValue;
-                                values[dynamicFieldValue.SelectedDpdValue].Select();
-                            }
-                            else
-                            {
-                                dynamicFieldValue.FieldValue = "";
-                            }
-                        }
-                    }
-                    else
-                    {
-                        if (AutoGenerateAmount && fieldInfo.AutoGenerateAmount)
-                        {
-                            dynamicFieldValue.FieldValue = fieldInfo.DefaultValue;
-                        }
-                    }
+                    AdvanceCategoryDTO.DynamicFields = new List<DynamicFieldValue>();
                 }
 
-                // Pairs every field definition with its stored value, or null when the category
-                // has none for that field. AddItems later reads DynamicFieldValue without a null
-                // check.
-                DynamicFieldsWrapper = new ObservableCollection<DynamicFieldDetailsWrapper>(from fieldInfo in fields
-                                                                   let dynamicFieldValue = AdvanceCategoryDTO.DynamicFields?.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId)
-                                                                   select new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue));
+                var wrappers = new ObservableCollection<DynamicFieldDetailsWrapper>();
+                foreach (var fieldInfo in fields)
+                {
+                    // A field the category holds no value for gets one, so its row has a value to
+                    // write back into the category.
+                    var dynamicFieldValue = AdvanceCategoryDTO.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId);
+                    if (dynamicFieldValue == null)
+                    {
+                        dynamicFieldValue = new DynamicFieldValue { FieldId = fieldInfo.FieldId };
+                        AdvanceCategoryDTO.DynamicFields.Add(dynamicFieldValue);
+                    }
 
-               
+                    if (AutoGenerateAmount && fieldInfo.AutoGenerateAmount)
+                    {
+                        dynamicFieldValue.FieldValue = fieldInfo.DefaultValue;
+                    }
+
+                    // A drop-down lists the dictionary named by the field's AdditionalInfo.
+                    List<DictionaryItem> dropDown = null;
+                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
+                    {
+                        dropDown = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
+                    }
+
+                    // The row edits the wrapper, and every change is copied back into the
+                    // category's value.
+                    DynamicFieldValueWrapper valueWrapper = null;
+                    valueWrapper = new DynamicFieldValueWrapper(dynamicFieldValue, () => dynamicFieldValue.FieldValue = valueWrapper.FieldValue);
+                    wrappers.Add(new DynamicFieldDetailsWrapper(fieldInfo, valueWrapper, dropDownValues: dropDown));
+                }
+                DynamicFieldsWrapper = wrappers;
             }
             // Rebuilds the fixed groups from the refreshed DTO before AddItems puts the
             // dynamic-field group in front of them. This order keeps the dynamic group first.
@@ -577,12 +546,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                                 };
 
                                 break;
-                            case DynamicFieldType.CheckBox:
-                            case DynamicFieldType.Switch:
-                            // Multi-select drop-downs and file uploads are shown as a plain
-                            // true/false check.
-                            case DynamicFieldType.MultiSelectDropDown:
-                            case DynamicFieldType.FileUpload:
+                            case DynamicFieldType.Boolean:
+                            case DynamicFieldType.BooleanRequired:
+                            // Every boolean kind is shown as a plain true/false check.
+                            case DynamicFieldType.BooleanTripPersonSelect:
+                            case DynamicFieldType.BooleanReceiptRequired:
                                 ditem.ItemType = ItemType.Check;
                                 if (Boolean.TryParse((string)ditem.Info, out var valuebool))
                                 {
@@ -601,7 +569,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                                 ditem.ItemType = ItemType.Decimal;
                                 ditem.Wrapper.DynamicFieldValue.FieldValue = ditem.Info.ToString();
                                 break;
-                            case DynamicFieldType.DropDown:
+                            case DynamicFieldType.Dropdown:
 
                                 ditem.ItemType = ItemType.DropDown;
                                 ditem.SetSelectedItem = s =>
@@ -610,16 +578,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                                 };
                                 ditem.DropDownStringValues = w.DropDownValues;
                                 break;
-                            case DynamicFieldType.Number:
+                            case DynamicFieldType.Integer:
                                 ditem.ItemType = ItemType.Number;
                                 ditem.Wrapper.DynamicFieldValue.FieldValue = ditem.Info.ToString();
                                 break;
-                            case DynamicFieldType.Text:
+                            case DynamicFieldType.String:
                                 ditem.ItemType = ItemType.Text;
                                 ditem.Info = (string)ditem.Info;
                                 ditem.Wrapper.DynamicFieldValue.FieldValue = ditem.Info.ToString();
                                 break;
-                            case DynamicFieldType.ReadOnlyText:
+                            case DynamicFieldType.StaticInstruction:
                                 ditem.ItemType = ItemType.Read;
                                 ditem.Info = (string)ditem.Info;
                                 ditem.Wrapper.DynamicFieldValue.FieldValue = ditem.Info.ToString();

@@ -250,7 +250,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             }
         }
 
-        public enum AdvanceOpenModeType
+        public enum AdvanceOpenMode
         {
             Edit,
             Create
@@ -298,7 +298,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
         {
             try
             {
-                AdvanceReadonlyModel advance = await DataService.GetAdvance(_currentMove.MoveId, _advanceId);
+                AdvanceReadonlyModel advance = await DataService.GetReadonlyAdvance(_currentMove.MoveId, _advanceId);
 
                 AdvanceDto = advance;
                 // Categories may be null, in which case the wrapper list is null too.
@@ -360,16 +360,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             foreach (AdvanceExpenseCategoryModel category in DataService.GetCurrentAdvance().Categories)
             {
                 bool requestedAmount = false;
-                if (category.Fields != null)
+                if (category.DynamicFields != null)
                 {
                     // First throws if the loaded categories lack this category id.
                     AdvanceCategoryReadonlyModelWrapper categoryDTO = Categories.First(s => s.Item.ExpenseCategoryId == category.ExpenseCategoryId);
 
                     // A category counts as having entered values when any of its edit fields has a
                     // matching base field value.
-                    foreach (Services.DTO.Finance.Dynamic.DynamicFieldInfo dynamicFieldInfo in await DataService.GetAdvanceCategoryEditFields(category))
+                    foreach (Services.DTO.Finance.Dynamic.DynamicFieldInfo dynamicFieldInfo in await DataService.GetCategoryDynamicFields(_currentMove.MoveId, category.ExpenseCategoryId))
                     {
-                        var dynamicFieldValue = category.BaseFieldValues.FirstOrDefault(s => s.FieldId == dynamicFieldInfo.FieldId);
+                        var dynamicFieldValue = category.DynamicFields.FirstOrDefault(s => s.FieldId == dynamicFieldInfo.FieldId);
                         if (dynamicFieldValue != null)
                         {
                             requestedAmount = true;
@@ -377,35 +377,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                     }
 
                     categoryDTO.Item.RequestedAmount = category.RequestedAmount;
-                    categoryDTO.Item.RequestedComments = category.RequestedComments;
+                    categoryDTO.Item.RequestedComments = category.Comments;
 
                     try
                     {
-                        await DataService.ApdateAdvanceInfo(category, _currentMove.MoveId);
+                        await DataService.ValidateAdvanceCategory(_currentMove.MoveId, category);
                     }
-                    catch (ApiErrorException ex)
+                    catch (ServerResponseErrorException ex)
                     {
-                        // With no entered values, the request_amount error is dropped; First
-                        // throws if that error is absent.
-                        if (!requestedAmount)
+                        // A zero amount with entered values and no fields replaces the server
+                        // message with the localized requested-amount message.
+                        if (requestedAmount && category.RequestedAmount == decimal.Zero && !category.DynamicFields.Any())
                         {
-                            ex.ErrorProperties.Remove(ex.ErrorProperties.First(p => p.fieldName == "request_amount"));
-                        }
-                        else if (
-                                (category.RequestedAmount == decimal.Zero && !category.Fields.Any())
-
-                        )
-                        {
-                            // A zero amount with no fields replaces the server message with the
-                            // localized requested-amount message.
-                            ex.ErrorResponse.Message = TextSource.GetText("_COREMOBILE_ERRORREQUESTAMOUT");
-                        }
-
-                        // When no field errors remain, the error falls back to the general
-                        // response.
-                        if (ex.ErrorProperties.Count == 0)
-                        {
-                            ex.SetProperties(ex.ErrorResponse);
+                            throw new TitledErrorException(TextSource.GetText("_COREMOBILE_ERRORREQUESTAMOUT"), ex.Title);
                         }
 
                         // Rethrowing stops the loop, so later categories are not saved and the
@@ -415,7 +399,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                 }
             }
 
-            await DataService.AdvanceSubmit(_dto.AdvanceId);
+            await DataService.SubmitAdvance(_currentMove.MoveId, _dto.AdvanceId);
 
             try
             {
@@ -459,7 +443,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
         /// </summary>
         private async Task Delete(int claimId)
         {
-            if (await DataService.DeleteAdvance(claimId))
+            if (await DataService.DeleteAdvance(_currentMove.MoveId, claimId))
             {
                 try
                 {
@@ -474,7 +458,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             }
             else
             {
-                SetError(TextSource.GetText("COMMON_DELETEITEMERROR"));
+                ServiceError = new KeyValuePair<string, string>(TextSource.GetText("Error"), TextSource.GetText("COMMON_DELETEITEMERROR"));
             }
         }
 

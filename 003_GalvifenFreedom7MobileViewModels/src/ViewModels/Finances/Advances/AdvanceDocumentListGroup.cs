@@ -23,7 +23,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
         public string Name { get; set; }
         public string DocCount { get; set; }
         private bool _isExpanded;
-        public bool IsExpanded { get { return _isExpanded; } set { SetProperty(ref _isExpanded, value); } }
+        public bool IsExpanded { get { return _isExpanded; } set { _isExpanded = value; RaisePropertyChanged(() => IsExpanded); } }
 
         public AdvanceDocumentListGroup(IEnumerable<AdvanceSelectDocumentModelWrapper> collection, string folderName, int folderId) : base(collection)
         {

@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.DTO.Claim;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using MvvmCross.Commands;

@@ -1,7 +1,6 @@
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
-using Galvifen.Freedom7.Mobile.Services.Enums;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Microsoft.AppCenter.Crashes;

@@ -115,7 +115,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
 
         public async Task RefreshData()
         {
-            var categories = await BudgetService.GetMyBudgetSummaryByExpenseCategory(_currentMove.MoveId);
+            var categories = await BudgetService.GetMyBudgets(_currentMove.MoveId);
             // Matching is by category id; when none matches, Title is left unchanged.
             var item = categories.Find(c => c.ExpenseCategoryId == _parameter.ExpenseCategoryId);
             if (item != null)

@@ -72,12 +72,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             // A missing funding filter is sent as default(FundingEnvelopeType), the enum's zero
             // value, not as "no filter".
             var totalTasks = new Task<List<Services.DTO.Finance.Budget.TotalDetailModel>>(() =>
-                                this.BudgetService.GetTotal(_currentMove.MoveId, _parameter.ExpenseCategoryId,
-                                                            _parameter.Funding.GetValueOrDefault())
+                                this.BudgetService.GetMyBudgetTotalDetails(_currentMove.MoveId)
                                 .Result) { };
 
             var fundingTasks = new Task<List<Services.DTO.Finance.Budget.FundingDetailModel>>(() =>
-                                this.BudgetService.GetFundingTotals(_currentMove.MoveId, _parameter.ExpenseCategoryId,
+                                this.BudgetService.GetMyBudgetFundingDetails(_currentMove.MoveId,
                                                                 _parameter.Funding.GetValueOrDefault())
                                 .Result) { };
 

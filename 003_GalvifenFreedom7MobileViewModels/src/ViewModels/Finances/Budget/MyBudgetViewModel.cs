@@ -193,6 +193,40 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
         }
 
         /// <summary>
+        /// Reads the budgets, the funding totals and whether the move has a personalized section,
+        /// then rebuilds the cards and rows with the current filter.
+        /// </summary>
+        public async Task RefreshData()
+        {
+            var moveId = _currentMove.MoveId;
+            _originalBudgets = await BudgetService.GetMyBudgets(moveId) ?? new List<MyBudgetModel>();
+            _info = await BudgetService.GetMyBudgetInfo(moveId);
+            var personalizedSection = await BudgetService.GetMyBudgetPersonalizedSection(moveId);
+            ShouldHidePersonalizedSection = personalizedSection == null || !personalizedSection.Any();
+
+            // Core has no limit; what was claimed on it is the actual spending of its items.
+            var coreClaimed = _originalBudgets.Where(b => b.Items != null).SelectMany(b => b.Items)
+                .Where(i => i.FundingEnvelope == FundingEnvelopeType.Core).Sum(i => i.Actual);
+            Fundings = new List<FundingWrapper>
+            {
+                new FundingWrapper(FundingEnvelopeType.Core, (double)coreClaimed, 0),
+                new FundingWrapper(FundingEnvelopeType.Custom, (double)(_info?.CustomFunding?.Spent ?? 0), (double)(_info?.CustomFunding?.Total ?? 0)),
+                new FundingWrapper(FundingEnvelopeType.Personalized, (double)(_info?.PersonalisedFunding?.Spent ?? 0), (double)(_info?.PersonalisedFunding?.Total ?? 0))
+            };
+            BudgetSummaries = new List<BudgetSummaryWrapper>
+            {
+                new BudgetSummaryWrapper(BudgetSummaryType.Estimate, (TotalEstimate ?? 0).ToString("$ #,#.00")),
+                new BudgetSummaryWrapper(BudgetSummaryType.ExpensesProcessed, (TotalClaimed ?? 0).ToString("$ #,#.00")),
+                new BudgetSummaryWrapper(BudgetSummaryType.FundsPaid, (TotalLoadedToReloCard ?? 0).ToString("$ #,#.00"))
+            };
+
+            var budgets = _filterParameters == null ? _originalBudgets : ApplyFilters(_originalBudgets);
+            Budgets = budgets.Select(b => new MyBudgetModelWrapper(b)).ToList();
+            BudgetList = CreateItems();
+            RaiseAllPropertiesChanged();
+        }
+
+        /// <summary>
         /// Precondition: _filterParameters must be non-null; this method dereferences it without a
         /// check.
         /// </summary>
@@ -268,7 +302,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             {
                 var parameters = new MyBudgetFilterParameter
                 {
-                    Funding = Services.DTO.Finance.FundingEnvelopeType.CustomEntitlements
+                    Funding = Services.DTO.Finance.FundingEnvelopeType.Custom
                 };
                 Navigator.Navigate<MyBudgetInfoViewModel, MyBudgetFilterParameter>(parameters);
             }));
@@ -278,7 +312,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             {
                 var parameters = new MyBudgetFilterParameter
                 {
-                    Funding = Services.DTO.Finance.FundingEnvelopeType.Flexible
+                    Funding = Services.DTO.Finance.FundingEnvelopeType.Personalized
                 };
                 Navigator.Navigate<MyBudgetInfoViewModel, MyBudgetFilterParameter>(parameters);
             }));

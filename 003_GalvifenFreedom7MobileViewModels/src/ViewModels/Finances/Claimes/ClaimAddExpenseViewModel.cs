@@ -3,11 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Enums;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Request;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Response;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Helpers.Enumerations;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
@@ -48,12 +44,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         public async Task RefreshData()
         {
-            var data = await Api.Execute(() => ClaimService.DetailClaim(_claimId));
+            var moveId = AppSettings.CurrentMove.MoveId;
 
-            Claim = data.Claim;
-            _allExpenses = data.AvailableExpenses;
+            Claim = await ClaimService.GetClaim(moveId, _claimId);
+            _allExpenses = await ClaimService.GetExpenseByCategory(moveId, Claim.ExpenseCategoryId);
 
-            var curExpenses = Claim.Expenses == null || Claim.Expenses.Count == 0 ? Claim.Expenses : Claim.Expenses.Where(e => IsNotInClaim(e)).ToList();
+            var curExpenses = Claim.Expenses == null || Claim.Expenses.Count == 0 ? _allExpenses : _allExpenses.Where(e => IsNotInClaim(e)).ToList();
 
             // A null list yields an empty Items list; rows are sorted by expense name.
             Items = (curExpenses ?? new List<ClaimExpenseModel>()).Select(d => CreateExpenseInfo(d)).OrderBy(s => s.ExpenseName).ToList();

@@ -1,5 +1,4 @@
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Request;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;

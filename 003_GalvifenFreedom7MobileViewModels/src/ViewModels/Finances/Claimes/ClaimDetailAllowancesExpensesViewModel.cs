@@ -7,7 +7,6 @@ using Galvifen.Freedom7.Mobile.Services;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Localization;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
@@ -72,7 +71,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             // The claim is fetched again on every appearance, so returning from the filter shows
             // fresh data.
-            var claim = await ClaimService.GetPaymentClaimDetail(_claimId);
+            var claim = await ClaimService.GetClaimDetailExpenses(AppSettings.CurrentMove.MoveId, _claimId);
             Claim = claim;
 
             var expenses = Claim.Expenses.AsEnumerable();

@@ -98,7 +98,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 if (AppSettings.CurrentMove == null)
                     return;
 
-                Claim = await ClaimService.GetClaimByIdAsync();
+                Claim = await ClaimService.GetClaim(AppSettings.CurrentMove.MoveId, _claimId);
 
                 // When the claim has no expense list, only the total is reset. ExpenseList keeps
                 // whatever rows it held before.
@@ -163,12 +163,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             // error is logged and the rows stay as they were.
             try
             {
-                await ClaimService.DeleteClaimExpenseAsync(expenseId);
+                await ClaimService.DeleteExpense(AppSettings.CurrentMove.MoveId, expenseId);
                 await RefreshData();
             }
             catch (Exception ex)
             {
-                Logger?.Log(ex);
+                Services.Logger.Instance.Error(ex);
             }
         }
 

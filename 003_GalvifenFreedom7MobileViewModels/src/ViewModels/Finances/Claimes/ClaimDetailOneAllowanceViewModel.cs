@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Utility;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.WebBrowser;
@@ -585,32 +584,32 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         public async Task RefreshData()
         {
-            Claim = await ClaimService.GetClaim(_claimId, true, false);
+            Claim = await ClaimService.GetClaim(AppSettings.CurrentMove.MoveId, _claimId);
             // The allowance is matched on exact DateTime equality with the page date. If no
             // allowance matches, Allowance is null and the zone lookups below depend on it.
             Allowance = Claim.MealAllowances.FirstOrDefault(s => s.Date == _dateAllowance);
 
-            // Zones are loaded for the current incidental zone. Each location list gets a blank
+            // The zones and each meal's locations are the meal zones. Each list gets a blank
             // first entry keyed by EmptyValueKey that carries the picker prompt, so a missing
             // selection maps to that entry.
-            IList<DictionaryItem> items = await DictionaryService.GetMealZonesAsync(Allowance.IncidentalAmountZoneId);
+            IList<DictionaryItem> items = await DictionaryService.Get(DictionaryConstants.MealZones);
             List<DictionaryItemStringModel> listItems = items.Select(d => new DictionaryItemStringModel(d)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
             Zones = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.GetMealLocations("BF", Allowance.BreakfastMealZoneId);
+            items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
             BreakfastLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.GetMealLocations("LUN", Allowance.LunchMealZoneId);
+            items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
             LunchLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.GetMealLocations("DIN", Allowance.DinnerMealZoneId);
+            items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
             DinnerLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
             // The mode set in Prepare decides which list is built. Edit mode gets interactive
@@ -674,7 +673,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             // Validation runs after the list is rebuilt, so each freshly created Item bound to a
             // validation key picks up the current errors.
-            ValidateAll();
+            Validate();
         }
 
         /// <summary>

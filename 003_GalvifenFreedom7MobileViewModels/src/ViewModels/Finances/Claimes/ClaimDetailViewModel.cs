@@ -21,6 +21,7 @@ using MvvmCross.Commands;
 using MvvmCross.Plugin.WebBrowser;
 using MvvmCross.ViewModels;
 using MvvmValidation;
+using Xamarin.Essentials;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 {
@@ -51,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         /// </summary>
         string decPattern = "$ {0:#,#.##}";
         ClaimCategorySettings _claimSettings;
-        MoveProfile _moveProfile;
+        Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         /// <summary>
         /// One row of the detail list built by CreateItems. ItemType chooses how the row is drawn,
@@ -255,7 +256,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 }
 
                 CanEditOrDelete = _claimStatus == ClaimStatus.Draft;
-                CanEdit = _claimStatus == ClaimStatus.Resubmit;
+                CanEdit = _claimStatus == ClaimStatus.Returned;
                 // CategoryId reads ClaimRM when IsAcknowledge is true, so this call must run after
                 // ClaimRM has loaded.
                 _claimSettings = await ClaimService.GetSettings(cpk.MoveId, CategoryId);
@@ -269,7 +270,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 ShowMileage = await IsMileageShown();
                 // Writes the backing field directly, with no change notification. The visible
                 // value still needs ClaimM.IsMileageClaimed to be true.
-                if (_claimStatus == ClaimStatus.Reconcilied)
+                if (_claimStatus == ClaimStatus.Reconciled)
                 {
                     // If it is in the reconcilied state show the mileage.
                     _showMileage = true;
@@ -306,11 +307,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         dynamicFieldValue = new DynamicFieldValueWrapper() { FieldId = fieldInfo.FieldId, FieldValue = fieldInfo.AutoGenerateAmount ? "" : fieldInfo.DefaultValue };
                     item.Text = dynamicFieldValue.FieldValue;
 
-                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Confirmation)
+                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanRequired)
                     {
                         item.ItemType = ItemType.Confirm;
                     }
-                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.List)
+                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
                     {
                         _dItems = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
                         // List rows show the title of the dictionary item that matches the field's
@@ -319,7 +320,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         if (dItem != null)
                             item.Text = dItem.Title;
                     }
-                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.DateTime)
+                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Date)
                     {
                         DateTimeOffset _testingDate;
                         // Dates that do not parse show as blank. The format adds a trailing space,
@@ -341,13 +342,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                     switch (fieldInfo.TypeInfo.FieldType)
                     {
-                        case DynamicFieldType.DateTime:
+                        case DynamicFieldType.Date:
                             _wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue);
                             break;
-                        case DynamicFieldType.List:
+                        case DynamicFieldType.Dropdown:
                             _wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, _dItems);
                             break;
-                        case DynamicFieldType.Numeric:
+                        case DynamicFieldType.Integer:
                         default:
                             _wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue);
                             break;
@@ -410,7 +411,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                 Items = CreateItems(_claimSettings, _dFields);
 
-                var _expenses = await DataService.GetExpenses(cpk.MoveId);
+                var _expenses = await DataService.GetExpenses(cpk.MoveId, null);
 
                 // The groups are cleared and rebuilt so a refresh does not add duplicates.
                 // Expenses are grouped by status in the order each status first appears.
@@ -538,7 +539,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return new MvxAsyncCommand(async () =>
                 {
                     // With no connection, this logs the user out instead of opening the editor.
-                    if (!IsConnected())
+                    if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                     {
                         await LogOut(TextSource.GetText("ACCOUNT_SERVERREQUESTERROR"));
                         return;
@@ -748,7 +749,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 {
                     if (!Validate())
                         return;
-                    if (Status == ClaimStatus.Draft || Status == ClaimStatus.Resubmit)
+                    if (Status == ClaimStatus.Draft || Status == ClaimStatus.Returned)
                     {
                         DialogService.ShowConfirmationDialog(TextSource.GetText("SubmitClaim"),
                                                          TextSource.GetText("CLAIMS_CONFIRMSUBMIT")+ Environment.NewLine +  Environment.NewLine + TextSource.GetText("ADVANCES_REQSUBMITMSG"),
@@ -769,6 +770,26 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         }
 
+        public IMvxCommand BackBtnClickCommand => new MvxAsyncCommand(() => Navigator.Close(this));
+
+        /// <summary>
+        /// Acknowledges the approved or reconciled claim on the server, then goes back.
+        /// </summary>
+        public IMvxAsyncCommand AcknowledgeClaimCommand => _acknowledgeClaimCommand ?? (_acknowledgeClaimCommand = new MvxAsyncCommand(() => LaunchServAction(async () =>
+        {
+            await ClaimService.AcknowledgeClaim(cpk.MoveId, ClaimRM);
+            await Navigator.Close(this);
+        })));
+
+        /// <summary>
+        /// Submits the claim as stored, then goes back.
+        /// </summary>
+        private Task SubmitClaim() => LaunchServAction(async () =>
+        {
+            await ClaimService.SubmitSpecificClaim(cpk.MoveId, ClaimM);
+            await Navigator.Close(this);
+        });
+
         IMvxAsyncCommand _viewMileageCommand;
 
         IMvxAsyncCommand _relocationPolicyCommand;
@@ -780,7 +801,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 {
                     // Opens the policy page that matches the current language. Every language
                     // other than English gets the French page.
-                    string url = AppSettings.CurrentLanguage == Language.English ?
+                    string url = AppSettings.CurrentLanguage == Language.EN ?
                     "https://www.canada.ca/en/department-national-defence/corporate/policies-standards/relocation-directive.html" : "https://www.canada.ca/fr/ministere-defense-nationale/organisation/politiques-normes/directives-reinstallation.html";
                     WebBrowser.ShowWebPage(url);
 
@@ -925,7 +946,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             get
             {
                 return ClaimM.Status == ClaimStatus.Draft
-                           || ClaimM.Status == ClaimStatus.Resubmit;
+                           || ClaimM.Status == ClaimStatus.Returned;
             }
         }
 
@@ -954,7 +975,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             get
             {
-                return (_claimStatus == ClaimStatus.Approved || _claimStatus == ClaimStatus.Reconcilied);
+                return (_claimStatus == ClaimStatus.Approved || _claimStatus == ClaimStatus.Reconciled);
             }
         }
 
@@ -1071,11 +1092,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         return TextSource.GetText("CLAIMS_DRAFTST");
                     case ClaimStatus.Submitted:
                         return TextSource.GetText("CLAIMS_SUBMITTEDST");
-                    case ClaimStatus.Resubmit:
+                    case ClaimStatus.Returned:
                         return TextSource.GetText("CLAIMS_RETURNEDST");
                     case ClaimStatus.Approved:
                         return TextSource.GetText("CLAIMS_REVIEWEDST");
-                    case ClaimStatus.Reconcilied:
+                    case ClaimStatus.Reconciled:
                         return TextSource.GetText("CLAIMS_RECONCILEDST");
                     default:
                         return TextSource.GetText("CLAIMS_DRAFTST");

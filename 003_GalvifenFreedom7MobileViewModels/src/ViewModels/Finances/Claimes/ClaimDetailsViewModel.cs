@@ -538,7 +538,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     var draft = await _claimService.UnsubmitDraft(_moveId, _claimId);
                     // The category stored in the draft's flow-state JSON decides which draft-state
                     // type handles the resubmission.
-                    var draftState = ClaimFlowHelper.GetDraftState(JsonConvert.DeserializeObject<ClaimDraftUserFlowState>(draft.UserFlowStateJson).category, draft.MoveId);
+                    var draftState = ClaimFlowHelper.GetDraftState(JsonConvert.DeserializeObject<Services.DTO.Finance.Claims.ClaimDraftUserFlowState>(draft.UserFlowStateJson).category, draft.MoveId);
                     draftState.RefreshUserFlowState(draft);
                     draftState.RefreshFlowExpenses();
                     var p = new ClaimFlowParameter

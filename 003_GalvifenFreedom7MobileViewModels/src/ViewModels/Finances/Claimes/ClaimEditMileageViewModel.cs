@@ -107,7 +107,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         public bool IsEditable { get; set; }
 
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private IClaimService _claimService;
         private IMvxWebBrowserTask _webBrowser;
         protected IMoveProfileService _moveProfileService;
@@ -165,21 +165,29 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             
             _currentMove = AppSettings.CurrentMove;
             _moveProfile = await MoveProfileService.GetMoveProfile(_currentMove.MoveId);
-            var commercialTravelAllowances = await ClaimService.GetCommercialTravelAllowances();
+            _calculateCommercialModel = new CalculateCommercialTravelAllowances
+            {
+                ExpenseCategoryId = _parameter.ExpenseCategoryId,
+                ModeOfTravelId = _parameter.ModeOfTravelId,
+                StartDate = _parameter.StartDate
+            };
+            _calculatePMVModel = new CalculatePMVTravelAllowances
+            {
+                ExpenseCategoryId = _parameter.ExpenseCategoryId,
+                ModeOfTravelId = _parameter.ModeOfTravelId,
+                StartDate = _parameter.StartDate
+            };
+            var commercialTravelAllowances = await ClaimService.CalculateCommercialTravel(_currentMove.MoveId, _calculateCommercialModel);
             _commercialTravelAllowances = commercialTravelAllowances;
 
-            var pmvTravelAllowances = await ClaimService.GetPMVTravelAllowances();
+            var pmvTravelAllowances = await ClaimService.CalculatePMVTravel(_currentMove.MoveId, _calculatePMVModel);
             _PMVTravelAllowances = pmvTravelAllowances;
 
-            _provinces = await ClaimService.GetProvinces();
+            _provinces = await ClaimService.GetVehicleRegistrationProvinces(_currentMove.MoveId);
 
-            IEnumerable<DictionaryItem> dictionaryItems = await ClaimService.GetModeOfTravelSettings();
-
-
-            int mileageRate = 0;
-
-            decimal.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "MileageRate")?.Id, out decimal mileage);
-            int.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "CommercialTravelAllowanceMileageRate")?.Id, out mileageRate);
+            // The fresh commercial record from the service carries the standard mileage rate.
+            decimal mileage = commercialTravelAllowances?.MileageRate ?? 0;
+            decimal mileageRate = mileage;
 
             if (_parameter.CommercialTravelAllowances != null)
             {
@@ -192,7 +200,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             {
                 CommercialTravelAllowances = new ClaimCommercialTravelAllowances()
                 {
-                    ProvinceOfVehicleRegistrationId = _moveProfile.OriginAddress.ProvinceId,
+                    ProvinceOfVehicleRegistrationId = _moveProfile.MoveDetails.OriginProvince,
                     MileageRate = mileage
                 };
             }
@@ -718,11 +726,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             
             // Assigning through the property raises the change notification that the backing-field
             // write alone would not.
-            ClaimCommercialTravelAllowances commercialTravelAllowances = await ClaimService.CalculateCommercialTravelAllowances(CommercialTravelAllowances);
+            _calculateCommercialModel.CommercialTravelAllowances = CommercialTravelAllowances;
+            ClaimCommercialTravelAllowances commercialTravelAllowances = await ClaimService.CalculateCommercialTravel(_currentMove.MoveId, _calculateCommercialModel);
             _commercialTravelAllowances = commercialTravelAllowances;
             CommercialTravelAllowances = _commercialTravelAllowances;
 
-            ClaimPMVTravelAllowances pmvTravelAllowances = await ClaimService.CalculatePMVTravelAllowances(PMVTravelAllowances);
+            _calculatePMVModel.PMVTravelAllowances = PMVTravelAllowances;
+            ClaimPMVTravelAllowances pmvTravelAllowances = await ClaimService.CalculatePMVTravel(_currentMove.MoveId, _calculatePMVModel);
            _PMVTravelAllowances = pmvTravelAllowances;
            PMVTravelAllowances = _PMVTravelAllowances;
 
@@ -801,15 +811,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             IsEligibleForMileage =  CommercialCarrierTypes.Selected.Id != 1;
 
-            // Choosing Commuter clears the distance and total before recalculation, so the values
+            // Choosing Other clears the distance and total before recalculation, so the values
             // from the previous choice do not remain.
             CommercialCarrierTypes.SetAction(async (d) =>
             {
-                IsEligibleForMileage = d.Id != (int)TransportToCommercialCarrierType.Commuter;
+                IsEligibleForMileage = d.Id != (int)TransportToCommercialCarrierType.Other;
                 CommercialTravelAllowances.TransportToCommercialCarrier =
                     (TransportToCommercialCarrierType)Enum.Parse(typeof(TransportToCommercialCarrierType), CommercialCarrierTypes.Selected.Title);
                 
-                if (CommercialTravelAllowances.TransportToCommercialCarrier == TransportToCommercialCarrierType.Commuter)
+                if (CommercialTravelAllowances.TransportToCommercialCarrier == TransportToCommercialCarrierType.Other)
                 {
                     CommercialTravelAllowances.MileageTotal = default;
                     CommercialTravelAllowances.DistanceToCommercialCarrier = default;
@@ -890,8 +900,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         #region Items
         /// <summary>
-        /// The link row is always first. A Commuter gets only the carrier-type row plus any
-        /// warning, with no distance or totals. Other carrier types also get the province or custom
+        /// The link row is always first. An Other carrier type gets only the carrier-type row plus any
+        /// warning, with no distance or totals. PMV also gets the province or custom
         /// rate row, the distance row and the totals.
         /// </summary>
         private List<Item> CreateCommercialItems()
@@ -908,7 +918,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             if (ShowCommercialTravelAllowances)
             {                
 
-                if (CommercialTravelAllowances.TransportToCommercialCarrier == TransportToCommercialCarrierType.Commuter)
+                if (CommercialTravelAllowances.TransportToCommercialCarrier == TransportToCommercialCarrierType.Other)
                 {
                     items.Add(new Item(this, null, isEditable: IsEditable)
                     {
@@ -1287,11 +1297,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             {
                 get
                 {
-                    var param = new PageParameter
-                    { ObjId = Model.TextSource.GetText("CLAIMS_IFTOWTRAILERTOOLTIP") };
+                    var param = new TooltipParameter(Model.TextSource.GetText("CLAIMS_IFTOWTRAILERTOOLTIP"));
                     return new MvxAsyncCommand(() =>
                     {
-                        return Navigator.Navigate<ClaimToolTipViewModel, PageParameter>(param);
+                        return Navigator.Navigate<TooltipViewModel, TooltipParameter>(param);
                     });
                 }
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
@@ -16,6 +17,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
@@ -42,7 +44,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         private MvxSubscriptionToken _tokenAllowance;
 
         private IEnumerable<ExpenseCategoryModel> _expenseCategories;
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private DateTimeOffset? _mealAllowancesStartDate;
         private DateTimeOffset? _mealAllowancesEndDate;
         private DateTimeOffset? _mileageStartDate;
@@ -179,7 +181,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 AppSettings.CurrentClaimId = _claimId;
             Title = ClaimOpenMode == ClaimOpenModeType.Edit ? TextSource.GetText("CLAIMS_EDITCLAIM") : TextSource.GetText("CLAIMS_CREATECLAIM");
 
-            await MonitorAppSettings(init: true);
+            await MonitorAppSettings(true);
             await LaunchServAction(RefreshData);
 
             // The item list depends on Categories built in RefreshData. Create mode shows only the
@@ -566,7 +568,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 // This flag relaxes check-field validation for saves. SubmitCommand resets it to
                 // false.
                 _saveClaim = true;
-                Analytics.Analytics.TrackEvent("SelectAction: ClaimSaveAttempt");
+                Analytics.TrackEvent("SelectAction: ClaimSaveAttempt");
                 await FillDynamicValues();
 
                 if (ClaimOpenMode == ClaimOpenModeType.Create)
@@ -574,7 +576,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                     // A successful create switches the view model to edit mode and stores the new
                     // id, so a later save updates instead of creating a duplicate.
-                    var createdClaim = await ClaimService.CreateCurrentClaim(ClaimDto);
+                    var createdClaim = await ClaimService.CreateClaim(_currentMove.MoveId, ClaimDto);
 
                     if (createdClaim != null)
                     {
@@ -588,7 +590,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 }
                 else
                 {
-                    var updatedClaim = await ClaimService.UpdateCurrentClaim(ClaimDto);
+                    var updatedClaim = await ClaimService.UpdateClaim(_currentMove.MoveId, ClaimDto);
                     // A failed update keeps the screen open. A failed create still falls through
                     // and closes it.
                     if (updatedClaim == null)
@@ -597,7 +599,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                 try
                 {
-                    Analytics.Analytics.TrackEvent("SelectAction: ClaimSaveSucceed");
+                    Analytics.TrackEvent("SelectAction: ClaimSaveSucceed");
                     await Navigator.Close(this);
                 }
                 catch (Exception)
@@ -608,11 +610,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         private async Task SubmitClaim()
         {
-            Analytics.Analytics.TrackEvent("SelectAction: ClaimSubmit", new Dictionary<string, string> { { "claim_id", ClaimDto.ClaimId.ToString() }  });
+            Analytics.TrackEvent("SelectAction: ClaimSubmit", new Dictionary<string, string> { { "claim_id", ClaimDto.ClaimId.ToString() }  });
 
             // The server status is re-read before submitting, so a claim returned in the meantime
             // is submitted with Returned status.
-            var createdClaim = await ClaimService.GetClaimById(ClaimDto.ClaimId);
+            var createdClaim = await ClaimService.GetClaim(_currentMove.MoveId, ClaimDto.ClaimId);
             if (createdClaim.Status == ClaimStatus.Returned)
             {
                 ClaimDto.Status = ClaimStatus.Returned;
@@ -623,9 +625,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             if (_newExpence != null)
                 ClaimDto.Expenses.Add(_newExpence);
 
-            var result = await ClaimService.SubmitCurrentClaim(_currentMove.MoveId, ClaimDto);
+            var result = await ClaimService.UpdateAndSubmit(_currentMove.MoveId, ClaimDto);
 
-            if (result != null && result.Valid)
+            if (result != null)
             {
                 await Navigator.Close(this);
                 DialogService.ShowConfirmationDialog(null, TextSource.GetText("CLAIMS_SUCCESSSUBMITINFO"), "OK", null, null);
@@ -639,7 +641,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             // The status is re-read from the server. If the claim has been reconciled since the
             // screen opened and this screen was not in acknowledge mode, the user is told and the
             // screen closes without acknowledging.
-            var createdClaim = await ClaimService.GetClaimById(ClaimDto.ClaimId);
+            var createdClaim = await ClaimService.GetClaim(_currentMove.MoveId, ClaimDto.ClaimId);
             ClaimDto.Status = createdClaim.Status;
             if (ClaimDto.Status == ClaimStatus.Reconciled && !IsAcknowledge)
             {
@@ -648,16 +650,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return;
             }
 
-            var result = await ClaimService.AcknowledgeClaim(ClaimDto.ClaimId);
-            if (result)
-                await Navigator.Close(this);
+            await ClaimService.AcknowledgeClaim(_currentMove.MoveId, await ClaimService.GetClaimDetail(_currentMove.MoveId, ClaimDto.ClaimId));
+            await Navigator.Close(this);
         }));
 
         private IMvxAsyncCommand _submitCommand;
 
         public IMvxAsyncCommand SubmitCommand => _submitCommand ?? (_submitCommand = new MvxAsyncCommand(async () =>
             {
-                Analytics.Analytics.TrackEvent("SelectAction: ClaimSubmitAttempt");
+                Analytics.TrackEvent("SelectAction: ClaimSubmitAttempt");
                 // Submit enforces check-field rules, and _isSaving false makes the expense rules
                 // apply too.
                 _saveClaim = false;
@@ -825,11 +826,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             try
             {
-                // This needs ClaimDto.ExpenseCategoryId to match a loaded category. FirstOrDefault
-                // returning null makes .Id throw, and the catch below then ends the refresh with
-                // no settings or wrappers built.
-                _claimSettings = await ClaimService.GetCategorySettings(new CategorySettingsRequest(_currentMove.MoveId, _expenseCategories.FirstOrDefault(c => c.ExpenseCategoryId == ClaimDto.ExpenseCategoryId).Id.ToString(), ClaimDto.ExpenseCategoryId, ClaimDto.ClaimId));
-                var dynamicFieldsInfo = (await ClaimService.GetDynamicFields(ClaimDto.ExpenseCategoryId, ClaimDto.ClaimId)).ToList();
+                _claimSettings = await ClaimService.GetSettings(_currentMove.MoveId, ClaimDto.ExpenseCategoryId);
+                var dynamicFieldsInfo = (await ClaimService.GetDynamicFields(_currentMove.MoveId, ClaimDto.ExpenseCategoryId)).ToList();
                 // The list from GetDynamicFields is reversed before wrappers are built, so the
                 // form shows fields in the opposite order to the service response.
                 dynamicFieldsInfo.Reverse();
@@ -837,100 +835,39 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 DynamicFieldsWrapper = new ObservableCollection<DynamicFieldDetailsWrapper> ();
 
                 var doNotUse = TextSource.GetText("DYNAMICFIELDS_NOTUSE");
-                var doNotUseID = 0;
-
-                if (_modeOfTravelSettings == null)
-                    _modeOfTravelSettings = new ClaimModeOfTravelSettings(); 
 
                 foreach (var fieldInfo in dynamicFieldsInfo)
                 {
-                    var dynamicFieldValue = ClaimDto.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId);
-
-                    var wrapper = new DynamicFieldDetailsWrapper
+                    // A field the claim holds no value for starts from its default.
+                    var dynamicFieldValue = new DynamicFieldValueWrapper(ClaimDto.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId))
                     {
-                        DynamicFieldInfo = fieldInfo,
-                        DynamicFieldValue = dynamicFieldValue
+                        FieldId = fieldInfo.FieldId
                     };
+                    if (dynamicFieldValue.FieldValue == null)
+                    {
+                        dynamicFieldValue.FieldValue = fieldInfo.AutoGenerateAmount ? "" : fieldInfo.DefaultValue;
+                    }
 
+                    IEnumerable<DictionaryItem> dropDownItems = null;
                     if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
                     {
-                        var dropDownItems = await DictionaryService.GetSubListForDynamicField(fieldInfo.TypeInfo.TypeData);
+                        // The item titled with the localized "do not use" text is never offered as
+                        // a choice.
+                        dropDownItems = (await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo)).Where(item => item.Title != doNotUse).ToList();
 
-                        var itemsDDL = new List<DictionaryItemStringModel>();
-
-                        // The mode-of-travel dropdown is the one field that also loads
-                        // travel-deduction flags and mileage settings. Every other dropdown only
-                        // gets its list of items.
-                        if (_claimSettings.ModeOfTravelDynamicFieldId != null && fieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value)
+                        // The mode-of-travel dropdown also decides, from its saved value, which
+                        // travel allowances and so whether mileage is offered.
+                        if (_claimSettings.ModeOfTravelDynamicFieldId != null && fieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value
+                            && !String.IsNullOrEmpty(dynamicFieldValue.FieldValue))
                         {
-  
-                            foreach (var item in dropDownItems)
-                            {
-                                // The item whose TypeCode matches the localized "do not use" text
-                                // is never offered as a choice. Its id is only recorded.
-                                if (item.TypeCode == doNotUse)
-                                {
-                                    doNotUseID = item.ItemId;
-                                    continue;
-                                };
-                                // This is overwritten on every pass, so ModeOfTravelId ends up
-                                // holding the last usable item in the list.
-                                _modeOfTravelSettings.ModeOfTravelId = item.ItemId.ToString();
-                                itemsDDL.Add(new DictionaryItemStringModel(item.ItemId.ToString(), item.Description));
-                            }
-                            // Item1 drives commercial travel allowances and Item2 drives PMV ones.
-                            // Mileage is offered when either is true.
-                            var travelStatus = await ClaimService.GetIsTravelDeductions(ClaimDto.ClaimId.ToString());
-
-                            _modeOfTravelSettings.ShowCommercialTravelAllowances = travelStatus.Item1;
-                            _modeOfTravelSettings.ShowPMVTravelAllowances = travelStatus.Item2;
-                            _modeOfTravelSettings.AdditionalInformation = _claimSettings.ToolTipMessage;
-                            _modeOfTravelSettings.DateText = "( dd/mm/yyyy )";
-
-                            _modeOfTravelSettings.IsEditable = true;
-
-                            // Mode-of-travel settings are rebuilt from a saved value only when the
-                            // field already has one. Commercial allowances are preferred over PMV
-                            // when both are present.
-                            if (!String.IsNullOrEmpty(wrapper.DynamicFieldValue?.FieldValue))
-                            {
-                                var model = ClaimDto.CommercialTravelAllowances ?? ClaimDto.PMVTravelAllowances;
-
-                                if (model != null)
-                                {
-                                    _modeOfTravelSettings.SetModeOfTravel(wrapper.DynamicFieldValue.FieldValue, model);
-                                    ShowMileage = travelStatus.Item1 || travelStatus.Item2;
-                                }
-                            }
-
-                            // The saved value is kept as the selection only if it still matches an
-                            // item id. Otherwise the dropdown starts with nothing selected.
-                            var selectItem = dropDownItems.FirstOrDefault(s => s.ItemId.ToString() == wrapper.DynamicFieldValue?.FieldValue);
-
-
-                            wrapper.DropDownValues = new SelectableListModel<DictionaryItemStringModel>(selectItem != null ? wrapper.DynamicFieldValue.FieldValue : null, itemsDDL);
+                            _mileageTravelId = dynamicFieldValue.FieldValue;
+                            ShowMileage = await IsMileageShown();
                         }
-                        else
-                        {
-                            foreach (var item in dropDownItems)
-                            {
-                                if (item.TypeCode == doNotUse)
-                                {
-                                    doNotUseID = item.ItemId;
-                                    continue;
-                                };
-                                itemsDDL.Add(new DictionaryItemStringModel(item.ItemId.ToString(), item.Description));
-                            }
-                            var selectItem = dropDownItems.FirstOrDefault(s => s.ItemId.ToString() == wrapper.DynamicFieldValue?.FieldValue);
-
-                            wrapper.DropDownValues = new SelectableListModel<DictionaryItemStringModel>(selectItem != null ? wrapper.DynamicFieldValue.FieldValue : null, itemsDDL);
-                        }
-
-                        wrapper.DropDownValues.SetAction(async (d) =>
-                        {
-                            await OnDropDownChanged(wrapper);
-                        });
                     }
+
+                    DynamicFieldDetailsWrapper wrapper = null;
+                    // A saved value is selected in its dropdown when it matches an item id.
+                    wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, dropDownItems, () => OnDropDownChanged(wrapper));
 
                     var currentDate = DateTimeOffset.UtcNow.Date;
                     // Only a new, unsaved claim (ClaimId 0) gets a default allowance start date,
@@ -970,7 +907,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     // The validator is re-read from ClaimDto.DynamicFields rather than the
                     // wrapper. FillDynamicValues must run before Validate, or the rule checks
                     // stale values.
-                    wrapper.SetValidator(this,() =>
+                    _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName, () =>
                     {
                         var valid = false;
                         
@@ -978,7 +915,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         
                         // A check field is valid only when its value parses as true. A plain save
                         // skips this requirement through _saveClaim, so only submit enforces it.
-                        if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Check)
+                        if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanRequired)
                         {
                             var boolValidation = false;
                             if (bool.TryParse(dynamicField.FieldValue, out boolValidation))
@@ -1020,11 +957,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                             message = fieldInfo.ValidationsInfo.FirstOrDefault().ErrorMessage;
 
                         return RuleResult.Assert(valid, message);
-                    });
+                    }));
                     DynamicFieldsWrapper.Add(wrapper);
                 }
                 
-                await MonitorForm();
                 // This is added on every refresh of the dynamic fields, so repeated category
                 // changes register the rule again.
                 Validator.AddRequiredRule(() => Categories.Selected.Id, TextSource.GetText("_MOBILE_CATEGORY"));
@@ -1192,7 +1128,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             var endDate = ClaimDto.DynamicFields.Where(d => d.FieldId == _claimSettings.MealAllowancesEndDateDynamicFieldId.Value)?.FirstOrDefault().FieldValue;
 
             var hasChanged = false;
-            DateTimeOffset _mileageStartDateCheck;
             var hasAllowanceDates = false;
             if (!String.IsNullOrEmpty(startDate))
             {
@@ -1216,13 +1151,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             // category shows allowances. The result replaces any edited allowance list.
             if (hasAllowanceDates)
             {
-                var mealAllowances = await ClaimService.GetMealAllowances(_mealAllowancesStartDate, _mealAllowancesEndDate, ClaimDto.ExpenseCategoryId, ClaimDto.ClaimId);
+                var mealAllowances = await ClaimService.CalculateMealAllowances(_currentMove.MoveId, new CalculateMealAllowances
+                {
+                    ExpenseCategoryId = ClaimDto.ExpenseCategoryId,
+                    StartDate = _mealAllowancesStartDate.Value,
+                    EndDate = _mealAllowancesEndDate.Value
+                });
                 ClaimDto.MealAllowances = mealAllowances.ToList();
             }
-            if ((ClaimDto.Status == ClaimStatus.Draft || ClaimDto.Status == ClaimStatus.Returned) && _claimSettings.ShowTravelStopData && _showMileageCheck)
-                _mileageStartDateCheck = DateTimeOffset.Parse(ClaimDto.DynamicFields.FirstOrDefault(
-                    s => s.FieldId == _claimSettings.PartDepartingDynamicFieldId ||
-                         s.FieldId == _claimSettings.PartDepartedDynamicFieldId).FieldValue);
 
             if (hasChanged)
                 CreateItems();
@@ -1252,7 +1188,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 (!_modeOfTravelSettings.ShowCommercialTravelAllowances &&
                  !_modeOfTravelSettings.ShowPMVTravelAllowances))
             {
-                _modeOfTravelSettings = await ClaimService.GetClaimModeOfTravelSettings(ClaimDto.ClaimId);
+                _modeOfTravelSettings = string.IsNullOrEmpty(_mileageTravelId)
+                    ? null
+                    : await ClaimService.GetSettingsByModeOfTravel(_currentMove.MoveId, ClaimDto.ExpenseCategoryId, _mileageTravelId);
             }
  
             return
@@ -1264,11 +1202,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         private async Task<bool> HasMileage()
         {
 
-            var travelStatus = await ClaimService.GetIsTravelDeductions(_claimSettings.ClaimId.ToString());
+            var travelStatus = await ClaimService.GetSettingsByModeOfTravel(_currentMove.MoveId, ClaimDto.ExpenseCategoryId, _mileageTravelId);
 
 
-            return _claimSettings.ShowCommercialTravelAllowances ||
-                   _claimSettings.ShowPMVTravelAllowances;
+            return travelStatus.ShowCommercialTravelAllowances ||
+                   travelStatus.ShowPMVTravelAllowances;
         }
 
         /// <summary>
@@ -1780,24 +1718,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             var itemType = ItemType.Text;
             switch (dftype)
             {
-                case DynamicFieldType.CheckBox:
-                case DynamicFieldType.Acknowledge:
-                case DynamicFieldType.Confirm:
-                case DynamicFieldType.Check:
+                case DynamicFieldType.Boolean:
+                case DynamicFieldType.BooleanAndTooltip:
+                case DynamicFieldType.BooleanReceiptRequired:
+                case DynamicFieldType.BooleanRequired:
                     itemType = ItemType.Check;
                     break;
                 case DynamicFieldType.Date:
                     itemType = ItemType.Date;
                     break;
-                case DynamicFieldType.Text:
-                case DynamicFieldType.Numeric:
-                case DynamicFieldType.Currency:
+                case DynamicFieldType.String:
+                case DynamicFieldType.Integer:
+                case DynamicFieldType.Decimal:
                     itemType = ItemType.Text;
                     break;
                 case DynamicFieldType.Dropdown:
                     itemType = ItemType.DropDown;
                     break;
-                case DynamicFieldType.Picker:
+                case DynamicFieldType.BooleanTripPersonSelect:
                     itemType = ItemType.Picker;
                     break;
                 default:

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -75,6 +77,31 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             _category = _filterParameters.CategoryId;
             _status = _filterParameters.Status;
             _sortBy = _filterParameters.SortById;
+        }
+
+        /// <summary>
+        /// Builds the status, category and sort lists; each selects what the incoming filter
+        /// holds, else its "all" entry (int.MinValue, first after sorting by id).
+        /// </summary>
+        public override async Task Initialize()
+        {
+            var statuses = GetFinanseClaimStatuses().Select(d => new DictionaryItemModel(d)).ToList();
+            statuses.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_ALL")));
+            statuses.Sort((a, b) => a.Id.CompareTo(b.Id));
+            Statuses = new SelectableListModel<DictionaryItemModel>(statuses, OnStatusSelected);
+            Statuses.Selected = _filterParameters.Status != null ? Statuses.FirstOrDefault(IsFilteredStatus) : Statuses.First();
+
+            var categories = (await LaunchServAction(() => _claimService.GetCategories(AppSettings.CurrentMove.MoveId)) ?? Enumerable.Empty<ExpenseCategoryModel>())
+                .Select(c => new DictionaryItemModel(c.ExpenseCategoryId, c.Name)).ToList();
+            categories.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_ALL")));
+            categories.Sort((a, b) => a.Id.CompareTo(b.Id));
+            Categories = new SelectableListModel<DictionaryItemModel>(categories, OnCategorySelected);
+            Categories.Selected = _filterParameters.CategoryId != null ? Categories.FirstOrDefault(IsFilteredCategory) : Categories.First();
+
+            SortByItems = new SelectableListModel<DictionaryItemModel>(GetFinanseClaimSortBy().Select(d => new DictionaryItemModel(d)), OnSortBySelected);
+            SortByItems.Selected = SortByItems.FirstOrDefault(IsFilteredSortBy);
+
+            CreateItems();
         }
 
         private List<Services.DTO.Dictionary.DictionaryItem> GetFinanseClaimStatuses()

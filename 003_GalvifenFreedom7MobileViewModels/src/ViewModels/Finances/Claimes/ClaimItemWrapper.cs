@@ -12,7 +12,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
     public class ClaimItemWrapper : ListModel<object>
     {
         private ClaimListViewModel _viewModel;
-        private ClaimModel _dto;
+        private ClaimListModel _dto;
         private IMvxCommand _deleteClaimCommand;
         
         private MvvmCross.Localization.IMvxLanguageBinder TextSource
@@ -35,7 +35,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             }
         }
         
-        public ClaimItemWrapper(ClaimModel dto, ClaimListViewModel viewModel)
+        public ClaimItemWrapper(ClaimListModel dto, ClaimListViewModel viewModel)
         {
             _dto = dto;
             _viewModel = viewModel;
@@ -47,12 +47,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         public int? ClaimId => _dto.ClaimId;
         public string Name => _dto.Name;
         /// <summary>
-        /// Every status except Paid allows delete.
+        /// Every status except Reconciled allows delete.
         /// </summary>
-        public bool CanBeDeleted => _dto.Status != ClaimStatus.Paid;
+        public bool CanBeDeleted => _dto.Status != ClaimStatus.Reconciled;
         public int DrawableId { get; set; }
 
-        public ClaimModel Item => _dto;
+        public ClaimListModel Item => _dto;
 
         /// <summary>
         /// True when the claim has at least one expense; throws if Expenses is null.

@@ -155,8 +155,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             var emptyProvince = new DictionaryItemStringModel(EmptyValueKey, EmptyValue);
 
             VehicleTypes = new SelectableListModel<DictionaryItemStringModel>(
-                items: vehicleTypes.Select(s => new DictionaryItemStringModel(s.Id, s.Title)),
-                onChanged: p => _dto.VehicleType = p.Id);
+                enumerable: vehicleTypes.Select(s => new DictionaryItemStringModel(s.Id, s.Title)),
+                action: p => _dto.VehicleType = p.Id);
             var typeId = _dto.VehicleType;
             // A saved type missing from the list gives no selection, while no saved type falls
             // back to the first type, which is written to the model only if the selection raises
@@ -166,8 +166,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 : VehicleTypes.FirstOrDefault();
 
             Provinces = new SelectableListModel<DictionaryItemStringModel>(
-                items: _dto.AvailableProvinces.Select(s => new DictionaryItemStringModel(s.Id, s.Title)),
-                onChanged: p =>
+                enumerable: _dto.AvailableProvinces.Select(s => new DictionaryItemStringModel(s.Id, s.Title)),
+                action: p =>
                 {
                     _dto.ProvinceOfVehicleRegistrationId = p.Id;
                     RaisePropertyChanged(() => MileageRate);

@@ -1,7 +1,7 @@
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 {
     using System.Collections.Generic;
-    using Freedom7.Mobile.Services.Resource;
+    using Galvifen.Freedom7.Mobile.ViewModels.Localization;
     using MvvmCross.Localization;
 
     public class ExpenseByStatus
@@ -15,6 +15,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         /// changes which text keys are looked up.
         /// </summary>
         public IMvxLanguageBinder TextSource =>
-            new MvxLanguageBinder(Freedom7ModelsConstants.Freedom7ModelsNamespace, GetType().Name);
+            new MvxLanguageBinder(FreedomConstants.VMNameSpace, GetType().Name);
     }
 }

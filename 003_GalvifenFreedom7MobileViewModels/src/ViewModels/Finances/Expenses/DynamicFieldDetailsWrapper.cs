@@ -306,10 +306,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         /// Any field type not listed here is read-only.
         /// </summary>
         public bool IsEditable =>
-            DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Text
+            DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.String
             || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Date
             || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Dropdown
-            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.SupportDates
-            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Numeric;
+            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Decimal
+            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Integer;
     }
 }

@@ -156,13 +156,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             // no amount when it is chosen. Ids 0 and 1 are cast directly to the tax enum in the
             // selection action.
             Tax1List.Add(new DictionaryItemModel(-1, select));
-            Tax1List.Add(new DictionaryItemModel(0, Tax1Type.Federal.ToString()));
-            Tax1List.Add(new DictionaryItemModel(1, Tax1Type.Provincial.ToString()));
+            Tax1List.Add(new DictionaryItemModel(0, Tax1Type.GST.ToString()));
+            Tax1List.Add(new DictionaryItemModel(1, Tax1Type.HST.ToString()));
 
             Tax2List = new SelectableListModel<DictionaryItemModel>((t2l) => { Tax2 = (Tax2Type)t2l.Id; });
             Tax2List.Add(new DictionaryItemModel(-1, select));
-            Tax2List.Add(new DictionaryItemModel(0, Tax2Type.Federal.ToString()));
-            Tax2List.Add(new DictionaryItemModel(1, Tax2Type.Provincial.ToString()));
+            Tax2List.Add(new DictionaryItemModel(0, Tax2Type.PST.ToString()));
+            Tax2List.Add(new DictionaryItemModel(1, Tax2Type.QST.ToString()));
 
             if (_expenseEditParameter != null && _expenseEditParameter.ExpenseId != null)
             {
@@ -305,9 +305,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             RaisePropertyChanged(() => Items2D);
         }
         /// <summary>
-        /// Loads the receipt attached to the expense. isThumb chooses thumbnail pages and, when
-        /// false, a full download follows. With no receipt id the receipt is marked lost and the
-        /// dynamic field values are emptied.
+        /// Loads the receipt attached to the expense; when isThumb is false the full-size pages are
+        /// downloaded as well. With no receipt id the receipt is marked lost and the dynamic field
+        /// values are emptied.
         /// </summary>
         private async Task UpdateReceiptInfo(bool isThumb)
         {
@@ -315,7 +315,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             {
                 IsBusy = true;
 
-                var receipt = await ReceiptService.GetReceipt(_currentMove.MoveId, ReceiptId.Value);
+                var receipt = await ReceiptService.Get(_currentMove.MoveId, ReceiptId.Value);
                 // An id that returns no receipt is treated as a lost receipt.
                 if (receipt == null)
                 {
@@ -327,84 +327,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 {
                     ReceiptIsLost = false;
 
-                    IEnumerable<ReceiptPageModel> receiptPhotos = null;
-
-                    // Select is deferred, so pages are built each time receiptPhotos is
-                    // enumerated; DownloadAction fetches a page only when it is called.
-                    receiptPhotos = receipt.PhotoUrls.Select(p => new ReceiptPageModel() 
-                    {
-                        ReceiptPageId = p.PhotoId,
-                        ReceiptId = receipt.ReceiptId,
-                        DownloadAction = async () =>
-                        {
-                            return await ReceiptService.DownloadReceiptPage(_currentMove.MoveId, p.PhotoId, isThumb);
-                        }
-                    });
-
-
+                    // The amount is generated when a field of the subtype carries an amount
+                    // multiplier.
+                    var fieldsInfo = await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId);
                     AutoGenerateAmount = false;
                     foreach (var val in ExpenseDto.DynamicFields)
                     {
-                        // The field definitions are fetched again for every value in the loop,
-                        // blocking each time.
-                        var t = System.Threading.Tasks.Task.Run(async () => await DictionaryService.GetDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
-
-                        var fieldInfo = t.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
-                        if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Numeric && fieldInfo.AmountMultiplier != null)
+                        var fieldInfo = fieldsInfo?.FirstOrDefault(s => s.FieldId == val.FieldId);
+                        if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer && fieldInfo.AmountMultiplier != null)
                         {
                             AutoGenerateAmount = true;
                         }
                     }
 
-                    if (AutoGenerateAmount && receiptPhotos != null)
+                    if (receipt.Pages != null)
                     {
-                        // The receipt amount becomes the total, and each numeric multiplier field
-                        // is set to total divided by multiplier, rounded to an integer; for
-                        // example 150 with multiplier 0.5 gives "300".
-                        TotalAmount = receipt.Amount;
-
-                        foreach (var val in ExpenseDto.DynamicFields)
-                        {
-                            var tget = System.Threading.Tasks.Task.Run(async () => await DictionaryService.GetDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
-
-                            var fieldInfo = tget.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
-                            if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Numeric && fieldInfo.AmountMultiplier != null)
-                            {
-                                val.FieldValue = Convert.ToInt32((TotalAmount / fieldInfo.AmountMultiplier)).ToString();
-                            }
-                        }
-                    }
-
-                    // receiptPhotos is always assigned from Select, so this branch runs whenever a
-                    // receipt is found.
-                    if(receiptPhotos != null)
-                    { 
-                        ReceiptPages = receiptPhotos.ToList();
+                        ReceiptPages = receipt.Pages.ToList();
                         // First throws if the receipt has no pages.
-                        ReceiptFileName = receiptPhotos.First().FileName;
-                    }
-                    else
-                    {
-
-                        var receiptfiles = await Task.WhenAll(receipt.PhotoUrls.Select(p =>
-                                ReceiptService.DownloadReceiptPage(_currentMove.MoveId, p.PhotoId, isThumb)
-                                    .ContinueWith(t =>
-                                    {
-                                return t.Result;
-                            })
-                            ));
-
-                        var dynValues = receipt.DynamicFields;
-
-                        // Receipt-level dynamic values are used when present; otherwise they are
-                        // fetched separately.
-                        if (dynValues == null || dynValues.Count == 0)
-                        {
-                            dynValues = await ReceiptService.GetDynamicFieldsValues(receipt.MoveId, receipt.ReceiptId);
-                        }
-
-                        ExpenseDto.SetFromDynamic(dynValues);
-                        await RefreshDynamicFields();
+                        ReceiptFileName = receipt.Pages.First().FileName;
                     }
 
                     IsBusy = false;
@@ -434,7 +374,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 return;
             }
 
-            var allfieldInfo = await DictionaryService.GetDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId);
+            var allfieldInfo = await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId);
 
             var lst = new ObservableCollection<DynamicFieldDetailsWrapper>();
             // The empty collection is published before it is filled, so bindings see the items as
@@ -446,10 +386,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 if (fieldInfo == null)
                     continue;
 
-                var w = new DynamicFieldDetailsWrapper() { DynamicFieldInfo = fieldInfo };
-
-                var vi = new DynamicFieldValueWrapper(this, fieldInfo.FieldName, val) { TypeInfo = fieldInfo.TypeInfo };
-                w.DynamicFieldValue = vi;
+                // The row edits the wrapper, and every change is copied back into the expense's
+                // value.
+                DynamicFieldValueWrapper vi = null;
+                vi = new DynamicFieldValueWrapper(val, () => val.FieldValue = vi.FieldValue);
+                var w = new DynamicFieldDetailsWrapper(fieldInfo, vi, this);
+                var required = fieldInfo.ValidationsInfo?.Any(v => v.ValidationType == DynamicFieldValidationType.Required) == true;
                 vi.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == "FieldValue")
@@ -469,33 +411,37 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     }
                 };
 
-                // AddNumericRule receives the required flag and the validations for the field.
-                vi.AddNumericRule(fieldInfo.Required, fieldInfo.ValidationsInfo);
+                // A number field holds a number, as the field's type describes it.
+                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer || fieldInfo.TypeInfo.FieldType == DynamicFieldType.Decimal)
+                {
+                    _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName,
+                        () => RuleResult.Assert(string.IsNullOrEmpty(vi.FieldValue) || decimal.TryParse(vi.FieldValue, out _), fieldInfo.TypeInfo.ValidationErrorMessage)));
+                }
 
                 lst.Add(w);
 
-                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Text)
+                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.String)
                 {
                     for (var y = 0; y < fieldInfo.ValidationsInfo.Count; y++)
                     {
-                        // Validation rule 0 is asserted as a case-insensitive comparison: the rule
-                        // passes when the value differs from ValidationValue.
-                        if(fieldInfo.ValidationsInfo[y].ValidationRule == 0)
+                        // Validation type 0 is asserted as a case-insensitive comparison: the rule
+                        // passes when the value differs from the validation's Value.
+                        if(fieldInfo.ValidationsInfo[y].ValidationType == 0)
                         {
-                            var regex = fieldInfo.ValidationsInfo[y].ValidationValue;
+                            var regex = fieldInfo.ValidationsInfo[y].Value;
                             var message = fieldInfo.ValidationsInfo[y].ErrorMessage;
 
                             // Rules are added to the validator on each refresh and also kept in
                             // _dynamicFieldsRules.
                             _dynamicFieldsRules.Add(Validator.AddRule(
                                 fieldInfo.FieldName + "Regex",
-                                () => RuleResult.Assert((string.Compare(val.FieldValue, regex, true) != 0), TextSource.GetTextOrDef(fieldInfo.FieldName + "Regex", message)))
+                                () => RuleResult.Assert((string.Compare(val.FieldValue, regex, true) != 0), message))
                             );
                         }
                     }
                 }
 
-                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Receipt)
+                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanReceiptRequired)
                 {
                     // A receipt-type field passes when its value equals AdditionalInfo, ignoring
                     // case, or when ReceiptId is not null. ReceiptId reads 0 rather than null
@@ -520,11 +466,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     };
                 }
 
-                if (fieldInfo.Required)
+                if (required)
                 {
-                    _dynamicFieldsRules.Add(Validator.AddRequiredRule(
-                        () => DynamicFieldsWrapper.FirstOrDefault(s => s.DynamicFieldInfo.FieldId == fieldInfo.FieldId)?.DynamicFieldValue.FieldValue,
-                        TextSource.GetText("_MOBILE_REQUIRED")));
+                    _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName,
+                        () => RuleResult.Assert(!string.IsNullOrEmpty(vi.FieldValue), TextSource.GetText("_MOBILE_REQUIRED"))));
 
                     vi.PropertyChanged += (s, e) => { RemoveValidationError(vi.FieldValue, fieldInfo.FieldName); };
                 }
@@ -548,7 +493,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             if (DynamicFieldsWrapper.Count > 0)
             {
                 var receiptField = DynamicFieldsWrapper.FirstOrDefault(
-                    s => s.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.Receipt);
+                    s => s.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanReceiptRequired);
 
                 if (receiptField != null
                     && !string.IsNullOrEmpty(receiptField.DynamicFieldInfo.TypeInfo.AdditionalInfo)
@@ -648,7 +593,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                         {
                             var result = ExpenseOpenMode == ExpenseOpenMode.Create
                                ? await DataService.CreateExpense(_currentMove.MoveId, ExpenseDto)
-                               : await DataService.EditExpense(_currentMove.MoveId, ExpenseDto);
+                               : await DataService.UpdateExpense(_currentMove.MoveId, ExpenseDto);
 
                             if (result != null)
                             {
@@ -656,9 +601,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                             }
                         }
 
-                        // The save runs through LaunchBusyWork; the screen closes only when the
+                        // The save runs through LaunchServAction; the screen closes only when the
                         // service returns a non-null result.
-                        await LaunchBusyWork(DoSave, true, true);
+                        await LaunchServAction(DoSave);
                     });
         }
 
@@ -679,18 +624,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                         async Task DownloadReceipt()
                         {
                             // ReceiptId.Value requires a receipt id; a null id throws here.
-                            var receiptfiles = await ReceiptService.DownloadReceipt(_currentMove.MoveId, ReceiptId.Value, false);
-                            if (receiptfiles == null)
+                            var receipt = await ReceiptService.Get(_currentMove.MoveId, ReceiptId.Value);
+                            if (receipt == null)
                             {
                                 DownloadSuccessfull = NoReceiptsYetMsg;
                                 return;
                             }
 
-                            ReceiptFileName = receiptfiles.FileName;
+                            await ReceiptService.DownloadFiles(_currentMove.MoveId, receipt.Pages);
+                            ReceiptFileName = receipt.Pages?.FirstOrDefault()?.FileName;
                             DownloadSuccessfull = DownloadSuccessMsg;
                         }
 
-                        await LaunchBusyWork(DownloadReceipt);
+                        await LaunchServAction(DownloadReceipt);
                     });
         }
 
@@ -701,15 +647,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     {
                         async Task DownloadReceipt()
                         {
-                            var receiptfiles = await ReceiptService.DownloadReceipt(_currentMove.MoveId, ReceiptId.Value, false);
-                            if (receiptfiles == null)
+                            var receipt = await ReceiptService.Get(_currentMove.MoveId, ReceiptId.Value);
+                            if (receipt == null)
                             {
                                 DownloadSuccessfull = NoReceiptsYetMsg;
                                 return;
                             }
+
+                            await ReceiptService.DownloadFiles(_currentMove.MoveId, receipt.Pages);
                         }
 
-                        await LaunchBusyWork(DownloadReceipt);
+                        await LaunchServAction(DownloadReceipt);
                     });
         }
 
@@ -809,6 +757,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         public string StatusTitle => TextSource.GetText("EXPENSES_COLUMNSTATUS");
 
         public string AddReceiptTitle => TextSource.GetText("_MOBILE_ADDRECEIPT");
+
+        private string NoReceiptsYetMsg => TextSource.GetText("EXPENSES_NORECEIPTSFOUNDDLG");
+
+        private string DownloadSuccessMsg => TextSource.GetText("RECEIPTS_DOWNLOADSUCCESS");
+
+        /// <summary>
+        /// Fetches the full-size images of the receipt's image pages, then sets the pages again so
+        /// the view shows them.
+        /// </summary>
+        private async void Download()
+        {
+            await LaunchServAction(async () =>
+            {
+                var pages = ReceiptPages.ToList();
+                foreach (var page in pages.Where(p => p.FileName.IsImage()))
+                {
+                    page.RawData = await ReceiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId, false);
+                }
+                ReceiptPages = pages;
+            }, false);
+        }
 
         public string DownloadSuccessfull
         {
@@ -959,9 +928,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
                 RaisePropertyChanged(() => ReceiptIsLost);
                 RaisePropertyChanged(() => Items2D);
-                // forceRemove clears the error even for the new value, then the receipt hint is
+                // A flag is never empty, so the error is always cleared, then the receipt hint is
                 // recomputed.
-                RemoveValidationError(value, forceRemove: true);
+                RemoveValidationError(value);
 
                 RefreshReceiptValidationMessage();
             }

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Enums;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -62,15 +62,45 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             await MonitorAppSettings(true);
         }
 
+        /// <summary>
+        /// Builds the category, status and sort lists; each selects what the filter holds, else
+        /// its "all" entry, and the sort falls back to the newest transactions first (6).
+        /// </summary>
+        private async Task RefreshData()
+        {
+            var categories = (await _expenseServices.GetExpenseCategories(_currentMove.MoveId) ?? new List<ExpenseCategoryModel>())
+                .Select(c => new DictionaryItemModel(c.ExpenseCategoryId, c.Name)).ToList();
+            categories.Insert(0, new DictionaryItemModel(int.MinValue, TextSource.GetText("COMMON_ALL")));
+            Categories = new SelectableListModel<DictionaryItemModel>(categories,
+                c => _filterParameters.CategoryId = c?.Id == int.MinValue ? null : c?.Id);
+            Categories.Selected = Categories.FirstOrDefault(c => c.Id == (_filterParameters.CategoryId ?? int.MinValue)) ?? Categories.First();
+
+            // Status ids are the ExpenseStatus values; the titles are the app's own labels.
+            var statuses = (await _dictionaryService.Get(DictionaryConstants.FinanseExpenseStatuses) ?? new List<DictionaryItem>())
+                .Select(d => new DictionaryItemModel(int.Parse(d.Id), GetStatusLabel((ExpenseStatus)int.Parse(d.Id)))).ToList();
+            statuses.Insert(0, new DictionaryItemModel(int.MinValue, TextSource.GetText("COMMON_ALL")));
+            Statuses = new SelectableListModel<DictionaryItemModel>(statuses,
+                st => _filterParameters.Status = st == null || st.Id == int.MinValue ? null : (ExpenseStatus?)st.Id);
+            Statuses.Selected = Statuses.FirstOrDefault(st => st.Id == ((int?)_filterParameters.Status ?? int.MinValue)) ?? Statuses.First();
+
+            var sortBy = (await _dictionaryService.Get(DictionaryConstants.FinanseExpenseSortBy) ?? new List<DictionaryItem>())
+                .Select(d => new DictionaryItemModel(d)).ToList();
+            SortByItems = new SelectableListModel<DictionaryItemModel>(sortBy, so => _filterParameters.SortById = so?.Id);
+            SortByItems.Selected = SortByItems.FirstOrDefault(so => so.Id == _filterParameters.SortById) ?? SortByItems.FirstOrDefault(so => so.Id == 6);
+
+            DataLoaded = true;
+            RaisePropertyChanged(() => Items2D);
+        }
+
         private string GetStatusLabel(ExpenseStatus status)
         {
             switch (status)
             {
-                case ExpenseStatus.baFlown:
+                case ExpenseStatus.Draft:
                     return TextSource.GetText("EXPENSES_DRAFTST");
-                case ExpenseStatus.baWaitingForApproved:
+                case ExpenseStatus.Submitted:
                     return TextSource.GetText("EXPENSES_SUBMITTEDST");
-                case ExpenseStatus.baUrgentFlown:
+                case ExpenseStatus.Assigned:
                     return TextSource.GetText("EXPENSES_ASSIGNEDST");
                 default:
                     return TextSource.GetText("EXPENSES_DRAFTST");
@@ -458,7 +488,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     else if (itemModel.ItemType == ItemType.Undefined && SortByItems != null)
                     {
                         result.Add(
-                            SortByItems.ToList(
+                            SortByItems.ToList<IEditableTableViewItem>(
                                 title: TextSource.GetText("_MOBILE_SORT").ToUpper()));
                     }
                     else

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -93,7 +94,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             // Filtering and sorting run on the client over whatever the service returns; the same
             // parameters are also passed to the service. A null result leaves the current list
             // untouched instead of clearing it.
-            var data = await DataService.GetExpenses(_currentMove.MoveId, _filterParameters);
+            IEnumerable<ExpenseModel> data = await DataService.GetExpenses(_currentMove.MoveId, _filterParameters);
             if (data == null) return;
             if (_filterParameters.FromDate != null)
             {
@@ -263,7 +264,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 TextSource.GetText("TASK_OKBTN"), TextSource.GetText("TRIP_CANCELBTN"),
                 async () => await _viewModel.LaunchServAction(async () =>
                {
-                   var status = await _viewModel.DataService.DeleteExpense(_dtoModel.ExpenseId);
+                   var status = await _viewModel.DataService.DeleteExpense(AppSettings.CurrentMove.MoveId, _dtoModel.ExpenseId);
                    // The list is reloaded only when the service reports success; on failure the
                    // entry stays as shown.
                    if (status)

@@ -80,12 +80,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
         public async Task RefreshData()
         {
-            // ExpenseId may be null; what the service returns then is up to it.
-            ExpenseDto = await DataService.GetExpense(_currentMove.MoveId, _expenseSelectedParameter.ExpenseId);
-            var categories = await DataService.GetCategories(_expenseSelectedParameter.SelectedSybTypeId);
+            // A null ExpenseId is sent as 0; what the service returns then is up to it.
+            ExpenseDto = new ExpenseEditModel(await DataService.GetExpense(_currentMove.MoveId, _expenseSelectedParameter.ExpenseId.GetValueOrDefault()));
+            var categories = await DataService.GetExpenseCategories(_currentMove.MoveId);
             // Preselects the category whose Id equals SelectedCategoryId; if that is null or
             // absent from the list, nothing starts selected.
-            Categories = categories.Select(s => new DictionaryItemModel(s.ExpenseCategoryId, s.Name)).ToList().ToSelectable(s => s.Id == _expenseSelectedParameter.SelectedCategoryId);
+            Categories = new SelectableListModel<DictionaryItemModel>(categories.Select(s => new DictionaryItemModel(s.ExpenseCategoryId, s.Name)));
+            Categories.Selected = Categories.FirstOrDefault(s => s.Id == _expenseSelectedParameter.SelectedCategoryId);
         }
 
         #region COMMANDS

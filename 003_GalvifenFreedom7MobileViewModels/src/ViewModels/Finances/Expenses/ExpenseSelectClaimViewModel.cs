@@ -16,7 +16,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 {
     /// <summary>
-    /// Lists claims of the current move that are in state NEU or ABGELEHNT and share the expense's
+    /// Lists claims of the current move that are in state Draft or Rejected and share the expense's
     /// category, then publishes the full claim the user picks.
     /// </summary>
     public class ExpenseSelectClaimViewModel : BaseViewModel<ExpenseModel>
@@ -81,10 +81,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         public async Task RefreshData()
         {
 
-            // A claim must match both rules: status NEU or ABGELEHNT, and the same
+            // A claim must match both rules: status Draft or Rejected, and the same
             // ExpenseCategoryId as the expense passed to Prepare. Example: an expense of category
             // 5 shows only new or rejected claims of category 5.
-            Claims = (await DataService.GetClaimList(_currentMove.MoveId)).Where(s => (s.Status == ClaimStatus.NEU || s.Status == ClaimStatus.ABGELEHNT) && s.ExpenseCategoryId == _expense.ExpenseCategoryId).ToList();
+            Claims = (await DataService.GetClaimList(_currentMove.MoveId)).Where(s => (s.Status == ClaimStatus.Draft || s.Status == ClaimStatus.Rejected) && s.ExpenseCategoryId == _expense.ExpenseCategoryId).ToList();
         }
 
         public bool IsSubmiting
@@ -104,7 +104,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
                            // The list item holds only summary data, so the full claim is fetched
                            // by id before it is published.
-                           var claim = await DataService.GetClaim(claimId, _currentMove.MoveId);
+                           var claim = await DataService.GetClaim(_currentMove.MoveId, claimId);
 
                            Messenger.Publish(new ClaimModifyMessage<Mobile.Services.DTO.Finance.Claims.ClaimModel>(this)
                            {

@@ -34,7 +34,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         public string FileName { get; set; }
     }
     /// <summary>
-    /// Lists the receipts of the current move that are still NEU and publishes the picked receipt's
+    /// Lists the receipts of the current move that are still Available and publishes the picked receipt's
     /// id as an ExpensesReceiptAddedMessage.
     /// </summary>
     public class ExpenseSelectReceiptViewModel : BaseViewModel<ExpenseModel>
@@ -68,8 +68,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             IsRefreshing = true;
             var receipts = await DataService.GetAll(AppSettings.CurrentMove.MoveId);
 
-            // Only receipts in status NEU are offered, wrapped so each row has a FileName.
-            Receipts = receipts.Where(s => s.Status == ReceiptStatus.NEU).Select(s => new ExpenseSelectReceiptModelWrapper(s)).ToList();
+            // Only receipts in status Available are offered, wrapped so each row has a FileName.
+            Receipts = receipts.Where(s => s.Status == ReceiptStatus.Available).Select(s => new ExpenseSelectReceiptModelWrapper(s)).ToList();
             IsRefreshing = false;
         }
 

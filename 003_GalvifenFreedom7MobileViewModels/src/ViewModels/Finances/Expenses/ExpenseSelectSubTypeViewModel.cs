@@ -81,7 +81,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         public async Task RefreshData()
         {
             var subTypeModels = await GetSubTypeModel();
-            ExpenseDto = await DataService.GetExpense(_currentMove.MoveId, _expenseSelectedParameter.ExpenseId);
+            ExpenseDto = new ExpenseEditModel(await DataService.GetExpense(_currentMove.MoveId, _expenseSelectedParameter.ExpenseId.GetValueOrDefault()));
             var subTypes = subTypeModels.ConvertAll(s => new DictionaryItemModel(s.ExpenseSubTypeId, s.Name));
             SubTypes = new SelectableListModel<DictionaryItemModel>(subTypes);
         }

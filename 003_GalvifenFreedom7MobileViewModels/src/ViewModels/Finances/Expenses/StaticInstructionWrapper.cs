@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             // page. The shared DTO is mutated, so this happens once per item.
             if (_parent.DynamicFieldInfo.FieldName == "mealVerbiage")
             {
-                if (_dto.LinkType == LinkType.Document)
+                if (_dto.LinkType == LinkType.Documents)
                 {
                     _dto.LinkType = LinkType.NJCTravelDirective;
                 }
@@ -39,7 +39,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 return;
             }
 
-            if (_dto.LinkType == LinkType.Document)
+            if (_dto.LinkType == LinkType.Documents)
             {
                 await _parent.NavigateToDocument();
             }

@@ -11,13 +11,14 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using System.Collections.ObjectModel;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using System.Globalization;
+using Plugin.Fingerprint.Abstractions;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 {
     /// <summary>
     /// Backs the final statement screen. RefreshData fills the step texts and amounts and then
     /// builds FinalStatements from them. Submitting goes through a consent check, a confirmation
-    /// dialog and re-authentication before FSASubmissionViewModel opens.
+    /// dialog and re-authentication before the consent is recorded.
     /// </summary>
     public class FinalStatementViewModel : BaseViewModel
     {
@@ -143,11 +144,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
         {
             get
             {
-                // This command is created once and cached. Navigation opens the reconciliation
-                // modal.
-                return _showReconModalCommand ?? (_showReconModalCommand = new MvxAsyncCommand(async () =>
+                // This command is created once and cached. It asks for the reconciliation consent
+                // and records it when the user agrees.
+                return _showReconModalCommand ?? (_showReconModalCommand = new MvxCommand(() =>
                 {
-                    await Navigator.Navigate<ReconModalViewModel>();
+                    MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>().ShowConfirmationDialog(TextSource.GetText("RECON_CONSENT_TITLE"),
+                        TextSource.GetText("RECON_CONSENT_QUESTION"),
+                        TextSource.GetText("FSA_AGREE_BUTTON_TEXT"),
+                        TextSource.GetText("_MOBILE_NO"),
+                        async () => await LaunchServAction(() => _dataService.SubmitReconConsent(cpk.MoveId)));
                 }));
             }
         }
@@ -186,19 +191,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
         private async Task SubmitPRA()
         {
             var dialogService = MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>();
+            var basicInfo = (await MvvmCross.Mvx.IoCProvider.Resolve<IMoveProfileService>().GetMoveProfile(cpk.MoveId))?.BasicInfo;
+            var userProfile = await MvvmCross.Mvx.IoCProvider.Resolve<IUserProfileService>().GetUserProfile();
             string promptMessage = $"{TextSource.GetText("FSA_FINANCIAL_CONFIRM_AUTHENTICATION_PROMPT")}\n" +
-                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {UserSettings.HomePhone.FormatPhoneNumber()}\n " +
-                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {UserSettings.CellOrOtherPhone.FormatPhoneNumber()}\n" +
-                $"{TextSource.GetText("FSA_RE_AUTH_EMAIL_ADDRESS")} {UserSettings.EmailAddress}" +
+                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {basicInfo?.HomePhone}\n " +
+                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {basicInfo?.MobilePhone}\n" +
+                $"{TextSource.GetText("FSA_RE_AUTH_EMAIL_ADDRESS")} {userProfile?.Email}" +
                 $"\n{TextSource.GetText("FSA_RE_AUTH_DIRECT_TO_SUPPORT")}\n 1-800-555-0100";
 
-            // The result is read from UserSettings.AuthenticationSuccessful afterwards, not from a
-            // return value. That flag must be updated by the time this await completes.
-            await ProcessAuthenticationRequest(promptMessage, 1, 1);
+            // The statement is submitted only once the user has authenticated again.
+            var result = await MvvmCross.Mvx.IoCProvider.Resolve<IFingerprint>().AuthenticateAsync(
+                new AuthenticationRequestConfiguration(TextSource.GetText("FSA_TITLE"), promptMessage));
 
-            if (UserSettings.AuthenticationSuccessful)
+            if (result.Authenticated)
             {
-                await Navigator.Navigate<FSASubmissionViewModel>();
+                await LaunchServAction(async () =>
+                {
+                    await _dataService.SubmitReconConsent(cpk.MoveId);
+                    await RefreshData();
+                });
             }
             else
             {
@@ -253,40 +264,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         public async Task RefreshData()
         {
-            string festCertText;
-            if (IsDemoMode)
-            {
-                // The demo data is fixed, so no service call is made in demo mode.
-                _response = new FinalStatementDTO
-                {
-                    Code = 3000,
-                    Message = "",
-                    BalanceOwned = 345.78M,
-                    EmployeeClaims = 100M,
-                    TPSP = 245.78M,
-                    isEligible = true
-                };
-                
-                festCertText = FSACertificationText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
-            }
-            else
-            {
-
-                _response = await _dataService.GetFinalStatement(UserSettings.Program);
-                // The certification text and IsEditable both depend on the consent service, not on
-                // _response.
-                festCertText = await GetFSACertificationText(IsEditable);
-            }
+            _response = await _dataService.GetFinalStatement(cpk.MoveId);
+            // The certification text and IsEditable both depend on the consent service, not on
+            // _response.
+            string festCertText = await GetFSACertificationText(IsEditable);
             
             string currentDate = CurrentDate();
             FSACertificationText = festCertText;
-            StepTwoAmount = _response.BalanceOwned.FormatCurrencyString();
+            StepTwoAmount = _response.RelocationAdvBal.ToString("C2");
             // Uses the same date as StepTwoAmountDescription. It is computed once here so both
             // strings agree.
             StepTwoBalanceDescription = string.Format(TextSource.GetText("FSA_STEPTWO_BALANCE_DESCRIPTION"), currentDate);
-            StepThreeAmount = _response.ReconAmount.FormatCurrencyString();
-            MemberClaimAmount = _response.EmployeeManual.FormatCurrencyString();
-            TPSPClaimAmount = _response.TPSP.FormatCurrencyString();
+            StepThreeAmount = (_response.ClaimedByMember + _response.ClaimedByTPSP).ToString("C2");
+            MemberClaimAmount = _response.ClaimedByMember.ToString("C2");
+            TPSPClaimAmount = _response.ClaimedByTPSP.ToString("C2");
 
             // This must stay the last step, after all amount and text properties are set.
             FinalStatements = GetFinalStatementModels(_response);
@@ -294,12 +285,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         private async Task<bool> PassesFSAConsentCheck()
         {
-            string festCertText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
-            
-            if (!IsDemoMode)
-            {
-                festCertText = await _dataService.GetFSA_Consent();
-            }
+            string festCertText = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
             
             // The consent text is fetched again at submit time rather than trusting IsEditable. A
             // consent change after the page loaded still blocks submission.
@@ -309,18 +295,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         private async Task<string> GetFSACertificationText(Boolean isEditable)
         {
-            string demoModeText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
-            
-            string text;
-            
-            if (!IsDemoMode)
-            {
-                text = await _dataService.GetFSA_Consent();
-            }
-            else
-            {
-                text = demoModeText;
-            }
+            string text = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
 
             // Consent counts as given when the service text contains either the enable keyword or
             // the agree button caption. IsEditable is set here as a side effect, so this call must

@@ -56,7 +56,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.PaymentHistory
 
         public async Task RefreshData()
         {
-        var paymentHistoryResponse = await _dataService.GetPaymentHistoryRecieptes();
+        var paymentHistoryResponse = await _dataService.GetPaymentHistory(cpk.MoveId);
         
         // The whole collection is replaced, and an empty response gives an empty list rather than
         // keeping the old entries.

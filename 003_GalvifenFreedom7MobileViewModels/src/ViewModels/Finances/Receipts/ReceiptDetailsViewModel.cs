@@ -7,8 +7,8 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Common;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
+using MvvmCross;
 using MvvmCross.Commands;
 using Xamarin.Essentials;
 
@@ -89,7 +89,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             
             // A null result keeps the receipt passed to Prepare, and the page list stays as it
             // was.
-            var receiptDto = await _receiptService.GetReceipt(_currentMove.MoveId, ReceiptDto.ReceiptId);
+            var receiptDto = await _receiptService.Get(_currentMove.MoveId, ReceiptDto.ReceiptId);
             if (receiptDto != null)
             {
                 ReceiptDto = receiptDto;
@@ -261,15 +261,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             });
 
         /// <summary>
-        /// The Delete result is ignored, so the list reloads and the screen closes either way.
+        /// The Delete result is ignored, so the screen closes either way; the receipts list reloads
+        /// when it appears again.
         /// </summary>
         private async Task Delete()
         {
             _ = await _receiptService.Delete(_currentMove.MoveId, ReceiptDto.ReceiptId);
-            // The shared receipts list is reloaded so it no longer shows the deleted receipt once
-            // this screen closes.
-            var vm = (ReceiptListViewModel) MainTabContainerViewModel.Instance.Finances.Receipts;
-            await vm.LoadPaginatorData();
 
             await Navigator.Close(this);
         }
@@ -302,17 +299,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
                         continue;
                     }
                     
-                    var rawData = await _receiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId);
-                    rawData.SaveExpenseToDownloadsFolder(page.FileName, ReceiptDto.CreatedDate);
+                    var rawData = await _receiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId, false);
+                    Mvx.IoCProvider.Resolve<IFileStorageService>().WriteFile(rawData, page.FileName, false);
                 }
 
                 IsLoading = false;
 
                 DownloadSuccessfull = TextSource.GetText("RECEIPTS_DOWNLOADSUCCESS");
 
-                Dialogs.Alert(DownloadSuccessfull, () =>
-                {
-                });
+                _dialogService.ShowInformationDialog(DownloadSuccessfull, TextSource.GetText("ADVANCES_OKBTN"));
             }));
         
         public IMvxAsyncCommand DownloadAndShowReceiptCommand => _downloadAndShowReceiptCommand ?? (_downloadAndShowReceiptCommand =
@@ -321,8 +316,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
                 // Every page is fetched and shown in turn, whatever its file type.
                 foreach (var page in ReceiptDto.Pages)
                 {
-                    var rawData = await _receiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId);
-                    rawData.ShowReceipt(page.FileName, ReceiptDto.CreatedDate);
+                    var rawData = await _receiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId, false);
+                    Mvx.IoCProvider.Resolve<IFileStorageService>().WriteFile(rawData, page.FileName);
                 }
             }));
 

@@ -2,7 +2,6 @@ using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
-using Galvifen.Freedom7.Mobile.ViewModels.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;

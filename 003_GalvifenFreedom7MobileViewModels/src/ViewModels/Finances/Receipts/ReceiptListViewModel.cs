@@ -7,7 +7,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Documents;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Network;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -72,11 +71,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
 
         private void InitializeReceipts(List<ReceiptModel> models)
         {
-            // Filtering to Pending runs after ApplyFilters, so a Status filter set to any other
+            // Filtering to Available runs after ApplyFilters, so a Status filter set to any other
             // value always leaves the list empty.
             var data = models
                 .OrderByDescending(r => r.UploadDate)
-                .Where(r => r.Status == ReceiptStatus.Pending)
+                .Where(r => r.Status == ReceiptStatus.Available)
                 .Select(r => new ReceiptItemWrapper(r, this, _currentMove));
 
             // The collection is replaced rather than changed in place, so bindings must react to
@@ -183,7 +182,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
 
         public async Task RefreshData()
         {
-            var list = await ReceiptService.GetReceiptes();
+            var list = await ReceiptService.GetAll(_currentMove.MoveId);
             var model = ApplyFilters(list);
             InitializeReceipts(model);
         }
@@ -250,7 +249,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         {
             // The service returns the full receipt list after the upload, and it is filtered again
             // so the current filter still holds.
-            var receipts = await ReceiptService.AddNewReceipts(pages);
+            var receipts = await ReceiptService.UploadReceipt(_currentMove.MoveId, type, pages);
             var model = ApplyFilters(receipts.ToList());
             // Only the list rebuild and success dialog are inside the try; an exception from
             // AddNewReceipts itself reaches the async void caller uncaught.
@@ -258,18 +257,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             {
                 InitializeReceipts(model);
                 {
-                    var dialogParameters = new RequestResultDialogParameters(null,
-                        TextSource.GetText($"RECEIPTES_{type.ToUpperInvariant()}UPLOAD"),
-                       async cans => await Close(this));
-                    await Navigator.Navigate<ConfirmationDialogViewModel, RequestResultDialogParameters>(dialogParameters);
-
+                    await ShowAlertDialog(null, TextSource.GetText($"RECEIPTES_{type.ToUpperInvariant()}UPLOAD"),
+                        TextSource.GetText("ADVANCES_OKBTN"), async () => await Navigator.Close(this));
                 }
             }
             catch(Exception ex)
             {
-                var dialogParameters = new RequestResultDialogParameters(ex.Message,
-                    null, async cans => await Close(this));
-                await Navigator.Navigate<ConfirmationDialogViewModel, RequestResultDialogParameters>(dialogParameters);
+                await ShowAlertDialog(TextSource.GetText("Error"), ex.Message,
+                    TextSource.GetText("ADVANCES_OKBTN"), async () => await Navigator.Close(this));
             }
         }
 
@@ -295,7 +290,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         private async Task Delete(int receiptId)
         {
             IsLoading = true;
-            var response = await ReceiptService.DeleteReceipt(receiptId);
+            var response = await ReceiptService.Delete(_currentMove.MoveId, receiptId);
             IsLoading = false;
 
             TextSource.GetText(response ? "RECEIPTS_DELETERESPONSE" : "RECEIPTS_DELETEFAILDRESPONSE");
@@ -305,10 +300,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         {
             DialogService.ShowConfirmationDialog(
                 title: TextSource.GetText("RECEIPTS_DELETERECEIPT"),
-                body: TextSource.GetText("RECEIPTS_DELETERECEIPTDLG"),
-                okButton: TextSource.GetText("ADVANCES_OKBTN"),
-                cancelButton: TextSource.GetText("CLAIMS_CANCELBTN"),
-                okCallBack: async () => { await this.Delete(receiptId); });
+                message: TextSource.GetText("RECEIPTS_DELETERECEIPTDLG"),
+                positiveButton: TextSource.GetText("ADVANCES_OKBTN"),
+                negativeButton: TextSource.GetText("CLAIMS_CANCELBTN"),
+                positiveHandler: async () => { await this.Delete(receiptId); });
         }
         public Task ViewExpense(ReceiptModel model)
         {

@@ -3,7 +3,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MovePlanner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.More;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications;
 using MvvmCross.Commands;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Ios
@@ -23,7 +22,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Ios
                     await Navigator.Navigate<DashboardViewModel>();
                     await Navigator.Navigate<MovePlannerViewModel>();
                     await Navigator.Navigate<CommunicationViewModel>();
-                    await Navigator.Navigate<NotificationsIOSViewModel>();
+                    await Navigator.Navigate<NotificationListViewModel>();
                     await Navigator.Navigate<MoreViewModel>();
                 });
             }

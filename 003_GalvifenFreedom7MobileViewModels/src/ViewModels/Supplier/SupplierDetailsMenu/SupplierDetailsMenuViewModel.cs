@@ -2,6 +2,8 @@ using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -47,10 +49,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SupplierDetail
                                                                          // declining leaves the supplier untouched.
                                                                          if (
                                                                              await
-                                                                                 UserDialogs.ConfirmAsync(
-                                                                                     string.Format(TextSource.GetText(
+                                                                                 Mvx.IoCProvider.Resolve<IDialogService>().ShowConfirmationDialogAsync(
+                                                                                     null, string.Format(TextSource.GetText(
                                                                                         "SUPPLIER_REMOVE_CONFIRMATION")),
-                                                                                     null, TextSource.GetText(
+                                                                                     TextSource.GetText(
                                                                                         "COMMON_YES"), TextSource.GetText(
                                                                                          "COMMON_NO")))
                                                                          {
@@ -58,7 +60,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SupplierDetail
                                                                              // failing delete surfaces after the menu is already
                                                                              // gone.
                                                                              await Navigator.Close(this);
-                                                                             await SupplierService.DeleteSupplierAsync(SupplierDto);
+                                                                             await SupplierService.UnassignAndDeleteNPSupplier(AppSettings.CurrentMove.MoveId, SupplierDto.Id, SupplierDto.Location);
                                                                          }
                                                                      }));
 
@@ -80,11 +82,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SupplierDetail
                             Command = DismissCommand,
                             RemoveCommand = RemoveSupplierCommand             
                         },
-                    new Item() { Text = SupplierDto.CompanyName, ItemType = ItemType.Read, Image = "name_company"},
+                    new Item() { Text = SupplierDto.Name, ItemType = ItemType.Read, Image = "name_company"},
                     new Item() { Text = SupplierDto.Phone, ItemType = ItemType.Read , Image = "phone"},
                     new Item() { Text = SupplierDto.Email, ItemType = ItemType.Read , Image = "correspondence"},
                     new Item() { Text = SupplierDto.WebSiteUrl, ItemType = ItemType.Read, Image = "site"},
-                    new Item() { Text = SupplierDto.Address, ItemType = ItemType.Read , Image = "address"}
+                    new Item() { Text = SupplierDto.AddressLine1, ItemType = ItemType.Read , Image = "address"}
 
                  };
             await CompletedTask;

@@ -2,7 +2,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Documents;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finences.ClaimExpenses;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Presentation;
@@ -17,8 +16,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.SET;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.UAT;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation.StepZero;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.StepFinal;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
@@ -138,6 +135,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public void ClearBusyOwner() { _busyOwner = null; }
 
         public bool IsUploading { get => _isUploading; set => SetProperty(ref _isUploading, value); }
+
+        private bool? _showDocumentsRepo;
+        private bool? _showReceiptsRepo;
+        private bool? _redirectUploadToDocumentRepo;
+
+        /// <summary>
+        /// Until the page sets them, the repository switches are the draft's.
+        /// </summary>
+        public bool ShowDocumentsRepo { get => _showDocumentsRepo ?? _parameter?.DraftState?.ShowDocumentsRepo == true; set => SetProperty(ref _showDocumentsRepo, value); }
+        public bool ShowReceiptsRepo { get => _showReceiptsRepo ?? _parameter?.DraftState?.ShowReceiptsRepo == true; set => SetProperty(ref _showReceiptsRepo, value); }
+        public bool RedirectUploadToDocumentRepo { get => _redirectUploadToDocumentRepo ?? _parameter?.DraftState?.RedirectUploadToDocumentRepo == true; set => SetProperty(ref _redirectUploadToDocumentRepo, value); }
         public bool ShowProgressBar { get => _showNavigation; set => SetProperty(ref _showNavigation, value); }
 
 
@@ -145,7 +153,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public ClaimBaseViewModel()
         {
             ProgressModel = new ProgressModel();
-            ProgressModel.OfLocalized = TextSource.GetText(TextStrings.CLAIMS_OF);
+            ProgressModel.OfLocalized = TextSource.GetText("CLAIMS_OF");
             CloseModalCommand = new MvxAsyncCommand(OnCloseModal);
             this.NextCommand = new MvxAsyncCommand(this.OnNext, () => this.IsValid);
             // This command has no can-execute check, so OnNext runs even while IsValid is false.
@@ -171,7 +179,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 // From any later page the user has to confirm before leaving, and confirming saves
                 // the draft first.
-                ShowConfirmDialog(string.Empty, TextSource.GetText(TextStrings.YOUR_CLAIM_NOT_SUBMITTED), TextSource.GetText("IJXBKESGHHQWCBWD"), TextSource.GetText(TextStrings.DOCUMENTUPLOAD_CANCELBTN), async () => await RefreshClaimsAndCloseModal(true));
+                ShowConfirmDialog(string.Empty, TextSource.GetText("YOUR_CLAIM_NOT_SUBMITTED"), TextSource.GetText("IJXBKESGHHQWCBWD"), TextSource.GetText("DOCUMENTUPLOAD_CANCELBTN"), async () => await RefreshClaimsAndCloseModal(true));
             }
         }
 
@@ -479,7 +487,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 if (documents.Any())
                 {
                     AppSettings.IsUploading = true;
-                    await _docService.UploadDocumentsForUploadSync(documents, moveId, folderId, fileCategoryId);
+                    await _docService.UploadSyncDocuments(moveId, folderId, fileCategoryId, documents);
                     documents.ToList().ForEach(d => uploadedFilenames.Add(d.FileName));
                     AppSettings.IsUploading = false;
                 }
@@ -494,6 +502,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 if (busy != null)
                     busy.IsBusy = false;
             }            
+        }
+
+        /// <summary>
+        /// The names of the files this page has uploaded.
+        /// </summary>
+        private readonly List<string> uploadedFilenames = new List<string>();
+
+        /// <summary>
+        /// The files of the folder that this page has uploaded, as the server lists them.
+        /// </summary>
+        private async Task<IEnumerable<DocumentListModel>> DocumentServiceProcessFiles(int moveId, int folderId, string fileCategoryId)
+        {
+            var documents = await _docService.GetDocuments(moveId);
+            return documents.Where(d => d.FolderId == folderId && uploadedFilenames.Contains(d.FileName)).ToList();
         }
 
         protected virtual void UploadSyncFilesFromDocument(IEnumerable<DocumentListModel> documents)
@@ -519,7 +541,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 if (documents.Any())
                 {
                     AppSettings.IsUploading = true;
-                    await _docService.UploadDocumentsForUploadSync(documents, moveId, folderId, fileCategoryId);
+                    await _docService.UploadSyncDocuments(moveId, folderId, fileCategoryId, documents);
                     documents.ToList().ForEach(d => uploadedFilenames.Add(d.FileName));
                     AppSettings.IsUploading = false;
                 }
@@ -574,10 +596,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private MvxCommand _pickDocumentCommand;
         public IMvxCommand PickDocumentCommand => _pickDocumentCommand ?? (_pickDocumentCommand = new MvxCommand(PickDocumentAction));
 
-        public string DocumentPickerMenuImagesTitle => TextSource.GetText(TextStrings.PHOTOS);
-        public string DocumentPickerMenuCameraTitle => TextSource.GetText(TextStrings.CAMERA);
-        public string DocumentPickerMenuDocumentsRepoTitle => TextSource.GetText(TextStrings.DOCUMENTS);
-        public string DocumentPickerMenuReceiptsRepoTitle => TextSource.GetText(TextStrings.MOBILE_RECEIPTS);
+        public string DocumentPickerMenuImagesTitle => TextSource.GetText("PHOTOS");
+        public string DocumentPickerMenuCameraTitle => TextSource.GetText("CAMERA");
+        public string DocumentPickerMenuDocumentsRepoTitle => TextSource.GetText("DOCUMENTS");
+        public string DocumentPickerMenuReceiptsRepoTitle => TextSource.GetText("MOBILE_RECEIPTS");
 
         protected void RaisePickingInteraction() => _pickingInteraction?.Raise();
 

@@ -10,7 +10,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// Host for the claim flow. It registers itself as the singleton IBusyOwner and
     /// IClaimFlowController, so each new instance replaces the one steps resolve.
     /// </summary>
-    public class MainClaimFlowViewModel : BaseViewModel<ClaimFlowParameter>, IClaimFlowController
+    public class MainClaimFlowViewModel : BaseViewModel<ClaimFlowParameter>, IClaimFlowController, IBusyOwner
     {
         private ClaimFlowParameter _parameter;
         public event EventHandler SaveBeforeClose;

@@ -16,7 +16,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class UatEligibilityViewModel : LocationOfDependantEligibilityViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         /// <summary>
         /// Resolved anew from the container on every access, not cached.
         /// </summary>

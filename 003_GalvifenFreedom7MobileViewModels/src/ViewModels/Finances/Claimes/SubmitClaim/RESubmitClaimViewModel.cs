@@ -164,7 +164,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
 
             var expenses = new AttributeListModel()
             {
-                Title = TextSource.GetText(LocalizationKeys.OtherExpensesTitle),
+                Title = TextSource.GetText("OtherExpensesTitle"),
                 Attributes = new List<AttributeModel>
                 {
                     new AttributeModel

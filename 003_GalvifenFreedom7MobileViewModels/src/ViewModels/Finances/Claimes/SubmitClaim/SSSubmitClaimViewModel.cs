@@ -1,20 +1,12 @@
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Profile;
 using System;
 using System.Collections.Generic;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Interfaces;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using MvvmValidation;
-using MvvmValidation.Extensions;
-using Galvifen.Freedom7.Mobile.Services.Helpers.Constants;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claim;
-using Galvifen.Freedom7.Mobile.Services.Helpers.HelperClasses;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using MvvmCross;
-using PhoneCall = Galvifen.Freedom7.Mobile.ViewModels.Models.PhoneCall;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Load;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.SS;
 

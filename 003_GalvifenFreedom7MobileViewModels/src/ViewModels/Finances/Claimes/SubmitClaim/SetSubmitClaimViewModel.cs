@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claim;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.SET;
 using System;

@@ -45,7 +45,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
         private string _leaveQuestion;
         private bool _isResubmitting;
 
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         /// <summary>
         /// Resolved from the IoC container on every access, not cached; subclasses use it while
         /// refreshing.
@@ -57,7 +57,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
 
         public string TripDetailsTitle => TextSource.GetText("TRIP_DETAILSTITLE");
         public string TravellersTitle => TextSource.GetText("CLAIMS_TRAVELLERSTITLE");
-        public string OverviewTitle => TextSource.GetText(LocalizableStrings.OVERVIE_OVERVIEWTITLE);
+        public string OverviewTitle => TextSource.GetText("OVERVIE_OVERVIEWTITLE");
         public string GoToClaimsButtonText;
         public event EventHandler OnSubmitFinished;
         public event EventHandler OnBankInfoNeeded;
@@ -65,7 +65,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
         public event EventHandler<ErrorEventArgs> OnSubmitError;
         public virtual string HowDidTravel => TextSource.GetText("HOW_DID_TRAVEL_DESTINATION");
         public virtual string ExpenseDetailsTitle => TextSource.GetText("CLAIMS_TRAVELEXPENSETITLE");
-        public virtual string CommentsTitle => TextSource.GetText(LocalizableStrings.ADD_COMMENTS_TITLE);
+        public virtual string CommentsTitle => TextSource.GetText("ADD_COMMENTS_TITLE");
         public string HowDidYouGetToFromCarrierTitle => TextSource.GetText("CLAIMS_CARRIERTRANTITLE");
         public virtual string OnSiteQuestionTitle => TextSource.GetText("MODE_OF_TRANS_OFFSITE");
         public string AttachmentsCountFormatted
@@ -150,7 +150,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
         public SubmitClaimViewModel()
         {
             SetupCommands();
-            GoToClaimsButtonText = TextSource.GetText(LocalizableStrings.BACK_TO_CLAIMS);
+            GoToClaimsButtonText = TextSource.GetText("BACK_TO_CLAIMS");
             SubmitSuccessTitle = TextSource.GetText("CLAIMS_SUBMIT_SUCCESS_TITLE");
             SubmitSuccessMessage = TextSource.GetText("CLAIMS_SUBMIT_SUCCESS_MESSAGE");
         }
@@ -162,7 +162,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             SubmitCommand = new MvxAsyncCommand(async () =>
             {
                 await SubmitClaim();
-                await CrossDialogService.AppRaterAsync();
+                await Mvx.IoCProvider.Resolve<IDialogService>().AppRaterAsync();
             });
 
             GoToClaimsCommand = new MvxAsyncCommand(async () => await RefreshClaimsAndCloseModal(false));
@@ -190,7 +190,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
                     // Status is set on both the claim draft and the user-flow state before saving,
                     // so the saved draft is already marked Submitted. The catch block sets both
                     // back to Draft if anything fails.
-                    _parameter.DraftState.ClaimDraft.Status = ClaimUserFlowStatus.Submitted;
+                    _parameter.DraftState.ClaimDraft.Status = (int)Services.DTO.Finance.Claims.ClaimStatus.Submitted;
                     _parameter.DraftState.UserFlowState.status = "Submitted";
                     _parameter.DraftState.UpdateSubmitClaim(Comments);
                     // The amount is recomputed after the comments are written and before
@@ -226,7 +226,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
                 OnSubmitError?.Invoke(this, new ErrorEventArgs { Message = message });
                 // The reset touches only the in-memory draft. A draft already saved as Submitted
                 // before the failure is not saved again here.
-                _parameter.DraftState.ClaimDraft.Status = ClaimUserFlowStatus.Draft;
+                _parameter.DraftState.ClaimDraft.Status = (int)Services.DTO.Finance.Claims.ClaimStatus.Draft;
                 _parameter.DraftState.UserFlowState.status = "Draft";
                 ShowAlertDialog(TextSource.GetText("TITLE_SOMETHIG_WRONG"), message,
                         TextSource.GetText("MOVEPROFILE_OKBTN"), null);

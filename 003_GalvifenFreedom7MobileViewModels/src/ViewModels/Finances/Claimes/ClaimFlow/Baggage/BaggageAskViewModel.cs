@@ -22,8 +22,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             
             Title = TextSource.GetText("BAGGAGE_ASK_VM_TITLE");
             Instruction = string.Empty;
-            Items.Add(TextSource.GetText("BAGGAGE_ASK_VM_PS"), Web.Finance1Models.UnaccompaniedBaggageType.PersonalShipping);
-            Items.Add(TextSource.GetText("BAGGAGE_ASK_VM_CC"), Web.Finance1Models.UnaccompaniedBaggageType.CarrierCompanyShipping);
+            Items.Add(TextSource.GetText("BAGGAGE_ASK_VM_PS"), Web.Finance1Models.UnaccompaniedBaggageType.ps);
+            Items.Add(TextSource.GetText("BAGGAGE_ASK_VM_CC"), Web.Finance1Models.UnaccompaniedBaggageType.cc);
         }
 
         protected override Task OnRefresh()
@@ -55,11 +55,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 List<Web.Finance1Models.ClaimStep> claimstepList = new List<Web.Finance1Models.ClaimStep>();
                 // Exactly one shipping page follows, matching the chosen type; any other value
                 // adds no page.
-                if (SelectedItem == Web.Finance1Models.UnaccompaniedBaggageType.PersonalShipping)
+                if (SelectedItem == Web.Finance1Models.UnaccompaniedBaggageType.ps)
                 {
                     claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(PersonalShippingViewModel)));
                 }
-                else if (SelectedItem == Web.Finance1Models.UnaccompaniedBaggageType.CarrierCompanyShipping)
+                else if (SelectedItem == Web.Finance1Models.UnaccompaniedBaggageType.cc)
                 {
                     claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(CarrierShippingViewModel)));
                 }

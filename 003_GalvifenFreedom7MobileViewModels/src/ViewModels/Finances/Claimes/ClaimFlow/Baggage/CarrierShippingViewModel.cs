@@ -6,12 +6,12 @@ using Web = Galvifen.Freedom7.Web;
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Baggage
 {
     /// <summary>
-    /// Expense entry page for baggage shipped by a carrier company, stored under the BaggageCs
-    /// expense type.
+    /// Expense entry page for baggage shipped by a carrier company, stored under the
+    /// UnaccompaniedBaggageShippingCarrier expense type.
     /// </summary>
     public class CarrierShippingViewModel : BaseExpenseViewModel<CsBaggageExpenseDetailsModel>
     {
-        private const Web.Finance1Models.ExpenseType EXPENSE_TYPE = Web.Finance1Models.ExpenseType.BaggageCs;
+        private const Web.Finance1Models.ExpenseType EXPENSE_TYPE = Web.Finance1Models.ExpenseType.UnaccompaniedBaggageShippingCarrier;
 
         public CarrierShippingViewModel()
         {

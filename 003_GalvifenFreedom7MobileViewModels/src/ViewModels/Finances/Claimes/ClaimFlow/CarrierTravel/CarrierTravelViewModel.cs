@@ -14,7 +14,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// Multi-select pill screen for the travel modes used; each selected mode adds its own
     /// follow-up expense page to the flow.
     /// </summary>
-    public class CarrierTravelViewModel : PillsViewModel<Web.Finance1Models.CarrierTravel>
+    public class CarrierTravelViewModel : PillsViewModel<CarrierTravel>
     {
         public CarrierTravelViewModel() : base(true)
         {
@@ -45,12 +45,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             CarrierTravelModel expensesData = _parameter.DraftState.GetCarrierTravelData();
             // A mode the draft did not offer has no button, so each lookup may be null and is
             // skipped below.
-            var pbus = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.PublicTransportation);
-            var taxi = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.TaxiService);
-            var pmv = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.Pmv);
-            var pmvp = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.PmvPassenger);
-            var other = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.Other);
-            var rentalCar = Items.Buttons.FirstOrDefault(x => x.Data == Web.Finance1Models.CarrierTravel.RentalCar);
+            var pbus = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.PublicTransportation);
+            var taxi = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.TaxiService);
+            var pmv = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.Pmv);
+            var pmvp = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.PmvPassenger);
+            var other = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.Other);
+            var rentalCar = Items.Buttons.FirstOrDefault(x => x.Data == CarrierTravel.RentalCar);
 
             if (pbus != null) pbus.IsSelected = expensesData.PublicTransportation;
             if (taxi != null) taxi.IsSelected = expensesData.TaxiService;
@@ -118,12 +118,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             return new CarrierTravelModel
             {
-                PublicTransportation = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.PublicTransportation && x.IsSelected),
-                TaxiService = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.TaxiService && x.IsSelected),
-                Pmv = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.Pmv && x.IsSelected),
-                PmvPassenger = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.PmvPassenger && x.IsSelected),
-                Other = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.Other && x.IsSelected),
-                RentalCar = Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.RentalCar && x.IsSelected)
+                PublicTransportation = Items.Buttons.Any(x => x.Data == CarrierTravel.PublicTransportation && x.IsSelected),
+                TaxiService = Items.Buttons.Any(x => x.Data == CarrierTravel.TaxiService && x.IsSelected),
+                Pmv = Items.Buttons.Any(x => x.Data == CarrierTravel.Pmv && x.IsSelected),
+                PmvPassenger = Items.Buttons.Any(x => x.Data == CarrierTravel.PmvPassenger && x.IsSelected),
+                Other = Items.Buttons.Any(x => x.Data == CarrierTravel.Other && x.IsSelected),
+                RentalCar = Items.Buttons.Any(x => x.Data == CarrierTravel.RentalCar && x.IsSelected)
             };
         }
 
@@ -135,32 +135,32 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private void AddSelectedPages()
         {
             List<ClaimStep> claimstepList = new List<ClaimStep>();
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.PublicTransportation && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.PublicTransportation && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(Claimes.PublicTransportation.PublicTransportationComCarrierViewModel)));
             }
 
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.TaxiService && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.TaxiService && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(TaxiService.TaxiServiceComCarrierViewModel)));
             }
 
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.Pmv && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.Pmv && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(PmvComCarrierExpenseViewModel)));
             }
 
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.PmvPassenger && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.PmvPassenger && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(PmvpComCarrierExpenseViewModel)));
             }
 
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.Other && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.Other && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(OtherTransportation.OtherTranComCarrierViewModel)));
             }
 
-            if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierTravel.RentalCar && x.IsSelected))
+            if (Items.Buttons.Any(x => x.Data == CarrierTravel.RentalCar && x.IsSelected))
             {
                 claimstepList.Add(_parameter.DraftState.GetClaimStep(typeof(RentalCarComCarrierViewModel)));
             }
@@ -193,6 +193,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     {
         public string Title { get; set; }
 
-        public Web.Finance1Models.CarrierTravel Type { get; set; }
+        public CarrierTravel Type { get; set; }
     }
 }

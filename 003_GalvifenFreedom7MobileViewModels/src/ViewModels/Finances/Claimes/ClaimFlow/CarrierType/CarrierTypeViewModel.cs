@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
-using Galvifen.Freedom7.Mobile.Services.DataServices;
-using Galvifen.Freedom7.Mobile.ViewModels.ApiHelpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Galvifen.Freedom7.Web.Api.FinanceModels;
 using Galvifen.Freedom7.Web.Finance1Models;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierType
@@ -14,7 +11,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// Pill selector for commercial carrier types, which allows multiple choices only when the
     /// draft enables it.
     /// </summary>
-    public class CarrierTypeViewModel : PillsViewModel<Web.Finance1Models.CarrierType>
+    public class CarrierTypeViewModel : PillsViewModel<CarrierType>
     {
         public CarrierTypeViewModel() : base(false)
         {
@@ -58,20 +55,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // A saved choice is restored by executing the pill's click command, and only when
                 // the pill is not already selected, because clicking a selected pill would toggle
                 // it off.
-                if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Air && x.IsSelected == false))
-                    Items.Buttons.First(x => x.Data == Web.Finance1Models.CarrierType.Air).ClickCommand.Execute();
+                if (Items.Buttons.Any(x => x.Data == CarrierType.Air && x.IsSelected == false))
+                    Items.Buttons.First(x => x.Data == CarrierType.Air).ClickCommand.Execute();
             }
 
             if (carrierTypes.Train)
             {
-                if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Train && x.IsSelected == false))
-                    Items.Buttons.First(x => x.Data == Web.Finance1Models.CarrierType.Train).ClickCommand.Execute();
+                if (Items.Buttons.Any(x => x.Data == CarrierType.Train && x.IsSelected == false))
+                    Items.Buttons.First(x => x.Data == CarrierType.Train).ClickCommand.Execute();
             }
 
             if (carrierTypes.QueenMary)
             {
-                if (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.QueenMary && x.IsSelected == false))
-                    Items.Buttons.First(x => x.Data == Web.Finance1Models.CarrierType.QueenMary).ClickCommand.Execute();
+                if (Items.Buttons.Any(x => x.Data == CarrierType.QueenMary && x.IsSelected == false))
+                    Items.Buttons.First(x => x.Data == CarrierType.QueenMary).ClickCommand.Execute();
             }
 
             return base.OnRefresh();
@@ -83,9 +80,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             carrierType.IsMultiSelect = _parameter.DraftState.MultiCommercialCarriers;
             // A type is saved as true only if its pill exists and is selected; a type with no pill
             // is saved as false.
-            carrierType.Air = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Air && x.IsSelected == true));
-            carrierType.Train = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Train && x.IsSelected == true));
-            carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.QueenMary && x.IsSelected == true));
+            carrierType.Air = (Items.Buttons.Any(x => x.Data == CarrierType.Air && x.IsSelected == true));
+            carrierType.Train = (Items.Buttons.Any(x => x.Data == CarrierType.Train && x.IsSelected == true));
+            carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == CarrierType.QueenMary && x.IsSelected == true));
             _parameter.DraftState.UpdateCarrierType(carrierType);
         }
 
@@ -97,9 +94,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 var carrierType = new CarrierTypeModel();
                 carrierType.IsMultiSelect = _parameter.DraftState.MultiCommercialCarriers;
-                carrierType.Air = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Air && x.IsSelected == true));
-                carrierType.Train = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Train && x.IsSelected == true));
-                carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.QueenMary && x.IsSelected == true));
+                carrierType.Air = (Items.Buttons.Any(x => x.Data == CarrierType.Air && x.IsSelected == true));
+                carrierType.Train = (Items.Buttons.Any(x => x.Data == CarrierType.Train && x.IsSelected == true));
+                carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == CarrierType.QueenMary && x.IsSelected == true));
                 // The next step is passed along so the draft's step stays in sync with navigation,
                 // and it is saved before the page moves.
                 _parameter.DraftState.UpdateCarrierType(carrierType, _pageNodeManager.NextStep);
@@ -121,9 +118,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 var carrierType = new CarrierTypeModel();
                 carrierType.IsMultiSelect = _parameter.DraftState.MultiCommercialCarriers;
-                carrierType.Air = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Air && x.IsSelected == true));
-                carrierType.Train = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.Train && x.IsSelected == true));
-                carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == Web.Finance1Models.CarrierType.QueenMary && x.IsSelected == true));
+                carrierType.Air = (Items.Buttons.Any(x => x.Data == CarrierType.Air && x.IsSelected == true));
+                carrierType.Train = (Items.Buttons.Any(x => x.Data == CarrierType.Train && x.IsSelected == true));
+                carrierType.QueenMary = (Items.Buttons.Any(x => x.Data == CarrierType.QueenMary && x.IsSelected == true));
                 // Going back stores the previous step, mirroring OnNext, so a resumed draft opens
                 // on the page the user went back to.
                 _parameter.DraftState.UpdateCarrierType(carrierType, _pageNodeManager.PreviousStep);
@@ -157,6 +154,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class CarrierTypeOptionsModel
     {
         public string Title { get; set; }
-        public Web.Finance1Models.CarrierType Type { get; set; }
+        public CarrierType Type { get; set; }
     }
 }

@@ -1,11 +1,7 @@
 using System;
 using System.Linq;
-using Galvifen.Freedom7.Mobile.ViewModels.Model.Filters;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Web.Api.FinanceModels;
-using Galvifen.Freedom7.Web.FinanceModels.Shared;
-using Galvifen.Freedom7.Web.FinanceModels.Shared.Expenses;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmCross.ViewModels;
 using MvvmValidation;

@@ -31,7 +31,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private bool _shownBankingMessage;
 
         public event EventHandler BankInfoMissing;
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         private IClaimService _claimService;
         public IClaimService DataService => _claimService ?? (_claimService = Mvx.IoCProvider.Resolve<IClaimService>());
@@ -140,8 +140,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (claims != null && claims.Any())
             {
                 // A claim counts as already reimbursed in any status other than Draft or
-                // Unsuccessful, so an unsuccessful grant can be claimed again.
-                result = claims.Any(c => c.ExpenseCategoryId == (int)catId && c.Status != ClaimStatus.Draft && c.Status != ClaimStatus.Unsuccessful);
+                // Rejected, so a rejected grant can be claimed again.
+                result = claims.Any(c => c.ExpenseCategoryId == (int)catId && c.Status != ClaimStatus.Draft && c.Status != ClaimStatus.Rejected);
             }
 
             return result;
@@ -270,12 +270,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             var firstSteps = new List<ClaimStep>
             {
-                ClaimStep.ClaimTypeAndCategory
+                ClaimStep.ClaimType
             };
 
             if (SelectedItem == ClaimTypes.MovementGrant)
             {
-                firstSteps.Add(ClaimStep.ClaimMGStartDate);
+                firstSteps.Add(ClaimStep.MVG_MVG_2);
 
                 var isDraft = IsCurrentlyMGDraft();
 
@@ -308,8 +308,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             else if (SelectedItem == ClaimTypes.RentalExpenses)
             {
-                firstSteps.Add(ClaimStep.ClaimReStartEndDate);
-                firstSteps.Add(ClaimStep.ClaimReMoveWorkTravel);
+                firstSteps.Add(ClaimStep.RE_GENERAL_ELIGIBILITY);
+                firstSteps.Add(ClaimStep.RE_OVERVIEW);
 
                 // A draft of another type is replaced by a fresh rental expenses draft.
                 _parameter.DraftState = _parameter.DraftState is REDraftState ? _parameter.DraftState : new REDraftState(_parameter.MoveId);
@@ -337,9 +337,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             else
             {
-                // Other claim types get no draft here. Their first step after type selection is
-                // adding expenses.
-                firstSteps.Add(ClaimStep.ClaimAddExpenses);
+                // Other claim types get no draft here. Their next page after type selection is
+                // the category page.
+                firstSteps.Add(ClaimStep.ClaimCategory);
             }
 
             return firstSteps;

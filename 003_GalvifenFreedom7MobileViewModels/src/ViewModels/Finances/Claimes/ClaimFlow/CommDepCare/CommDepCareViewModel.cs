@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using System.Collections.Generic;
-using Galvifen.Freedom7.Mobile.Services.ExceptionHandling;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;

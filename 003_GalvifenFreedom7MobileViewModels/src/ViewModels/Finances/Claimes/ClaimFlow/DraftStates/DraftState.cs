@@ -25,6 +25,15 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.TptDependentCare;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Web.FinanceModels;
+using ExpenseType = Galvifen.Freedom7.Web.Finance1Models.ExpenseType;
+using ClaimDraftUserFlowState = Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState;
+using ClaimDetails = Galvifen.Freedom7.Web.Finance1Models.ClaimDetails;
+using Transportation = Galvifen.Freedom7.Web.Finance1Models.Transportation;
+using Lodging = Galvifen.Freedom7.Web.Finance1Models.Lodging;
+using ClaimReceipt = Galvifen.Freedom7.Web.Finance1Models.ClaimReceipt;
+using ClaimDocument = Galvifen.Freedom7.Web.Finance1Models.ClaimDocument;
+using PmvDraft = Galvifen.Freedom7.Web.Finance1Models.PmvDraft;
+using DictionaryItem = Galvifen.Freedom7.Mobile.Services.DTO.Dictionary.DictionaryItem;
 using MvvmCross;
 using MvvmCross.IoC;
 using MvvmCross.Localization;
@@ -420,7 +429,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             return UserFlowState.details.travellers
-                .Any(x => (LookupHelper.TravellerType)x.Type == LookupHelper.TravellerType.Member && x.selected);
+                .Any(x => (Fin1PersonDataType)x.Type == Fin1PersonDataType.Member && x.selected);
         }
 
         public bool IsDependantTravellingWith(int dependantId) {
@@ -438,7 +447,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             return UserFlowState.details.travellers
-                .Any(x => (LookupHelper.TravellerType)x.Type == LookupHelper.TravellerType.Spouse && x.selected);
+                .Any(x => (Fin1PersonDataType)x.Type == Fin1PersonDataType.Spouse && x.selected);
         }
 
         /// <summary>
@@ -464,7 +473,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     DependantId = v.Dependent?.DependentId
                 };
 
-                if ((LookupHelper.TravellerType)t.Type == LookupHelper.TravellerType.Dependent) {
+                if ((Fin1PersonDataType)t.Type == Fin1PersonDataType.Dependents) {
                     t.DependantId = v.Dependent?.DependentId;
                 }
 
@@ -476,7 +485,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// This does nothing in the base class. Subclasses that derive travellers from the move
         /// profile override it.
         /// </summary>
-        public virtual void UpdateTravellersIfNeeded(MoveProfile moveProfile) {
+        public virtual void UpdateTravellersIfNeeded(Services.DTO.MoveProfile.MoveProfile moveProfile) {
         }
 
         /// <summary>
@@ -489,9 +498,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             data.IsTravelModeCommercialTransportationSelected =
-                UserFlowState.details.toDestination == ToDestination.Commercial;
-            data.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.Pmv;
-            data.IsTravelModeRentalCarSelected = UserFlowState.details.toDestination == ToDestination.RentalCar;
+                UserFlowState.details.toDestination == ToDestination.ct;
+            data.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.pv;
+            data.IsTravelModeRentalCarSelected = UserFlowState.details.toDestination == ToDestination.rc;
 
             if (UserFlowState.details.onSite != null) {
                 data.IsTransportModeAirlineSelected = UserFlowState.details.onSite.al;
@@ -541,7 +550,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // every carrier flag is cleared. The expenses and vehicle entries for travel to and
             // from the carrier are deleted at once.
             if (overviewDataModel.IsTravelModeCommercialTransportationSelected) {
-                UserFlowState.details.toDestination = ToDestination.Commercial;
+                UserFlowState.details.toDestination = ToDestination.ct;
             }
             else
             {
@@ -563,11 +572,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // toDestination changes only when one of the three modes is true. If none is true, the
             // previous value stays.
             if (overviewDataModel.IsTravelModePmvSelected) {
-                UserFlowState.details.toDestination = ToDestination.Pmv;
+                UserFlowState.details.toDestination = ToDestination.pv;
             }
 
             if (overviewDataModel.IsTravelModeRentalCarSelected) {
-                UserFlowState.details.toDestination = ToDestination.RentalCar;
+                UserFlowState.details.toDestination = ToDestination.rc;
             }
 
             UserFlowState.details.onSite.al = overviewDataModel.IsTransportModeAirlineSelected;
@@ -625,9 +634,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public CarrierTypeModel GetCarrierTypeData() {
             CarrierTypeModel model = new CarrierTypeModel();
-            model.Air = UserFlowState.details.commCarrierType == CommercialCarrierType.Air;
-            model.Train = UserFlowState.details.commCarrierType == CommercialCarrierType.Train;
-            model.QueenMary = UserFlowState.details.commCarrierType == CommercialCarrierType.QueenMary;
+            model.Air = UserFlowState.details.commCarrierType == CommercialCarrierType.ai;
+            model.Train = UserFlowState.details.commCarrierType == CommercialCarrierType.tr;
+            model.QueenMary = UserFlowState.details.commCarrierType == CommercialCarrierType.qm;
             return model;
         }
 
@@ -660,11 +669,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             if (data.Air) {
-                UserFlowState.details.commCarrierType = CommercialCarrierType.Air;
+                UserFlowState.details.commCarrierType = CommercialCarrierType.ai;
             } else if (data.Train) {
-                UserFlowState.details.commCarrierType = CommercialCarrierType.Train;
+                UserFlowState.details.commCarrierType = CommercialCarrierType.tr;
             } else if (data.QueenMary) {
-                UserFlowState.details.commCarrierType = CommercialCarrierType.QueenMary;
+                UserFlowState.details.commCarrierType = CommercialCarrierType.qm;
             }
         }
 
@@ -774,14 +783,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             return expenses;
         }
 
-        public virtual IEnumerable<CommentsExpenseDetailsModel> GetOtherExpenses() {
+        public virtual IEnumerable<CommentsExpenseDetailsModel> GetOtherExpenses(ExpenseType expenseType = ExpenseType.other) {
             List<CommentsExpenseDetailsModel> expenses = new List<CommentsExpenseDetailsModel>();
 
             if (UserFlowState.expenses == null) {
                 return expenses;
             }
 
-            foreach (var expense in UserFlowState.expenses.Where((x) => x.type == ExpenseType.Other).ToList()) {
+            foreach (var expense in UserFlowState.expenses.Where((x) => x.type == expenseType).ToList()) {
                 var e = new CommentsExpenseDetailsModel();
                 SetExpenseDetailsModel(e, expense);
                 e.CommentsExpenseModel.ValidComments.Comments = expense.description;
@@ -1590,7 +1599,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 return expenses;
             }
 
-            foreach (var expense in UserFlowState.expenses.Where((x) => x.type == ExpenseType.CarrierSheppingOfBaggage).ToList()) {
+            foreach (var expense in UserFlowState.expenses.Where((x) => x.type == ExpenseType.UnaccompaniedBaggageShippingCarrier).ToList()) {
 
                 var item = new CsBaggageExpenseDetailsModel();
                 SetExpenseDetailsModel(item, expense);
@@ -1855,7 +1864,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// the destination or on site.
         /// </summary>
         public virtual bool ShowGasFeesOption => UserFlowState.details.fees?.ga == true
-                                                 || UserFlowState.details.toDestination == ToDestination.RentalCar
+                                                 || UserFlowState.details.toDestination == ToDestination.rc
                                                  || UserFlowState.details.onSite?.rc == true;
 
         public virtual bool AskForArrageTpt => true;
@@ -1877,19 +1886,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public int NumberOfDependents()
         {
             return UserFlowState?.details?.travellers?.Count((x) =>
-                (LookupHelper.TravellerType)x.Type == LookupHelper.TravellerType.Dependent && x.selected) ?? 0;
+                (Fin1PersonDataType)x.Type == Fin1PersonDataType.Dependents && x.selected) ?? 0;
         }
 
         public int NumberOfSpouses()
         {
             return UserFlowState?.details?.travellers?.Count((x) =>
-                (LookupHelper.TravellerType) x.Type == LookupHelper.TravellerType.Spouse && x.selected) ?? 0;
+                (Fin1PersonDataType)x.Type == Fin1PersonDataType.Spouse && x.selected) ?? 0;
         }
 
         public int NumberOfMembers()
         {
             return UserFlowState?.details?.travellers?.Count((x) =>
-                (LookupHelper.TravellerType)x.Type == LookupHelper.TravellerType.Member && x.selected) ?? 0;
+                (Fin1PersonDataType)x.Type == Fin1PersonDataType.Member && x.selected) ?? 0;
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MortgageAndFinancing.LegalTax;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MortgageAndFinancing.MortgageFinancingDocument;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates
@@ -31,7 +30,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		/// Each Update method first optionally advances the flow step, then overwrites its section
 		/// of the draft details.
 		/// </summary>
-		public virtual void UpdateMortgageAndFinancing(MortgageAndFinancing data, ClaimStep? nextStep = null)
+		public virtual void UpdateMortgageAndFinancing(Web.Finance1Models.MortgageAndFinancing data, ClaimStep? nextStep = null)
 		{
 			if (nextStep.HasValue)
 			{
@@ -43,7 +42,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		#endregion
 
 		#region Legal Tax
-		public virtual void UpdateLegalAndTax(LegalAndTax data, ClaimStep? nextStep = null)
+		public virtual void UpdateLegalAndTax(Web.Finance1Models.LegalAndTax data, ClaimStep? nextStep = null)
 		{
 			if (nextStep.HasValue)
 			{
@@ -98,7 +97,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             UserFlowState.details.otherServices = data;
 		}
 
-		public virtual void UpdateOtherHsServices(OtherServices data, ClaimStep? nextStep = null)
+		public virtual void UpdateOtherHsServices(Web.Finance1Models.OtherServices data, ClaimStep? nextStep = null)
 		{
 			if (nextStep.HasValue)
 			{
@@ -108,7 +107,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             UserFlowState.details.otherHsServices = data;
 		}
 
-		public virtual void UpdateSellingCosts(SellingCosts data, ClaimStep? nextStep = null)
+		public virtual void UpdateSellingCosts(Web.Finance1Models.SellingCosts data, ClaimStep? nextStep = null)
 		{
 			if (nextStep.HasValue)
 			{
@@ -200,16 +199,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		#endregion
 
 		#region Get Mortgage and Financing Expenses
-		public virtual MortgageAndFinancing GetMortgageAndFinancing()
+		public virtual Web.Finance1Models.MortgageAndFinancing GetMortgageAndFinancing()
 		{
-			return UserFlowState.details.mortgageAndFinancing ?? new MortgageAndFinancing();
+			return UserFlowState.details.mortgageAndFinancing ?? new Web.Finance1Models.MortgageAndFinancing();
 		}
 		#endregion
 
 		#region Legal Tax
-		public virtual LegalAndTax GetLegalAndTax()
+		public virtual Web.Finance1Models.LegalAndTax GetLegalAndTax()
 		{
-			return UserFlowState.details.legalAndTax ?? new LegalAndTax();
+			return UserFlowState.details.legalAndTax ?? new Web.Finance1Models.LegalAndTax();
 		}
 		#endregion
 
@@ -223,14 +222,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			return UserFlowState.details.otherServices ?? new OtherHpServices();
 		}
 
-		public virtual OtherServices GetOtherHsServices()
+		public virtual Web.Finance1Models.OtherServices GetOtherHsServices()
 		{
-			return UserFlowState.details.otherHsServices ?? new OtherServices();
+			return UserFlowState.details.otherHsServices ?? new Web.Finance1Models.OtherServices();
 		}
 
-		public virtual SellingCosts GetSellingCosts()
+		public virtual Web.Finance1Models.SellingCosts GetSellingCosts()
 		{
-			return UserFlowState.details.sellingCosts ?? new SellingCosts();
+			return UserFlowState.details.sellingCosts ?? new Web.Finance1Models.SellingCosts();
 		}
 
 		public virtual List<ClaimDocument> GetHPDocs()

@@ -245,7 +245,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     }
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.MovingFromStorageLocker)
+                else if (x.type == ExpenseType.MovingFromStorageLocker)
                 {
                     ExpenseSummaryModel expenseDetails;
                     {
@@ -263,7 +263,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.StorageCosts)
+                else if (x.type == ExpenseType.StorageCosts)
                 {
                     var startDate = x.start != null && x.start != null ? x.start : x.date;
                     ExpenseSummaryModel expenseDetails;
@@ -284,7 +284,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.MortgageInterest)
+                else if (x.type == ExpenseType.MortgageInterest)
                 {
                     ExpenseSummaryModel expenseDetails;
                     {
@@ -326,7 +326,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.MovingFromPlaceOfEnrollment)
+                else if (x.type == ExpenseType.MovingFromPlaceOfEnrollment)
                 {
                     ExpenseSummaryModel expenseDetails;
                     {
@@ -366,7 +366,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.DestinationResidence)
+                else if (x.type == ExpenseType.DestinationResidence)
                 {
                     ExpenseSummaryModel expenseDetails;
                     {
@@ -402,7 +402,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.MovingToPlaceOfEnrollment)
+                else if (x.type == ExpenseType.MovingToPlaceOfEnrollment)
                 {
                     var startDate = x.start != null && x.start != null ? x.start : x.date;
                     ExpenseSummaryModel expenseDetails;
@@ -425,7 +425,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     });
                     yield return expenseDetails;
                 }
-                else if ((RTADraftState.ExpenseType)x.type == RTADraftState.ExpenseType.PetDeposit)
+                else if (x.type == ExpenseType.PetDeposit)
                 {
                     ExpenseSummaryModel expenseDetails;
                     {
@@ -557,12 +557,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 new CarrierTypeOptionsModel()
                 {
                     Title = TextSource.GetText("TRIP_TRIPMODEOFTRAVELAIR"),
-                    Type = CarrierType.Air
+                    Type = CarrierType.CarrierType.Air
                 },
                  new CarrierTypeOptionsModel()
                 {
                     Title = TextSource.GetText("TRIP_TRIPMODEOFTRAVELTRAIN"),
-                    Type = CarrierType.Train
+                    Type = CarrierType.CarrierType.Train
                 }
             };
         }
@@ -615,11 +615,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // With no details, every overview choice is left at its default of false.
             if (UserFlowState.details == null) return response;
 
-            response.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.CommercialTransportation;
+            response.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.ct;
 
-            response.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.PersonalMotorVehicle;
+            response.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.pv;
 
-            response.IsTravelModeRentalCarSelected = UserFlowState.details.toDestination == ToDestination.RentalCar;
+            response.IsTravelModeRentalCarSelected = UserFlowState.details.toDestination == ToDestination.rc;
 
             if ( UserFlowState.details.onSite != null)
             {
@@ -732,8 +732,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Only the destination mode is shown when driving, or when there is a single
                 // carrier whose formatted type is empty. In every other case the carrier text is
                 // appended after " - ".
-                if (UserFlowState.details.toDestination == ToDestination.RentalCar ||
-                    UserFlowState.details.toDestination == ToDestination.PersonalMotorVehicle ||
+                if (UserFlowState.details.toDestination == ToDestination.rc ||
+                    UserFlowState.details.toDestination == ToDestination.pv ||
                     (!MultiCommercialCarriers && string.IsNullOrEmpty(UserFlowState?.details?.commCarrierType.ToFormatted(s => TextSource.GetText(s)))))
                     return UserFlowState?.details?.toDestination.ToFormatted(s => TextSource.GetText(s)) ?? "";
                 else
@@ -770,9 +770,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             get
             {
                 var included = this.GetTravellers().Where(x => x.selected);
-                var numberMember = included.Count(x => x.Type == TraveltypeClaim.MemberF7);
-                var numberSpouse = included.Count(x => x.Type == TraveltypeClaim.Spouse);
-                var numberChildren = included.Count(x => x.Type == TraveltypeClaim.Dependent);
+                var numberMember = included.Count(x => x.Type == (int)Fin1PersonDataType.Member);
+                var numberSpouse = included.Count(x => x.Type == (int)Fin1PersonDataType.Spouse);
+                var numberChildren = included.Count(x => x.Type == (int)Fin1PersonDataType.Dependents);
 
                 var stringBuilder = new StringBuilder();
                 if (numberMember > 1)

@@ -12,7 +12,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class LocationOfDependantModel : MvxNotifyPropertyChanged
     {
-        private readonly MoveProfile _moveProfile;
+        private readonly Services.DTO.MoveProfile.MoveProfile _moveProfile;
         SelectableListModel<DictionaryItemStringModel> _provinces;
         private DictionaryItemStringModel _selectedProvince;
         SelectableListModel<DictionaryItemStringModel> _countries;
@@ -56,7 +56,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// LocationOfDependantsTitle and DestinationAddressTitle stay null until a caller sets
         /// them.
         /// </summary>
-        public LocationOfDependantModel(MoveProfile moveProfile)
+        public LocationOfDependantModel(Services.DTO.MoveProfile.MoveProfile moveProfile)
         {
             _moveProfile = moveProfile;
             // Titles come from localization keys, so a key missing from the text source affects

@@ -24,7 +24,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public static string LtsStartDatePropName = "LtsDates.StartDate";
         public static string LtsEndDatePropName = "LtsDates.EndDate";
 
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         /// <summary>
         /// Resolved from the container on each access instead of being injected in the constructor.
         /// </summary>

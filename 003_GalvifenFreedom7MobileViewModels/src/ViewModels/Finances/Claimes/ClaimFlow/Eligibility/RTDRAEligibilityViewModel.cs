@@ -1,5 +1,4 @@
 using MvvmValidation;
-using Galvifen.Freedom7.Mobile.Services.BIL.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -12,12 +11,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PageNode;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.MoveProfiles.Sections;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
-using Galvifen.Freedom7.Web.Additional.Finance.ResourcesModels;
 using Galvifen.Freedom7.Web.Finance1Models;
-using Galvifen.Freedom7.Mobile.Services.Contracts.Finance;
 using static Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings;
 using MvvmCross.ViewModels;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
@@ -29,7 +24,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private bool _initializingCountryLookup = false;
         private bool _updatingProvinceLookup = false;
         IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         private bool? _showLocationOfDependant;
         public bool? ShowLocationOfDependant
@@ -194,7 +189,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     {
                         IsDestinationAddress = true,
                         LocationOfDependantsTitle = "",
-                        DestinationAddressTitle = TextSource.GetText(nameof(MoveProfilePage.MOVEPROFILE_DESTADDRESS)),
+                        DestinationAddressTitle = TextSource.GetText("MOVEPROFILE_DESTADDRESS"),
 
                         OriginEnabled = false,
                         DestinationEnabled = false,
@@ -224,7 +219,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // The cutoff is built in UTC so the comparison is not shifted by the device's
                     // time zone.
                     DateTime cutOfDate = new DateTime(2021, 4, 1, 0, 0, 0, DateTimeKind.Utc);
-                    DateTime? dortaLixPolicyDate = _moveProfile?.BasicInfo?.DortalixPolicyDate;
+                    DateTime? dortaLixPolicyDate = _moveProfile?.BasicInfo?.CafPolicyDate;
 
                     // A policy date equal to the cutoff counts as the new policy, because Compare
                     // returns zero and the test is ">= 0". Only dates strictly earlier get the
@@ -234,8 +229,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // breaks as format arguments, so each resource string must contain
                     // placeholders {0} and {1}.
                     FormInstructions = isNewPolicy
-                        ? string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_2)), Environment.NewLine, Environment.NewLine)
-                        : string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1)), Environment.NewLine, Environment.NewLine);
+                        ? string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_2"), Environment.NewLine, Environment.NewLine)
+                        : string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1"), Environment.NewLine, Environment.NewLine);
                     #endregion
 
                     // The country list must be loaded before the province list. Province lookup
@@ -407,13 +402,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override void AddValidationRules()
         {
-            Validator.AddRule(nameof(LoadDate), () => RuleResult.Assert(LoadDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.LOAD_DATE_REQUIRED))));
-            Validator.AddRule(nameof(ClosingDate), () => RuleResult.Assert(ClosingDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.CLOSING_DATE_REQUIRED))));
-            Validator.AddRule(nameof(CleanDate), () => RuleResult.Assert(CleanDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.CLEAN_DATE_REQUIRED))));
-            Validator.AddRule(nameof(PackDate), () => RuleResult.Assert(PackDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.PACK_DATE_REQUIRED))));
-            Validator.AddRule(nameof(COSDate), () => RuleResult.Assert(COSDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.COSRFD_DATE_REQUIRED))));
-            Validator.AddRule(nameof(PossessionDate), () => RuleResult.Assert(PossessionDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.POSSESSION_DATE_REQUIRED))));
-            Validator.AddRule(nameof(IsFormAttached), () => RuleResult.Assert(IsFormAttached, TextSource.GetText(nameof(MoveProfilePage.ATLEAST_ONE_FORM_MUST_ATTACHED))));
+            Validator.AddRule(nameof(LoadDate), () => RuleResult.Assert(LoadDate.Date.HasValue, TextSource.GetText("LOAD_DATE_REQUIRED")));
+            Validator.AddRule(nameof(ClosingDate), () => RuleResult.Assert(ClosingDate.Date.HasValue, TextSource.GetText("CLOSING_DATE_REQUIRED")));
+            Validator.AddRule(nameof(CleanDate), () => RuleResult.Assert(CleanDate.Date.HasValue, TextSource.GetText("CLEAN_DATE_REQUIRED")));
+            Validator.AddRule(nameof(PackDate), () => RuleResult.Assert(PackDate.Date.HasValue, TextSource.GetText("PACK_DATE_REQUIRED")));
+            Validator.AddRule(nameof(COSDate), () => RuleResult.Assert(COSDate.Date.HasValue, TextSource.GetText("COSRFD_DATE_REQUIRED")));
+            Validator.AddRule(nameof(PossessionDate), () => RuleResult.Assert(PossessionDate.Date.HasValue, TextSource.GetText("POSSESSION_DATE_REQUIRED")));
+            Validator.AddRule(nameof(IsFormAttached), () => RuleResult.Assert(IsFormAttached, TextSource.GetText("ATLEAST_ONE_FORM_MUST_ATTACHED")));
         }
 
         /// <summary>
@@ -451,23 +446,23 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.PrincipalAddress), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.PrincipalAddress)
-                , TextSource.GetText(nameof(MoveProfilePage.MOVEPROFILE_ADDRESSREQUIRED))));
+                , TextSource.GetText("MOVEPROFILE_ADDRESSREQUIRED")));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.City), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.City)
-                , TextSource.GetText(nameof(MoveProfilePage._MOBILE_ENTERCITY))));
+                , TextSource.GetText("_MOBILE_ENTERCITY")));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.PostalCode), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.PostalCode)
-                , TextSource.GetText(nameof(MoveProfilePage.PRAVALIDATION_POSTALCODEREQUIRED))));
+                , TextSource.GetText("PRAVALIDATION_POSTALCODEREQUIRED")));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.SelectedProvince), () => RuleResult.Assert(
                 DestinationAddress.SelectedProvince != null
-                , TextSource.GetText(nameof(MoveProfilePage.PLEASE_SELECT_PROVINCE_STATE))));
+                , TextSource.GetText("PLEASE_SELECT_PROVINCE_STATE")));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.SelectedCountry), () => RuleResult.Assert(
               DestinationAddress.SelectedCountry != null
-              , TextSource.GetText(nameof(MoveProfilePage.PLEASE_SELECT_COUNTRY))));
+              , TextSource.GetText("PLEASE_SELECT_COUNTRY")));
         }
 
         private void LocationOfDependant_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -494,7 +489,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // Canada id from settings.
             var provinces = await _dictionaryService.Get("provinces"
                                                             , string.IsNullOrEmpty(_moveProfile?.MoveDetails?.DestinationPropertyInfo?.PropertyAddress?.CountryId)
-                                                                ? AppSettings.ProvinceCanadaId
+                                                                ? ProvinceCanadaId
                                                                 : _moveProfile?.MoveDetails?.DestinationPropertyInfo?.PropertyAddress?.CountryId);
 
             var provinceIdInProfile = _moveProfile?.MoveDetails?.DestinationPropertyInfo?.PropertyAddress?.ProvinceId;
@@ -670,10 +665,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // parentheses.
             Title = _parameter?.DraftState?.LongName + " (" + _parameter?.DraftState?.ShortName.ShortNameToLocalizedString(TextSource) + ")";
 
-            FormHeader = TextSource.GetText(nameof(FinanceResource.HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE));
+            FormHeader = TextSource.GetText("HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE");
             // These are the default instructions. OnRefresh may switch them according to the
             // policy date.
-            FormInstructions = string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1)), Environment.NewLine, Environment.NewLine);
+            FormInstructions = string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1"), Environment.NewLine, Environment.NewLine);
         }
 
         protected override async Task OnNext()

@@ -1,5 +1,4 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -7,7 +6,6 @@ using MvvmCross.IoC;
 using System;
 using System.Threading.Tasks;
 using MvvmValidation;
-using Galvifen.Freedom7.Mobile.ViewModels.Analytics.Finance;
 using System.Linq;
 using System.Collections.Generic;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
@@ -24,7 +22,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class RtaEligibilityViewModel
         : LocationOfDependantEligibilityViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private string _notEligibleMessage;
         private bool _showNotEligibleMessage;
         private bool _isEligibleForRta;
@@ -329,9 +327,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // Date errors are recorded under the StartDate key, so both date fields read
                     // that one entry; a missing entry gives a null message and marks the dates
                     // valid.
-                    if (string.IsNullOrEmpty(propertyName) || propertyName.Equals(nameof(StartDate)) || propertyName.Equals(nameof(EndDate)))
+                    if (string.IsNullOrEmpty(propertyName) || propertyName.Equals(nameof(TravelDates.StartDate)) || propertyName.Equals(nameof(TravelDates.EndDate)))
                     {
-                        var dateValidation = ValidationErrors.FirstOrDefault(x => x.Key.Equals(nameof(StartDate)));
+                        var dateValidation = ValidationErrors.FirstOrDefault(x => x.Key.Equals(nameof(TravelDates.StartDate)));
                         TravelDates.DateRangeErrorMessage = dateValidation.Value;
                         TravelDates.IsValid = string.IsNullOrEmpty(dateValidation.Value);
                     }

@@ -3,7 +3,6 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.FormFlow.Forms;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Web.FinanceModels;
 using MvvmCross.IoC;
@@ -19,7 +18,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class RtltsEligibilityViewModel : BaseTravelEligibilityViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private string _moveType;
         private string _originLocation;
         private string _destinationLocation;

@@ -20,7 +20,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class SEEEligibilityViewModel : BaseTravelEligibilityViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private string _firstName;
         public string __firstNameErrorMessage;
         private bool _firstNameIsValid;

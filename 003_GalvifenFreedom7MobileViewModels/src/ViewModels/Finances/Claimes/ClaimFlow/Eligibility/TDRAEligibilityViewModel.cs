@@ -28,7 +28,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		#region Backing fields 
 		private bool _initializingCountryLookup;
 		private bool _updatingProvinceLookup;
-		private MoveProfile _moveProfile;
+		private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 		private bool? _showLocationOfDependant;
 		private LocationOfDependantModel _locationOfDependant;
 		private LocationOfDependantModel _originAddress;

@@ -25,7 +25,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private bool _initializingCountryLookup;
         private bool _updatingProvinceLookup;
         private List<DictionaryItem> _countryDictionary;
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private bool? _showLocationOfDependant;
         private LocationOfDependantModel _locationOfDependant;
         private LocationOfDependantModel _originAddress;

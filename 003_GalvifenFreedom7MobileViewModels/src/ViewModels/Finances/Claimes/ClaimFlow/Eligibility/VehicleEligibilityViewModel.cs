@@ -1,4 +1,3 @@
-using Galvifen.Freedom7.HttpServices.Utility;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;

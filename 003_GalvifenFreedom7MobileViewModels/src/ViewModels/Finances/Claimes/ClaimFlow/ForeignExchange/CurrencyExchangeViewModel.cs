@@ -18,12 +18,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private void CurrencyExchangeViewModel_ExpenseAdded(object sender, ExpenseDetailsModel e)
         {
-            e.ExpenseModel.DateHeader = TextSource.GetText(Language.LocalizationKeys.CLAIMS_DATEOFSERVICETITLE);
+            e.ExpenseModel.DateHeader = TextSource.GetText("CLAIMS_DATEOFSERVICETITLE");
         }
 
         protected override async Task OnLoad()
         {
-            Title = TextSource.GetText(Language.LocalizationKeys.TITLE_CURRENCY_EXCHANGE_FEE);
+            Title = TextSource.GetText("TITLE_CURRENCY_EXCHANGE_FEE");
             await base.OnLoad();
         }
         protected override Task OnRefresh()

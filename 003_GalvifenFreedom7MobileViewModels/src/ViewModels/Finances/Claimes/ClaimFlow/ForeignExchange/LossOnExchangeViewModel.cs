@@ -21,13 +21,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private void LossOnExchangeViewModel_ExpenseAdded(object sender, ExpenseDetailsModel e)
         {
             // The receipt prompt asks for a bank statement instead of an invoice.
-            e.ExpenseReceiptModel.AttachInvoiceMessage = TextSource.GetText(Language.LocalizationKeys.ATTACH_BANK_STATEMENT);
-            e.ExpenseModel.DateHeader= TextSource.GetText(Language.LocalizationKeys.CLAIMS_DATEOFSERVICETITLE);
+            e.ExpenseReceiptModel.AttachInvoiceMessage = TextSource.GetText("ATTACH_BANK_STATEMENT");
+            e.ExpenseModel.DateHeader= TextSource.GetText("CLAIMS_DATEOFSERVICETITLE");
         }
 
         protected override async Task OnLoad()
         {
-            Title = TextSource.GetText(Language.LocalizationKeys.TITLE_LOSS_ON_EXCHANGE);
+            Title = TextSource.GetText("TITLE_LOSS_ON_EXCHANGE");
             await base.OnLoad();
         }
 

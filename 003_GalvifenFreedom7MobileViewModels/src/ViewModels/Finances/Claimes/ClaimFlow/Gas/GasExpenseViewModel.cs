@@ -15,7 +15,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
         protected override async Task OnLoad()
         {
-            Title = TextSource.GetText(Language.LocalizationKeys.ClAIM_GAS_TEXT);
+            Title = TextSource.GetText("ClAIM_GAS_TEXT");
             await base.OnLoad();
         }
         protected override Task OnRefresh()

@@ -13,7 +13,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class HomeExpensesGeneralInfoHPViewModel : ClaimBaseViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         /// <summary>
         /// Resolved from the container on every access rather than held.
         /// </summary>

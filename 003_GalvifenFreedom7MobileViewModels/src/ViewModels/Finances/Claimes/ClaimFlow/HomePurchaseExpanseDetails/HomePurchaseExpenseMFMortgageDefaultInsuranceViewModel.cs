@@ -3,7 +3,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Interfaces.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;
@@ -62,9 +61,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             // Constructor values are defaults; OnLoad replaces Title with the draft's own expense
             // title.
-            Title = TextSource.GetText(LocalizationKeys.MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE);
+            Title = TextSource.GetText("MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE");
 
-            ExpenseDateTitle = TextSource.GetText(LocalizationKeys.EXPENSES_TITLE);
+            ExpenseDateTitle = TextSource.GetText("EXPENSES_TITLE");
             ExpenseInstruction = TextSource.GetText("VJUMTNXFBQYUTQDU");
         }
 

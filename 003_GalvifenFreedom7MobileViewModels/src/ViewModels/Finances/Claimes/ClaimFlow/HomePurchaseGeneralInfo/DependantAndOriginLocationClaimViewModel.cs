@@ -1,7 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.Abstractions;
-using Galvifen.Freedom7.Mobile.Services.Agents;
-using Galvifen.Freedom7.Mobile.Services.Context;
-using Galvifen.Freedom7.Mobile.Services.DTO.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;

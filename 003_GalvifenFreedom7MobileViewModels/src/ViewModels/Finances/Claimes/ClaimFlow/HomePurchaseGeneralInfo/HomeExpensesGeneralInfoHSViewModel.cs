@@ -3,7 +3,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
-using Galvifen.Freedom7.Mobile.Services.Dynamics.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Newtonsoft.Json;
@@ -137,7 +136,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         #region Members
 
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private bool _initializingCountryLookup = false;
         private bool _updatingProvinceLookup = false;
         private List<DictionaryItem> _countryDictionary;

@@ -93,7 +93,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             UploadDocumentToFolderId = HomeExpensesDraftState.DocumentFolderId ?? 0;
             UploadDocumentAsFileCategoryId = HomeExpensesDraftState.DocumentFileCategoryId;
 
-            var expenses = HomeExpensesDraftState.GetOtherExpenses();
+            var expenses = HomeExpensesDraftState.GetOtherExpenses(ExpenseType.QACOReviewOtherExpenses_PurchHome);
 
             // Rows are replaced only when the draft holds costs; with none, the rows shown stay as
             // they are.
@@ -133,7 +133,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
-                updateNextStep: true);
+                setQuantity: true);
         }
 
         protected override async Task OnNext()
@@ -163,7 +163,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
                 _pageNodeManager.NextStep,
-                updateNextStep: true);
+                setQuantity: true);
 
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
@@ -191,7 +191,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
                 _pageNodeManager.PreviousStep,
-                updateNextStep: true);
+                setQuantity: true);
 
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);

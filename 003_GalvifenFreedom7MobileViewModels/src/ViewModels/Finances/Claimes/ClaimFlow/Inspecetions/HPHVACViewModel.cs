@@ -1,16 +1,12 @@
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Resources;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HomeExpensePair;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using System.ComponentModel.DataAnnotations;
 using Galvifen.Freedom7.Mobile.Services;
-using Galvifen.Freedom7.Mobile.Services.Services.MenuPages;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HomeExpensePair;
 using MvvmCross.Plugin.Messenger;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;

@@ -4,6 +4,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Web.FinanceModels;
+using ExpenseType = Galvifen.Freedom7.Web.Finance1Models.ExpenseType;
 using System;
 using System.Threading.Tasks;
 

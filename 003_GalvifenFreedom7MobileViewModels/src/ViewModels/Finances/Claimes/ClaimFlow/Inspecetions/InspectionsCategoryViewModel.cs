@@ -64,7 +64,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         async Task GetButtons()
         {
-            var buttonsList = await DataService.GetScreenButtons(Constant.CLAIM_IDENTIFIER, "2");
+            var buttonsList = await DataService.GetSessionsAsync(AppSettings.CurrentMove.MoveId, AppSettings.CurrentClaimId);
             // If the service returns null, ButtonList becomes null, and SetCategories would then
             // throw on its first Where call.
             ButtonList = buttonsList?.ToList();

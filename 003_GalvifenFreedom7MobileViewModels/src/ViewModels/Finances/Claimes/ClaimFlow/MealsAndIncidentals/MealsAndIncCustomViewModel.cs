@@ -6,14 +6,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.Db.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Travels;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Web.Finance1Models;
 
@@ -38,7 +36,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private const string NOT_APPLICABLE_ID = "NA";
         private const string NOT_APPLICABLE_TITLE = "N/A";
 
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private bool _collapsed;
         private bool _refreshComplete;
         private bool _isAllowanceTbd;

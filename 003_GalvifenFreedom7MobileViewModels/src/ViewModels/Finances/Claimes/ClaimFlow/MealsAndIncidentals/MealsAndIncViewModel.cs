@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class MealsAndIncViewModel : ClaimBaseViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private string _travellersFormatted;
         private string _travelDatesFormatted;
         private decimal _mealAllowance;

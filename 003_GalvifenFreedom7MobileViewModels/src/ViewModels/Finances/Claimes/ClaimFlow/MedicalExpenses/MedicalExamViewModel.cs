@@ -89,7 +89,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                     MiddleName = dependent.Person.MiddleName,
                                     LastName = dependent.Person.LastName,
                                     DateOfBirth = dependent.Person.DateOfBirth.GetValueOrDefault(),
-                                    Type = (int)TravellerType.Dependent,
+                                    Type = (int)Fin1PersonDataType.Dependents,
                                     TIN = dependent.Person.TIN,
                                     Gender = dependent.Person.Gender,
                                     IsRelocating = dependent.Person.IsRelocating,
@@ -118,7 +118,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                 LastName = spouse.LastName,
                                 MiddleName = spouse.MiddleName,
                                 DateOfBirth = spouse.DateOfBirth.GetValueOrDefault(),
-                                Type = (int)TravellerType.Spouse,
+                                Type = (int)Fin1PersonDataType.Spouse,
                                 IsRelocating = spouse.IsRelocating,
                                 Gender = spouse.Gender,
                                 IsDisclosureInformation = _moveProfile.FamilyDetails.IsDisclosureInfromation,
@@ -210,7 +210,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                 FirstName = dependent.Person.FirstName,
                                 MiddleName = dependent.Person.MiddleName,
                                 LastName = dependent.Person.LastName,
-                                Type = (int)TravellerType.Dependent,
+                                Type = (int)Fin1PersonDataType.Dependents,
                                 TIN = dependent.Person.TIN,
                                 Gender = dependent.Person.Gender,
                                 IsRelocating = dependent.Person.IsRelocating,
@@ -231,7 +231,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     {
                         // The spouse row is matched by Type, because there is at most one spouse
                         // and it has no id.
-                        var spouseItem = Dependents.FirstOrDefault(x => x.Model.Type == (int)TravellerType.Spouse);
+                        var spouseItem = Dependents.FirstOrDefault(x => x.Model.Type == (int)Fin1PersonDataType.Spouse);
                         var isNewSpouse = spouseItem == null;
 
                         if (isNewSpouse)
@@ -242,7 +242,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                             FirstName = spouse.FirstName,
                             LastName = spouse.LastName,
                             MiddleName = spouse.MiddleName,
-                            Type = (int)TravellerType.Spouse,
+                            Type = (int)Fin1PersonDataType.Spouse,
                             IsRelocating = spouse.IsRelocating,
                             Gender = spouse.Gender,
                             IsDisclosureInformation = _moveProfile.FamilyDetails.IsDisclosureInfromation,

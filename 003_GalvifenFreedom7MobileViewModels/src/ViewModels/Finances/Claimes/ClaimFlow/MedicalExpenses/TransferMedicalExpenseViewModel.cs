@@ -1,19 +1,12 @@
 using Galvifen.Freedom7.Mobile.Services;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Claims;
-using Galvifen.Freedom7.Mobile.Services.DTO.Feature.Submodel;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
-using Galvifen.Freedom7.Mobile.Services.DTO.ValidationResult;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.Utils;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Landing;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Home;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -36,7 +29,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class TransferMedicalExpenseViewModel : BaseExpenseViewModel<ExpenseDetailsModel>
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         public TransferMedicalExpenseViewModel() : base()

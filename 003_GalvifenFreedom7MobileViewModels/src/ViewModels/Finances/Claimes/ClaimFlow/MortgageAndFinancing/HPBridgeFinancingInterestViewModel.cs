@@ -8,7 +8,6 @@ using MvvmCross;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.Claims;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 
@@ -26,7 +25,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// Cached move profile, fetched at most once per instance in OnRefresh and later changed
         /// and sent back by UpdateMoveProfile.
         /// </summary>
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         #endregion
 
         #region Title

@@ -7,7 +7,6 @@ using MvvmCross;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.Claims;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
@@ -143,7 +142,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             });
 
             //Defaults
-            var expenses = HomeExpensesDraftState?.GetHPLegalFeeDisbursementExpenses(ExpenseType.HP_HPLEGAL_279);
+            var expenses = HomeExpensesDraftState?.GetHPLegalFeeDisbursementExpenses(ExpenseType.hp_LDF_Legal_Disbursement_Fee);
             foreach (var item in expenses)
             {
 				var expense = item.ExpenseModel as HPLegalTaxLegalFeeDisbursementExpenseModel;

@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class HPSecondMortgageUnsoldResidenceViewModel : BaseExpenseViewModel<HPSecondMortgageUnsoldResidenceExpenseDetailsModel>
     {
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         public virtual string AmountTitle => TextSource.GetText("CLAIMS_AMOUNTTAXTITLE");
         public override string StartDateTitle => TextSource.GetText("CLAIMS_DATEOFSERVICE");
         public virtual string DestinationAddressTitle => TextSource.GetText("MOVEPROFILE_DESTADDRESS");
@@ -169,7 +169,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // saved. Its result is not checked, so the flow goes on even if the update fails.
                 await UpdateMoveProfile(this.Expenses.FirstOrDefault());
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, onDoubleTap: true);
+                await _pageNodeManager.Next(this, _parameter, navigate: true);
             }
             finally
             {

@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class HPShortTermLoanInterestViewModel : BaseExpenseViewModel<HPShortTermLoanInterestExpenseDetailsViewModel>
     {
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         public override string StartDateTitle => TextSource.GetText("CLAIMS_DATEOFSERVICE");
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // throws when it reads the null expense.
                 await UpdateMoveProfile(this.Expenses.FirstOrDefault());
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, onDoubleTap: true);
+                await _pageNodeManager.Next(this, _parameter, navigate: true);
             }
             finally
             {

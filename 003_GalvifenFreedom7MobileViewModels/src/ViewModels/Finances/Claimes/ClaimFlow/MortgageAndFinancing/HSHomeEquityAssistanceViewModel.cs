@@ -40,7 +40,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// Loaded once per view model instance. Later refreshes reuse it, so edits made to the
         /// profile meanwhile are not picked up here.
         /// </summary>
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         public override string StartDateTitle => TextSource.GetText("CLAIMS_DATEOFSERVICE");
         public virtual string AmountTitle => TextSource.GetText("PRA_ORIGINALPRICE");
         public virtual string FeeTitle => TextSource.GetText("SALE_PRICE_AT_ORIGIN");

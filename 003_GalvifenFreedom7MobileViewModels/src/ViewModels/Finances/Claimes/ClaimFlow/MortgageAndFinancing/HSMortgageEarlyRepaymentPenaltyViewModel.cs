@@ -91,7 +91,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // Fetched on every refresh, not cached. This throws if there is no current move,
             // because MoveId is read without a null check.
-            MoveProfile moveProfile = await _moveProfileService?.GetMoveProfile(AppSettings.CurrentMove.MoveId);
+            Services.DTO.MoveProfile.MoveProfile moveProfile = await _moveProfileService?.GetMoveProfile(AppSettings.CurrentMove.MoveId);
             var destinationInfo = moveProfile?.MoveDetails?.DestinationPropertyInfo;
 
             var expenses = HomeExpensesDraftState?.GetHPDateAmountAndDestinationListExpense(_expenseType);

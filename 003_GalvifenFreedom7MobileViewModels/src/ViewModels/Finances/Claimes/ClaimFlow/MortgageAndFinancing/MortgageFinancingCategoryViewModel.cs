@@ -156,9 +156,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			}
 		}
 
-		private MortgageAndFinancing CreateMortgageAndFinancingData()
+		private Web.Finance1Models.MortgageAndFinancing CreateMortgageAndFinancingData()
 		{
-			var updatedData = new MortgageAndFinancing();
+			var updatedData = new Web.Finance1Models.MortgageAndFinancing();
 			foreach (var claim in ClaimCategoryList.Buttons)
 			{
 				switch (claim.Data)

@@ -44,7 +44,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             // The step is set before the base update so the saved draft records this flow as the
             // movement grant step.
-            _parameter.DraftState.UserFlowState.step = ClaimStep.MOVEMENT_GRANT;
+            _parameter.DraftState.UserFlowState.step = ClaimStep.MVG_MVG_2;
 
             return base.UpdateDraft();
         }

@@ -1,7 +1,6 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.TravelDraft;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmValidation;
 using Newtonsoft.Json;

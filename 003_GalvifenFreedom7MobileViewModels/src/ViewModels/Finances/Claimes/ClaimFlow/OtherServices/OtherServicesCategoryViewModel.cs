@@ -194,9 +194,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// <summary>
         /// Builds the sale-side flags for cleaning at origin and appraisal.
         /// </summary>
-        private OtherServices CreateOtherHsServicesData()
+        private Web.Finance1Models.OtherServices CreateOtherHsServicesData()
         {
-            var otherServices = new OtherServices();
+            var otherServices = new Web.Finance1Models.OtherServices();
             foreach (var button in ClaimCategoryList.Buttons)
             {
                 switch (button.Data)

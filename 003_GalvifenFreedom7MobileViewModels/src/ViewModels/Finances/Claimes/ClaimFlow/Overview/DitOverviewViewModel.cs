@@ -1,5 +1,4 @@
 using Galvifen.Freedom7.Mobile.Services;
-using Galvifen.Freedom7.Mobile.Services.DTO.Claims;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview
 {

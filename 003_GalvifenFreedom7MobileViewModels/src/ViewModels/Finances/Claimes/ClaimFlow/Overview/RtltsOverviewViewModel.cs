@@ -26,7 +26,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class RtltsOverviewViewModel : OverviewViewModel
     {
         #region Properties
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         /// <summary>
         /// Transport modes are left out on purpose, so the claim can continue with no on-site

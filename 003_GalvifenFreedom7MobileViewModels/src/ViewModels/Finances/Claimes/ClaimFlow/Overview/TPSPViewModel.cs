@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using System.Collections.Specialized;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.Services.DTO.DocumentRepository;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Documents;
 

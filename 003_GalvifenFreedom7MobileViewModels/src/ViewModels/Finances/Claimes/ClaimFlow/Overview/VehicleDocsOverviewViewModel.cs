@@ -20,7 +20,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class VehicleDocsOverviewViewModel : OverviewViewModel
     {
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         /// <summary>
         /// Resolved from the IoC container on every access rather than held, so each read goes

@@ -23,7 +23,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private OverviewDataModel overviewDataModel;
 
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         public RadioGroup<int> ProgressStepList
         {

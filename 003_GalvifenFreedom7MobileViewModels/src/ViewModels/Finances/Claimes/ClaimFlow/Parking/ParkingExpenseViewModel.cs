@@ -37,7 +37,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, mustBeFilled: true);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, setQuantity: true);
         }
 
 
@@ -52,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.NextStep, mustBeFilled: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.NextStep, setQuantity: true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
             }
@@ -70,7 +70,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.PreviousStep, mustBeFilled: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.PreviousStep, setQuantity: true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

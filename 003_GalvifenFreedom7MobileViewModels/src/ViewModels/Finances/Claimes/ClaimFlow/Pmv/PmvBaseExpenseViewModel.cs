@@ -8,7 +8,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 
@@ -17,7 +16,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class PmvBaseExpenseViewModel : BaseExpenseViewModel<PmvExpenseDetailsModel>
     {
         protected IMoveProfileService _moveProfileService => MvvmCross.Mvx.IoCProvider.Resolve<IMoveProfileService>();
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         protected VehicleInfo _firstVehicleFromMoveProfile;
         string _moveProfileTitle;
         string _provincesErrorMessage;

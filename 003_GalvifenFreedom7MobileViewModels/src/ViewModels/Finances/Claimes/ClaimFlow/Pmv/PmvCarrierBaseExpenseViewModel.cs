@@ -2,7 +2,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ExpenseTypes;
 using MvvmCross;
 using MvvmValidation;
 using System.Threading.Tasks;
@@ -23,7 +22,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     {
         protected IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
 
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         protected VehicleInfo _firstVehicleFromMoveProfile;
 
         private string _moveProfileTitle;
@@ -92,8 +91,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             _moveProfile = await _moveProfileService.GetMoveProfile(AppSettings.CurrentMove.MoveId);
             _firstVehicleFromMoveProfile = _moveProfile?.Miscellaneous?.Vehicles?.FirstOrDefault();
 
-            var stateAndProvinceItems = await _dictionaryService.Get(DictionaryItemType.provinces.ToString(), "CAN");
-            var vehicleTypeItems = await _dictionaryService.Get(DictionaryItemType.vehicletypes.ToString());
+            var stateAndProvinceItems = await _dictionaryService.Get("provinces", "CAN");
+            var vehicleTypeItems = await _dictionaryService.Get("vehicletypes");
 
             // The second argument is true only when the profile has no vehicle yet, so an existing
             // vehicle loads its saved values while a new one starts from the list's own initial

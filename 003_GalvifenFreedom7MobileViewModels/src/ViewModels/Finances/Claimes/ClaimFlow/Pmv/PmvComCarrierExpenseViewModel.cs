@@ -1,6 +1,4 @@
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails.ExpenseTypes.ExpenseType918;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ExpenseTypes;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

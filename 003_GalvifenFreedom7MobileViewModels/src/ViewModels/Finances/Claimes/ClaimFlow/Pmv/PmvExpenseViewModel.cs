@@ -15,7 +15,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class PmvExpenseViewModel : BaseExpenseViewModel<PmvToDestExpenseDetailsModel>
     {
-        protected MoveProfile _moveProfile = null;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile = null;
         /// <summary>
         /// Only the first vehicle in the move profile is read or written; any further vehicles are
         /// left untouched.
@@ -137,7 +137,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 TypeOfVehicles.SelectId(_firstVehicleFromMoveProfile.VehicleTypeId);
 
                 //Ensure to show  empty on field if value not supported by API UC2-9816,8713
-                if (Provinces.Items.Exists(x => _firstVehicleFromMoveProfile.ProvinceOfRegistrationId.Equals(x.Id)))
+                if (Provinces.Selectables.Any(x => _firstVehicleFromMoveProfile.ProvinceOfRegistrationId.Equals(x.Id)))
                     Provinces.SelectId(_firstVehicleFromMoveProfile.ProvinceOfRegistrationId);
                 else
                     Provinces.SelectId(null);

@@ -45,6 +45,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             e.ExpenseModel.StartDateChanged += Date_StartDateChanged;
         }
 
+        /// <summary>
+        /// The dates decide whether the zero-distance notice shows, so the row's instructions are
+        /// worked out again.
+        /// </summary>
+        private void Date_StartDateChanged(object sender, EventArgs e)
+        {
+            var expense = Expenses.FirstOrDefault(x => x.ExpenseModel == sender);
+            if (expense != null)
+            {
+                expense.RequiresAirfareQuote = expense.RequiresAirfareQuote;
+            }
+        }
+
         protected override async Task OnRefresh()
         {
             // While refresh is blocked, only the base refresh runs, so the draft does not

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Web.FinanceModels.FlightTypes;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
@@ -120,7 +119,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (_blockRefresh)
                 return base.OnRefresh();
 
-            var expenses = _parameter?.DraftState?.GetExpenses(Web.FinanceModels.ExpenseType.PrivateLodging);
+            var expenses = _parameter?.DraftState?.GetExpenses(Web.Finance1Models.ExpenseType.PrivateLodging);
             // When the draft has no lodging entries the cards already on screen are kept,
             // including the first one added in OnLoad.
             if (expenses != null && expenses.Any())
@@ -199,7 +198,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             // Unlike the recreational-vehicle step, this write also sets the next step.
-            _parameter.DraftState.UpdateExpenses(expenses, Web.FinanceModels.ExpenseType.PrivateLodging, _pageNodeManager.NextStep, true);
+            _parameter.DraftState.UpdateExpenses(expenses, Web.Finance1Models.ExpenseType.PrivateLodging, _pageNodeManager.NextStep, true);
         }
 
         protected override async Task OnNext()
@@ -229,7 +228,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     expenses.Add(exp);
                 }
 
-                _parameter.DraftState.UpdateExpenses(expenses, Web.FinanceModels.ExpenseType.PrivateLodging, _pageNodeManager.NextStep, true);
+                _parameter.DraftState.UpdateExpenses(expenses, Web.Finance1Models.ExpenseType.PrivateLodging, _pageNodeManager.NextStep, true);
 
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
@@ -262,7 +261,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(expenses, Web.FinanceModels.ExpenseType.PrivateLodging, _pageNodeManager.PreviousStep, true);
+                _parameter.DraftState.UpdateExpenses(expenses, Web.Finance1Models.ExpenseType.PrivateLodging, _pageNodeManager.PreviousStep, true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

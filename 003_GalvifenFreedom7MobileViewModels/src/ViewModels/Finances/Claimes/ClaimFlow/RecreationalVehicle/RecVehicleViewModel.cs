@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Web.FinanceModels.FlightTypes;
 using MvvmCross.Commands;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RecreationalVehicle
@@ -43,7 +42,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (_blockRefresh)
                 return base.OnRefresh();
 
-            var expenses = _parameter?.DraftState?.GetDateRangeExpenses(Web.FinanceModels.ExpenseType.RecreationalVehicle);
+            var expenses = _parameter?.DraftState?.GetDateRangeExpenses(Web.Finance1Models.ExpenseType.RecreationalVehicle);
             RefreshExpenses(expenses);
 
             // The loop dereferences expenses, so a missing parameter or draft state makes it null
@@ -63,7 +62,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         protected override async Task UpdateDraft()
         {
             // Writes the entries with no step passed, so only the expense list is stored.
-            _parameter.DraftState.UpdateExpenses(this.Expenses, Web.FinanceModels.ExpenseType.RecreationalVehicle, null, true);
+            _parameter.DraftState.UpdateExpenses(this.Expenses, Web.Finance1Models.ExpenseType.RecreationalVehicle, null, true);
         }
 
         protected override async Task OnNext()
@@ -79,7 +78,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsValid = true;
                 // Entries are written before SaveDraft so the saved draft holds them together with
                 // the next step.
-                _parameter.DraftState.UpdateExpenses(this.Expenses, Web.FinanceModels.ExpenseType.RecreationalVehicle, _pageNodeManager.NextStep, true);
+                _parameter.DraftState.UpdateExpenses(this.Expenses, Web.Finance1Models.ExpenseType.RecreationalVehicle, _pageNodeManager.NextStep, true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
             }
@@ -98,7 +97,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(this.Expenses, Web.FinanceModels.ExpenseType.RecreationalVehicle, _pageNodeManager.PreviousStep, true);
+                _parameter.DraftState.UpdateExpenses(this.Expenses, Web.Finance1Models.ExpenseType.RecreationalVehicle, _pageNodeManager.PreviousStep, true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

@@ -2,10 +2,8 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Resources;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ListItems;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmCross.Commands;
 using System;
@@ -488,7 +486,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
 
         /// <summary>
-        /// Fills the fields from the draft and from the move profile in fye. The yes/no answers and
+        /// Fills the fields from the draft and from _moveProfile. The yes/no answers and
         /// percentages fall back to No and 0 when the profile is missing.
         /// </summary>
         protected override EligibilityModel RefreshEligibilityFromDraft()
@@ -498,8 +496,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             Confirmed = eligibility.ImmediateOccuppied;
             DateOfAppraisal.Date = eligibility.AppraisalDate;
             DateWaiverSigned.Date = eligibility.WaiverSignDate;
-            AppraisedValue.Amount = fye?.MoveDetails?.HomeOwnerInfo?.AppraisedValue ?? 0;
-            if (fye?.MoveDetails?.HomeOwnerInfo?.IsPropertyCoOwned ?? false)
+            AppraisedValue.Amount = _moveProfile?.MoveDetails?.HomeOwnerInfo?.AppraisedValue ?? 0;
+            if (_moveProfile?.MoveDetails?.HomeOwnerInfo?.IsPropertyCoOwned ?? false)
             {
                 CoownedWithSomeoneElse.YesSelectedCommand.Execute();
             }
@@ -507,7 +505,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 CoownedWithSomeoneElse.NoSelectedCommand.Execute();
             }
-            if (fye?.MoveDetails?.HomeOwnerInfo?.IncomeProducing ?? false)
+            if (_moveProfile?.MoveDetails?.HomeOwnerInfo?.IncomeProducing ?? false)
             {
                 IsIncomeProducing.YesSelectedCommand.Execute();
             }
@@ -517,8 +515,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             // A missing percentage becomes "0", not an empty string. That value passes the
             // required-field rules when Yes is selected.
-            PercentageOfResidenceOwned.StringPercentage = (fye?.MoveDetails?.HomeOwnerInfo?.OwnedPercent ?? 0).ToString();
-            OccupiedPercentageOfResidence.StringPercentage = (fye?.MoveDetails?.HomeOwnerInfo?.OccupiedAsPrincipalResidencePercent ?? 0).ToString();
+            PercentageOfResidenceOwned.StringPercentage = (_moveProfile?.MoveDetails?.HomeOwnerInfo?.OwnedPercent ?? 0).ToString();
+            OccupiedPercentageOfResidence.StringPercentage = (_moveProfile?.MoveDetails?.HomeOwnerInfo?.OccupiedAsPrincipalResidencePercent ?? 0).ToString();
 
             _originAddressDetails = eligibility.OriginAddressDetails;
 
@@ -585,7 +583,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             
 
-            // The draft and the move profile in fye are both updated, so that a later
+            // The draft and the move profile in _moveProfile are both updated, so that a later
             // RefreshEligibilityFromDraft reads back the same answers.
             REIDraftState.UpdateEligibility(eligibility);
             SetMoveProfile();
@@ -785,13 +783,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         private void SetMoveProfile()
         {
-            if (fye?.MoveDetails?.HomeOwnerInfo != null)
+            if (_moveProfile?.MoveDetails?.HomeOwnerInfo != null)
             {
-                fye.MoveDetails.HomeOwnerInfo.AppraisedValue = AppraisedValue.Amount;
-                fye.MoveDetails.HomeOwnerInfo.OwnedPercent = PercentageOfResidenceOwned.Percentage;
-                fye.MoveDetails.HomeOwnerInfo.OccupiedAsPrincipalResidencePercent = OccupiedPercentageOfResidence.Percentage;
-                fye.MoveDetails.HomeOwnerInfo.IsPropertyCoOwned = CoownedWithSomeoneElse.IsYesSelected;
-                fye.MoveDetails.HomeOwnerInfo.IncomeProducing = IsIncomeProducing.IsYesSelected;
+                _moveProfile.MoveDetails.HomeOwnerInfo.AppraisedValue = AppraisedValue.Amount;
+                _moveProfile.MoveDetails.HomeOwnerInfo.OwnedPercent = PercentageOfResidenceOwned.Percentage;
+                _moveProfile.MoveDetails.HomeOwnerInfo.OccupiedAsPrincipalResidencePercent = OccupiedPercentageOfResidence.Percentage;
+                _moveProfile.MoveDetails.HomeOwnerInfo.IsPropertyCoOwned = CoownedWithSomeoneElse.IsYesSelected;
+                _moveProfile.MoveDetails.HomeOwnerInfo.IncomeProducing = IsIncomeProducing.IsYesSelected;
             }
         }
     }

@@ -1,10 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Galvifen.Freedom7.Mobile.ViewModels.Interfaces;
-using Galvifen.Freedom7.Mobile.ViewModels.Interfaces.Draft;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.BaseModels;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.BeforeClaim;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using MvvmCross.Commands;
 using Galvifen.Freedom7.Web.Finance1Models;

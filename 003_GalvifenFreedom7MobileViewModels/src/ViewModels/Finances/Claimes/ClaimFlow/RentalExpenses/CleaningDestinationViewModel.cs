@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using Galvifen.Freedom7.Mobile.Services.ApiServices.Converters;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Documents.Model;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;
 

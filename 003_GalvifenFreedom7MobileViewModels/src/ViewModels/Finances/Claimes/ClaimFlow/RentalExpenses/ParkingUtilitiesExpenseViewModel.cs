@@ -42,7 +42,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private string _postalcodeError;
         private string _countryError;
         private string _provinceError;
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         public ExpenseAddress Address
         {

@@ -1,7 +1,6 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.Settings.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses;

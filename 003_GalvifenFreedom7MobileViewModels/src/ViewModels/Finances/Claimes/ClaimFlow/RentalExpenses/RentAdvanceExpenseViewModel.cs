@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class RentAdvanceExpenseViewModel : BaseExpenseViewModel<REExpenseModel>
     {
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
         public RentAdvanceExpenseViewModel()
         {

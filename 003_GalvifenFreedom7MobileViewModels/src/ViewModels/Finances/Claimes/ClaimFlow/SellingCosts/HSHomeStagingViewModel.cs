@@ -1,9 +1,6 @@
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Messages;
-using Galvifen.Freedom7.Mobile.Services.Repositories.Implementations;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.RecentTransactionsModels;
-using Galvifen.Freedom7.Mobile.ViewModels.PageNodes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using MvvmCross.Localization;
@@ -14,7 +11,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
-using static Galvifen.Freedom7.Web.Finance1Models;
+using Galvifen.Freedom7.Web.Finance1Models;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.SellingCosts
 {

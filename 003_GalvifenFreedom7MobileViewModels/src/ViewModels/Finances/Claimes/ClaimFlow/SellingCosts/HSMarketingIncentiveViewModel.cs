@@ -4,7 +4,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Web.Finance1Models;
-using Galvifen.Freedom7.Mobile.ExtensionMethods;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using System.Linq;
@@ -21,7 +20,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     /// </summary>
     public class HSMarketingIncentiveViewModel : BaseExpenseViewModel<HPMarketingIncentiveExpenseDetailsModel>
     {
-        protected MoveProfile _moveProfile;
+        protected Services.DTO.MoveProfile.MoveProfile _moveProfile;
         /// <summary>
         /// Resolved from the IoC container on every access rather than stored in a field.
         /// </summary>

@@ -2,11 +2,9 @@ using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO;
-using Galvifen.Freedom7.Mobile.Services.DTO.Document;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.Claims;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HS;
@@ -119,9 +117,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
         }
 
-        private SellingCosts CreateSellingCostsData()
+        private Web.Finance1Models.SellingCosts CreateSellingCostsData()
         {
-            var claimCategoryData = new SellingCosts();
+            var claimCategoryData = new Web.Finance1Models.SellingCosts();
            
             foreach (var category in ClaimCategoryList.Buttons)
             {

@@ -1,6 +1,4 @@
-using Galvifen.Freedom7.Mobile.Services.Repositories.Implementations;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.PageNodes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using MvvmCross.Localization;
 using MvvmCross.Navigation;
@@ -9,7 +7,7 @@ using System;
 using System.ComponentModel.Design;
 using System.Threading.Tasks;
 
-using static Galvifen.Freedom7.Web.Finance1Models;
+using Galvifen.Freedom7.Web.Finance1Models;
 
 
 

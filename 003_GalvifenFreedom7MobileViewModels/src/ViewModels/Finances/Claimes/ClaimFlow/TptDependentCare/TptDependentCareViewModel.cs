@@ -43,7 +43,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         protected override async Task UpdateDraft()
         {
             // Saves the rows with no step, so the resume point does not move.
-            _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TptDependentCareExpense);
+            _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TravelToDepCareProvider);
         }
 
         protected override async Task OnNext()
@@ -60,7 +60,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // The next step is stored with the rows so the saved draft resumes after this
                 // page.
-                _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TptDependentCareExpense, _pageNodeManager.NextStep);
+                _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TravelToDepCareProvider, _pageNodeManager.NextStep);
 
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
@@ -79,7 +79,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 IsBusy = true;
 
-                _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TptDependentCareExpense, _pageNodeManager.PreviousStep);
+                _parameter.DraftState.UpdateTptDepCareExpenses(this.Expenses, ExpenseType.TravelToDepCareProvider, _pageNodeManager.PreviousStep);
                 await SaveDraft();
 
                 await _pageNodeManager.Back(this, _parameter);

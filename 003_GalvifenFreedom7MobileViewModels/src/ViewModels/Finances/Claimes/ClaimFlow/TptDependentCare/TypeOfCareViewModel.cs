@@ -45,10 +45,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // Any saved value other than the two handled here leaves no pill selected.
             switch (typeOfCare)
             {
-                case DependantCareType.Commercial:
+                case DependantCareType.co:
                     Items.Buttons.First(x => x.Data == DependentCareType.Commercial).ClickCommand.Execute();
                     break;
-                case DependantCareType.NonCommercial:
+                case DependantCareType.pr:
                     Items.Buttons.First(x => x.Data == DependentCareType.Private).ClickCommand.Execute();
                     break;
             }
@@ -58,9 +58,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            // Everything that is not Commercial is stored as NonCommercial, including the case
+            // Everything that is not Commercial is stored as private (pr), including the case
             // where nothing is selected.
-            var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.Commercial : DependantCareType.NonCommercial;
+            var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.co : DependantCareType.pr;
             _parameter.DraftState.UpdateTypeOfCare(commercial, null);
         }
 
@@ -106,12 +106,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     _pageNodeManager.AddPagesInCurrentPage(nextSteps);
                 }
 
-                var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.Commercial : DependantCareType.NonCommercial;
+                var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.co : DependantCareType.pr;
                 _parameter.DraftState.UpdateTypeOfCare(commercial, _pageNodeManager.NextStep);
 
 
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, enableDraft: true);
+                await _pageNodeManager.Next(this, _parameter, navigate: true);
             }
             finally
             {
@@ -128,7 +128,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 IsBusy = true;
 
-                var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.Commercial : DependantCareType.NonCommercial;
+                var commercial = SelectedItem == DependentCareType.Commercial ? DependantCareType.co : DependantCareType.pr;
                 _parameter.DraftState.UpdateTypeOfCare(commercial, _pageNodeManager.PreviousStep);
 
                 await SaveDraft();

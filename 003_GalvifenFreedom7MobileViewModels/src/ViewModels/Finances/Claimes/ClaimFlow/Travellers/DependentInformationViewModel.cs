@@ -293,7 +293,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // The whole profile is sent, not just this dependant, so the cleanup below runs
                 // first.
-                MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
+                Services.DTO.MoveProfile.MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
                 BeforeSave(dtoToSave);
                 await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, dtoToSave));
             }
@@ -310,7 +310,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// renter or homeowner info is kept, a sold property is kept only when one was sold within
         /// 12 months, and a single member has no spouse.
         /// </summary>
-        void BeforeSave(MoveProfile dto)
+        void BeforeSave(Services.DTO.MoveProfile.MoveProfile dto)
         {
             var move = dto.MoveDetails;
 

@@ -88,7 +88,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 dtoBasicInfo.TIN = dtoDetail.TIN;
                 dtoBasicInfo.Gender = dtoDetail.Gender;
 
-                MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
+                Services.DTO.MoveProfile.MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
                 BeforeSave(dtoToSave);
                 await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, dtoToSave));
             }
@@ -104,7 +104,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// Same cleanup as the dependant screen, without recomputing HasDependents, because the
         /// dependant list is not changed here.
         /// </summary>
-        void BeforeSave(MoveProfile dto)
+        void BeforeSave(Services.DTO.MoveProfile.MoveProfile dto)
         {
             var move = dto.MoveDetails;
 

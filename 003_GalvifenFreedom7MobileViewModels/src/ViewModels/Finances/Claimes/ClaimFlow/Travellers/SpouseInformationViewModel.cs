@@ -242,7 +242,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// <summary>
         /// Trims the profile before upload so only the branch that matches the move is sent.
         /// </summary>
-        void BeforeSave(MoveProfile dto)
+        void BeforeSave(Services.DTO.MoveProfile.MoveProfile dto)
         {
             var md = dto.MoveDetails;
             // Only one housing branch is kept: renters lose HomeOwnerInfo, owners lose RenterInfo.

@@ -26,7 +26,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         public IMvxAsyncCommand AddCommand { get; private set; }
         private IEnumerable<DictionaryItemStringModel> _relations;
-        private MoveProfile _moveProfile;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         public IDictionaryService DictionaryService => Mvx.IoCProvider.Resolve<IDictionaryService>();
 
         public MvxObservableCollection<DependentViewModel> Dependents { get; private set; } = new MvxObservableCollection<DependentViewModel>();

@@ -1,8 +1,6 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;
 using System.Threading.Tasks;
-using Galvifen.Freedom7.Mobile.Services.Business.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.Services.Professional;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping
@@ -64,7 +62,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, showTrailer: false);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, setQuantity: false);
         }
 
         protected override async Task OnNext()
@@ -78,7 +76,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // The next step is stored in the draft before it is saved, so a resumed claim
                 // opens on the following screen.
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.NextStep, showTrailer: false);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.NextStep, setQuantity: false);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter);
             }
@@ -92,7 +90,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.PreviousStep, showTrailer: false);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.PreviousStep, setQuantity: false);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

@@ -1,8 +1,6 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;
 using System.Threading.Tasks;
-using Galvifen.Freedom7.Mobile.Services.Business.Models;
-using Galvifen.Freedom7.Mobile.ViewModels.Services.Professional;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping
@@ -69,7 +67,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, showTrailer: true);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, setQuantity: true);
         }
 
         protected override async Task OnNext()
@@ -83,7 +81,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // The draft records the next step before saving, so a resumed claim reopens on the
                 // next screen.
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.NextStep, showTrailer: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.NextStep, setQuantity: true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter);
             }
@@ -97,7 +95,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.PreviousStep, showTrailer: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.PreviousStep, setQuantity: true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

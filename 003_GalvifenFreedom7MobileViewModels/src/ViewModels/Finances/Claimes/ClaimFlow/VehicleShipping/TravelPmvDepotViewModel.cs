@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.Builder.StateManager;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Web.Finance1Models;

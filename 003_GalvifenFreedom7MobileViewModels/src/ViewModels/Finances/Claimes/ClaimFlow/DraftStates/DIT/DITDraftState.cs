@@ -52,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// The result is "C" followed by the numeric value of
         /// ExpenseCategory.DestinationInspection.
         /// </summary>
-        public override string UploadSyncSelectClaimCategoryId => "C" + (int)ExpenseCategory.DestinationInspection;
+        public override string UploadSyncSelectClaimCategoryId => "C" + 11;
         public override int UploadSyncSelectFolderId => 4;
         /// <summary>
         /// Uploads in this flow go to the document repository. Only that repository is shown, not
@@ -128,13 +128,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public DITDraftState(int moveId) : base(moveId)
         {
-            ClaimDraft.UserFlowId = (int)ClaimUserFlow.DestinationInspection;
-            ClaimDraft.ClaimCategory = (int)ClaimUserFlow.DestinationInspection;
+            ClaimDraft.UserFlowId = 11;
+            ClaimDraft.ClaimCategory = 11;
             // Starting at DitEligibility skips the ClaimType and ClaimCategory screens that come
             // first in OrderedStepsLookup.
             UserFlowState.step = ClaimStep.DitEligibility;
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.ExpenseClaim;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.DitDest;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.DIT;
             // The move type for this flow is fixed to this value for every draft built here.
             UserFlowState.details.moveType = "POSTIN";
             UserFlowState.name = "Destination Inspection Trip";

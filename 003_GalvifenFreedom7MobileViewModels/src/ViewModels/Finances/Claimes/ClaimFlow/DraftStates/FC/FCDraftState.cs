@@ -50,8 +50,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.Type),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.Category),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
             new KeyValuePair<Type, ClaimStep>(typeof(FCEligibilityViewModel), ClaimStep.FE),
             new KeyValuePair<Type, ClaimStep>(typeof(FCOverviewViewModel), ClaimStep.FCOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(PassportPhotoViewModel), ClaimStep.PassportPhoto),
@@ -106,8 +106,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ClaimDraft.UserFlowId = 2;
             ClaimDraft.ClaimCategory = 2;
             UserFlowState.step = ClaimStep.FE;
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.InTravel;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.Foreign;
+            UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.FC;
             UserFlowState.name = "Foregin Costs";
         }
 

@@ -1,22 +1,16 @@
-using Galvifen.Freedom7.Mobile.Services.Managers.Finances.ClaimDrafts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierTravel;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommDepCare;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging.Dependent;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Gas;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.HHT.TravelDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Lodging;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MealsAndIncidentals;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MealsAndIncidentals.Meals;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherConsiderations;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherExpense;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherTransportation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Parking;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Personnal;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PhoneFaxInternet;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Pmv;
@@ -72,13 +66,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override bool RequiresPmvToDestAirfareQuote { get { return true; } }
 
-        public override Web.FinanceModels.Enumerations.ClaimStep StartingPageForProgressBar
+        public override Web.Finance1Models.ClaimStep StartingPageForProgressBar
         {
             get
             {
                 // The progress bar starts counting at the overview, so the eligibility,
                 // other-considerations and traveller pages come before its first step.
-                return Web.FinanceModels.Enumerations.ClaimStep.HHT_Overview;
+                return Web.Finance1Models.ClaimStep.HHT_Overview;
             }
         }
 
@@ -138,8 +132,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
         }
 
-        private List<KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>> _steps;
-        public override List<KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>> OrderedStepsLookup
+        private List<KeyValuePair<Type, Web.Finance1Models.ClaimStep>> _steps;
+        public override List<KeyValuePair<Type, Web.Finance1Models.ClaimStep>> OrderedStepsLookup
         {
             get
             {
@@ -151,67 +145,67 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // Each view model type should appear once, because a lookup by type would only
                     // find the first matching entry.
                     _steps =
-                    new List<KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>> {
+                    new List<KeyValuePair<Type, Web.Finance1Models.ClaimStep>> {
                     // Entry Point
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(ClaimTypeViewModel),        Web.FinanceModels.Enumerations.ClaimStep.SelectClaimType),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimTypeViewModel),        Web.Finance1Models.ClaimStep.ClaimType),
 
                     // Common Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(ClaimCategoryViewModel),    Web.FinanceModels.Enumerations.ClaimStep.SelectClaimForm),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimCategoryViewModel),    Web.Finance1Models.ClaimStep.ClaimCategory),
 
                     // Travel Claim Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(EligibilityViewModel),    Web.FinanceModels.Enumerations.ClaimStep.HHT_Eligibility),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(OtherConsViewModel),      Web.FinanceModels.Enumerations.ClaimStep.HHT_OtherConsiderations),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TravellersViewModel),       Web.FinanceModels.Enumerations.ClaimStep.HHT_Travelers),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(HhtOverviewViewModel),  Web.FinanceModels.Enumerations.ClaimStep.HHT_Overview),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(EligibilityViewModel),    Web.Finance1Models.ClaimStep.HHT_Eligibility),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(OtherConsViewModel),      Web.Finance1Models.ClaimStep.HHT_OtherConsiderations),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TravellersViewModel),       Web.Finance1Models.ClaimStep.HHT_Travelers),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(HhtOverviewViewModel),  Web.Finance1Models.ClaimStep.HHT_Overview),
 
                     // Carrier Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CarrierTypeViewModel),      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_SelectCarrierType),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CarrierTravelViewModel),    Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_SelectCarrierTravel),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CarrierTypeViewModel),      Web.Finance1Models.ClaimStep.HHT_TravelCredit_SelectCarrierType),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CarrierTravelViewModel),    Web.Finance1Models.ClaimStep.HHT_TravelCredit_SelectCarrierTravel),
 
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PmvToDestExpenseViewModel),                Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehicle),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(RentalCarToDestExpenseViewModel),          Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_RentalCar),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PmvpComCarrierExpenseViewModel),           Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehiclePassendger),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PmvComCarrierExpenseViewModel),            Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehicleComCarrier),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PublicTransportationComCarrierViewModel),   Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_PublicTransportation),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TaxiServiceComCarrierViewModel),            Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_TaxiService),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(OtherTranComCarrierViewModel),              Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ToDest_OtherTransportation),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PmvToDestExpenseViewModel),                Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehicle),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(RentalCarToDestExpenseViewModel),          Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_RentalCar),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PmvpComCarrierExpenseViewModel),           Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehiclePassendger),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PmvComCarrierExpenseViewModel),            Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_PersonallyOwnedVehicleComCarrier),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PublicTransportationComCarrierViewModel),   Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_PublicTransportation),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TaxiServiceComCarrierViewModel),            Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_TaxiService),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(OtherTranComCarrierViewModel),              Web.Finance1Models.ClaimStep.HHT_TravelCredit_ToDest_OtherTransportation),
 
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(RentalCarOnSiteExpenseViewModel),               Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_RentalCar),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PublicTransportationOnSiteViewModel),           Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_PublicTransportation),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TaxiServiceOnSiteViewModel),                    Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_TaxiService),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(OtherTranOnSiteViewModel),                      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_OtherTransportation),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PmvpOnSiteExpenseViewModel),                    Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_PersonallyOwnedVehiclePassendger),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PmvOnSiteExpenseViewModel),                     Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OnSite_PersonallyOwnedVehicle),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(RentalCarOnSiteExpenseViewModel),               Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_RentalCar),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PublicTransportationOnSiteViewModel),           Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_PublicTransportation),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TaxiServiceOnSiteViewModel),                    Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_TaxiService),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(OtherTranOnSiteViewModel),                      Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_OtherTransportation),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PmvpOnSiteExpenseViewModel),                    Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_PersonallyOwnedVehiclePassendger),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PmvOnSiteExpenseViewModel),                     Web.Finance1Models.ClaimStep.HHT_TravelCredit_OnSite_PersonallyOwnedVehicle),
 
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(AdditionalFeesViewModel),                  Web.FinanceModels.Enumerations.ClaimStep.HHT_AdditionalFees), // Additional (airline / ship / train) fees.
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(ParkingExpenseViewModel),                   Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Parking),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TollsExpenseViewModel),                     Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Tolls),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(GasExpenseViewModel),                       Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Gasoline),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(AdditionalFeesViewModel),                  Web.Finance1Models.ClaimStep.HHT_AdditionalFees), // Additional (airline / ship / train) fees.
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ParkingExpenseViewModel),                   Web.Finance1Models.ClaimStep.HHT_TravelCredit_Parking),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TollsExpenseViewModel),                     Web.Finance1Models.ClaimStep.HHT_TravelCredit_Tolls),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(GasExpenseViewModel),                       Web.Finance1Models.ClaimStep.HHT_TravelCredit_Gasoline),
                     // Commuted Lodging Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CommLodgingAskViewModel),                   Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_CommuteLodging_Ask),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CommLodgingExpenseViewModel),               Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_CommuteLodging_ExpenseEntry),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(RecVehicleViewModel),                       Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_CommuteLodging_RecreationalVehicle),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PrivateLodgingViewModel),                   Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_CommuteLodging_PrivateHome),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CommLodgingAskViewModel),                   Web.Finance1Models.ClaimStep.HHT_TravelCredit_CommuteLodging_Ask),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CommLodgingExpenseViewModel),               Web.Finance1Models.ClaimStep.HHT_TravelCredit_CommuteLodging_ExpenseEntry),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(RecVehicleViewModel),                       Web.Finance1Models.ClaimStep.HHT_TravelCredit_CommuteLodging_RecreationalVehicle),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PrivateLodgingViewModel),                   Web.Finance1Models.ClaimStep.HHT_TravelCredit_CommuteLodging_PrivateHome),
                     // Lodging Claim Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CommLodgingDepExpenseViewModel),              Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Lodging_ExpenseEntry),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CommLodgingDepExpenseViewModel),              Web.Finance1Models.ClaimStep.HHT_TravelCredit_Lodging_ExpenseEntry),
                     // Meals Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(MealsAndIncViewModel),                      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Meals_Entry),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(MealsAndIncCustomViewModel),                Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_Meals_Modify),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(MealsAndIncViewModel),                      Web.Finance1Models.ClaimStep.HHT_TravelCredit_Meals_Entry),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(MealsAndIncCustomViewModel),                Web.Finance1Models.ClaimStep.HHT_TravelCredit_Meals_Modify),
                     // Change Fee Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(ChangeFeeExpenseViewModel),                 Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_ChangeFee_Entry),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TypeOfCareViewModel),                       Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_DependentCareType),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(CommDepCareViewModel),                      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_DependentCare_CommercialEstablishment),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PrivateDependentCareViewModel),             Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_DependentCare_IndividualProvider),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ChangeFeeExpenseViewModel),                 Web.Finance1Models.ClaimStep.HHT_TravelCredit_ChangeFee_Entry),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TypeOfCareViewModel),                       Web.Finance1Models.ClaimStep.HHT_TravelCredit_DependentCareType),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(CommDepCareViewModel),                      Web.Finance1Models.ClaimStep.HHT_TravelCredit_DependentCare_CommercialEstablishment),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PrivateDependentCareViewModel),             Web.Finance1Models.ClaimStep.HHT_TravelCredit_DependentCare_IndividualProvider),
                     // TPT Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TptArrangeViewModel),                       Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_DependentCare_TptArranged),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(TptDependentCareViewModel),                Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_DependentCare_TptPayment),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TptArrangeViewModel),                       Web.Finance1Models.ClaimStep.HHT_TravelCredit_DependentCare_TptArranged),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(TptDependentCareViewModel),                Web.Finance1Models.ClaimStep.HHT_TravelCredit_DependentCare_TptPayment),
                     // Pet Boarding Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PetBoardingViewModel),                      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_PetKennel),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PetBoardingViewModel),                      Web.Finance1Models.ClaimStep.HHT_TravelCredit_PetKennel),
                     // Phone, Fax, or Internet
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(PhoneFaxIntViewModel),                      Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_PhoneFaxInternet),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(PhoneFaxIntViewModel),                      Web.Finance1Models.ClaimStep.HHT_TravelCredit_PhoneFaxInternet),
                     // Misc Expense Pages
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(OtherExpenseViewModel),                     Web.FinanceModels.Enumerations.ClaimStep.HHT_TravelCredit_OtherExpense),
-                    new KeyValuePair<Type, Web.FinanceModels.Enumerations.ClaimStep>(typeof(HhtSubmitClaimViewModel),               Web.FinanceModels.Enumerations.ClaimStep.HHT_SubmitClaim),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(OtherExpenseViewModel),                     Web.Finance1Models.ClaimStep.HHT_TravelCredit_OtherExpense),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(HhtSubmitClaimViewModel),               Web.Finance1Models.ClaimStep.HHT_SubmitClaim),
             };
                 }
 
@@ -231,9 +225,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // A new draft opens on eligibility, ahead of the overview step that the progress bar
             // starts from.
-            UserFlowState.step = Web.FinanceModels.Enumerations.ClaimStep.HHT_Eligibility;
-            UserFlowState.type = Web.FinanceModels.Enumerations.ClaimType.HHT;
-            UserFlowState.category = Web.FinanceModels.Enumerations.ClaimCategory.HHT;
+            UserFlowState.step = Web.Finance1Models.ClaimStep.HHT_Eligibility;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.HHT;
 
             // The move type and display name are fixed for every trip claim created through this
             // constructor.
@@ -258,7 +252,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // eligibility update never see null.
             if (UserFlowState.details.hhtForms == null)
             {
-                UserFlowState.details.hhtForms = new List<Web.FinanceModels.Models.ClaimDocument>();
+                UserFlowState.details.hhtForms = new List<Web.Finance1Models.ClaimDocument>();
             }
             // Forms are replaced on each update, not merged. Saving the eligibility page twice
             // does not duplicate entries, and a null documents list leaves an empty form list.
@@ -271,7 +265,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
             }
         }
-        public override void UpdateOtherConsiderations(OtherConsDataModel data, Web.FinanceModels.Enumerations.ClaimStep? nextStep = null)
+        public override void UpdateOtherConsiderations(OtherConsDataModel data, Web.Finance1Models.ClaimStep? nextStep = null)
         {
             // The base class stores the shared answers and handles nextStep first. After that, the
             // extended-trip, leave and after-change-of-station answers are copied onto the draft

@@ -37,8 +37,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // A new draft opens on the general info screen, skipping the type and category screens
             // that come before it in OrderedStepsLookup.
             UserFlowState.step = ClaimStep.genInfoPriorLossHP;
-            UserFlowState.type = global::Galvifen.Freedom7.Web.Finance1Models.ClaimType.newClaim;
-            UserFlowState.category = global::Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.Home;
+            UserFlowState.type = Web.Finance1Models.ClaimType.HOME;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.HP;
             UserFlowState.name = "Home Purchase";
         }
 
@@ -81,8 +81,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),ClaimStep.getClaimType),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),ClaimStep.getClaimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),ClaimStep.ClaimType),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),ClaimStep.ClaimCategory),
                 new KeyValuePair<Type, ClaimStep>(typeof(HomeExpensesGeneralInfoHPViewModel),ClaimStep.genInfoPriorLossHP),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageFinancingCategoryViewModel),ClaimStep.mortgageFinancingCat),
                 new KeyValuePair<Type, ClaimStep>(typeof(LegalAndTaxCategoryViewModel),ClaimStep.legalAndTaxCat),

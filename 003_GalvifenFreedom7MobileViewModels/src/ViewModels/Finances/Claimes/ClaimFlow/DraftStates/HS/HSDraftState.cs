@@ -36,8 +36,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ClaimDraft.ClaimCategory = 4;
             ClaimDraft.ClaimName = "Home Sale";
             UserFlowState.step = ClaimStep.GeneralCategoryHSViewModel;
-            UserFlowState.type = global::Galvifen.Freedom7.Web.Finance1Models.ClaimType.Finance;
-            UserFlowState.category = global::Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.HomeSale;
+            UserFlowState.type = Web.Finance1Models.ClaimType.HOME;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.HS;
             UserFlowState.name = "Home Sale";
         }
 
@@ -96,8 +96,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimTypeViewModel),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategoryViewModel),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
                 
                 new KeyValuePair<Type, ClaimStep>(typeof(HomeExpensesGeneralInfoHSViewModel), ClaimStep.GeneralCategoryHSViewModel),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageFinancingCategoryViewModel), ClaimStep.MortgageFinancingCategoryViewModel),

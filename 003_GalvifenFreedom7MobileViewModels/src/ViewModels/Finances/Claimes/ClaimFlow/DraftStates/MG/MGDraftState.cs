@@ -26,7 +26,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             this.UserFlowState.step = ClaimStep.MVG_MVG_2;
             this.UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.TRAVEL;
-            this.UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.MVG;
+            this.UserFlowState.category = Web.Finance1Models.ClaimCategory.MG;
             this.UserFlowState.name = "Movement Grant";
             // The amount is stored both on the state and on its details. UpdateUserFlowStateAmount
             // rewrites both so the two never diverge.
@@ -63,7 +63,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // of the wizard pages.
                 return this._steps ?? (this._steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                 new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.TYPE_0_0),
+                 new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
                  new KeyValuePair<Type, ClaimStep>(typeof(MovementGrantViewModel), ClaimStep.MVG_MVG_2),
 
                 });

@@ -8,7 +8,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
-using Galvifen.Freedom7.Mobile.Model.ClaimFlow;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Tolls;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Parking;
@@ -27,8 +26,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherExpense;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Pmv;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Pages;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Dependents;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PrivateDependentCare;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RecreationalVehicle;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PrivateLodging;
@@ -49,7 +46,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override string UploadSyncSelectClaimCategoryId => "C" + (int)ClaimCategoryId.Mtd;
 
-        public override int UploadSyncSelectFolderId => (int)DocsRepoFolderCategory.MTD;
+        public override int UploadSyncSelectFolderId => 4;
 
         public override bool RedirectUploadToDocumentRepo => true;
 
@@ -63,12 +60,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public MTDDraftState(int moveId) : base(moveId)
         {
-            ClaimDraft.UserFlowId = (int)UserFlows.UF_EXPENSE_MTD_DIRECT;
-            ClaimDraft.ClaimCategory = (int)ClaimCategoryEnum.MTD;
+            ClaimDraft.UserFlowId = 28;
+            ClaimDraft.ClaimCategory = 28;
 
             UserFlowState.step = ClaimStep.MTD_ELIGIBILITY;
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.STANDARD;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.MTD;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.ILMTNL;
             UserFlowState.name = "Move To Destination";
         }
 
@@ -91,7 +88,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         public override bool ShowFerryFeesOption => true;
 
-        public override int ExpenseCategoryId => (int)ClaimCategoryEnum.MTD;
+        public override int ExpenseCategoryId => 28;
 
         public override bool ShowPetTravelMethods => true;
 
@@ -198,8 +195,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // order of the flow, so inserting or moving an entry changes navigation.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.STANDARD_CLAIM_TYPE_SELECT),
-                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.CLAIM_STEP_CLAIM_CAT_SELECT),
+                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
+                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility.MtdEligibilityViewModel), ClaimStep.MTD_ELIGIBILITY),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers.TravellersViewModel), ClaimStep.MTD_TRAVELERS),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview.MtdOverviewViewModel), ClaimStep.MTD_OVERVIEW),
@@ -364,8 +361,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 return model;
             }
 
-            model.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.COMMERCIAL;
-            model.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.PERSONAL_VEHICLE;
+            model.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.ct;
+            model.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.pv;
 
             // The on-site and lodging flags are read only when their sub-objects exist. The
             // matching "none" flags are read inside those blocks too, so they stay at their

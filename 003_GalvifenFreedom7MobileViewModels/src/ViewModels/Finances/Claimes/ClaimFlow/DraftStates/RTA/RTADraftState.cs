@@ -1,17 +1,10 @@
 using Galvifen.Freedom7.Mobile.Services;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
-using Galvifen.Freedom7.Mobile.ViewModels.Infrastructure;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Common.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.AdditionalFees;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierTravel;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierType;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CategoryDestination;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CategoryOrigin;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.Extra;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.FlightInformation;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.HomeToOrigin;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MealsAndIncidentals;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherExpense;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherTransportation;
@@ -21,13 +14,10 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Pmvp;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PrivateLodging;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RecreationalVehicle;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Rentals;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalCar;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.TaxiService;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Tolls;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VanRental;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.PublicTransportation;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ReVisit;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmValidation;
@@ -98,8 +88,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimType.ClaimTypeViewModel), ClaimStep.dd_selecttype),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategory.ClaimCategoryViewModel), ClaimStep.SelectCategory),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
             new KeyValuePair<Type, ClaimStep>(typeof(RtaEligibilityViewModel), ClaimStep.EligibilityPage),
             new KeyValuePair<Type, ClaimStep>(typeof(RtaOverviewViewModel), ClaimStep.ClaimOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(CarrierTypeViewModel), ClaimStep.SelectCarrier),
@@ -131,8 +121,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // The draft opens at the eligibility page, which is later in the list above than the
             // type and category pages, so those two are not shown for a new RTA draft.
             UserFlowState.step = ClaimStep.EligibilityPage; //starting position for rta flow
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.Travel;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.ReturnTripAssist;
+            UserFlowState.type = Web.Finance1Models.ClaimType.RETURN;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.RTA;
             // The move type and name set where the trip starts and returns to.
             UserFlowState.details.moveType = "ENROLM"; //origin and return location type
             UserFlowState.details.moveName = PLACE_OF_ENROLLMENT_MOVE_NAME;
@@ -221,7 +211,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             return model;
         }
 
-        public override void UpdateTravellersIfNeeded(MoveProfile moveProfile)
+        public override void UpdateTravellersIfNeeded(Services.DTO.MoveProfile.MoveProfile moveProfile)
         {
             // Missing names fall back to empty text, so a null profile gives a single space as the
             // name instead of throwing.

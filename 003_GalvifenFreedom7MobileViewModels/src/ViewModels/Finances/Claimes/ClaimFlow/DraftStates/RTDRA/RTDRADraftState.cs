@@ -32,8 +32,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.typeState),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.claimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
                 new KeyValuePair<Type, ClaimStep>(typeof(RTDRAEligibilityViewModel), ClaimStep.rtdraEligibilityState),
                 new KeyValuePair<Type, ClaimStep>(typeof(RTDRAOverviewViewModel), ClaimStep.rtdraOverviewState),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageInterestViewModel), ClaimStep.rtdraMortgageInterestState),
@@ -83,8 +83,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ClaimDraft.UserFlowId = 21;
             ClaimDraft.ClaimCategory = 21;
             UserFlowState.step = ClaimStep.rtdraEligibilityState;
-            UserFlowState.type = ClaimType.Claim;
-            UserFlowState.category = ClaimCategory.RTDRA;
+            UserFlowState.type = Web.Finance1Models.ClaimType.HOME;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.RTDRA;
             UserFlowState.name = "Reverse Temporary Dual Residence Assistance";
         }
 

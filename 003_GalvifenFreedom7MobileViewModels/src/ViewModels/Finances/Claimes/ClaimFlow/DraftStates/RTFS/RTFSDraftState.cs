@@ -48,8 +48,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // The flow opens on the RTFS eligibility step, which is also
             // StartingPageForProgressBar.
             UserFlowState.step = ClaimStep.Eligibility_RTFS;
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.Move;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.ReturnTripToFinalize;
+            UserFlowState.type = Web.Finance1Models.ClaimType.RETURN;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.RTFS;
             UserFlowState.details.moveType = "POSTIN";
             UserFlowState.name = "Return Trip to Finalize Sale";
         }
@@ -80,8 +80,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => (_steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.Type_Move),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.Category_ReturnToFinalizeTheSale),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
             new KeyValuePair<Type, ClaimStep>(typeof(RtfsEligibilityViewModel), ClaimStep.Eligibility_RTFS),
             new KeyValuePair<Type, ClaimStep>(typeof(TravellersViewModel), ClaimStep.Travellers),
             new KeyValuePair<Type, ClaimStep>(typeof(RtfsOverviewViewModel), ClaimStep.Overview_RTFS),

@@ -24,8 +24,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ClaimDraft.ClaimCategory = 17;
 
             UserFlowState.step = ClaimStep.Eligibility;
-            UserFlowState.type = ClaimType.TravelTvl;
-            UserFlowState.category = ClaimCategory.TravelClaimNtsReturnTrip;
+            UserFlowState.type = Web.Finance1Models.ClaimType.RETURN;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.RTLS;
 
             UserFlowState.details.moveType = "UNACCO";
             UserFlowState.details.moveName = "Unaccompanied";
@@ -78,8 +78,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             #region Normal Steps
 
-            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.Type),
-            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.Category),
+            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
+            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
             new KeyValuePair<Type, ClaimStep>(typeof(RtltsEligibilityViewModel), ClaimStep.Eligibility),
             new KeyValuePair<Type, ClaimStep>(typeof(Overview.RtltsOverviewViewModel), ClaimStep.TravelOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(CarrierType.CarrierTypeViewModel), ClaimStep.TravelCarrierType),

@@ -1,4 +1,4 @@
-namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.RealEstateIncentive
+namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates
 {
     using System;
     using System.Collections.Generic;
@@ -30,8 +30,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             this.ClaimDraft.ClaimName = "Real Estate Incentive";
 
             this.UserFlowState.step = ClaimStep.RPP_REI_5;
-            this.UserFlowState.type = ClaimType.APPRAISEMENT;
-            this.UserFlowState.category = ClaimCategory.RPP;
+            this.UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+            this.UserFlowState.category = Web.Finance1Models.ClaimCategory.IS;
             this.UserFlowState.name = "Real Estate Incentive";
             this.UserFlowState.details.depHgeAddress = new AddressDetails();
         }
@@ -108,8 +108,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // expenses, then review.
                 return this._steps ?? (this._steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.TYPE_0_0),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.CAT_TRA_3),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
 
                     new KeyValuePair<Type, ClaimStep>(typeof(RealEstateIncentiveViewModel), ClaimStep.RPP_REI_5),
 

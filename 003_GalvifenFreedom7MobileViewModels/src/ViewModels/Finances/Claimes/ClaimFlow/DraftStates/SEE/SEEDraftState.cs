@@ -110,8 +110,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ClaimDraft.UserFlowId = 24;
             ClaimDraft.ClaimCategory = 24;
             UserFlowState.step = ClaimStep.SEEEligibility;
-            UserFlowState.type = ClaimTypeEnum.Personal;
-            UserFlowState.category = ClaimCategoryEnum.CA_R_SEE;
+            UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.SEE;
             UserFlowState.name = "Spousal Employment Expense";
         }
 

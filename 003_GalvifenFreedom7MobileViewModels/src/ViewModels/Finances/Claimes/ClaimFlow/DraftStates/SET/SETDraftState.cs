@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
-using Galvifen.Freedom7.Mobile.Services.Static;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.AdditionalFees;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Airline;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
@@ -23,7 +22,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.TaxiService;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Tolls;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.PublicTransportation;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
 using Galvifen.Freedom7.Web.Finance1Models;
 
@@ -58,8 +56,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // before the overview, and the submit screen is always last.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.INIT),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.CLAIM_CATEGORY),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
                     new KeyValuePair<Type, ClaimStep>(typeof(SetEligibilityViewModel), ClaimStep.INIT_TRIP),
                     new KeyValuePair<Type, ClaimStep>(typeof(SetOverviewViewModel), ClaimStep.SHOPPING_TIME),
                     new KeyValuePair<Type, ClaimStep>(typeof(AirlineExpenseViewModel), ClaimStep.AIRLINE),
@@ -104,8 +102,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             UserFlowState.step = ClaimStep.INIT_TRIP;
             // Uses the recruitment category with a normal claim type; the first screen's view
             // model updates these values.
-            UserFlowState.type = ClaimType.NORMAL;
-            UserFlowState.category = ClaimCategory.RECRUITMENT;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.SET;
             // Fixed display name for this flow, not localised like the long name.
             UserFlowState.name = "Spousal Employment Trip";
         }
@@ -130,7 +128,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             return model;
         }
 
-        public override void UpdateTravellersIfNeeded(MoveProfile moveProfile)
+        public override void UpdateTravellersIfNeeded(Services.DTO.MoveProfile.MoveProfile moveProfile)
         {
             // With no profile or no spouse both parts are null and concatenate as empty, so the
             // name is a single space rather than null; a missing first or last name leaves a
@@ -140,7 +138,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             var spouse = new TravellersDetailSummary
             {
                 Name = spouseName,
-                Type = (int)ChkBoxType.SPOUSE,
+                Type = (int)Fin1PersonDataType.Spouse,
                 selected = true
             };
 

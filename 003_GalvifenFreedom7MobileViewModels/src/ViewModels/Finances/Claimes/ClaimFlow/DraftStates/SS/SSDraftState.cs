@@ -1,5 +1,4 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Other;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Web.Finance1Models;
 using System;
@@ -57,12 +56,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public SSDraftState( int moveId ) : base( moveId )
         {
-            this.ClaimDraft.UserFlowId = UserFlow.claimTypeSpecial;
-            this.ClaimDraft.ClaimCategory = ExpenseCategory.sundry;
+            this.ClaimDraft.UserFlowId = 6;
+            this.ClaimDraft.ClaimCategory = 6;
 
             this.UserFlowState.step = ClaimStep.SundrySpecialized;
-            this.UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.special;
-            this.UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.sundry;
+            this.UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+            this.UserFlowState.category = Web.Finance1Models.ClaimCategory.SS;
             this.UserFlowState.name = "Sundry & Specialized";
         }
 

@@ -1,5 +1,3 @@
-using Galvifen.Freedom7.Mobile.Services.Interfaces;
-using Galvifen.Freedom7.Mobile.ViewModels.Attributes;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
@@ -96,8 +94,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // A new draft starts at the eligibility step, skipping type and category, which the
             // TDRA choice has already fixed.
             UserFlowState.step = ClaimStep.TDRAEligibility;
-            UserFlowState.type = ClaimType.claim;
-            UserFlowState.category = ClaimCategory.TDRA;
+            UserFlowState.type = Web.Finance1Models.ClaimType.HOME;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.TDRA;
             UserFlowState.name = "Temporary Dual Residence Assistance";
         }
 

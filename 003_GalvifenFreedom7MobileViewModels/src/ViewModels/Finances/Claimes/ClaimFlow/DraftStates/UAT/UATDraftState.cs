@@ -3,7 +3,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.AdditionalFees;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Baggage;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Basic;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierTravel;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CarrierType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.CommLodging;
@@ -22,7 +21,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.TaxiService;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Tolls;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Viewer;
 using Galvifen.Freedom7.Web.Finance1Models;
 using Galvifen.Freedom7.Web.FinanceModels.Extensions;
 using MvvmCross;
@@ -44,8 +42,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // A new draft starts at eligibility, while the progress bar starts counting from the
             // overview step.
             UserFlowState.step = ClaimStep.UatEligibility;
-            UserFlowState.type = Galvifen.Freedom7.Web.Finance1Models.ClaimType.PresetFlow;
-            UserFlowState.category = Galvifen.Freedom7.Web.Finance1Models.ClaimCategory.UnacompaniedAccompaniedTravel;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.UAT;
             UserFlowState.name = "Unaccompanied Travel";
         }
         public override string ShortName => "UAT";
@@ -80,7 +78,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                         new KeyValuePair<Type, ClaimStep>(typeof(ParkingExpenseViewModel), ParkingExpense),
                         new KeyValuePair<Type, ClaimStep>(typeof(TollsExpenseViewModel), TollsExpense),
                         new KeyValuePair<Type, ClaimStep>(typeof(GasExpenseViewModel), GasExpense),
-                        new KeyValuePair<Type, ClaimStep>(typeof(CommLodgingAskViewModel), CommLodgingAsk),
+                        new KeyValuePair<Type, ClaimStep>(typeof(CommLodgingAskViewModel), ClaimStep.CommLodgingAsk),
                         new KeyValuePair<Type, ClaimStep>(typeof(CommLodgingExpenseViewModel), CommLodgingExpense),
                         new KeyValuePair<Type, ClaimStep>(typeof(RecVehicleViewModel), RecVehicleExpense),
                         new KeyValuePair<Type, ClaimStep>(typeof(PrivateLodgingViewModel), PrivateLodgingExpense),
@@ -127,13 +125,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             return result;
         }
 
-        public override void UpdateTravellersIfNeeded(MoveProfile moveProfile)
+        public override void UpdateTravellersIfNeeded(Services.DTO.MoveProfile.MoveProfile moveProfile)
         {
             var travellerName = $"{moveProfile?.BasicInfo?.FirstName} {moveProfile?.BasicInfo?.LastName}";
             var travellersDetailSummary = new TravellersDetailSummary
             {
                 Name = travellerName,
-                Type = MoveTravellerType.MovingMember,
+                Type = (int)Fin1PersonDataType.Member,
                 selected = true
             };
 
@@ -152,8 +150,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 return model;
             }
 
-            model.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.CommercialTransportation;
-            model.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.Pmv;
+            model.IsTravelModeCommercialTransportationSelected = UserFlowState.details.toDestination == ToDestination.ct;
+            model.IsTravelModePmvSelected = UserFlowState.details.toDestination == ToDestination.pv;
 
             // The lodging flags, including noLodging, are set only when a lodging object exists.
             // Otherwise they all stay at their defaults.
@@ -198,9 +196,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private void ClearBaggageExpenses(UnaccompaniedBaggageType selectedBaggageShipping)
         {
-            var baggageExpenseType = selectedBaggageShipping == UnaccompaniedBaggageType.ShippingThroughCarrier ?
+            var baggageExpenseType = selectedBaggageShipping == UnaccompaniedBaggageType.cc ?
                 ExpenseType.UnaccompaniedBaggageShippingCarrier :
-                selectedBaggageShipping == UnaccompaniedBaggageType.ShippingThroughPersonal ?
+                selectedBaggageShipping == UnaccompaniedBaggageType.ps ?
                     ExpenseType.UnaccompaniedBaggageShippingPersonal :
                     ExpenseType.None;
 

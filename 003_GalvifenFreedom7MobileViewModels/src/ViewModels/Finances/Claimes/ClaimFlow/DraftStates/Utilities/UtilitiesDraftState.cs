@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Galvifen.Freedom7.Mobile.Services.Data;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
@@ -30,8 +29,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			// A new draft starts on the eligibility screen, which is also the first step shown on
 			// the progress bar.
 			UserFlowState.step = ClaimStep.PT_U_1;
-			UserFlowState.type = ClaimType.FINANCES;
-			UserFlowState.category = ClaimCategory.UTILITIES;
+			UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+			UserFlowState.category = Web.Finance1Models.ClaimCategory.US;
 			UserFlowState.name = "Utilities";
 		}
 
@@ -101,8 +100,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		/// </summary>
 		public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
 		{
-			new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.SELECT_CLAIM_TYPE),
-			new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.SELECT_CLAIM_CATEGORY),
+			new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+			new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
 			new KeyValuePair<Type, ClaimStep>(typeof(UtilitiesEligibilityViewModel), ClaimStep.PT_U_1),
 			new KeyValuePair<Type, ClaimStep>(typeof(UtilitiesOverviewViewModel), ClaimStep.PT_U_2),
 			new KeyValuePair<Type, ClaimStep>(typeof(WaterExpenseViewModel), ClaimStep.PT_U_3),

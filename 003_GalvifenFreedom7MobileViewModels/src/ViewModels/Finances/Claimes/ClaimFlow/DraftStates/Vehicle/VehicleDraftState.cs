@@ -35,9 +35,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // New claims open on the same step that StartingPageForProgressBar reports, so the
             // progress bar counts from the first vehicle screen.
-            UserFlowState.step = ClaimStep.vsdm;
-            UserFlowState.type = ClaimType.relocation;
-            UserFlowState.category = ClaimCategory.vehicle;
+            UserFlowState.step = ClaimStep.vsdco;
+            UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.VE;
             UserFlowState.name = "Vehicle";
         }
 
@@ -47,7 +47,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override string TookLeave => string.Empty;
         public override bool DidTakeLeave => false;
         public override bool ShowModifiedTravelDates => false;
-        public override ClaimStep StartingPageForProgressBar => ClaimStep.vsdm;
+        public override ClaimStep StartingPageForProgressBar => ClaimStep.vsdco;
         public override int ExpenseCategoryId => 9;
 
         List<KeyValuePair<Type, ClaimStep>> _steps;
@@ -65,8 +65,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // make to it persist for later reads.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),                          ClaimStep.ct),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),                      ClaimStep.cc),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),                          ClaimStep.ClaimType),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),                      ClaimStep.ClaimCategory),
                     new KeyValuePair<Type, ClaimStep>(typeof(VehicleDocsOverviewViewModel), ClaimStep.vsdco),
                     new KeyValuePair<Type, ClaimStep>(typeof(VehicleShippingOverviewViewModel), ClaimStep.vsdso),
                     new KeyValuePair<Type, ClaimStep>(typeof(DriverLicenseExpenseViewModel),   ClaimStep.vsddl),

@@ -4,14 +4,9 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Claims.GeneralServices;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Homeowners.ClaimeStateOfOriginAttorneyStatement;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MortgageAndFinancings.EarlyRepaymentPenalty;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MortgageAndFinancings.LegalTax;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MortgageAndFinancings.MortgageDischargeFeeViewmodel;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmCross;
@@ -131,8 +126,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			UploadDocumentToFolderId = HPDraftState.DocumentFolderId ?? 0;
 			UploadDocumentAsFileCategoryId = HPDraftState.DocumentFileCategoryId;
 
-			// Expenses are stored under HG17, which is separate from the HG15 legal fees.
-			var expenses = HPDraftState?.GetHPLandTransferWelcomeExpenses(ExpenseType.HG17);
+			// The draft state saves these under hp_LP_Land_Transfer_PR, separate from the HG15 legal fees.
+			var expenses = HPDraftState?.GetHPLandTransferWelcomeExpenses(ExpenseType.hp_LP_Land_Transfer_PR);
 
 			foreach (var expense in expenses)
 			{

@@ -2,10 +2,8 @@
 
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Services;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Move;
 using Galvifen.Freedom7.Web.Finance1Models;
 using System;
 using System.Threading.Tasks;
@@ -76,7 +74,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 
                 // Saved rows get no amount label here, unlike the title insurance page, because
                 // ExpenseAdded covers only rows added on screen.
-                var savedHPLegalTaxMunicipalLandTransferExpenses = HPDraftState?.GetHPMunicipalLandTransferExpenses(ExpenseType.Hms_I_LegalTaxMunicipalLandTransfer);
+                var savedHPLegalTaxMunicipalLandTransferExpenses = HPDraftState?.GetHPMunicipalLandTransferExpenses(ExpenseType.hp_MLTT_MUNICIPAL_LAND_TRANSFER_TAX);
 
                 RefreshExpenses(savedHPLegalTaxMunicipalLandTransferExpenses);
             }

@@ -2,10 +2,8 @@
 
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Services;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates.HP;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Move;
 using Galvifen.Freedom7.Web.Finance1Models;
 using System;
 using System.Threading.Tasks;
@@ -75,7 +73,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 UploadDocumentAsFileCategoryId = HPDraftState.DocumentFileCategoryId;
 
                 
-                var savedHPLegalTaxTitleInsuranceExpenses = HPDraftState?.GetHPTitleInsuranceExpenses(ExpenseType.Hms_I_LegalTaxTitleInsurance);
+                var savedHPLegalTaxTitleInsuranceExpenses = HPDraftState?.GetHPTitleInsuranceExpenses(ExpenseType.hp_TI_TITLE_INSURANCE);
 
                 // Saved rows do not raise ExpenseAdded, so they are labelled here before being
                 // shown.

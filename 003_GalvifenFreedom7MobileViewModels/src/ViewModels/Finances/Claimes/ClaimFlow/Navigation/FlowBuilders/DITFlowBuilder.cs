@@ -59,7 +59,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
             // Rental-car fees apply when a rental car is used either to reach the destination or
             // on site. The null-conditional on onSite makes a missing block count as false.
-            Parameter.AddRentalCarFees = (DraftState.UserFlowState.details.toDestination == ToDestination.rentalCar || DraftState.UserFlowState.details.onSite?.rc == true);
+            Parameter.AddRentalCarFees = (DraftState.UserFlowState.details.toDestination == ToDestination.rc || DraftState.UserFlowState.details.onSite?.rc == true);
             // A traveller of Type 1 counts as a dependant. A null travellers list gives false
             // rather than throwing.
             Parameter.HasDependents = DraftState.UserFlowState.details.travellers?.Any(x => x.Type == 1) == true;
@@ -108,7 +108,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Carrier access screens only make sense for commercial travel, and they hang
                 // under CarrierTravelViewModel, which only the commercial branch of
                 // GetDestinationAndOnSiteSteps adds.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.commercial && DraftState.UserFlowState.details.toCarrier != null)
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     var toCarrierMeans = new List<ClaimStep>();
 
@@ -179,7 +179,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // The care-type screens attach under TypeOfCareViewModel. They are checked even
                 // when dependantCare is false, so a stale care type still adds children under a
                 // step that may not be present.
-                if (DraftState.UserFlowState.details.depCareType == DependantCareType.commercial)
+                if (DraftState.UserFlowState.details.depCareType == DependantCareType.co)
                 {
                     var commercialAreaSteps = new List<ClaimStep>();
 
@@ -188,7 +188,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                     overviewPage.AddPagesToStep(commercialAreaSteps, DraftState.GetClaimStep(typeof(TypeOfCareViewModel)));
                 }
-                else if (DraftState.UserFlowState.details.depCareType == DependantCareType.private_)
+                else if (DraftState.UserFlowState.details.depCareType == DependantCareType.pr)
                 {
                     var privateAreaSteps = new List<ClaimStep>();
 
@@ -260,14 +260,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             var stepsList = new List<ClaimStep>();
 
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.commercial)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 stepsList.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 stepsList.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.motorPrivPar)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 stepsList.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.rentalCar)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
                 stepsList.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
 
             if (DraftState.UserFlowState.details.onSite.rc)
@@ -285,9 +285,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // The fees step is added at most once, even when a rental car and a private vehicle
             // are both used.
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.rentalCar || DraftState.UserFlowState.details.onSite.rc)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc || DraftState.UserFlowState.details.onSite.rc)
                 stepsList.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
-            else if (DraftState.UserFlowState.details.onSite.pv || DraftState.UserFlowState.details.toDestination == ToDestination.motorPrivPar)
+            else if (DraftState.UserFlowState.details.onSite.pv || DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 stepsList.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
 
             return stepsList;

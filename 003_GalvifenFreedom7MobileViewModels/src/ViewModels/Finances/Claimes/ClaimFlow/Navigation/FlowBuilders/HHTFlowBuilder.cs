@@ -63,7 +63,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // Rental car fees apply whether the rental car is used to reach the destination or on
             // site. The null-conditional means a missing onSite counts as false.
-            Parameter.AddRentalCarFees = DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar ||
+            Parameter.AddRentalCarFees = DraftState.UserFlowState.details.toDestination == ToDestination.rc ||
                                          DraftState.UserFlowState.details.onSite?.rc == true;
 
             // Dependants are travellers with Type 1; a null list counts as no dependants.
@@ -117,7 +117,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Carrier subpages hang under CarrierTravel, which GetDestinationAndOnSiteSteps
                 // adds only for Commercial travel. This block has to stay after that call.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.Commercial &&
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct &&
                     DraftState.UserFlowState.details.toCarrier != null)
                 {
                     var carrierTypes = new List<ClaimStep>();
@@ -219,7 +219,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Both care types attach under TypeOfCare and add TptArrange. The depCareTransport
                 // block below relies on TptArrange being there.
-                if (DraftState.UserFlowState.details.depCareType == DependantCareType.Commerical)
+                if (DraftState.UserFlowState.details.depCareType == DependantCareType.co)
                 {
                     var commDepCareType = new List<ClaimStep>();
                     commDepCareType.Add(DraftState.GetClaimStep(typeof(CommDepCareViewModel)));
@@ -227,7 +227,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                     pageNode.AddPagesToStep(commDepCareType, DraftState.GetClaimStep(typeof(TypeOfCareViewModel)));
                 }
-                else if (DraftState.UserFlowState.details.depCareType == DependantCareType.Personal)
+                else if (DraftState.UserFlowState.details.depCareType == DependantCareType.pr)
                 {
                     var personalDepCareType = new List<ClaimStep>();
                     personalDepCareType.Add(DraftState.GetClaimStep(typeof(PrivateDependentCareViewModel)));
@@ -303,17 +303,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             var steps = new List<ClaimStep>();
 
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.Commercial)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
 
             }
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.Personal)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
             }
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
             }
@@ -345,13 +345,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // Both branches add the same step; the else keeps it from being added twice when both
             // a rental car and a personal vehicle apply.
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar ||
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc ||
                 DraftState.UserFlowState.details.onSite.rc)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
             }
             else if (DraftState.UserFlowState.details.onSite.pv ||
-                     DraftState.UserFlowState.details.toDestination == ToDestination.Personal)
+                     DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
             }

@@ -97,7 +97,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
                 // Carrier pages apply only to on-site travel, and toCarrier may be null, so both
                 // are checked before its flags are read.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.OnSite && DraftState.UserFlowState.details.toCarrier != null)
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     var claimSteps = new List<ClaimStep>();
                     if (DraftState.UserFlowState.details.toCarrier.pp)
@@ -175,13 +175,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // The care type is checked on its own, not inside the dependantCare branch, so a
                 // saved care type still attaches its page under the type-of-care step even if
                 // dependantCare is now false.
-                if (DraftState.UserFlowState.details.depCareType != null && DraftState.UserFlowState.details.depCareType == DependantCareType.Commercial)
+                if (DraftState.UserFlowState.details.depCareType != null && DraftState.UserFlowState.details.depCareType == DependantCareType.co)
                 {
                     var claimSteps = new List<ClaimStep>();
                     claimSteps.Add(DraftState.GetClaimStep(typeof(CommDepCareViewModel)));
                     pageNode.AddPagesToStep(claimSteps, DraftState.GetClaimStep(typeof(TypeOfCareViewModel)));
                 }
-                else if (DraftState.UserFlowState.details.depCareType != null && DraftState.UserFlowState.details.depCareType == DependantCareType.Private)
+                else if (DraftState.UserFlowState.details.depCareType != null && DraftState.UserFlowState.details.depCareType == DependantCareType.pr)
                 {
                     var claimSteps = new List<ClaimStep>();
                     claimSteps.Add(DraftState.GetClaimStep(typeof(PrivateDependentCareViewModel)));
@@ -220,12 +220,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private List<ClaimStep> GetToDestinationSteps()
         {
             var claimSteps = new List<ClaimStep>();
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.OnSite)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 claimSteps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 claimSteps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.Home)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 claimSteps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
                 claimSteps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));

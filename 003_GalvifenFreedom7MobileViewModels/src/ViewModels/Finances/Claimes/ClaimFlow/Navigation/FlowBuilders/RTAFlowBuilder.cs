@@ -51,8 +51,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 if (TravelDraftState.TravelEnd != null)
                 {
-                    Parameter.StartDate = (DateTime) TravelDraftState.TravelStart;
-                    Parameter.EndDate = (DateTime) TravelDraftState.TravelEnd;
+                    Parameter.StartDate = TravelDraftState.TravelStart.Value;
+                    Parameter.EndDate = TravelDraftState.TravelEnd.Value;
                 }
             }
 
@@ -99,7 +99,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Carrier sub-expenses need both the carrier travel mode and a non-null toCarrier.
                 // The null check keeps the flag reads below from throwing on a draft where carrier
                 // details were never filled in.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.CarrierTravel &&
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct &&
                     DraftState.UserFlowState.details.toCarrier != null)
                 {
                     var carrierExpenses = new List<ClaimStep>();
@@ -183,23 +183,23 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             List<ClaimStep> toDestSteps = new List<ClaimStep>();
 
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.CarrierTravel)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
 
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.PMV)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
 
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
 
             // The additional fees step is added for PMV travel or when on-site pv is set, even
             // when no travel-mode step was added above. For example, a rental car trip with pv set
             // yields the rental car step followed by the fees step.
             if (DraftState.UserFlowState.details.onSite.pv ||
-                DraftState.UserFlowState.details.toDestination == ToDestination.PMV)
+                DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
 
             return toDestSteps;

@@ -126,7 +126,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 pageNode.AddPagesInCurrentPage(GetToDestinationAndOnSiteSteps());
 
                 // Check if user selected carrier as 'to' type
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.Carrier
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct
                     && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     // Extras for the carrier trip are attached under the carrier travel step
@@ -217,7 +217,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             var steps = new List<ClaimStep>();           
 
             // Carrier step - Airport ticket, train ticket, other ticket
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.Carrier)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 // Carrier type comes before carrier travel; the travel step is also the anchor for
@@ -226,13 +226,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             // TO PMV Private vehicle
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.Pmv)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
             }
 
             // TO Rental Car
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
             }
@@ -273,8 +273,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // Aditional fees
             if ((DraftState.UserFlowState.details.onSite != null && DraftState.UserFlowState.details.onSite.rc)
-                || DraftState.UserFlowState.details.toDestination == ToDestination.Pmv
-                || DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar)
+                || DraftState.UserFlowState.details.toDestination == ToDestination.pv
+                || DraftState.UserFlowState.details.toDestination == ToDestination.rc)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
             }

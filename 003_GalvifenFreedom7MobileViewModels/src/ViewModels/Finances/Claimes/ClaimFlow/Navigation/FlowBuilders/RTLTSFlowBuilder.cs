@@ -119,7 +119,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 pageNode.AddPagesInCurrentPage(GetTransportationModesSteps());
 
                 // Check if user selected carrier as 'to' type
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.Carrier
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct
                     && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     // Carrier extras hang under the carrier travel step; here a rental car flag
@@ -205,14 +205,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             var steps = new List<ClaimStep>();
 
             // Carrier step - Airport ticket, train ticket, other ticket
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.Carrier)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
 
             // TO Rental Car
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.RentalCar)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
                 // A rental car trip is followed directly by its additional fees page; an on-site

@@ -107,7 +107,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Carrier sub-pages apply only to POE travel with a toCarrier answer; a null
                 // toCarrier skips them rather than failing.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.POE && DraftState.UserFlowState.details.toCarrier != null)
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     List<ClaimStep> toCarrierSteps = new List<ClaimStep>();
                     if (DraftState.UserFlowState.details.toCarrier.pp)
@@ -151,11 +151,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     List<ClaimStep> unaccompaniedBaggage = new List<ClaimStep>();
 
-                    if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.TRANSIT_TIME_ALLOTMENT)
+                    if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.ps)
                     {
                         unaccompaniedBaggage.Add(DraftState.GetClaimStep(typeof(PersonalShippingViewModel)));
                     }
-                    else if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.CARRIER_SHIPPING)
+                    else if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.cc)
                     {
                         unaccompaniedBaggage.Add(DraftState.GetClaimStep(typeof(CarrierShippingViewModel)));
                     }
@@ -178,16 +178,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             var steps = new List<ClaimStep>();
             // POE gives the carrier type and carrier travel pages; POV gives the vehicle expense
             // page then additional fees; any other value gives an empty list.
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.POE)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 steps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
-            else if ( DraftState.UserFlowState.details.toDestination == ToDestination.POV )
+            else if ( DraftState.UserFlowState.details.toDestination == ToDestination.pv )
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
             }
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.POV)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
             }

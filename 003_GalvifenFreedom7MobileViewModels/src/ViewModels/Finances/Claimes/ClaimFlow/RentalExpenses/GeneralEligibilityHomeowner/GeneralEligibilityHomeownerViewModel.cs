@@ -30,7 +30,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         bool _initializingCountryLookup;
         bool _updatingProvinceLookup;
-        private MoveProfile _moveProfile = null;
+        private Services.DTO.MoveProfile.MoveProfile _moveProfile = null;
         private bool? _showLocationOfDependant = null;
         private LocationOfDependantModel _locationOfDependant = null;
         private LocationOfDependantModel _originAddress = null;
@@ -885,7 +885,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private async Task InitializeDestinationItems(string desIntentionId)
         {
-            var liItem = (await TripDestinationIntentions.ResidenceTypeIntentions(_moveProfile, desIntentionId)).Select(d => new DictionaryItemStringModel(d)).ToList();
+            var liItem = (await _dictionaryService.Get("destinationintensions")).Select(d => new DictionaryItemStringModel(d)).ToList();
             DestinationIntentions = new SelectableListModel<DictionaryItemStringModel>(liItem);
             // When no item matches desIntentionId, Selected ends up null.
             DestinationIntentions.Selected = liItem.FirstOrDefault();

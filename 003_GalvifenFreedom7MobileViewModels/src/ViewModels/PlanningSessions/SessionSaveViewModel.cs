@@ -1,0 +1,81 @@
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Messages;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using MvvmCross.Commands;
+using MvvmCross.Plugin.Messenger;
+
+namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
+{
+    /// <summary>
+    /// Creates a session, or changes the one whose id is in AppSettings.CurrentSessionId, at the
+    /// date stored in AppSettings and the time slot picked on the time screen.
+    /// </summary>
+    public class SessionSaveViewModel : BaseViewModel
+    {
+        private readonly IPlanningSessionsService _dataService;
+        private MvxSubscriptionToken _token;
+        private DictionaryItemModel _selectedTime;
+
+        public SessionSaveViewModel(IPlanningSessionsService dataService)
+        {
+            _dataService = dataService;
+        }
+
+        public string Title => TextSource.GetText("PLANNING_SESSION");
+
+        public override async Task Initialize()
+        {
+            _token = Messenger.Subscribe<SessionTimeSelectedMessage>(message => _selectedTime = message.Selected);
+            await MonitorAppSettings();
+        }
+
+        public override void ViewDestroy()
+        {
+            base.ViewDestroy();
+            Messenger.Unsubscribe<SessionTimeSelectedMessage>(_token);
+        }
+
+        private IMvxCommand _saveBtnClickCommandDroid;
+        public IMvxCommand SaveBtnClickCommandDroid => _saveBtnClickCommandDroid ?? (_saveBtnClickCommandDroid = new MvxAsyncCommand(async () =>
+        {
+            await LaunchServAction(Save);
+            if (ServiceSucceeded)
+            {
+                await BackToList();
+            }
+        }));
+
+        private IMvxCommand _backBtnClickCommandDroid;
+        public IMvxCommand BackBtnClickCommandDroid => _backBtnClickCommandDroid ?? (_backBtnClickCommandDroid = new MvxAsyncCommand(BackToList));
+
+        private async Task Save()
+        {
+            var sessionId = AppSettings.CurrentSessionId;
+            var session = sessionId == 0 ? new SessionDetails { MoveId = cpk.MoveId } : await _dataService.GetSessionAsync(cpk.MoveId, sessionId);
+            session.MeetingDateTime = AppSettings.CreateSessionSelectedDate;
+            session.MeetingDateTimeString = AppSettings.CreateSessionSelectedTimeString;
+            session.InventoryID = _selectedTime?.Id ?? session.InventoryID;
+
+            if (sessionId == 0)
+            {
+                await _dataService.CreateSessionAsync(cpk.MoveId, session);
+            }
+            else
+            {
+                await _dataService.UpdateSessionAsync(cpk.MoveId, session);
+            }
+        }
+
+        /// <summary>
+        /// The list is opened anew, so it shows the sessions as they are now.
+        /// </summary>
+        private async Task BackToList()
+        {
+            await Navigator.Close(this);
+            await Navigator.Navigate<SessionList.SessionListViewModel>();
+        }
+    }
+}
