@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Budget;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
@@ -60,8 +61,9 @@ namespace Freedom7Server
 
         /// <summary>
         /// Estimate and claimed totals are the policy's funding (custom plus personalised); the
-        /// relo card total is its limit. Spent: the estimated expenses, the claims past draft that
-        /// were not rejected (eligible amount once assessed), the approved advances.
+        /// relo card total is its limit. Spent: what the claims took of each funding envelope, the
+        /// estimated expenses, the claims past draft that were not rejected (eligible amount once
+        /// assessed), the approved advances.
         /// </summary>
         static MyBudgetInfo BudgetInfo(Store store, MoveRecord move)
         {
@@ -70,8 +72,8 @@ namespace Freedom7Server
             lock (store)
                 return new MyBudgetInfo
                 {
-                    CustomFunding = new MyBudgetInfoItem { Total = funding.CustomFunding },
-                    PersonalisedFunding = new MyBudgetInfoItem { Total = funding.PersonalisedFunding },
+                    CustomFunding = new MyBudgetInfoItem { Total = funding.CustomFunding, Spent = Budget.Spent(store, id, FundingEnvelopeType.Custom) },
+                    PersonalisedFunding = new MyBudgetInfoItem { Total = funding.PersonalisedFunding, Spent = Budget.Spent(store, id, FundingEnvelopeType.Personalized) },
                     TotalEstimate = new MyBudgetInfoItem
                     {
                         Total = funding.CustomFunding + funding.PersonalisedFunding,

@@ -12,7 +12,13 @@
 //
 // Stand-in routes of its own: GET /_mailbox/{email} shows the last e-mail "sent" to that address
 // (with its confirmation code); GET /recaptcha issues a one-use reCAPTCHA token; POST
-// /_travelagent/{moveId}/trips/{tripId}/book books a submitted trip as the travel agency would.
+// /_travelagent/{moveId}/trips/{tripId}/book books a submitted trip as the travel agency would;
+// GET /media/identicon/{text}.png draws the pictures the office's content points at. Google Places
+// and Geocoding are served under their own /maps/api paths (Places.cs). The relocation office's
+// review is POST /_office/{moveId}/claims/{claimId}/assess (body: status Approved, Rejected,
+// Returned or Reviewed, comment, expenses [{expenseId, eligibleAmount}]) and POST
+// /_office/{moveId}/advances/{advanceId}/assess (status Approved or Rejected, comment,
+// categories [{expenseCategoryId, approvedAmount, approvedComments}]).
 using System;
 using System.Linq;
 using System.Net;
@@ -72,6 +78,20 @@ namespace Freedom7Server
             Trips.Map(api, user);
             Documents.Map(api, user);
             PlanningSessions.Map(api, user);
+            Communications.Map(api, user);
+            Suppliers.Map(api, user);
+            Search.Map(api, user);
+            MoveProfiles.Map(api, user);
+            Questionnaire.Map(api, user);
+            UserProfiles.Map(api, user);
+            Expenses.Map(api, user);
+            Receipts.Map(api, user);
+            Claims.Map(app, api, user);
+            Advances.Map(app, api, user);
+            Budget.Map(api, user);
+            KnowledgeCentre.Map(app);
+            Places.Map(app);
+            Media.Map(app);
             StandIn.Map(app);
             app.MapFallback((HttpContext ctx) => Api.Error(404, $"No HTTP resource was found that matches the request URI '{ctx.Request.Path}'."));
 

@@ -75,6 +75,10 @@ namespace Freedom7Server
         /// </summary>
         public List<TaskModel> Tasks;
         public List<Notification> Notifications;
+        /// <summary>
+        /// The office's finance figures of the move (estimates, payments, ...).
+        /// </summary>
+        public MoveFinance Finance;
     }
 
     public class Session
@@ -158,6 +162,16 @@ namespace Freedom7Server
         public Dictionary<string, List<ScreenTextModel>> ScreenTexts = new Dictionary<string, List<ScreenTextModel>>();
         public DocumentLimits Documents = new DocumentLimits();
         public SessionOffice PlanningSessions = new SessionOffice();
+
+        // Communications, Suppliers, Places, KnowledgeCentre, Questionnaire, UserProfiles.
+        public CommunicationsOffice Communications = new CommunicationsOffice();
+        public SupplierOffice Suppliers = new SupplierOffice();
+        public PlacesOffice Places = new PlacesOffice();
+        public KnowledgeCentreContent KnowledgeCentre = new KnowledgeCentreContent();
+        public PraDefinition Pra = new PraDefinition();
+        public List<BankInfo> Banks = new List<BankInfo>();
+        // Claims, Advances, Budget, Expenses, Receipts.
+        public FinancePolicy Finance = new FinancePolicy();
     }
 
     public class Store
@@ -304,6 +318,21 @@ namespace Freedom7Server
             lock (this)
                 foreach (var s in _sessions.Where(x => token != null && (x.AccessToken == token || x.RefreshToken == token)))
                     s.Revoked = true;
+        }
+
+        /// <summary>
+        /// Gives the account a new e-mail address: its sessions and moves follow it.
+        /// </summary>
+        public void ChangeEmail(UserAccount account, string newEmail)
+        {
+            lock (this)
+            {
+                foreach (var s in _sessions.Where(x => string.Equals(x.Email, account.Email, StringComparison.OrdinalIgnoreCase)))
+                    s.Email = newEmail;
+                foreach (var m in Moves.Where(x => string.Equals(x.Owner, account.Email, StringComparison.OrdinalIgnoreCase)))
+                    m.Owner = newEmail;
+                account.Profile.Email = newEmail;
+            }
         }
 
         public void RevokeAll(UserAccount account)

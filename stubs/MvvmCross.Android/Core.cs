@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Android layer): the Android setup (the MvvmCross setup with the Android presenter and target bindings) and the process-wide singleton that creates and runs it once.
+// Replacement for MvvmCross (Android layer): the Android setup (the MvvmCross setup with the app's first-chance registrations, the Android presenter and target bindings) and the process-wide singleton that creates and runs it once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +7,7 @@ using Android.Content;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core;
 using MvvmCross.Exceptions;
+using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Presenters;
@@ -63,6 +64,19 @@ namespace MvvmCross.Platforms.Android.Core
         public Context ApplicationContext { get; internal set; }
 
         protected virtual IEnumerable<Assembly> AndroidViewAssemblies => new[] { GetType().Assembly };
+
+        public override void Initialize()
+        {
+            InitializeFirstChance(Mvx.IoCProvider);
+            base.Initialize();
+        }
+
+        /// <summary>
+        /// Runs before the app is created: the app's setup registers its platform services here.
+        /// </summary>
+        protected virtual void InitializeFirstChance(IMvxIoCProvider iocProvider)
+        {
+        }
 
         protected override IMvxViewPresenter CreateViewPresenter() => new MvxAndroidViewPresenter(AndroidViewAssemblies);
 

@@ -306,7 +306,8 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
     }
 
     /// <summary>
-    /// A dialog fragment showing a view model; as MvxFragment.
+    /// A dialog fragment showing a view model (or another data context the app sets); as
+    /// MvxFragment.
     /// </summary>
     public class MvxDialogFragment : DialogFragment, IMvxView, IMvxBindingContextOwner, IMvxLayoutInflaterHolder
     {
@@ -341,7 +342,10 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            ViewModel ??= MvxViewModelLoader.Load(MvxViewModelLoader.FindViewModelType(GetType()));
+            if (DataContext == null)
+            {
+                ViewModel = MvxViewModelLoader.Load(MvxViewModelLoader.FindViewModelType(GetType()));
+            }
             ViewModel?.ViewCreated();
         }
 

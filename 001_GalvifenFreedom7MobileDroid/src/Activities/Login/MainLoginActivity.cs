@@ -7,6 +7,7 @@ using Android.Views;
 using AndroidX.AppCompat.App;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Common;
 using Galvifen.Freedom7.Mobile.Droid.Helpers.Utility;
+using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
@@ -173,7 +174,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
             {
                 try
                 {
-                    using (var httpResponse = await httpClient.GetAsync("https://version-service.example/Freedom7API/api/common/curMobVer"))
+                    using (var httpResponse = await httpClient.GetAsync(UrlConstants.mobileVersionUri))
                     {
                         if (httpResponse.StatusCode == System.Net.HttpStatusCode.OK)
                         {

@@ -12,7 +12,6 @@ using Galvifen.Freedom7.Mobile.Droid.Adapters.PRA;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Common;
 using Galvifen.Freedom7.Mobile.Droid.Controls;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
-using Google.Android.Material.FloatingActionButton;
 using Google.Android.Material.Snackbar;
 using Google.Android.Material.TextField;
 using MvvmCross.Base;

@@ -140,6 +140,18 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Base
             return baseFragment;
         }
 
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            ViewModelManager._openedViewModels.Add(ViewModel);
+        }
+
+        public override void OnDestroy()
+        {
+            ViewModelManager._openedViewModels.Remove(ViewModel);
+            base.OnDestroy();
+        }
+
         public override void OnStop()
         {
             base.OnStop();

@@ -3,8 +3,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Galvifen.Freedom7.Mobile.Droid.Helpers;
-using Galvifen.Freedom7.Mobile.Droid.Helpers.Controls;
-using Galvifen.Freedom7.Mobile.Droid.Resx;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Destination;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;

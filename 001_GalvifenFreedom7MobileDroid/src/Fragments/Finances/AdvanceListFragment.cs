@@ -5,7 +5,6 @@ using MvvmCross.Binding.BindingContext;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using MvvmCross.DroidX.RecyclerView;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.Finances.Advances;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.Views;

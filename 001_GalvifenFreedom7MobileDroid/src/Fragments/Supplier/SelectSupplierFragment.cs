@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.View;
-using Galvifen.Freedom7.Mobile.Core.Extensions;
 using Galvifen.Freedom7.Mobile.Droid.Adapters;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;

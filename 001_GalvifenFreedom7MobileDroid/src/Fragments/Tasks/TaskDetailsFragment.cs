@@ -4,7 +4,6 @@ using Android.Views;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
-using Google.Android.Material.FloatingActionButton;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using System;

@@ -10,7 +10,6 @@ using MvvmCross.ViewModels;
 using Android.Content.Res;
 using Java.Util;
 using Android.Content;
-using static Android.Hardware.Camera;
 using System.Linq.Expressions;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.Droid.Helpers.Utility;
@@ -80,12 +79,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile
         }
 
         /// <summary>
-        /// Any value other than English falls back to Canadian French.
+        /// Any value other than EN falls back to Canadian French.
         /// </summary>
         private void OnSetupLanguageInteractionRequested(object sender, MvxValueEventArgs<Language> eventArgs)
         {
             Configuration config = Resources.Configuration;
-            Locale newLocale = eventArgs.Value == Language.English ? Locale.English : Locale.CanadaFrench;
+            Locale newLocale = eventArgs.Value == Language.EN ? Locale.English : Locale.CanadaFrench;
             config.Locale = newLocale;
 
             // On API 17 and later the configuration context is created but its result is

@@ -9,10 +9,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Extensions
         /// Returns null when the member lacks the attribute. More than one attribute of that type
         /// makes SingleOrDefault throw.
         /// </summary>
-        public static TAttribute GetAttribute<TAttribute>(this Enum value) where TAttribute : Attribute
+        public static TAttribute GetAttribute<TAttribute>(this System.Enum value) where TAttribute : Attribute
         {
             var type = value.GetType();
-            var name = Enum.GetName(type, value);
+            var name = System.Enum.GetName(type, value);
             return type.GetField(name)
                 .GetCustomAttributes(false)
                 .OfType<TAttribute>()

@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Util;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
-using Galvifen.Freedom7.Mobile.Droid.Activities.Base;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Adapters;
 using Galvifen.Freedom7.Mobile.Droid.Fragments;
@@ -15,7 +14,6 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Common;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dialogs;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Documents;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using MvvmCross.Localization;
@@ -256,6 +254,32 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
                     positiveHandler?.Invoke();
                     tcs.TrySetResult(true);
                 });
+                dialog.Show();
+            }
+            return tcs.Task;
+        }
+
+        /// <summary>
+        /// On Android the check is on the screen itself: its page hands the token to
+        /// RecaptchaService, which stores it, so this returns the stored token.
+        /// </summary>
+        public Task<string> ShowRecaptcha(string url)
+        {
+            return Task.FromResult(AppSettings.RecaptchaToken);
+        }
+
+        public Task<string> InputDialog(string title, string message)
+        {
+            var tcs = new TaskCompletionSource<string>();
+            var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
+            var input = new EditText(activity);
+            using (var dialog = new AndroidX.AppCompat.App.AlertDialog.Builder(activity))
+            {
+                dialog.SetTitle(title);
+                dialog.SetMessage(message);
+                dialog.SetView(input);
+                dialog.SetNegativeButton(TextSource.GetText("REGISTRATION_CANCELBTN"), (s, a) => tcs.TrySetResult(null));
+                dialog.SetPositiveButton(TextSource.GetText("REGISTRATION_OKBTN"), (s, a) => tcs.TrySetResult(input.Text));
                 dialog.Show();
             }
             return tcs.Task;

@@ -263,6 +263,31 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
             }
         }
 
+        /// <summary>
+        /// Saves the bank account through the profile once every rule passes; a refusal stays in
+        /// ServiceError.
+        /// </summary>
+        public IMvxCommand SaveBtnClickCommand
+        {
+            get
+            {
+                return _saveBtnClickCommand
+                    ?? (_saveBtnClickCommand = new MvxAsyncCommand(async () =>
+                    {
+                        if (!Validate())
+                        {
+                            return;
+                        }
+                        await LaunchServAction(() => _dataService.UpdateUserProfile(UserProfileDto));
+                        if (ServiceSucceeded)
+                        {
+                            await ShowAlertDialog(null, TextSource.GetText("PROFILE_PROFILESUCCESS"), TextSource.GetText("PROFILE_OKBUTTON"),
+                                async () => await Navigator.Close(this));
+                        }
+                    }));
+            }
+        }
+
         public IMvxCommand CloseCommand
         {
             get

@@ -278,6 +278,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
 
         #region Commands
 
+        /// <summary>
+        /// Saves the security question, answer, language and e-mail notifications; the saved
+        /// language is then applied to the texts and the view.
+        /// </summary>
+        public IMvxCommand SaveBtnClickCommand => _saveBtnClickCommand ?? (_saveBtnClickCommand = new MvxAsyncCommand(async () =>
+        {
+            if (!Validate())
+            {
+                return;
+            }
+            await LaunchServAction(() => _dataService.UpdateUserProfile(UserProfileDto));
+            if (!ServiceSucceeded)
+            {
+                return;
+            }
+            _languageService.SetUpLanguage(UserProfileDto.LanguagePreference);
+            LanguagePreference = _languageService.CurrentLanguage;
+            _setUpLanguageInteraction.Raise(_languageService.CurrentLanguage);
+            await ShowAlertDialog(null, TextSource.GetText("PROFILE_PROFILESUCCESS"), TextSource.GetText("PROFILE_OKBUTTON"));
+        }));
+
         public IMvxCommand CancelBtnClickCommand => _cancelBtnClickCommand ?? (_cancelBtnClickCommand = new MvxAsyncCommand(async () =>
         {
             // On the PRA flow this screen is closed first, and on Android the main screen is

@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.Droid.Helpers.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using CurrentActivityPlugin;
 using Android.Widget;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using MvvmCross.DroidX.RecyclerView;

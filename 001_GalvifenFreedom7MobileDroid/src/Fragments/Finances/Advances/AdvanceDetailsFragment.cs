@@ -60,14 +60,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Advances
             // While AdvanceDto is still null both Edit and Delete stay visible.
             if (ViewModel.AdvanceDto != null)
             {
-                // Delete is offered only while the advance is InProgress.
-                if (ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.InProgress)
+                // Delete is offered only while the advance is Draft.
+                if (ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.Draft)
                 {
                     menu.RemoveItem(Resource.Id.menu_delete);
                 }
-                // Edit is offered for InProgress or Rejected advances; every other status hides
+                // Edit is offered for Draft or Rejected advances; every other status hides
                 // it.
-                if (ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.InProgress && ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.Rejected)
+                if (ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.Draft && ViewModel.AdvanceDto.Status != Services.DTO.Finance.Advances.AdvanceStatus.Rejected)
                 {
                     menu.RemoveItem(Resource.Id.menu_edit);
                 }

@@ -13,7 +13,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using MvvmCross.Commands;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dynamicfield;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using Android.Graphics;
 using AndroidX.RecyclerView.Widget;

@@ -6,7 +6,6 @@ using Galvifen.Freedom7.Mobile.Droid.Adapters.Finances;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using MvvmCross.Binding.BindingContext;

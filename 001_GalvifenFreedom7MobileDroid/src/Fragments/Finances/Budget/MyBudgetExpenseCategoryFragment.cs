@@ -9,7 +9,6 @@ using Galvifen.Freedom7.Mobile.Droid.Activities.Finances;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
-using Google.Android.Material.FloatingActionButton;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 

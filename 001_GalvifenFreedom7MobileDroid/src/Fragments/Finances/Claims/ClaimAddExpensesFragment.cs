@@ -10,6 +10,7 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Adapters.Finances;
+using Galvifen.Freedom7.Mobile.Droid.Adapters.DynamicField;
 using Plugin.CurrentActivity;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {

@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using Plugin.CurrentActivity;
 using Android.Runtime;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Vehicles;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {

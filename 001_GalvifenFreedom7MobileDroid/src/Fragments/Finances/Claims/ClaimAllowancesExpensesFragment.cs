@@ -13,7 +13,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
     /// Shown inside the home navigation container of the main activity and added to the back stack,
     /// so Back returns to the previous claim screen.
     /// </summary>
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimAllowancesExpensesFragment")]
     public class ClaimAllowancesExpensesFragment : BaseFragment<ClaimDetailAllowancesExpensesViewModel>
     {

@@ -13,7 +13,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
     /// <summary>
     /// Same presentation as the other claim screens: home container, added to the back stack.
     /// </summary>
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimAllowancesFragment")]
     public class ClaimAllowancesFragment : BaseFragment<ClaimDetailAllowanceViewModel>
     {

@@ -7,7 +7,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimCommentsFragment")]
     public class ClaimCommentsFragment : BaseFragment<ClaimCommentsViewModel>
     {

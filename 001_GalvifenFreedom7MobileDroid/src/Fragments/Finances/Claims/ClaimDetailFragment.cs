@@ -14,7 +14,7 @@ using Plugin.CurrentActivity;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel),Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimDetailFragment")]
     public class ClaimDetailFragment : BaseFragment<ClaimDetailViewModel>
     {

@@ -16,7 +16,7 @@ using System;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimEditMileageFragment")]
     public class ClaimEditMileageFragment : BaseFragment<ClaimEditMileageViewModel>
     {

@@ -12,7 +12,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
     /// A filter screen shown in the home container and added to the back stack, like the other
     /// claim screens.
     /// </summary>
-    [MvxFragmentPresentation(typeof(ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimFilterFragment")]
     public class ClaimFilterFragment : BaseFragment<ClaimFilterViewModel>
     {

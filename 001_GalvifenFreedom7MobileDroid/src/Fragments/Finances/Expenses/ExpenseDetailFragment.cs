@@ -147,8 +147,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
                 {
                     Console.WriteLine("G");
                     var alertDialog = new AlertDialog.Builder(Context);
-                    alertDialog.SetTitle(TextSource.GetText(TextSource.DOWNLOAD_PERMISSIONS_STATUS_UNKNOWN));
-                    alertDialog.SetMessage(TextSource.GetText(TextSource.DOWNLOAD_PERMISSIONS_TRY_AGAIN_TITLE));
+                    alertDialog.SetTitle(TextSource.GetText("DOWNLOAD_PERMISSIONS_STATUS_UNKNOWN"));
+                    alertDialog.SetMessage(TextSource.GetText("DOWNLOAD_PERMISSIONS_TRY_AGAIN_TITLE"));
                     alertDialog.SetNegativeButton("OK", (s, a) =>
                     {
                     });
@@ -162,8 +162,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
                 {
                     Console.WriteLine("H");
                     var alertDialog = new AlertDialog.Builder(Context);
-                    alertDialog.SetTitle(TextSource.GetText(TextSource.DOWNLOAD_PERMISSIONS_TITLE));
-                    alertDialog.SetMessage(TextSource.GetText(TextSource.DOWNLOAD_PERMISSIONS_BODY));
+                    alertDialog.SetTitle(TextSource.GetText("DOWNLOAD_PERMISSIONS_TITLE"));
+                    alertDialog.SetMessage(TextSource.GetText("DOWNLOAD_PERMISSIONS_BODY"));
                     alertDialog.SetNegativeButton("OK", (s, a) =>
                     {
                     });
@@ -180,8 +180,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
                     Console.WriteLine("I");
                     var alertDialog = new AlertDialog.Builder(Context);
                     alertDialog.SetMessage(ex.Message);
-                    alertDialog.SetTitle(TextSource.GetText(TextSource.DOWNLOAD_PERMISSIONS_TRY_AGAIN_TITLE));
-                    alertDialog.SetNegativeButton(TextSource.GetText(TextSource.CLIENTUSER_OKBTN), (s, a) =>
+                    alertDialog.SetTitle(TextSource.GetText("DOWNLOAD_PERMISSIONS_TRY_AGAIN_TITLE"));
+                    alertDialog.SetNegativeButton(TextSource.GetText("CLIENTUSER_OKBTN"), (s, a) =>
                     {
                     });
                     var alert = alertDialog.Create();
@@ -204,9 +204,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // The name is taken from ReceiptViewModel; it is matched only as a property name
-            // string raised by this view model.
-            if (e.PropertyName == nameof(ReceiptViewModel.ReceiptPages))
+            if (e.PropertyName == nameof(ExpenseDetailViewModel.ReceiptPages))
             {
                 RefreshPageFragments();
                 return;

@@ -113,7 +113,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
             // download before the next page starts.
             foreach (ReceiptPageModel page in ViewModel.ReceiptPages)
             {
-                string fileURL = UrlConstants.DownloadDocument(AppSettings.CurrentMove.MoveId, page.ReceiptPageId);
+                string fileURL = UrlConstants.DownloadDocument(AppSettings.CurrentMove.MoveId, page.ReceiptPageId, false);
 
                 await GetPermissions(page.FileName, fileURL);
             }
@@ -247,9 +247,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
             else if (e.PropertyName == nameof(ExpenseEditViewModel.Title))
             {
                 Activity.Title = ViewModel.Title;
-                // Once a title change arrives while the status is Editing, the category spinner
+                // Once a title change arrives while the status is Assigned, the category spinner
                 // stays disabled. Nothing in this class turns it back on.
-                if (ViewModel.Status == ExpenseStatus.Editing)
+                if (ViewModel.Status == ExpenseStatus.Assigned)
                 {
                     categorySpinner.Enabled = false;
                 }

@@ -10,7 +10,6 @@ using Google.Android.Material.AppBar;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Plugin.Messenger;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Messages;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses

@@ -18,8 +18,6 @@ using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services;
-using Galvifen.Freedom7.Mobile.Services.Services.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.Resources;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using MvvmCross.IoC;
@@ -161,8 +159,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
         {
             inflater.Inflate(Resource.Menu.delete_receipt_menu, menu);
 
-            // Accepted receipts cannot be deleted, so the action is removed from the menu.
-            if (ViewModel.ReceiptDto.Status == ReceiptStatus.Accepted)
+            // Submitted receipts cannot be deleted, so the action is removed from the menu.
+            if (ViewModel.ReceiptDto.Status == ReceiptStatus.Submitted)
                 menu.RemoveItem(Resource.Id.action_delete);
 
             base.OnCreateOptionsMenu(menu, inflater);

@@ -20,13 +20,9 @@ using Galvifen.Freedom7.Mobile.Droid.Helpers.Utility;
 using Galvifen.Freedom7.Mobile.Services.DTO.Documents;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 
-using FFImageLoading;
-using FFImageLoading.Transformations;
-using FFImageLoading.Views;
 
 using MvvmCross;
 using MvvmCross.Platforms.Android;

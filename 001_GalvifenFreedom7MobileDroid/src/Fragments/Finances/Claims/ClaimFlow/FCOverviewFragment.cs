@@ -4,8 +4,6 @@ using AndroidX.AppCompat.Widget;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.List;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;

@@ -11,7 +11,6 @@ using AndroidX.RecyclerView.Widget;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Controls;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
-using Galvifen.Freedom7.Mobile.Services.Utilities;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;

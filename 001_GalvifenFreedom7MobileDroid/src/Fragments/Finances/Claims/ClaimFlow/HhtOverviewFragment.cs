@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Renderscripts;
 using Android.Runtime;
 using Android.Text;
 using Android.Views;

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Runtime;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.HomePurchaseGeneralInfo;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;

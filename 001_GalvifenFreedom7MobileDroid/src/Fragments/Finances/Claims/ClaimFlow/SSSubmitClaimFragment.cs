@@ -5,7 +5,6 @@ using AndroidX.AppCompat.Widget;
 using AndroidX.Core.Content;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
 using Galvifen.Freedom7.Mobile.Droid.Dialogs;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;

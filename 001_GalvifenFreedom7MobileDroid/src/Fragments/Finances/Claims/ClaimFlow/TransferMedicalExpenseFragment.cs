@@ -3,7 +3,6 @@ using Android.Runtime;
 using AndroidX.AppCompat.Widget;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using Galvifen.Freedom7.Mobile.Droid.Adapters.Recycler.Documents;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MedicalExpenses;
 

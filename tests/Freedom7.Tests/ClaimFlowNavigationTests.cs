@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
+using Galvifen.Freedom7.Web.Finance1Models;
+using MvvmCross;
+using MvvmCross.Navigation;
+using MvvmCross.Navigation.EventArguments;
+using MvvmCross.ViewModels;
+using Xunit;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// The claim flow's pages as PageNodeManager holds them: a draft reopened through LoadDraft
+    /// (its flow builder picks the pages), then Next, Back and the page edits the flow screens make.
+    /// </summary>
+    public class ClaimFlowNavigationTests : IDisposable
+    {
+        private readonly List<IMvxViewModel> _opened = new List<IMvxViewModel>();
+        private readonly List<IMvxViewModel> _closed = new List<IMvxViewModel>();
+        private readonly ClaimFlowParameter _parameter = new ClaimFlowParameter { MoveId = 1 };
+        private readonly IMvxNavigationService _navigator;
+        private readonly MoveChooserItem _move;
+
+        public ClaimFlowNavigationTests()
+        {
+            ViewModelHost.Start();
+            _navigator = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+            _navigator.DidNavigate += Opened;
+            _navigator.DidClose += Closed;
+            // The draft states build the claim's origin and destination from the current move.
+            _move = AppSettings.CurrentMove;
+            AppSettings.CurrentMove = new MoveChooserItem { MoveId = 1, OriginCountry = "Canada", OriginProvince = "ON", DestinationCountry = "Canada", DestinationProvince = "QC" };
+        }
+
+        public void Dispose()
+        {
+            _navigator.DidNavigate -= Opened;
+            _navigator.DidClose -= Closed;
+            AppSettings.CurrentMove = _move;
+        }
+
+        private void Opened(object sender, NavigateEventArgs e) => _opened.Add(e.ViewModel);
+
+        private void Closed(object sender, NavigateEventArgs e) => _closed.Add(e.ViewModel);
+
+        /// <summary>
+        /// A draft of the given flow (user flow id) saved at its step opens that step's screen;
+        /// the pages from there on are walked with Next, without opening screens.
+        /// </summary>
+        [Theory]
+        [InlineData(23, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType MVG_MVG_2")]
+        [InlineData(26, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType ClaimCategory RPP_REI_5 OTHER_EXPENSES REVIEW_0_0")]
+        // Sundry: before its overview is passed the flow ends there; after it, the ticked pages
+        // (in the builder's fixed order, not the lookup's), other expenses and submit follow.
+        [InlineData(6, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType ClaimCategory SundrySpecialized")]
+        [InlineData(6, "{'step':'AutomatedTellerMachine','details':{'sundryExpenses':{'cc':true,'atm':true}}}", "AutomatedTellerMachineViewModel", 4,
+            "AutomatedTellerMachine CratingCharges SSOther SSSummary")]
+        public async Task DraftOpensItsStepAndKeepsTheFlowsPageOrder(int userFlowId, string state, string openedScreen, int pageNumber, string pagesFromThere)
+        {
+            var manager = await LoadDraft(userFlowId, state);
+
+            Assert.Equal(openedScreen, Assert.Single(_opened).GetType().Name);
+            Assert.Equal(pageNumber, manager.CurrentPageNumber);
+            var steps = new List<ClaimStep> { manager.CurrentStep };
+            while (manager.CurrentPageNumber < manager.NumberOfPages)
+            {
+                await manager.Next(null, _parameter, false);
+                steps.Add(manager.CurrentStep);
+            }
+            Assert.Equal(pagesFromThere, string.Join(" ", steps));
+            await Assert.ThrowsAsync<Exception>(() => manager.Next(null, _parameter, false));
+        }
+
+        [Fact]
+        public async Task NextOpensTheNextScreenAndBackClosesItAgain()
+        {
+            var manager = await LoadDraft(26, "{'step':'ClaimType'}");
+
+            await manager.Next(_opened[0], _parameter);
+
+            Assert.Equal("ClaimCategoryViewModel", _opened[1].GetType().Name);
+            Assert.Equal((ClaimStep.ClaimCategory, ClaimStep.ClaimType, ClaimStep.RPP_REI_5, 2), (manager.CurrentStep, manager.PreviousStep, manager.NextStep, manager.CurrentPageNumber));
+
+            await manager.Back(_opened[1], _parameter);
+
+            Assert.Same(_opened[1], Assert.Single(_closed));
+            Assert.Equal(2, _opened.Count);
+            Assert.Equal((ClaimStep.ClaimType, 1), (manager.CurrentStep, manager.CurrentPageNumber));
+        }
+
+        /// <summary>
+        /// A screen's answer adds pages under it or clears them (skipping them); an overview
+        /// replaces every page after it.
+        /// </summary>
+        [Fact]
+        public async Task PagesAddedClearedAndReplacedAfterTheCurrentPage()
+        {
+            var manager = await LoadDraft(26, "{'step':'ClaimCategory'}");
+
+            manager.AddPagesInCurrentPage(new[] { ClaimStep.CratingCharges, ClaimStep.SITCosts });
+            Assert.Equal((ClaimStep.CratingCharges, 7), (manager.NextStep, manager.NumberOfPages));
+            await manager.Next(null, _parameter, false);
+            Assert.Equal((ClaimStep.CratingCharges, ClaimStep.SITCosts, 3), (manager.CurrentStep, manager.NextStep, manager.CurrentPageNumber));
+
+            await manager.Next(null, _parameter, false);
+            await manager.Next(null, _parameter, false);
+            Assert.Equal((ClaimStep.RPP_REI_5, 5), (manager.CurrentStep, manager.CurrentPageNumber));
+
+            manager.ClearPagesAtCurrentPage();
+            manager.RemovePagesAfterCurrentPage();
+            manager.AddPagesToRoot(new[] { ClaimStep.SSSummary });
+            Assert.Equal((ClaimStep.SSSummary, 6), (manager.NextStep, manager.NumberOfPages));
+
+            var skipping = await LoadDraft(26, "{'step':'ClaimCategory'}");
+            skipping.AddPagesInCurrentPage(new[] { ClaimStep.CratingCharges });
+            skipping.ClearPagesAtCurrentPage();
+            Assert.Equal((ClaimStep.RPP_REI_5, 5), (skipping.NextStep, skipping.NumberOfPages));
+        }
+
+        private async Task<PageNodeManager> LoadDraft(int userFlowId, string state)
+        {
+            _opened.Clear();
+            var manager = Mvx.IoCProvider.IoCConstruct<PageNodeManager>();
+            await manager.LoadDraft(new ClaimDraft { MoveId = 1, UserFlowId = userFlowId, UserFlowStateJson = state.Replace('\'', '"') }, true, _parameter);
+            return manager;
+        }
+    }
+}

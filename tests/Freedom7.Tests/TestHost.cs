@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// One process, one app: the settings folder and the server address are fixed before any code reads them
+    /// (UrlConstants reads FREEDOM7_SERVER once), and the server stand-in runs on a free 127.0.0.1 port.
+    /// </summary>
+    public static class TestHost
+    {
+        public static readonly string ServerUrl;
+
+        private static readonly Lazy<WebApplication> _server;
+
+        static TestHost()
+        {
+            var settings = Path.Combine(Path.GetTempPath(), "freedom7-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("FREEDOM7_SETTINGS_DIR", settings);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            ServerUrl = "http://127.0.0.1:" + port;
+            Environment.SetEnvironmentVariable("FREEDOM7_SERVER", ServerUrl);
+            _server = new Lazy<WebApplication>(() => Freedom7Server.Server.Start(ServerUrl));
+        }
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            // Touching the class runs its static constructor before any test.
+        }
+
+        /// <summary>The server stand-in, started on first use.</summary>
+        public static WebApplication Server => _server.Value;
+
+        public static Freedom7Server.Store Store => Server.Services.GetRequiredService<Freedom7Server.Store>();
+
+        private static readonly Lazy<bool> _app = new Lazy<bool>(() =>
+        {
+            new Galvifen.Freedom7.Mobile.App().Initialize();
+            return true;
+        });
+
+        /// <summary>The app's own start-up: App.Initialize registers the services and applies the stored language.</summary>
+        public static void EnsureApp() => _ = _app.Value;
+    }
+}

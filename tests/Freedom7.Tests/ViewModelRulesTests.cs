@@ -1,0 +1,400 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Account;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Messages;
+using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Core;
+using MvvmCross.Navigation;
+using MvvmCross.Navigation.EventArguments;
+using MvvmCross.ViewModels;
+using Xunit;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// The validation rules of sign-in, registration, claims and advances, run as the screens run
+    /// them (their commands, or Validate). The texts are the resx keys, so each message is its key;
+    /// "A|B" means both messages of one field, in rule order.
+    /// </summary>
+    public class ViewModelRulesTests
+    {
+        [Theory]
+        [InlineData("", "", "CLIENTUSER_EMAILCONFIRMREQUIRED", "PROFILE_NEWPASSREQUIRED")]
+        [InlineData("transferee@example.com", " ", null, "PROFILE_NEWPASSREQUIRED")]
+        [InlineData(null, "Freedom7!Move", "CLIENTUSER_EMAILCONFIRMREQUIRED", null)]
+        public async Task SignInNeedsEmailAndPasswordBeforeAnyCall(string email, string password, string emailError, string passwordError)
+        {
+            var login = ViewModelHost.Make<LoginViewModel>();
+            login.Email = email;
+            login.Password = password;
+
+            await ((IMvxAsyncCommand)login.LoginBtnClickCommand).ExecuteAsync();
+
+            Assert.Equal(emailError, login.Items[0].ErrorMessage);
+            Assert.Equal(passwordError, login.Items[1].ErrorMessage);
+            Assert.True(login.ServiceSucceeded);
+
+            login.Email = "";
+            login.Password = "typed";
+            Assert.Equal(emailError, login.Items[0].ErrorMessage);
+            Assert.Null(login.Items[1].ErrorMessage);
+        }
+
+        [Theory]
+        [InlineData(true, "TokenExpired")]
+        [InlineData(false, "Error")]
+        public async Task SignInShowsTheReasonItWasOpenedWith(bool tokenExpired, string title)
+        {
+            var login = ViewModelHost.Make<LoginViewModel>();
+            login.Prepare(new LoginParameter { IsTokenExpired = tokenExpired, Message = "Signed out" });
+
+            await login.Initialize();
+
+            Assert.Equal(new KeyValuePair<string, string>(title, "Signed out"), login.ServiceError);
+            login.ViewDestroy();
+        }
+
+        [Fact]
+        public void MainLoginOpensSignIn()
+        {
+            var opened = new List<IMvxViewModel>();
+            EventHandler<NavigateEventArgs> handler = (s, e) => opened.Add(e.ViewModel);
+            var main = ViewModelHost.Make<MainLoginViewModel>();
+            Mvx.IoCProvider.Resolve<IMvxNavigationService>().DidNavigate += handler;
+            try
+            {
+                main.Show();
+            }
+            finally
+            {
+                Mvx.IoCProvider.Resolve<IMvxNavigationService>().DidNavigate -= handler;
+            }
+            Assert.Contains(opened, vm => vm is LoginViewModel);
+        }
+
+        [Theory]
+        [InlineData("", "", "Email", "REGISTRATION_EMAILREQUIRED|LOGIN_EMAILISINVALID")]
+        [InlineData("", "", "ConfirmEmail", "REGISTRATION_CONFIRMEMAILREQUIRED")]
+        [InlineData("name@example", "name@example", "Email", "LOGIN_EMAILISINVALID")]
+        [InlineData("name@example.com", "Name@example.com", "ConfirmEmail", "PROFILE_EMAILNOTMATCH")]
+        [InlineData("name@example.com", "name@example.com", null, null)]
+        public void RegistrationEmailIsRequiredValidAndConfirmed(string email, string confirm, string field, string error)
+        {
+            var register = ViewModelHost.Make<RegisterEmailViewModel>();
+            register.Email = email;
+            register.ConfirmEmail = confirm;
+
+            Assert.Equal(field == null, register.Validate());
+            AssertError(register, field, error);
+            register.ViewDestroy();
+        }
+
+        [Theory]
+        [InlineData("", "", "Password", "REGISTRATION_PASSREQUIRED|REGISTRATION_PASSINVALID")]
+        [InlineData("Short1a", "Short1a", "Password", "REGISTRATION_PASSINVALID")]
+        [InlineData("freedom7move", "freedom7move", "Password", "REGISTRATION_PASSINVALID")]
+        [InlineData("FREEDOMMOVE", "FREEDOMMOVE", "Password", "REGISTRATION_PASSINVALID")]
+        [InlineData("Freedom7Move", "Freedom7Move", "Password", null)]
+        [InlineData("Freedom7Move", "", "ConfirmPassword", "REGISTRATION_PASSCONFIRMREQUIRED|REGISTRATION_PASSNOTMATCH")]
+        [InlineData("Freedom7Move", "Freedom7move", "ConfirmPassword", "REGISTRATION_PASSNOTMATCH")]
+        [InlineData("Freedom7Move", "Freedom7Move", "Questions", "PROFILE_SECURQUESTREQUIRED")]
+        [InlineData("Freedom7Move", "Freedom7Move", "Answer", "REGISTRATION_SECURANSWERREQUIRED")]
+        public async Task RegistrationPasswordFollowsThePolicyAndNeedsAQuestion(string password, string confirm, string field, string error)
+        {
+            _ = TestHost.Server;
+            var setup = ViewModelHost.Make<SetupPasswordViewModel>();
+            await setup.Initialize();
+            setup.Password = password;
+            setup.ConfirmPassword = confirm;
+
+            await ((IMvxAsyncCommand)setup.RightNavigationClickCommand).ExecuteAsync();
+
+            AssertError(setup, field, error);
+            setup.Questions.Selected = setup.Questions[1];
+            Assert.False(setup.ValidationErrors.ContainsKey("Questions"));
+            Assert.True(setup.ServiceSucceeded);
+        }
+
+        [Theory]
+        [InlineData("", "Doe", "M-1", true, "FirstName", "REGISTRATION_FIRSTNAMEREQUIRED")]
+        [InlineData("Abcdefghijklmnopqrstuvwxyzabcdefghijklmnopqrstuvwxy", "Doe", "M-1", true, "FirstName", "_MOBILE_LENGTHMORETHAN50")]
+        [InlineData("Jane", "", "M-1", true, "LastName", "REGISTRATION_LASTNAMEREQUIRED")]
+        [InlineData("Jane", "Doe", " ", true, "MoveNumber", "REGISTRATION_MOVENUMBERREQUIRED")]
+        [InlineData("Jane", "Doe", "M-1", false, "COSDate", "REGISTRATION_COSDATEREQUIRED")]
+        [InlineData("Abcdefghijklmnopqrstuvwxyzabcdefghijklmnopqrstuvwx", "Doe", "M-1", true, null, null)]
+        public void RegistrationMoveNeedsNamesNumberAndStartOfService(string first, string last, string number, bool date, string field, string error)
+        {
+            var move = ViewModelHost.Make<RegisterMoveViewModel>();
+            var items = move.Items;
+            items[0].Text = first;
+            items[1].Text = last;
+            items[2].Text = number;
+            items[4].CosDate = date ? new DateTime(2025, 3, 14, 15, 30, 0, DateTimeKind.Local) : (DateTime?)null;
+
+            Assert.Equal(field == null, move.Validate());
+            AssertError(move, field, error);
+            // The picked day is kept as that calendar day at UTC midnight.
+            Assert.Equal(date ? new DateTimeOffset(2025, 3, 14, 0, 0, 0, TimeSpan.Zero) : (DateTimeOffset?)null, move.COSDate);
+        }
+
+        [Theory]
+        [InlineData("name@example", "token", "Email", "RESETPASS_EMAILISINVALID")]
+        [InlineData("name@example.com", "", "Captcha", "_MOBILE_VALIDATECAPTCHA")]
+        public async Task ForgotPasswordNeedsAnEmailThenASolvedCaptcha(string email, string captcha, string field, string error)
+        {
+            var forgot = ViewModelHost.Make<ForgotPasswordViewModel>();
+            await forgot.Initialize();
+            forgot.Items[0].Text = email;
+            ViewModelHost.RecaptchaToken = captcha;
+
+            forgot.RightNavigationClickCommand.Execute();
+
+            AssertError(forgot, field, error);
+            Assert.False(forgot.Succeed);
+            // A new captcha clears the captcha error only.
+            BaseViewModel.Messenger.Publish(new RecaptchaChangedMessage(this));
+            Assert.Equal(field == "Captcha", !forgot.ValidationErrors.ContainsKey(field));
+            forgot.ViewDestroy();
+        }
+
+        [Theory]
+        [InlineData("", "", "NewPassword", "RESETPASS_NEWPASSREQUIRED|RESETPASS_NEWPASSINVALID")]
+        [InlineData("", "", "Confirm", "RESETPASS_CONFIRMPASSREQUIRED")]
+        [InlineData("Short1a", "Short1a", "NewPassword", "RESETPASS_NEWPASSINVALID")]
+        [InlineData("Freedom7Move", "Freedom7Move", "NewPassword", null)]
+        [InlineData("Freedom7Move", "Freedom7Mov", "Confirm", "RESETPASS_PASSNOTMATCH")]
+        [InlineData("Freedom7Move", "Freedom7Move", "SecurityQuestionAnswer", "RESETPASS_SECURANSWERREQUIRED")]
+        public async Task ResetPasswordFollowsThePolicyAndIsConfirmed(string password, string confirm, string field, string error)
+        {
+            ViewModelHost.Start();
+            AppSettings.ResetPasswordRequestModel = new ResetPasswordRequestStep2Model { Email = "transferee@example.com", SecurityQuestion = "First pet?" };
+            var reset = ViewModelHost.Make<ResetPasswordViewModel>();
+            reset.Prepare();
+            reset.Items[1].Text = password;
+            reset.Items[2].Text = confirm;
+
+            await ((IMvxAsyncCommand)reset.UpdatePasswordBtnClickCommand).ExecuteAsync();
+
+            AssertError(reset, field, error);
+            Assert.Equal("First pet?", reset.Items[0].Hint);
+            Assert.True(reset.ServiceSucceeded);
+        }
+
+        [Theory]
+        [InlineData(0, 0, "ClaimName", "CLAIMS_ENTERNAME")]
+        [InlineData(256, 0, "ClaimName", "CLAIMS_MAXLENGTH255")]
+        [InlineData(255, 0, "ClaimName", null)]
+        [InlineData(10, 256, "NewComment", "CLAIMS_MAXLENGTH255")]
+        [InlineData(10, 255, "NewComment", null)]
+        [InlineData(10, 0, "Categories", "CLAIMS_SELECTCATEGORY")]
+        [InlineData(10, 0, "Expenses", "_MOBILE_VALIDATIONCLAIMMESSAGE_EXPENSE")]
+        public async Task ClaimNeedsANameACategoryAndShortTexts(int nameLength, int commentLength, string field, string error)
+        {
+            var claim = ViewModelHost.Make<ClaimEditViewModel>();
+            claim.ClaimDto = new ClaimModel { Name = new string('n', nameLength), Comment = new string('c', commentLength), Expenses = new List<ClaimExpenseModel>() };
+            claim.Categories = new TitledSelectableListModel<DictionaryItemModel>(new DictionaryItemModel(0, "COMMON_DROPDOWNHINT"));
+            claim.Items = new List<ClaimEditViewModel.Item>();
+
+            await claim.SubmitCommand.ExecuteAsync();
+
+            AssertError(claim, field, error);
+            // Before a category is chosen the category error stands for the expense one.
+            Assert.Null(claim.PopupValidationError.Key);
+        }
+
+        /// <summary>
+        /// An expense card's dates, amount and location, validated as a whole; each field shows its
+        /// own message.
+        /// </summary>
+        [Theory]
+        [InlineData(false, null, null, "5", "Origin", "Date", "PLEASE_ENTER_SERVICE_DATE")]
+        [InlineData(true, "2025-03-14", null, "5", "Origin", "Range", "PLEASE_ENTER_DATES")]
+        [InlineData(true, "2025-03-14", "2025-03-13", "5", "Origin", "Range", "CLAIMS_START_DATE_LESS_THAN_END_DATE")]
+        [InlineData(true, "2025-03-14T18:00:00+00:00", "2025-03-14T08:00:00+00:00", "5", "", "Range", null)]
+        [InlineData(false, "2025-03-14", null, "0", "Origin", "Amount", "VALID_AMOUNT_REQUIRED")]
+        [InlineData(false, "2025-03-14", null, "5.", "Origin", "Amount", "VALID_AMOUNT_REQUIRED")]
+        [InlineData(false, "2025-03-14", null, "5", "", "Location", "LOCATION_IS_REQUIRED")]
+        [InlineData(false, "2025-03-14", null, "5", "Origin", "Amount", null)]
+        public void ExpenseCardNeedsDatesAPositiveAmountAndALocation(bool range, string start, string end, string amount, string location, string field, string error)
+        {
+            ViewModelHost.Start();
+            var card = new BaseExpenseModel { ShowDateAndDateRangeField = range };
+            card.ValidDateRange.StartDate = start == null ? (DateTimeOffset?)null : DateTimeOffset.Parse(start);
+            card.ValidDateRange.EndDate = end == null ? (DateTimeOffset?)null : DateTimeOffset.Parse(end);
+            card.ValidAmount.StringAmount = amount;
+            card.ValidLocation.Location = location;
+
+            card.ValidateExpense();
+
+            var shown = new Dictionary<string, string>
+            {
+                ["Date"] = card.ValidDateRange.DateErrorMessage,
+                ["Range"] = card.ValidDateRange.DateRangeErrorMessage,
+                ["Amount"] = card.ValidAmount.ErrorMessage,
+                ["Location"] = card.ValidLocation.ErrorMessage,
+            };
+            Assert.Equal(error ?? string.Empty, shown[field] ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Mortgage rate differential: both rates above 0 and at most 100 (text that is no number
+        /// counts as 0), and the destination rate not below the origin rate.
+        /// </summary>
+        [Theory]
+        [InlineData("0", "5", "Origin", "VALUE_REQUIRED_FIELD")]
+        [InlineData("abc", "5", "Origin", "VALUE_REQUIRED_FIELD")]
+        [InlineData("120", "130", "Origin", "VALUE_BETWEEN_0_100")]
+        [InlineData("5", "4.5", "Destination", "HOME_PURCHASE_PERCENTAGE_ERROR_MESSAGE")]
+        [InlineData("5", "5", "Destination", null)]
+        [InlineData("100", "100", "Origin", null)]
+        public void MortgageRatesArePercentagesWithTheDestinationNotLower(string origin, string destination, string field, string error)
+        {
+            ViewModelHost.Start();
+            var card = new HPMortgageInterestRateDifferentialExpenseModel();
+            card.ValidOriginInterestAmount.StringPercentage = origin;
+            card.ValidDestinationInterestAmount.StringPercentage = destination;
+
+            card.ValidateExpense();
+
+            var shown = field == "Origin" ? card.ValidOriginInterestAmount.ErrorMessage : card.ValidDestinationInterestAmount.ErrorMessage;
+            Assert.Equal(error ?? string.Empty, shown ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Typed amount text: a number sets the amount, "12." (still being typed) leaves it, text
+        /// that is no number clears it; the text itself is kept.
+        /// </summary>
+        [Theory]
+        [InlineData("12.5", "12.5")]
+        [InlineData("12.", "7")]
+        [InlineData("abc", "0")]
+        [InlineData("", "0")]
+        public void TypedAmountTextSetsTheAmount(string typed, string amount)
+        {
+            var field = new ValidAmount { StringAmount = "7" };
+
+            field.StringAmount = typed;
+
+            Assert.Equal(decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture), field.Amount);
+            Assert.Equal(typed, field.StringAmount);
+        }
+
+        [Theory]
+        [InlineData(0, "100", false, "Comments", "ADVANCES_COMMENTSREQUIRED")]
+        [InlineData(0, "100", true, "Comments", null)]
+        [InlineData(256, "100", true, "Comments", "ADVANCES_MAXLENGTH255")]
+        [InlineData(255, "100", false, "Comments", null)]
+        [InlineData(5, "", false, "RequestedAmount", "ADVANCES_REQAMOUNTREQUIRED|_MOBILE_EXPENSEAMOUNTNONNEGATIVE")]
+        [InlineData(5, "0", false, "RequestedAmount", "_MOBILE_EXPENSEAMOUNTNONNEGATIVE")]
+        [InlineData(5, "0.01", false, "RequestedAmount", null)]
+        public void AdvanceCategoryNeedsAPositiveAmountAndACommentUnlessTravel(int commentLength, string amount, bool tripCategory, string field, string error)
+        {
+            var category = ViewModelHost.Make<AdvanceCategoryViewModel>();
+            category.Prepare(new AdvanceExpenseCategoryParemeter { AdvanceExpenseCategoryModel = new AdvanceExpenseCategoryModel { ExpenseCategoryId = 1 } });
+            category.Items = new List<AdvanceCategoryViewModel.Group>();
+            category.IsTripExpenseCategory = tripCategory;
+            category.Comments = new string('c', commentLength);
+            category.RequestedAmountString = amount;
+
+            category.Validate();
+
+            AssertError(category, field, error);
+        }
+
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(255, true)]
+        [InlineData(256, false)]
+        public void AdvanceCommentIsSentOnlyUpTo255Characters(int length, bool sent)
+        {
+            var comment = ViewModelHost.Make<AdvanceAddCommentViewModel>();
+            comment.Prepare(new AdvanceCommentParameter { Comment = new string('c', length), IsAdvanceComment = true });
+            AdvancesAddCommentMessage received = null;
+            using (BaseViewModel.Messenger.Subscribe<AdvancesAddCommentMessage>(m => received = m))
+            {
+                comment.SaveCommand.Execute();
+            }
+
+            Assert.Equal(sent, received != null && received.Comment.Length == length && received.IsAdvanceComment);
+            Assert.Equal(sent ? null : "ADVANCES_MAXLENGTH255", comment.PopupValidationError.Value);
+        }
+
+        /// <summary>
+        /// The field's messages joined by "|", or none when error is null.
+        /// </summary>
+        private static void AssertError(IValidatorOwner owner, string field, string error)
+        {
+            if (field == null)
+            {
+                Assert.Empty(owner.ValidationErrors);
+                return;
+            }
+            owner.ValidationErrors.TryGetValue(field, out var shown);
+            Assert.Equal(error, shown?.Replace(Environment.NewLine, "|"));
+        }
+    }
+
+    /// <summary>
+    /// The app as the Android setup starts it (core services, then App.Initialize, the stored
+    /// language applied on this thread), with stand-ins for the two Android services: dialogs
+    /// confirm at once and the captcha gives RecaptchaToken; files are not written.
+    /// </summary>
+    internal static class ViewModelHost
+    {
+        public static void Start()
+        {
+            MvxSetup.RegisterCoreServices();
+            TestHost.EnsureApp();
+            Mvx.IoCProvider.Resolve<ILanguageService>().SetUpCurrentLanguage();
+            if (!Mvx.IoCProvider.CanResolve<IDialogService>())
+            {
+                Mvx.IoCProvider.RegisterSingleton<IDialogService>(new Dialogs());
+            }
+            if (!Mvx.IoCProvider.CanResolve<IFileStorageService>())
+            {
+                Mvx.IoCProvider.RegisterSingleton<IFileStorageService>(new Files());
+            }
+        }
+
+        public static T Make<T>() where T : class
+        {
+            Start();
+            return Mvx.IoCProvider.IoCConstruct<T>();
+        }
+
+        public static string RecaptchaToken { get; set; } = string.Empty;
+
+        private class Files : IFileStorageService
+        {
+            public void OpenFile(string filePath) { }
+            public void WriteFile(byte[] data, string fileName, bool autoOpen = true) { }
+        }
+
+        private class Dialogs : IDialogService
+        {
+            public void ShowInformationDialog(string message, string positiveButton) { }
+            public void ShowConfirmationDialog(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null) => positiveHandler?.Invoke();
+            public Task<bool> ShowConfirmationDialogAsync(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null) { positiveHandler?.Invoke(); return Task.FromResult(true); }
+            public void ShowDatePicker(DateTimeOffset? date, DateTimeOffset? minDate, DateTimeOffset? maxDate, Action<DateTimeOffset> setUpDateAction, Action clearDateAction) { }
+            public void ShowTimePicker(DateTime? date, Action<DateTime> setUpDateAction, Action clearDateAction) { }
+            public void ShowNumberPicker(string label, int current, int max, Action<int> action) { }
+            public void ShowEditTextDialog<T>(string title, string positiveButton, string negativeButton, Action<T> positiveHandler, DialogValueViewModel<T> viewModel) { }
+            public Task AppRaterAsync() => Task.CompletedTask;
+            public Task<string> ShowRecaptcha(string url) => Task.FromResult(RecaptchaToken);
+            public Task<string> InputDialog(string title, string message) => Task.FromResult<string>(null);
+        }
+    }
+}
