@@ -1,9 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using Android.App;
+using Android.Runtime;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Services.DTO.Language;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using MvvmCross;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -48,11 +57,30 @@ namespace Freedom7.Tests
 
         private static readonly Lazy<bool> _app = new Lazy<bool>(() =>
         {
-            new Galvifen.Freedom7.Mobile.App().Initialize();
+            _ = Server;
+            // A language stored by an earlier run of the app, to be applied at start.
+            AppSettings.CurrentLanguage = Language.FR;
+            Action<object> record = StartScreens.Add;
+            AndroidHost.Shown += record;
+            AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+            AndroidHost.LaunchMain(typeof(MainApplication).Assembly);
+            AndroidHost.Shown -= record;
+            StartCulture = CultureInfo.CurrentUICulture.Name;
+            // The other tests run in English.
+            Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
             return true;
         });
 
-        /// <summary>The app's own start-up: App.Initialize registers the services and applies the stored language.</summary>
+        /// <summary>
+        /// The app started as start/ starts it: Android's part only (the Application, then the MainLauncher activity);
+        /// the app's own setup runs App.Initialize and its AppStart opens the sign-in screen.
+        /// </summary>
         public static void EnsureApp() => _ = _app.Value;
+
+        /// <summary>The activities and fragments shown while the app started, in order.</summary>
+        public static readonly List<object> StartScreens = new List<object>();
+
+        /// <summary>The UI culture right after the start.</summary>
+        public static string StartCulture { get; private set; }
     }
 }

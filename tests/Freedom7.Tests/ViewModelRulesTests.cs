@@ -20,6 +20,7 @@ using MvvmCross.Core;
 using MvvmCross.Navigation;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.ViewModels;
+using Galvifen.Freedom7.Mobile.Droid.Helpers;
 using Xunit;
 
 namespace Freedom7.Tests
@@ -348,26 +349,11 @@ namespace Freedom7.Tests
     }
 
     /// <summary>
-    /// The app as the Android setup starts it (core services, then App.Initialize, the stored
-    /// language applied on this thread), with stand-ins for the two Android services: dialogs
-    /// confirm at once and the captcha gives RecaptchaToken; files are not written.
+    /// View models made as navigation makes them, in the app started as start/ starts it.
     /// </summary>
     internal static class ViewModelHost
     {
-        public static void Start()
-        {
-            MvxSetup.RegisterCoreServices();
-            TestHost.EnsureApp();
-            Mvx.IoCProvider.Resolve<ILanguageService>().SetUpCurrentLanguage();
-            if (!Mvx.IoCProvider.CanResolve<IDialogService>())
-            {
-                Mvx.IoCProvider.RegisterSingleton<IDialogService>(new Dialogs());
-            }
-            if (!Mvx.IoCProvider.CanResolve<IFileStorageService>())
-            {
-                Mvx.IoCProvider.RegisterSingleton<IFileStorageService>(new Files());
-            }
-        }
+        public static void Start() => TestHost.EnsureApp();
 
         public static T Make<T>() where T : class
         {
@@ -375,26 +361,12 @@ namespace Freedom7.Tests
             return Mvx.IoCProvider.IoCConstruct<T>();
         }
 
-        public static string RecaptchaToken { get; set; } = string.Empty;
-
-        private class Files : IFileStorageService
+        /// <summary>
+        /// The reCAPTCHA page hands its token to the app through 001's RecaptchaService, as on Android.
+        /// </summary>
+        public static string RecaptchaToken
         {
-            public void OpenFile(string filePath) { }
-            public void WriteFile(byte[] data, string fileName, bool autoOpen = true) { }
-        }
-
-        private class Dialogs : IDialogService
-        {
-            public void ShowInformationDialog(string message, string positiveButton) { }
-            public void ShowConfirmationDialog(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null) => positiveHandler?.Invoke();
-            public Task<bool> ShowConfirmationDialogAsync(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null) { positiveHandler?.Invoke(); return Task.FromResult(true); }
-            public void ShowDatePicker(DateTimeOffset? date, DateTimeOffset? minDate, DateTimeOffset? maxDate, Action<DateTimeOffset> setUpDateAction, Action clearDateAction) { }
-            public void ShowTimePicker(DateTime? date, Action<DateTime> setUpDateAction, Action clearDateAction) { }
-            public void ShowNumberPicker(string label, int current, int max, Action<int> action) { }
-            public void ShowEditTextDialog<T>(string title, string positiveButton, string negativeButton, Action<T> positiveHandler, DialogValueViewModel<T> viewModel) { }
-            public Task AppRaterAsync() => Task.CompletedTask;
-            public Task<string> ShowRecaptcha(string url) => Task.FromResult(RecaptchaToken);
-            public Task<string> InputDialog(string title, string message) => Task.FromResult<string>(null);
+            set => new RecaptchaService(Android.App.Application.Context).Send(value);
         }
     }
 }
