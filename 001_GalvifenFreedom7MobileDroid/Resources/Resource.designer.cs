@@ -121,6 +121,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
         }
         public partial class Id
         {
+            public const int accept_button = 0x7f090340;
             public const int action_add_supplier = 0x7f090000;
             public const int action_camera = 0x7f090001;
             public const int action_delete = 0x7f090002;
@@ -171,6 +172,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int dashboard_graphicbutton = 0x7f09002e;
             public const int datepickerInputContainer = 0x7f09002f;
             public const int datepickerInputInnerBorder = 0x7f090030;
+            public const int decline_button = 0x7f090341;
             public const int description = 0x7f090031;
             public const int descriptionEditText = 0x7f090032;
             public const int destination_address_info = 0x7f090033;
@@ -350,6 +352,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
         }
         public partial class Layout
         {
+            public const int activity_acknowledgement = 0x7f0c0340;
             public const int ActivityPraContainer = 0x7f0c0000;
             public const int AddMoveFragment = 0x7f0c0001;
             public const int AddressFilledInfo = 0x7f0c0002;
@@ -395,6 +398,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_commdepcare = 0x7f0c002a;
             public const int fragment_commlodging = 0x7f0c002b;
             public const int fragment_communication_correspondence_list = 0x7f0c002c;
+            public const int fragment_communication_filter = 0x7f0c0300;
             public const int fragment_communication_notifications = 0x7f0c002d;
             public const int fragment_communication_recordings_list = 0x7f0c002e;
             public const int fragment_communications = 0x7f0c002f;
@@ -422,6 +426,8 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_h_p_legaltaxlegalfeedisbursement = 0x7f0c003f;
             public const int fragment_h_p_legaltaxtitleinsurance = 0x7f0c0040;
             public const int fragment_h_p_wood_basement = 0x7f0c0156;
+            public const int fragment_help = 0x7f0c0301;
+            public const int fragment_knowledge_center = 0x7f0c0302;
             public const int fragment_language_preferences = 0x7f0c0041;
             public const int fragment_lease_liability = 0x7f0c0042;
             public const int fragment_login_menu = 0x7f0c0043;
@@ -430,6 +436,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_menu_header = 0x7f0c0181;
             public const int fragment_mobiledocuments = 0x7f0c0046;
             public const int fragment_mobilereceipts = 0x7f0c0047;
+            public const int fragment_move_planner = 0x7f0c0318;
             public const int fragment_move_profile_car = 0x7f0c0048;
             public const int fragment_move_profile_details = 0x7f0c0049;
             public const int fragment_move_profile_edit = 0x7f0c004a;
@@ -484,6 +491,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_signFsa = 0x7f0c0076;
             public const int fragment_ss_overview = 0x7f0c025a;
             public const int fragment_submit_claim = 0x7f0c0077;
+            public const int fragment_supplier_details = 0x7f0c0303;
             public const int fragment_supplier_list = 0x7f0c0078;
             public const int fragment_supplier_main = 0x7f0c0079;
             public const int fragment_supplier_services = 0x7f0c007a;

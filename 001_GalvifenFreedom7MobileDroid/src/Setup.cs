@@ -7,9 +7,14 @@ using Galvifen.Freedom7.Mobile.Droid.Helpers.FileStorage;
 using Galvifen.Freedom7.Mobile.Droid.Helpers.Service;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Presentation;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using MvvmCross;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Core;
+using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Presenters;
 
 namespace Galvifen.Freedom7.Mobile.Droid
 {
@@ -24,6 +29,20 @@ namespace Galvifen.Freedom7.Mobile.Droid
             base.InitializeFirstChance(iocProvider);
             iocProvider.LazyConstructAndRegisterSingleton<IDialogService, DialogService>();
             iocProvider.LazyConstructAndRegisterSingleton<IFileStorageService, FileStorageService>();
+        }
+
+        /// <summary>
+        /// A claim flow page asks to close its modal with CloseModalHint: the flow's host closes.
+        /// </summary>
+        protected override IMvxViewPresenter CreateViewPresenter()
+        {
+            var presenter = (MvxAndroidViewPresenter)base.CreateViewPresenter();
+            presenter.AddPresentationHintHandler<CloseModalHint>(async hint =>
+            {
+                await Mvx.IoCProvider.Resolve<IClaimFlowController>().Close();
+                return true;
+            });
+            return presenter;
         }
 
         protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
@@ -82,6 +101,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             registry.RegisterCustomBindingFactory<View>("ValidBackground", view => new ValidBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("ValidBorder", view => new ValidBorderBinding(view));
             registry.RegisterCustomBindingFactory<View>("ValidLeftCorners", view => new ValidLeftCornersBinding(view));
+            registry.RegisterCustomBindingFactory<View>("ValidRightCorners", view => new ValidRightCornersBinding(view));
             registry.RegisterCustomBindingFactory<View>("ViewEnabled", view => new ViewEnabledBinding(view));
             registry.RegisterCustomBindingFactory<View>("Visibility", view => new VisibilityBinding(view));
             registry.RegisterCustomBindingFactory<View>("Weight", view => new WeightBinding(view));

@@ -409,6 +409,19 @@ namespace Freedom7Server
                         .Select(r => ReceiptFor(store, move.Move.MoveId, (int)r["receiptId"], (string)r["fileName"])).ToList()
                 };
             }).ToList();
+            // A grant of a fixed amount (the movement grant) comes as the amount of the flow's details.
+            var grant = (decimal?)(flow["details"] as JObject)?["amount"] ?? 0;
+            if (grant > 0)
+                c.Lines.Add(new ClaimLine
+                {
+                    ExpenseId = store.NextId(),
+                    Name = first?.Name ?? category?.Name,
+                    ExpenseSubTypeId = first?.ExpenseSubTypeId ?? 0,
+                    ExpenseSubTypeName = first?.Name ?? category?.Name,
+                    FundingEnvelope = first?.FundingEnvelope ?? FundingEnvelopeType.Core,
+                    Amount = grant,
+                    IsValid = true
+                });
             c.Name = (string)flow["name"] ?? c.Draft.ClaimName ?? category?.Name;
             c.Draft.UserFlowStateJson = flow.ToString(Formatting.None);
             return MealTotal(meals);
@@ -569,12 +582,12 @@ namespace Freedom7Server
             lock (store)
             {
                 var c = create ? new ClaimRecord { ClaimId = store.NextId(), Status = ClaimStatus.Draft, CreatedDate = DateTimeOffset.UtcNow } : Find(list, m.ClaimId);
-                if (!create && c.Draft != null)
-                    Api.Fail(400, "This claim is changed through the claim flow.");
                 if (!Editable(c))
                     Api.Fail(400, "Only a draft or returned claim can be changed.");
                 return Finance.Undoable(store, moveId, create ? null : c, () =>
                 {
+                    // A draft begun in the claim flow and then changed on the claim form is the form's from now on.
+                    c.Draft = null;
                     Apply(store, move, c, m);
                     if (submit)
                         Submit(store, move, c);
@@ -926,6 +939,14 @@ namespace Freedom7Server
 
         // ---- calculations ----
 
+        static decimal DrivenKm(Store store, MoveRecord move)
+        {
+            Locality City(string name, string province) => store.Content.Places.Localities.FirstOrDefault(l => l.Name == name && l.Province == province);
+            var from = City(move.Move.OriginCity, move.Move.OriginProvince);
+            var to = City(move.Move.DestinationCity, move.Move.DestinationProvince);
+            return from == null || to == null ? 0 : Math.Round((decimal)Places.Km(from.Lat, from.Lng, to.Lat, to.Lng));
+        }
+
         static string OriginProvince(MoveRecord move) => move.Profile?.MoveDetails?.OriginProvince ?? move.Move.OriginProvince;
 
         static string DestinationProvince(MoveRecord move) => move.Profile?.MoveDetails?.DestinationProvince ?? move.Move.DestinationProvince;
@@ -1083,6 +1104,9 @@ namespace Freedom7Server
             }
             if (p.TotalTravelDistance < 0 || p.Vehicles.Any(v => v.OnSiteDistance < 0))
                 Api.Fail(400, "The distance cannot be negative.");
+            // Not yet known, the distance driven is the straight line from the origin city to the destination city.
+            if (p.TotalTravelDistance == 0)
+                p.TotalTravelDistance = DrivenKm(store, move);
             if (p.Vehicles.GroupBy(v => v.VehicleType).Any(g => g.Count() > 1))
                 Api.Fail(400, "Each type of vehicle can be claimed once.");
             var types = store.Dictionaries.GetValueOrDefault("vehicletypes") ?? new List<SeedItem>();

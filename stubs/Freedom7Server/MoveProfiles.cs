@@ -49,8 +49,19 @@ namespace Freedom7Server
             p.MoveDetails.DestinationCity = move.DestinationCity;
             p.MoveDetails.DestinationProvince = move.DestinationProvince;
             p.MoveDetails.DestinationCountry = move.DestinationCountry;
+            // Every address the app edits is sent, empty when the member has not given it.
+            p.MoveDetails.PrincipalResidence ??= new AddressInfo();
+            p.MoveDetails.MailingAddress ??= new AddressInfo();
+            p.MoveDetails.DestinationPropertyInfo ??= new DestinationPropertyInfo();
+            p.MoveDetails.DestinationPropertyInfo.PropertyAddress ??= new AddressInfo();
+            if (p.MoveDetails.RenterInfo != null)
+            {
+                p.MoveDetails.RenterInfo.SoldProperty ??= new SoldPropertyInfo();
+                p.MoveDetails.RenterInfo.SoldProperty.PropertyAddress ??= new AddressInfo();
+            }
             p.Miscellaneous ??= new MoveProfileMiscellaneous();
             p.Miscellaneous.Vehicles ??= new List<VehicleInfo>();
+            p.Miscellaneous.LocationOfHGandE ??= new AddressInfo();
             return p;
         }
 

@@ -97,7 +97,7 @@ namespace Freedom7Server
             });
             user.MapPost(move + "/suppliers/supplier/assign", (int moveId, HttpContext ctx, Store store) => Assign(moveId, ctx, store, false));
             user.MapDelete(move + "/suppliers/supplier/assign/{supplierId}/{location:int}/{serviceTypeId}", (int moveId, string supplierId, int location, string serviceTypeId, HttpContext ctx, Store store) =>
-                Unassign(ctx, store, moveId, supplierId, location, serviceTypeId, false));
+                Unassign(ctx, store, moveId, supplierId, location, serviceTypeId));
 
             // The member's own suppliers: one address book per move, shown whatever the area.
             user.MapGet(move + "/npsuppliers/{serviceAreaId:int}/{serviceTypeId}/{location:int}", (int moveId, int serviceAreaId, string serviceTypeId, int location, HttpContext ctx, Store store) =>
@@ -114,7 +114,7 @@ namespace Freedom7Server
             user.MapDelete(move + "/npsuppliers/npsupplier/{supplierId}/{location:int}", DeleteNp);
             user.MapPost(move + "/npsuppliers/npsupplier/assign", (int moveId, HttpContext ctx, Store store) => Assign(moveId, ctx, store, true));
             user.MapDelete(move + "/npsuppliers/npsupplier/assign/{supplierId}/{location:int}/{serviceTypeId}", (int moveId, string supplierId, int location, string serviceTypeId, HttpContext ctx, Store store) =>
-                Unassign(ctx, store, moveId, supplierId, location, serviceTypeId, true));
+                Unassign(ctx, store, moveId, supplierId, location, serviceTypeId));
         }
 
         static SupplierModel Copy(SupplierModel s, int location) => new SupplierModel
@@ -226,12 +226,17 @@ namespace Freedom7Server
             }
         }
 
-        static IResult Unassign(HttpContext ctx, Store store, int moveId, string supplierId, int location, string serviceTypeId, bool np)
+        /// <summary>
+        /// The network's ids ("P-...") and the member's ("NP-...") differ, so either route
+        /// unselects the supplier of that id, whichever kind it is: the selected list does not
+        /// tell the app which kind each is.
+        /// </summary>
+        static IResult Unassign(HttpContext ctx, Store store, int moveId, string supplierId, int location, string serviceTypeId)
         {
             Moves.Owned(ctx, store, moveId);
             lock (store)
             {
-                var removed = store.ForMove<SupplierAssignment>(moveId).RemoveAll(a => a.Np == np && a.Info.SupplierId == supplierId
+                var removed = store.ForMove<SupplierAssignment>(moveId).RemoveAll(a => a.Info.SupplierId == supplierId
                     && a.Info.SupplierLocation == location && a.Info.ServiceTypeID == serviceTypeId);
                 if (removed == 0)
                     Api.Fail(404, "The supplier is not selected for this service.");
@@ -242,8 +247,8 @@ namespace Freedom7Server
         static string Key(string s) => Regex.Replace(s ?? "", "[^\\p{L}\\p{Nd}]", "").ToLowerInvariant();
 
         /// <summary>
-        /// The suppliers already known (the network and the member's own) with the same company
-        /// name, e-mail or phone digits.
+        /// The member's own suppliers with the same company name, e-mail or phone digits (the app
+        /// offers them to be selected instead, as the member's own).
         /// </summary>
         static async Task<IResult> CheckExists(int moveId, HttpContext ctx, Store store)
         {
@@ -254,7 +259,7 @@ namespace Freedom7Server
                 || !string.IsNullOrWhiteSpace(m.Email) && string.Equals(s.Email?.Trim(), m.Email.Trim(), StringComparison.OrdinalIgnoreCase)
                 || Regex.Replace(m.Phone ?? "", "\\D", "").Length >= 7 && Regex.Replace(s.Phone ?? "", "\\D", "") == Regex.Replace(m.Phone, "\\D", ""));
             lock (store)
-                return Api.Json(store.Content.Suppliers.Suppliers.Cast<SupplierModel>().Concat(store.ForMove<SupplierModel>(moveId))
+                return Api.Json(store.ForMove<SupplierModel>(moveId)
                     .Where(Same).Select(s => Copy(s, s.Location)).ToList());
         }
 

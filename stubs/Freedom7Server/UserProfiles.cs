@@ -139,8 +139,9 @@ namespace Freedom7Server
         {
             var m = await Api.Read<ChangePasswordModel>(ctx);
             var account = Api.User(ctx);
+            // A wrong current password is refused with false, for the app's own message.
             if (!account.CheckPassword(m.OldPassword))
-                Api.Fail(400, "The current password is incorrect.");
+                return Api.Json(false);
             if (!IsStrong(m.NewPassword))
                 Api.Fail(400, "The new password must have at least 8 characters, with an upper-case letter, a lower-case letter and a digit.");
             lock (store)

@@ -558,13 +558,20 @@ namespace MvvmCross.Binding.Bindings
             _unsubscribe.Clear();
         }
 
+        /// <summary>
+        /// Changes raised from two threads at once (continuations with no UI thread to return to)
+        /// are taken one after the other, as the UI thread would take them.
+        /// </summary>
         private void OnSourceChanged()
         {
-            Unsubscribe();
-            Subscribe();
-            if (!_updatingSource)
+            lock (_unsubscribe)
             {
-                UpdateTarget();
+                Unsubscribe();
+                Subscribe();
+                if (!_updatingSource)
+                {
+                    UpdateTarget();
+                }
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Android.App: activities with their lifecycle, the application, dialogs and the stand-in host (AndroidHost) that starts and finishes activities and records toasts, dialogs and outside intents.
+// Stand-in for Xamarin.Android's Android.App: activities with their lifecycle, the application, dialogs and the stand-in host (AndroidHost) that starts and finishes activities and records toasts, dialogs, pop-up menus and outside intents.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -271,7 +271,7 @@ namespace Android.App
 
     /// <summary>
     /// The stand-in for Android's system side: it keeps the activity stack, runs activity lifecycles on the calling thread,
-    /// and records what the app shows (toasts, dialogs) or asks of other apps (outside intents).
+    /// and records what the app shows (toasts, dialogs, pop-up menus) or asks of other apps (outside intents).
     /// </summary>
     public static class AndroidHost
     {
@@ -280,6 +280,7 @@ namespace Android.App
         private static readonly List<string> ToastList = new List<string>();
         private static readonly List<Dialog> DialogList = new List<Dialog>();
         private static readonly List<OutsideIntent> IntentList = new List<OutsideIntent>();
+        private static readonly List<PopupMenu> PopupList = new List<PopupMenu>();
 
         /// <summary>Raised with an Activity once it is resumed and with a fragment once its view is in place.</summary>
         public static event Action<object> Shown;
@@ -309,6 +310,12 @@ namespace Android.App
         public static IReadOnlyList<OutsideIntent> OutsideIntents
         {
             get { lock (Gate) return IntentList.ToArray(); }
+        }
+
+        /// <summary>The pop-up menus shown, in order; Menu.PerformIdentifierAction picks an item.</summary>
+        public static IReadOnlyList<PopupMenu> PopupMenus
+        {
+            get { lock (Gate) return PopupList.ToArray(); }
         }
 
         /// <summary>Makes the application current and runs its OnCreate, as Android does when the process starts.</summary>
@@ -507,6 +514,12 @@ namespace Android.App
         {
             Console.WriteLine("[toast] " + text);
             lock (Gate) ToastList.Add(text);
+        }
+
+        internal static void RecordPopup(PopupMenu menu)
+        {
+            Console.WriteLine("[popup] " + string.Join(" | ", menu.Menu.Items.Select(i => i.TitleFormatted)));
+            lock (Gate) PopupList.Add(menu);
         }
 
         internal static void RecordDialog(Dialog dialog)

@@ -559,6 +559,11 @@ namespace Android.Widget
 
         public int DayOfMonth => DateTime.Day;
 
+        /// <summary>The earliest and latest dates offered, in milliseconds since 1970 (kept only).</summary>
+        public long MinDate { get; set; }
+
+        public long MaxDate { get; set; }
+
     }
 
     public interface IAdapter
@@ -1120,9 +1125,7 @@ namespace Android.Widget
 
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
 
-        public void Show()
-        {
-        }
+        public void Show() => Android.App.AndroidHost.RecordPopup(this);
 
         public class MenuItemClickEventArgs : EventArgs
         {

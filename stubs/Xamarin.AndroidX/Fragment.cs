@@ -572,6 +572,17 @@ namespace AndroidX.Fragment.App
             {
                 MoveToState(fragment, state);
             }
+
+            if (state == Fragment.InitialState)
+            {
+                // The host is destroyed: so are the fragments kept on its back stack.
+                BackStackRecord[] records;
+                lock (_backStack) records = _backStack.ToArray();
+                foreach (var fragment in records.SelectMany(r => r.Removed).Distinct().Reverse())
+                {
+                    MoveToState(fragment, state);
+                }
+            }
         }
 
         private void MoveToState(Fragment f, int target)

@@ -400,7 +400,10 @@ namespace AndroidX.ViewPager.Widget
         }
     }
 
-    /// <summary>Pages: it instantiates every page of its adapter once (pages are not recycled) and keeps the current one.</summary>
+    /// <summary>
+    /// Pages: as Android's ViewPager, it instantiates the current page and the pages within the off-screen limit (1) on
+    /// each side, each once (pages are not recycled), and keeps the current one.
+    /// </summary>
     public class ViewPager : ViewGroup
     {
         private readonly Dictionary<int, Java.Lang.Object> _pages = new Dictionary<int, Java.Lang.Object>();
@@ -458,7 +461,7 @@ namespace AndroidX.ViewPager.Widget
             }
 
             _adapter.StartUpdate(this);
-            for (var position = 0; position < _adapter.Count; position++)
+            for (var position = Math.Max(0, _currentItem - 1); position < Math.Min(_adapter.Count, _currentItem + 2); position++)
             {
                 if (!_pages.ContainsKey(position))
                 {

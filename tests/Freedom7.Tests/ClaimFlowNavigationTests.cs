@@ -29,7 +29,8 @@ namespace Freedom7.Tests
 
         public ClaimFlowNavigationTests()
         {
-            ViewModelHost.Start();
+            // Signed in, so the screens still open from earlier tests keep their session.
+            AppSession.SignIn().GetAwaiter().GetResult();
             _navigator = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
             _navigator.DidNavigate += Opened;
             _navigator.DidClose += Closed;

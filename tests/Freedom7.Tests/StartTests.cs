@@ -17,7 +17,7 @@ namespace Freedom7.Tests
             Assert.IsType<SplashActivity>(screens.First());
             var signIn = screens.OfType<SignInFragment>().Last();
             Assert.IsType<LoginViewModel>(signIn.ViewModel);
-            Assert.IsType<MainLoginActivity>(signIn.Activity);
+            Assert.IsType<MainLoginActivity>(TestHost.StartHosts[signIn]);
             Assert.Equal("fr-CA", TestHost.StartCulture);
         }
     }

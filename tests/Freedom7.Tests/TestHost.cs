@@ -60,7 +60,11 @@ namespace Freedom7.Tests
             _ = Server;
             // A language stored by an earlier run of the app, to be applied at start.
             AppSettings.CurrentLanguage = Language.FR;
-            Action<object> record = StartScreens.Add;
+            Action<object> record = shown =>
+            {
+                StartScreens.Add(shown);
+                StartHosts[shown] = (shown as AndroidX.Fragment.App.Fragment)?.Activity;
+            };
             AndroidHost.Shown += record;
             AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
             AndroidHost.LaunchMain(typeof(MainApplication).Assembly);
@@ -79,6 +83,9 @@ namespace Freedom7.Tests
 
         /// <summary>The activities and fragments shown while the app started, in order.</summary>
         public static readonly List<object> StartScreens = new List<object>();
+
+        /// <summary>The activity each fragment was shown in while the app started.</summary>
+        public static readonly Dictionary<object, Activity> StartHosts = new Dictionary<object, Activity>();
 
         /// <summary>The UI culture right after the start.</summary>
         public static string StartCulture { get; private set; }

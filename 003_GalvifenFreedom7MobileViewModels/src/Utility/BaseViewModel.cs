@@ -133,11 +133,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
 
         /// <summary>
-        /// Runs every rule and replaces ValidationErrors with the result, one message per target.
+        /// Runs every rule and replaces ValidationErrors with the result, one message per target;
+        /// IsValid follows the result.
         /// </summary>
         public virtual bool Validate()
         {
             var result = Validator.ValidateAll();
+            IsValid = result.IsValid;
             ValidationErrors.Clear();
             foreach (var error in result.AsDictionary())
             {

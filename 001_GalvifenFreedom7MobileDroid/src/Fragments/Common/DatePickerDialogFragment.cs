@@ -64,6 +64,29 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Common
             _maxDate = maxDate;
         }
 
+        /// <summary>
+        /// The picker opens on the given date, within the given range; its three buttons report to
+        /// OnClick.
+        /// </summary>
+        public override Dialog OnCreateDialog(Bundle savedInstanceState)
+        {
+            var dialog = new DatePickerDialog(_context);
+            dialog.DatePicker.DateTime = _date;
+            if (_minDate.HasValue)
+            {
+                dialog.DatePicker.MinDate = _minDate.Value.ToUnixTimeMilliseconds();
+            }
+            if (_maxDate.HasValue)
+            {
+                dialog.DatePicker.MaxDate = _maxDate.Value.ToUnixTimeMilliseconds();
+            }
+            dialog.SetButton((int)DialogButtonType.Positive, _positiveButton, this);
+            dialog.SetButton((int)DialogButtonType.Negative, _negativeButton, this);
+            dialog.SetButton((int)DialogButtonType.Neutral, _clearButton, this);
+            SetHeaderMonthDay(dialog, Locale.Default);
+            return dialog;
+        }
+
         public void OnClick(IDialogInterface dialog, int which)
         {
             if (dialog is DatePickerDialog dpd)

@@ -26,7 +26,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances
     /// Hosts the finances area as six swipeable tabs (budget, advances, receipts, claims, payment
     /// history, final statement) inside the main activity's content frame.
     /// </summary>
-    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame)]
+    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.FinancesFragment")]
     public class FinancesFragment : BaseFragment<FinancesViewModel>
     {

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 
 using Android.Graphics;
 using Android.Widget;
@@ -98,8 +99,16 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.PlanningSessions {
             // Sessions may still be null while loading; the list keeps its previous adapter until
             // they arrive.
             if (ViewModel.Sessions != null) {
-                _sessionList.Adapter = new SessionListViewAdapter(ViewModel.Sessions);
+                _sessionList.Adapter = new SessionListViewAdapter(Rows(ViewModel.Sessions));
             }
+        }
+
+        /// <summary>
+        /// Each titled group of the view model is a header row followed by a row for each of its
+        /// sessions.
+        /// </summary>
+        System.Collections.Generic.List<SessionGroup> Rows(System.Collections.Generic.List<SessionGroup> groups) {
+            return groups.SelectMany(g => new[] { g }.Concat(g.Select(s => new SessionGroup(new[] { s }, ViewModel)))).ToList();
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e) {
@@ -109,10 +118,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.PlanningSessions {
         }
 
         private void OnItemClick(object sender, AdapterView.ItemClickEventArgs e) {
-            // The position indexes the view model's list directly, so it must be the same list the
-            // adapter shows.
-            var group = ViewModel.Sessions[e.Position];
-            ViewModel.SelectCommand(group as SessionGroup);
+            // The position indexes the adapter's rows; a header row opens nothing.
+            var group = ((SessionListViewAdapter)_sessionList.Adapter)[e.Position];
+            if (group.HeaderText == null) {
+                ViewModel.SelectCommand(group as SessionGroup);
+            }
 
         }
 
@@ -123,7 +133,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.PlanningSessions {
     }
 
     /// <summary>
-    /// Shows each session as its time, a status text and a colour bar.
+    /// Shows each header as its title, and each session as its time, a status text and a colour bar.
     /// </summary>
     public class SessionListViewAdapter : BaseAdapter<SessionGroup> {
         System.Collections.Generic.List<SessionGroup> _sessions;
@@ -152,6 +162,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.PlanningSessions {
             var time = view.FindViewById<TextView>(Resource.Id.row_session_time);
             var status = view.FindViewById<TextView>(Resource.Id.row_session_status);
             var statusView = view.FindViewById<Android.Views.View>(Resource.Id.row_session_status_view);
+
+            if (_sessions[position].HeaderText != null) {
+                time.Text = _sessions[position].HeaderText;
+                statusView.Visibility = Android.Views.ViewStates.Gone;
+                return view;
+            }
 
             time.Text = _sessions[position].MeetingDateTimeString;
 

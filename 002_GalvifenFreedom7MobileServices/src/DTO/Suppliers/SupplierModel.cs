@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
 {
     /// <summary>
@@ -51,6 +53,18 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
         public string WebSiteUrl { get; set; }
         public string Latitude { get; set; }
         public string Longitude { get; set; }
+
+        /// <summary>
+        /// The names the screens use for Name, AddressLine1, Zip and State; not sent.
+        /// </summary>
+        [JsonIgnore]
+        public string CompanyName { get => Name; set => Name = value; }
+        [JsonIgnore]
+        public string Address { get => AddressLine1; set => AddressLine1 = value; }
+        [JsonIgnore]
+        public string PostalCode { get => Zip; set => Zip = value; }
+        [JsonIgnore]
+        public string Province { get => State; set => State = value; }
     }
 
     /// <summary>

@@ -8,6 +8,8 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
     {
         public TripModel()
         {
+            PreferredDepartureTime = PreferredTimeForTravel.Morning;
+            PreferredReturnTime = PreferredTimeForTravel.Morning;
         }
 
         public string TripId { get; set; }

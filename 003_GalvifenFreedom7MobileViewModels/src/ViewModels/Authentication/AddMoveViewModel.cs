@@ -3,6 +3,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using MvvmCross.Commands;
+using System.Threading.Tasks;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
 {
@@ -23,5 +24,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             // adding a move never reuses those values.
             RegisterMoveDto = new MoveInfoSendModel();
         }
+
+        /// <summary>
+        /// The move found is shown for confirmation before it is added.
+        /// </summary>
+        protected override Task NavigateNext() => Navigator.Navigate<ConfirmViewModel>();
     }
 }

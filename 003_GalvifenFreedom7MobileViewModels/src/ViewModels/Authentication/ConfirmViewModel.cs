@@ -50,6 +50,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         {
                 try
                 {
+                   await _accountService.ConfirmMove(AppSettings.ConfirmMoveRegistrationModel.MoveInfo);
                    var result = await _moveChooserService.GetAllMoves();
                    // With no move marked current, item is null and no move is current here either.
                    var item = result.FirstOrDefault(m => m.IsCurrent);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -280,6 +281,42 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             RaiseValidationProperties();
             return result;
         }
+
+        /// <summary>
+        /// The code e-mailed when the address was registered; it confirms the address.
+        /// </summary>
+        public string ConfirmationCode { get; set; }
+
+        private IMvxCommand _nextCommand;
+        /// <summary>
+        /// First registers the address with the solved reCAPTCHA, which e-mails a code; then checks
+        /// the code typed in and goes on to the move.
+        /// </summary>
+        public override IMvxCommand RightNavigationClickCommand => _nextCommand ??= new MvxAsyncCommand(async () =>
+        {
+            if (!Succeed)
+            {
+                if (Validate() && ValidateReCaptcha())
+                {
+                    await LaunchServAction(() => _accountService.RegisterEmail(new RegisterAccountModel { Email = Email, LanguagePreference = Language, RecaptchaToken = AppSettings.RecaptchaToken }));
+                    if (ServiceSucceeded)
+                    {
+                        AppSettings.RegistrationEmail = Email;
+                        Succeed = true;
+                    }
+                }
+                return;
+            }
+            AppSettings.RegistrationToken = ConfirmationCode;
+            if (await LaunchServAction(() => _accountService.ValidateEmailToken(ConfirmationCode)))
+            {
+                await Navigator.Navigate<RegisterMoveViewModel>();
+            }
+            else if (ServiceSucceeded)
+            {
+                ServiceError = new KeyValuePair<string, string>("Error", TextSource.GetText("REGISTRATION_INVALIDTOKEN"));
+            }
+        });
 
         public async Task NavigateToSetupPassword()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
@@ -138,6 +139,31 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 };
             }
         }
+
+        private IMvxCommand _nextCommand;
+        /// <summary>
+        /// Finds the move on the server (under the registration's code, or for the signed-in user
+        /// when there is none) and keeps it for the next step.
+        /// </summary>
+        public override IMvxCommand RightNavigationClickCommand => _nextCommand ??= new MvxAsyncCommand(async () =>
+        {
+            if (!Validate())
+            {
+                return;
+            }
+            var move = await LaunchServAction(() => _accountService.RegisterMove(_dto));
+            if (ServiceSucceeded)
+            {
+                AppSettings.MoveInfo = move;
+                AppSettings.ConfirmMoveRegistrationModel = new ConfirmMoveRegistrationModel { MoveInfo = _dto, LanguagePreference = AppSettings.CurrentLanguage };
+                await NavigateNext();
+            }
+        });
+
+        /// <summary>
+        /// A registered move is followed by the password and security question.
+        /// </summary>
+        protected virtual Task NavigateNext() => Navigator.Navigate<SetupPasswordViewModel>();
 
         private IMvxCommand _cancelCommand;
         public override IMvxCommand LeftNavigationClickCommand

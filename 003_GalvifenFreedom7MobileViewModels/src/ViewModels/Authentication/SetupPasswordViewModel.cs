@@ -180,6 +180,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                                                            if (res)
                                                                            {
                                                                                AppSettings.Email = AppSettings.RegistrationEmail;
+                                                                               // The registration is over: its code must not follow a later move added when signed in.
+                                                                               AppSettings.RemoveRegistrationKeys();
                                                                                await Navigator.Navigate<LoginViewModel>();
                                                                            }
                                                                        }

@@ -211,7 +211,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             // handler stays registered after the view is gone.
             _token = Messenger.Subscribe<RecordingFilterMessage>(async message => await OnMessage(message));
 
-            if (string.IsNullOrEmpty(AppSettings.CurrentMoveKey))
+            if (cpk != null)
             {
                 MessageStatus = await _communicationsService.GetSensitiveFileStatus(cpk.MoveId);
             }
@@ -316,6 +316,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                           rec.GroupItemsCount = group.Count();
                           return (true);
                       })).ToList();
+            // The players step through these to the neighbouring recordings.
+            RecordingStore.Recordings = Recordings;
 
         }
 

@@ -8,6 +8,8 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Ios;
 using MvvmCross.ViewModels;
 using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
 
@@ -94,6 +96,39 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             get
             {
                 return TextSource.GetText("ACCOUNT_DECLINEBTN");
+            }
+        }
+
+        public override IMvxCommand RightNavigationClickCommand
+        {
+            get
+            {
+                return _acceptCommand ?? (_acceptCommand = new MvxAsyncCommand(async () =>
+                {
+                    await LaunchServAction(async () =>
+                    {
+                        await _accountService.SubmitConsent(cpk.MoveId);
+                    });
+
+                    if (ServiceSucceeded)
+                    {
+                        // Goes on as sign-in does after the consent: the questionnaire, then the
+                        // platform's main screen.
+                        await Navigator.Close(this);
+                        if (!cpk.IsPRACompleted)
+                        {
+                            await Navigator.Navigate<PraViewModel>();
+                        }
+                        else if (DeviceHelper.IsAndroid)
+                        {
+                            await Navigator.Navigate<DashboardViewModel>();
+                        }
+                        else
+                        {
+                            await Navigator.Navigate<MainIosViewModel>();
+                        }
+                    }
+                }));
             }
         }
 

@@ -32,8 +32,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         public string Title => TextSource.GetText("PLANNING_SESSION");
 
         /// <summary>
-        /// Resolved on first use; GetSession and the delete paths read _dataService directly, so
-        /// they rely on this having been touched earlier.
+        /// Resolved on first use, by GetSession; its later calls and the delete paths read
+        /// _dataService directly.
         /// </summary>
         public IPlanningSessionsService DataService => _dataService ?? (_dataService = Mvx.IoCProvider.Resolve<IPlanningSessionsService>());
      
@@ -68,6 +68,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
             }
         }
 
+
+        public IMvxCommand BackBtnClickCommand => new MvxAsyncCommand(() => Navigator.Close(this));
 
         private IMvxCommand _backBtnClickCommandDroid;
         public IMvxCommand BackBtnClickCommandDroid
@@ -133,7 +135,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
             int sessionId = AppSettings.CurrentSessionId;
 
             var sessionDetails =
-                await _dataService.GetSessionAsync(cpk.MoveId, sessionId);
+                await DataService.GetSessionAsync(cpk.MoveId, sessionId);
+            // Only an open session can be changed or cancelled, as in the list.
+            CanEditOrDelete = new SessionList.SessionInfo(sessionDetails).CanEditOrDelete;
 
             string spouse = await GetSpouseName();
 
@@ -276,8 +280,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         private async Task Delete(int sessionId)
         {
             await _dataService.DeleteSessionAsync(cpk.MoveId, sessionId);
-            // iOS path: after the delete, the screen is left.
-            await Navigator.Close(this);
+            // iOS path: after the delete, the base back command leaves the screen.
+            BackBtnClickCommand.Execute();
         }
 
         private async Task DeleteDroid(int sessionId)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.SessionList;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.Localization;
@@ -31,8 +32,37 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         public string CancelledBy { get; set; }
         public string Color { get; set; }
 
+        /// <summary>
+        /// The title of a titled group (open, current or past sessions, or one date); null for a
+        /// group of one session made from it.
+        /// </summary>
+        public string HeaderText { get; }
+        public string Key { get; }
+
         public SessionGroup()
         {
+        }
+
+        /// <summary>
+        /// An empty titled group; the list adds its sessions.
+        /// </summary>
+        public SessionGroup(string headerText, string key)
+        {
+            HeaderText = headerText;
+            Key = key;
+        }
+
+        public void Add(SessionDetails session)
+        {
+            Add(new SessionInfo(session));
+        }
+
+        public void AddRange(IEnumerable<SessionDetails> sessions)
+        {
+            foreach (var session in sessions)
+            {
+                Add(session);
+            }
         }
 
         public SessionGroup(IEnumerable<SessionInfo> collection, SessionListViewModel meetingListViewModel)

@@ -2,8 +2,10 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 
@@ -47,6 +49,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
                 await BackToList();
             }
         }));
+
+        private IMvxCommand _selectTimeCommand;
+        /// <summary>
+        /// The user picks the day; the time screen then lists that day's free times, and the one
+        /// picked there comes back in a SessionTimeSelectedMessage.
+        /// </summary>
+        public IMvxCommand SelectTimeCommand => _selectTimeCommand ?? (_selectTimeCommand = new MvxCommand(() =>
+            Mvx.IoCProvider.Resolve<IDialogService>().ShowDatePicker(null, null, null, async date =>
+            {
+                AppSettings.CreateSessionSelectedDate = date.Date;
+                await Navigator.Navigate<SessionSaveRequestTimeViewModel>();
+            }, () => { })));
 
         private IMvxCommand _backBtnClickCommandDroid;
         public IMvxCommand BackBtnClickCommandDroid => _backBtnClickCommandDroid ?? (_backBtnClickCommandDroid = new MvxAsyncCommand(BackToList));

@@ -105,10 +105,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string CompanyName
         {
-            get { return _supplier.Name; }
+            get { return _supplier.CompanyName; }
             set
             {
-                _supplier.Name = value;
+                _supplier.CompanyName = value;
                 RemoveValidationError(value, "CompanyName");
                 RaisePropertyChanged(() => CompanyName);
             }
@@ -138,10 +138,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string Address
         {
-            get { return _supplier.AddressLine1; }
+            get { return _supplier.Address; }
             set
             {
-                _supplier.AddressLine1 = value;
+                _supplier.Address = value;
                 RemoveValidationError(value, "Address");
                 RaisePropertyChanged(() => Address);
             }
@@ -149,10 +149,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string PostalCode
         {
-            get { return _supplier.Zip; }
+            get { return _supplier.PostalCode; }
             set
             {
-                _supplier.Zip = value;
+                _supplier.PostalCode = value;
                 RemoveValidationError(value, "PostalCode");
                 RaisePropertyChanged(() => PostalCode);
                 // Items is raised as well because the postal code cell is not editable in place
@@ -174,10 +174,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
         public string Province
         {
-            get { return _supplier.State; }
+            get { return _supplier.Province; }
             set
             {
-                _supplier.State = value;
+                _supplier.Province = value;
                 RemoveValidationError(value, "Province");
                 RaisePropertyChanged(() => Province);
             }

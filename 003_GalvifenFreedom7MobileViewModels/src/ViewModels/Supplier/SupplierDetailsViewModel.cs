@@ -78,7 +78,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 			{
 				// Empty parts still keep their separators, e.g. an empty city gives "1 Main St, ,
 				// ON, K1A".
-				var info = $"{_dto.AddressLine1}, {_dto.City}, {_dto.State}, {_dto.Zip}";
+				var info = $"{_dto.Address}, {_dto.City}, {_dto.Province}, {_dto.PostalCode}";
 				// Country is added only when present, so no trailing comma is left.
 				if (!string.IsNullOrEmpty(_dto.Country))
 					info += $", {_dto.Country}";

@@ -38,7 +38,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 		{
 			get
 			{
-				var info = $"{_dto.AddressLine1}, {_dto.City}, {_dto.State}, {_dto.Zip}";
+				var info = $"{_dto.Address}, {_dto.City}, {_dto.Province}, {_dto.PostalCode}";
 				if (!string.IsNullOrEmpty(_dto.Country))
 					info += $", {_dto.Country}";
 				return info;

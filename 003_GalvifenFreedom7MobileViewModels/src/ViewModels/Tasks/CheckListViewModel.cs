@@ -17,7 +17,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
     {
         private ITaskService _taskService;
         private List<CheckListGroupWrapper> _checkListGroups;
-        private MoveChooserItem _currentMove;
 
         /// <summary>
         /// A new command is built on every read, so each read of BackCommand yields a different

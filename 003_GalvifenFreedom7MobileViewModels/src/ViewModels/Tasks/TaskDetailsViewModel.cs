@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
-using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
@@ -22,7 +21,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
     public class TaskDetailsViewModel : BaseViewModel<object>
     {
         private int _taskId;
-        private MoveChooserItem _currentMove;
         private object _param;
 
         private readonly ITaskService _dataService;

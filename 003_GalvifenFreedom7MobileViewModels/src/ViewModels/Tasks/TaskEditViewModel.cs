@@ -5,6 +5,7 @@ using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using UIResource = Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources.Strings;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
@@ -34,7 +35,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         bool _switchToggledOnDroid;
 
         public const string EmptyValueKey = "";
-        public string EmptyValue => TextSource.GetText("COMMON_DROPDOWNHINT");
+        public string EmptyValue => TextSource.GetText(nameof(UIResource.COMMON_DROPDOWNHINT));
 
 
         
@@ -55,8 +56,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         public override async void Start()
         {
             // Start and Initialize can both run for the same instance, and this flag makes sure
-            // the settings monitor is started only once.
-            if (!_initialized)
+            // the settings monitor is started only once. Navigation calls Start before Prepare,
+            // and then Initialize starts it, once the task is known.
+            if (!_initialized && _taskDto != null)
             {
                 _initialized = true;                
                 await MonitorAppSettings(true);
@@ -161,9 +163,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             }
         }
 
-        public string DueDateLabel => TextSource.GetText("TASK_DUEDATE");
+        public string DueDateLabel => TextSource.GetText(nameof(UIResource.TASK_DUEDATE));
 
-        public string  CompletedDateLabel => TextSource.GetText("TASK_COPMLETEDDATE");
+        public string  CompletedDateLabel => TextSource.GetText(nameof(UIResource.TASK_COPMLETEDDATE));
 
 
         public DateTimeOffset? DueDate
@@ -229,7 +231,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             get
             {
-                return TaskDto.IsCompleted? TextSource.GetText("TASK_COMPLETED"): TextSource.GetText("TASK_STATUSINCOMPLETE");
+                return TaskDto.IsCompleted? TextSource.GetText(nameof(UIResource.TASK_COMPLETED)): TextSource.GetText(nameof(UIResource.TASK_STATUSINCOMPLETE));
             }
         }
 
@@ -349,24 +351,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         #region Validstion
         public override void AddValidationRules()
         {
-            Validator.AddRequiredRule(()=> Description, TextSource.GetText("TASK_NAMEREQUIRED"));
+            Validator.AddRequiredRule(()=> Description, TextSource.GetText(nameof(UIResource.TASK_NAMEREQUIRED)));
             // When Description is null the lifted comparison is false, so this rule fails too,
             // next to the required rule.
-            Validator.AddRule(() => Description, () => RuleResult.Assert((TaskDto.Description?.Length <= 200), TextSource.GetText("MOBILE_LENGTHMORETHAN200")));
-            Validator.AddRule(nameof(DueDate), () => RuleResult.Assert(DueDate.HasValue, TextSource.GetText("TASK_DUEDATEREQUIRED")));
-            Validator.AddRule(()=>Categories, () => RuleResult.Assert(!String.IsNullOrEmpty(TaskDto.CategoryId), TextSource.GetText("CLAIMS_SELECTCATEGORY")));
+            Validator.AddRule(() => Description, () => RuleResult.Assert((TaskDto.Description?.Length <= 200), TextSource.GetText(nameof(UIResource.MOBILE_LENGTHMORETHAN200))));
+            Validator.AddRule(nameof(DueDate), () => RuleResult.Assert(DueDate.HasValue, TextSource.GetText(nameof(UIResource.TASK_DUEDATEREQUIRED))));
+            Validator.AddRule(()=>Categories, () => RuleResult.Assert(!String.IsNullOrEmpty(TaskDto.CategoryId), TextSource.GetText(nameof(UIResource.CLAIMS_SELECTCATEGORY))));
             // The check is on dates only: a completion time later today passes, and any later day
             // fails. DateTime.Compare returns a value below 1 for earlier or equal dates.
             Validator.AddRule(nameof(CompletedDate), () => RuleResult.Assert(!CompletedDate.HasValue || DateTime.Compare(CompletedDate.Value.Date, DateTimeOffset.Now.Date) < 1
-                              , TextSource.GetText("TASK_NONFUTUREDATE")));
+                              , TextSource.GetText(nameof(UIResource.TASK_NONFUTUREDATE))));
             
             // Once a task is completed, its completion date becomes required. The user can clear
             // it with the picker after the flag was set.
             Validator.AddRule(nameof(CompletedDate), () => RuleResult.Assert((IsCompleted ? CompletedDate.HasValue : true)
-                                , TextSource.GetText("_MOBILE_ENTERVALIDDATE")));
+                                , TextSource.GetText(nameof(UIResource._MOBILE_ENTERVALIDDATE))));
             // The limit here is 6500 characters, whatever the message key says.
             Validator.AddRule(nameof(Comments), () => RuleResult.Assert(String.IsNullOrEmpty(TaskDto.Comments) || TaskDto.Comments.Length <= 6500
-                            , TextSource.GetText("_MOBILE_LENGTHMORETHAN150")));
+                            , TextSource.GetText(nameof(UIResource._MOBILE_LENGTHMORETHAN150))));
 
 
         }
@@ -540,7 +542,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Description))
                     {
-                        Hint = TextSource.GetText("_MOBILE_TASKNAME"),
+                        Hint = TextSource.GetText(nameof(UIResource._MOBILE_TASKNAME)),
                         ItemType = ItemType.Edit,
                         GetText = () => Description,
                         SetTextAction = s => Description = s
@@ -550,21 +552,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 var Category = new Item(this, nameof(Categories))
                 {
                     ItemType = ItemType.Select,
-                    Hint = TextSource.GetText("TASK_CATEGORY"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_CATEGORY)),
                     GetCategory = () => Categories
                 };
 
                 var dueDateItem = new Item(this, nameof(DueDate))
                 {
                     ItemType = ItemType.Date,
-                    Hint = TextSource.GetText("TASK_DUEDATE"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_DUEDATE)),
                     GetDate = () => DueDate.HasValue ? DueDate.Value.DateTime : DateTime.Now,
                     SetDate = s => DueDate = s,
                 };
 
                 var isComletedItem = new Item(this, null)
                 {
-                    Hint = TextSource.GetText("TASK_COMPLETED"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_COMPLETED)),
                     ItemType = ItemType.Switch,
                     GetBool = () => IsCompleted,
                     SetBool = s => IsCompleted = s,
@@ -584,7 +586,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, null)
                     {
-                        Hint = TextSource.GetText("TASK_CREATEDATE"),
+                        Hint = TextSource.GetText(nameof(UIResource.TASK_CREATEDATE)),
                         ItemType = ItemType.Read,
                         GetText = () => CreatedDate.ToString("dd'/'MM'/'yyyy")
                     }
@@ -594,7 +596,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Comments))
                     {
-                        Hint = TextSource.GetText("TASK_DESCRIPTION"),
+                        Hint = TextSource.GetText(nameof(UIResource.TASK_DESCRIPTION)),
                         ItemType = ItemType.Comment,
                         GetText = () => Comments
                     }
@@ -604,7 +606,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 var isComletedItem = new Item(this, null)
                 {
-                    Hint = TextSource.GetText("TASK_COMPLETED"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_COMPLETED)),
                     ItemType = ItemType.Switch,
                     GetBool = () => IsCompleted,
                     SetBool = s => IsCompleted = s,
@@ -615,20 +617,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText("_MOBILE_TASKNAME"),
+                    Hint = TextSource.GetText(nameof(UIResource._MOBILE_TASKNAME)),
                     ItemType = ItemType.Read,
                     GetText = () => TaskDto.Description
                 });
 
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText("TASK_CATEGORY"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_CATEGORY)),
                     ItemType = ItemType.Read,
                     GetText = () => Categories.Selected.Title
                 });
                 nameSection.Add(new Item(this, null)
                 {
-                    Hint = TextSource.GetText("TASK_DUEDATE"),
+                    Hint = TextSource.GetText(nameof(UIResource.TASK_DUEDATE)),
                     ItemType = ItemType.Read,
                     GetText = () => DueDate == null ? String.Empty : TaskDto.DueDate.Value.ToString("dd'/'MM'/'yyyy")
                 });
@@ -638,7 +640,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                     isComletedItem,
                     new Item(this, "CompletedDate")
                     {
-                        Hint = TextSource.GetText("TASK_COPMLETEDDATE"),
+                        Hint = TextSource.GetText(nameof(UIResource.TASK_COPMLETEDDATE)),
                         ItemType = ItemType.Date,
                         GetDate = () => CompletedDate.Value.DateTime,
                         SetDate = s => CompletedDate = s,
@@ -648,7 +650,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, nameof(Comments))
                     {
-                        Hint = TextSource.GetText("TASK_DESCRIPTION"),
+                        Hint = TextSource.GetText(nameof(UIResource.TASK_DESCRIPTION)),
                         ItemType = ItemType.Comment,
                         GetText = () => Comments
                     }
@@ -658,7 +660,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                 {
                     new Item(this, null)
                     {
-                        Hint = TextSource.GetText("TASK_CREATEDATE"),
+                        Hint = TextSource.GetText(nameof(UIResource.TASK_CREATEDATE)),
                         ItemType = ItemType.Read,
                         GetText = () => TaskDto.CreatedDate.ToString("dd'/'MM'/'yyyy")
                     }

@@ -1,7 +1,9 @@
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using MvvmCross.Commands;
 using MvvmCross.Localization;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 {
@@ -28,6 +30,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             StartWeek = date;
         }
+
+        /// <summary>
+        /// One week's tasks keyed by its start; the list's item click command goes with them.
+        /// </summary>
+        public TaskGroup(IGrouping<DateTimeOffset, TaskListModelWrapper> week, bool isExpanded, IMvxCommand<TaskListModelWrapper> itemClickCommand) : this(week.Key, week)
+        {
+            IsExpanded = isExpanded;
+            ItemClickCommand = itemClickCommand;
+        }
+
+        public IMvxCommand<TaskListModelWrapper> ItemClickCommand { get; }
 
         private bool _isExpanded;
         public bool IsExpanded

@@ -31,8 +31,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
         private int? _currentGroupIndex;
 
-        private MoveChooserItem _currentMove;
-
         private IMvxCommand _filterCommand;
 
         public string Title => TextSource.GetText("TASK_TASKSTAB");
@@ -79,8 +77,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             get
             {
-                // A new command is built on every read of the property; each task wrapper
-                // forwards its click to it.
+                // A new command is built on every read of the property; the same one is also
+                // handed to each TaskGroup.
                 return new MvxAsyncCommand<TaskListModelWrapper>(item =>
                 {
                     return Navigator.Navigate<TaskDetailsViewModel, object>(item.Dto);
@@ -143,25 +141,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             await RefreshData();
         }
 
-        private static DateTimeOffset StartOfWeek(DateTimeOffset date)
-        {
-            // Days back to Monday, wrapping Sunday to 6 via the +7 and modulo; e.g. Sunday
-            // gives (7 + (0 - 1)) % 7 = 6, Wednesday gives (7 + 2) % 7 = 2.
-            int diff = (7 + (date.DayOfWeek - DayOfWeek.Monday)) % 7;
-            var weekStart = date.Date.AddDays(-1 * diff);
-            // A due date defaulted to DateTimeOffset.MinValue lands in year 1; moving it
-            // forward 1899 years keeps such tasks in one group dated year 1900 instead of at
-            // the calendar's lower edge.
-            if(weekStart.Year == 1)
-                weekStart = weekStart.AddYears(1899);
-
-            return weekStart;
-        }
-
         public async Task RefreshData()
         {
-            // The filter is applied here, on the move's whole task list.
-            IEnumerable<TaskModel> tasks = await _dataService.GetTasks(CurrentMove.MoveId);
+            DateTimeOffset StartOfWeek(DateTimeOffset date)
+            {
+                // Days back to Monday, wrapping Sunday to 6 via the +7 and modulo; e.g. Sunday
+                // gives (7 + (0 - 1)) % 7 = 6, Wednesday gives (7 + 2) % 7 = 2.
+                int diff = (7 + (date.DayOfWeek - DayOfWeek.Monday)) % 7;
+                var weekStart = date.Date.AddDays(-1 * diff);
+                // A due date defaulted to DateTimeOffset.MinValue lands in year 1; moving it
+                // forward 1899 years keeps such tasks in one group dated year 1900 instead of at
+                // the calendar's lower edge.
+                if(weekStart.Year == 1)
+                    weekStart = weekStart.AddYears(1899);
+
+                return weekStart;
+            };
+
+            var tasks = await _dataService.GetTasks(CurrentMove.MoveId);
 
             tasks = ApplyFilter(tasks, _filterParameters);
 
@@ -172,7 +169,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
             // Groups are reordered by week start so that CurrentGroupIndex matches the order the
             // view shows.
-            TaskGroups = new ObservableCollection<TaskGroup>(taskGroups.Select(t => new TaskGroup(t.Key, t) { IsExpanded = true }).OrderBy(g => g.StartWeek));
+            TaskGroups = new ObservableCollection<TaskGroup>(taskGroups.Select(t => new TaskGroup(t, true, ItemClickCommand)).OrderBy(g => g.StartWeek));
 
             SetCurrentGroup();
         }
@@ -181,7 +178,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             // This uses local DateTime.Now, while the groups use each DueDate's own offset, so the
             // current week can fail to match near midnight when those differ.
-            var currentMonday = StartOfWeek(DateTime.Now);
+            var currentMonday = DateTime.Now.StartOfWeek(DayOfWeek.Monday);
 
             var currentGroup = TaskGroups.FirstOrDefault(gr => gr.StartWeek.Date == currentMonday.Date);
 

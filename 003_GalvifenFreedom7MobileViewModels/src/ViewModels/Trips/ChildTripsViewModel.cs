@@ -366,7 +366,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 
         private ScreenTextModel _tripDetailScreenTextModel;
-        private MoveChooserItem _currentMove;
         private IMvxCommand _showMoveInfoMenuCommand;
 
         /// <summary>

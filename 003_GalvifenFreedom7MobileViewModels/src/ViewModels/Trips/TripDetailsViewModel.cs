@@ -470,7 +470,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                                 if (ServiceSucceeded)
                                 {
-                                    await Navigator.Close(this);
+                                    await NavigateBackDirtyClose();
                                 }
                             });
                         return;
@@ -483,11 +483,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                             if (ServiceSucceeded)
                             {
-                                await Navigator.Close(this);
+                                await NavigateBackDirtyClose();
                             }
                         });
                 }));
             }
+        }
+
+        /// <summary>
+        /// Leaves the screen; the list below reloads as it appears.
+        /// </summary>
+        private Task NavigateBackDirtyClose()
+        {
+            return Navigator.Close(this);
         }
 
         public IMvxCommand EditCommand

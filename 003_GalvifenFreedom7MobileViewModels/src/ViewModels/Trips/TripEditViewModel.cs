@@ -170,7 +170,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			var preferredTimeLabels = PreferredTimeOfTravelTitles.Skip(1).Select((title, i) => new DictionaryItem { Id = i.ToString(), Title = title });
 			_allTripTypes = await DataService.GetTripTypes(cpk.MoveId);
 			if (OpenMode == TripOpenMode.Create)
+            {
                 _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
+                // A new trip starts from the blank trip the list put in the trip service.
+                TripDto = TripDto ?? DataService.GetCurrentTrip();
+            }
             else
             {
                 _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
@@ -358,7 +362,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 						}
 					});
 
-					DynamicFieldsWrapper.Add(new TripsDynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, readOnly: false));
+					DynamicFieldsWrapper.Add(new TripsDynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, readOnly: false, beforeNavigate: ValidateData));
 				}
 			}
 		}

@@ -67,7 +67,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
             // For any other person type nothing is loaded and person stays null.
             if (_parameter.PersonDataType == PersonDataType.Member || _parameter.PersonDataType == PersonDataType.Spouse)
             {
-                List<TripPersonDataModel> persons = await LaunchServAction(() => service.GetMovePersons(_currentMove.MoveId));
+                List<TripPersonDataModel> persons = await GetServData<int, List<TripPersonDataModel>>(service.GetMovePersons, _currentMove.MoveId);
                 if (ServiceSucceeded && persons != null)
                 {
                     // First throws if the list holds no person of the requested type. When the
@@ -76,6 +76,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 }
                 RaiseAllPropertiesChanged();
             }
+        }
+
+        /// <summary>
+        /// The service call's result through LaunchServAction; default when it failed.
+        /// </summary>
+        private Task<TResult> GetServData<T1, TResult>(Func<T1, Task<TResult>> action, T1 arg)
+        {
+            return LaunchServAction(() => action(arg));
         }
 
         // is set after initialize

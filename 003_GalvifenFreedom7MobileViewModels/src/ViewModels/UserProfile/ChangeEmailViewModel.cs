@@ -123,6 +123,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                 return _change
                     ?? (_change = new MvxCommand(async () =>
                     {
+                        // The new address is checked and sent first, so the server mails the code
+                        // to it; a refusal stays in ServiceError and no code is asked for.
+                        if (!Validate())
+                            return;
+                        await LaunchServAction(() => _dataService.ChangeEmail(_changeEmailDto));
+                        if (!ServiceSucceeded)
+                            return;
                         // Only stores the entered code; nothing is sent until the submit command
                         // runs.
                         code = await _dialogService.InputDialog(TextSource.GetText("_MOBILE_CONFIRM"), TextSource.GetText("_MOBILE_CONFIRM_INFO_MSG"));

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Microsoft.AppCenter.Analytics;
@@ -54,6 +55,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                 _parameter.SelectedIds = new int[0];
             }
             _init = false;
+        }
+
+        /// <summary>
+        /// The categories an advance may be requested for come from the move's advance info.
+        /// </summary>
+        public override async Task Initialize()
+        {
+            Title = TextSource.GetText("_MOBILE_ADVANCESELECTCATEGORYTITLE");
+            await LaunchServAction(async () =>
+            {
+                var info = await DataService.GetAdvanceInfo(AppSettings.CurrentMove.MoveId);
+                Categories = new ObservableCollection<AdvanceCategoryInfoModel>(info.AvailableCategories ?? new List<AdvanceCategoryInfoModel>());
+                Items = Categories.Select(ConvertToInfo).ToList();
+                _init = true;
+                DataLoaded = true;
+            });
         }
 
         /// <summary>

@@ -123,9 +123,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
                 Title = item.ExpenseCategoryName;
             }
 
-            // Budgets holds only the requested envelope, while the totals and BudgetList below use
-            // every item in the category.
-            Budgets = item.Items.Where(s => s.FundingEnvelope == _parameter.Funding.Value).Select(s => new MyBudgetItemModelWrapper(s,this)).ToList();
+            // Budgets holds only the requested envelope (every item when none is), while the totals
+            // and BudgetList below use every item in the category.
+            Budgets = item.Items.Where(s => _parameter.Funding == null || s.FundingEnvelope == _parameter.Funding).Select(s => new MyBudgetItemModelWrapper(s,this)).ToList();
 
             TotalActual = item.Items.Sum(b => b.Actual);
             TotalEstimate = item.Items.Sum(b => b.Estimate);

@@ -9,8 +9,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
     {
         public string ExpenseCategoryId { get; set; }
         /// <summary>
-        /// Nullable; the category screen reads Funding.Value, so it must be set before that screen
-        /// loads.
+        /// Nullable; without it the category screen lists every envelope.
         /// </summary>
         public FundingEnvelopeType? Funding { get; set; }
         public bool ShouldHidePersonalized { get; set; }

@@ -594,22 +594,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             // selection maps to that entry.
             IList<DictionaryItem> items = await DictionaryService.Get(DictionaryConstants.MealZones);
             List<DictionaryItemStringModel> listItems = items.Select(d => new DictionaryItemStringModel(d)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             Zones = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
             items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             BreakfastLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
             items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             LunchLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
             items = await DictionaryService.Get(DictionaryConstants.MealZones);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
-            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText("SUPPLIER_LIST_PICKERTITLE")));
+            listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             DinnerLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
             // The mode set in Prepare decides which list is built. Edit mode gets interactive

@@ -156,7 +156,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         /// <summary>
         /// Loads the move profile and lookup data, then picks the form to show. Allowances passed
-        /// in the parameter take priority over the ones just fetched from the service. The PMV form
+        /// in the parameter take priority over the ones just fetched from the service (PMV ones
+        /// when they hold a vehicle). The PMV form
         /// is used only when there is at least one vehicle; in every other case the commercial form
         /// is used.
         /// </summary>
@@ -209,7 +210,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 CustomRateVisible = CommercialTravelAllowances.MileageRate == mileageRate; 
             }
 
-            if (_parameter.PMVTravelAllowances != null)
+            if (_parameter.PMVTravelAllowances?.Vehicles?.Any() == true)
             {
                 PMVTravelAllowances = _parameter.PMVTravelAllowances;
             }
@@ -737,9 +738,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
            PMVTravelAllowances = _PMVTravelAllowances;
 
             // These values only appear on the PMV form, so they are raised only when that form is
-            // shown.
+            // shown; its vehicle rows are rebuilt on the recalculated vehicles.
             if (ShowPMVTravelAllowances)
             {
+                InitializePMVTravelAllowances();
                 RaisePropertyChanged(() => MileageTotal);
                 RaisePropertyChanged(() => TotalTravelDistanceLabel);
                 RaisePropertyChanged(() => DescriptionOfDistance);

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
@@ -15,7 +15,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 {
     /// <summary>
     /// Every claim of the current move, narrowed and sorted by the filter that the filter screen
-    /// sends back; a claim opens in its details and is deleted after a confirmation.
+    /// sends back; a claim opens on the claim screen and is deleted after a confirmation.
     /// </summary>
     public class ClaimListViewModel : BaseViewModel
     {
@@ -130,14 +130,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         public IMvxAsyncCommand FilterCommand => new MvxAsyncCommand(() =>
             Navigator.Navigate<ClaimFilterViewModel, ClaimFilterParameters>(_filterParameters));
 
+        /// <summary>
+        /// The claim screen reads the claim to show from the app settings.
+        /// </summary>
         public IMvxAsyncCommand<ClaimItemWrapper> ItemClickCommand => new MvxAsyncCommand<ClaimItemWrapper>(item =>
-            Navigator.Navigate<ClaimDetailsViewModel, ClaimFlowParameter>(new ClaimFlowParameter
-            {
-                MoveId = cpk.MoveId,
-                ClaimId = item.Item.ClaimId,
-                ClaimStatus = item.Item.Status,
-                Title = item.Name
-            }));
+        {
+            AppSettings.CurrentClaimId = item.Item.ClaimId;
+            AppSettings.CurrentClaimStatus = item.Item.Status;
+            return Navigator.Navigate<ClaimDetailViewModel>();
+        });
 
         /// <summary>
         /// The claim is deleted only once the dialog is confirmed; the list is then read again.

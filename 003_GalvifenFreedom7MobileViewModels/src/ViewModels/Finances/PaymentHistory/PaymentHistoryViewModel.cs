@@ -51,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.PaymentHistory
                 return;
             }               
             await MonitorAppSettings(true);
-            await RefreshData();
+            await LaunchServAction(RefreshData);
         }
 
         public async Task RefreshData()

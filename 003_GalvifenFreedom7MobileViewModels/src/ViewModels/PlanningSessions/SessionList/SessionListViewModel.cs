@@ -2,10 +2,12 @@ using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
 using MvvmCross.Commands;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -82,8 +84,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
         }
 
         /// <summary>
-        /// Each session is one group of its own, as the list shows one row per group: open
-        /// sessions first, then the others by meeting time.
+        /// Groups are keyed by int and shown in dictionary order: open sessions at key 1, then
+        /// current at offset, past at 2 plus offset, and one group per date after those.
         /// </summary>
         public async Task RefreshData()
         {
@@ -95,12 +97,124 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
             // new session is blocked.
             _hasConfirmedSession = _sessionList.Any(x => x.Status == "Confirmed" || x.Status == "New");
 
-            Sessions = _sessionList
-                .OrderByDescending(x => x.Status == "Confirmed" || x.Status == "New")
-                .ThenBy(x => x.MeetingDateTime)
-                .Select(x => new SessionGroup(new[] { new SessionInfo(x) }, this))
-                .ToList();
+            // The remaining sessions are sorted by time, so date groups are created in date order.
+            var completeSessionList = _sessionList.Where(x => x.Status != "Confirmed" && x.Status != "New").OrderBy(x => x.MeetingDateTime).ToList();
+
+            var confirmedList = new SessionGroup("CURRENT_APPOINTMENT", "CURRENT_APPOINTMENT");
+
+            var dict = new Dictionary<int, SessionGroup>();
+
+            if (_hasConfirmedSession)
+            {
+                confirmedList.AddRange(_sessionList.Where(x => x.Status == "Confirmed" || x.Status == "New").ToList());
+
+                dict.Add(1, confirmedList);
+            }
+
+            // With an open group at key 1, offset is 1, so current goes to key 1 and past to key
+            // 3. Without it, current uses 0 and past uses 2.
+            int offset = 0;
+            if (dict.Count > 0)
+            {
+                offset = 1;
+            }
+            foreach (var item in completeSessionList)
+            {
+                SessionGroup list;
+                int key;
+                if (IsCurrentSession(item))
+                {
+                    if (dict.TryGetValue(0 + offset, out list))
+                    {
+                        list.Add(item);
+                    }
+                    else
+                    {
+                        var newList = new SessionGroup("CURRENT_APPOINTMENT", "CURRENT_APPOINTMENT");
+                        newList.Add(item);
+                        dict.Add(0 + offset, newList);
+                    }
+
+                    continue;
+                }
+
+                if (IsApptInThePast(item))
+                {
+                    if (dict.TryGetValue(2 + offset, out list))
+                    {
+                        list.Add(item);
+                    }
+                    else
+                    {
+                        var newList = new SessionGroup("PAST_APPOINTMENTS", "PAST_APPOINTMENTS");
+                        newList.Add(item);
+                        dict.Add(2 + offset, newList);
+                    }
+
+                    continue;
+                }
+
+                // A new date group gets the largest key so far plus one. For keys 1 and 3, the
+                // next is 4.
+                key = dict.Count > 0 ? dict.Keys.Last() + 1 : 0;
+
+                int found = 0;
+                foreach (var entry in dict)
+                {
+                    if (entry.Value.HeaderText == ObjDateString(item.MeetingDateTime))
+                    {
+                        found = entry.Key;
+                        break;
+                    }
+                }
+
+                // Zero stands for "not found", so a date group stored at key 0 is never matched
+                // again and a second group with the same header is made.
+                if (found == 0)
+                {
+                    var newList = new SessionGroup(ObjDateString(item.MeetingDateTime), ObjDateString(item.MeetingDateTime));
+                    newList.Add(item);
+                    dict.Add(key, newList);
+                }
+                else
+                {
+                    if (dict.TryGetValue(found, out list))
+                    {
+                        list.Add(item);
+                    }
+                    else
+                    {
+                        var newList = new SessionGroup("CURRENT_APPOINTMENT", "CURRENT_APPOINTMENT");
+                        newList.Add(item);
+                        dict.Add(found, newList);
+                    }
+                }
+            }
+            // Groups appear in the order they were added, not sorted by key, because the
+            // dictionary only adds and never removes.
+            Sessions = dict.Values.ToList();
             IsBusy = false;
+        }
+
+        /// <summary>
+        /// A session of today, whatever its time.
+        /// </summary>
+        private bool IsCurrentSession(SessionDetails session)
+        {
+            return session.MeetingDateTime.Date == DateTime.Today;
+        }
+
+        private bool IsApptInThePast(SessionDetails session)
+        {
+            return session.MeetingDateTime < DateTime.Now;
+        }
+
+        /// <summary>
+        /// The header of a date group: the date in the user's date format.
+        /// </summary>
+        private string ObjDateString(DateTime date)
+        {
+            return ((DateTimeOffset)date).ToLocalizedDateFormat();
         }
 
         public IMvxCommand CreateMeetingCommand

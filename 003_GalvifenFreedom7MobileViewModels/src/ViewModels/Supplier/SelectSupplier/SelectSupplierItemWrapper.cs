@@ -34,8 +34,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectSupplier
             {
                 // Address, city, province and postal code are always joined with ", " even when
                 // empty, e.g. ", Paris, , 75001"; country is appended only when present.
-                var addressinfo = _dtoModel.AddressLine1 + ", " + _dtoModel.City + ", " + _dtoModel.State + ", "
-                    + _dtoModel.Zip;
+                var addressinfo = _dtoModel.Address + ", " + _dtoModel.City + ", " + _dtoModel.Province + ", "
+                    + _dtoModel.PostalCode;
                 if (String.IsNullOrEmpty(_dtoModel.Country))
                     return addressinfo;
                 else

@@ -82,11 +82,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SupplierDetail
                             Command = DismissCommand,
                             RemoveCommand = RemoveSupplierCommand             
                         },
-                    new Item() { Text = SupplierDto.Name, ItemType = ItemType.Read, Image = "name_company"},
+                    new Item() { Text = SupplierDto.CompanyName, ItemType = ItemType.Read, Image = "name_company"},
                     new Item() { Text = SupplierDto.Phone, ItemType = ItemType.Read , Image = "phone"},
                     new Item() { Text = SupplierDto.Email, ItemType = ItemType.Read , Image = "correspondence"},
                     new Item() { Text = SupplierDto.WebSiteUrl, ItemType = ItemType.Read, Image = "site"},
-                    new Item() { Text = SupplierDto.AddressLine1, ItemType = ItemType.Read , Image = "address"}
+                    new Item() { Text = SupplierDto.Address, ItemType = ItemType.Read , Image = "address"}
 
                  };
             await CompletedTask;

@@ -55,8 +55,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("ARRIVE_AT_DESTINATION"), Value = draftState.ArriveDateFormatted });
             tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("TEXT_UNLOAD"), Value = draftState.UnloadDateFormatted });
             tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("TEXT_UNPACK"), Value = draftState.UnpackDateFormatted });
-            tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("ASK_REQUEST_ADDITIONAL_PACK_LOAD_CLEAN_DATE"), Value = draftState.RequestedAdditionalPackLoadCleanDate });
-            tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("AreYou_ConvertToDestination"), Value = draftState.ShipPmvToDest });
+            tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.ASK_REQUEST_ADDITIONAL_PACK_LOAD_CLEAN_DATE), Value = draftState.RequestedAdditionalPackLoadCleanDate });
+            tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.AreYou_ConvertToDestination), Value = draftState.ShipPmvToDest });
             tripDetails.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("DO_YOU_HAVE_HOUSE_HOLD_GOODS"), Value = draftState.LtsStorage });
             // The storage dates row only appears when long-term storage was chosen.
             if (draftState.IsLtsStorageSelected)
@@ -78,7 +78,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             AttributeLists.Add(travellers);
 
             var expenses = new AttributeListModel();
-            expenses.Title = TextSource.GetText("ExpenseDetails");
+            expenses.Title = TextSource.GetText(LocalizationKeys.ExpenseDetails);
             expenses.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("CLAIMS_OTHERSSUBTITLEB"), Value = draftState.DependantCareFormatted });
             expenses.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("WHAT_SERVICES_DID_YOU_SEE"), Value = draftState.PetServicesFormatted });
             // Reads the flag through the base TravelDraftState, which is the same object as

@@ -164,7 +164,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
 
             var expenses = new AttributeListModel()
             {
-                Title = TextSource.GetText("OtherExpensesTitle"),
+                Title = TextSource.GetText(LocalizationKeys.OtherExpensesTitle),
                 Attributes = new List<AttributeModel>
                 {
                     new AttributeModel

@@ -49,19 +49,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             AttributeLists.Clear();
             // This card has no title, unlike the other cards on these screens.
             var closingInfo = new AttributeListModel();
-            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("RTDRA_R_CLOSING_DATE"), Value = draftState.ClosingDateFormatted });
-            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("RTDRA_R_PRIMARY_RESIDENCE"), Value = draftState.PossessionDateFormatted });
+            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.RTDRA_R_CLOSING_DATE), Value = draftState.ClosingDateFormatted });
+            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.RTDRA_R_PRIMARY_RESIDENCE), Value = draftState.PossessionDateFormatted });
             closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("COS_RED_DATE"), Value = draftState.COSDateFormatted });
-            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("RTDRA_R_PACK_DATE"), Value = draftState.PackDateFormatted });
-            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("RTDRA_R_LOAD_DATE"), Value = draftState.LoadDateFormatted });
-            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("RTDRA_R_CLEAN_DATE"), Value = draftState.CleanDateFormatted });
+            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.RTDRA_R_PACK_DATE), Value = draftState.PackDateFormatted });
+            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.RTDRA_R_LOAD_DATE), Value = draftState.LoadDateFormatted });
+            closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.RTDRA_R_CLEAN_DATE), Value = draftState.CleanDateFormatted });
             closingInfo.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("PRA_DESTADDRESS"), Value = draftState.DestinationAddressDetailsFormatted });
             // Closing details are added before other expenses, which sets their order on screen.
             AttributeLists.Add(closingInfo);
 
             var expenses = new AttributeListModel()
             {
-                Title = TextSource.GetText("OtherExpensesTitle"),
+                Title = TextSource.GetText(LocalizationKeys.OtherExpensesTitle),
                 Attributes = new List<AttributeModel>
                 {
                     new AttributeModel

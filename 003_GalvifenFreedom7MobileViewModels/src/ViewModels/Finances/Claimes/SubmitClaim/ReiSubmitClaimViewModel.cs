@@ -39,9 +39,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             }
             // The intention is always shown as this fixed answer, not read from the draft.
             privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("MOVEPROFILE_RENTERINTENTION"), Value = TextSource.GetText("PRAHOMEOWNERINTENTIONDICT_ELCTNO")});
-            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("AppraisalDateTitle"), Value = REIDraftState.AppraisalDateFormatted});
-            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("AppraisalValueTitle"), Value = REIDraftState.AppraisalValueFormatted});
-            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("WaiverSignDateTitle"), Value = REIDraftState.WaiverSignDateFormatted});
+            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.AppraisalDateTitle), Value = REIDraftState.AppraisalDateFormatted});
+            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.AppraisalValueTitle), Value = REIDraftState.AppraisalValueFormatted});
+            privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText(LocalizationKeys.WaiverSignDateTitle), Value = REIDraftState.WaiverSignDateFormatted});
             privateResidence.Attributes.Add(new AttributeModel { Attribute = TextSource.GetText("MOVEPROFILE_ISCOOWNED"), Value = REIDraftState.IsCoOwnedFormatted});
             // The ownership percentage row only appears for co-owned homes.
             if (REIDraftState.IsCoOwned)

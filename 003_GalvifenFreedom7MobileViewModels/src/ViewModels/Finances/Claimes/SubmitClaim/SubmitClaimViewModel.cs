@@ -57,7 +57,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
 
         public string TripDetailsTitle => TextSource.GetText("TRIP_DETAILSTITLE");
         public string TravellersTitle => TextSource.GetText("CLAIMS_TRAVELLERSTITLE");
-        public string OverviewTitle => TextSource.GetText("OVERVIE_OVERVIEWTITLE");
+        public string OverviewTitle => TextSource.GetText(LocalizableStrings.OVERVIE_OVERVIEWTITLE);
         public string GoToClaimsButtonText;
         public event EventHandler OnSubmitFinished;
         public event EventHandler OnBankInfoNeeded;
@@ -65,7 +65,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
         public event EventHandler<ErrorEventArgs> OnSubmitError;
         public virtual string HowDidTravel => TextSource.GetText("HOW_DID_TRAVEL_DESTINATION");
         public virtual string ExpenseDetailsTitle => TextSource.GetText("CLAIMS_TRAVELEXPENSETITLE");
-        public virtual string CommentsTitle => TextSource.GetText("ADD_COMMENTS_TITLE");
+        public virtual string CommentsTitle => TextSource.GetText(LocalizableStrings.ADD_COMMENTS_TITLE);
         public string HowDidYouGetToFromCarrierTitle => TextSource.GetText("CLAIMS_CARRIERTRANTITLE");
         public virtual string OnSiteQuestionTitle => TextSource.GetText("MODE_OF_TRANS_OFFSITE");
         public string AttachmentsCountFormatted
@@ -150,7 +150,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
         public SubmitClaimViewModel()
         {
             SetupCommands();
-            GoToClaimsButtonText = TextSource.GetText("BACK_TO_CLAIMS");
+            GoToClaimsButtonText = TextSource.GetText(LocalizableStrings.BACK_TO_CLAIMS);
             SubmitSuccessTitle = TextSource.GetText("CLAIMS_SUBMIT_SUCCESS_TITLE");
             SubmitSuccessMessage = TextSource.GetText("CLAIMS_SUBMIT_SUCCESS_MESSAGE");
         }

@@ -74,27 +74,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             };
             timeLine.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("DATE_OFFICIAL_POS"),
+                Attribute = TextSource.GetText(LocalizableStrings.DATE_OFFICIAL_POS),
                 Value = draftState.PossessionDateFormatted
             });
             timeLine.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("EXPENSE_DETAILS_LIST_AGREEMENT"),
+                Attribute = TextSource.GetText(LocalizableStrings.EXPENSE_DETAILS_LIST_AGREEMENT),
                 Value = draftState.ListAgreementDateFormatted
             });
             timeLine.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("QUOTE_DATE_COMPLETE_OF_PACK"),
+                Attribute = TextSource.GetText(LocalizableStrings.QUOTE_DATE_COMPLETE_OF_PACK),
                 Value = draftState.PackDateFormatted
             });
             timeLine.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("DATE_LOAD"),
+                Attribute = TextSource.GetText(LocalizableStrings.DATE_LOAD),
                 Value = draftState.LoadDateFormatted
             });
             timeLine.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("DATE_FINAL_RESIDENCE"),
+                Attribute = TextSource.GetText(LocalizableStrings.DATE_FINAL_RESIDENCE),
                 Value = draftState.CleanDateFormatted
             });
             AttributeLists.Add(timeLine);
@@ -110,12 +110,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             });
             originAddress.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("DATE_OF_APPRAISAL"),
+                Attribute = TextSource.GetText(LocalizableStrings.DATE_OF_APPRAISAL),
                 Value = draftState.AppraisalDateFormatted
             });
             originAddress.Attributes.Add(new AttributeModel
             {
-                Attribute = TextSource.GetText("VALUE_APPRAISAL"),
+                Attribute = TextSource.GetText(LocalizableStrings.VALUE_APPRAISAL),
                 Value = draftState.AppraisedValueFormatted
             });
             AttributeLists.Add(originAddress);
@@ -136,7 +136,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             }
             var expenses = new AttributeListModel
             {
-                Title = TextSource.GetText("OVERVIE_OVERVIEWTITLE"),
+                Title = TextSource.GetText(LocalizableStrings.OVERVIE_OVERVIEWTITLE),
                 Attributes = new List<AttributeModel>
                 {
                     new AttributeModel

@@ -33,8 +33,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public event EventHandler BankInfoMissing;
         private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
-        private IClaimService _claimService;
-        public IClaimService DataService => _claimService ?? (_claimService = Mvx.IoCProvider.Resolve<IClaimService>());
+        public IClaimService DataService => _claimService;
 
         private List<ClaimListModel> claims;
         public string ErrorMessage
@@ -45,11 +44,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         public ClaimTypeViewModel() : base(false)
         {
+            PropertyChanged += ClaimTypeViewModel_PropertyChanged;
         }
 
         protected async override Task OnLoad()
         {
             await base.OnLoad();
+
+            Title = TextSource.GetText("CLAIMS_CLAIMTYPETITLE");
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPETRAVEL"), ClaimTypes.Travel);
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPERETURNTRIPS"), ClaimTypes.ReturnTrips);
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPEHOMEEXPENSES"), ClaimTypes.HomeExpenses);
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPEOTHEREXPENSES"), ClaimTypes.Other);
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPERENTALEXPENSES"), ClaimTypes.RentalExpenses);
+            Items.Add(TextSource.GetText("CLAIMS_CLAIMTYPEMOVEMENTEXPENSES"), ClaimTypes.MovementGrant);
         }
 
         private void ClaimTypeViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)

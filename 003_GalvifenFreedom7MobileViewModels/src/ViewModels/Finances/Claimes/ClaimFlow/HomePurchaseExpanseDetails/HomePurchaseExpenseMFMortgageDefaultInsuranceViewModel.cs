@@ -61,9 +61,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             // Constructor values are defaults; OnLoad replaces Title with the draft's own expense
             // title.
-            Title = TextSource.GetText("MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE");
+            Title = TextSource.GetText(LocalizationKeys.MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE);
 
-            ExpenseDateTitle = TextSource.GetText("EXPENSES_TITLE");
+            ExpenseDateTitle = TextSource.GetText(LocalizationKeys.EXPENSES_TITLE);
             ExpenseInstruction = TextSource.GetText("VJUMTNXFBQYUTQDU");
         }
 

@@ -544,7 +544,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             if (_moveProfile?.MoveDetails?.DestinationPropertyInfo != null)
             {
-                _moveProfile.MoveDetails.DestinationPropertyInfo.IntentionId = DestinationIntentions.Selected.Id;
+                _moveProfile.MoveDetails.DestinationPropertyInfo.IntentionId = DestinationIntentions.Selected?.Id;
             }
 
             await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, _moveProfile), false);
@@ -856,8 +856,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 model.LeaseStartDate = RenterDates.StartDate;
                 model.LeaseEndDate = RenterDates.EndDate;
             }
-            model.IntentionId = Intentions.Selected.Id;
-            model.DestIntentionId = DestinationIntentions.Selected.Id;
+            // A draft kept before the intentions are chosen (the flow closed early) keeps them unset.
+            model.IntentionId = Intentions?.Selected?.Id;
+            model.DestIntentionId = DestinationIntentions?.Selected?.Id;
 
             REDraftState.UpdateEligibility(model);
             // When the profile has no move type, "POSTIN" is used.

@@ -1,0 +1,516 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Threading.Tasks;
+using Android.App;
+using AndroidX.Fragment.App;
+using AndroidX.ViewPager.Widget;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using MvvmCross;
+using MvvmCross.Commands;
+using Xunit;
+using ItemType = Galvifen.Freedom7.Mobile.ViewModels.Utility.ItemType;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// Jobs 10 to 12 from the menu's Finances section: claims (the claim flow and the claim form),
+    /// advances, and the budget with receipts, expenses, payments and the final statement; then
+    /// the rules they rest on.
+    /// </summary>
+    public class JobsFinanceTests
+    {
+        private const int MoveId = 1001;
+
+        [Fact]
+        public async Task ClaimsAreMadeInTheClaimFlowListedFilteredReopenedAndDeleted()
+        {
+            var summary = await ClaimsTab();
+
+            // Other > Sundry: two of the services, an expense each, then the claim is submitted.
+            var overview = await StartClaim<SSOverviewViewModel>(summary, ClaimTypes.Other, ClaimCategories.SundrySpecialized);
+            overview.Sundry.Buttons.First(b => b.Data == Sundry.CratingCharges).ClickCommand.Execute();
+            overview.Sundry.Buttons.First(b => b.Data == Sundry.AutomatedTellerMachine).ClickCommand.Execute();
+            await Next(overview);
+            foreach (var page in new[] { "CratingChargesViewModel", "AutomatedTellerMachineViewModel", "OtherExpenseViewModel" })
+            {
+                var expenses = await Page<ClaimBaseViewModel>();
+                Assert.Equal(page, expenses.GetType().Name);
+                if (page != "OtherExpenseViewModel")
+                {
+                    var card = ((IEnumerable<ExpenseDetailsModel>)expenses.GetType().GetProperty("Expenses").GetValue(expenses)).Single();
+                    card.ExpenseModel.ValidDateRange.StartDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero);
+                    card.ExpenseModel.ValidAmount.StringAmount = "120.50";
+                    card.ExpenseModel.LocationOptions.Select(card.ExpenseModel.LocationOptions.Last());
+                    card.ExpenseReceiptModel.LostReceiptCommand.Execute();
+                }
+                await Next(expenses, true);
+            }
+            var submit = await Page<SSSubmitClaimViewModel>();
+            submit.Comments = "Two sundry services";
+            await Answer(((IMvxAsyncCommand)submit.SubmitCommand).ExecuteAsync());
+            var sundry = Claims().Single(c => c.ExpenseCategoryId == 6);
+            Assert.Equal((ClaimStatus.Submitted, 241.00m), (sundry.Status, sundry.Amount));
+
+            // The success dialog closes the flow; the claims tab lists the claim.
+            AppSession.Fragments.OfType<DialogFragment>().Last().Dismiss();
+            await Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && summary.RecentClaims.Any(r => r.Model.ClaimId == sundry.ClaimId));
+
+            // A claim left after its category is a draft: the tab reopens it at its step.
+            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
+            await CloseFlow();
+            await Until(() => summary.RecentClaims.Count == Claims().Count);
+            var draft = summary.RecentClaims.Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
+            Assert.True(draft.ShowDeleteButton);
+            Assert.False(summary.RecentClaims.Single(r => r.Model.ClaimId == sundry.ClaimId).ShowDeleteButton);
+            await summary.ItemClickCommand.ExecuteAsync(draft);
+            Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
+            await CloseFlow();
+
+            // The full list, filtered by status.
+            await summary.ViewAllCommand.ExecuteAsync();
+            var list = await Page<ClaimListViewModel>();
+            await list.FilterCommand.ExecuteAsync();
+            var filter = await Page<ClaimFilterViewModel>();
+            filter.Statuses.Selected = filter.Statuses.First(s => s.Id == (int)ClaimStatus.Submitted);
+            filter.SubmitCommand.Execute();
+            await Until(() => list.Claims?.All(c => c.Item.Status == ClaimStatus.Submitted) == true);
+            Assert.Contains(list.Claims, c => c.Item.ClaimId == sundry.ClaimId);
+            AndroidHost.PressBack();
+
+            // The draft is deleted from the tab.
+            draft.ActionCommand.Execute();
+            await Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
+        }
+
+        [Fact]
+        public async Task ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits()
+        {
+            var summary = await ClaimsTab();
+            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
+            await CloseFlow();
+            var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
+
+            await summary.ViewAllCommand.ExecuteAsync();
+            var list = await Page<ClaimListViewModel>();
+            await Until(() => list.Claims?.Any(c => c.Item.ClaimId == claimId) == true);
+            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            var detail = await Page<ClaimDetailViewModel>();
+            await Until(() => detail.CanEditOrDelete);
+            await detail.EditCommand.ExecuteAsync();
+            var edit = await Page<ClaimEditViewModel>();
+            await Until(() => edit.Items?.Any(i => i.ItemType == ItemType.DropDown) == true);
+
+            edit.Items.Single(i => i.ItemType == ItemType.Text).EditText = "House hunting in Halifax";
+            var mode = edit.Items.Single(i => i.ItemType == ItemType.DropDown);
+            var modes = mode.DropDownStringValues;
+            modes.Selected = modes.Single(m => m.Id == "PMV");
+            mode.DropDownStringValues = modes;
+            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
+            Date(edit, "End").Date = new DateTime(2025, 3, 4);
+            await Until(() => edit.Items.Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
+
+            // Mileage: the car comes with the move; a motorcycle is added.
+            edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage).IsChecked = true;
+            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.Mileage));
+            var mileage = await Page<ClaimEditMileageViewModel>();
+            await Until(() => mileage.ShowPMVTravelAllowances);
+            mileage.AddVehicleCommand.Execute();
+            var vehicles = await Page<ClaimAddVehicleViewModel>();
+            vehicles.SelectCommandItem.Execute(vehicles.Vehicles.Single(v => v.VehicleDto.Id == "MOTO"));
+            vehicles.SaveCommand.Execute();
+            await Until(() => mileage.Vehicles.Count == 2);
+            var motorcycle = mileage.Vehicles.Last();
+            motorcycle.Provinces.Selected = motorcycle.Provinces.Single(p => p.Id == "ON");
+            await Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
+            // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
+            Assert.Equal(878.60m, mileage.PMVTravelAllowances.MileageTotal);
+            mileage.SaveCommand.Execute();
+
+            // Once the form holds its dates, a date change prices the meal allowances of each day.
+            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
+            await Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
+            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.AddComment));
+            var comment = await Page<ClaimCommentsViewModel>();
+            comment.NewComment = "Two days of visits";
+            comment.SaveCommand.Execute();
+            await edit.SaveCommand.ExecuteAsync();
+            var saved = (Freedom7Server.ClaimRecord)Claims().Single(c => c.ClaimId == claimId);
+            // Two days of meals in Nova Scotia (114.80) with incidentals (17.30), and the mileage.
+            Assert.Equal(("House hunting in Halifax", 2 * 132.10m + 878.60m), (saved.Name, saved.Amount));
+
+            // Back to the list; the claim opened again is submitted after the confirmation.
+            await ((IMvxAsyncCommand)AppSession.Screen<ClaimDetailViewModel>().BackBtnClickCommand).ExecuteAsync();
+            await list.RefreshCommand.ExecuteAsync();
+            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            detail = await Page<ClaimDetailViewModel>();
+            await Until(() => detail.ExpenseCategories != null);
+            detail.SubmitCommand.Execute();
+            await Confirm("SubmitClaim");
+            await Until(() => saved.Status == ClaimStatus.Submitted);
+            Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
+        }
+
+        /// <summary>
+        /// Each claim category the flow offers starts its draft on the server and opens the
+        /// category's first page; a category the move is not eligible for shows why.
+        /// </summary>
+        [Theory]
+        [InlineData(ClaimTypes.Travel, ClaimCategories.MoveToDestination, "MtdEligibilityViewModel", 28)]
+        [InlineData(ClaimTypes.Travel, ClaimCategories.SpousalEmploymentTrip, "SetEligibilityViewModel", 18)]
+        [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripAssist, "RtaEligibilityViewModel", 14)]
+        [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripFinalizeSale, "RtfsEligibilityViewModel", 16)]
+        [InlineData(ClaimTypes.Other, ClaimCategories.ForeignCosts, "FCEligibilityViewModel", 2)]
+        [InlineData(ClaimTypes.RentalExpenses, null, "GeneralEligibilityHomeownerViewModel", 5)]
+        [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomePurchase, "ELIGIBILITY_RULE_HP_DESTINT", 0)]
+        [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomeSale, "ELIGIBILITY_RULE_HS_NOSELL", 0)]
+        public async Task EachClaimCategoryStartsItsDraft(ClaimTypes type, ClaimCategories? category, string shown, int userFlowId)
+        {
+            var summary = await ClaimsTab();
+            var drafts = Claims().Count;
+            await summary.NewClaimCommand.ExecuteAsync();
+            await Next(await Pick(type));
+            if (category != null)
+            {
+                var categories = await Pick(category.Value);
+                if (!categories.IsValid)
+                {
+                    Assert.Equal(shown, categories.ErrorMessage);
+                    Assert.Equal(drafts, Claims().Count);
+                    await CloseFlow();
+                    return;
+                }
+                await Next(categories);
+            }
+            Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
+            Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
+            await CloseFlow();
+        }
+
+        [Fact]
+        public async Task AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered()
+        {
+            // A document of the move to join to the request.
+            await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
+                new[] { new Galvifen.Freedom7.Mobile.Services.DTO.Documents.RawDataDocumentForUploadList("purchase-offer.pdf", 4, new byte[] { 0x25, 0x50, 0x44, 0x46 }, "application/pdf") }));
+            var advances = (await Finances(1)).Advances;
+            await Until(() => advances.Advances != null);
+
+            await advances.AddCommand.ExecuteAsync();
+            var pick = await Page<AdvanceSelectCategoriesViewModel>();
+            await Until(() => pick.Items != null);
+            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home purchase"));
+            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home sale"));
+            await ((IMvxAsyncCommand)pick.SaveBtnClickCommand).ExecuteAsync();
+            var edit = await Page<AdvanceEditViewModel>();
+            await Until(() => edit.DataLoaded);
+            foreach (var category in edit.Categories.ToList())
+            {
+                await edit.EditCategoryCommand.ExecuteAsync(category);
+                var page = await Page<AdvanceCategoryViewModel>();
+                page.RequestedAmountString = category.ExpenseCategoryId == 3 ? "1500" : "500";
+                page.Comments = "Deposit";
+                ((IMvxCommand)page.AddDocumentCommand).Execute();
+                var documents = await Page<AdvanceSelectDocumentViewModel>();
+                await Until(() => documents.Documents != null);
+                documents.SelectCommandItem.Execute(documents.Documents.SelectMany(g => g).Single(d => d.Item.FileName == "purchase-offer.pdf"));
+                documents.ConfirmCommand.Execute();
+                await page.SaveCommand.ExecuteAsync();
+            }
+            await edit.SaveCommand.ExecuteAsync();
+            var advance = Advances().Last();
+            Assert.Equal((AdvanceStatus.Draft, 2000m), (advance.Status, advance.RequestedAmount));
+
+            // Opened from the list: edited (the amount changes), then submitted.
+            await Until(() => advances.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
+            await advances.ItemClickCommand.ExecuteAsync(advances.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
+            var details = await Page<AdvanceDetailsViewModel>();
+            await Until(() => details.DataLoaded);
+            Assert.True(details.AllowSubmit);
+            await ((IMvxAsyncCommand)details.EditCommand).ExecuteAsync();
+            edit = await Page<AdvanceEditViewModel>();
+            await Until(() => edit.DataLoaded);
+            await edit.EditCategoryCommand.ExecuteAsync(edit.Categories.Single(c => c.ExpenseCategoryId == 4));
+            var sale = await Page<AdvanceCategoryViewModel>();
+            sale.RequestedAmountString = "700";
+            await sale.SaveCommand.ExecuteAsync();
+            await edit.SaveCommand.ExecuteAsync();
+            Assert.Equal(2200m, Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount);
+            details = await Page<AdvanceDetailsViewModel>();
+            await details.SubmitCommand.ExecuteAsync();
+            Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
+
+            await advances.FilterCommand.ExecuteAsync();
+            var filter = await Page<AdvanceFilterViewModel>();
+            filter.Statuses.Selected = filter.Statuses.Single(s => s.Id == (int)AdvanceStatus.Draft);
+            filter.SubmitCommand.Execute();
+            await Until(() => advances.Advances.All(a => a.Item.Status == AdvanceStatus.Draft));
+            Assert.DoesNotContain(advances.Advances, a => a.Item.AdvanceId == advance.AdvanceId);
+
+            await advances.RemainingEstimateCommand.ExecuteAsync();
+            var estimate = await Page<AdvanceRemainingEstimateViewModel>();
+            await Until(() => estimate.Items?.Count > 0);
+        }
+
+        [Fact]
+        public async Task BudgetReceiptsPaymentsAndFinalStatement()
+        {
+            await SignIn();
+            var finances = await Finances(0);
+            var budget = finances.MyBudget;
+            await Until(() => budget.Budgets != null);
+            var categories = budget.Budgets.Count;
+
+            // A category opens with its items; the funding filter applies on the next refresh.
+            budget.ItemClickCommand.Execute(budget.Budgets.First());
+            var category = await Page<MyBudgetExpenseCategoryViewModel>();
+            await Until(() => category.Budgets != null);
+            Assert.Equal(budget.Budgets.First().Items.Count(), category.Budgets.Count);
+            AndroidHost.PressBack();
+            budget.FilterCommand.Execute();
+            var filter = await Page<MyBudgetFilterViewModel>();
+            await Until(() => filter.Fundings != null);
+            filter.Fundings.Selected = filter.Fundings.Single(f => f.Id == "2");
+            filter.SubmitCommand.Execute();
+            await budget.RefreshCommand.ExecuteAsync();
+            Assert.InRange(budget.Budgets.Count, 1, categories - 1);
+            Assert.All(budget.Budgets.SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
+
+            // Receipts: uploaded through the file picker and opened.
+            var receipts = (await Finances(2)).Receipts;
+            await Until(() => receipts.Receipts != null);
+            var before = receipts.Receipts.Count;
+            var tab = AppSession.Fragments.OfType<FinancesFragment>().Last().ChildFragmentManager.Fragments.OfType<ReceiptListFragment>().Single();
+            tab.View.FindViewById<Android.Widget.ImageButton>(Resource.Id.uploadBtn).PerformClick();
+            AndroidHost.PopupMenus.Last().Menu.PerformIdentifierAction(Resource.Id.action_document, 0);
+            var file = Path.Combine(Path.GetTempPath(), "taxi-receipt.png");
+            File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
+            AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
+            await Until(() => receipts.Receipts.Count == before + 1);
+            receipts.ItemClickCommand.Execute(receipts.Receipts.First(r => r.Item.Pages.Any(p => p.FileName == "taxi-receipt.png")));
+            var receipt = await Page<ReceiptDetailsViewModel>();
+            await Until(() => receipt.ReceiptsViewModels?.Count == 1);
+            await receipt.DownloadAndShowReceiptCommand.ExecuteAsync();
+            Assert.Contains(AndroidHost.OutsideIntents, i => i.Intent.ToString().Contains("taxi-receipt.png") && i.Intent.ToString().Contains("VIEW"));
+
+            // Payments: an advance the office approved is paid. The final statement can't be
+            // certified while another advance waits for the office, which says so. Advances other
+            // tests left waiting are rejected first (one advance of a category waits at a time).
+            foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
+                await Office($"advances/{waiting.AdvanceId}", "Rejected");
+            var paid = await SubmittedAdvance(300);
+            await Office($"advances/{paid}", "Approved");
+            await SubmittedAdvance(200);
+            var payments = (await Finances(4)).Payments;
+            await Until(() => payments.PaymentHistory?.Any(p => p.ExpenseClaimNameValue == $"Advance {paid}") == true);
+            var statement = (await Finances(5)).FinalStatement;
+            await Until(() => statement.FinalStatements != null);
+            statement.ShowReconModalCommand.Execute();
+            await Confirm("RECON_CONSENT_TITLE");
+            await Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
+        }
+
+        /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
+        private static async Task<int> SubmittedAdvance(decimal amount)
+        {
+            var service = Mvx.IoCProvider.Resolve<IAdvanceService>();
+            var advance = await service.CreateAdvance(MoveId, new AdvanceModel
+            {
+                Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = amount, Comments = "Deposit" } }
+            });
+            await service.SubmitAdvance(MoveId, advance.AdvanceId);
+            return advance.AdvanceId;
+        }
+
+        /// <summary>The relocation office's decision on a submitted claim or advance ("claims/7").</summary>
+        private static async Task Office(string what, string status)
+        {
+            using var http = new HttpClient();
+            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"" + status + "\"}", System.Text.Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+        }
+
+        // ---- helpers ----
+
+        private static List<ClaimListModel> Claims() => Store<ClaimListModel>();
+
+        private static List<AdvanceListModel> Advances() => Store<AdvanceListModel>();
+
+        private static List<T> Store<T>()
+        {
+            lock (TestHost.Store)
+                return TestHost.Store.ForMove<T>(MoveId).ToList();
+        }
+
+        private static ClaimEditViewModel.Item Date(ClaimEditViewModel edit, string title) =>
+            edit.Items.Single(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title));
+
+        private static async Task Until(Func<bool> done)
+        {
+            for (var i = 0; i < 200 && !done(); i++)
+            {
+                await Task.Delay(25);
+            }
+            Assert.True(done());
+        }
+
+        private static async Task<T> Page<T>() where T : class
+        {
+            await Until(() => AppSession.Screen<T>() != null);
+            return AppSession.Screen<T>();
+        }
+
+        /// <summary>Presses the positive button of the dialog with that title (or message) once it shows.</summary>
+        private static async Task Confirm(string text)
+        {
+            Android.App.AlertDialog Shown() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
+            await Until(() => Shown() != null);
+            Shown().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+        }
+
+        /// <summary>Waits for the task, declining the app-rating question that a submit may ask.</summary>
+        private static async Task Answer(Task task)
+        {
+            for (var i = 0; i < 200 && !task.IsCompleted; i++)
+            {
+                foreach (var rating in AndroidHost.Dialogs.OfType<AndroidX.AppCompat.App.AlertDialog>().Where(d => d.IsShowing && d.Title == "APP_FEEDBACK"))
+                {
+                    rating.GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+                }
+                await Task.Delay(25);
+            }
+            await task;
+        }
+
+        /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
+        private static async Task<FinancesViewModel> Finances(int tab)
+        {
+            var menu = AppSession.Menu();
+            menu.Items.Single(g => g.Type == MenuType.Finances).SelectItem();
+            var finances = await Page<FinancesViewModel>();
+            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
+            return finances;
+        }
+
+        /// <summary>
+        /// Signs in and runs the test's own calls to the app's services; requests still running
+        /// for the session just closed may sign this one out, so it is done once more then.
+        /// </summary>
+        private static async Task SignIn(Func<Task> calls = null)
+        {
+            for (var attempt = 0; ; attempt++)
+            {
+                await AppSession.SignIn();
+                try
+                {
+                    await Task.Delay(100);
+                    Assert.NotNull(AppSession.Menu());
+                    await (calls?.Invoke() ?? Task.CompletedTask);
+                    return;
+                }
+                catch (Exception e) when (attempt < 2 && (e is Galvifen.Freedom7.Mobile.Services.Exceptions.ServerResponseErrorException || e is Xunit.Sdk.NotNullException))
+                {
+                }
+            }
+        }
+
+        /// <summary>The claims tab, signed in with bank details in the profile (claims are paid to them).</summary>
+        private static async Task<ClaimsSummaryViewModel> ClaimsTab()
+        {
+            await SignIn(async () =>
+            {
+                var profiles = Mvx.IoCProvider.Resolve<IUserProfileService>();
+                var profile = await profiles.GetUserProfile();
+                profile.BankId = (await profiles.GetAllBanks())[0].BankId;
+                profile.TransitNumber = "12345";
+                profile.AccountNumber = "1234567";
+                await profiles.UpdateUserProfile(profile);
+            });
+            var summary = (await Finances(3)).Claims;
+            await Until(() => summary.RecentClaims != null);
+            return summary;
+        }
+
+        /// <summary>A new claim of that type and category, up to the page after the category.</summary>
+        private static async Task<T> StartClaim<T>(ClaimsSummaryViewModel summary, ClaimTypes type, ClaimCategories category) where T : ClaimBaseViewModel
+        {
+            await summary.NewClaimCommand.ExecuteAsync();
+            await Next(await Pick(type));
+            await Next(await Pick(category));
+            return await Page<T>();
+        }
+
+        /// <summary>Picks the claim type once the page listens to its buttons.</summary>
+        private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
+        {
+            var page = await Page<ClaimTypeViewModel>();
+            await Until(() =>
+            {
+                page.Items.Buttons.SingleOrDefault(b => b.Data == type)?.ClickCommand.Execute();
+                return page.SelectedItem.Equals(type) && page.IsValid;
+            });
+            return page;
+        }
+
+        /// <summary>
+        /// Picks the category once the page has read the move's profile and claims (before that a
+        /// pick is not validated).
+        /// </summary>
+        private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
+        {
+            var page = await Page<ClaimCategoryViewModel>();
+            var button = page.ClaimCategoryList.Buttons.Single(b => b.Data == category);
+            await Until(() =>
+            {
+                button.ClickCommand.Execute();
+                return page.IsValid || !string.IsNullOrEmpty(page.ErrorMessage);
+            });
+            return page;
+        }
+
+        private static async Task Next(ClaimBaseViewModel page, bool validate = false)
+        {
+            await ((IMvxAsyncCommand)(validate ? page.ValidateThenNextCommand : page.NextCommand)).ExecuteAsync();
+            await Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
+        }
+
+        /// <summary>Closes the claim flow from its loaded page, confirming that the draft is kept.</summary>
+        private static async Task CloseFlow()
+        {
+            var page = AppSession.Screen<ClaimBaseViewModel>();
+            var flow = AndroidHost.CurrentActivity;
+            await Task.Delay(300);
+            await Until(() => !page.IsBusy);
+            var close = ((IMvxAsyncCommand)page.CloseModalCommand).ExecuteAsync();
+            if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
+            {
+                await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
+            }
+            await close;
+            // Closed once the activity below has started again.
+            await Until(() => flow.IsDestroyed);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Android.Webkit;
+using AndroidX.Fragment.App;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Help;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.KnowlegeCenter;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Login;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Option;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Search;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Support;
+using Galvifen.Freedom7.Mobile.Services.DTO.Search;
+using Galvifen.Freedom7.Mobile.ViewModels.Messages;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Help;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.KnowlegeCenter;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using Xunit;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// Jobs 18 and 22: the knowledge centre and its search, help, support and the relocation policy.
+    /// </summary>
+    public class JobsKnowledgeHelpTests
+    {
+        [Fact]
+        public async Task KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories()
+        {
+            await AppSession.SignIn();
+            var kc = await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
+            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.VIP));
+            await Page<VIPViewModel, VIPFragment>("Overview of the relocation process");
+            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.FactSheet));
+            var factSheets = await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
+
+            // Its document link asks for a download: the file of the knowledge-centre host is
+            // shown in the PDF viewer.
+            var link = Regex.Match(factSheets.Data, "href=\"([^\"]+Planning_your_move.pdf)\"").Groups[1].Value;
+            factSheets.StartDownload(link, "attachment; filename=Planning_your_move.pdf", "application/pdf");
+            await AppUi.Until(() => factSheets.Url == "https://drive.google.com/viewerng/viewer?embedded=true&url=" + link);
+            using (var file = await new HttpClient().GetAsync(link))
+            {
+                Assert.Equal("application/pdf", file.Content.Headers.ContentType.MediaType);
+            }
+
+            // Search from help, kept to fact sheets.
+            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Search));
+            var search = await AppUi.Shown<SearchViewModel, SearchFragment>();
+            AppUi.Tap(Resource.Id.action_filter);
+            var categories = await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
+            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.All));
+            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.FactSheets));
+            AppUi.Tap(Resource.Id.actionSave);
+            await AppUi.Shown<SearchViewModel, SearchFragment>();
+            AppUi.Search(Resource.Id.action_search, "move", true);
+            await AppUi.Until(() => search.Items?.Count > 0);
+            Assert.All(search.Items, i => Assert.Equal(SearchCategory.FactSheets, i.Category));
+            search.Items.Single(i => i.Title == "Planning your move").ItemClickCommand.Execute(null);
+            var found = await AppUi.Shown<FactSheetViewModel, FactSheetFragment>();
+            Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", found.URL);
+        }
+
+        /// <summary>
+        /// The category filter of the search: All stands for every other category and follows them;
+        /// the saved choice is split into the backend's and the knowledge centre's categories.
+        /// </summary>
+        [Theory]
+        [InlineData(new SearchCategory[0], true, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips,Faqs")]
+        [InlineData(new[] { SearchCategory.All }, false, "", "")]
+        [InlineData(new[] { SearchCategory.Faqs }, false, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips")]
+        [InlineData(new[] { SearchCategory.All, SearchCategory.Recordings, SearchCategory.Vips }, false, "Recordings", "Vips")]
+        [InlineData(new[] { SearchCategory.Correspondence, SearchCategory.Correspondence }, true, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips,Faqs")]
+        public void SearchCategoriesMarkAllAndSplitTheChoice(SearchCategory[] taps, bool all, string backend, string kc)
+        {
+            ViewModelHost.Start();
+            var categories = AppUi.Make<SearchCategoriesViewModel>();
+            categories.Prepare();
+            foreach (var tap in taps)
+            {
+                categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == tap));
+            }
+            SearchParameter saved = null;
+            using (Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<SearchFilterMessage>(m => saved = m.Parameter))
+            {
+                categories.SaveCommand.Execute(null);
+            }
+            Assert.Equal(all, categories.Items.Single(i => i.Category == SearchCategory.All).IsMarked);
+            Assert.Equal(backend, string.Join(",", saved.BackendCategories));
+            Assert.Equal(kc, string.Join(",", saved.KcCategories));
+        }
+
+        [Fact]
+        public async Task HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser()
+        {
+            await AppSession.SignIn();
+            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Agreements));
+            await Page<AgreementViewModel, AgreementsFragment>("Terms of use");
+            // No screen of the app opens the user guide; its page is shown as its view model asks.
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<UserGuideViewModel>();
+            await Page<UserGuideViewModel, UserGuideFragment>("Complete your pre-relocation assessment.");
+
+            AppSession.Menu().Items.Single(g => g.Type == MenuType.Support).SelectItem();
+            await AppUi.Shown<SupportViewModel, SupportFragment>();
+            var support = AppUi.Views<WebView>(AppSession.Fragments.OfType<SupportFragment>().Last().View).Single();
+            await AppUi.Until(() => support.Url != null);
+            Assert.Contains("?name=Alex%20Tremblay&lang=en&refnumber=F7-1001&email=", support.Url);
+
+            AppSession.Menu().Items.Single(g => g.Type == MenuType.MyRelocationPolicy).SelectItem();
+            Assert.Equal("WebBrowser.ShowWebPage https://www.njc-cnm.gc.ca/directive/app_d.php?lang=en", MvxLog.Entries.Last());
+
+            // Before sign-in: help and the privacy policy from the sign-in screen's menu.
+            await AppSession.SignOut();
+            await ((IMvxAsyncCommand)(await AppUi.Shown<LoginViewModel, SignInFragment>()).ShowDropDownMenu).ExecuteAsync();
+            var loginMenu = await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            loginMenu.ShowNeedHelpCommand.Execute(null);
+            var needHelp = await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
+            await AppUi.Until(() => needHelp.Text == "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>");
+            loginMenu.ShowPrivacyPolicyCommand.Execute(null);
+            var policy = await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
+            await AppUi.Until(() => policy.Text?.Contains("never sold") == true);
+            // Back is not handled on these screens; the sign-in screen is opened again as sign-out does.
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LoginViewModel>();
+            await AppUi.Shown<LoginViewModel, SignInFragment>();
+        }
+
+        /// <summary>
+        /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.
+        /// </summary>
+        private static async Task<WebView> Page<T, TFragment>(string text) where T : class where TFragment : Fragment
+        {
+            await AppUi.Shown<T, TFragment>();
+            var web = AppUi.Views<WebView>(AppSession.Fragments.OfType<TFragment>().Last().View).Single();
+            await AppUi.Until(() => web.Data?.Contains(text) == true);
+            return web;
+        }
+    }
+}
