@@ -201,6 +201,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_support_web_view = 0x7f09004a;
             public const int frameLayoutContainer = 0x7f09004b;
             public const int freedom7_mileage = 0x7f09004c;
+            public const int go_button = 0x7f090342;
             public const int goNext = 0x7f09004d;
             public const int header_edit_button = 0x7f09004e;
             public const int header_save_button = 0x7f09004f;
@@ -281,6 +282,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int place_autocomplete_search_input = 0x7f090098;
             public const int placesView = 0x7f090099;
             public const int planningSessionCard = 0x7f09009a;
+            public const int pra_video = 0x7f090343;
             public const int provincies = 0x7f09009b;
             public const int prve_id = 0x7f09009c;
             public const int quick_tip_web_view = 0x7f09009d;
@@ -353,6 +355,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
         public partial class Layout
         {
             public const int activity_acknowledgement = 0x7f0c0340;
+            public const int activity_pra_submit_video = 0x7f0c0341;
             public const int ActivityPraContainer = 0x7f0c0000;
             public const int AddMoveFragment = 0x7f0c0001;
             public const int AddressFilledInfo = 0x7f0c0002;

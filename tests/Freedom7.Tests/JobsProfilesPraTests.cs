@@ -9,6 +9,7 @@ using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Activities.PRA;
+using Galvifen.Freedom7.Mobile.Droid.Activities.PraSubmitVideo;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile;
@@ -159,6 +160,11 @@ namespace Freedom7.Tests
                 await Confirm("PRA_ARESUREWANTTOSUBMIT");
                 await Confirm("PRA_PRAISSUBMITTED");
 
+                // The submitted screen plays the video in the app's language, then goes on to the dashboard.
+                await Until(() => AndroidHost.CurrentActivity is PraSubmitVideoActivity);
+                var submitted = (PraSubmitVideoActivity)AndroidHost.CurrentActivity;
+                Assert.EndsWith("?language=en", submitted.FindViewById<VideoView>(Resource.Id.pra_video).VideoUri.ToString());
+                submitted.FindViewById(Resource.Id.go_button).PerformClick();
                 await Until(() => AppSession.Screen<DashboardViewModel>() != null);
                 Assert.True(move.Move.IsPRACompleted);
                 var profile = move.Profile;
@@ -375,7 +381,7 @@ namespace Freedom7.Tests
             await Until(() => !details.ViewModel.IsLoading);
             Tap(Resource.Id.menu_btn_edit);
             var edit = Shown<MoveProfileEditFragment>().ViewModel;
-            await Until(() => edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
+            await Until(() => !edit.IsBusy && edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
             return (details, edit);
         }
 
@@ -401,6 +407,8 @@ namespace Freedom7.Tests
                     await edit.FamilyDetails.AddDependentCommand.ExecuteAsync();
                     return edit.FamilyDetails.ListOfDependents.Last();
                 case "owner without intention":
+                    // The hint chosen: no intention (a claim flow may have set one in the profile).
+                    move.HomeOwnerIntentions.Selected = move.HomeOwnerIntentions[0];
                     return move;
             }
             await edit.Miscellaneous.AddVehicleCommand.ExecuteAsync();

@@ -38,7 +38,7 @@ namespace Freedom7.Tests
             // The search area: the move's area by default, another one chosen from the search.
             select.SearchAreaCommand.Execute();
             var area = await AppUi.Shown<SearchAreaViewModel, SearchAreaFragment>();
-            await AppUi.Until(() => area.ServiceAreas?.Count > 1);
+            Assert.True((await AppUi.Settled(() => area.ServiceAreas)).Count > 1);
             AppUi.Search(Resource.Id.search_view, "ottawa", false);
             await AppUi.Until(() => area.ServiceAreas?.Count == 1);
             area.ItemClickCommand.Execute(area.ServiceAreas[0]);

@@ -15,7 +15,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PraSubmitVideo;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Ios;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
@@ -176,19 +176,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 await _service.Submit(_pra, _praPages);
                 await LaunchDialogServAction(
                     TextSource.GetText("PRA_PRAISSUBMITTED"),
-                    async () =>
-                    {
-                        // The questionnaire was the last step of signing in, so the main screen
-                        // follows as after sign-in.
-                        if (DeviceHelper.IsAndroid)
-                        {
-                            await Navigator.Navigate<DashboardViewModel>();
-                        }
-                        else
-                        {
-                            await Navigator.Navigate<MainIosViewModel>();
-                        }
-                    });
+                    async () => { await Navigator.Navigate<PraSubmitVideoViewModel>(); });
             });
         }
 
