@@ -64,9 +64,11 @@ namespace Freedom7.Tests
                 // Another screen replaced it (a login menu opened later), or the app was left: it is opened as sign-out opens it.
                 await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LoginViewModel>();
             }
+            await Until(() => Screen<LoginViewModel>() != null);
             // Android keeps the signed-out session's activities under the sign-in screen; they are closed, as a user
             // clearing the app's recent screens would, so that their view models stop listening to the settings.
-            foreach (var old in AndroidHost.Activities.Reverse().Skip(1))
+            var shown = AndroidHost.CurrentActivity;
+            foreach (var old in AndroidHost.Activities.Where(a => a != shown))
             {
                 old.Finish();
             }
