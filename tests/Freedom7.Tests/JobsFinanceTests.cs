@@ -23,6 +23,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
@@ -207,6 +208,19 @@ namespace Freedom7.Tests
             Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
             Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
             await CloseFlow();
+        }
+
+        [Fact]
+        public async Task EveryPageOfEveryClaimFlowHasItsAndroidView()
+        {
+            // A draft describes the signed-in user's current move.
+            await AppSession.SignIn();
+            var presenter = (MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter)Mvx.IoCProvider.Resolve<MvvmCross.Presenters.IMvxViewPresenter>();
+            var pages = typeof(DraftState).Assembly.GetTypes()
+                .Where(t => typeof(DraftState).IsAssignableFrom(t) && !t.IsAbstract)
+                .SelectMany(t => ((DraftState)Activator.CreateInstance(t, MoveId)).OrderedStepsLookup.Select(p => p.Key))
+                .Distinct();
+            Assert.Empty(pages.Where(page => presenter.GetViewType(page) == null).Select(page => page.Name));
         }
 
         [Fact]

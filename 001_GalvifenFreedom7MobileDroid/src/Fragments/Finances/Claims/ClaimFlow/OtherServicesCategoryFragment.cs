@@ -1,0 +1,25 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.OtherServices;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>Other services selection step of the home purchase and home sale flows; it shares the claim category layout.</summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.OtherServicesCategoryFragment")]
+    public class OtherServicesCategoryFragment : BaseFragment<OtherServicesCategoryViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_claim_category;
+    }
+}

@@ -1,0 +1,26 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Pet boarding (kennel) date-range expense; shares fragment_commlodging with the other date-range steps.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.PetBoardingFragment")]
+    public class PetBoardingFragment : DocumentPickerFragment<PetBoardingViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_commlodging;
+    }
+}

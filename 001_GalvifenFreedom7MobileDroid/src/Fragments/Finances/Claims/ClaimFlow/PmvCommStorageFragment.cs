@@ -1,0 +1,26 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Vehicle commercial storage expense step of the vehicle claim, on the shared document picker layout.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.PmvCommStorageFragment")]
+    public class PmvCommStorageFragment : DocumentPickerFragment<PmvCommStorageViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_claim_document_picker;
+    }
+}

@@ -1,0 +1,26 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.PublicTransportation;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Public transportation to/from the carrier expense step; uses the shared document picker layout.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.PublicTransportationComCarrierFragment")]
+    public class PublicTransportationComCarrierFragment : DocumentPickerFragment<PublicTransportationComCarrierViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_claim_document_picker;
+    }
+}

@@ -1,0 +1,22 @@
+using Android.Runtime;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Eligibility step for this claim type. It attaches no documents, so it uses BaseFragment.
+    /// </summary>
+    [MvxFragmentPresentationAttribute(typeof(MainClaimFlowViewModel), Resource.Id.content_frame, true)]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.SEEEligibilityFragment")]
+    public class SEEEligibilityFragment : BaseFragment<SEEEligibilityViewModel>
+    {
+        /// <summary>
+        /// It reuses the shared eligibility layout, so its binding names must match
+        /// SEEEligibilityViewModel.
+        /// </summary>
+        protected override int FragmentId => Resource.Layout.fragment_eligibility;
+    }
+}

@@ -1,0 +1,27 @@
+using Android.Runtime;
+
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Base;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.TptDependentCare;
+
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
+{
+    /// <summary>
+    /// Yes/no pills step asking whether transport for dependant care was arranged; reuses the pills layout of CarrierTypeFragment.
+    /// </summary>
+    [MvxFragmentPresentation(
+        typeof(MainClaimFlowViewModel),
+        Resource.Id.content_frame,
+        true,
+        isCacheableFragment: false,
+        popBackStackImmediateName: "",
+        popBackStackImmediateFlag: MvvmCross.Platforms.Android.Presenters.Attributes.MvxPopBackStack.Inclusive
+        )]
+    [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.TptArrangeFragment")]
+    public class TptArrangeFragment : BaseFragment<TptArrangeViewModel>
+    {
+        protected override int FragmentId => Resource.Layout.fragment_carriertype;
+    }
+}
