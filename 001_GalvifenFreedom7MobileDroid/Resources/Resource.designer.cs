@@ -355,6 +355,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
         public partial class Layout
         {
             public const int activity_acknowledgement = 0x7f0c0340;
+            public const int activity_countries = 0x7f0c0342;
             public const int activity_pra_submit_video = 0x7f0c0341;
             public const int ActivityPraContainer = 0x7f0c0000;
             public const int AddMoveFragment = 0x7f0c0001;

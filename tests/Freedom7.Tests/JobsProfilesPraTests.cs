@@ -138,7 +138,16 @@ namespace Freedom7.Tests
                 pages[2].Questions.Single(q => q.Type == QuestionType.YesNoBool).Answer = true;
                 Assert.False(rent.IsHidden);
                 rent.Answer = 950m;
-                FillAddress(pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo);
+                var address = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
+                // The country is picked on the countries screen, which hands it back to the question.
+                pages[2].SelectQuestionCommand.Execute(pages[2].Items2D.SelectMany(g => g).OfType<PraCountryItem>().First(c => c.Dicts == address.Countries));
+                await Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
+                var countries = ((CountriesActivity)AndroidHost.CurrentActivity).ViewModel;
+                countries.SelectCountryCommand.Execute(countries.Countries.First(c => c.Id == "USA"));
+                await Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA");
+                address.Countries.Selected = address.Countries.First(c => c.Id == "CAN");
+                await Until(() => address.Provincies.Any(p => p.Id == "ON"));
+                FillAddress(address);
 
                 pra.SelectPageCommand.Execute(pages[3]);
                 var vehicles = pages[3].Questions.Single(q => q.Type == QuestionType.ListOfVehicles);
