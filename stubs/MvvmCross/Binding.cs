@@ -542,7 +542,7 @@ namespace MvvmCross.Binding.Bindings
                         }
                     };
                     notifying.PropertyChanged += handler;
-                    _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
+                    lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
                 var property = current.GetType().FindProperty(_path[i]);
                 current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
@@ -551,11 +551,14 @@ namespace MvvmCross.Binding.Bindings
 
         private void Unsubscribe()
         {
-            foreach (var action in _unsubscribe)
+            lock (_unsubscribe)
             {
-                action();
+                foreach (var action in _unsubscribe)
+                {
+                    action();
+                }
+                _unsubscribe.Clear();
             }
-            _unsubscribe.Clear();
         }
 
         /// <summary>
