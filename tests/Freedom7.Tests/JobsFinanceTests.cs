@@ -77,12 +77,12 @@ namespace Freedom7.Tests
 
             // The success dialog closes the flow; the claims tab lists the claim.
             AppSession.Fragments.OfType<DialogFragment>().Last().Dismiss();
-            await Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && summary.RecentClaims.Any(r => r.Model.ClaimId == sundry.ClaimId));
+            await AppSession.Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && summary.RecentClaims.Any(r => r.Model.ClaimId == sundry.ClaimId));
 
             // A claim left after its category is a draft: the tab reopens it at its step.
             await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
             await CloseFlow();
-            await Until(() => summary.RecentClaims.Count == Claims().Count);
+            await AppSession.Until(() => summary.RecentClaims.Count == Claims().Count);
             var draft = summary.RecentClaims.Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
             Assert.True(draft.ShowDeleteButton);
             Assert.False(summary.RecentClaims.Single(r => r.Model.ClaimId == sundry.ClaimId).ShowDeleteButton);
@@ -97,13 +97,13 @@ namespace Freedom7.Tests
             var filter = await Page<ClaimFilterViewModel>();
             filter.Statuses.Selected = filter.Statuses.First(s => s.Id == (int)ClaimStatus.Submitted);
             filter.SubmitCommand.Execute();
-            await Until(() => list.Claims?.All(c => c.Item.Status == ClaimStatus.Submitted) == true);
+            await AppSession.Until(() => list.Claims?.All(c => c.Item.Status == ClaimStatus.Submitted) == true);
             Assert.Contains(list.Claims, c => c.Item.ClaimId == sundry.ClaimId);
             AndroidHost.PressBack();
 
             // The draft is deleted from the tab.
             draft.ActionCommand.Execute();
-            await Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
+            await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
         }
 
         [Fact]
@@ -116,13 +116,13 @@ namespace Freedom7.Tests
 
             await summary.ViewAllCommand.ExecuteAsync();
             var list = await Page<ClaimListViewModel>();
-            await Until(() => list.Claims?.Any(c => c.Item.ClaimId == claimId) == true);
+            await AppSession.Until(() => list.Claims?.Any(c => c.Item.ClaimId == claimId) == true);
             await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
             var detail = await Page<ClaimDetailViewModel>();
-            await Until(() => detail.CanEditOrDelete);
+            await AppSession.Until(() => detail.CanEditOrDelete);
             await detail.EditCommand.ExecuteAsync();
             var edit = await Page<ClaimEditViewModel>();
-            await Until(() => edit.Items?.Any(i => i.ItemType == ItemType.DropDown) == true);
+            await AppSession.Until(() => edit.Items?.Any(i => i.ItemType == ItemType.DropDown) == true);
 
             edit.Items.Single(i => i.ItemType == ItemType.Text).EditText = "House hunting in Halifax";
             var mode = edit.Items.Single(i => i.ItemType == ItemType.DropDown);
@@ -131,28 +131,28 @@ namespace Freedom7.Tests
             mode.DropDownStringValues = modes;
             Date(edit, "Start").Date = new DateTime(2025, 3, 3);
             Date(edit, "End").Date = new DateTime(2025, 3, 4);
-            await Until(() => edit.Items.Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
+            await AppSession.Until(() => edit.Items.Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
 
             // Mileage: the car comes with the move; a motorcycle is added.
             edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage).IsChecked = true;
             edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.Mileage));
             var mileage = await Page<ClaimEditMileageViewModel>();
-            await Until(() => mileage.ShowPMVTravelAllowances);
+            await AppSession.Until(() => mileage.ShowPMVTravelAllowances);
             mileage.AddVehicleCommand.Execute();
             var vehicles = await Page<ClaimAddVehicleViewModel>();
             vehicles.SelectCommandItem.Execute(vehicles.Vehicles.Single(v => v.VehicleDto.Id == "MOTO"));
             vehicles.SaveCommand.Execute();
-            await Until(() => mileage.Vehicles.Count == 2);
+            await AppSession.Until(() => mileage.Vehicles.Count == 2);
             var motorcycle = mileage.Vehicles.Last();
             motorcycle.Provinces.Selected = motorcycle.Provinces.Single(p => p.Id == "ON");
-            await Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
+            await AppSession.Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
             // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
             Assert.Equal(878.60m, mileage.PMVTravelAllowances.MileageTotal);
             mileage.SaveCommand.Execute();
 
             // Once the form holds its dates, a date change prices the meal allowances of each day.
             Date(edit, "Start").Date = new DateTime(2025, 3, 3);
-            await Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
+            await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
             edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.AddComment));
             var comment = await Page<ClaimCommentsViewModel>();
             comment.NewComment = "Two days of visits";
@@ -167,10 +167,10 @@ namespace Freedom7.Tests
             await list.RefreshCommand.ExecuteAsync();
             await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
             detail = await Page<ClaimDetailViewModel>();
-            await Until(() => detail.ExpenseCategories != null);
+            await AppSession.Until(() => detail.ExpenseCategories != null);
             detail.SubmitCommand.Execute();
             await Confirm("SubmitClaim");
-            await Until(() => saved.Status == ClaimStatus.Submitted);
+            await AppSession.Until(() => saved.Status == ClaimStatus.Submitted);
             Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
         }
 
@@ -230,16 +230,16 @@ namespace Freedom7.Tests
             await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
                 new[] { new Galvifen.Freedom7.Mobile.Services.DTO.Documents.RawDataDocumentForUploadList("purchase-offer.pdf", 4, new byte[] { 0x25, 0x50, 0x44, 0x46 }, "application/pdf") }));
             var advances = (await Finances(1)).Advances;
-            await Until(() => advances.Advances != null);
+            await AppSession.Until(() => advances.Advances != null);
 
             await advances.AddCommand.ExecuteAsync();
             var pick = await Page<AdvanceSelectCategoriesViewModel>();
-            await Until(() => pick.Items != null);
+            await AppSession.Until(() => pick.Items != null);
             pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home purchase"));
             pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home sale"));
             await ((IMvxAsyncCommand)pick.SaveBtnClickCommand).ExecuteAsync();
             var edit = await Page<AdvanceEditViewModel>();
-            await Until(() => edit.DataLoaded);
+            await AppSession.Until(() => edit.DataLoaded);
             foreach (var category in edit.Categories.ToList())
             {
                 await edit.EditCategoryCommand.ExecuteAsync(category);
@@ -248,7 +248,7 @@ namespace Freedom7.Tests
                 page.Comments = "Deposit";
                 ((IMvxCommand)page.AddDocumentCommand).Execute();
                 var documents = await Page<AdvanceSelectDocumentViewModel>();
-                await Until(() => documents.Documents != null);
+                await AppSession.Until(() => documents.Documents != null);
                 documents.SelectCommandItem.Execute(documents.Documents.SelectMany(g => g).Single(d => d.Item.FileName == "purchase-offer.pdf"));
                 documents.ConfirmCommand.Execute();
                 await page.SaveCommand.ExecuteAsync();
@@ -258,14 +258,14 @@ namespace Freedom7.Tests
             Assert.Equal((AdvanceStatus.Draft, 2000m), (advance.Status, advance.RequestedAmount));
 
             // Opened from the list: edited (the amount changes), then submitted.
-            await Until(() => advances.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
+            await AppSession.Until(() => advances.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
             await advances.ItemClickCommand.ExecuteAsync(advances.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
             var details = await Page<AdvanceDetailsViewModel>();
-            await Until(() => details.DataLoaded);
+            await AppSession.Until(() => details.DataLoaded);
             Assert.True(details.AllowSubmit);
             await ((IMvxAsyncCommand)details.EditCommand).ExecuteAsync();
             edit = await Page<AdvanceEditViewModel>();
-            await Until(() => edit.DataLoaded);
+            await AppSession.Until(() => edit.DataLoaded);
             await edit.EditCategoryCommand.ExecuteAsync(edit.Categories.Single(c => c.ExpenseCategoryId == 4));
             var sale = await Page<AdvanceCategoryViewModel>();
             sale.RequestedAmountString = "700";
@@ -280,12 +280,12 @@ namespace Freedom7.Tests
             var filter = await Page<AdvanceFilterViewModel>();
             filter.Statuses.Selected = filter.Statuses.Single(s => s.Id == (int)AdvanceStatus.Draft);
             filter.SubmitCommand.Execute();
-            await Until(() => advances.Advances.All(a => a.Item.Status == AdvanceStatus.Draft));
+            await AppSession.Until(() => advances.Advances.All(a => a.Item.Status == AdvanceStatus.Draft));
             Assert.DoesNotContain(advances.Advances, a => a.Item.AdvanceId == advance.AdvanceId);
 
             await advances.RemainingEstimateCommand.ExecuteAsync();
             var estimate = await Page<AdvanceRemainingEstimateViewModel>();
-            await Until(() => estimate.Items?.Count > 0);
+            await AppSession.Until(() => estimate.Items?.Count > 0);
         }
 
         [Fact]
@@ -294,18 +294,18 @@ namespace Freedom7.Tests
             await SignIn();
             var finances = await Finances(0);
             var budget = finances.MyBudget;
-            await Until(() => budget.Budgets != null);
+            await AppSession.Until(() => budget.Budgets != null);
             var categories = budget.Budgets.Count;
 
             // A category opens with its items; the funding filter applies on the next refresh.
             budget.ItemClickCommand.Execute(budget.Budgets.First());
             var category = await Page<MyBudgetExpenseCategoryViewModel>();
-            await Until(() => category.Budgets != null);
+            await AppSession.Until(() => category.Budgets != null);
             Assert.Equal(budget.Budgets.First().Items.Count(), category.Budgets.Count);
             AndroidHost.PressBack();
             budget.FilterCommand.Execute();
             var filter = await Page<MyBudgetFilterViewModel>();
-            await Until(() => filter.Fundings != null);
+            await AppSession.Until(() => filter.Fundings != null);
             filter.Fundings.Selected = filter.Fundings.Single(f => f.Id == "2");
             filter.SubmitCommand.Execute();
             await budget.RefreshCommand.ExecuteAsync();
@@ -314,7 +314,7 @@ namespace Freedom7.Tests
 
             // Receipts: uploaded through the file picker and opened.
             var receipts = (await Finances(2)).Receipts;
-            await Until(() => receipts.Receipts != null);
+            await AppSession.Until(() => receipts.Receipts != null);
             var before = receipts.Receipts.Count;
             var tab = AppSession.Fragments.OfType<FinancesFragment>().Last().ChildFragmentManager.Fragments.OfType<ReceiptListFragment>().Single();
             tab.View.FindViewById<Android.Widget.ImageButton>(Resource.Id.uploadBtn).PerformClick();
@@ -322,10 +322,10 @@ namespace Freedom7.Tests
             var file = Path.Combine(Path.GetTempPath(), "taxi-receipt.png");
             File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
-            await Until(() => receipts.Receipts.Count == before + 1);
+            await AppSession.Until(() => receipts.Receipts.Count == before + 1);
             receipts.ItemClickCommand.Execute(receipts.Receipts.First(r => r.Item.Pages.Any(p => p.FileName == "taxi-receipt.png")));
             var receipt = await Page<ReceiptDetailsViewModel>();
-            await Until(() => receipt.ReceiptsViewModels?.Count == 1);
+            await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
             await receipt.DownloadAndShowReceiptCommand.ExecuteAsync();
             Assert.Contains(AndroidHost.OutsideIntents, i => i.Intent.ToString().Contains("taxi-receipt.png") && i.Intent.ToString().Contains("VIEW"));
 
@@ -338,12 +338,12 @@ namespace Freedom7.Tests
             await Office($"advances/{paid}", "Approved");
             await SubmittedAdvance(200);
             var payments = (await Finances(4)).Payments;
-            await Until(() => payments.PaymentHistory?.Any(p => p.ExpenseClaimNameValue == $"Advance {paid}") == true);
+            await AppSession.Until(() => payments.PaymentHistory?.Any(p => p.ExpenseClaimNameValue == $"Advance {paid}") == true);
             var statement = (await Finances(5)).FinalStatement;
-            await Until(() => statement.FinalStatements != null);
+            await AppSession.Until(() => statement.FinalStatements != null);
             statement.ShowReconModalCommand.Execute();
             await Confirm("RECON_CONSENT_TITLE");
-            await Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
+            await AppSession.Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
         }
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
@@ -381,18 +381,9 @@ namespace Freedom7.Tests
         private static ClaimEditViewModel.Item Date(ClaimEditViewModel edit, string title) =>
             edit.Items.Single(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title));
 
-        private static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 200 && !done(); i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.True(done());
-        }
-
         private static async Task<T> Page<T>() where T : class
         {
-            await Until(() => AppSession.Screen<T>() != null);
+            await AppSession.Until(() => AppSession.Screen<T>() != null);
             return AppSession.Screen<T>();
         }
 
@@ -400,7 +391,7 @@ namespace Freedom7.Tests
         private static async Task Confirm(string text)
         {
             Android.App.AlertDialog Shown() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
-            await Until(() => Shown() != null);
+            await AppSession.Until(() => Shown() != null);
             Shown().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
 
@@ -463,7 +454,7 @@ namespace Freedom7.Tests
                 await profiles.UpdateUserProfile(profile);
             });
             var summary = (await Finances(3)).Claims;
-            await Until(() => summary.RecentClaims != null);
+            await AppSession.Until(() => summary.RecentClaims != null);
             return summary;
         }
 
@@ -480,7 +471,7 @@ namespace Freedom7.Tests
         private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
             var page = await Page<ClaimTypeViewModel>();
-            await Until(() =>
+            await AppSession.Until(() =>
             {
                 page.Items.Buttons.SingleOrDefault(b => b.Data == type)?.ClickCommand.Execute();
                 return page.SelectedItem.Equals(type) && page.IsValid;
@@ -496,7 +487,7 @@ namespace Freedom7.Tests
         {
             var page = await Page<ClaimCategoryViewModel>();
             var button = page.ClaimCategoryList.Buttons.Single(b => b.Data == category);
-            await Until(() =>
+            await AppSession.Until(() =>
             {
                 button.ClickCommand.Execute();
                 return page.IsValid || !string.IsNullOrEmpty(page.ErrorMessage);
@@ -507,7 +498,7 @@ namespace Freedom7.Tests
         private static async Task Next(ClaimBaseViewModel page, bool validate = false)
         {
             await ((IMvxAsyncCommand)(validate ? page.ValidateThenNextCommand : page.NextCommand)).ExecuteAsync();
-            await Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
+            await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
         /// <summary>Closes the claim flow from its loaded page, confirming that the draft is kept.</summary>
@@ -516,7 +507,7 @@ namespace Freedom7.Tests
             var page = AppSession.Screen<ClaimBaseViewModel>();
             var flow = AndroidHost.CurrentActivity;
             await Task.Delay(300);
-            await Until(() => !page.IsBusy);
+            await AppSession.Until(() => !page.IsBusy);
             var close = ((IMvxAsyncCommand)page.CloseModalCommand).ExecuteAsync();
             if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
             {
@@ -524,7 +515,7 @@ namespace Freedom7.Tests
             }
             await close;
             // Closed once the activity below has started again.
-            await Until(() => flow.IsDestroyed);
+            await AppSession.Until(() => flow.IsDestroyed);
         }
     }
 }

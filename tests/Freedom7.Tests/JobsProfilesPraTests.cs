@@ -81,7 +81,7 @@ namespace Freedom7.Tests
                 FillVehicle(edit.Miscellaneous.ListOfVehicles.Last());
                 Tap(Resource.Id.menu_btn_save);
 
-                await Until(() => AppSession.Screen<MoveProfileReadViewModel>() == read && read.FamilyDetails.ListOfDependents.Count == 3);
+                await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>() == read && read.FamilyDetails.ListOfDependents.Count == 3);
                 Assert.Equal("Jean", read.BasicInfo.MiddleName);
                 var saved = move.Profile;
                 Assert.Equal(("Jean", "902-555-0100"), (saved.BasicInfo.MiddleName, saved.BasicInfo.MobilePhone));
@@ -110,7 +110,7 @@ namespace Freedom7.Tests
             {
                 await SignIn();
                 var pra = Assert.IsType<PraActivity>(AndroidHost.CurrentActivity).ViewModel;
-                await Until(() => pra.Pages != null);
+                await AppSession.Until(() => pra.Pages != null);
                 var pages = pra.Pages;
                 Assert.Equal(5, pages.Count);
                 var firstName = pages[0].Questions.Single(q => q.QuestionId == 4);
@@ -141,12 +141,12 @@ namespace Freedom7.Tests
                 var address = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
                 // The country is picked on the countries screen, which hands it back to the question.
                 pages[2].SelectQuestionCommand.Execute(pages[2].Items2D.SelectMany(g => g).OfType<PraCountryItem>().First(c => c.Dicts == address.Countries));
-                await Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
+                await AppSession.Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
                 var countries = ((CountriesActivity)AndroidHost.CurrentActivity).ViewModel;
                 countries.SelectCountryCommand.Execute(countries.Countries.First(c => c.Id == "USA"));
-                await Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA");
+                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA");
                 address.Countries.Selected = address.Countries.First(c => c.Id == "CAN");
-                await Until(() => address.Provincies.Any(p => p.Id == "ON"));
+                await AppSession.Until(() => address.Provincies.Any(p => p.Id == "ON"));
                 FillAddress(address);
 
                 pra.SelectPageCommand.Execute(pages[3]);
@@ -170,11 +170,11 @@ namespace Freedom7.Tests
                 await Confirm("PRA_PRAISSUBMITTED");
 
                 // The submitted screen plays the video in the app's language, then goes on to the dashboard.
-                await Until(() => AndroidHost.CurrentActivity is PraSubmitVideoActivity);
+                await AppSession.Until(() => AndroidHost.CurrentActivity is PraSubmitVideoActivity);
                 var submitted = (PraSubmitVideoActivity)AndroidHost.CurrentActivity;
                 Assert.EndsWith("?language=en", submitted.FindViewById<VideoView>(Resource.Id.pra_video).VideoUri.ToString());
                 submitted.FindViewById(Resource.Id.go_button).PerformClick();
-                await Until(() => AppSession.Screen<DashboardViewModel>() != null);
+                await AppSession.Until(() => AppSession.Screen<DashboardViewModel>() != null);
                 Assert.True(move.Move.IsPRACompleted);
                 var profile = move.Profile;
                 Assert.Equal(("Lea", "CHILD"), (profile.FamilyDetails.Dependents.Last().Person.FirstName, profile.FamilyDetails.Dependents.Last().RelationshipToMemberId));
@@ -206,7 +206,7 @@ namespace Freedom7.Tests
 
                 await ((IMvxAsyncCommand)profile.EditBankAccountCommand).ExecuteAsync();
                 var bank = Shown<BankAccountFragment>().ViewModel;
-                await Until(() => bank.AllBanksList != null);
+                await AppSession.Until(() => bank.AllBanksList != null);
                 bank.AllBanksList.Selected = bank.AllBanksList.First(b => b.Id == "003");
                 (bank.TransitNumber, bank.ConfirmTransitNumber) = ("12345", "12345");
                 (bank.AccountNumber, bank.ConfirmAccountNumber) = ("1234567", "7654321");
@@ -236,14 +236,14 @@ namespace Freedom7.Tests
                 Tap(Resource.Id.header_edit_button);
                 await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
                 await Confirm("MYACCOUNT_PASSCHANGED");
-                await Until(() => AppSession.Screen<LoginViewModel>() != null);
+                await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
                 Assert.True(account.CheckPassword("Freedom8Move"));
 
                 await SignIn("Freedom8Move");
                 profile = await OpenUserProfile();
                 profile.ChangeEmailDialogCommand.Execute();
                 await Confirm("PROFILE_EMAILDLGWARNING");
-                await Until(() => AppSession.Screen<ChangeEmailViewModel>() != null);
+                await AppSession.Until(() => AppSession.Screen<ChangeEmailViewModel>() != null);
                 var email = Shown<ChangeEmailFragment>().ViewModel;
                 (email.NewEmail, email.ConfirmEmail, email.Password) = ("alex.tremblay@example.com", "alex.tremblay@example", "Freedom8Move");
                 Tap(Resource.Id.header_edit_button);
@@ -385,12 +385,12 @@ namespace Freedom7.Tests
             await SignIn();
             await OpenDashboard();
             Shown<DashboardFragment>().View.FindViewById(Resource.Id.moveInfoCard).PerformClick();
-            await Until(() => AppSession.Screen<MoveProfileReadViewModel>()?.Miscellaneous.ListOfVehicles != null);
+            await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>()?.Miscellaneous.ListOfVehicles != null);
             var details = Shown<MoveProfileDetailsFragment>();
-            await Until(() => !details.ViewModel.IsLoading);
+            await AppSession.Until(() => !details.ViewModel.IsLoading);
             Tap(Resource.Id.menu_btn_edit);
             var edit = Shown<MoveProfileEditFragment>().ViewModel;
-            await Until(() => !edit.IsBusy && edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
+            await AppSession.Until(() => !edit.IsBusy && edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
             return (details, edit);
         }
 
@@ -450,7 +450,7 @@ namespace Freedom7.Tests
             await OpenDashboard();
             await ((IMvxAsyncCommand)Shown<DashboardFragment>().ViewModel.MyProfileCommand).ExecuteAsync();
             var profile = Shown<UserProfileFragment>().ViewModel;
-            await Until(() => profile.AllBanksList != null);
+            await AppSession.Until(() => profile.AllBanksList != null);
             return profile;
         }
 
@@ -477,7 +477,7 @@ namespace Freedom7.Tests
         private static async Task OpenDashboard()
         {
             AppSession.Menu().Items.First(g => g.Type == MenuType.Dashboard).SelectItem();
-            await Until(() => AppSession.Fragments.LastOrDefault() is DashboardFragment);
+            await AppSession.Until(() => AppSession.Fragments.LastOrDefault() is DashboardFragment);
         }
 
         private static void FillAddress(AddressInfoViewModel address)
@@ -511,7 +511,7 @@ namespace Freedom7.Tests
         private static async Task<AlertDialog> Dialog(string text)
         {
             AlertDialog Find() => AndroidHost.Dialogs.OfType<AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
-            await Until(() => Find() != null);
+            await AppSession.Until(() => Find() != null);
             return Assert.IsAssignableFrom<AlertDialog>(Find());
         }
 
@@ -520,14 +520,6 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task Confirm(string text) =>
             (await Dialog(text)).GetButton((int)DialogButtonType.Positive).PerformClick();
-
-        private static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 200 && !done(); i++)
-            {
-                await Task.Delay(25);
-            }
-        }
 
         private static T Copy<T>(T value) => JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value));
     }
