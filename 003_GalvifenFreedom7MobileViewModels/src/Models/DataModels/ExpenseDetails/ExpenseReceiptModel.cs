@@ -91,6 +91,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
 
         public IMvxCommand AttachCommand { get; set; }
         public IMvxCommand LostReceiptCommand { get; set; }
+        public IMvxCommand InitPickerCommand { get; set; }
         private bool _disposed;
 
         public ExpenseReceiptModel()

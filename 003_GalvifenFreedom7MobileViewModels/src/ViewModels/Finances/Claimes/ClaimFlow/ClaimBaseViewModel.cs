@@ -52,6 +52,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private bool _showNavigation;
         protected bool _canValidate;
         protected ClaimFlowParameter _parameter;
+        /// <summary>
+        /// View models that NavigationSteps may open by contract; no page of this flow adds one.
+        /// </summary>
+        protected readonly List<Type> _contractsList = new List<Type>();
         private ProgressModel _progressModel;
         private ExpenseReceiptModel _expenseToAttachReceipt;
         /// <summary>
@@ -216,6 +220,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 await BaseViewModel.Navigator.Close(this);
         }
         protected virtual async Task OnNext()
+        {
+            if (IsValid)
+                PassModel();
+        }
+        /// <summary>
+        /// Hands the parameter on to the next step; pages that use the page-node manager leave it empty.
+        /// </summary>
+        protected virtual void PassModel()
         {
         }
         protected virtual async Task OnBack()
@@ -611,6 +623,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             ShowReceiptsRepo = false;
             _blockRefresh = true;
             RaisePickingInteraction();
+        }
+        /// <summary>
+        /// Opens the picker, then runs the given action.
+        /// </summary>
+        protected void PickDocument(Action pickerOpened)
+        {
+            PickDocumentAction();
+            pickerOpened();
         }
         #endregion
 

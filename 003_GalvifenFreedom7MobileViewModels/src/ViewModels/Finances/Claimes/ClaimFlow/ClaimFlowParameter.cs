@@ -19,6 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public ClaimStatus ClaimStatus { get; set; }
         public bool HasBankInfo { get; set; }
         public ClaimTypes SelectedClaimType { get; set; }
+        public Web.Models.ClaimType ClaimType { get; set; }
         public DateTimeOffset StartDate { get; set; }
         public DateTimeOffset EndDate { get; set; }
         public bool HasDependents { get; set; }

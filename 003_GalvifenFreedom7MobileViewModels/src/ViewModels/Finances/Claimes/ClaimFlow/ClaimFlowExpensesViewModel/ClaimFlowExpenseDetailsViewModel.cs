@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Messages.Claims;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.Enums;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Reports;
 using Galvifen.Freedom7.Web.Models;
@@ -26,7 +24,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             // Mobile and Financial claims go to the start-over summary; every other claim type
             // goes to the claim summary.
-            if (_parameter.ClaimType == ClaimType.Mobile || _parameter.ClaimType == ClaimType.Financial)
+            if (_parameter.ClaimType == Web.Models.ClaimType.Mobile || _parameter.ClaimType == Web.Models.ClaimType.Financial)
             {
                 NavigationSteps.GotoNextStep(_contractsList, _parameter, typeof(IClaimFlowExpenseDetailsViewModel), typeof(IStartOverSummaryViewModel));
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
-using Galvifen.Freedom7.Mobile.ViewModels.Messages.Claims;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Reports;
