@@ -137,7 +137,7 @@ namespace Freedom7.Tests
             edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage).IsChecked = true;
             edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.Mileage));
             var mileage = await Page<ClaimEditMileageViewModel>();
-            await AppSession.Until(() => mileage.ShowPMVTravelAllowances);
+            await AppSession.Until(() => mileage.ShowPMVTravelAllowances && mileage.Vehicles != null);
             mileage.AddVehicleCommand.Execute();
             var vehicles = await Page<ClaimAddVehicleViewModel>();
             vehicles.SelectCommandItem.Execute(vehicles.Vehicles.Single(v => v.VehicleDto.Id == "MOTO"));
