@@ -49,6 +49,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
         {
             base.FillTargetFactories(registry);
             registry.RegisterCustomBindingFactory<View>("ActiveBackgroundColor", view => new ActiveBackgroundColorBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("AdvanceStatusBackground", view => new AdvanceStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("BackgroundDisabled", view => new BackgroundDisabledBinding(view));
             registry.RegisterCustomBindingFactory<View>("BoolVisibilityGone", view => new BoolVisibilityGoneBinding(view));
             registry.RegisterCustomBindingFactory<View>("BoolVisibilityGoneInv", view => new BoolVisibilityGoneInvBinding(view));
@@ -56,13 +57,16 @@ namespace Galvifen.Freedom7.Mobile.Droid
             registry.RegisterCustomBindingFactory<View>("ButtonSelect", view => new ButtonSelectBinding(view));
             registry.RegisterCustomBindingFactory<View>("ButtonSelectBorder", view => new ButtonSelectBorderBinding(view));
             registry.RegisterCustomBindingFactory<TextView>("ButtonSelectText", view => new ButtonSelectTextBinding(view));
+            registry.RegisterCustomBindingFactory<ImageView>("CategoryToImage", view => new CategoryToImageBinding(view));
             registry.RegisterCustomBindingFactory<View>("CanExecuteAlpha", view => new CanExecuteAlphaBinding(view));
             registry.RegisterCustomBindingFactory<View>("ChatMessagePadding", view => new ChatMessagePaddingBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("ClaimStatusBackground", view => new ClaimStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<ICheckable>("CheckableView", view => new CheckableViewBinding(view));
             registry.RegisterCustomBindingFactory<View>("CheckboxBackground", view => new CheckboxBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("ClickAndFocus", view => new ClickAndFocusBinding(view));
             registry.RegisterCustomBindingFactory<ExpandableListView>("CollapseAll", view => new CollapseAllBinding(view));
             registry.RegisterCustomBindingFactory<AppCompatImageView>("CorrespondenceChatEmail", view => new CorrespondenceChatEmailBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("CurrentStatusBackground", view => new CurrentStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<TextView>("DarkButtonSelectText", view => new DarkButtonSelectTextBinding(view));
             registry.RegisterCustomBindingFactory<TextView>("DatePickerTextColor", view => new DatePickerTextColorBinding(view));
             registry.RegisterCustomBindingFactory<AppCompatImageView>("DrawableNameToResourceId", view => new DrawableNameToResourceIdBinding(view));
@@ -70,6 +74,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             registry.RegisterCustomBindingFactory<EditText>("EditTextType", view => new EditTextTypeBinding(view));
             registry.RegisterCustomBindingFactory<ExpandableListView>("ExpandAll", view => new ExpandAllBinding(view));
             registry.RegisterCustomBindingFactory<ExpandableListView>("ExpandCurrent", view => new ExpandCurrentBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("ExpenseStatusBackground", view => new ExpenseStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("HintColor", view => new HintColorBinding(view));
             registry.RegisterCustomBindingFactory<View>("HintTextView", view => new HintTextViewBinding(view));
             registry.RegisterCustomBindingFactory<View>("ImageDrawable", view => new ImageDrawableBinding(view));
@@ -98,6 +103,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             registry.RegisterCustomBindingFactory<View>("TextHtmlTextView", view => new TextHtmlTextViewBinding(view));
             registry.RegisterCustomBindingFactory<TextView>("TextViewError", view => new TextViewErrorBinding(view));
             registry.RegisterCustomBindingFactory<View>("TitleColor", view => new TitleColorBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("TripStatusBackground", view => new TripStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("ValidBackground", view => new ValidBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("ValidBorder", view => new ValidBorderBinding(view));
             registry.RegisterCustomBindingFactory<View>("ValidLeftCorners", view => new ValidLeftCornersBinding(view));

@@ -149,7 +149,7 @@ namespace Freedom7Server
 
         /// <summary>
         /// The items of the asked lists (template codes FactSheets, QuickTips, Vips, Faqs) that hold
-        /// every word of the search, best first; UrlToContent is the item's anchor id.
+        /// every word of the search, best first (other categories have no list here); UrlToContent is the item's anchor id.
         /// </summary>
         static async Task<IResult> Search(HttpContext ctx, Store store)
         {
@@ -159,7 +159,7 @@ namespace Freedom7Server
             var found = new List<(SearchKnowledgeCenterResult Result, int Score)>();
             foreach (var code in m.TemplateCodes ?? new List<string>())
             {
-                if (!Enum.TryParse<SearchCategory>(code, true, out var category) || !store.Content.KnowledgeCentre.Items.ContainsKey(code))
+                if (!Enum.TryParse<SearchCategory>(code, true, out var category))
                     Api.Fail(400, $"The template code '{code}' is not known.");
                 foreach (var item in Items(store, code))
                 {

@@ -6,7 +6,12 @@ using AndroidX.AppCompat.Widget;
 using AndroidX.CardView.Widget;
 using AndroidX.Core.Content;
 using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.DTO.Search;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
+using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using MvvmCross;
@@ -386,6 +391,40 @@ namespace Freedom7.Tests
         public void VisibilityTakesTheStateAndHidesForNull(ViewStates? value, ViewStates shown)
         {
             Assert.Equal(shown, Bind(new View(Context), "Visibility", value).Visibility);
+        }
+
+        [Theory]
+        [InlineData("ClaimStatusBackground", ClaimStatus.Pending, Resource.Drawable.status_bg_pending, 0)]
+        [InlineData("ClaimStatusBackground", ClaimStatus.Ok, Resource.Drawable.status_bg_ok, Resource.Color.claim_status_ok_text)]
+        [InlineData("ClaimStatusBackground", ClaimStatus.Missing, Resource.Drawable.status_bg_missing, Resource.Color.claim_status_missing_text)]
+        [InlineData("ClaimStatusBackground", ClaimStatus.Draft, Resource.Drawable.status_bg_saved, -1)]
+        [InlineData("AdvanceStatusBackground", AdvanceStatus.Pending, Resource.Drawable.status_bg_saved, 1)]
+        [InlineData("AdvanceStatusBackground", AdvanceStatus.Completed, Resource.Drawable.status_bg_synchronized, 0)]
+        [InlineData("AdvanceStatusBackground", AdvanceStatus.Draft, Resource.Drawable.status_bg_saved, 0)]
+        [InlineData("ExpenseStatusBackground", ExpenseStatus.Pending, Resource.Drawable.status_bg_saved, 1)]
+        [InlineData("ExpenseStatusBackground", ExpenseStatus.Approved, Resource.Drawable.status_bg_approved, 0)]
+        [InlineData("ExpenseStatusBackground", ExpenseStatus.Draft, Resource.Drawable.status_bg_unknown, 0)]
+        [InlineData("TripStatusBackground", TripStatus.NonInvoiced, Resource.Drawable.status_bg_saved, 1)]
+        [InlineData("TripStatusBackground", TripStatus.InProgress, Resource.Drawable.status_bg_called, 0)]
+        [InlineData("TripStatusBackground", TripStatus.Booked, Resource.Drawable.status_bg_saved, 0)]
+        [InlineData("CurrentStatusBackground", CurrentStatus.Started, Resource.Drawable.work_status_end_btn, 0)]
+        [InlineData("CurrentStatusBackground", CurrentStatus.Active, Resource.Drawable.work_status_start_btn, 0)]
+        public void StatusLabelsTakeTheStatusBackgroundAndTextColour(string name, object status, int background, int color)
+        {
+            // color: 0 white text, 1 black, -1 left as it was, else the colour resource.
+            var label = Bind(new TextView(Context) { Text = "status" }, name, status);
+
+            Assert.Equal(background, label.Background?.ResourceId ?? 0);
+            Assert.Equal(color switch { 0 => Android.Graphics.Color.White, 1 => Android.Graphics.Color.Black, -1 => 0, _ => ColorOf(color) }, (int)label.CurrentTextColor);
+            Assert.Equal(name == "ClaimStatusBackground" ? "STATUS" : "status", label.Text);
+        }
+
+        [Theory]
+        [InlineData(SearchCategory.Airlines, Resource.Drawable.icon_airlines_black)]
+        [InlineData(SearchCategory.Faqs, 0)]
+        public void CategoryToImageShowsTheCategorysIconAndKeepsTheImageForOthers(SearchCategory category, int image)
+        {
+            Assert.Equal(image, Bind(new ImageView(Context), "CategoryToImage", category).ImageResource);
         }
 
         /// <summary>Creates the binding Setup registered under the name, and sets the value as the binding engine does.</summary>

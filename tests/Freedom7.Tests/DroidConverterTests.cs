@@ -6,6 +6,9 @@ using Android.Views;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Helpers.Converters;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.DTO.Search;
+using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
 using MvvmCross.Converters;
 using Xunit;
@@ -257,6 +260,40 @@ namespace Freedom7.Tests
             var url = path.Length == 0 ? path : TestHost.ServerUrl + path;
 
             Assert.Equal(image, Convert(new UrlToImageValueConverter(), url) is Bitmap);
+        }
+
+        [Theory]
+        [InlineData(SearchCategory.Photo, Resource.Drawable.photo)]
+        [InlineData(SearchCategory.Faqs, Resource.Drawable.header_diogenes)]
+        public void CategoryImageIsThePhotoOnlyForPhotos(SearchCategory category, int image)
+        {
+            Assert.Equal(image, Convert(new CategoryToImageValueConverter(), category));
+        }
+
+        [Theory]
+        [InlineData(TripStatus.Tontative, ViewStates.Visible)]
+        [InlineData(TripStatus.Booked, ViewStates.Gone)]
+        public void TripDeleteShowsOnlyForTentativeTrips(TripStatus status, ViewStates shown)
+        {
+            Assert.Equal(shown, Convert(new TripDeleteVisibilityValueConverter(), status));
+        }
+
+        [Theory]
+        [InlineData(ExpenseStatus.Claimed, ViewStates.Gone)]
+        [InlineData(ExpenseStatus.Draft, ViewStates.Visible)]
+        public void ExpenseDeleteHidesOnceClaimed(ExpenseStatus status, ViewStates shown)
+        {
+            Assert.Equal(shown, Convert(new ExpenseDeleteVisibilityValueConverter(), status));
+        }
+
+        [Theory]
+        [InlineData(ExpenseStatus.Validated, null, ViewStates.Visible)]
+        [InlineData(ExpenseStatus.Validated, 0, ViewStates.Visible)]
+        [InlineData(ExpenseStatus.Validated, 7, ViewStates.Gone)]
+        [InlineData(ExpenseStatus.Draft, null, ViewStates.Gone)]
+        public void SelectClaimShowsForValidatedExpensesInNoClaim(ExpenseStatus status, int? claimId, ViewStates shown)
+        {
+            Assert.Equal(shown, Convert(new ExpenseSelectClaimVisibilityValueConverter(), new ExpenseModel { Status = status, ClaimId = claimId }));
         }
 
         [Theory]

@@ -79,11 +79,11 @@ namespace Freedom7.Tests
         /// the saved choice is split into the backend's and the knowledge centre's categories.
         /// </summary>
         [Theory]
-        [InlineData(new SearchCategory[0], true, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips,Faqs")]
+        [InlineData(new SearchCategory[0], true, "PersonalDocuments,Correspondence,Recordings", "AdvancesExpenses,Airlines,Hotels,Routes,Transport,Vouchers,Requests,Photo,FactSheets,QuickTips,Vips,Faqs")]
         [InlineData(new[] { SearchCategory.All }, false, "", "")]
-        [InlineData(new[] { SearchCategory.Faqs }, false, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips")]
+        [InlineData(new[] { SearchCategory.Faqs }, false, "PersonalDocuments,Correspondence,Recordings", "AdvancesExpenses,Airlines,Hotels,Routes,Transport,Vouchers,Requests,Photo,FactSheets,QuickTips,Vips")]
         [InlineData(new[] { SearchCategory.All, SearchCategory.Recordings, SearchCategory.Vips }, false, "Recordings", "Vips")]
-        [InlineData(new[] { SearchCategory.Correspondence, SearchCategory.Correspondence }, true, "PersonalDocuments,Correspondence,Recordings", "FactSheets,QuickTips,Vips,Faqs")]
+        [InlineData(new[] { SearchCategory.Correspondence, SearchCategory.Correspondence }, true, "PersonalDocuments,Correspondence,Recordings", "AdvancesExpenses,Airlines,Hotels,Routes,Transport,Vouchers,Requests,Photo,FactSheets,QuickTips,Vips,Faqs")]
         public void SearchCategoriesMarkAllAndSplitTheChoice(SearchCategory[] taps, bool all, string backend, string kc)
         {
             ViewModelHost.Start();

@@ -8,6 +8,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         Original = 0,
         Active = 1,
         Edited = 2,
-        Latest = 3
+        Latest = 3,
+        Started = 4
     }
 }

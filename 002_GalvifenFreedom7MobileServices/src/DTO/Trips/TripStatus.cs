@@ -13,6 +13,14 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         Returned = 4,
         Processing = 5,
         Cancelled = 6,
-        CancelRequestSent = 7
+        CancelRequestSent = 7,
+        NonInvoiced = 8,
+        Called = 9,
+        InProgress = 10,
+        Accepted = 11,
+        Assigned = 12,
+        Completed = 13,
+        Arrived = 14,
+        Tontative = 15
     }
 }

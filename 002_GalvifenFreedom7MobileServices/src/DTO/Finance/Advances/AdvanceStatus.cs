@@ -8,6 +8,9 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances
         Draft = 0,
         Submitted = 1,
         Approved = 2,
-        Rejected = 3
+        Rejected = 3,
+        Pending = 4,
+        Completed = 5,
+        Unknown = 6
     }
 }

@@ -13,5 +13,10 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         Returned = 5,
         Reviewed = 6,
         Reconciled = 7,
+        Saved = 8,
+        Pending = 9,
+        Ok = 10,
+        Missing = 11,
+        Synchronized = 12,
     }
 }

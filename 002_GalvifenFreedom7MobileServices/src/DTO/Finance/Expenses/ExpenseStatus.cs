@@ -7,6 +7,12 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
     {
         Draft = 1,
         Assigned = 2,
-        Submitted = 3
+        Submitted = 3,
+        Unknown = 4,
+        Pending = 5,
+        Approved = 6,
+        Refused = 7,
+        Claimed = 8,
+        Validated = 9
     }
 }
