@@ -57,12 +57,12 @@ namespace Galvifen.Freedom7.Mobile.Droid
             registry.RegisterCustomBindingFactory<View>("ButtonSelect", view => new ButtonSelectBinding(view));
             registry.RegisterCustomBindingFactory<View>("ButtonSelectBorder", view => new ButtonSelectBorderBinding(view));
             registry.RegisterCustomBindingFactory<TextView>("ButtonSelectText", view => new ButtonSelectTextBinding(view));
-            registry.RegisterCustomBindingFactory<ImageView>("CategoryToImage", view => new CategoryToImageBinding(view));
             registry.RegisterCustomBindingFactory<View>("CanExecuteAlpha", view => new CanExecuteAlphaBinding(view));
+            registry.RegisterCustomBindingFactory<ImageView>("CategoryToImage", view => new CategoryToImageBinding(view));
             registry.RegisterCustomBindingFactory<View>("ChatMessagePadding", view => new ChatMessagePaddingBinding(view));
-            registry.RegisterCustomBindingFactory<TextView>("ClaimStatusBackground", view => new ClaimStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<ICheckable>("CheckableView", view => new CheckableViewBinding(view));
             registry.RegisterCustomBindingFactory<View>("CheckboxBackground", view => new CheckboxBackgroundBinding(view));
+            registry.RegisterCustomBindingFactory<TextView>("ClaimStatusBackground", view => new ClaimStatusBackgroundBinding(view));
             registry.RegisterCustomBindingFactory<View>("ClickAndFocus", view => new ClickAndFocusBinding(view));
             registry.RegisterCustomBindingFactory<ExpandableListView>("CollapseAll", view => new CollapseAllBinding(view));
             registry.RegisterCustomBindingFactory<AppCompatImageView>("CorrespondenceChatEmail", view => new CorrespondenceChatEmailBinding(view));
