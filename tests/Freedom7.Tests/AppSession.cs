@@ -1,7 +1,12 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Views;
+using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
@@ -10,6 +15,7 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Views;
@@ -18,7 +24,7 @@ using Xunit;
 namespace Freedom7.Tests
 {
     /// <summary>
-    /// Drives the started app as a user does: through the screens' own view models.
+    /// Drives the started app as a user does: through the screens' views (typed into, tapped, their rows chosen).
     /// </summary>
     public static class AppSession
     {
@@ -48,9 +54,9 @@ namespace Freedom7.Tests
         public static async Task<LoginViewModel> SignIn(string email = Email, string password = Password)
         {
             var login = await SignInScreen();
-            login.Email = email;
-            login.Password = password;
-            await ((IMvxAsyncCommand)login.LoginBtnClickCommand).ExecuteAsync();
+            Type(nameof(login.Email), email);
+            Type(nameof(login.Password), password);
+            await TapAndWait(nameof(login.LoginBtnClickCommand));
             return login;
         }
 
@@ -111,6 +117,127 @@ namespace Freedom7.Tests
                 if (!main.SupportFragmentManager.PopBackStackImmediate())
                 {
                     return null;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The roots of the shown views, top first: the fragments' views, then the activity's.</summary>
+        public static IEnumerable<View> Roots =>
+            Fragments.Reverse().Select(f => f.View).Append((AndroidHost.CurrentActivity as AppCompatActivity)?.Window?.DecorView).Where(v => v != null);
+
+        /// <summary>The first shown view with that id, top screen first.</summary>
+        public static T ViewById<T>(int id) where T : View =>
+            Roots.Select(r => r.FindViewById(id)).OfType<T>().FirstOrDefault() ?? throw new Xunit.Sdk.XunitException("No shown view has id " + id);
+
+        /// <summary>
+        /// The first shown view (top screen first, rows included) that binds that member of its data context, for that
+        /// target when one is named ("Text", "Click", "ItemsSource"...).
+        /// </summary>
+        public static View Bound(string member, string target = null, View under = null) =>
+            Bindings(under).FirstOrDefault(b => b.Member == member && (target == null || b.Target == target)).View
+            ?? throw new Xunit.Sdk.XunitException($"No shown view binds {target} {member}");
+
+        /// <summary>Types the text into the view bound to that member, as a user does.</summary>
+        public static void Type(string member, string text, View under = null) => ((TextView)Bound(member, "Text", under)).Text = text;
+
+        /// <summary>Taps the view whose Click is bound to that command.</summary>
+        public static View Tap(string command, View under = null)
+        {
+            var view = Bound(command, "Click", under);
+            Assert.True(view.PerformClick(), "Nothing handled the tap on " + command);
+            return view;
+        }
+
+        /// <summary>Taps the view bound to that command and waits until the command has run to its end.</summary>
+        public static async Task TapAndWait(string command, View under = null)
+        {
+            var binding = Bindings(under).First(b => b.Member == command && b.Target == "Click");
+            var running = Source(binding.DataContext, command);
+            Assert.True(binding.View.PerformClick(), "Nothing handled the tap on " + command);
+            await Until(() => !(running is MvxAsyncCommandBase) || (int)Field(running, "_running") == 0);
+        }
+
+        /// <summary>The value at a binding's source path ("Member" or "Member.Sub") of its data context.</summary>
+        private static object Source(object dataContext, string path) =>
+            path.Split('.').Aggregate(dataContext, (o, member) => o?.GetType().GetProperty(member)?.GetValue(o));
+
+        /// <summary>The row views of a list (list, spinner, recycler or expandable list), in order.</summary>
+        public static View[] Rows(View list) => Enumerable.Range(0, ((ViewGroup)list).ChildCount).Select(((ViewGroup)list).GetChildAt).ToArray();
+
+        /// <summary>Taps the row of the list bound to that member (its ItemsSource) that shows the item.</summary>
+        public static void TapRow(string itemsSource, Func<object, bool> item)
+        {
+            var list = Bound(itemsSource, "ItemsSource");
+            var rows = Rows(list);
+            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            switch (list)
+            {
+                case AdapterView adapterView:
+                    adapterView.PerformItemClick(rows[position], position, position);
+                    break;
+                default:
+                    rows[position].PerformClick();
+                    break;
+            }
+        }
+
+        /// <summary>The items a list shows: its adapter's ItemsSource.</summary>
+        public static IEnumerable Items(View list) =>
+            (IEnumerable)list.GetType().GetProperty("ItemsSource")?.GetValue(list) ?? new object[0];
+
+        /// <summary>The bindings of the shown screens and of their rows: the view set, the target's name and the member bound.</summary>
+        public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
+        {
+            var owners = Fragments.Reverse().Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
+            var contexts = owners.Select(o => o.BindingContext).ToList();
+            var views = under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll());
+            foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
+            {
+                contexts.AddRange(ItemContexts(adapter));
+            }
+            foreach (var binding in contexts.Where(c => c != null).SelectMany(c => ((IEnumerable)Field(c, "_bindings")).Cast<object>().ToList()))
+            {
+                var description = (MvvmCross.Binding.Bindings.MvxBindingDescription)Field(binding, "_description");
+                var targetBinding = Field(binding, "_targetBinding");
+                var view = targetBinding?.GetType().GetProperty("Target", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(targetBinding) as View;
+                if (view != null && (under == null || under.FindAll().Contains(view)))
+                {
+                    yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"));
+                }
+            }
+        }
+
+        private static object AdapterOf(View view) => view switch
+        {
+            ExpandableListView expandable => expandable.ExpandableListAdapter,
+            AdapterView list => list.GetType().GetProperty("RawAdapter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list),
+            AndroidX.RecyclerView.Widget.RecyclerView recycler => recycler.GetAdapter(),
+            _ => null,
+        };
+
+        /// <summary>The binding contexts of an MvvmCross adapter's item views.</summary>
+        private static IEnumerable<IMvxBindingContext> ItemContexts(object adapter)
+        {
+            var items = Field(adapter, "_items");
+            var contexts = items != null ? Field(items, "_itemContexts") as IEnumerable : null;
+            var holders = Field(adapter, "_holders") as IEnumerable;
+            lock (contexts ?? holders ?? new object())
+            {
+                return (contexts?.Cast<IMvxBindingContext>() ?? holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>()).ToList();
+            }
+        }
+
+        /// <summary>A private field of the object or of its base classes; null when there is none.</summary>
+        private static object Field(object target, string name)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (field != null)
+                {
+                    return field.GetValue(target);
                 }
             }
             return null;

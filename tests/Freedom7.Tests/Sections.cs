@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Widget;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
+using Xunit;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// What the section tests do as a user does.
+    /// </summary>
+    internal static class Sections
+    {
+        /// <summary>
+        /// Runs the test as Android runs the app: every continuation back on one thread, one at a time.
+        /// </summary>
+        public static void OnUiThread(Func<Task> test)
+        {
+            var previous = SynchronizationContext.Current;
+            var loop = new Loop();
+            SynchronizationContext.SetSynchronizationContext(loop);
+            try
+            {
+                var run = test();
+                run.ContinueWith(_ => loop.Complete(), TaskScheduler.Default);
+                loop.Run();
+                run.GetAwaiter().GetResult();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        private sealed class Loop : SynchronizationContext
+        {
+            private readonly BlockingCollection<(SendOrPostCallback, object)> _queue = new BlockingCollection<(SendOrPostCallback, object)>();
+
+            /// <summary>
+            /// What is posted after the test has ended runs on the thread pool.
+            /// </summary>
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try
+                {
+                    _queue.Add((d, state));
+                }
+                catch (InvalidOperationException)
+                {
+                    base.Post(d, state);
+                }
+            }
+
+            public void Complete() => _queue.CompleteAdding();
+
+            public void Run()
+            {
+                foreach (var (d, state) in _queue.GetConsumingEnumerable())
+                {
+                    d(state);
+                }
+            }
+        }
+
+        public static async Task<T> Open<T>(MenuType section, Func<T, bool> loaded) where T : class
+        {
+            await AppSession.SignIn();
+            await Until(() => AppSession.Menu() != null);
+            AppSession.Menu().Items.First(g => g.Type == section).SelectItem();
+            return await Shown(loaded);
+        }
+
+        public static async Task<T> Shown<T>(Func<T, bool> loaded) where T : class
+        {
+            await Until(() => AppSession.Screen<T>() is T screen && loaded(screen));
+            return AppSession.Screen<T>();
+        }
+
+        /// <summary>
+        /// Waits, up to 20 s on a busy machine, for what a tap started; the stand-in's store is read as its routes
+        /// read it, under its lock.
+        /// </summary>
+        public static async Task Until(Func<bool> condition)
+        {
+            bool Check()
+            {
+                lock (TestHost.Store)
+                {
+                    return condition();
+                }
+            }
+
+            for (var i = 0; i < 400 && !Check(); i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.True(Check(), "The app did not get there in time.");
+        }
+
+        /// <summary>Changes the stand-in's store as its routes do, under its lock.</summary>
+        public static void InStore(Action change)
+        {
+            lock (TestHost.Store)
+            {
+                change();
+            }
+        }
+
+        public static AndroidX.Fragment.App.Fragment Fragment() => AppSession.Fragments.Last();
+
+        public static void Tap(int menuItem) => Assert.True(AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(menuItem, 0));
+
+        public static AlertDialog LastDialog() => AndroidHost.Dialogs.LastOrDefault() as AlertDialog;
+
+        public static void Confirm() => LastDialog().GetButton((int)DialogButtonType.Positive).PerformClick();
+
+        /// <summary>The first weekday at least that many days ahead.</summary>
+        public static DateTime Weekday(int days)
+        {
+            var day = DateTime.Today.AddDays(days);
+            while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+            {
+                day = day.AddDays(1);
+            }
+            return day;
+        }
+
+        /// <summary>A file of that size chosen in the system picker the upload screen opens.</summary>
+        public static void Pick(AndroidX.Fragment.App.Fragment upload, string name, int size)
+        {
+            var file = Path.Combine(Path.GetTempPath(), "freedom7-" + Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, new byte[size]);
+            upload.View.FindViewById<ImageButton>(Resource.Id.btn_chose_files).PerformClick();
+            AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(file)) });
+        }
+
+        public static void FillTrip(TripEditViewModel edit)
+        {
+            edit.DepartureCity = "Moncton";
+            edit.DestinationCity = "Halifax";
+            edit.DepartureDate = DateTimeOffset.Now.Date.AddDays(20);
+            edit.ReturnDate = DateTimeOffset.Now.Date.AddDays(25);
+            Tick(edit, "MemberTravelling", "true");
+            Tick(edit, "TravelRulesRead", "true");
+        }
+
+        public static TripsDynamicFieldDetailsWrapper Field(TripEditViewModel edit, string name) =>
+            edit.DynamicFieldsWrapper.First(f => f.DynamicFieldInfo.FieldName == name);
+
+        public static void Tick(TripEditViewModel edit, string name, string value) => Field(edit, name).DynamicFieldValue.FieldValue = value;
+    }
+}
