@@ -182,6 +182,18 @@ namespace Freedom7Server
                     return Api.Json(new ClaimModeOfTravelSettings { IsValid = false, ValidationMessage = "Select a mode of travel." });
                 return Api.Json(new ClaimModeOfTravelSettings { IsValid = true, ShowPMVTravelAllowances = kind == "PMV", ShowCommercialTravelAllowances = kind == "Commercial" });
             });
+            user.MapGet(fin + "/claim/{claimId:int}/traveldeductions", (int moveId, int claimId, HttpContext ctx, Store store) =>
+            {
+                var (move, list) = Of(ctx, store, moveId);
+                lock (store)
+                    return Api.Json(TravelDeductions(store, list, claimId).ToTuple());
+            });
+            // The mileage settings of the move: the kilometric rate of its origin province.
+            user.MapGet(fin + "/claim/modeoftravelsettings", (int moveId, HttpContext ctx, Store store) =>
+            {
+                var rate = KilometricRate(store, OriginProvince(Moves.Owned(ctx, store, moveId)), 0, out _).ToString(CultureInfo.InvariantCulture);
+                return Api.Json(new[] { "MileageRate", "CommercialTravelAllowanceMileageRate" }.Select(id => new DictionaryItem { Id = id, Title = rate }));
+            });
             user.MapGet(fin + "/claim/category/{categoryId:int}/expenses", (int moveId, int categoryId, HttpContext ctx, Store store) =>
             {
                 var list = Expenses.Of(ctx, store, moveId);
@@ -667,17 +679,43 @@ namespace Freedom7Server
         static bool Reimbursed(Store store, int moveId, int categoryId, ClaimRecord except) =>
             store.ForMove<ClaimListModel>(moveId).Any(x => x != except && x.ExpenseCategoryId == categoryId && x.Status != ClaimStatus.Draft && x.Status != ClaimStatus.Rejected);
 
+        /// <summary>
+        /// Which travel allowances the mode of travel saved on a claim form takes: (commercial,
+        /// PMV); neither for a claim not stored, made in the claim flow or without a mode.
+        /// </summary>
+        static (bool, bool) TravelDeductions(Store store, List<ClaimListModel> list, int claimId)
+        {
+            var c = list.OfType<ClaimRecord>().FirstOrDefault(x => x.ClaimId == claimId);
+            var mode = c?.Model == null ? null : Finance.Value(c.Model.DynamicFields, ModeOfTravelField(store, Finance.Category(store, c.ExpenseCategoryId)));
+            var kind = mode == null ? null : Finance.Policy(store).ModesOfTravel.GetValueOrDefault(mode);
+            return (kind == "Commercial", kind == "PMV");
+        }
+
+        /// <summary>
+        /// The category's settings; with ?claimId=, for that claim.
+        /// </summary>
         static IResult Settings(int moveId, int categoryId, HttpContext ctx, Store store)
         {
-            Moves.Owned(ctx, store, moveId);
+            var (move, list) = Of(ctx, store, moveId);
             var category = Finance.KnownCategory(store, categoryId);
             var fields = Finance.Fields(store, category.ClaimFields);
             int? Field(string name) => fields.FirstOrDefault(f => f.FieldName == name)?.FieldId;
-            bool reimbursed;
+            int.TryParse(ctx.Request.Query["claimId"], out var claimId);
+            bool reimbursed, commercial, pmv;
             lock (store)
+            {
                 reimbursed = category.OncePerMove && Reimbursed(store, moveId, categoryId, null);
+                (commercial, pmv) = TravelDeductions(store, list, claimId);
+            }
             return Api.Json(new ClaimCategorySettings
             {
+                ClaimId = claimId,
+                ShowCommercialTravelAllowances = commercial,
+                ShowPMVTravelAllowances = pmv,
+                ToolTipMessage = fields.FirstOrDefault(f => f.FieldName == "ModeOfTravel")?.Tooltip,
+                ShowTravelStopData = Field("PartDeparting") != null && Field("PartDeparted") != null,
+                PartDepartingDynamicFieldId = Field("PartDeparting"),
+                PartDepartedDynamicFieldId = Field("PartDeparted"),
                 MealAllowancesStartDateDynamicFieldId = Field("StartDate"),
                 MealAllowancesEndDateDynamicFieldId = Field("EndDate"),
                 ModeOfTravelDynamicFieldId = Field("ModeOfTravel"),
@@ -690,7 +728,7 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// The member acknowledges the office's review: the claim is reconciled.
+        /// The member acknowledges the office's review: the claim is reconciled and sent back.
         /// </summary>
         static IResult Acknowledge(int moveId, int claimId, HttpContext ctx, Store store)
         {
@@ -706,7 +744,7 @@ namespace Freedom7Server
                     AddComment(c, Finance.Member(move), "Review acknowledged.");
                     Recompute(store, move, c);
                 }
-                return Results.Ok();
+                return Api.Json(Out(store, c));
             }
         }
 

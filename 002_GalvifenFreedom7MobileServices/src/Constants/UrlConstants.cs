@@ -436,6 +436,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
         public static string SubmitSpecificClaim(int moveId, int claimId) => $"{pref}/move/{moveId}/{financesEndpoint}/claim/{claimId}/submit";
 
+        public static string ClaimTravelDeductions(int moveId, string claimId) => $"{pref}/move/{moveId}/{financesEndpoint}/claim/{claimId}/traveldeductions";
+
+        public static string ClaimModeOfTravelSettings(int moveId) => $"{pref}/move/{moveId}/{financesEndpoint}/claim/modeoftravelsettings";
+
         public static string AcknowledgeClaim(int moveId, int claimId) => $"{pref}/move/{moveId}/{financesEndpoint}/claim/{claimId}/acknowledge";
 
 		public static string GetClaimExpenses(int moveId, int categoryId) => $"{pref}/move/{moveId}/{financesEndpoint}/claim/category/{categoryId}/expenses";

@@ -69,5 +69,28 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// Looks up the ceiling rate for the given input on this move.
         /// </summary>
         Task<ClaimCeilling> CeilingRate(int moveid, ClaimCeillingRateInput input);
+        /// <summary>
+        /// The category's settings for one claim: with the claim's id, and which travel allowances
+        /// the claim's saved mode of travel shows.
+        /// </summary>
+        Task<ClaimCategorySettings> GetCategorySettings(CategorySettingsRequest request);
+        /// <summary>
+        /// Whether the claim's saved mode of travel takes commercial (Item1) or PMV (Item2) travel
+        /// allowances; neither for a claim not saved yet. The claim is one of the current move.
+        /// </summary>
+        Task<System.Tuple<bool, bool>> GetIsTravelDeductions(string claimId);
+        /// <summary>
+        /// The current move's mileage settings as items: the item's Id names the setting, its
+        /// Title holds the value.
+        /// </summary>
+        Task<IEnumerable<DictionaryItem>> GetModeOfTravelSettings();
+        /// <summary>
+        /// Saves and submits the claim being edited.
+        /// </summary>
+        Task<ClaimSubmitResult> SubmitCurrentClaim(int moveId, ClaimModel claim);
+        /// <summary>
+        /// Acknowledges the office's review of the claim; true once the claim is reconciled.
+        /// </summary>
+        Task<bool> AcknowledgeClaim(int moveId, int claimId);
     }
 }

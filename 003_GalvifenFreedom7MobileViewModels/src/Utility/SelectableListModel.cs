@@ -48,6 +48,50 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         public SelectableListModel(IEnumerable<T> enumerable) : base(enumerable) { SetCollectionForItems(this); }
         public SelectableListModel(IEnumerable<T> enumerable, Action<T> action) : base(enumerable) { _action = action; SetCollectionForItems(this); }
 
+        /// <summary>
+        /// Starts with the item of that text id selected (a DictionaryItemStringModel), or none.
+        /// </summary>
+        public SelectableListModel(string selectedId, IEnumerable<T> enumerable) : this(enumerable)
+        {
+            _selected = this.FirstOrDefault(item => selectedId != null && (item as DictionaryItemStringModel)?.Id == selectedId);
+        }
+
+        /// <summary>
+        /// With setCollection the item's Collection becomes this model, as for the items the
+        /// constructors take; it is not selected.
+        /// </summary>
+        public void Add(T item, bool setCollection)
+        {
+            Add(item);
+            if (setCollection)
+                item.Collection = this;
+        }
+
+        public void AddAndSelect(T item)
+        {
+            Add(item, true);
+            Selected = item;
+        }
+
+        /// <summary>
+        /// Selects the first item that matches, or null.
+        /// </summary>
+        public void SelectItem(Func<T, bool> predicate)
+        {
+            Selected = this.FirstOrDefault(predicate);
+        }
+
+        /// <summary>
+        /// Orders the items in place; the selection stays.
+        /// </summary>
+        public void Sort(Comparison<T> comparison)
+        {
+            var sorted = this.ToList();
+            sorted.Sort(comparison);
+            for (var i = 0; i < sorted.Count; i++)
+                Move(IndexOf(sorted[i]), i);
+        }
+
         public void SetAction(Action<T> action)
         {
             _action = action;

@@ -69,6 +69,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
             RaisePropertyChanged(() => IsValid);
         }
 
+        /// <summary>
+        /// Adds the row's rule to the owner's validator under the row's key.
+        /// </summary>
+        public void SetValidator(IValidatorOwner validatorOwner, System.Func<MvvmValidation.RuleResult> rule)
+        {
+            validatorOwner.Validator.AddRule(Key, rule);
+        }
+
         public void ClearValidationError()
         {
             if (ValidatorOwner != null && Key != null)

@@ -1105,9 +1105,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             return await Task.FromResult(model.MealAllowances);
         }
 
-        public async Task AcknowledgeClaim(int moveid, ClaimReadonlyModel claimModel)
+        Task IClaimService.AcknowledgeClaim(int moveid, ClaimReadonlyModel claimModel) => AcknowledgeClaim(moveid, claimModel);
+
+        public async Task<ClaimReadonlyModel> AcknowledgeClaim(int moveid, ClaimReadonlyModel claimModel)
         {
-            // The model passed in is marked Reconciled even when no stored claim matches its id. In
+            // The returned model is marked Reconciled even when no stored claim matches its id. In
             // that case _claims is not changed.
             var claim = _claims.FirstOrDefault(c => c.ClaimId == claimModel.ClaimId);
 
@@ -1117,7 +1119,31 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             }
 
             claimModel.Status = ClaimStatus.Reconciled;
+
+            return claimModel;
         }
+
+        public async Task<bool> AcknowledgeClaim(int moveId, int claimId) =>
+            (await AcknowledgeClaim(moveId, new ClaimReadonlyModel { ClaimId = claimId })).Status == ClaimStatus.Reconciled;
+
+        public async Task<ClaimSubmitResult> SubmitCurrentClaim(int moveId, ClaimModel claim) =>
+            new ClaimSubmitResult { Valid = (await SubmitClaim(moveId, claim)).Status == ClaimStatus.Submitted };
+
+        public async Task<ClaimCategorySettings> GetCategorySettings(CategorySettingsRequest request)
+        {
+            var settings = await GetSettings(request.MoveId, request.ExpenseCategoryId);
+            settings.ClaimId = request.ClaimId;
+            return settings;
+        }
+
+        public async Task<Tuple<bool, bool>> GetIsTravelDeductions(string claimId)
+        {
+            var settings = await GetSettingsByModeOfTravel(0, 0, null);
+            return Tuple.Create(settings.ShowCommercialTravelAllowances, settings.ShowPMVTravelAllowances);
+        }
+
+        public Task<IEnumerable<DictionaryItem>> GetModeOfTravelSettings() =>
+            Task.FromResult<IEnumerable<DictionaryItem>>(new List<DictionaryItem> { new DictionaryItem { Id = "MileageRate", Title = "0.5" } });
 
         public Task<ClaimModel> GetCurrentClaim(int moveId, bool isNew = false) => throw new NotImplementedException();
         public Task<byte[]> GetClaimReport(int moveid, int ClaimId) => throw new NotImplementedException();

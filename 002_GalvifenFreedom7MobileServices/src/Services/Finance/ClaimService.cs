@@ -10,6 +10,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 
 namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
@@ -220,6 +221,49 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
         {
             string requestUri = UrlConstants.AcknowledgeClaim(moveid, claim.ClaimId);
             return HttpService.Put(requestUri, claim);
+        }
+
+        public async Task<bool> AcknowledgeClaim(int moveId, int claimId)
+        {
+            string requestUri = UrlConstants.AcknowledgeClaim(moveId, claimId);
+            var claim = await HttpService.Put<ClaimReadonlyModel>(requestUri, null);
+            return claim?.Status == ClaimStatus.Reconciled;
+        }
+
+        /// <summary>
+        /// Submits through UpdateAndSubmit; the claim that comes back tells whether it was taken.
+        /// </summary>
+        public async Task<ClaimSubmitResult> SubmitCurrentClaim(int moveId, ClaimModel claim)
+        {
+            var submitted = await UpdateAndSubmit(moveId, claim);
+            return new ClaimSubmitResult { Valid = submitted?.Status == ClaimStatus.Submitted };
+        }
+
+        /// <summary>
+        /// The settings of the request's category, read for its claim.
+        /// </summary>
+        public async Task<ClaimCategorySettings> GetCategorySettings(CategorySettingsRequest request)
+        {
+            string requestUri = UrlConstants.GetClaimSettings(request.MoveId, request.ExpenseCategoryId) + "?claimId=" + request.ClaimId;
+            var settings = await HttpService.Get<ClaimCategorySettings>(requestUri);
+            if (settings != null)
+                settings.ClaimId = request.ClaimId;
+            return settings;
+        }
+
+        /// <summary>
+        /// Asks about a claim of the current move (AppSettings.CurrentMove).
+        /// </summary>
+        public Task<Tuple<bool, bool>> GetIsTravelDeductions(string claimId)
+        {
+            string requestUri = UrlConstants.ClaimTravelDeductions(AppSettings.CurrentMove.MoveId, claimId);
+            return HttpService.Get<Tuple<bool, bool>>(requestUri);
+        }
+
+        public Task<IEnumerable<DictionaryItem>> GetModeOfTravelSettings()
+        {
+            string requestUri = UrlConstants.ClaimModeOfTravelSettings(AppSettings.CurrentMove.MoveId);
+            return HttpService.Get<IEnumerable<DictionaryItem>>(requestUri);
         }
 
         /// <summary>

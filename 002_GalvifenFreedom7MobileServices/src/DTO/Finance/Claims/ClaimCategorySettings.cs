@@ -38,6 +38,44 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         public int? ModeOfTravelDynamicFieldId { get; set; }
 
         /// <summary>
+        /// Gets or sets the tooltip of the mode of travel
+        /// </summary>
+        public string ToolTipMessage { get; set; }
+
+        /// <summary>
+        /// Gets or sets the claim the settings were read for (GetCategorySettings); 0 for a new claim
+        /// </summary>
+        public int ClaimId { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the claim's saved mode of travel shows commercial
+        /// travel allowances
+        /// </summary>
+        public bool ShowCommercialTravelAllowances { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the claim's saved mode of travel shows PMV travel
+        /// allowances
+        /// </summary>
+        public bool ShowPMVTravelAllowances { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the category asks for the travel stop (the
+        /// departing and departed part dates)
+        /// </summary>
+        public bool ShowTravelStopData { get; set; }
+
+        /// <summary>
+        /// Gets or sets the departing part's date dynamic field id
+        /// </summary>
+        public int? PartDepartingDynamicFieldId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the departed part's date dynamic field id
+        /// </summary>
+        public int? PartDepartedDynamicFieldId { get; set; }
+
+        /// <summary>
         /// Gets or sets a validation message
         /// </summary>
         public string ValidationMessage { get; set; }

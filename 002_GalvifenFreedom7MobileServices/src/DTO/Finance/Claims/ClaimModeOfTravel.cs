@@ -13,6 +13,25 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         public bool ShowCommercialTravelAllowances { get; set; }
         public bool ShowPMVTravelAllowances { get; set; }
         public string ValidationMessage { get; set; }
+
+        /// <summary>
+        /// What the claim form keeps with the settings: the chosen mode of travel, the category's
+        /// tooltip for it, the date format shown and whether the mileage can be edited.
+        /// </summary>
+        public string ModeOfTravelId { get; set; }
+        public string AdditionalInformation { get; set; }
+        public string DateText { get; set; }
+        public bool IsEditable { get; set; }
+
+        /// <summary>
+        /// Takes the mode of travel saved on a claim with the travel allowances saved for it; a mode
+        /// saved with its allowances is a valid one.
+        /// </summary>
+        public void SetModeOfTravel(string modeOfTravelId, object travelAllowances)
+        {
+            ModeOfTravelId = modeOfTravelId;
+            IsValid = travelAllowances != null;
+        }
     }
 
     public class ClaimPMVTravelAllowances

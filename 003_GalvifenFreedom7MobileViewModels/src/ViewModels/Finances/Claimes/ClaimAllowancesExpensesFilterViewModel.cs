@@ -48,36 +48,44 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             // Selection callbacks write straight into _filterParameters, so every selection change
             // mutates the caller's object even before submit.
-            var subtypeItems = subtypes.ConvertAll(s => new DictionaryItemModel(s.ExpenseSubTypeId, s.Name));
-            // The "all" entry uses int.MinValue as its id, so the ascending sort below always
-            // puts it first and the handlers can tell it apart from a real subtype.
-            subtypeItems.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
+            var all = new SelectableListModel<DictionaryItemModel>(subtypes.ConvertAll(s => new DictionaryItemModel(s.ExpenseSubTypeId, s.Name)), OnSubtypeSelected);
+            if (_filterParameters?.SubtypeName != null)
+            {
+                // The "all" entry uses int.MinValue as its id, so the ascending sort below always
+                // puts it first and the handlers can tell it apart from a real subtype.
+                all.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")), true);
+                // With a saved subtype the "all" entry is added unselected and the matching title
+                // is selected instead; matching is by display name, not by id.
+                all.SelectItem(s => s.Title == _filterParameters.SubtypeName);
+            }
+            else
+            {
+                all.AddAndSelect(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
+            }
             // Sorting by id keeps "all" at the top, then the subtypes in id order.
-            subtypeItems.Sort((a, b) => a.Id.CompareTo(b.Id));
-            var all = new SelectableListModel<DictionaryItemModel>(subtypeItems, OnSubtypeSelected);
-            // With a saved subtype the matching title is selected instead of "all"; matching is
-            // by display name, not by id.
-            all.Selected = _filterParameters?.SubtypeName != null
-                ? all.FirstOrDefault(s => s.Title == _filterParameters.SubtypeName)
-                : all.First();
+            all.Sort((a, b) => a.Id.CompareTo(b.Id));
             Subtypes = all;
 
 
             // Funding options come from a fixed set of envelope types, with the enum value as id
             // and the enum name as title.
-            var fundingItems = new[]
+            var dicsts = new SelectableListModel<DictionaryItemModel>(new[]
             {
                 FundingEnvelopeType.Core,
                 FundingEnvelopeType.Custom,
                 FundingEnvelopeType.Personalized,
-            }.Select(t => new DictionaryItemModel((int) t, t.ToString())).ToList();
-            fundingItems.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
-            fundingItems.Sort((a, b) => a.Id.CompareTo(b.Id));
-            var dicsts = new SelectableListModel<DictionaryItemModel>(fundingItems, OnFundingSelected);
-            // A saved funding is matched by its enum value cast to int.
-            dicsts.Selected = _filterParameters?.Funding != null
-                ? dicsts.FirstOrDefault(s => s.Id == (int)_filterParameters.Funding.Value)
-                : dicsts.First();
+            }.Select(t => new DictionaryItemModel((int) t, t.ToString())).ToList(), OnFundingSelected);
+            if (_filterParameters?.Funding != null)
+            {
+                dicsts.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")), true);
+                // A saved funding is matched by its enum value cast to int.
+                dicsts.SelectItem(s => s.Id == (int)_filterParameters.Funding.Value);
+            }
+            else
+            {
+                dicsts.AddAndSelect(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
+            }
+            dicsts.Sort((a, b) => a.Id.CompareTo(b.Id));
             Fundings = dicsts;
 
             CreateItems();

@@ -539,7 +539,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return new MvxAsyncCommand(async () =>
                 {
                     // With no connection, this logs the user out instead of opening the editor.
-                    if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                    if (!IsConnected())
                     {
                         await LogOut(TextSource.GetText("ACCOUNT_SERVERREQUESTERROR"));
                         return;
@@ -769,6 +769,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             }
 
         }
+
+        /// <summary>
+        /// Whether the device reaches the Internet.
+        /// </summary>
+        private static bool IsConnected() => Connectivity.NetworkAccess == NetworkAccess.Internet;
 
         public IMvxCommand BackBtnClickCommand => new MvxAsyncCommand(() => Navigator.Close(this));
 

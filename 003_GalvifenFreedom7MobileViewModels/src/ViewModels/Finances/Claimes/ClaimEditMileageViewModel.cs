@@ -186,9 +186,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             _provinces = await ClaimService.GetVehicleRegistrationProvinces(_currentMove.MoveId);
 
-            // The fresh commercial record from the service carries the standard mileage rate.
-            decimal mileage = commercialTravelAllowances?.MileageRate ?? 0;
-            decimal mileageRate = mileage;
+            IEnumerable<DictionaryItem> dictionaryItems = await ClaimService.GetModeOfTravelSettings();
+
+
+            int mileageRate = 0;
+
+            decimal.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "MileageRate")?.Id, out decimal mileage);
+            int.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "CommercialTravelAllowanceMileageRate")?.Id, out mileageRate);
 
             if (_parameter.CommercialTravelAllowances != null)
             {

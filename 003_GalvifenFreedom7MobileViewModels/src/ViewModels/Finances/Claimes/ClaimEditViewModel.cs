@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
@@ -625,9 +624,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             if (_newExpence != null)
                 ClaimDto.Expenses.Add(_newExpence);
 
-            var result = await ClaimService.UpdateAndSubmit(_currentMove.MoveId, ClaimDto);
+            var result = await ClaimService.SubmitCurrentClaim(_currentMove.MoveId, ClaimDto);
 
-            if (result != null)
+            if (result != null && result.Valid)
             {
                 await Navigator.Close(this);
                 DialogService.ShowConfirmationDialog(null, TextSource.GetText("CLAIMS_SUCCESSSUBMITINFO"), "OK", null, null);
@@ -650,8 +649,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return;
             }
 
-            await ClaimService.AcknowledgeClaim(_currentMove.MoveId, await ClaimService.GetClaimDetail(_currentMove.MoveId, ClaimDto.ClaimId));
-            await Navigator.Close(this);
+            var result = await ClaimService.AcknowledgeClaim(_currentMove.MoveId, ClaimDto.ClaimId);
+            if (result)
+                await Navigator.Close(this);
         }));
 
         private IMvxAsyncCommand _submitCommand;
@@ -826,7 +826,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             try
             {
-                _claimSettings = await ClaimService.GetSettings(_currentMove.MoveId, ClaimDto.ExpenseCategoryId);
+                // This needs ClaimDto.ExpenseCategoryId to match a loaded category. FirstOrDefault
+                // returning null makes .Id throw, and the catch below then ends the refresh with
+                // no settings or wrappers built.
+                _claimSettings = await ClaimService.GetCategorySettings(new CategorySettingsRequest(_currentMove.MoveId, _expenseCategories.FirstOrDefault(c => c.ExpenseCategoryId == ClaimDto.ExpenseCategoryId).ExpenseCategoryId.ToString(), ClaimDto.ExpenseCategoryId, ClaimDto.ClaimId));
                 var dynamicFieldsInfo = (await ClaimService.GetDynamicFields(_currentMove.MoveId, ClaimDto.ExpenseCategoryId)).ToList();
                 // The list from GetDynamicFields is reversed before wrappers are built, so the
                 // form shows fields in the opposite order to the service response.
@@ -835,6 +838,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 DynamicFieldsWrapper = new ObservableCollection<DynamicFieldDetailsWrapper> ();
 
                 var doNotUse = TextSource.GetText("DYNAMICFIELDS_NOTUSE");
+                var doNotUseID = "";
+
+                if (_modeOfTravelSettings == null)
+                    _modeOfTravelSettings = new ClaimModeOfTravelSettings(); 
 
                 foreach (var fieldInfo in dynamicFieldsInfo)
                 {
@@ -848,26 +855,89 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         dynamicFieldValue.FieldValue = fieldInfo.AutoGenerateAmount ? "" : fieldInfo.DefaultValue;
                     }
 
-                    IEnumerable<DictionaryItem> dropDownItems = null;
+                    var wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this);
+
                     if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
                     {
-                        // The item titled with the localized "do not use" text is never offered as
-                        // a choice.
-                        dropDownItems = (await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo)).Where(item => item.Title != doNotUse).ToList();
+                        var dropDownItems = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
 
-                        // The mode-of-travel dropdown also decides, from its saved value, which
-                        // travel allowances and so whether mileage is offered.
-                        if (_claimSettings.ModeOfTravelDynamicFieldId != null && fieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value
-                            && !String.IsNullOrEmpty(dynamicFieldValue.FieldValue))
+                        var itemsDDL = new List<DictionaryItemStringModel>();
+
+                        // The mode-of-travel dropdown is the one field that also loads
+                        // travel-deduction flags and mileage settings. Every other dropdown only
+                        // gets its list of items.
+                        if (_claimSettings.ModeOfTravelDynamicFieldId != null && fieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value)
                         {
-                            _mileageTravelId = dynamicFieldValue.FieldValue;
-                            ShowMileage = await IsMileageShown();
-                        }
-                    }
+  
+                            foreach (var item in dropDownItems)
+                            {
+                                // The item whose title matches the localized "do not use" text
+                                // is never offered as a choice. Its id is only recorded.
+                                if (item.Title == doNotUse)
+                                {
+                                    doNotUseID = item.Id;
+                                    continue;
+                                };
+                                // This is overwritten on every pass, so ModeOfTravelId ends up
+                                // holding the last usable item in the list.
+                                _modeOfTravelSettings.ModeOfTravelId = item.Id;
+                                itemsDDL.Add(new DictionaryItemStringModel(item.Id, item.Title));
+                            }
+                            // Item1 drives commercial travel allowances and Item2 drives PMV ones.
+                            // Mileage is offered when either is true.
+                            var travelStatus = await ClaimService.GetIsTravelDeductions(ClaimDto.ClaimId.ToString());
 
-                    DynamicFieldDetailsWrapper wrapper = null;
-                    // A saved value is selected in its dropdown when it matches an item id.
-                    wrapper = new DynamicFieldDetailsWrapper(fieldInfo, dynamicFieldValue, this, dropDownItems, () => OnDropDownChanged(wrapper));
+                            _modeOfTravelSettings.ShowCommercialTravelAllowances = travelStatus.Item1;
+                            _modeOfTravelSettings.ShowPMVTravelAllowances = travelStatus.Item2;
+                            _modeOfTravelSettings.AdditionalInformation = _claimSettings.ToolTipMessage;
+                            _modeOfTravelSettings.DateText = "( dd/mm/yyyy )";
+
+                            _modeOfTravelSettings.IsEditable = true;
+
+                            // Mode-of-travel settings are rebuilt from a saved value only when the
+                            // field already has one. Commercial allowances are preferred over PMV
+                            // when both are present. The saved mode is the one the mileage page
+                            // is opened with.
+                            if (!String.IsNullOrEmpty(wrapper.DynamicFieldValue?.FieldValue))
+                            {
+                                var model = (object)ClaimDto.CommercialTravelAllowances ?? ClaimDto.PMVTravelAllowances;
+
+                                if (model != null)
+                                {
+                                    _modeOfTravelSettings.SetModeOfTravel(wrapper.DynamicFieldValue.FieldValue, model);
+                                    _mileageTravelId = _modeOfTravelSettings.ModeOfTravelId;
+                                    ShowMileage = travelStatus.Item1 || travelStatus.Item2;
+                                }
+                            }
+
+                            // The saved value is kept as the selection only if it still matches an
+                            // item id. Otherwise the dropdown starts with nothing selected.
+                            var selectItem = dropDownItems.FirstOrDefault(s => s.Id == wrapper.DynamicFieldValue?.FieldValue);
+
+
+                            wrapper.DropDownValues = new SelectableListModel<DictionaryItemStringModel>(selectItem != null ? wrapper.DynamicFieldValue.FieldValue : null, itemsDDL);
+                        }
+                        else
+                        {
+                            foreach (var item in dropDownItems)
+                            {
+                                if (item.Title == doNotUse)
+                                {
+                                    doNotUseID = item.Id;
+                                    continue;
+                                };
+                                itemsDDL.Add(new DictionaryItemStringModel(item.Id, item.Title));
+                            }
+                            var selectItem = dropDownItems.FirstOrDefault(s => s.Id == wrapper.DynamicFieldValue?.FieldValue);
+
+                            wrapper.DropDownValues = new SelectableListModel<DictionaryItemStringModel>(selectItem != null ? wrapper.DynamicFieldValue.FieldValue : null, itemsDDL);
+                        }
+
+                        wrapper.DropDownValues.SetAction(async (d) =>
+                        {
+                            await OnDropDownChanged(wrapper);
+                        });
+                    }
 
                     var currentDate = DateTimeOffset.UtcNow.Date;
                     // Only a new, unsaved claim (ClaimId 0) gets a default allowance start date,
@@ -907,7 +977,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     // The validator is re-read from ClaimDto.DynamicFields rather than the
                     // wrapper. FillDynamicValues must run before Validate, or the rule checks
                     // stale values.
-                    _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName, () =>
+                    wrapper.SetValidator(this,() =>
                     {
                         var valid = false;
                         
@@ -957,10 +1027,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                             message = fieldInfo.ValidationsInfo.FirstOrDefault().ErrorMessage;
 
                         return RuleResult.Assert(valid, message);
-                    }));
+                    });
                     DynamicFieldsWrapper.Add(wrapper);
                 }
                 
+                await MonitorForm();
                 // This is added on every refresh of the dynamic fields, so repeated category
                 // changes register the rule again.
                 Validator.AddRequiredRule(() => Categories.Selected.Id, TextSource.GetText("_MOBILE_CATEGORY"));
@@ -1061,6 +1132,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             await CompletedTask;
         }
         /// <summary>
+        /// Watches the form's fields: a field given a value loses its validation error.
+        /// </summary>
+        private Task MonitorForm()
+        {
+            foreach (var wrapper in DynamicFieldsWrapper)
+                wrapper.DynamicFieldValue.PropertyChanged += (s, e) => RemoveValidationError(wrapper.DynamicFieldValue.FieldValue, wrapper.DynamicFieldInfo.FieldName);
+            return CompletedTask;
+        }
+
+        /// <summary>
         /// Clearing the message hides the field error as soon as a new value is picked.
         /// </summary>
         private async Task OnDropDownChanged(DynamicFieldDetailsWrapper wrapper)
@@ -1128,6 +1209,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             var endDate = ClaimDto.DynamicFields.Where(d => d.FieldId == _claimSettings.MealAllowancesEndDateDynamicFieldId.Value)?.FirstOrDefault().FieldValue;
 
             var hasChanged = false;
+            DateTimeOffset _mileageStartDateCheck;
             var hasAllowanceDates = false;
             if (!String.IsNullOrEmpty(startDate))
             {
@@ -1159,6 +1241,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 });
                 ClaimDto.MealAllowances = mealAllowances.ToList();
             }
+            if ((ClaimDto.Status == ClaimStatus.Draft || ClaimDto.Status == ClaimStatus.Returned) && _claimSettings.ShowTravelStopData && _showMileageCheck)
+                _mileageStartDateCheck = DateTimeOffset.Parse(ClaimDto.DynamicFields.FirstOrDefault(
+                    s => s.FieldId == _claimSettings.PartDepartingDynamicFieldId ||
+                         s.FieldId == _claimSettings.PartDepartedDynamicFieldId).FieldValue);
 
             if (hasChanged)
                 CreateItems();
@@ -1202,11 +1288,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         private async Task<bool> HasMileage()
         {
 
-            var travelStatus = await ClaimService.GetSettingsByModeOfTravel(_currentMove.MoveId, ClaimDto.ExpenseCategoryId, _mileageTravelId);
+            var travelStatus = await ClaimService.GetIsTravelDeductions(_claimSettings.ClaimId.ToString());
 
 
-            return travelStatus.ShowCommercialTravelAllowances ||
-                   travelStatus.ShowPMVTravelAllowances;
+            return _claimSettings.ShowCommercialTravelAllowances ||
+                   _claimSettings.ShowPMVTravelAllowances;
         }
 
         /// <summary>

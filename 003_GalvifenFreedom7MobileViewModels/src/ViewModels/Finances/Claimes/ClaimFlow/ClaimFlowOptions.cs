@@ -22,6 +22,23 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         Mtd = 28
     }
 
+    /// <summary>
+    /// User flow ids of the claim drafts that name theirs.
+    /// </summary>
+    public enum UserFlows
+    {
+        UF_EXPENSE_MTD_DIRECT = 28
+    }
+
+    /// <summary>
+    /// Folders of the documents repository that claim uploads go to (the move's "Real estate"
+    /// folder, 4, as the other drafts' uploads).
+    /// </summary>
+    public enum DocsRepoFolderCategory
+    {
+        MTD = 4
+    }
+
     public enum YesNoEnum
     {
         Yes,

@@ -26,6 +26,7 @@ namespace Galvifen.Freedom7.Web.Finance1Models
         US = 17,
         VE = 18,
         MG = 19,
+        MTD = 20,
     }
 
     /// <summary>

@@ -345,8 +345,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             else
             {
-                // Other claim types get no draft here. Their next page after type selection is
-                // the category page.
+                // Other claim types get no draft here. Their first step after type selection is
+                // adding expenses.
                 firstSteps.Add(ClaimStep.ClaimCategory);
             }
 

@@ -46,7 +46,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override string UploadSyncSelectClaimCategoryId => "C" + (int)ClaimCategoryId.Mtd;
 
-        public override int UploadSyncSelectFolderId => 4;
+        public override int UploadSyncSelectFolderId => (int)DocsRepoFolderCategory.MTD;
 
         public override bool RedirectUploadToDocumentRepo => true;
 
@@ -60,12 +60,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public MTDDraftState(int moveId) : base(moveId)
         {
-            ClaimDraft.UserFlowId = 28;
-            ClaimDraft.ClaimCategory = 28;
+            ClaimDraft.UserFlowId = (int)UserFlows.UF_EXPENSE_MTD_DIRECT;
+            ClaimDraft.ClaimCategory = (int)ClaimCategoryId.Mtd;
 
             UserFlowState.step = ClaimStep.MTD_ELIGIBILITY;
             UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
-            UserFlowState.category = Web.Finance1Models.ClaimCategory.ILMTNL;
+            UserFlowState.category = Web.Finance1Models.ClaimCategory.MTD;
             UserFlowState.name = "Move To Destination";
         }
 
@@ -88,7 +88,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         public override bool ShowFerryFeesOption => true;
 
-        public override int ExpenseCategoryId => 28;
+        public override int ExpenseCategoryId => (int)ClaimCategoryId.Mtd;
 
         public override bool ShowPetTravelMethods => true;
 

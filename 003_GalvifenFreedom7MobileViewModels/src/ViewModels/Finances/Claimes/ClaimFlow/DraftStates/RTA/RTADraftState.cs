@@ -121,7 +121,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // The draft opens at the eligibility page, which is later in the list above than the
             // type and category pages, so those two are not shown for a new RTA draft.
             UserFlowState.step = ClaimStep.EligibilityPage; //starting position for rta flow
-            UserFlowState.type = Web.Finance1Models.ClaimType.RETURN;
+            UserFlowState.type = Web.Finance1Models.ClaimType.TRAVEL;
             UserFlowState.category = Web.Finance1Models.ClaimCategory.RTA;
             // The move type and name set where the trip starts and returns to.
             UserFlowState.details.moveType = "ENROLM"; //origin and return location type
