@@ -74,11 +74,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
 
         /// <summary>
-        /// Selects the first item that matches, or null.
+        /// Selects the first item that matches; with none, the selection stays.
         /// </summary>
         public void SelectItem(Func<T, bool> predicate)
         {
-            Selected = this.FirstOrDefault(predicate);
+            var item = this.FirstOrDefault(predicate);
+            if (item != null)
+                Selected = item;
         }
 
         /// <summary>
