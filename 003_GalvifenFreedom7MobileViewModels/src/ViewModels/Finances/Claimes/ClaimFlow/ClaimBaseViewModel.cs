@@ -157,7 +157,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public ClaimBaseViewModel()
         {
             ProgressModel = new ProgressModel();
-            ProgressModel.OfLocalized = TextSource.GetText("CLAIMS_OF");
+            ProgressModel.OfLocalized = TextSource.GetText(TextStrings.CLAIMS_OF);
             CloseModalCommand = new MvxAsyncCommand(OnCloseModal);
             this.NextCommand = new MvxAsyncCommand(this.OnNext, () => this.IsValid);
             // This command has no can-execute check, so OnNext runs even while IsValid is false.
@@ -183,7 +183,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 // From any later page the user has to confirm before leaving, and confirming saves
                 // the draft first.
-                ShowConfirmDialog(string.Empty, TextSource.GetText("YOUR_CLAIM_NOT_SUBMITTED"), TextSource.GetText("IJXBKESGHHQWCBWD"), TextSource.GetText("DOCUMENTUPLOAD_CANCELBTN"), async () => await RefreshClaimsAndCloseModal(true));
+                ShowConfirmDialog(string.Empty, TextSource.GetText(TextStrings.YOUR_CLAIM_NOT_SUBMITTED), TextSource.GetText("IJXBKESGHHQWCBWD"), TextSource.GetText(TextStrings.DOCUMENTUPLOAD_CANCELBTN), async () => await RefreshClaimsAndCloseModal(true));
             }
         }
 
@@ -608,10 +608,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private MvxCommand _pickDocumentCommand;
         public IMvxCommand PickDocumentCommand => _pickDocumentCommand ?? (_pickDocumentCommand = new MvxCommand(PickDocumentAction));
 
-        public string DocumentPickerMenuImagesTitle => TextSource.GetText("PHOTOS");
-        public string DocumentPickerMenuCameraTitle => TextSource.GetText("CAMERA");
-        public string DocumentPickerMenuDocumentsRepoTitle => TextSource.GetText("DOCUMENTS");
-        public string DocumentPickerMenuReceiptsRepoTitle => TextSource.GetText("MOBILE_RECEIPTS");
+        public string DocumentPickerMenuImagesTitle => TextSource.GetText(TextStrings.PHOTOS);
+        public string DocumentPickerMenuCameraTitle => TextSource.GetText(TextStrings.CAMERA);
+        public string DocumentPickerMenuDocumentsRepoTitle => TextSource.GetText(TextStrings.DOCUMENTS);
+        public string DocumentPickerMenuReceiptsRepoTitle => TextSource.GetText(TextStrings.MOBILE_RECEIPTS);
 
         protected void RaisePickingInteraction() => _pickingInteraction?.Raise();
 

@@ -12,6 +12,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
+using Galvifen.Freedom7.Web.Additional.Finance.ResourcesModels;
 using Galvifen.Freedom7.Web.Finance1Models;
 using static Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings;
 using MvvmCross.ViewModels;
@@ -189,7 +190,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     {
                         IsDestinationAddress = true,
                         LocationOfDependantsTitle = "",
-                        DestinationAddressTitle = TextSource.GetText("MOVEPROFILE_DESTADDRESS"),
+                        DestinationAddressTitle = TextSource.GetText(nameof(MoveProfilePage.MOVEPROFILE_DESTADDRESS)),
 
                         OriginEnabled = false,
                         DestinationEnabled = false,
@@ -229,8 +230,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // breaks as format arguments, so each resource string must contain
                     // placeholders {0} and {1}.
                     FormInstructions = isNewPolicy
-                        ? string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_2"), Environment.NewLine, Environment.NewLine)
-                        : string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1"), Environment.NewLine, Environment.NewLine);
+                        ? string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_2)), Environment.NewLine, Environment.NewLine)
+                        : string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1)), Environment.NewLine, Environment.NewLine);
                     #endregion
 
                     // The country list must be loaded before the province list. Province lookup
@@ -402,13 +403,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override void AddValidationRules()
         {
-            Validator.AddRule(nameof(LoadDate), () => RuleResult.Assert(LoadDate.Date.HasValue, TextSource.GetText("LOAD_DATE_REQUIRED")));
-            Validator.AddRule(nameof(ClosingDate), () => RuleResult.Assert(ClosingDate.Date.HasValue, TextSource.GetText("CLOSING_DATE_REQUIRED")));
-            Validator.AddRule(nameof(CleanDate), () => RuleResult.Assert(CleanDate.Date.HasValue, TextSource.GetText("CLEAN_DATE_REQUIRED")));
-            Validator.AddRule(nameof(PackDate), () => RuleResult.Assert(PackDate.Date.HasValue, TextSource.GetText("PACK_DATE_REQUIRED")));
-            Validator.AddRule(nameof(COSDate), () => RuleResult.Assert(COSDate.Date.HasValue, TextSource.GetText("COSRFD_DATE_REQUIRED")));
-            Validator.AddRule(nameof(PossessionDate), () => RuleResult.Assert(PossessionDate.Date.HasValue, TextSource.GetText("POSSESSION_DATE_REQUIRED")));
-            Validator.AddRule(nameof(IsFormAttached), () => RuleResult.Assert(IsFormAttached, TextSource.GetText("ATLEAST_ONE_FORM_MUST_ATTACHED")));
+            Validator.AddRule(nameof(LoadDate), () => RuleResult.Assert(LoadDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.LOAD_DATE_REQUIRED))));
+            Validator.AddRule(nameof(ClosingDate), () => RuleResult.Assert(ClosingDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.CLOSING_DATE_REQUIRED))));
+            Validator.AddRule(nameof(CleanDate), () => RuleResult.Assert(CleanDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.CLEAN_DATE_REQUIRED))));
+            Validator.AddRule(nameof(PackDate), () => RuleResult.Assert(PackDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.PACK_DATE_REQUIRED))));
+            Validator.AddRule(nameof(COSDate), () => RuleResult.Assert(COSDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.COSRFD_DATE_REQUIRED))));
+            Validator.AddRule(nameof(PossessionDate), () => RuleResult.Assert(PossessionDate.Date.HasValue, TextSource.GetText(nameof(MoveProfilePage.POSSESSION_DATE_REQUIRED))));
+            Validator.AddRule(nameof(IsFormAttached), () => RuleResult.Assert(IsFormAttached, TextSource.GetText(nameof(MoveProfilePage.ATLEAST_ONE_FORM_MUST_ATTACHED))));
         }
 
         /// <summary>
@@ -446,23 +447,23 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.PrincipalAddress), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.PrincipalAddress)
-                , TextSource.GetText("MOVEPROFILE_ADDRESSREQUIRED")));
+                , TextSource.GetText(nameof(MoveProfilePage.MOVEPROFILE_ADDRESSREQUIRED))));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.City), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.City)
-                , TextSource.GetText("_MOBILE_ENTERCITY")));
+                , TextSource.GetText(nameof(MoveProfilePage._MOBILE_ENTERCITY))));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.PostalCode), () => RuleResult.Assert(
                 !string.IsNullOrEmpty(DestinationAddress.PostalCode)
-                , TextSource.GetText("PRAVALIDATION_POSTALCODEREQUIRED")));
+                , TextSource.GetText(nameof(MoveProfilePage.PRAVALIDATION_POSTALCODEREQUIRED))));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.SelectedProvince), () => RuleResult.Assert(
                 DestinationAddress.SelectedProvince != null
-                , TextSource.GetText("PLEASE_SELECT_PROVINCE_STATE")));
+                , TextSource.GetText(nameof(MoveProfilePage.PLEASE_SELECT_PROVINCE_STATE))));
 
             Validator.AddRule(nameof(DestinationAddress) + "." + nameof(DestinationAddress.SelectedCountry), () => RuleResult.Assert(
               DestinationAddress.SelectedCountry != null
-              , TextSource.GetText("PLEASE_SELECT_COUNTRY")));
+              , TextSource.GetText(nameof(MoveProfilePage.PLEASE_SELECT_COUNTRY))));
         }
 
         private void LocationOfDependant_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -665,10 +666,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // parentheses.
             Title = _parameter?.DraftState?.LongName + " (" + _parameter?.DraftState?.ShortName.ShortNameToLocalizedString(TextSource) + ")";
 
-            FormHeader = TextSource.GetText("HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE");
+            FormHeader = TextSource.GetText(nameof(FinanceResource.HOME_PURCHASE_SUPPORTING_DOCUMENTS_TITLE));
             // These are the default instructions. OnRefresh may switch them according to the
             // policy date.
-            FormInstructions = string.Format(TextSource.GetText("FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1"), Environment.NewLine, Environment.NewLine);
+            FormInstructions = string.Format(TextSource.GetText(nameof(FinanceResource.FOR_RTDRA_UPLOAD_HOME_PURCHASE_AGREMENT_POLICY_MATRIX_1)), Environment.NewLine, Environment.NewLine);
         }
 
         protected override async Task OnNext()
