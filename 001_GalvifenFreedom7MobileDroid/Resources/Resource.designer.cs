@@ -376,6 +376,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int dialog_confirm_email = 0x7f0c0010;
             public const int dialog_multiline = 0x7f0c0011;
             public const int dialog_numeric_edit = 0x7f0c0012;
+            public const int dialog_recon_modal = 0x7f0c0600;
             public const int dialog_text_edit = 0x7f0c0013;
             public const int expense_edit_fragment = 0x7f0c0014;
             public const int expense_select_claims = 0x7f0c0015;
@@ -422,6 +423,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_fc_eligibility = 0x7f0c010a;
             public const int fragment_filter_advance = 0x7f0c003c;
             public const int fragment_finances = 0x7f0c003d;
+            public const int fragment_fsa_submission = 0x7f0c0601;
             public const int fragment_general_info_hs = 0x7f0c011c;
             public const int fragment_h_p_cleaning_at_destination = 0x7f0c0123;
             public const int fragment_h_p_home_renovations_for_disabled = 0x7f0c0135;

@@ -192,7 +192,13 @@ namespace Freedom7Server
                 isCustom = funding.CustomFunding > 0,
                 isPersonalized = funding.PersonalisedFunding > 0,
                 ClaimedByMember = (double)claimed.Sum(x => x.Amount),
-                ClaimedByTPSP = (double)finance.ClaimedByTPSP
+                ClaimedByTPSP = (double)finance.ClaimedByTPSP,
+                BalanceOwned = balance,
+                EmployeeClaims = claimed.Sum(x => x.Amount),
+                EmployeeManual = claimed.Sum(x => x.Amount),
+                TPSP = finance.ClaimedByTPSP,
+                ReconAmount = claimed.Sum(x => x.Amount) + finance.ClaimedByTPSP,
+                isEligible = CanCertify(store, move)
             };
         }
 

@@ -27,6 +27,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
@@ -342,8 +343,9 @@ namespace Freedom7.Tests
             var statement = (await Finances(5)).FinalStatement;
             await AppSession.Until(() => statement.FinalStatements != null);
             statement.ShowReconModalCommand.Execute();
-            await Confirm("RECON_CONSENT_TITLE");
-            await AppSession.Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
+            var recon = await Page<ReconModalViewModel>();
+            await AppSession.TapAndWait(nameof(recon.AgreeCommand));
+            await AppSession.Until(() => recon.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
         }
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>

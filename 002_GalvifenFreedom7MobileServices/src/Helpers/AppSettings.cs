@@ -91,6 +91,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
         public const string HasSecurelyStoredCredentialsKey = "HasSecurelyStoredCredentialsBool";
 
         public const string IsPRAFlowKey = "IsPRAFlowBool";
+        public const string IsDemoModeKey = "IsDemoModeBool";
+        public const string AuthenticationSuccessfulKey = "AuthenticationSuccessfulBool";
 
         public const string IsUploadingKey = "IsUploading";
         public const string MyBudgetDateKey = "MyBudgetDate";
@@ -496,6 +498,26 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
         {
             get => CrossSettings.Current.Get(IsPRAFlowKey, false);
             set => CrossSettings.Current.Set(IsPRAFlowKey, value);
+        }
+
+        /// <summary>
+        /// The app shows fixed demo figures instead of calling the server where a screen offers
+        /// them (the final statement); off unless set.
+        /// </summary>
+        public static bool IsDemoMode
+        {
+            get => CrossSettings.Current.Get(IsDemoModeKey, false);
+            set => CrossSettings.Current.Set(IsDemoModeKey, value);
+        }
+
+        /// <summary>
+        /// Whether the user's last re-authentication (BaseViewModel.ProcessAuthenticationRequest)
+        /// succeeded; read after it completes.
+        /// </summary>
+        public static bool AuthenticationSuccessful
+        {
+            get => CrossSettings.Current.Get(AuthenticationSuccessfulKey, false);
+            set => CrossSettings.Current.Set(AuthenticationSuccessfulKey, value);
         }
 
         public static bool IsUploading

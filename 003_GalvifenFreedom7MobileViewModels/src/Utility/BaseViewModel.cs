@@ -47,7 +47,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
     /// Base of the app's view models: busy and service-error state for the views, validation rules
     /// and errors, texts, and hooks that follow the current move and language settings.
     /// </summary>
-    public abstract class BaseViewModel : MvxViewModel, IBaseViewModel, IServerErrorModel, IValidatorOwner, IServicesOwner
+    public abstract partial class BaseViewModel : MvxViewModel, IBaseViewModel, IServerErrorModel, IValidatorOwner, IServicesOwner
     {
         private bool _isBusy;
         private bool _isValid;

@@ -64,5 +64,46 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.ReconRecovery
         /// Gets or sets claimed by tpsp
         /// </summary>
         public double ClaimedByTPSP { get; set; }
+
+        /// <summary>
+        /// Gets or sets the answer code
+        /// </summary>
+        public int Code { get; set; }
+
+        /// <summary>
+        /// Gets or sets the answer message
+        /// </summary>
+        public string Message { get; set; }
+
+        /// <summary>
+        /// Gets or sets the balance owed on the relocation advances
+        /// </summary>
+        public decimal BalanceOwned { get; set; }
+
+        /// <summary>
+        /// Gets or sets the amount reconciled: the member's claims and what the office paid
+        /// third-party service providers
+        /// </summary>
+        public decimal ReconAmount { get; set; }
+
+        /// <summary>
+        /// Gets or sets the amount of the member's claims
+        /// </summary>
+        public decimal EmployeeClaims { get; set; }
+
+        /// <summary>
+        /// Gets or sets the amount of the claims the member entered
+        /// </summary>
+        public decimal EmployeeManual { get; set; }
+
+        /// <summary>
+        /// Gets or sets what the office paid third-party service providers
+        /// </summary>
+        public decimal TPSP { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the statement can be certified
+        /// </summary>
+        public bool isEligible { get; set; }
     }
 }

@@ -11,14 +11,14 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using System.Collections.ObjectModel;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using System.Globalization;
-using Plugin.Fingerprint.Abstractions;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 {
     /// <summary>
     /// Backs the final statement screen. RefreshData fills the step texts and amounts and then
     /// builds FinalStatements from them. Submitting goes through a consent check, a confirmation
-    /// dialog and re-authentication before the consent is recorded.
+    /// dialog and re-authentication before FSASubmissionViewModel opens.
     /// </summary>
     public class FinalStatementViewModel : BaseViewModel
     {
@@ -144,15 +144,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
         {
             get
             {
-                // This command is created once and cached. It asks for the reconciliation consent
-                // and records it when the user agrees.
-                return _showReconModalCommand ?? (_showReconModalCommand = new MvxCommand(() =>
+                // This command is created once and cached. Navigation opens the reconciliation
+                // modal.
+                return _showReconModalCommand ?? (_showReconModalCommand = new MvxAsyncCommand(async () =>
                 {
-                    MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>().ShowConfirmationDialog(TextSource.GetText("RECON_CONSENT_TITLE"),
-                        TextSource.GetText("RECON_CONSENT_QUESTION"),
-                        TextSource.GetText("FSA_AGREE_BUTTON_TEXT"),
-                        TextSource.GetText("_MOBILE_NO"),
-                        async () => await LaunchServAction(() => _dataService.SubmitReconConsent(cpk.MoveId)));
+                    await Navigator.Navigate<ReconModalViewModel>();
                 }));
             }
         }
@@ -191,25 +187,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
         private async Task SubmitPRA()
         {
             var dialogService = MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>();
+            // The member's contact details are those of the move profile and the user profile.
             var basicInfo = (await MvvmCross.Mvx.IoCProvider.Resolve<IMoveProfileService>().GetMoveProfile(cpk.MoveId))?.BasicInfo;
             var userProfile = await MvvmCross.Mvx.IoCProvider.Resolve<IUserProfileService>().GetUserProfile();
             string promptMessage = $"{TextSource.GetText("FSA_FINANCIAL_CONFIRM_AUTHENTICATION_PROMPT")}\n" +
-                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {basicInfo?.HomePhone}\n " +
-                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {basicInfo?.MobilePhone}\n" +
+                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {basicInfo?.HomePhone.FormatPhoneNumber()}\n " +
+                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {(basicInfo?.MobilePhone ?? basicInfo?.WorkPhone).FormatPhoneNumber()}\n" +
                 $"{TextSource.GetText("FSA_RE_AUTH_EMAIL_ADDRESS")} {userProfile?.Email}" +
                 $"\n{TextSource.GetText("FSA_RE_AUTH_DIRECT_TO_SUPPORT")}\n 1-800-555-0100";
 
-            // The statement is submitted only once the user has authenticated again.
-            var result = await MvvmCross.Mvx.IoCProvider.Resolve<IFingerprint>().AuthenticateAsync(
-                new AuthenticationRequestConfiguration(TextSource.GetText("FSA_TITLE"), promptMessage));
+            // The result is read from AppSettings.AuthenticationSuccessful afterwards, not from a
+            // return value. That flag must be updated by the time this await completes.
+            await ProcessAuthenticationRequest(promptMessage, 1, 1);
 
-            if (result.Authenticated)
+            if (AppSettings.AuthenticationSuccessful)
             {
-                await LaunchServAction(async () =>
-                {
-                    await _dataService.SubmitReconConsent(cpk.MoveId);
-                    await RefreshData();
-                });
+                await Navigator.Navigate<FSASubmissionViewModel>();
             }
             else
             {
@@ -264,20 +257,40 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         public async Task RefreshData()
         {
-            _response = await _dataService.GetFinalStatement(cpk.MoveId);
-            // The certification text and IsEditable both depend on the consent service, not on
-            // _response.
-            string festCertText = await GetFSACertificationText(IsEditable);
+            string festCertText;
+            if (IsDemoMode)
+            {
+                // The demo data is fixed, so no service call is made in demo mode.
+                _response = new FinalStatementDTO
+                {
+                    Code = 3000,
+                    Message = "",
+                    BalanceOwned = 345.78M,
+                    EmployeeClaims = 100M,
+                    TPSP = 245.78M,
+                    isEligible = true
+                };
+                
+                festCertText = FSACertificationText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
+            }
+            else
+            {
+
+                _response = await _dataService.GetFinalStatement(cpk.MoveId);
+                // The certification text and IsEditable both depend on the consent service, not on
+                // _response.
+                festCertText = await GetFSACertificationText(IsEditable);
+            }
             
             string currentDate = CurrentDate();
             FSACertificationText = festCertText;
-            StepTwoAmount = _response.RelocationAdvBal.ToString("C2");
+            StepTwoAmount = _response.BalanceOwned.FormatCurrencyString();
             // Uses the same date as StepTwoAmountDescription. It is computed once here so both
             // strings agree.
             StepTwoBalanceDescription = string.Format(TextSource.GetText("FSA_STEPTWO_BALANCE_DESCRIPTION"), currentDate);
-            StepThreeAmount = (_response.ClaimedByMember + _response.ClaimedByTPSP).ToString("C2");
-            MemberClaimAmount = _response.ClaimedByMember.ToString("C2");
-            TPSPClaimAmount = _response.ClaimedByTPSP.ToString("C2");
+            StepThreeAmount = _response.ReconAmount.FormatCurrencyString();
+            MemberClaimAmount = _response.EmployeeManual.FormatCurrencyString();
+            TPSPClaimAmount = _response.TPSP.FormatCurrencyString();
 
             // This must stay the last step, after all amount and text properties are set.
             FinalStatements = GetFinalStatementModels(_response);
@@ -285,7 +298,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         private async Task<bool> PassesFSAConsentCheck()
         {
-            string festCertText = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
+            string festCertText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
+            
+            if (!IsDemoMode)
+            {
+                festCertText = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
+            }
             
             // The consent text is fetched again at submit time rather than trusting IsEditable. A
             // consent change after the page loaded still blocks submission.
@@ -295,7 +313,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
 
         private async Task<string> GetFSACertificationText(Boolean isEditable)
         {
-            string text = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
+            string demoModeText = TextSource.GetText("FSA_DEMO_DEFAULT_CERTIFICATION");
+            
+            string text;
+            
+            if (!IsDemoMode)
+            {
+                text = await _dataService.GetFSAReconConsentStatus(cpk.MoveId);
+            }
+            else
+            {
+                text = demoModeText;
+            }
 
             // Consent counts as given when the service text contains either the enable keyword or
             // the agree button caption. IsEditable is set here as a side effect, so this call must
