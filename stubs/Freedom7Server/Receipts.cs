@@ -3,7 +3,7 @@
 // receipt of its own) within the document size limit, kept with their bytes and sent back for
 // download (the thumbnail is the page itself). A receipt is available until an expense or a claim
 // line holds it (assigned), and submitted once that claim is submitted; only an available receipt
-// can be deleted.
+// can be deleted. The dynamic field values of a receipt are those of the expense holding it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +42,15 @@ namespace Freedom7Server
                 var list = Of(ctx, store, moveId);
                 lock (store)
                     return Api.Json(Out(store, moveId, Find(list, receiptId)));
+            });
+            user.MapGet(fin + "/receipt/{receiptId:int}/dynamicfields", (int moveId, int receiptId, HttpContext ctx, Store store) =>
+            {
+                var list = Of(ctx, store, moveId);
+                lock (store)
+                {
+                    var id = Find(list, receiptId).Info.ReceiptId;
+                    return Api.Json(store.ForMove<ExpenseModel>(moveId).FirstOrDefault(e => e.ReceiptId == id)?.DynamicFields ?? new List<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic.DynamicFieldValue>());
+                }
             });
             user.MapDelete(fin + "/receipt/{receiptId:int}", (int moveId, int receiptId, HttpContext ctx, Store store) =>
             {
@@ -85,7 +94,8 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// The receipt with its status and expense as the move's expenses and claims hold it.
+        /// The receipt with its status, expense and that expense's amount as the move's expenses and
+        /// claims hold it.
         /// </summary>
         static ReceiptModel Out(Store store, int moveId, ReceiptRecord r)
         {
@@ -95,6 +105,8 @@ namespace Freedom7Server
                 .SelectMany(c => c.Lines.Select(l => (Claim: c, Line: l)))
                 .FirstOrDefault(x => x.Line.Receipts.Any(p => p.ReceiptID == id.ToString()));
             r.Info.ExpenseId = expense?.ExpenseId ?? line.Line?.ExpenseId;
+            r.Info.MoveId = moveId;
+            r.Info.Amount = expense?.Amount;
             r.Info.Status = expense?.Status == ExpenseStatus.Submitted || (line.Claim != null && line.Claim.Status != ClaimStatus.Draft) ? ReceiptStatus.Submitted
                 : expense != null || line.Claim != null ? ReceiptStatus.Assigned
                 : ReceiptStatus.Available;

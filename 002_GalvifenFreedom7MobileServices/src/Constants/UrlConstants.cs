@@ -305,6 +305,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
         public static string Receipt(int moveId, int receiptId) => $"{pref}/move/{moveId}/{financesEndpoint}/receipt/{receiptId}";
 
+        public static string ReceiptDynamicFields(int moveId, int receiptId) => $"{pref}/move/{moveId}/{financesEndpoint}/receipt/{receiptId}/dynamicfields";
+
         /// <summary>
         /// A bool interpolates as "True" or "False". The last segment is therefore capitalised, for
         /// example .../receiptpage/7/True.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 
 namespace Galvifen.Freedom7.Mobile.Services.Contracts
@@ -16,6 +17,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// </summary>
         Task<byte[]> DownloadReceiptPage(int moveId, int receiptPageId, bool isThumb);
         Task DownloadFiles(int moveId, IEnumerable<ReceiptPageModel> pages);
+        /// <summary>
+        /// Downloads the receipt's pages into the file store; the first page, or null for a
+        /// receipt without pages.
+        /// </summary>
+        Task<ReceiptPageModel> DownloadReceipt(int moveId, int receiptId, bool isThumb);
+        Task<List<DynamicFieldValue>> GetDynamicFieldsValues(int moveId, int receiptId);
         Task<bool> Delete(int moveId, int receiptId);
         /// <summary>
         /// Upload returns the stored pages, while UploadReceipt returns the receipts built from

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using MvvmCross;
 
@@ -126,6 +127,20 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock
 
             await Task.FromResult(0);
         }
+
+        /// <summary>
+        /// The kept pages, written as DownloadFiles writes them.
+        /// </summary>
+        public async Task<ReceiptPageModel> DownloadReceipt(int moveId, int receiptId, bool isThumb)
+        {
+            var pages = (await Get(moveId, receiptId))?.Pages;
+            if (pages?.Any() != true) return null;
+            await DownloadFiles(moveId, pages);
+            return pages.First();
+        }
+
+        public Task<List<DynamicFieldValue>> GetDynamicFieldsValues(int moveId, int receiptId) =>
+            Task.FromResult(receipts.FirstOrDefault(r => r.ReceiptId == receiptId)?.DynamicFields ?? new List<DynamicFieldValue>());
 
         /// <summary>
         /// Ignores every argument and always returns the same remote image.

@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 using MvvmCross.Binding.Extensions;
 using System.Threading.Tasks;
 using System.Net.Http;
+using System.Linq;
 
 namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
 {
@@ -82,6 +84,23 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
             string url = UrlConstants.DownloadDocument(moveId, receiptPageId, isThumb);
 
             return HttpService.Get(url);
+        }
+
+        public async Task<ReceiptPageModel> DownloadReceipt(int moveId, int receiptId, bool isThumb)
+        {
+            var pages = (await Get(moveId, receiptId))?.Pages?.ToList();
+            if (pages == null || pages.Count == 0) return null;
+            foreach (var page in pages)
+            {
+                page.RawData = await DownloadReceiptPage(moveId, page.ReceiptPageId, isThumb);
+                _store.WriteFile(page.RawData, page.FileName, pages.Count == 1);
+            }
+            return pages[0];
+        }
+
+        public Task<List<DynamicFieldValue>> GetDynamicFieldsValues(int moveId, int receiptId)
+        {
+            return HttpService.Get<List<DynamicFieldValue>>(UrlConstants.ReceiptDynamicFields(moveId, receiptId));
         }
 
         public async Task DownloadFiles(int moveId, IEnumerable<ReceiptPageModel> pages)

@@ -1,6 +1,8 @@
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
 {
     using System.Collections.Generic;
+    using System.Linq;
+    using Newtonsoft.Json;
 
     /// <summary>
     /// Dynamic field info
@@ -53,6 +55,12 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
         /// Gets or sets a validations info
         /// </summary>
         public List<DynamicFieldValidationInfo> ValidationsInfo { get; set; }
+
+        /// <summary>
+        /// Gets a value indicating whether the field must have a value (a Required validation)
+        /// </summary>
+        [JsonIgnore]
+        public bool Required => ValidationsInfo?.Any(v => v.ValidationType == DynamicFieldValidationType.Required) == true;
 
         /// <summary>
         /// Gets or sets information items

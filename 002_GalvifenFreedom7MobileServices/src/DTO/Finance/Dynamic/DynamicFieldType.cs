@@ -1,7 +1,7 @@
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
 {
     /// <summary>
-    /// BooleanAndTooltip is 100, set apart from the 0 to 9 range of the other kinds.
+    /// BooleanAndTooltip is 100, set apart from the 0 to 11 range of the other kinds.
     /// </summary>
     public enum DynamicFieldType
     {
@@ -15,6 +15,8 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
         BooleanReceiptRequired = 7,
         BooleanTripPersonSelect = 8,
         BooleanRequired = 9,
+        MultiSelectDropDown = 10,
+        FileUpload = 11,
         BooleanAndTooltip = 100
     }
 }

@@ -6,6 +6,11 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
         /// Implicit numbers: PST is 0 and QST is 1.
         /// </summary>
         PST,
-        QST
+        QST,
+        /// <summary>
+        /// The names the expense screen lists for numbers 0 and 1.
+        /// </summary>
+        Federal,
+        Provincial
     }
 }

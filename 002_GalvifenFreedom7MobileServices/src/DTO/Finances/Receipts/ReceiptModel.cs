@@ -32,5 +32,20 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts
         /// Gets or sets pages
         /// </summary>
         public IEnumerable<ReceiptPageModel> Pages { get; set; }
+
+        /// <summary>
+        /// Gets or sets move id
+        /// </summary>
+        public int MoveId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the amount of the expense the receipt is attached to
+        /// </summary>
+        public decimal? Amount { get; set; }
+
+        /// <summary>
+        /// Gets or sets the dynamic field values kept with the receipt
+        /// </summary>
+        public List<Finance.Dynamic.DynamicFieldValue> DynamicFields { get; set; }
     }
 }

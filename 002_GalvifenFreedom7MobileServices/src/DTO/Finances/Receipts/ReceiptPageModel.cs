@@ -1,5 +1,9 @@
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts
 {
+    using System;
+    using System.Threading.Tasks;
+    using Newtonsoft.Json;
+
     /// <summary>
     /// Receipt page model
     /// </summary>
@@ -29,5 +33,16 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts
         /// Gets or sets content type
         /// </summary>
         public string ContentType { get; set; }
+
+        /// <summary>
+        /// Gets or sets receipt id
+        /// </summary>
+        public int ReceiptId { get; set; }
+
+        /// <summary>
+        /// Gets or sets what fetches the page's data when it is called
+        /// </summary>
+        [JsonIgnore]
+        public Func<Task<byte[]>> DownloadAction { get; set; }
     }
 }

@@ -130,7 +130,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 
                     // A drop-down lists the dictionary named by the field's AdditionalInfo.
                     List<DictionaryItem> dropDown = null;
-                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown)
+                    if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown || fieldInfo.TypeInfo.FieldType == DynamicFieldType.MultiSelectDropDown)
                     {
                         dropDown = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
                     }
@@ -548,9 +548,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                                 break;
                             case DynamicFieldType.Boolean:
                             case DynamicFieldType.BooleanRequired:
-                            // Every boolean kind is shown as a plain true/false check.
                             case DynamicFieldType.BooleanTripPersonSelect:
                             case DynamicFieldType.BooleanReceiptRequired:
+                            // Multi-select drop-downs and file uploads are shown as a plain
+                            // true/false check.
+                            case DynamicFieldType.MultiSelectDropDown:
+                            case DynamicFieldType.FileUpload:
                                 ditem.ItemType = ItemType.Check;
                                 if (Boolean.TryParse((string)ditem.Info, out var valuebool))
                                 {

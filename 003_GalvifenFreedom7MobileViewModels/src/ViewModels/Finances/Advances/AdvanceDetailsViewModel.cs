@@ -458,7 +458,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             }
             else
             {
-                ServiceError = new KeyValuePair<string, string>(TextSource.GetText("Error"), TextSource.GetText("COMMON_DELETEITEMERROR"));
+                SetError(TextSource.GetText("COMMON_DELETEITEMERROR"));
             }
         }
 

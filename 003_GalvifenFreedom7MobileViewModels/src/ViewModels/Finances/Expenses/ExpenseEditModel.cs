@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
@@ -58,5 +60,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         }
 
         public decimal? AmountNullable { get; set; }
+
+        /// <summary>
+        /// Takes the dynamic field values given (those kept with a receipt).
+        /// </summary>
+        public void SetFromDynamic(List<DynamicFieldValue> values)
+        {
+            DynamicFields = values;
+        }
     }
 }

@@ -156,13 +156,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             // no amount when it is chosen. Ids 0 and 1 are cast directly to the tax enum in the
             // selection action.
             Tax1List.Add(new DictionaryItemModel(-1, select));
-            Tax1List.Add(new DictionaryItemModel(0, Tax1Type.GST.ToString()));
-            Tax1List.Add(new DictionaryItemModel(1, Tax1Type.HST.ToString()));
+            Tax1List.Add(new DictionaryItemModel(0, Tax1Type.Federal.ToString()));
+            Tax1List.Add(new DictionaryItemModel(1, Tax1Type.Provincial.ToString()));
 
             Tax2List = new SelectableListModel<DictionaryItemModel>((t2l) => { Tax2 = (Tax2Type)t2l.Id; });
             Tax2List.Add(new DictionaryItemModel(-1, select));
-            Tax2List.Add(new DictionaryItemModel(0, Tax2Type.PST.ToString()));
-            Tax2List.Add(new DictionaryItemModel(1, Tax2Type.QST.ToString()));
+            Tax2List.Add(new DictionaryItemModel(0, Tax2Type.Federal.ToString()));
+            Tax2List.Add(new DictionaryItemModel(1, Tax2Type.Provincial.ToString()));
 
             if (_expenseEditParameter != null && _expenseEditParameter.ExpenseId != null)
             {
@@ -305,9 +305,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             RaisePropertyChanged(() => Items2D);
         }
         /// <summary>
-        /// Loads the receipt attached to the expense; when isThumb is false the full-size pages are
-        /// downloaded as well. With no receipt id the receipt is marked lost and the dynamic field
-        /// values are emptied.
+        /// Loads the receipt attached to the expense. isThumb chooses thumbnail pages and, when
+        /// false, a full download follows. With no receipt id the receipt is marked lost and the
+        /// dynamic field values are emptied.
         /// </summary>
         private async Task UpdateReceiptInfo(bool isThumb)
         {
@@ -327,24 +327,86 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 {
                     ReceiptIsLost = false;
 
-                    // The amount is generated when a field of the subtype carries an amount
-                    // multiplier.
-                    var fieldsInfo = await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId);
+                    IEnumerable<ReceiptPageModel> receiptPhotos = null;
+
+                    // Select is deferred, so pages are built each time receiptPhotos is
+                    // enumerated; DownloadAction fetches a page only when it is called. The
+                    // receipt's photos are its pages.
+                    receiptPhotos = receipt.Pages.Select(p => new ReceiptPageModel() 
+                    {
+                        ReceiptPageId = p.ReceiptPageId,
+                        ReceiptId = receipt.ReceiptId,
+                        FileName = p.FileName,
+                        DownloadAction = async () =>
+                        {
+                            return await ReceiptService.DownloadReceiptPage(_currentMove.MoveId, p.ReceiptPageId, isThumb);
+                        }
+                    });
+
+
                     AutoGenerateAmount = false;
                     foreach (var val in ExpenseDto.DynamicFields)
                     {
-                        var fieldInfo = fieldsInfo?.FirstOrDefault(s => s.FieldId == val.FieldId);
+                        // The field definitions are fetched again for every value in the loop,
+                        // blocking each time.
+                        var t = System.Threading.Tasks.Task.Run(async () => await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
+
+                        var fieldInfo = t.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
                         if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer && fieldInfo.AmountMultiplier != null)
                         {
                             AutoGenerateAmount = true;
                         }
                     }
 
-                    if (receipt.Pages != null)
+                    if (AutoGenerateAmount && receiptPhotos != null)
                     {
-                        ReceiptPages = receipt.Pages.ToList();
+                        // The receipt amount becomes the total, and each numeric multiplier field
+                        // is set to total divided by multiplier, rounded to an integer; for
+                        // example 150 with multiplier 0.5 gives "300".
+                        TotalAmount = receipt.Amount;
+
+                        foreach (var val in ExpenseDto.DynamicFields)
+                        {
+                            var tget = System.Threading.Tasks.Task.Run(async () => await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
+
+                            var fieldInfo = tget.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
+                            if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer && fieldInfo.AmountMultiplier != null)
+                            {
+                                val.FieldValue = Convert.ToInt32((TotalAmount / fieldInfo.AmountMultiplier)).ToString();
+                            }
+                        }
+                    }
+
+                    // receiptPhotos is always assigned from Select, so this branch runs whenever a
+                    // receipt is found.
+                    if(receiptPhotos != null)
+                    { 
+                        ReceiptPages = receiptPhotos.ToList();
                         // First throws if the receipt has no pages.
-                        ReceiptFileName = receipt.Pages.First().FileName;
+                        ReceiptFileName = receiptPhotos.First().FileName;
+                    }
+                    else
+                    {
+
+                        var receiptfiles = await Task.WhenAll(receipt.Pages.Select(p =>
+                                ReceiptService.DownloadReceiptPage(_currentMove.MoveId, p.ReceiptPageId, isThumb)
+                                    .ContinueWith(t =>
+                                    {
+                                return t.Result;
+                            })
+                            ));
+
+                        var dynValues = receipt.DynamicFields;
+
+                        // Receipt-level dynamic values are used when present; otherwise they are
+                        // fetched separately.
+                        if (dynValues == null || dynValues.Count == 0)
+                        {
+                            dynValues = await ReceiptService.GetDynamicFieldsValues(receipt.MoveId, receipt.ReceiptId);
+                        }
+
+                        ExpenseDto.SetFromDynamic(dynValues);
+                        await RefreshDynamicFields();
                     }
 
                     IsBusy = false;
@@ -386,12 +448,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 if (fieldInfo == null)
                     continue;
 
-                // The row edits the wrapper, and every change is copied back into the expense's
-                // value.
-                DynamicFieldValueWrapper vi = null;
-                vi = new DynamicFieldValueWrapper(val, () => val.FieldValue = vi.FieldValue);
-                var w = new DynamicFieldDetailsWrapper(fieldInfo, vi, this);
-                var required = fieldInfo.ValidationsInfo?.Any(v => v.ValidationType == DynamicFieldValidationType.Required) == true;
+                var w = new DynamicFieldDetailsWrapper(fieldInfo, null, this);
+
+                var vi = new DynamicFieldValueWrapper(this, fieldInfo.FieldName, val) { TypeInfo = fieldInfo.TypeInfo };
+                w.DynamicFieldValue = vi;
                 vi.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == "FieldValue")
@@ -411,12 +471,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     }
                 };
 
-                // A number field holds a number, as the field's type describes it.
-                if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer || fieldInfo.TypeInfo.FieldType == DynamicFieldType.Decimal)
-                {
-                    _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName,
-                        () => RuleResult.Assert(string.IsNullOrEmpty(vi.FieldValue) || decimal.TryParse(vi.FieldValue, out _), fieldInfo.TypeInfo.ValidationErrorMessage)));
-                }
+                // AddNumericRule receives the required flag and the validations for the field.
+                vi.AddNumericRule(fieldInfo.Required, fieldInfo.ValidationsInfo);
 
                 lst.Add(w);
 
@@ -435,7 +491,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                             // _dynamicFieldsRules.
                             _dynamicFieldsRules.Add(Validator.AddRule(
                                 fieldInfo.FieldName + "Regex",
-                                () => RuleResult.Assert((string.Compare(val.FieldValue, regex, true) != 0), message))
+                                () => RuleResult.Assert((string.Compare(val.FieldValue, regex, true) != 0), TextSource.GetTextOrDef(fieldInfo.FieldName + "Regex", message)))
                             );
                         }
                     }
@@ -466,10 +522,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     };
                 }
 
-                if (required)
+                if (fieldInfo.Required)
                 {
+                    // A required rule under the field's name (an expression target can't hold the
+                    // null check).
                     _dynamicFieldsRules.Add(Validator.AddRule(fieldInfo.FieldName,
-                        () => RuleResult.Assert(!string.IsNullOrEmpty(vi.FieldValue), TextSource.GetText("_MOBILE_REQUIRED"))));
+                        () => RuleResult.Assert(!string.IsNullOrWhiteSpace(DynamicFieldsWrapper.FirstOrDefault(s => s.DynamicFieldInfo.FieldId == fieldInfo.FieldId)?.DynamicFieldValue.FieldValue),
+                        TextSource.GetText("_MOBILE_REQUIRED"))));
 
                     vi.PropertyChanged += (s, e) => { RemoveValidationError(vi.FieldValue, fieldInfo.FieldName); };
                 }
@@ -624,15 +683,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                         async Task DownloadReceipt()
                         {
                             // ReceiptId.Value requires a receipt id; a null id throws here.
-                            var receipt = await ReceiptService.Get(_currentMove.MoveId, ReceiptId.Value);
-                            if (receipt == null)
+                            var receiptfiles = await ReceiptService.DownloadReceipt(_currentMove.MoveId, ReceiptId.Value, false);
+                            if (receiptfiles == null)
                             {
                                 DownloadSuccessfull = NoReceiptsYetMsg;
                                 return;
                             }
 
-                            await ReceiptService.DownloadFiles(_currentMove.MoveId, receipt.Pages);
-                            ReceiptFileName = receipt.Pages?.FirstOrDefault()?.FileName;
+                            ReceiptFileName = receiptfiles.FileName;
                             DownloadSuccessfull = DownloadSuccessMsg;
                         }
 
@@ -647,14 +705,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     {
                         async Task DownloadReceipt()
                         {
-                            var receipt = await ReceiptService.Get(_currentMove.MoveId, ReceiptId.Value);
-                            if (receipt == null)
+                            var receiptfiles = await ReceiptService.DownloadReceipt(_currentMove.MoveId, ReceiptId.Value, false);
+                            if (receiptfiles == null)
                             {
                                 DownloadSuccessfull = NoReceiptsYetMsg;
                                 return;
                             }
-
-                            await ReceiptService.DownloadFiles(_currentMove.MoveId, receipt.Pages);
                         }
 
                         await LaunchServAction(DownloadReceipt);
@@ -763,8 +819,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         private string DownloadSuccessMsg => TextSource.GetText("RECEIPTS_DOWNLOADSUCCESS");
 
         /// <summary>
-        /// Fetches the full-size images of the receipt's image pages, then sets the pages again so
-        /// the view shows them.
+        /// Runs the download action of each of the receipt's image pages, then sets the pages again
+        /// so the view shows them.
         /// </summary>
         private async void Download()
         {
@@ -773,7 +829,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 var pages = ReceiptPages.ToList();
                 foreach (var page in pages.Where(p => p.FileName.IsImage()))
                 {
-                    page.RawData = await ReceiptService.DownloadReceiptPage(_currentMove.MoveId, page.ReceiptPageId, false);
+                    page.RawData = await page.DownloadAction();
                 }
                 ReceiptPages = pages;
             }, false);
@@ -928,9 +984,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
                 RaisePropertyChanged(() => ReceiptIsLost);
                 RaisePropertyChanged(() => Items2D);
-                // A flag is never empty, so the error is always cleared, then the receipt hint is
+                // forceRemove clears the error even for the new value, then the receipt hint is
                 // recomputed.
-                RemoveValidationError(value);
+                RemoveValidationError(value, forceRemove: true);
 
                 RefreshReceiptValidationMessage();
             }

@@ -64,7 +64,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             // only the move is stored and no reload runs.
             if (needToRefreshData)
             {
-                await LaunchServAction(RefreshData);
+                await RefreshData();
             }
 
         }
