@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Android.App;
+using AndroidX.ViewPager.Widget;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Plugin.Fingerprint;
+using Xunit;
+
+namespace Freedom7.Tests
+{
+    /// <summary>
+    /// The final statement's rules: it is submitted only after the user authenticates again, and demo mode shows fixed
+    /// figures. Each test takes back what it changed.
+    /// </summary>
+    public class FinanceRulesTests
+    {
+        private const int MoveId = 1001;
+
+        [Fact]
+        public async Task TheFinalStatementIsSubmittedOnlyOnceTheUserAuthenticatesAgain()
+        {
+            await AppSession.SignIn();
+            // The office has decided every claim and advance, so the statement can be certified.
+            foreach (var claim in Store<ClaimListModel>().Where(c => c.Status == ClaimStatus.Submitted))
+                await Office($"claims/{claim.ClaimId}");
+            foreach (var advance in Store<AdvanceListModel>().Where(a => a.Status == AdvanceStatus.Submitted))
+                await Office($"advances/{advance.AdvanceId}");
+            var statement = await FinalStatement();
+            Assert.True(statement.IsEditable);
+            statement.SwitchToggledOnDroid = true;
+            try
+            {
+                // The device has no finger enrolled: the user is told, and nothing is submitted.
+                statement.AgreeBtnCommandDroid.Execute();
+                await Confirm("RECON_CONSENT_TITLE");
+                await AppSession.Until(() => Dialog("REAUTHENTICATION_ERROR") != null);
+                Assert.Null(AppSession.Screen<FSASubmissionViewModel>());
+
+                CrossFingerprint.Enrol();
+                statement.AgreeBtnCommandDroid.Execute();
+                await Confirm("RECON_CONSENT_TITLE");
+                await AppSession.Until(() => CrossFingerprint.Prompt != null);
+                Assert.Contains("FSA_RE_AUTH_PRIMARY_CONTACT", CrossFingerprint.Prompt);
+                Assert.True(CrossFingerprint.Touch());
+                await AppSession.Until(() => AppSession.Screen<FSASubmissionViewModel>()?.ReportText != null);
+                Assert.Contains("Certified", AppSession.Screen<FSASubmissionViewModel>().ReportText);
+                Assert.NotNull(Move().Finance.ReconConsentDate);
+            }
+            finally
+            {
+                CrossFingerprint.Remove();
+                lock (TestHost.Store)
+                    Move().Finance.ReconConsentDate = null;
+            }
+        }
+
+        [Fact]
+        public async Task InDemoModeTheFinalStatementShowsTheDemoFigures()
+        {
+            await AppSession.SignIn();
+            AppSettings.IsDemoMode = true;
+            try
+            {
+                var statement = await FinalStatement();
+                Assert.Equal((345.78M.ToString("C2"), 0M.ToString("C2"), 245.78M.ToString("C2"), "FSA_DEMO_DEFAULT_CERTIFICATION"),
+                    (statement.StepTwoAmount, statement.StepThreeAmount, statement.TPSPClaimAmount, statement.FSACertificationText));
+            }
+            finally
+            {
+                AppSettings.IsDemoMode = false;
+            }
+        }
+
+        private static async Task<FinalStatementViewModel> FinalStatement()
+        {
+            AppSession.Menu().Items.Single(g => g.Type == MenuType.Finances).SelectItem();
+            await AppSession.Until(() => AppSession.Screen<FinancesViewModel>() != null);
+            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = 5;
+            var statement = AppSession.Screen<FinancesViewModel>().FinalStatement;
+            await AppSession.Until(() => statement.FinalStatements != null);
+            return statement;
+        }
+
+        private static AlertDialog Dialog(string text) =>
+            AndroidHost.Dialogs.OfType<AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
+
+        private static async Task Confirm(string text)
+        {
+            await AppSession.Until(() => Dialog(text) != null);
+            Dialog(text).GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+        }
+
+        private static Freedom7Server.MoveRecord Move() => TestHost.Store.Moves.Single(m => m.Move.MoveId == MoveId);
+
+        private static System.Collections.Generic.List<T> Store<T>()
+        {
+            lock (TestHost.Store)
+                return TestHost.Store.ForMove<T>(MoveId).ToList();
+        }
+
+        /// <summary>The relocation office rejects a submitted claim or advance ("claims/7").</summary>
+        private static async Task Office(string what)
+        {
+            using var http = new HttpClient();
+            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"Rejected\"}", System.Text.Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+        }
+    }
+}
