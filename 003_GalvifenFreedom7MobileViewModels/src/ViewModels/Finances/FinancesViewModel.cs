@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Common;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
@@ -48,6 +49,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances
             Advances = new AdvanceListViewModel();
             Payments = new PaymentHistoryViewModel();
             FinalStatement = new FinalStatementViewModel();
+            MainTabContainerViewModel.Instance.Finances = this;
         }
 
         public override async Task Initialize()

@@ -7,6 +7,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Common;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -261,12 +262,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             });
 
         /// <summary>
-        /// The Delete result is ignored, so the screen closes either way; the receipts list reloads
-        /// when it appears again.
+        /// The Delete result is ignored, so the list reloads and the screen closes either way.
         /// </summary>
         private async Task Delete()
         {
             _ = await _receiptService.Delete(_currentMove.MoveId, ReceiptDto.ReceiptId);
+            // The shared receipts list is reloaded so it no longer shows the deleted receipt once
+            // this screen closes.
+            var vm = (ReceiptListViewModel) MainTabContainerViewModel.Instance.Finances.Receipts;
+            await vm.LoadPaginatorData();
 
             await Navigator.Close(this);
         }

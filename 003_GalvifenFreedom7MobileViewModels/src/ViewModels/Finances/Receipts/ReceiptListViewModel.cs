@@ -180,6 +180,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         }
 
 
+        /// <summary>
+        /// Loads the list again, as the current filter shows it.
+        /// </summary>
+        public Task LoadPaginatorData() => RefreshData();
+
         public async Task RefreshData()
         {
             var list = await ReceiptService.GetAll(_currentMove.MoveId);
