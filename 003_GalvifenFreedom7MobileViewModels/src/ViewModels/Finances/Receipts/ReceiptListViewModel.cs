@@ -64,7 +64,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             // only the move is stored and no reload runs.
             if (needToRefreshData)
             {
-                await LaunchServAction(RefreshData);
+                await RefreshData();
             }
 
         }
@@ -179,6 +179,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             return receipts.ToList();
         }
 
+
+        /// <summary>
+        /// Loads the list again, as the current filter shows it.
+        /// </summary>
+        public Task LoadPaginatorData() => RefreshData();
 
         public async Task RefreshData()
         {
