@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Android layer): list, spinner, expandable list and recycler views with their adapters; each item view is inflated from the item template (MvxItemTemplate / MvxGroupItemTemplate in the layout) in a binding context of its own whose data context is the item; item clicks run the bound command; the pull-to-refresh layout runs its command.
+// Replacement for MvvmCross (Android layer): list, spinner, expandable list and recycler views with their adapters; each item view is inflated from the item template (MvxItemTemplate / MvxGroupItemTemplate in the layout) in a binding context of its own whose data context is the item; item clicks and long clicks run the bound command; the pull-to-refresh layout runs its command.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,11 +71,19 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                 return new TextView(context) { Text = item?.ToString() };
             }
             var itemContext = new MvxAndroidBindingContext(context, parentContext?.LayoutInflaterHolder, item);
+            Track(itemContext);
+            return itemContext.BindingInflate(templateId, parent, false);
+        }
+
+        /// <summary>
+        /// Keeps the binding context of an item view (one made here, or a recycler's view holder's).
+        /// </summary>
+        public void Track(IMvxBindingContext itemContext)
+        {
             lock (_itemContexts)
             {
                 _itemContexts.Add(itemContext);
             }
-            return itemContext.BindingInflate(templateId, parent, false);
         }
 
         /// <summary>
@@ -142,7 +150,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     }
 
     /// <summary>
-    /// A list bound through ItemsSource; ItemClick runs with the clicked item.
+    /// A list bound through ItemsSource; ItemClick (ItemLongClick) runs with the clicked (long-pressed) item.
     /// </summary>
     public class MvxListView : ListView
     {
@@ -150,6 +158,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         {
             Adapter = new MvxAdapter(context) { ItemTemplateId = MvxItems.TemplateId(attrs, "MvxItemTemplate") };
             base.ItemClick += (s, e) => Execute(ItemClick, ThisAdapter?.GetRawItem(e.Position));
+            base.ItemLongClick += (s, e) => Execute(ItemLongClick, ThisAdapter?.GetRawItem(e.Position));
         }
 
         public MvxAdapter ThisAdapter => Adapter as MvxAdapter;
@@ -167,6 +176,8 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         }
 
         public new ICommand ItemClick { get; set; }
+
+        public new ICommand ItemLongClick { get; set; }
 
         internal static void Execute(ICommand command, object parameter)
         {
@@ -376,7 +387,6 @@ namespace MvvmCross.DroidX.RecyclerView
     public class MvxRecyclerAdapter : RecyclerViewBase.Adapter, IMvxRecyclerAdapter
     {
         private readonly MvvmCross.Platforms.Android.Binding.Views.MvxItems _items;
-        private readonly List<MvxRecyclerViewHolder> _holders = new List<MvxRecyclerViewHolder>();
 
         public MvxRecyclerAdapter() : this(null)
         {
@@ -407,6 +417,7 @@ namespace MvvmCross.DroidX.RecyclerView
         public override RecyclerViewBase.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
+            _items.Track(itemContext);
             return new MvxRecyclerViewHolder(itemContext.BindingInflate(ItemTemplateId, parent, false), itemContext);
         }
 
@@ -421,25 +432,12 @@ namespace MvvmCross.DroidX.RecyclerView
             {
                 itemHolder.ClickHooked = true;
                 itemHolder.ItemView.Click += (s, e) => MvvmCross.Platforms.Android.Binding.Views.MvxListView.Execute(ItemClick, itemHolder.DataContext);
-                lock (_holders)
-                {
-                    _holders.Add(itemHolder);
-                }
             }
         }
 
         private void OnItemsChanged()
         {
-            MvxRecyclerViewHolder[] holders;
-            lock (_holders)
-            {
-                holders = _holders.ToArray();
-                _holders.Clear();
-            }
-            foreach (var holder in holders)
-            {
-                holder.BindingContext.ClearAllBindings();
-            }
+            _items.ClearItemViews();
             NotifyDataSetChanged();
         }
     }

@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
+// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted, "[key]"-indexed) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -490,7 +490,7 @@ namespace MvvmCross.Binding.Bindings
             _description = description;
             _path = string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "."
                 ? new string[0]
-                : description.SourcePath.Split('.').Select(p => p.Trim()).ToArray();
+                : description.SourcePath.Split('.').SelectMany(p => p.Trim().Replace("[", ".[").Split('.', StringSplitOptions.RemoveEmptyEntries)).ToArray();
             if (!MvxTargetBindingFactoryRegistry.Current.TryCreateBinding(target, description.TargetName, out _targetBinding))
             {
                 MvxLog.Info($"Binding: cannot bind {description.TargetName} on {target?.GetType().Name}");
@@ -533,7 +533,7 @@ namespace MvvmCross.Binding.Bindings
             {
                 if (current is INotifyPropertyChanged notifying)
                 {
-                    var name = _path[i];
+                    var name = _path[i].StartsWith("[") ? "Item[]" : _path[i];
                     PropertyChangedEventHandler handler = (sender, args) =>
                     {
                         if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName == name)
@@ -544,8 +544,7 @@ namespace MvvmCross.Binding.Bindings
                     notifying.PropertyChanged += handler;
                     lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
-                var property = current.GetType().FindProperty(_path[i]);
-                current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
+                current = Step(current, _path[i], out _, out var next) ? next : null;
             }
         }
 
@@ -598,13 +597,35 @@ namespace MvvmCross.Binding.Bindings
                     return false;
                 }
                 owner = value;
-                leaf = owner.GetType().FindProperty(name);
-                if (leaf == null || leaf.GetGetMethod() == null)
+                if (!Step(owner, name, out leaf, out value))
                 {
                     return false;
                 }
-                value = leaf.GetValue(owner);
             }
+            return true;
+        }
+
+        /// <summary>
+        /// One step along the path: a property (false when it is missing), or "[key]", the entry of
+        /// the dictionary or list reached so far (null when it has none; not written back).
+        /// </summary>
+        private static bool Step(object owner, string name, out PropertyInfo leaf, out object value)
+        {
+            leaf = null;
+            value = null;
+            if (name.StartsWith("["))
+            {
+                var key = name.Trim('[', ']', ' ', '\'', '"');
+                value = owner is IDictionary entries ? (entries.Contains(key) ? entries[key] : null)
+                    : owner is IList items && int.TryParse(key, out var index) && index >= 0 && index < items.Count ? items[index] : null;
+                return true;
+            }
+            leaf = owner.GetType().FindProperty(name);
+            if (leaf?.GetGetMethod() == null)
+            {
+                return false;
+            }
+            value = leaf.GetValue(owner);
             return true;
         }
 

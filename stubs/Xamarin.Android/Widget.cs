@@ -688,6 +688,8 @@ namespace Android.Widget
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
+        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+
         protected IAdapter RawAdapter { get; private set; }
 
         protected void SetRawAdapter(IAdapter adapter)
@@ -720,6 +722,14 @@ namespace Android.Widget
             return ItemClick != null;
         }
 
+        /// <summary>Acts as a long press on an item; true when a handler took it.</summary>
+        public bool PerformItemLongClick(View view, int position, long id)
+        {
+            var args = new ItemLongClickEventArgs(true, this, view, position, id);
+            ItemLongClick?.Invoke(this, args);
+            return ItemLongClick != null && args.Handled;
+        }
+
         /// <summary>Chooses an item as the user would; ItemSelected is raised.</summary>
         public virtual void SetSelection(int position)
         {
@@ -744,6 +754,16 @@ namespace Android.Widget
             public int Position { get; }
 
             public long Id { get; }
+        }
+
+        public class ItemLongClickEventArgs : ItemClickEventArgs
+        {
+            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+            {
+                Handled = handled;
+            }
+
+            public bool Handled { get; set; }
         }
 
         public class ItemSelectedEventArgs : EventArgs

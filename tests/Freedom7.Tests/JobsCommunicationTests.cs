@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Communications;
@@ -9,6 +10,7 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Communication;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MediaManager;
 using MediaManager.Player;
@@ -25,67 +27,85 @@ namespace Freedom7.Tests
     public class JobsCommunicationTests
     {
         [Fact]
-        public async Task CommunicationListsFiltersAndOpensCorrespondenceNotificationsAndRecordings()
+        public void CommunicationListsFiltersAndOpensCorrespondenceNotificationsAndRecordings() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
-            var hub = await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
+            await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
 
-            // Correspondence: both kinds listed, a chat and an e-mail opened, then only e-mails kept.
-            await ((IMvxAsyncCommand<CommunicationViewModel.Item>)hub.SelectCommand).ExecuteAsync(hub.Items[1]);
+            // Correspondence: both kinds listed, the advisor e-mailed, a chat and an e-mail opened, then only e-mails kept.
+            AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_CORRESPONDENCE");
             var list = await AppUi.Shown<CorrespondenceListViewModel, CommunicationCorrespondenceListFragment>();
-            var items = (await AppUi.Settled(() => list.Correspondence)).SelectMany(g => g).ToList();
-            list.EmailToAdvisorCommand.Execute(null);
+            await AppUi.Settled(() => list.Correspondence);
+            Assert.Equal("julie.boucher@relocation.example", ((Android.Widget.TextView)AppSession.Bound(nameof(list.AdvisorEmail))).Text);
+            AppSession.Tap(nameof(list.EmailToAdvisorCommand));
             Assert.StartsWith("Email.ComposeEmail to=julie.boucher@relocation.example cc= subject=F7-1001: Need help", MvvmCross.Logging.MvxLog.Entries.Last());
-            list.ItemClick.Execute(items.First(i => i.IsChat));
-            var chat = await AppUi.Shown<CorrespondenceChatViewModel, CorrespondenceChatFragment>();
-            await AppUi.Until(() => chat.Messages?.Count > 0);
-            list.ItemClick.Execute(items.First(i => i.Name == "Your house hunting trip"));
-            var email = await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
-            await AppUi.Until(() => email.Body?.Contains("itinerary is attached") == true);
-            Assert.Equal("Julie Boucher", email.From);
+            AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.IsChat == true);
+            await AppUi.Shown<CorrespondenceChatViewModel, CorrespondenceChatFragment>();
+            await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(CorrespondenceChatViewModel.Messages), "ItemsSource")).Length == 2);
+            Assert.Contains("Yes, once the consent form is on file.", AppUi.Texts(AppSession.Rows(AppSession.Bound(nameof(CorrespondenceChatViewModel.Messages), "ItemsSource"))[1]));
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<CorrespondenceChatViewModel>() == null);
+            await AppUi.Settled(() => list.Correspondence);
+            AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Name == "Your house hunting trip");
+            await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
+            await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.From))).Text == "Julie Boucher");
+            Assert.Equal("Your house hunting trip", ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.Subject))).Text);
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<CorrespondenceEmailViewModel>() == null);
+            await AppUi.Settled(() => list.Correspondence);
             AppUi.Tap(Resource.Id.filterBtn);
-            var filter = await AppUi.Shown<CorrespondenceFilterViewModel, CorrespondenceFilterFragment>();
-            filter.CorrespondenceTypes.Select(filter.CorrespondenceTypes.First(t => t.Id == (int)CorrespondenceType.Email));
+            await AppUi.Shown<CorrespondenceFilterViewModel, CorrespondenceFilterFragment>();
+            AppUi.Choose(nameof(CorrespondenceFilterViewModel.CorrespondenceTypes), t => ((DictionaryItemModel)t).Id == (int)CorrespondenceType.Email);
             AppUi.Tap(Resource.Id.navigation_submit);
-            await AppUi.Until(() => list.Correspondence.SelectMany(g => g).All(i => !i.IsChat));
-            Assert.Equal(2, list.Correspondence.SelectMany(g => g).Count());
+            await AppUi.Until(() => list.ShouldScrollTop);
+            Assert.Equal(new[] { "Your house hunting trip", "Welcome to your relocation" }, AppUi.Children(nameof(list.Correspondence)).Select(t => t[0]));
 
             // Notifications, kept to one day.
             AppSession.Menu().Items.First(g => g.Type == MenuType.Notifications).SelectItem();
             var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
             await AppUi.Until(() => notifications.Notifications?.SelectMany(g => g).Any(n => n.Title == "Welcome to Freedom7") == true);
             AppUi.Tap(Resource.Id.filterBtn);
-            var dates = await AppUi.Shown<NotificationsFilterViewModel, NotificationsFilterFragment>();
-            dates.FromDate = dates.ToDate = new DateTimeOffset(new DateTime(2026, 6, 1));
+            await AppUi.Shown<NotificationsFilterViewModel, NotificationsFilterFragment>();
+            await AppUi.PickDate(nameof(NotificationsFilterViewModel.SetFromDateCommand), new DateTime(2026, 6, 1));
+            await AppUi.PickDate(nameof(NotificationsFilterViewModel.SetToDateCommand), new DateTime(2026, 6, 1));
+            Assert.Equal("01/06/2026", ((Android.Widget.TextView)AppSession.Bound(nameof(NotificationsFilterViewModel.FromDate))).Text);
             AppUi.Tap(Resource.Id.navigation_submit);
-            await AppUi.Until(() => notifications.Notifications.All(g => g.Date.Date == new DateTime(2026, 6, 1)));
+            await AppUi.Until(() => notifications.ShouldScrollTop);
+            Assert.Equal(new[] { new DateTime(2026, 6, 1).ToString("MMMM dd, yyyy") }, AppSession.Rows(AppSession.Bound(nameof(notifications.Notifications), "ItemsSource")).Select(r => AppUi.Texts(r)[0]));
+            Assert.Contains("Welcome to Freedom7", AppUi.Children(nameof(notifications.Notifications)).Select(t => t[0]));
 
-            // Recordings: videos only, one handed to the video view, then an audio call played.
+            // Recordings: videos only, one handed to the video view, then all again and an audio call played.
             AppSession.Menu().Items.First(g => g.Type == MenuType.Communication).SelectItem();
-            hub = await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
-            await ((IMvxAsyncCommand<CommunicationViewModel.Item>)hub.SelectCommand).ExecuteAsync(hub.Items[2]);
+            await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+            AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_RECORDINGS");
             var recordings = await AppUi.Shown<RecordingListViewModel, CommunicationRecordingListFragment>();
             await AppUi.Until(() => recordings.Recordings?.Count > 1);
-            var audio = recordings.Recordings.SelectMany(g => g).First(r => r.TopicDiscussed == "Pre-move planning call");
             AppUi.Tap(Resource.Id.filterBtn);
-            var types = await AppUi.Shown<RecordingsFilterViewModel, RecordingsFilterFragment>();
-            types.RecordingTypes.Select(types.RecordingTypes.First(t => t.Id == (int)RecordingType.Video));
+            await AppUi.Shown<RecordingsFilterViewModel, RecordingsFilterFragment>();
+            AppUi.Choose(nameof(RecordingsFilterViewModel.RecordingTypes), t => ((DictionaryItemModel)t).Id == (int)RecordingType.Video);
             AppUi.Tap(Resource.Id.navigation_submit);
-            await AppUi.Until(() => recordings.Recordings.SelectMany(g => g).All(r => r.RecordingType == RecordingType.Video));
-            var video = recordings.Recordings.Single().Single();
-            recordings.ItemClick.Execute(video);
+            await AppUi.Until(() => recordings.ShouldScrollTop);
+            Assert.Equal(new[] { "Real estate briefing" }, AppUi.Children(nameof(recordings.Recordings)).Select(t => t[0]));
+            AppUi.TapChild(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Real estate briefing");
             await AppUi.Shown<RecordingsVideoViewModel, RecordingsVideoFragment>();
             var player = AppUi.Views<SmartVideoView>(AppSession.Fragments.OfType<RecordingsVideoFragment>().Last().View).Single();
-            Assert.Equal(video.StreamUrl, player.VideoUri.ToString());
-            recordings.ItemClick.Execute(audio);
+            Assert.Equal(recordings.Recordings.Single().Single().StreamUrl, player.VideoUri.ToString());
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<RecordingsVideoViewModel>() == null);
+            AppUi.Tap(Resource.Id.filterBtn);
+            await AppUi.Shown<RecordingsFilterViewModel, RecordingsFilterFragment>();
+            AppUi.Tap(Resource.Id.navigation_reset_filter);
+            AppUi.Tap(Resource.Id.navigation_submit);
+            await AppUi.Until(() => AppUi.Children(nameof(recordings.Recordings)).Length == 3);
+            AppUi.TapChild(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Pre-move planning call");
             var call = await AppUi.Shown<RecordingsAudioViewModel, RecordingsAudioFragment>();
-            call.PlayPause.Execute(null);
+            AppSession.Tap(nameof(call.PlayPause));
             await AppUi.Until(() => CrossMediaManager.Current.State == MediaPlayerState.Playing);
             Assert.StartsWith(TestHost.ServerUrl + "/Freedom7API/api/move/1001/communications/recordings/1/file?token=Bearer",
                 CrossMediaManager.Current.Queue.Current.MediaUri);
-            Assert.Equal("Real estate briefing", call.PreviousRecording?.TopicDiscussed);
+            Assert.Equal(Android.Views.ViewStates.Visible, AppSession.Bound(nameof(call.IsPrevRecording)).Visibility);
             await CrossMediaManager.Current.Stop();
-        }
+        });
 
         /// <summary>
         /// The recordings filter (CommunicationsService, after the whole list is fetched): the type,
@@ -212,6 +232,128 @@ namespace Freedom7.Tests
             ((AndroidX.AppCompat.Widget.SearchView)AndroidHost.CurrentActivity.OptionsMenu.FindItem(id).ActionView).SetQuery(text, submit);
 
         public static T Make<T>() where T : class => Mvx.IoCProvider.IoCConstruct<T>();
+
+        /// <summary>
+        /// Taps the view, in the row of the list bound to that member (its ItemsSource) that shows the item, whose
+        /// Click is bound to that command; an expandable list's group is opened first, as a user opens it.
+        /// </summary>
+        public static async Task TapIn(string itemsSource, Func<object, bool> item, string command)
+        {
+            Android.Views.View view = null;
+            await Until(() => (view = Bound(itemsSource, item).FirstOrDefault(b => b.Member == command && b.Target == "Click").View) != null);
+            Assert.True(view.PerformClick(), "Nothing handled the tap on " + command);
+        }
+
+        /// <summary>
+        /// The row of the list bound to that member that shows the item (its group opened first), once it is laid out.
+        /// </summary>
+        public static async Task<Android.Views.View> Row(string itemsSource, Func<object, bool> item)
+        {
+            Android.Views.View row = null;
+            await Until(() => (row = Bound(itemsSource, item).FirstOrDefault().Row) != null);
+            return row;
+        }
+
+        /// <summary>
+        /// The bindings of the laid-out rows of the list bound to that member that show the item, with their rows.
+        /// </summary>
+        private static System.Collections.Generic.List<(Android.Views.View View, string Target, string Member, Android.Views.View Row)> Bound(string itemsSource, Func<object, bool> item)
+        {
+            var list = AppSession.Bound(itemsSource, "ItemsSource");
+            var items = AppSession.Items(list).Cast<object>().SelectMany(i => new[] { i }.Concat(ItemsOf(i))).Where(item).ToList();
+            if (list is Android.Widget.ExpandableListView expandable)
+            {
+                Open(expandable, g => ItemsOf(g).Any(items.Contains));
+            }
+            var rows = AppSession.Rows(list);
+            return AppSession.Bindings().Where(b => items.Contains(b.DataContext))
+                .Select(b => (b.View, b.Target, b.Member, Row: rows.FirstOrDefault(r => r.FindAll().Contains(b.View))))
+                .Where(b => b.Row != null).ToList();
+        }
+
+        /// <summary>
+        /// Whether the list bound to that member (its ItemsSource) shows the item, as a row or in a group.
+        /// </summary>
+        public static bool Shows(string itemsSource, Func<object, bool> item) =>
+            AppSession.Items(AppSession.Bound(itemsSource, "ItemsSource")).Cast<object>().Any(i => item(i) || ItemsOf(i).Any(item));
+
+        /// <summary>
+        /// Taps the child row of the expandable list bound to that member that shows the item, its group opened first.
+        /// </summary>
+        public static void TapChild(string itemsSource, Func<object, bool> item)
+        {
+            var expandable = (Android.Widget.ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
+            var groups = AppSession.Items(expandable).Cast<object>().ToList();
+            var group = groups.FindIndex(g => ItemsOf(g).Any(item));
+            Assert.True(group >= 0, "No group of " + itemsSource + " holds the item");
+            Open(expandable, g => g == groups[group]);
+            expandable.PerformChildClick(group, ItemsOf(groups[group]).FindIndex(i => item(i)));
+        }
+
+        /// <summary>
+        /// The texts of the child rows of the expandable list bound to that member, each group opened, in order.
+        /// </summary>
+        public static string[][] Children(string itemsSource)
+        {
+            var expandable = (Android.Widget.ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
+            Open(expandable, g => true);
+            var children = AppSession.Items(expandable).Cast<object>().SelectMany(ItemsOf).ToList();
+            var bindings = AppSession.Bindings().Where(b => children.Contains(b.DataContext)).ToList();
+            return AppSession.Rows(expandable).Where(r => bindings.Any(b => r.FindAll().Contains(b.View))).Select(Texts).ToArray();
+        }
+
+        private static System.Collections.Generic.List<object> ItemsOf(object group) =>
+            group is System.Collections.IEnumerable items && !(group is string) ? items.Cast<object>().ToList() : new System.Collections.Generic.List<object>();
+
+        /// <summary>
+        /// Opens the groups of the expandable list that the user would open, as a tap on their rows does.
+        /// </summary>
+        private static void Open(Android.Widget.ExpandableListView expandable, Func<object, bool> group)
+        {
+            var groups = AppSession.Items(expandable).Cast<object>().ToList();
+            for (var g = 0; g < groups.Count; g++)
+            {
+                if (group(groups[g]) && !expandable.IsGroupExpanded(g))
+                {
+                    expandable.PerformGroupClick(g);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The texts a row shows, in order (a list inside the row shows its chosen item only).
+        /// </summary>
+        public static string[] Texts(Android.Views.View row) =>
+            Views<Android.Widget.TextView>(row).Where(t => t == row || !(t.Parent is Android.Widget.AdapterView) || t.Parent == row).Select(t => t.Text).ToArray();
+
+        /// <summary>
+        /// The text of the item a spinner shows.
+        /// </summary>
+        public static string Chosen(Android.Widget.Spinner spinner) => Texts(spinner.GetChildAt(spinner.SelectedItemPosition)).Single();
+
+        /// <summary>
+        /// Chooses the item in the spinner bound to that member (its ItemsSource), as a user does.
+        /// </summary>
+        public static void Choose(string itemsSource, Func<object, bool> item)
+        {
+            var spinner = (Android.Widget.Spinner)AppSession.Bound(itemsSource, "ItemsSource");
+            var position = AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "The spinner of " + itemsSource + " has no such item");
+            spinner.SetSelection(position);
+        }
+
+        /// <summary>
+        /// Taps the view bound to that command, picks the day in the date picker it opens and confirms.
+        /// </summary>
+        public static async Task PickDate(string command, DateTime day)
+        {
+            var before = AndroidHost.Dialogs.Count;
+            AppSession.Tap(command);
+            await Until(() => AndroidHost.Dialogs.Count > before);
+            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
+            picker.DatePicker.DateTime = day;
+            picker.GetButton((int)DialogButtonType.Positive).PerformClick();
+        }
 
         public static System.Collections.Generic.IEnumerable<T> Views<T>(Android.Views.View view) where T : Android.Views.View
         {

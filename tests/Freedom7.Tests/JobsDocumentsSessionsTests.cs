@@ -10,7 +10,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.SessionList;
-using MvvmCross.Commands;
 using Xunit;
 using static Freedom7.Tests.Sections;
 
@@ -26,21 +25,31 @@ namespace Freedom7.Tests
         public void DocumentsAreUploadedListedAndOpened() => OnUiThread(async () =>
         {
             var store = TestHost.Store.ForMove<Freedom7Server.DocumentRecord>(1001);
-            var list = await Open<DocumentListViewModel>(MenuType.Documents, l => l.Documents != null);
+            await Open<DocumentListViewModel>(MenuType.Documents, l => l.Documents != null);
             Tap(Resource.Id.action_upload);
-            var upload = await Shown<DocumentUploadViewModel>(u => u.Folders != null);
+            var upload = await Shown<DocumentUploadViewModel>(u => u.Parameters.Count == 2);
+            Assert.Equal("Move documents", AppUi.Chosen(AppUi.Views<Spinner>(AppSession.Rows(AppSession.Bound("Parameters", "ItemsSource"))[0]).Single()));
+
+            // Nothing picked: the code's message shows on the documents' heading.
             Tap(Resource.Id.action_upload);
-            Assert.Equal("_MOBILE_DOCUMENTUPLOADEMPTYDOCS", upload.ValidationErrors["Documents"]);
+            await Until(() => ((TextView)AppSession.Bound("DocumentsTitle")).Error == "_MOBILE_DOCUMENTUPLOADEMPTYDOCS");
+            Confirm();
 
             Pick(Fragment(), "posting-message.pdf", 2048);
+            Assert.Contains("posting-message.pdf", AppUi.Texts(AppSession.Rows(AppSession.Bound("Documents", "ItemsSource")).Single()));
             Tap(Resource.Id.action_upload);
             await Until(() => LastDialog()?.Title == "DOCUMENTUPLOAD_NEWDOCUMENTSADDED");
-            LastDialog().GetButton((int)DialogButtonType.Positive).PerformClick();
-            list = await Shown<DocumentListViewModel>(l => l.Documents?.SelectMany(g => g).Any(d => d.Item.FileName == "posting-message.pdf") == true);
-            var uploaded = store.Single(d => d.Info.FileName == "posting-message.pdf");
-            Assert.Equal((2048, "Move documents"), (uploaded.Data.Length, list.Documents.First(g => g.Any()).FolderName));
+            Confirm();
 
-            await list.Documents.SelectMany(g => g).First(d => d.Item.FileName == "posting-message.pdf").DownloadAndShowDocumentCommand.ExecuteAsync();
+            // Back on the list, the folder's row opens on the new document; tapping it opens the file.
+            await Until(() => AppSession.Screen<DocumentUploadViewModel>() == null
+                && AppUi.Shows("Documents", d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf"));
+            var uploaded = store.Single(d => d.Info.FileName == "posting-message.pdf");
+            Assert.Equal(2048, uploaded.Data.Length);
+            Assert.Equal("Move documents", AppUi.Texts(await AppUi.Row("Documents", g => g is DocumentListGroup folder && folder.Any(d => d.Item.FileName == "posting-message.pdf")))[0]);
+            var before = AndroidHost.OutsideIntents.Count;
+            await AppUi.TapIn("Documents", d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf", nameof(DocumentListModelWrapper.DownloadAndShowDocumentCommand));
+            await Until(() => AndroidHost.OutsideIntents.Count > before);
             var opened = AndroidHost.OutsideIntents.Last().Intent;
             Assert.Equal((Intent.ActionView, 2048L), (opened.Action, new FileInfo(opened.Data.Path).Length));
             File.Delete(opened.Data.Path);
@@ -51,26 +60,27 @@ namespace Freedom7.Tests
         public void PlanningSessionIsRequestedAtAFreeTimeOpenedAndCancelled() => OnUiThread(async () =>
         {
             var store = TestHost.Store.ForMove<SessionDetails>(1001);
-            var list = await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
+            await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
             Tap(Resource.Id.action_new_item);
-            var save = await Shown<SessionSaveViewModel>(s => true);
-            save.SelectTimeCommand.Execute();
+            await Shown<SessionSaveViewModel>(s => true);
+            AppSession.Tap(nameof(SessionSaveViewModel.SelectTimeCommand));
             var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
             picker.DatePicker.DateTime = Weekday(3);
             picker.GetButton((int)DialogButtonType.Positive).PerformClick();
-            var times = await Shown<SessionSaveRequestTimeViewModel>(t => t.Times?.Count == 4);
+            await Shown<SessionSaveRequestTimeViewModel>(t => t.Times?.Count == 4);
             Fragment().View.FindViewById<ListView>(Resource.Id.session_request_times_list).PerformItemClick(null, 1, 1);
             await Shown<SessionSaveViewModel>(s => AppSession.Screen<SessionSaveRequestTimeViewModel>() == null);
             Tap(Resource.Id.action_save_session);
-            list = await Shown<SessionListViewModel>(l => l.Sessions?.Count == 1);
+            await Shown<SessionListViewModel>(l => l.Sessions?.Count == 1);
             var session = store.Single(s => s.Status == "New");
-            Assert.Equal((Weekday(3).AddHours(10.5), "CURRENT_APPOINTMENT"), (session.MeetingDateTime, list.Sessions[0].HeaderText));
+            Assert.Equal(Weekday(3).AddHours(10.5), session.MeetingDateTime);
 
             // The list shows the header and the session; the session's row opens it.
             var rows = Fragment().View.FindViewById<ListView>(Resource.Id.fragment_session_list_list_view);
-            Assert.Equal(2, rows.Adapter.Count);
+            Assert.Equal(2, rows.ChildCount);
+            Assert.Equal("CURRENT_APPOINTMENT", rows.GetChildAt(0).FindViewById<TextView>(Resource.Id.row_session_time).Text);
             rows.PerformItemClick(null, 1, 1);
-            var detail = await Shown<SessionDetailViewModel>(d => d.TableRowItems != null);
+            await Shown<SessionDetailViewModel>(d => d.TableRowItems != null);
 
             // While it is open a second request is refused with the code's message.
             AndroidHost.PressBack();

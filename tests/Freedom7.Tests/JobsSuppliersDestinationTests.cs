@@ -15,6 +15,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectSupplier;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectedSuppliers;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SupplierDetailsMenu;
 using Xunit;
 
 namespace Freedom7.Tests
@@ -25,74 +27,96 @@ namespace Freedom7.Tests
     public class JobsSuppliersDestinationTests
     {
         [Fact]
-        public async Task SuppliersAreSearchedByAreaCreatedAndSelectedForTheMovesServices()
+        public void SuppliersAreSearchedByAreaCreatedAndSelectedForTheMovesServices() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             var main = await AppUi.Open<SupplierMainViewModel, SupplierMainFragment>(MenuType.Suppliers);
-            await main.SelectCommand.ExecuteAsync(main.Suppliers.Single(s => s.Location == SupplierLocation.Destination));
+            await AppUi.Until(() => main.Suppliers != null);
+            AppSession.TapRow(nameof(main.Suppliers), s => ((SupplierItemViewModel)s).Location == SupplierLocation.Destination);
             var services = await AppUi.Shown<SupplierServicesViewModel, SupplierServicesFragment>();
             await AppUi.Until(() => services.Services?.Count > 0);
-            services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").AddSupplierCommand.Execute();
+            await AppUi.TapIn(nameof(services.Services), Service("LAW"), nameof(SupplierServiceItemWrapper.AddSupplierCommand));
             var select = await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>();
 
             // The search area: the move's area by default, another one chosen from the search.
-            select.SearchAreaCommand.Execute();
+            AppSession.Tap(nameof(select.SearchAreaCommand));
             var area = await AppUi.Shown<SearchAreaViewModel, SearchAreaFragment>();
             Assert.True((await AppUi.Settled(() => area.ServiceAreas)).Count > 1);
             AppUi.Search(Resource.Id.search_view, "ottawa", false);
-            await AppUi.Until(() => area.ServiceAreas?.Count == 1);
-            area.ItemClickCommand.Execute(area.ServiceAreas[0]);
+            await AppUi.Until(() => area.ServiceAreas?.Count == 1 && AppSession.Rows(AppSession.Bound(nameof(area.ServiceAreas), "ItemsSource")).Length == 1);
+            AppSession.TapRow(nameof(area.ServiceAreas), a => true);
             await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>();
-            await AppUi.Until(() => select.ParticipatedSuppliers.SelectMany(g => g).Any(s => s.Item.Name == "Rideau Notaries"));
-            select.ParticipatedSuppliers.SelectMany(g => g).Single().ShowSupplierDetailsCommand.Execute();
-            var details = await AppUi.Shown<SupplierDetailsViewModel, SupplierDetailsFragment>();
-            Assert.Equal("Lawyer or notary", details.Title);
+            await AppUi.Until(() => AppUi.Shows(nameof(select.ParticipatedSuppliers), s => (s as SelectSupplierItemWrapper)?.Item.Name == "Rideau Notaries"));
+            await AppUi.TapIn(nameof(select.ParticipatedSuppliers), s => (s as SelectSupplierItemWrapper)?.Item.Name == "Rideau Notaries", nameof(SelectSupplierItemWrapper.ShowSupplierDetailsCommand));
+            await AppUi.Shown<SupplierDetailsViewModel, SupplierDetailsFragment>();
+            Assert.Equal("Lawyer or notary", AndroidHost.CurrentActivity.Title);
+            AppSession.Tap(nameof(SupplierDetailsViewModel.ShowMenuCommand));
+            await AppUi.Shown<SupplierDetailsMenuViewModel, SupplierDetailsMenuFragment>();
+            Assert.Contains("Rideau Notaries", AppSession.Rows(AppSession.Bound(nameof(SupplierDetailsMenuViewModel.Items), "ItemsSource")).Select(r => AppUi.Texts(r)[0]));
             AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<SupplierDetailsMenuViewModel>() == null);
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<SupplierDetailsViewModel>() == null);
 
             // The member's own supplier: the code's messages first, then created with the postal
             // code's city and selected.
-            select.AddSupplierCommand.Execute();
+            await AppUi.TapIn(nameof(select.MySuppliers), g => (g as SelectSupplierGroup)?.IsAddButton == true, nameof(SelectSupplierGroup.Command));
             var create = await AppUi.Shown<CreateSupplierViewModel, CreateSupplierFragment>();
             AppUi.Tap(Resource.Id.action_save_supplier);
-            Assert.Equal("SUPPLIER_COMPANYNAMEREQUIRED", create.ValidationErrors["CompanyName"]);
-            await NewSupplier(create, "Moore Law");
+            Assert.Equal("SUPPLIER_COMPANYNAMEREQUIRED", ((Android.Widget.TextView)AppSession.Bound(nameof(create.CompanyName), "Text")).Error);
+            await NewSupplier("Moore Law");
             await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>();
-            await AppUi.Until(() => select.MySuppliers.SelectMany(g => g).Any(s => s.IsSelected));
+            await AppUi.Until(() => AppUi.Shows(nameof(select.MySuppliers), s => (s as SelectSupplierItemWrapper)?.IsSelected == true));
+            Assert.True(AppUi.Views<Android.Widget.CheckBox>(await AppUi.Row(nameof(select.MySuppliers), s => (s as SelectSupplierItemWrapper)?.IsSelected == true)).Single().Checked);
             AppUi.Tap(Resource.Id.action_save_supplier);
-            await AppUi.Until(() => services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").Item.Suppliers.Any(s => s.Name == "Moore Law"));
+            await AppUi.Until(() => AppSession.Screen<SelectSupplierViewModel>() == null && services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").Item.Suppliers.Any());
+            Assert.Equal("Lawyer or notary - 1 SUPPLIER_SELECTED", AppUi.Texts(await AppUi.Row(nameof(services.Services), Service("LAW")))[0]);
             var own = services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").Item.Suppliers.Single();
-            Assert.Equal(("Halifax", "NS", "CAN"), (own.City, own.Province, own.Country));
+            Assert.Equal(("Moore Law", "Halifax", "NS", "CAN"), (own.Name, own.City, own.Province, own.Country));
 
             // The same company again for another service: the list of existing suppliers offers it.
-            services.Services.Single(s => s.Item.Type.ServiceTypeId == "INS").AddSupplierCommand.Execute();
+            await AppUi.TapIn(nameof(services.Services), Service("INS"), nameof(SupplierServiceItemWrapper.AddSupplierCommand));
             select = await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>(select);
-            select.AddSupplierCommand.Execute();
-            await NewSupplier(await AppUi.Shown<CreateSupplierViewModel, CreateSupplierFragment>(create), "MOORE LAW");
+            await AppUi.Until(() => select.MySuppliers != null);
+            await AppUi.TapIn(nameof(select.MySuppliers), g => (g as SelectSupplierGroup)?.IsAddButton == true, nameof(SelectSupplierGroup.Command));
+            await AppUi.Shown<CreateSupplierViewModel, CreateSupplierFragment>(create);
+            await NewSupplier("MOORE LAW");
             var existing = await AppUi.Shown<SupplierListViewModel, SupplierListFragment>();
-            await AppUi.Until(() => existing.Suppliers != null);
-            await existing.Suppliers.Single().SelectSupplierCommand.ExecuteAsync();
-            services.Services.Single(s => s.Item.Type.ServiceTypeId == "INS").ViewSuppliersCommand.Execute();
+            await AppUi.Until(() => existing.Suppliers != null && AppSession.Rows(AppSession.Bound(nameof(existing.Suppliers), "ItemsSource")).Length == 1);
+            await AppUi.TapIn(nameof(existing.Suppliers), s => true, nameof(SupplierListItemWrapper.SelectSupplierCommand));
+            await AppUi.Until(() => AppSession.Screen<SupplierListViewModel>() == null);
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<SelectSupplierViewModel>() == null);
+            AppSession.TapRow(nameof(services.Services), Service("INS"));
             var selected = await AppUi.Shown<SelectedSuppliersListViewModel, SelectedListSupplierFragment>();
-            await AppUi.Until(() => selected.Suppliers?.Count == 1);
-            Assert.Equal("Home inspector", selected.Title);
+            await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource")).Length == 1);
+            Assert.Equal("Home inspector", ((Android.Widget.TextView)AppSession.Bound(nameof(selected.Title))).Text);
 
             // Unselected again once confirmed.
-            selected.Suppliers.Single().RemoveSupplierCommand.Execute(null);
+            await AppUi.TapIn(nameof(selected.Suppliers), s => true, nameof(SelectedSupplierWrapper.RemoveSupplierCommand));
             ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
             await AppUi.Until(() => AppSession.Screen<SelectedSuppliersListViewModel>() == null);
             var types = await Mvx.IoCProvider.Resolve<ISupplierService>().GetServiceTypes(1001);
             Assert.Empty(types.Single(t => t.Type.ServiceTypeId == "INS" && t.Location == SupplierLocation.Destination).Suppliers);
-        }
+        });
 
-        private static async Task NewSupplier(CreateSupplierViewModel create, string company)
+        /// <summary>The service of that type in the services list.</summary>
+        private static System.Func<object, bool> Service(string type) => s => (s as SupplierServiceItemWrapper)?.Item.Type.ServiceTypeId == type;
+
+        /// <summary>Fills in the create screen, the postal code through its dialog, and saves.</summary>
+        private static async Task NewSupplier(string company)
         {
-            (create.FirstName, create.LastName, create.CompanyName) = ("Ann", "Moore", company);
-            (create.Phone, create.Email, create.Address) = ("902-555-0199", "ann@moore.example", "1 Spring Garden Rd");
-            create.SetPostalCodeCommand.Execute();
+            var fields = new[] { ("FirstName", "Ann"), ("LastName", "Moore"), ("CompanyName", company), ("Phone", "902-555-0199"), ("Email", "ann@moore.example"), ("Address", "1 Spring Garden Rd") };
+            foreach (var (field, text) in fields)
+            {
+                AppSession.Type(field, text);
+            }
+            AppSession.Tap(nameof(CreateSupplierViewModel.SetPostalCodeCommand));
             await AppUi.Until(() => AppSession.Screen<DialogValueViewModel<string>>() != null);
             AppSession.Screen<DialogValueViewModel<string>>().Value = "B3H 4R2";
             ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
-            await AppUi.Until(() => create.City == "Halifax");
+            await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.City), "Text")).Text == "Halifax");
+            Assert.Equal("B3H 4R2", ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.PostalCode), "Text")).Text);
             AppUi.Tap(Resource.Id.action_save_supplier);
         }
 
@@ -116,29 +140,39 @@ namespace Freedom7.Tests
         }
 
         [Fact]
-        public async Task DestinationListsPlacesByCategoryWithTheirDetailsAndTheDisclaimer()
+        public void DestinationListsPlacesByCategoryWithTheirDetailsAndTheDisclaimer() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             var destination = await AppUi.Open<DestinationViewModel, DestinationFragment>(MenuType.Destination);
             var lists = new PlacesByCategoryViewModel[] { destination.RestaurantList, destination.SchoolList, destination.StoreList, destination.HospitalList };
             await AppUi.Until(() => lists.All(l => l.Places?.Count > 0) && destination.CurrentMoveGeometry != null);
-            Assert.Equal("Bluenose Grill,Lighthouse Pub,Lobster Pot Kitchen,Pier 21 Café", string.Join(",", destination.RestaurantList.Places.Select(p => p.Name)));
-            Assert.Equal("Halifax Harbour Hospital", destination.HospitalList.Places.Single().Name);
+            Assert.Equal("Bluenose Grill,Lighthouse Pub,Lobster Pot Kitchen,Pier 21 Café", string.Join(",", Places<RestaurantListFragment>().Select(r => AppUi.Texts(r)[0])));
             var tabs = AppUi.Views<TabLayout>(AppSession.Fragments.OfType<DestinationFragment>().Last().View).Single();
+            tabs.GetTabAt(3).Select();
+            Assert.Equal("Halifax Harbour Hospital", AppUi.Texts(Places<HospitalListFragment>().Single())[0]);
             tabs.GetTabAt(2).Select();
             Assert.Same(destination.StoreList, AppSession.Fragments.OfType<StoreListFragment>().Last().ViewModel);
 
-            destination.SelectItemCommand.Execute(destination.Items.Single(i => i.Image == "school"));
-            Assert.Same(destination.SchoolList, destination.CurrentCategoryPlaces);
-            var school = destination.SchoolList.Places.First(p => p.Name == "Citadel Hill Elementary");
-            destination.SchoolList.ItemClickCommand.Execute(school);
-            await AppUi.Until(() => destination.SelectedPlaceDetails?.PlaceId == school.Place_Id);
-            Assert.Equal("Citadel Hill Elementary", destination.SelectedPlaceDetails.Name);
-            Assert.Contains("Halifax, NS", destination.SelectedPlaceDetails.Address);
+            // A school tapped in its tab: the place's details in the sheet.
+            tabs.GetTabAt(1).Select();
+            var schools = Places<SchoolListFragment>().ToList();
+            var school = schools.FindIndex(r => AppUi.Texts(r)[0] == "Citadel Hill Elementary");
+            ((Android.Widget.AdapterView)schools[school].Parent).PerformItemClick(schools[school], school, school);
+            await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound("SelectedPlaceDetails.Name")).Text == "Citadel Hill Elementary");
+            Assert.Contains(AppSession.Rows(AppSession.Bound(nameof(destination.SelectedPlaceItems), "ItemsSource")), r => AppUi.Texts(r)[0].Contains("Halifax, NS"));
 
             tabs.GetTabAt(4).Select();
-            var disclaimer = (DisclaimerViewModel)AppSession.Fragments.OfType<DisclaimerFragment>().Last().ViewModel;
-            Assert.Equal("DESTINATION_GOOGLEMAPDISCLAIMER", disclaimer.Disclaimer);
-        }
+            Assert.Equal("DESTINATION_GOOGLEMAPDISCLAIMER", AppUi.Texts(AppSession.Fragments.OfType<DisclaimerFragment>().Last().View).Single());
+
+            // A long press on a school opens the place on its own.
+            schools = Places<SchoolListFragment>().ToList();
+            Assert.True(((Android.Widget.AdapterView)schools[school].Parent).PerformItemLongClick(schools[school], school, school));
+            await AppUi.Shown<DestinationSelectedPlaceViewModel, DestinationSelectedPlaceFragment>();
+            Assert.Equal("Citadel Hill Elementary", ((Android.Widget.TextView)AppSession.Bound(nameof(DestinationSelectedPlaceViewModel.SelectedPlaceName))).Text);
+        });
+
+        /// <summary>The rows of the places list of a category's tab.</summary>
+        private static Android.Views.View[] Places<TFragment>() where TFragment : AndroidX.Fragment.App.Fragment =>
+            AppSession.Rows((AppSession.Fragments.OfType<TFragment>().LastOrDefault() ?? throw new System.Exception("DEBUG " + string.Join(",", AppSession.Fragments.Select(f => f.GetType().Name + (f.View == null ? "-":"+"))))).View.FindViewById(Resource.Id.tabListV));
     }
 }

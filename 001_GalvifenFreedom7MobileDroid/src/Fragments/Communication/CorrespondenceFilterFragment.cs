@@ -13,6 +13,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
     [Register("galvifen.freedom7.mobile.droid.fragments.communication.CorrespondenceFilterFragment")]
     public class CorrespondenceFilterFragment : CommunicationFilterFragment<CorrespondenceFilterViewModel>
     {
+        protected override int FragmentId => Resource.Layout.fragment_correspondence_filter;
+
         protected override string Title => ViewModel.Title;
 
         protected override IMvxCommand SubmitCommand => ViewModel.SubmitCommand;

@@ -13,6 +13,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
     [Register("galvifen.freedom7.mobile.droid.fragments.communication.RecordingsFilterFragment")]
     public class RecordingsFilterFragment : CommunicationFilterFragment<RecordingsFilterViewModel>
     {
+        protected override int FragmentId => Resource.Layout.fragment_recordings_filter;
+
         protected override string Title => ViewModel.Title;
 
         protected override IMvxCommand SubmitCommand => ViewModel.SubmitCommand;
