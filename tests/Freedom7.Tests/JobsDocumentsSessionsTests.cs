@@ -27,28 +27,28 @@ namespace Freedom7.Tests
             var store = TestHost.Store.ForMove<Freedom7Server.DocumentRecord>(1001);
             await Open<DocumentListViewModel>(MenuType.Documents, l => l.Documents != null);
             Tap(Resource.Id.action_upload);
-            var upload = await Shown<DocumentUploadViewModel>(u => u.Parameters.Count == 2);
-            Assert.Equal("Move documents", AppUi.Chosen(AppUi.Views<Spinner>(AppSession.Rows(AppSession.Bound("Parameters", "ItemsSource"))[0]).Single()));
+            await Shown<DocumentUploadViewModel>(u => u.Parameters.Count == 2);
+            Assert.Equal("Move documents", AppUi.Chosen(AppUi.Views<Spinner>(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Parameters), "ItemsSource"))[0]).Single()));
 
             // Nothing picked: the code's message shows on the documents' heading.
             Tap(Resource.Id.action_upload);
-            await Until(() => ((TextView)AppSession.Bound("DocumentsTitle")).Error == "_MOBILE_DOCUMENTUPLOADEMPTYDOCS");
+            await Until(() => ((TextView)AppSession.Bound(nameof(DocumentUploadViewModel.DocumentsTitle))).Error == "_MOBILE_DOCUMENTUPLOADEMPTYDOCS");
             Confirm();
 
             Pick(Fragment(), "posting-message.pdf", 2048);
-            Assert.Contains("posting-message.pdf", AppUi.Texts(AppSession.Rows(AppSession.Bound("Documents", "ItemsSource")).Single()));
+            Assert.Contains("posting-message.pdf", AppUi.Texts(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Documents), "ItemsSource")).Single()));
             Tap(Resource.Id.action_upload);
             await Until(() => LastDialog()?.Title == "DOCUMENTUPLOAD_NEWDOCUMENTSADDED");
             Confirm();
 
             // Back on the list, the folder's row opens on the new document; tapping it opens the file.
             await Until(() => AppSession.Screen<DocumentUploadViewModel>() == null
-                && AppUi.Shows("Documents", d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf"));
+                && AppUi.Shows(nameof(DocumentListViewModel.Documents), d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf"));
             var uploaded = store.Single(d => d.Info.FileName == "posting-message.pdf");
             Assert.Equal(2048, uploaded.Data.Length);
-            Assert.Equal("Move documents", AppUi.Texts(await AppUi.Row("Documents", g => g is DocumentListGroup folder && folder.Any(d => d.Item.FileName == "posting-message.pdf")))[0]);
+            Assert.Equal("Move documents", AppUi.Texts(await AppUi.Row(nameof(DocumentListViewModel.Documents), g => g is DocumentListGroup folder && folder.Any(d => d.Item.FileName == "posting-message.pdf")))[0]);
             var before = AndroidHost.OutsideIntents.Count;
-            await AppUi.TapIn("Documents", d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf", nameof(DocumentListModelWrapper.DownloadAndShowDocumentCommand));
+            await AppUi.TapIn(nameof(DocumentListViewModel.Documents), d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf", nameof(DocumentListModelWrapper.DownloadAndShowDocumentCommand));
             await Until(() => AndroidHost.OutsideIntents.Count > before);
             var opened = AndroidHost.OutsideIntents.Last().Intent;
             Assert.Equal((Intent.ActionView, 2048L), (opened.Action, new FileInfo(opened.Data.Path).Length));
