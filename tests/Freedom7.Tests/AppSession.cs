@@ -192,7 +192,7 @@ namespace Freedom7.Tests
         {
             var owners = Fragments.Reverse().Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
-            var views = under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll());
+            var views = Roots.SelectMany(r => r.FindAll());
             foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
             {
                 contexts.AddRange(ItemContexts(adapter));

@@ -31,6 +31,7 @@ namespace Freedom7.Tests
         {
             await AppSession.SignIn();
             await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
+            await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CommunicationViewModel.Name))).Text == "Julie Boucher");
 
             // Correspondence: both kinds listed, the advisor e-mailed, a chat and an e-mail opened, then only e-mails kept.
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_CORRESPONDENCE");

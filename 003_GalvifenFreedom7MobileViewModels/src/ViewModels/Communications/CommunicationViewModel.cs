@@ -322,6 +322,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         /// Start and Initialize may both run; _initialized makes MonitorAppSettings subscribe only
         /// once, whichever comes first.
         /// </summary>
+        /// <summary>
+        /// The current move's advisor and its message status are read when the move is known.
+        /// </summary>
+        protected async override Task OnCurrentMoveSettingInit()
+        {
+            ReadAdvisor(await _communicationsService.GetCurrentAdvisor(cpk.MoveId));
+            MessageStatus = await _communicationsService.GetSensitiveFileMessage(cpk.MoveId);
+        }
+
         public async override void Start()
         {
             if (_initialized == false)
