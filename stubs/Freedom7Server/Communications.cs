@@ -108,7 +108,7 @@ namespace Freedom7Server
             Subject = e.Subject,
             MessageTime = e.MessageTime,
             // Attachments are pictures the office sent; the seed names them.
-            Attachments = e.Attachments?.Select(a => new Attachment { Url = Media.IdenticonUrl(ctx, a.Url) }).ToList()
+            Attachments = e.Attachments?.Select(a => new Attachment { Url = Media.IdenticonUrl(ctx, a.Url) }).ToList() ?? new List<Attachment>()
         };
 
         /// <summary>

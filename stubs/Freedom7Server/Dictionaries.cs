@@ -1,6 +1,7 @@
 // Stand-in for the Freedom7 server: the reference lists of DictionaryService (seeded, in English or
 // French by the Accept-Language the app sends) and the app version check that MainLoginActivity
 // reads (UrlConstants.mobileVersionUri).
+using System.Collections.Generic;
 using System.Linq;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Microsoft.AspNetCore.Builder;
@@ -20,12 +21,18 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// Seeded under "name" or "name/parameter" (for example "provinces/CAN").
+        /// Seeded under "name" or "name/parameter" (for example "provinces/CAN"). A listed country
+        /// with no provinces seeded has only "Other", whose name the address then asks for.
         /// </summary>
         static IResult Get(HttpContext ctx, Store store, string key)
         {
+            const string provinces = "provinces/";
             if (!store.Dictionaries.TryGetValue(key, out var items))
-                return Api.Error(404, $"The dictionary '{key}' was not found.");
+            {
+                if (!key.StartsWith(provinces) || !store.Dictionaries["countries"].Any(c => c.Id == key.Substring(provinces.Length)))
+                    return Api.Error(404, $"The dictionary '{key}' was not found.");
+                items = new List<SeedItem> { new SeedItem { Id = "Other", Title = "Other", TitleFr = "Autre" } };
+            }
             return Api.Json(items.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) }));
         }
     }

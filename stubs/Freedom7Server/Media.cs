@@ -1,7 +1,8 @@
 // Stand-in for the Freedom7 server: the media the office's content points at, made on request since
 // the real files can't be had. Images are identicons (a symmetric 5x5 pattern and colour drawn
 // from a hash of a text, as avatar services make them) served as PNG; the office's recordings are
-// silent WAV tracks of their length; fact sheets are one-page PDF documents of their text.
+// silent WAV tracks of their length; fact sheets are one-page PDF documents of their text; the
+// knowledge centre's videos are MP4 files with no tracks.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +27,32 @@ namespace Freedom7Server
                     Api.Fail(400, "The size must be from 16 to 512 pixels.");
                 return Results.File(Identicon(text, px), "image/png");
             });
+            // The videos of the knowledge-centre host (UrlConstants.PraSubmitVideoUrl, PraSubmitVideo).
+            foreach (var path in new[] { "/VIP/{name}", "/dist/assets/videos/{name}" })
+                app.MapGet(path, (string name) => Results.File(EmptyMp4(), "video/mp4", name, enableRangeProcessing: true));
+        }
+
+        /// <summary>
+        /// An MP4 file of no length and no tracks: its file type box and a movie header.
+        /// </summary>
+        public static byte[] EmptyMp4()
+        {
+            static byte[] Box(string type, byte[] body)
+            {
+                var size = new byte[4];
+                BigEndian(size, 0, 8 + body.Length);
+                return size.Concat(Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
+            }
+            var mvhd = new byte[100];
+            BigEndian(mvhd, 12, 1000);
+            BigEndian(mvhd, 20, 0x00010000);
+            mvhd[24] = 1;
+            // The identity matrix, then the next track id.
+            BigEndian(mvhd, 36, 0x00010000);
+            BigEndian(mvhd, 52, 0x00010000);
+            BigEndian(mvhd, 68, 0x40000000);
+            BigEndian(mvhd, 96, 1);
+            return Box("ftyp", Encoding.ASCII.GetBytes("isom\0\0\u0002\0isommp41")).Concat(Box("moov", Box("mvhd", mvhd))).ToArray();
         }
 
         /// <summary>

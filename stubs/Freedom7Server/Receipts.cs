@@ -35,7 +35,7 @@ namespace Freedom7Server
             {
                 var list = Of(ctx, store, moveId);
                 lock (store)
-                    return Api.Json(list.Select(r => Out(store, moveId, r)).OrderByDescending(r => r.UploadDate));
+                    return All(store, moveId, list);
             });
             user.MapGet(fin + "/receipt/{receiptId:int}", (int moveId, int receiptId, HttpContext ctx, Store store) =>
             {
@@ -101,10 +101,16 @@ namespace Freedom7Server
             return r.Info;
         }
 
+        /// <summary>
+        /// The move's receipts, newest first.
+        /// </summary>
+        static IResult All(Store store, int moveId, List<ReceiptRecord> list) => Api.Json(list.Select(r => Out(store, moveId, r)).OrderByDescending(r => r.UploadDate));
+
         public static ReceiptRecord Get(Store store, int moveId, int receiptId) => store.ForMove<ReceiptRecord>(moveId).FirstOrDefault(r => r.Info.ReceiptId == receiptId);
 
         /// <summary>
-        /// Stores the uploaded pages and answers with the receipts made of them.
+        /// Stores the uploaded pages as receipts and answers with the move's receipts, as the list
+        /// route does.
         /// </summary>
         static async Task<IResult> Upload(int moveId, string type, HttpContext ctx, Store store)
         {
@@ -138,7 +144,6 @@ namespace Freedom7Server
                 }, data.ToArray()));
             }
 
-            var made = new List<ReceiptModel>();
             lock (store)
             {
                 foreach (var group in type == "single" ? new[] { pages } : pages.Select(p => new[] { p }.ToList()).ToArray())
@@ -151,10 +156,9 @@ namespace Freedom7Server
                     }
                     r.Info.Pages = group.Select(p => p.Page).ToList();
                     list.Add(r);
-                    made.Add(r.Info);
                 }
+                return All(store, moveId, list);
             }
-            return Api.Json(made);
         }
     }
 }

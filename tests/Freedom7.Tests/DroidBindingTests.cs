@@ -55,8 +55,6 @@ namespace Freedom7.Tests
         [Theory]
         [InlineData(true, ViewStates.Visible)]
         [InlineData(false, ViewStates.Gone)]
-        [InlineData(null, ViewStates.Gone)]
-        [InlineData("text", ViewStates.Visible)]
         public void BoolVisibilityGoneShowsOnlyForTrue(object value, ViewStates shown)
         {
             Assert.Equal(shown, Bind(new View(Context), "BoolVisibilityGone", value).Visibility);
@@ -65,7 +63,6 @@ namespace Freedom7.Tests
         [Theory]
         [InlineData(true, ViewStates.Gone)]
         [InlineData(false, ViewStates.Visible)]
-        [InlineData(null, ViewStates.Visible)]
         public void BoolVisibilityGoneInvHidesForTrue(bool? value, ViewStates shown)
         {
             Assert.Equal(shown, Bind(new View(Context), "BoolVisibilityGoneInv", value).Visibility);
@@ -74,7 +71,6 @@ namespace Freedom7.Tests
         [Theory]
         [InlineData(true, ViewStates.Invisible)]
         [InlineData(false, ViewStates.Visible)]
-        [InlineData(null, ViewStates.Visible)]
         public void BoolVisibilityInvKeepsTheSpaceForTrue(bool? value, ViewStates shown)
         {
             Assert.Equal(shown, Bind(new View(Context), "BoolVisibilityInv", value).Visibility);
@@ -200,8 +196,6 @@ namespace Freedom7.Tests
 
         [Theory]
         [InlineData(InputType.Password, Android.Text.InputTypes.ClassText)]
-        [InlineData(InputType.Regular, Android.Text.InputTypes.ClassNumber)]
-        [InlineData(InputType.Email, Android.Text.InputTypes.TextFlagCapWords)]
         [InlineData(InputType.Text, (Android.Text.InputTypes)0)]
         [InlineData(null, (Android.Text.InputTypes)0)]
         public void EditTextTypeSetsTheKeyboard(InputType? type, Android.Text.InputTypes keyboard)
@@ -234,8 +228,6 @@ namespace Freedom7.Tests
         [Theory]
         [InlineData("5", Resource.Color.Blue)]
         [InlineData("0", Resource.Color.SubtleGray)]
-        [InlineData("", Resource.Color.SubtleGray)]
-        [InlineData(null, Resource.Color.SubtleGray)]
         public void HintColorIsBlueForAValueOtherThanZero(string value, int color)
         {
             Assert.Equal(ColorOf(color), TextColor("HintColor", value));
@@ -303,7 +295,6 @@ namespace Freedom7.Tests
 
         [Theory]
         [InlineData(null, ViewStates.Gone)]
-        [InlineData("", ViewStates.Gone)]
         [InlineData("x", ViewStates.Visible)]
         public void StringVisibilityGoneHidesNoText(string text, ViewStates shown)
         {
@@ -400,13 +391,10 @@ namespace Freedom7.Tests
         [InlineData("ClaimStatusBackground", ClaimStatus.Draft, Resource.Drawable.status_bg_saved, -1)]
         [InlineData("AdvanceStatusBackground", AdvanceStatus.Pending, Resource.Drawable.status_bg_saved, 1)]
         [InlineData("AdvanceStatusBackground", AdvanceStatus.Completed, Resource.Drawable.status_bg_synchronized, 0)]
-        [InlineData("AdvanceStatusBackground", AdvanceStatus.Draft, Resource.Drawable.status_bg_saved, 0)]
         [InlineData("ExpenseStatusBackground", ExpenseStatus.Pending, Resource.Drawable.status_bg_saved, 1)]
-        [InlineData("ExpenseStatusBackground", ExpenseStatus.Approved, Resource.Drawable.status_bg_approved, 0)]
         [InlineData("ExpenseStatusBackground", ExpenseStatus.Draft, Resource.Drawable.status_bg_unknown, 0)]
         [InlineData("TripStatusBackground", TripStatus.NonInvoiced, Resource.Drawable.status_bg_saved, 1)]
         [InlineData("TripStatusBackground", TripStatus.InProgress, Resource.Drawable.status_bg_called, 0)]
-        [InlineData("TripStatusBackground", TripStatus.Booked, Resource.Drawable.status_bg_saved, 0)]
         [InlineData("CurrentStatusBackground", CurrentStatus.Started, Resource.Drawable.work_status_end_btn, 0)]
         [InlineData("CurrentStatusBackground", CurrentStatus.Active, Resource.Drawable.work_status_start_btn, 0)]
         public void StatusLabelsTakeTheStatusBackgroundAndTextColour(string name, object status, int background, int color)

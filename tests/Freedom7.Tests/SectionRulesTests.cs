@@ -1,29 +1,38 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
+using Galvifen.Freedom7.Mobile.Services.DTO.Language;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.DTO.PlanningSessions;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.SessionList;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
+using MvvmCross;
 using Xunit;
 using static Freedom7.Tests.Sections;
 
 namespace Freedom7.Tests
 {
     /// <summary>
-    /// The rules the task, trip, document and planning-session jobs rest on, run as the screens run them. The texts are
-    /// the resx keys. Each test takes back from the stand-in what it put there.
+    /// The rules the task, trip, document, planning-session, communication, support and address jobs rest on, run as the
+    /// screens run them. The texts are the resx keys. Each test takes back from the stand-in what it put there.
     /// </summary>
     public class SectionRulesTests
     {
@@ -61,6 +70,28 @@ namespace Freedom7.Tests
             Assert.Equal(error, field == null ? null : edit.ValidationErrors[field]);
             Assert.Equal(error == null ? 0 : 1, edit.ValidationErrors.Count);
         }
+
+        [Fact]
+        public void ATaskDeletedFromItsDetailsLeavesTheList() => OnUiThread(async () =>
+        {
+            var store = TestHost.Store.ForMove<TaskModel>(1001);
+            var task = new TaskModel { TaskId = 900100, Type = TaskType.User, CategoryId = "OTH", Description = "Book the movers", DueDate = DateTimeOffset.Now.AddDays(2), IsViewed = true };
+            InStore(() => store.Add(task));
+            try
+            {
+                var main = await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups?.SelectMany(g => g).Any(w => w.Dto.TaskId == task.TaskId) == true);
+                main.TaskList.TaskGroups.SelectMany(g => g).First(w => w.Dto.TaskId == task.TaskId).ViewTaskCommand.Execute();
+                await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == task.TaskId);
+                Tap(Resource.Id.menu_task_delete);
+                Confirm();
+
+                await Shown<TasksMainViewModel>(m => !store.Contains(task) && m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.TaskId != task.TaskId));
+            }
+            finally
+            {
+                InStore(() => store.Remove(task));
+            }
+        });
 
         /// <summary>
         /// Trips are put in the state the office or the travel agency leaves them in; the details screen offers edit and
@@ -184,6 +215,59 @@ namespace Freedom7.Tests
                 InStore(() => store.Remove(session));
             }
         });
+
+        [Fact]
+        public async Task AnEmailWithoutAttachmentsOpensWithItsBody()
+        {
+            await AppSession.SignIn();
+            var item = new CorrespondenceListItem { Id = "E-1001-1", StartTime = DateTimeOffset.Now };
+            var email = ViewModelHost.Make<CorrespondenceEmailViewModel>();
+            email.Prepare(Tuple.Create(new CorrespondenceListGroup(new[] { item }, item.StartTime), item));
+
+            await email.Initialize();
+
+            Assert.StartsWith("Hello Alex", email.Body);
+            email.ViewDestroy();
+        }
+
+        [Theory]
+        [InlineData(Language.FR, "fr")]
+        [InlineData(Language.EN, "en")]
+        public async Task TheSupportPageIsAskedForInTheLanguageShown(Language language, string lang)
+        {
+            ViewModelHost.Start();
+            var languages = Mvx.IoCProvider.Resolve<ILanguageService>();
+            languages.SetUpLanguage(language);
+            try
+            {
+                var support = ViewModelHost.Make<SupportViewModel>();
+                await support.RefreshData();
+                Assert.Contains("&lang=" + lang + "&", support.URL);
+            }
+            finally
+            {
+                languages.SetUpLanguage(Language.EN);
+            }
+        }
+
+        /// <summary>
+        /// Each listed country has provinces to choose from; abroad, "Other" asks for the province's name.
+        /// </summary>
+        [Fact]
+        public async Task AnAddressAbroadTakesItsProvinceAsText()
+        {
+            await AppSession.SignIn();
+            var countries = (await Mvx.IoCProvider.Resolve<IDictionaryService>().Get("countries")).Select(d => new DictionaryItemStringModel(d)).ToList();
+            var owner = ViewModelHost.Make<PraViewModel>();
+            var address = new AddressInfoViewModel(new AddressInfo(), countries, owner);
+            await address.Initialize();
+
+            address.Countries.Selected = address.Countries.Single(c => c.Id == "FRA");
+            await AppSession.Until(() => address.Provincies.Any(p => p.Id == "Other"));
+
+            address.Provincies.Selected = address.Provincies.Single(p => p.Id == "Other");
+            Assert.True(address.ShowProvinceOther);
+        }
 
         [Theory]
         [InlineData(DayOfWeek.Saturday, 0)]

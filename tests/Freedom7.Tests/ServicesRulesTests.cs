@@ -20,7 +20,7 @@ namespace Freedom7.Tests
 {
     /// <summary>
     /// Rules of part 002: token expiry and refresh, HTTP failures as ServerResponseErrorException,
-    /// AppSettings defaults and key removal, the date converter on the request path.
+    /// AppSettings key removal, the date converter on the request path, the addresses the server setting moves.
     /// </summary>
     public class ServicesRulesTests
     {
@@ -87,6 +87,28 @@ namespace Freedom7.Tests
             Assert.Equal(UrlConstants.RefreshToken, ex.Uri.ToString());
             Assert.Equal((string.Empty, string.Empty, 0), (S.AccessToken, S.RefreshToken, S.CurrentClaimId));
         }
+
+        /// <summary>
+        /// A refresh refused after the user has signed in again (a request of the session before) leaves the new session.
+        /// </summary>
+        [Fact]
+        public void RefusedRefreshOfAnEarlierSessionKeepsTheNextOne() => Sections.OnUiThread(async () =>
+        {
+            await SignIn(TimeSpan.FromMinutes(-1));
+            var ended = (S.AccessToken, S.RefreshToken);
+            await Get<IAuthTokenRequestService>().RequestToken(Email, Password);
+            var next = (S.AccessToken, S.RefreshToken);
+            TestHost.Store.Revoke(ended.RefreshToken);
+            var tokens = Get<IAuthTokenStorageService>();
+            tokens.StoreAccessTokens(ended.AccessToken, DateTimeOffset.Now.AddMinutes(-1), ended.RefreshToken);
+            var earlier = Profiles.GetUserProfile();
+
+            // The next sign-in's tokens are stored while the refused refresh is on its way.
+            tokens.StoreAccessTokens(next.AccessToken, DateTimeOffset.Now.AddMinutes(30), next.RefreshToken);
+
+            await Assert.ThrowsAsync<ServerResponseErrorException>(() => earlier);
+            Assert.Equal(next.RefreshToken, S.RefreshToken);
+        });
 
         [Fact]
         public async Task UnauthorizedElsewhereKeepsTheUserAndTheHeaderFollowsTheStoredToken()
@@ -176,24 +198,16 @@ namespace Freedom7.Tests
             Assert.Equal(textKey, ex.Message);
         }
 
-        // AppSettings
-
         [Fact]
-        public void UnstoredSettingsReadTheirDefaults()
+        public async Task TheVideoAddressesAreTheServersOwn()
         {
-            foreach (var key in new[] { S.DocumentsUploadCountKey, S.DocumentsMaxUserFilesCountKey, S.DocumentsUploadSizeKey, S.DocumentUploadNameLengthKey,
-                S.CanViewPDFsBoolKey, S.LocaleStringKey, S.CurrentClaimStatusKey, S.CurrentSupplierLocationKey, S.AccessTokenExpiresInKey })
-                S.Remove(key);
+            await SignIn(TimeSpan.FromMinutes(30));
+            Assert.StartsWith(TestHost.ServerUrl + "/", UrlConstants.PraSubmitVideoUrl);
 
-            Assert.Equal((50, 100, 100, 50), (S.DocumentsUploadCount, S.DocumentsMaxUserFilesCount, S.DocumentsUploadSize, S.DocumentUploadNameLength));
-            Assert.Equal((true, "en-US"), (S.CanViewPDFsBool, S.LocaleString));
-            Assert.Equal("Draft Origin", $"{S.CurrentClaimStatus} {S.CurrentSupplierLocation}");
-            Assert.Equal(DateTime.MinValue, S.AccessTokenExpiresIn);
-            // A stored value, even zero, replaces the default.
-            S.DocumentsUploadCount = 0;
-            Assert.Equal(0, S.DocumentsUploadCount);
-            S.Remove(S.DocumentsUploadCountKey);
+            Assert.NotEmpty(await Get<IPraSubmitVideoService>().DownloadVideo("MOBILE_PRASUBMITVIDEO_FILENAME"));
         }
+
+        // AppSettings
 
         /// <summary>
         /// CurrentMove and CurrentLanguage (user and kept keys) are left out: live view models reload

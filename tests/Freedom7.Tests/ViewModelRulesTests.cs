@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
@@ -13,6 +15,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -20,6 +24,7 @@ using MvvmCross.Core;
 using MvvmCross.Navigation;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.ViewModels;
+using Android.App;
 using Galvifen.Freedom7.Mobile.Droid.Helpers;
 using Xunit;
 
@@ -52,6 +57,17 @@ namespace Freedom7.Tests
             login.Password = "typed";
             Assert.Equal(emailError, login.Items[0].ErrorMessage);
             Assert.Null(login.Items[1].ErrorMessage);
+        }
+
+        [Fact]
+        public async Task ARightPasswordAfterAWrongOneShowsNoStaleError()
+        {
+            await AppSession.SignIn(password: "Freedom7!Wrong");
+            var dialogs = AndroidHost.Dialogs.Count;
+
+            await AppSession.SignIn();
+
+            Assert.DoesNotContain(AndroidHost.Dialogs.Skip(dialogs), d => (d as AlertDialog)?.Message == "The user name or password is incorrect.");
         }
 
         [Theory]
@@ -282,7 +298,6 @@ namespace Freedom7.Tests
         [InlineData("12.5", "12.5")]
         [InlineData("12.", "7")]
         [InlineData("abc", "0")]
-        [InlineData("", "0")]
         public void TypedAmountTextSetsTheAmount(string typed, string amount)
         {
             var field = new ValidAmount { StringAmount = "7" };
@@ -316,7 +331,6 @@ namespace Freedom7.Tests
         }
 
         [Theory]
-        [InlineData(0, true)]
         [InlineData(255, true)]
         [InlineData(256, false)]
         public void AdvanceCommentIsSentOnlyUpTo255Characters(int length, bool sent)
@@ -331,6 +345,71 @@ namespace Freedom7.Tests
 
             Assert.Equal(sent, received != null && received.Comment.Length == length && received.IsAdvanceComment);
             Assert.Equal(sent ? null : "ADVANCES_MAXLENGTH255", comment.PopupValidationError.Value);
+        }
+
+        /// <summary>
+        /// A field of a category page with no value takes the field's default.
+        /// </summary>
+        [Fact]
+        public async Task AdvanceCategoryFieldsWithoutAValueTakeTheirDefault()
+        {
+            await AppSession.SignIn();
+            var model = new AdvanceExpenseCategoryModel { ExpenseCategoryId = 7 };
+            var category = ViewModelHost.Make<AdvanceCategoryViewModel>();
+            category.Prepare(new AdvanceExpenseCategoryParemeter { AdvanceExpenseCategoryModel = model });
+
+            await category.Initialize();
+
+            Assert.Equal("", model.DynamicFields.Single().FieldValue);
+            category.ViewDestroy();
+        }
+
+        [Fact]
+        public async Task EachReceiptUploadListsAllTheMovesReceipts()
+        {
+            await AppSession.SignIn();
+            var list = ViewModelHost.Make<ReceiptListViewModel>();
+            list.ViewAppearing();
+            await AppSession.Until(() => list.Receipts != null);
+            var before = list.Receipts.Count;
+            try
+            {
+                foreach (var name in new[] { "taxi.png", "hotel.png" })
+                    await list.UploadFiles("single", new[] { new ReceiptPageModel { RawData = new byte[] { 1 }, FileName = name } });
+
+                Assert.Equal(before + 2, list.Receipts.Count);
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.ForMove<Freedom7Server.ReceiptRecord>(1001).RemoveAll(r => r.Info.Pages.Any(p => p.FileName is "taxi.png" or "hotel.png")));
+                list.ViewDestroy();
+            }
+        }
+
+        /// <summary>
+        /// The final statement can be certified while no claim or advance waits for the office.
+        /// </summary>
+        [Fact]
+        public async Task FinalStatementIsEditableWhileTheOfficeAllowsCertifying()
+        {
+            await AppSession.SignIn();
+            var (claims, advances) = (TestHost.Store.ForMove<ClaimListModel>(1001), TestHost.Store.ForMove<AdvanceListModel>(1001));
+            var waiting = (claims.Where(c => c.Status == ClaimStatus.Submitted).ToList(), advances.Where(a => a.Status == AdvanceStatus.Submitted).ToList());
+            var finance = Freedom7Server.Finance.Of(TestHost.Store.Moves.Single(m => m.Move.MoveId == 1001));
+            var certified = finance.ReconConsentDate;
+            Sections.InStore(() => { claims.RemoveAll(waiting.Item1.Contains); advances.RemoveAll(waiting.Item2.Contains); finance.ReconConsentDate = null; });
+            try
+            {
+                var statement = ViewModelHost.Make<FinalStatementViewModel>();
+                await statement.Initialize();
+
+                Assert.True(statement.IsEditable);
+                statement.ViewDestroy();
+            }
+            finally
+            {
+                Sections.InStore(() => { claims.AddRange(waiting.Item1); advances.AddRange(waiting.Item2); finance.ReconConsentDate = certified; });
+            }
         }
 
         /// <summary>

@@ -351,11 +351,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
 		public static string GetTripsEditMessageByPolicy(int moveId) => $"{pref}/move/{moveId}/finances1/GetScreenTexts/tripsDetail";
 
-		public static string PraSubmitVideoUrl = "https://kc.portal.example/VIP/Overview_of_the_MSW.mp4";
+		public static string PraSubmitVideoUrl = ServerAddress("https://kc.portal.example/VIP/Overview_of_the_MSW.mp4");
 		/// <summary>
 		/// filename is appended without escaping, so spaces or '#' in the name change the link.
 		/// </summary>
-		public static string PraSubmitVideo(string filename) => "https://kc.portal.example/dist/assets/videos/" + filename;
+		public static string PraSubmitVideo(string filename) => ServerAddress("https://kc.portal.example/dist/assets/videos/") + filename;
 
 		/// <summary>
 		/// The server sorts by DepartureDate, newest first. %20 is the encoded space inside the

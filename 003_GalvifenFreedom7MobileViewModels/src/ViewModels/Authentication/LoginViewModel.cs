@@ -209,6 +209,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
 
             if (!Validate()) return;
 
+            // A new attempt does not show the last attempt's error again.
+            ClearServiceError();
             MoveChooserItem currentMove = null;
             ConsentInfo consentInfo = null;
 

@@ -261,10 +261,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 _removeTaskCommand = _removeTaskCommand ?? new MvxAsyncCommand(async () =>
                 {
-                    // The task is removed only if the view actually closed.
+                    // The task is removed only if the view actually closed; screens showing it
+                    // reload then.
                     if (await Navigator.Close(this))
                     {
                         await _dataService.Delete(_currentMove.MoveId, TaskDto.TaskId);
+                        Messenger.Publish(new TaskChangedMessage(this));
                     }
                 });
                 return _removeTaskCommand;

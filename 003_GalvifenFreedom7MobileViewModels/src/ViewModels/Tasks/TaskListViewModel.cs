@@ -28,6 +28,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         private ObservableCollection<TaskGroup> _taskGroups;
 
         private MvxSubscriptionToken _token;
+        private MvxSubscriptionToken _changedToken;
 
         private int? _currentGroupIndex;
 
@@ -105,6 +106,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 IsCompleted = false
             };
+            // A task saved or deleted on another screen is read again, as long as the view lives.
+            _changedToken = Messenger.Subscribe<TaskChangedMessage>(async message => await LaunchServAction(RefreshData, false));
         }
         public override async Task Initialize()
         {
@@ -126,6 +129,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 Messenger.Unsubscribe<TaskFilterMessage>(_token);
             }
+            Messenger.Unsubscribe<TaskChangedMessage>(_changedToken);
         }
 
         protected override async Task OnCurrentMoveSettingInit()
