@@ -144,7 +144,7 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
                 var countries = ((CountriesActivity)AndroidHost.CurrentActivity).ViewModel;
                 countries.SelectCountryCommand.Execute(countries.Countries.First(c => c.Id == "USA"));
-                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA");
+                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA" && address.Provincies.Any(p => p.Id == "Other"));
                 address.Countries.Selected = address.Countries.First(c => c.Id == "CAN");
                 await AppSession.Until(() => address.Provincies.Any(p => p.Id == "ON"));
                 FillAddress(address);
