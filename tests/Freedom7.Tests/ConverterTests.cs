@@ -16,7 +16,7 @@ namespace Freedom7.Tests
     {
         public ConverterTests()
         {
-            ViewModelHost.Start();
+            TestHost.English();
         }
 
         [Theory]

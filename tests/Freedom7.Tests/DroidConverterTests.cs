@@ -22,7 +22,7 @@ namespace Freedom7.Tests
     {
         public DroidConverterTests()
         {
-            TestHost.EnsureApp();
+            TestHost.English();
         }
 
         [Theory]

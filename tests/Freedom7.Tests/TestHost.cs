@@ -81,6 +81,19 @@ namespace Freedom7.Tests
         /// </summary>
         public static void EnsureApp() => _ = _app.Value;
 
+        /// <summary>
+        /// The app in English (its culture and language setting), for tests that read its texts, numbers and dates: a test
+        /// may have left another language.
+        /// </summary>
+        public static void English()
+        {
+            EnsureApp();
+            if (CultureInfo.CurrentUICulture.Name != "en-US" || AppSettings.CurrentLanguage != Language.EN)
+            {
+                Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
+            }
+        }
+
         /// <summary>The activities and fragments shown while the app started, in order.</summary>
         public static readonly List<object> StartScreens = new List<object>();
 
