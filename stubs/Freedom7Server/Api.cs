@@ -23,6 +23,11 @@ namespace Freedom7Server
     {
         public readonly int Status;
 
+        /// <summary>
+        /// The messages for each refused field of the sent model, by its property name.
+        /// </summary>
+        public Dictionary<string, List<string>> Errors;
+
         public ApiException(int status, string message) : base(message)
         {
             Status = status;
@@ -147,7 +152,7 @@ namespace Freedom7Server
             }
             catch (ApiException e)
             {
-                await Error(e.Status, e.Message).ExecuteAsync(ctx);
+                await Json(new ErrorModel { Message = e.Message, Errors = e.Errors }, e.Status).ExecuteAsync(ctx);
             }
             catch (Exception e)
             {

@@ -74,26 +74,29 @@ namespace Freedom7Server
         /// <summary>
         /// The rules of the task form: a name of at most 200 characters, a due date, a known
         /// category, comments of at most 6500 characters, a completion date not in the future.
-        /// Completing stamps the completion date if none was sent; reopening clears it.
+        /// A refused task is answered with every field's errors. Completing stamps the completion
+        /// date if none was sent; reopening clears it.
         /// </summary>
         static void Check(Store store, TaskModel m)
         {
-            if (string.IsNullOrWhiteSpace(m.Description))
-                Api.Fail(400, "The task name is required.");
-            if (m.Description.Length > 200)
-                Api.Fail(400, "The task name must be at most 200 characters.");
-            if (m.DueDate == null)
-                Api.Fail(400, "The due date is required.");
-            if (!store.Dictionaries.TryGetValue("taskcategories", out var categories) || !categories.Any(c => c.Id == m.CategoryId))
-                Api.Fail(400, "Select a category.");
-            if (m.Comments?.Length > 6500)
-                Api.Fail(400, "The comments must be at most 6500 characters.");
+            var errors = new Dictionary<string, List<string>>();
+            void Refuse(bool refused, string field, string message)
+            {
+                if (refused)
+                    (errors.TryGetValue(field, out var list) ? list : errors[field] = new List<string>()).Add(message);
+            }
+            Refuse(string.IsNullOrWhiteSpace(m.Description), nameof(m.Description), "The task name is required.");
+            Refuse(m.Description?.Length > 200, nameof(m.Description), "The task name must be at most 200 characters.");
+            Refuse(m.DueDate == null, nameof(m.DueDate), "The due date is required.");
+            Refuse(!store.Dictionaries.TryGetValue("taskcategories", out var categories) || !categories.Any(c => c.Id == m.CategoryId), nameof(m.CategoryId), "Select a category.");
+            Refuse(m.Comments?.Length > 6500, nameof(m.Comments), "The comments must be at most 6500 characters.");
+            Refuse(m.IsCompleted && m.CompletedDate?.UtcDateTime.Date > DateTimeOffset.UtcNow.Date.AddDays(1), nameof(m.CompletedDate), "The completion date cannot be in the future.");
+            if (errors.Count > 0)
+                throw new ApiException(400, "The task is invalid.") { Errors = errors };
             if (!m.IsCompleted)
                 m.CompletedDate = null;
             else if (m.CompletedDate == null)
                 m.CompletedDate = DateTimeOffset.UtcNow;
-            else if (m.CompletedDate.Value.UtcDateTime.Date > DateTimeOffset.UtcNow.Date.AddDays(1))
-                Api.Fail(400, "The completion date cannot be in the future.");
         }
 
         /// <summary>

@@ -11,6 +11,11 @@ namespace MvvmCross.Localization
     public interface IMvxLanguageBinder
     {
         string GetText(string entryKey);
+
+        /// <summary>
+        /// The text with the arguments put in its {0}, {1}... places.
+        /// </summary>
+        string GetText(string entryKey, params object[] args);
     }
 
     /// <summary>
@@ -35,6 +40,11 @@ namespace MvvmCross.Localization
                 throw new MvxException("No IMvxTextProvider is registered; texts cannot be looked up (key {0})", entryKey);
             }
             return textProvider.GetText(_namespaceName, _typeName, entryKey);
+        }
+
+        public virtual string GetText(string entryKey, params object[] args)
+        {
+            return string.Format(GetText(entryKey), args);
         }
     }
 }

@@ -93,6 +93,7 @@ namespace Freedom7.Tests
             Tap(Resource.Id.menu_add_task);
             var edit = await Shown<TaskEditViewModel>(e => e.Categories != null);
             Tap(Resource.Id.menu_update);
+            await Until(() => edit.ValidationErrors.ContainsKey("Description"));
             Assert.Equal("TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200", edit.ValidationErrors["Description"]);
             edit.Description = "Buy boxes";
             edit.DueDate = DateTimeOffset.Now.AddDays(3);

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using Galvifen.Freedom7.Mobile.Services.DTO.Error;
 
 namespace Galvifen.Freedom7.Mobile.Services.Exceptions
 {
@@ -9,6 +10,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Exceptions
         public readonly HttpStatusCode HttpStatusCode;
         public readonly Uri Uri;
         public readonly string Action;
+
+        /// <summary>
+        /// The error body the server sent, when it sent one.
+        /// </summary>
+        public ErrorModel Error { get; set; }
 
         public ServerResponseErrorException(string message, HttpResponseMessage resp, Uri uri, string action) : base(message)
         {

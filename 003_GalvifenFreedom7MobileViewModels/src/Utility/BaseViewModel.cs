@@ -123,6 +123,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
 
         /// <summary>
+        /// Where the screen goes after its call; see Router.
+        /// </summary>
+        public NextRouting NextRoute { get; set; }
+
+        /// <summary>
         /// The validation error shown as a popup after Validate; none unless a view model chooses
         /// one, since the rows show their own errors.
         /// </summary>

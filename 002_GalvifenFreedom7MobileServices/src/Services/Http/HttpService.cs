@@ -340,7 +340,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                     Analytics.TrackEvent("ErrorParseError: " + struri + " " + ex.Message);
                 }
 
-                throw new ServerResponseErrorException(error.Message, resp, uri, httpMethod);
+                throw new ServerResponseErrorException(error.Message, resp, uri, httpMethod) { Error = error };
             }
         }
 

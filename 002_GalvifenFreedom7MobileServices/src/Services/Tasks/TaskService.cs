@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Error;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 
@@ -64,6 +66,18 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Tasks
 			// Sends an empty string as the body, so the endpoint alone marks the task as viewed.
 			var response = HttpService.Put(endpoint, string.Empty);
 			return response;
+		}
+
+		public Task<ResultModel<TaskModel>> GetTaskAsync(int taskId, MoveChooserItem move)
+		{
+			return ResultModel<TaskModel>.Of(() => Get(move.MoveId, taskId));
+		}
+
+		public Task<ResultModel<TaskModel>> UpdateTaskAsync(int taskId, TaskModel task, MoveChooserItem move)
+		{
+			if (task.TaskId == 0)
+				task.TaskId = taskId;
+			return ResultModel<TaskModel>.Of(() => task.TaskId == 0 ? Create(move.MoveId, task) : Update(move.MoveId, task));
 		}
 	}
 }

@@ -1463,6 +1463,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources {
             }
         }
         
+        internal static string _MOBILE_TASK {
+            get {
+                return ResourceManager.GetString("_MOBILE_TASK", resourceCulture);
+            }
+        }
+        
         internal static string _MOBILE_TASKDELETEDIALOGTITLE {
             get {
                 return ResourceManager.GetString("_MOBILE_TASKDELETEDIALOGTITLE", resourceCulture);
@@ -4230,6 +4236,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources {
         internal static string COMMON_PREVIOUSBTN {
             get {
                 return ResourceManager.GetString("COMMON_PREVIOUSBTN", resourceCulture);
+            }
+        }
+        
+        internal static string COMMON_SAVED {
+            get {
+                return ResourceManager.GetString("COMMON_SAVED", resourceCulture);
+            }
+        }
+        
+        internal static string COMMON_UPDATED {
+            get {
+                return ResourceManager.GetString("COMMON_UPDATED", resourceCulture);
             }
         }
         

@@ -3,6 +3,7 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
+using Galvifen.Freedom7.Mobile.ViewModels.Helpers.Extencions;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using UIResource = Galvifen.Freedom7.Mobile.ViewModels.Localization.Resources.Strings;
@@ -277,22 +278,26 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 return _updateTaskCommand ?? (_updateTaskCommand = new MvxCommand(async () =>
                 {
-                    // Errors are shown through the Validator and nothing is sent. On success the
-                    // user goes back, and screens showing the task reload it.
-                    if (!Validate())
-                    {
-                        return;
-                    }
-                    // The message is picked before saving, because a new task has Id 0 and is
-                    // created, while an existing one is updated.
-                    var text = (TaskDto.TaskId == 0) ? TextSource.GetText("COMMON_SAVED") : TextSource.GetText("COMMON_UPDATED");
-                    await LaunchServAction(() => TaskDto.TaskId == 0 ? _dataService.Create(cpk.MoveId, TaskDto) : _dataService.Update(cpk.MoveId, TaskDto));
-                    if (ServiceSucceeded)
+                    // The route is set before the call. On success the user goes back. On error
+                    // the processed errors are merged into it and shown through the Validator, and
+                    // navigation still goes through Router.Route with the merged result.
+                    NextRoute = new NextRouting { Action = Routings.Back, PrevActions = new List<Routings> { Routings.Task } };
+                    IsBusy = true;
+                    // The message is picked before saving, because the save may give the task an
+                    // Id and the choice depends on whether it was new.
+                    var text = (TaskDto.TaskId == 0) ? TextSource.GetText(nameof(UIResource.COMMON_SAVED)) : TextSource.GetText(nameof(UIResource.COMMON_UPDATED));
+                    var task = await _dataService.UpdateTaskAsync(_taskId, TaskDto, cpk);
+                    if (task.Error.Code == 0)
                     {
                         _dialogService.ShowInformationDialog(text, TextSource.GetText("TASK_OKBTN"));
-                        Messenger.Publish(new TaskChangedMessage(this));
-                        await Navigator.Close(this);
                     }
+                    else
+                        NextRoute.Merge(task.Error.ProcessErrors(Validator));
+
+                    // The loading indicator is hidden on both the success and the error path. An
+                    // exception from UpdateTaskAsync would skip this line.
+                    IsBusy = false;
+                    await Router.Route(NextRoute, this);
 
                 }));
             }
@@ -488,29 +493,32 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             // the task with an empty TaskModel.
             if (_taskDto.TaskId != 0)
             {
-                var task = await _dataService.Get(cpk.MoveId, _taskDto.TaskId);
-                if (task != null)
+                var result = await _dataService.GetTaskAsync(_taskDto.TaskId, cpk);
+                if (result.Error.Code == 0)
                 {
-                    TaskDto = task;
+                    var task = result.Item;
+                    if (task != null)
+                    {
+                        TaskDto = task;
+                    }
+                    else
+                    {
+                        TaskDto = new TaskModel();
+                    }
                 }
-                else
-                {
-                    TaskDto = new TaskModel();
-                }
+                else result.ErrorRooting(this);
             }
 
-            Title = TaskDto.TaskId == 0 ? TextSource.GetText("TASK_CREATETITLE") : TextSource.GetText("TASK_EDITTITLE");
+            Title = TextSource.GetText(nameof(UIResource._MOBILE_TASK), TaskDto.GetTypeText());
             // Categories are loaded only once for each instance. The selection callback writes the
             // chosen Id back into the task and removes the category error.
             if(Categories ==  null)
             {
                 var dropdowns = await _dictionaryService.Get(DictionaryConstants.TaskCategories);
-                // The empty entry comes first, so a task with no category yet starts with nothing
-                // selected.
-                var model = new SelectableListModel<DictionaryItemStringModel>(dropdowns.Select(d => new DictionaryItemStringModel(d)));
-                model.Insert(0, new DictionaryItemStringModel(EmptyValueKey, EmptyValue));
-                model.Selected = model.FirstOrDefault(c => c.Id == (TaskDto.CategoryId ?? EmptyValueKey));
-                model.SetAction(c =>
+                // WithDefault adds the empty entry, so a task with no category yet starts with
+                // nothing selected.
+                var model = dropdowns.Select(d => new DictionaryItemStringModel(d)).ToList().WithDefault();
+                model.SelectValue(c => c.Id == TaskDto.CategoryId, c =>
                 {
                     TaskDto.CategoryId = c.Id;
                     RemoveValidationError(c.Id, nameof(Categories));
