@@ -1,6 +1,6 @@
 // Stand-in for the Freedom7 server: the signed-in user's moves (MoveChooserService), registering a
-// move to a registration or adding one to an account (AccountService.RegisterMove/ConfirmMove), and
-// the consent of a move (AccountService.GetConsentInfo/SubmitConsent).
+// move to a registration or adding one to an account (AccountService.RegisterMove/ConfirmMove, and
+// ConfirmMoveRegistrationAsync by user name), and the consent of a move (AccountService.GetConsentInfo/SubmitConsent).
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -21,6 +21,7 @@ namespace Freedom7Server
             api.MapPost("/move/registration/{code?}", Register);
             api.MapPost("/move/registration/confirm/{code}", ConfirmWithCode);
             user.MapPost("/move/registration/confirm", Add);
+            api.MapPost("/move/registration/request", Request);
             user.MapGet("/consent/{moveId:int}", (int moveId, HttpContext ctx, Store store) =>
                 Api.Json(new ConsentInfo { MoveId = moveId.ToString(), ConsentSubmited = Owned(ctx, store, moveId).ConsentSubmitted }));
             user.MapPost("/consent/{moveId:int}", (int moveId, HttpContext ctx, Store store) =>
@@ -136,6 +137,35 @@ namespace Freedom7Server
             }
             return Api.Json(true);
         }
+
+        /// <summary>
+        /// A move registration asked for by user name and move number: the move, if no one else
+        /// holds it, goes to that user's open registration, or to the account if it exists.
+        /// False when there is no such move or user.
+        /// </summary>
+        static async Task<IResult> Request(HttpContext ctx, Store store)
+        {
+            var m = await Api.Read<ConfirmMoveRegistrationModel>(ctx);
+            lock (store)
+            {
+                var move = store.Moves.FirstOrDefault(x => Same(x.Move.MoveNumber, m.MoveNumber));
+                var account = store.FindAccount(m.UserName ?? "");
+                var reg = store.Registrations.LastOrDefault(r => IsOpenFor(r, m.UserName));
+                if (move == null || (move.Owner != null && move.Owner != account?.Email) || (account == null && reg == null))
+                    return Api.Json(false);
+                if (account != null)
+                {
+                    move.Owner = account.Email;
+                    account.CurrentMoveId ??= move.Move.MoveId;
+                }
+                else
+                    reg.MoveId = move.Move.MoveId;
+                return Api.Json(true);
+            }
+        }
+
+        static bool IsOpenFor(Registration r, string email) =>
+            !r.Completed && r.Expires > DateTimeOffset.UtcNow && string.Equals(r.Email, email, StringComparison.OrdinalIgnoreCase);
 
         /// <summary>
         /// Adds the matching move to the signed-in user's account; it becomes current if the

@@ -191,6 +191,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 			return pref + "/move/registration/confirm";
 		}
 
+		public static string ConfirmMoveRegistration => pref + "/move/registration/request";
+
 		public static string MoveProfile(int moveId) => $"{pref}/move/{moveId}/profile";
 
 		public static string GetDocuments(int moveId) => $"{pref}/move/{moveId}/documents";

@@ -20,6 +20,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// </summary>
         Task ConfirmMove(string regToken, ConfirmMoveRegistrationModel confirmMoveRegModel);
         Task ConfirmMove (MoveInfoSendModel MoveInfo);
+        /// <summary>
+        /// Asks for the move with MoveNumber to be registered to UserName; false when the server
+        /// knows no such move or user.
+        /// </summary>
+        Task<bool> ConfirmMoveRegistrationAsync(ConfirmMoveRegistrationModel model);
         Task<List<SecurityQuestionModel>> GetSecurityQuestions();
         Task<string> SendResetPasswordInfo(ForgotPasswordModel model);
         /// <summary>

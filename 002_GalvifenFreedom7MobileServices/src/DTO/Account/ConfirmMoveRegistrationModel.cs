@@ -15,6 +15,12 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Account
         public string SecurityQuestionAnswer { get; set; }
 
         /// <summary>
+        /// The registering user's name (the e-mail) and the number of the move confirmed for it.
+        /// </summary>
+        public string UserName { get; set; }
+        public string MoveNumber { get; set; }
+
+        /// <summary>
         /// Sent as the enum name, not its number; null leaves the preference unset.
         /// </summary>
         [JsonConverter(typeof(StringEnumConverter))]

@@ -36,6 +36,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Account
             return Task.FromResult(true);
         }
 
+        public Task<bool> ConfirmMoveRegistrationAsync(ConfirmMoveRegistrationModel model)
+        {
+            return Task.FromResult(true);
+        }
+
         public async Task<List<SecurityQuestionModel>> GetSecurityQuestions()
         {
             return await Task.FromResult(new List<SecurityQuestionModel>()

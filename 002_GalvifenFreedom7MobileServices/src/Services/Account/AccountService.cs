@@ -61,6 +61,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Account
             return HttpService.Post(url, MoveInfo);
         }
 
+        public Task<bool> ConfirmMoveRegistrationAsync(ConfirmMoveRegistrationModel model)
+        {
+            return HttpService.Post<bool>(UrlConstants.ConfirmMoveRegistration, model);
+        }
+
         public Task<ResetPasswordRequestModel> GetResetPasswordInfo()
         {
             string url = UrlConstants.GetResetPasswordInfo(AppSettings.ResetPasswordToken);

@@ -60,14 +60,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _nextCommand ??
                        (_nextCommand = new MvxAsyncCommand(async () =>
                        {
-                           // The registration gathered on the earlier steps is confirmed under
-                           // the e-mailed registration code.
-                           var confirmRegModel = AppSettings.ConfirmMoveRegistrationModel ?? new ConfirmMoveRegistrationModel();
+                           // MoveNumber comes from ConfirmMoveDto; when AppSettings holds no move
+                           // info this is the empty model, so its default is what gets sent.
+                           var confirmRegModel = new ConfirmMoveRegistrationModel
+                           {
+                               UserName = AppSettings.RegistrationEmail,
+                               MoveNumber = ConfirmMoveDto.MoveNumber
+                           };
 
                            try
                            {
-                             // Only an exception reaches OnError.
-                             await _accountService.ConfirmMove(AppSettings.RegistrationToken, confirmRegModel);
+                             var success =  await _accountService.ConfirmMoveRegistrationAsync(confirmRegModel);
+                             
+                              // A false result ends the command with no message; only an exception
+                              // reaches OnError.
+                              if (!success)
+                                 return;
 
                               // Goes to login before the success dialog opens, and the dialog's
                               // Continue callback opens login again.
@@ -194,11 +202,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         /// </summary>
         public IMvxCommand RightNavigationClickCommandIOS => _rightNavigationClickCommandIOS ?? (_rightNavigationClickCommandIOS = new MvxAsyncCommand(async () =>
         {
-            var confirmRegModel = AppSettings.ConfirmMoveRegistrationModel ?? new ConfirmMoveRegistrationModel();
+            var confirmRegModel = new ConfirmMoveRegistrationModel
+            {
+                UserName = AppSettings.RegistrationEmail,
+                MoveNumber = ConfirmMoveDto.MoveNumber
+            };
 
             try
             {
-                await _accountService.ConfirmMove(AppSettings.RegistrationToken, confirmRegModel);
+                var success = await _accountService.ConfirmMoveRegistrationAsync(confirmRegModel);
+                if (!success)
+                    return;
 
                 async Task ContinueAsync()
                 {
