@@ -8,9 +8,10 @@ using MvvmCross.Base;
 namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
 {
     /// <summary>
-    /// A bindable list that can also raise changes of its own properties.
+    /// A bindable list (MvvmCross's, with AddRange) that can also raise changes of its own
+    /// properties.
     /// </summary>
-    public class ListModel<T> : ObservableCollection<T>
+    public class ListModel<T> : MvvmCross.ViewModels.MvxObservableCollection<T>
     {
         public ListModel()
         {

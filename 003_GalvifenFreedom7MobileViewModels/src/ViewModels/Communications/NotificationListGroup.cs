@@ -38,5 +38,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             Date = date;
         }
+
+        /// <summary>
+        /// An empty group that the caller fills.
+        /// </summary>
+        public NotificationListGroup()
+        {
+        }
+
+        /// <summary>
+        /// Set by the caller: the group's notifications not yet viewed.
+        /// </summary>
+        public int UnreadCount { get; set; }
     }
 }

@@ -21,6 +21,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             RawImage = image;
         }
 
+        /// <summary>
+        /// An item that the caller fills, with no image.
+        /// </summary>
+        public NotificationListItem()
+        {
+        }
+
         public byte[] RawImage { get; set; }
     }
 }

@@ -291,24 +291,38 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
             var finalList = new List<NotificationListGroup>();
 
-            foreach (var s in groupedList)
+            groupedList.ForEach(s =>
             {
+                var listGroup = new NotificationListGroup();
+                listGroup.Date = s;
                 var items = notifications.Where(t => t.Date.Date == s.Date).ToList();
+                // Unread count covers every notification on that day, e.g. three items with one
+                // read gives 2.
+                listGroup.UnreadCount = items.Where(r => r.IsViewed == false).ToList().Count;
 
                 var notifs = new List<NotificationListItem>();
 
-                // Each item gets its image fetched here, one after another, so the rows need no
-                // download of their own.
-                foreach (var t in items)
+                items.ForEach(t =>
                 {
-                    notifs.Add(new NotificationListItem(t, await _communicationsService.GetImage(t.ImageUrl)));
-                }
+                    var notif = new NotificationListItem
+                    {
+                        NotificationId = t.NotificationId,
+                        Title = t.Title,
+                        Text = t.Text,
+                        Date = t.Date,
+                        IsViewed = t.IsViewed
+                    };
+
+                    notifs.Add(notif);
+                });
 
                 // Within a day, items are ordered newest time first.
                 notifs.Sort((t1, t2) => t2.Date.CompareTo(t1.Date));
 
-                finalList.Add(new NotificationListGroup(notifs, s));
-            }
+                listGroup.AddRange(notifs);
+
+                finalList.Add(listGroup);
+            });
 
             finalList.Sort((t1, t2) => t2.Date.CompareTo(t1.Date));
 
