@@ -5,9 +5,11 @@
 // answered from the move and profile, or the draft it saved; drafts are kept until submitted. A
 // submission is checked against the rules of the questions shown, written back to the move profile
 // (names, phones, family, dependants, vehicles, addresses ...) and completes the PRA of the move.
+// Before submitting, the app asks whether those rules pass (CheckSPdata: true or false).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
@@ -40,6 +42,20 @@ namespace Freedom7Server
             });
             user.MapPost("/move/{moveId:int}/pra", (int moveId, HttpContext ctx, Store store) => Save(moveId, ctx, store, false));
             user.MapPut("/move/{moveId:int}/pra/submit", (int moveId, HttpContext ctx, Store store) => Save(moveId, ctx, store, true));
+            user.MapPost("/move/{moveId:int}/pra/check", async (int moveId, HttpContext ctx, Store store) =>
+            {
+                Moves.Owned(ctx, store, moveId);
+                var pages = Pages(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
+                try
+                {
+                    Check(pages);
+                    return Api.Json(true);
+                }
+                catch (ApiException)
+                {
+                    return Api.Json(false);
+                }
+            });
         }
 
         static bool IsList(QuestionType t) => t == QuestionType.ListOfDependants || t == QuestionType.ListOfVehicles;
@@ -105,16 +121,7 @@ namespace Freedom7Server
         {
             var m = await Api.Read<Pra>(ctx);
             var move = Moves.Owned(ctx, store, moveId);
-            PraPages pages = null;
-            try
-            {
-                pages = JsonConvert.DeserializeObject<PraPages>(m.Value ?? "", new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
-            }
-            catch (JsonException)
-            {
-            }
-            if (pages?.Pages == null)
-                Api.Fail(400, "The questionnaire is missing or not valid.");
+            var pages = Pages(m.Value);
             lock (store)
             {
                 var saved = store.ForMove<Pra>(moveId);
@@ -132,6 +139,24 @@ namespace Freedom7Server
                 saved.Add(new Pra { MoveId = moveId, MoveType = move.Move.MoveType, Submited = submit, Value = m.Value });
             }
             return Results.Ok();
+        }
+
+        /// <summary>
+        /// The questionnaire's pages from their JSON, dates kept as sent; else 400.
+        /// </summary>
+        static PraPages Pages(string json)
+        {
+            PraPages pages = null;
+            try
+            {
+                pages = JsonConvert.DeserializeObject<PraPages>(json ?? "", new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
+            }
+            catch (JsonException)
+            {
+            }
+            if (pages?.Pages == null)
+                Api.Fail(400, "The questionnaire is missing or not valid.");
+            return pages;
         }
 
         static IEnumerable<(PraPage Page, PraQuestion Question)> Shown(PraPages pages) =>

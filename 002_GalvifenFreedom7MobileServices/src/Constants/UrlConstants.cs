@@ -349,6 +349,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
 		public static string SubmitPra(int moveId) => $"{pref}/move/{moveId}/pra/submit";
 
+		public static string CheckPra(int moveId) => $"{pref}/move/{moveId}/pra/check";
+
 		public static string GetTripsMessageByPolicy(int moveId) => $"{pref}/move/{moveId}/finances1/GetScreenTexts/trips";
 
 		public static string GetTripsEditMessageByPolicy(int moveId) => $"{pref}/move/{moveId}/finances1/GetScreenTexts/tripsDetail";

@@ -16,6 +16,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// </summary>
         Task SendDraft(Pra pra, PraPages praPages);
         Task Submit(Pra pra, PraPages praPages);
+        /// <summary>
+        /// The server's check of the pages before they are submitted, for the current move: false
+        /// when it would refuse them.
+        /// </summary>
+        Task<bool> CheckSPdata(PraPages praPages);
         Task<MediaPresentationPageModel> GetConsentInfo();
     }
 }

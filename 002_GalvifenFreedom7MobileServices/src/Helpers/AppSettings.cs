@@ -6,6 +6,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Search;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
+using Galvifen.Freedom7.Mobile.Services.DTO.UserProfile;
 using Acr.Settings;
 
 namespace Galvifen.Freedom7.Mobile.Services.Helpers
@@ -52,6 +53,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
         public const string CurrentClaimTravelStartKey = "CurrentClaimTravelStartKey";
         public const string CurrentClaimTravelEndKey = "CurrentClaimTravelEndKey";
         public const string CurrentMoveKey = "CurrentMove";
+        public const string CurrentUserKey = "CurrentUser";
+        public const string PinCodeKey = "PinCode";
         public const string CurrentSupplierTypeKey = "CurrentSupplierType";
         public const string ExistingSupplierKey = "ExistingSuppliers";
         public const string CurrentSupplierLocationKey = "CurrentSupplierLocation";
@@ -255,6 +258,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
             set => CrossSettings.Current.Set(PasswordKey, value);
         }
 
+        public static string PinCode
+        {
+            get => CrossSettings.Current.Get(PinCodeKey, string.Empty);
+            set => CrossSettings.Current.Set(PinCodeKey, value);
+        }
+
         /// <summary>
         /// Model properties below return null while nothing is stored, so callers must check for
         /// null.
@@ -275,6 +284,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
         {
             get => CrossSettings.Current.Get(MoveInfoKey, default(MoveInfoModel));
             set => CrossSettings.Current.Set(MoveInfoKey, value);
+        }
+
+        public static UserProfileInfo CurrentUser
+        {
+            get => CrossSettings.Current.Get(CurrentUserKey, default(UserProfileInfo));
+            set => CrossSettings.Current.Set(CurrentUserKey, value);
         }
 
         public static MoveChooserItem CurrentMove

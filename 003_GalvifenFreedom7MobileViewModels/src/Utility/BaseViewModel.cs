@@ -229,6 +229,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
 
         /// <summary>
+        /// Runs a screen action; a failure is kept in ServiceError as for a service call.
+        /// </summary>
+        public void LaunchAction(Action action)
+        {
+            _ = LaunchServAction(() =>
+            {
+                action();
+                return CompletedTask;
+            }, false);
+        }
+
+        public void LaunchAction<T>(Action<T> action, T arg) => LaunchAction(() => action(arg));
+
+        /// <summary>
         /// Follows the current move and language settings from now until the view is destroyed.
         /// With initCurrentMoveSetting the current move is read and OnCurrentMoveSettingInit runs
         /// at once.

@@ -62,6 +62,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.PRA
             throw new NotImplementedException();
         }
 
+        public Task<bool> CheckSPdata(PraPages praPages)
+        {
+            return Task.FromResult(true);
+        }
+
         public Task<MediaPresentationPageModel> GetConsentInfo()
         {
             throw new NotImplementedException();

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 using Newtonsoft.Json;
 
@@ -40,6 +41,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PRA
             var url = UrlConstants.SubmitPra(pra.MoveId);
 
             return Send(HttpService.Put, url, pra, praPages);
+        }
+
+        public Task<bool> CheckSPdata(PraPages praPages)
+        {
+            return HttpService.Post<bool>(UrlConstants.CheckPra(AppSettings.CurrentMove.MoveId), praPages);
         }
 
         /// <summary>

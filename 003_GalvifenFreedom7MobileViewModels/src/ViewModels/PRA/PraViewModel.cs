@@ -168,6 +168,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             // and the confirmation dialog run.
             if (!ValidateAllPages()) { return; }
 
+            if (!await _service.CheckSPdata(_praPages)) { return; }
+
             await LaunchDialogServAction(TextSource.GetText("PRA_ARESUREWANTTOSUBMIT"), async () =>
             {
                 // Hidden answers are overwritten only after the user confirms, so cancelling
@@ -302,7 +304,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     {
                         // Credentials and session state are cleared before the UI language is
                         // reset to EN and the sign-in screen opens.
+                        AppSettings.PinCode = String.Empty;
                         AppSettings.Password = String.Empty;
+                        AppSettings.CurrentUser = null;
                         AppSettings.CurrentMove = null;
                         _languageService.SetUpLanguage(Language.EN);
                         await Navigator.Navigate<LoginViewModel>();
@@ -338,18 +342,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
             return Mvx.IoCProvider.Resolve<IDialogService>().ShowConfirmationDialogAsync(
                 TextSource.GetText("SHORTDIALOG_TITLECONFIRM"), message,
                 TextSource.GetText("SHORTDIALOG_YESBTN"), TextSource.GetText("SHORTDIALOG_CANCELBTN"));
-        }
-
-        /// <summary>
-        /// Runs a page action; a failure is kept in ServiceError as for a service call.
-        /// </summary>
-        private void LaunchAction<T>(Action<T> action, T arg)
-        {
-            LaunchServAction(() =>
-            {
-                action(arg);
-                return CompletedTask;
-            }, false);
         }
 
         private async Task<List<PraPageViewModel>> GetPages(int moveId)

@@ -90,7 +90,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
         {
             _currentMove = AppSettings.CurrentMove;
 
-            RefreshData();
+            LaunchAction(RefreshData);
 
             return BaseViewModel.CompletedTask;
         }
