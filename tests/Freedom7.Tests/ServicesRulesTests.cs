@@ -169,7 +169,7 @@ namespace Freedom7.Tests
         {
             S.AccessTokenExpiresIn = DateTime.Now.AddHours(1);
 
-            var ex = await Assert.ThrowsAsync<ServerResponseErrorException>(() => Http.Post($"http://127.0.0.1:{FreePort()}/{path}", new { }));
+            var ex = await Assert.ThrowsAsync<TransportException>(() => Http.Post($"http://127.0.0.1:{FreePort()}/{path}", new { }));
 
             // The resources hold each key as its text.
             Assert.Equal(HttpStatusCode.GatewayTimeout, ex.HttpStatusCode);

@@ -258,6 +258,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
             set => CrossSettings.Current.Set(PasswordKey, value);
         }
 
+        /// <summary>
+        /// The version of this app.
+        /// </summary>
+        public static string SelfUiVersion => typeof(AppSettings).Assembly.GetName().Version?.ToString();
+
         public static string PinCode
         {
             get => CrossSettings.Current.Get(PinCodeKey, string.Empty);

@@ -363,7 +363,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                 };
             }
 
-            return new ServerResponseErrorException(error.Message, null, uri, httpMethod);
+            return new TransportException(error.Message, uri, httpMethod);
         }
 
         private StringContent MakeContent(object model)

@@ -14,6 +14,8 @@ using MvvmCross;
 using MvvmValidation;
 using System.Linq.Expressions;
 using Xamarin.Essentials;
+using Galvifen.Freedom7.Mobile.Services.DTO.Documents.Output;
+using Galvifen.Freedom7.Mobile.Services.Exceptions;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
 {
@@ -175,20 +177,30 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
                     return;
                 }
 
-                await _docService.UploadDocuments(_currentMove.MoveId, Folders.Selected.FolderId, Categories.Selected.FileCategoryId,
-                    Documents.Select(d => d.Item).ToList());
+                UploadDocumentsOutput result = await _docService.UploadDocuments(new UploadDocumentsModel
+                {
+                    MoveId = _currentMove.MoveId,
+                    FolderId = Folders.Selected.FolderId,
+                    Category = Categories.Selected.FileCategoryId,
+                    Documents = Documents.Select(d => d.Item).ToList()
+                });
 
-                // Each document is sent in its own request and the first failure throws, so here
-                // every document was created.
-                await ShowAlertDialog(TextSource.GetText("DOCUMENTUPLOAD_NEWDOCUMENTSADDED"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_NDOCUMENTSADDED"), Documents.Count, Folders.Selected.Name), TextSource.GetText("_MOBILE_OK"),
+                // A null result is reported the same way as a transport failure.
+                if (result == null)
+                {
+                    await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), AppSettings.SelfUiVersion), TextSource.GetText("_MOBILE_OK"));
+                    return;
+                }
+
+                await ShowAlertDialog(TextSource.GetText("DOCUMENTUPLOAD_NEWDOCUMENTSADDED"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_NDOCUMENTSADDED"), result.CreatedFilesCount, Folders.Selected.Name), TextSource.GetText("_MOBILE_OK"),
                     async () => { await Navigator.Close(this); }
                 );
             }
-            catch (Exception ex) when (ex is NullReferenceException)
+            catch (Exception ex) when (ex is TransportException || ex.InnerException is TransportException || ex is NullReferenceException)
             {
-                await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), TextSource.GetText("_MOBILE_OK"));
+                await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), string.Format(TextSource.GetText("DOCUMENTUPLOAD_UINAVAILABLE"), AppSettings.SelfUiVersion), TextSource.GetText("_MOBILE_OK"));
             }
-            catch(Exception ex)
+            catch(Exception ex) when (!ex.Assert(ApplicationExceptionAssert.Empty))
             {
                 await ShowAlertDialog(TextSource.GetText("_MOBILE_EXCEPTION_HEADER"), ex.Message, TextSource.GetText("_MOBILE_OK"));
             }
@@ -211,9 +223,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document
 
         private async Task<bool> UserFilesCountExceeded()
         {
-            List<DocumentListModel> currentUserFolderDocumentsResult = await _docService.GetDocuments(_currentMove.MoveId);
+            List<DocumentListModel> currentUserFolderDocumentsResult = await _docService.GetFolderDocument(_currentMove.MoveId, Folders.Selected.FolderId);
 
-            // The move's documents are narrowed to the selected folder and category.
+            // The folder filter repeats the folder already requested; only the category filter
+            // narrows the list.
             List<DocumentListModel> filteredByCategoryAndMimetype = currentUserFolderDocumentsResult
                 .Where(s => s.Category == Categories.Selected.FileCategoryId && s.FolderId == Folders.Selected.FolderId)
                 .ToList();
