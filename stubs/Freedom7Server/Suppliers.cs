@@ -1,8 +1,8 @@
 // Stand-in for the Freedom7 server: suppliers (SupplierService) and the service areas, postal codes
 // and supplier rates of CommonService. The office's service types, rates, service areas, postal
 // codes (by forward sortation area, the first three characters) and participating suppliers are
-// seeded (seed.json "suppliers"); the member's own ("NP", non-participating) suppliers and the
-// suppliers assigned to each service type of the move are kept per move.
+// seeded (seed.json "suppliers"); the member's own ("NP", non-participating) suppliers, the
+// suppliers assigned to each service type of the move and its done marks are kept per move.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +68,16 @@ namespace Freedom7Server
         public bool Np;
     }
 
+    /// <summary>
+    /// The member's mark that a service type of the move at a location has its supplier.
+    /// </summary>
+    public class ServiceTypeDone
+    {
+        public string ServiceTypeId;
+        public int Location;
+        public bool IsDone;
+    }
+
     public static class Suppliers
     {
         public static void Map(RouteGroupBuilder api, RouteGroupBuilder user)
@@ -86,6 +96,15 @@ namespace Freedom7Server
 
             const string move = "/move/{moveId:int}";
             user.MapGet(move + "/suppliers/servicetypes", ServiceTypes);
+            user.MapPut(move + "/suppliers/servicetypes", SaveServiceTypes);
+            user.MapPut(move + "/suppliers/servicetypes/done", async (int moveId, HttpContext ctx, Store store) =>
+            {
+                var m = await Api.Read<MoveSupplierServiceTypeModel>(ctx);
+                Moves.Owned(ctx, store, moveId);
+                lock (store)
+                    MarkDone(store, moveId, m);
+                return Results.Ok();
+            });
             user.MapGet(move + "/suppliers/{serviceAreaId:int}/{serviceTypeId}", (int moveId, int serviceAreaId, string serviceTypeId, HttpContext ctx, Store store) =>
             {
                 Moves.Owned(ctx, store, moveId);
@@ -180,8 +199,10 @@ namespace Freedom7Server
                     var suppliers = assigned.Where(a => a.Info.ServiceTypeID == t.Id && a.Info.SupplierLocation == location)
                         .Select(a => (SupplierModel)(a.Np ? own.FirstOrDefault(s => s.Id == a.Info.SupplierId) : office.Suppliers.FirstOrDefault(s => s.Id == a.Info.SupplierId)))
                         .Where(s => s != null).Select(s => Copy(s, location)).ToList();
+                    var done = store.ForMove<ServiceTypeDone>(moveId).FirstOrDefault(d => d.ServiceTypeId == t.Id && d.Location == location);
                     return new MoveSupplierServiceTypeModel
                     {
+                        IsDone = done?.IsDone ?? suppliers.Any(),
                         Type = new ServiceType { ServiceTypeId = t.Id, Name = t.TitleIn(french) },
                         Location = (SupplierLocation)location,
                         Rate = Rate(store, t.Id, province, location),
@@ -197,6 +218,42 @@ namespace Freedom7Server
                     };
                 })).ToList());
             }
+        }
+
+        static void MarkDone(Store store, int moveId, MoveSupplierServiceTypeModel m)
+        {
+            var marks = store.ForMove<ServiceTypeDone>(moveId);
+            marks.RemoveAll(d => d.ServiceTypeId == m.Type?.ServiceTypeId && d.Location == (int)m.Location);
+            marks.Add(new ServiceTypeDone { ServiceTypeId = m.Type?.ServiceTypeId, Location = (int)m.Location, IsDone = m.IsDone });
+        }
+
+        /// <summary>
+        /// The move's service types as the app keeps them: each listed type at its location gets
+        /// exactly the suppliers listed (the member's own or the network's that offer it) and its
+        /// done mark.
+        /// </summary>
+        static async Task<IResult> SaveServiceTypes(int moveId, HttpContext ctx, Store store)
+        {
+            var list = await Api.Read<List<MoveSupplierServiceTypeModel>>(ctx);
+            Moves.Owned(ctx, store, moveId);
+            lock (store)
+            {
+                var own = store.ForMove<SupplierModel>(moveId);
+                var chosen = list.Select(m => (Type: CheckType(store, m.Type?.ServiceTypeId), Model: m)).ToList();
+                var assignments = chosen.SelectMany(c => (c.Model.Suppliers ?? new List<SupplierModel>()).Select(s =>
+                {
+                    var np = own.Any(o => o.Id == s.Id);
+                    if (!np && !store.Content.Suppliers.Suppliers.Any(p => p.Id == s.Id && p.ServiceTypeIds.Contains(c.Type.Id)))
+                        Api.Fail(404, "The supplier was not found.");
+                    return new SupplierAssignment { Np = np, Info = new MoveSupplierModel { Id = store.NextId().ToString(), SupplierId = s.Id, SupplierLocation = (int)c.Model.Location, ServiceTypeID = c.Type.Id } };
+                })).ToList();
+                var assigned = store.ForMove<SupplierAssignment>(moveId);
+                assigned.RemoveAll(a => chosen.Any(c => c.Type.Id == a.Info.ServiceTypeID && (int)c.Model.Location == a.Info.SupplierLocation));
+                assigned.AddRange(assignments);
+                foreach (var c in chosen)
+                    MarkDone(store, moveId, c.Model);
+            }
+            return Results.Ok();
         }
 
         /// <summary>

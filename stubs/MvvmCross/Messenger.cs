@@ -39,6 +39,7 @@ namespace MvvmCross.Plugin.Messenger
         MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
         void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken) where TMessage : MvxMessage;
         void Publish<TMessage>(TMessage message) where TMessage : MvxMessage;
+        bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage;
     }
 
     /// <summary>
@@ -70,6 +71,14 @@ namespace MvvmCross.Plugin.Messenger
             if (subscriptionToken != null)
             {
                 Remove(subscriptionToken.Id);
+            }
+        }
+
+        public bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage
+        {
+            lock (_subscriptions)
+            {
+                return _subscriptions.Any(s => s.MessageType.IsAssignableFrom(typeof(TMessage)));
             }
         }
 

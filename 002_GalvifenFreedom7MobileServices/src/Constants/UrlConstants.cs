@@ -253,6 +253,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 
         public static string GetSuppliersServiceTypes(int moveId) => $"{pref}/move/{moveId}/suppliers/servicetypes";
 
+        public static string SupplierServiceTypeDone(int moveId) => $"{pref}/move/{moveId}/suppliers/servicetypes/done";
+
 		public static string GetSuppliers(int moveId, int servicerAreaId, string servicerTypeId) => $"{pref}/move/{moveId}/suppliers/{servicerAreaId}/{servicerTypeId}";
 
         public static string AssignSupplier(int moveId) => $"{pref}/move/{moveId}/suppliers/supplier/assign";

@@ -10,6 +10,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
     public interface ISupplierService
     {
         Task<List<MoveSupplierServiceTypeModel>> GetServiceTypes(int moveId);
+        /// <summary>
+        /// The current move's service types, each with its chosen suppliers and done flag; the
+        /// updates save one type's done flag, or the chosen suppliers and flags of the list.
+        /// </summary>
+        Task<List<MoveSupplierServiceTypeModel>> GetCurrentMoveSuppliersDone();
+        Task UpdateCurrentMoveSupplierDone(MoveSupplierServiceTypeModel serviceType);
+        Task UpdateCurrentMoveSuppliersDone(List<MoveSupplierServiceTypeModel> serviceTypes);
         Task<List<SupplierModel>> GetSuppliers(int moveId, int serviceAreaId, string servicetypeId);
         /// <summary>
         /// NP methods work on suppliers the member adds by hand, kept apart from the standard
@@ -36,5 +43,9 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// created.
         /// </summary>
         Task<IEnumerable<SupplierModel>> CheckExists(int moveId, SupplierModel supplier);
+        /// <summary>
+        /// CheckExists for the current move.
+        /// </summary>
+        Task<IEnumerable<SupplierModel>> GetDuplicateCandidates(SupplierModel supplier);
     }
 }

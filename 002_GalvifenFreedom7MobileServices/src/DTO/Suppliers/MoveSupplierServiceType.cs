@@ -12,6 +12,11 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Suppliers
         public ServiceType Type { get; set; }
 
         public List<SupplierModel> Suppliers { get; set; }
+
+        /// <summary>
+        /// The member has chosen the supplier of this service.
+        /// </summary>
+        public bool IsDone { get; set; }
     }
 
     public class ServiceType

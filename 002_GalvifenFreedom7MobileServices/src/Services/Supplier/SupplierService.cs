@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Constants;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 
 namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
@@ -46,6 +47,21 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 			var endpoint = UrlConstants.AssignSupplier(moveId);
 			var response = HttpService.Post<MoveSupplierModel>(endpoint, supplier);
 			return response;
+		}
+
+		public Task<List<MoveSupplierServiceTypeModel>> GetCurrentMoveSuppliersDone()
+		{
+			return GetServiceTypes(AppSettings.CurrentMove.MoveId);
+		}
+
+		public Task UpdateCurrentMoveSupplierDone(MoveSupplierServiceTypeModel serviceType)
+		{
+			return HttpService.Put(UrlConstants.SupplierServiceTypeDone(AppSettings.CurrentMove.MoveId), serviceType);
+		}
+
+		public Task UpdateCurrentMoveSuppliersDone(List<MoveSupplierServiceTypeModel> serviceTypes)
+		{
+			return HttpService.Put(UrlConstants.GetSuppliersServiceTypes(AppSettings.CurrentMove.MoveId), serviceTypes);
 		}
 
 		public Task UnassignSupplier(int moveId, string supplierId, int location, string serviceTypeId)
@@ -104,6 +120,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 			var endpoint = UrlConstants.CheckExistsNpSupplier(moveId);
 			var response = HttpService.Post<IEnumerable<SupplierModel>>(endpoint, supplier);
 			return response;
+		}
+
+		public Task<IEnumerable<SupplierModel>> GetDuplicateCandidates(SupplierModel supplier)
+		{
+			return CheckExists(AppSettings.CurrentMove.MoveId, supplier);
 		}
 	}
 }

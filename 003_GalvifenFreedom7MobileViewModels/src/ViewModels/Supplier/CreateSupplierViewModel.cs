@@ -242,16 +242,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
             if (Validate() == false)
                 return;
 
-            // Saving goes ahead only when the server knows no matching supplier; otherwise the
-            // matches are offered on the list of existing suppliers instead.
-            var duplicates = await _supplierService.CheckExists(cpk.MoveId, _supplier);
-            if (duplicates.Any())
+            // Saving goes ahead only if whoever handles DuplicateSuppliersMessage completes the
+            // task with true; the duplicate candidates are fetched before the message is
+            // published.
+            if (await Messenger.PublishOfTaskWithCancellation<DuplicateSuppliersMessage>(new DuplicateSuppliersMessage(this)
             {
-                AppSettings.ExistingSuppliers = duplicates;
-                await Navigator.Close(this);
-                await Navigator.Navigate<SupplierListViewModel>();
-            }
-            else
+                Suppliers = await _supplierService.GetDuplicateCandidates(_supplier)
+            }))
             {
                 // A null result means the save failed; the screen stays open and shows the generic
                 // error so the data entered is kept.

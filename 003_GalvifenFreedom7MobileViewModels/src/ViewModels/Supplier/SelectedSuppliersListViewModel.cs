@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
-using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectedSuppliers;
@@ -84,7 +83,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 
 		public override async Task Initialize()
 		{
-			await MonitorAppSettings();
 			await RefreshData();
 		}
 
@@ -99,13 +97,29 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 		}
 
 		/// <summary>
-		/// Unassigns the supplier from the current location and service type of the move, then
-		/// closes this screen.
+		/// Removes the supplier from the first stored entry matching the current location and
+		/// service type, saves the whole list, then closes this screen.
 		/// </summary>
 		public async Task RemoveSupplier(SupplierModel supplier)
 		{
-			var type = _supplierService.CurrentSupplierType;
-			await _supplierService.UnassignSupplier(cpk.MoveId, supplier.Id, (int)type.Location, type.Type.ServiceTypeId);
+			var supplierServiceTypes = await _supplierService.GetCurrentMoveSuppliersDone();
+			//Other suppliers with the same service type
+			var sameServiceTypes = supplierServiceTypes
+				.Where(s => s.Location == _supplierService.CurrentSupplierType.Location &&
+				            s.Type.ServiceTypeId == _supplierService.CurrentSupplierType.Type.ServiceTypeId).ToList();
+			// When only one matching entry exists, the type is marked as not done before the
+			// removal, so it shows as needing a supplier again.
+			if (sameServiceTypes.Count == 1)
+			{
+				//If there is no other suppliers with the same service type
+				//Mark the service type as to be selected
+				_supplierService.CurrentSupplierType.IsDone = false;
+				await _supplierService.UpdateCurrentMoveSupplierDone(_supplierService.CurrentSupplierType);
+			}
+
+			//Remove the supplier (the list was read afresh, so it holds its own copy of it)
+			sameServiceTypes.First().Suppliers.RemoveAll(s => s.Id == supplier.Id);
+			await _supplierService.UpdateCurrentMoveSuppliersDone(supplierServiceTypes);
 
 			await Navigator.Close(this);
 		}
@@ -130,7 +144,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 		/// </summary>
 		public async Task RefreshData()
 		{
-			var supplierServiceTypes = await _supplierService.GetServiceTypes(cpk.MoveId);
+			var supplierServiceTypes = await _supplierService.GetCurrentMoveSuppliersDone();
 			//Filter on only the service types from current supplier location
 			var filteredData = supplierServiceTypes.Where(s => s.Location == _supplierService.CurrentSupplierType.Location)
 				.ToList();

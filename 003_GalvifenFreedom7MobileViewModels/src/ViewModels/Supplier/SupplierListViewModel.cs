@@ -164,12 +164,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 		}
 
 		/// <summary>
-		/// Assigns the supplier to the move's entry for the current location and type unless one
-		/// with the same Id is already there; the screen closes in both cases.
+		/// Adds the supplier to the stored entry for the current location and type unless one with
+		/// the same Id is already there; the screen closes in both cases.
 		/// </summary>
 		public async Task SelectSupplier(SupplierModel supplier)
 		{
-			var supplierTypes = await _supplierService.GetServiceTypes(_currentMove.MoveId);
+			var supplierTypes = await _supplierService.GetCurrentMoveSuppliersDone();
 			var serviceType = supplierTypes.FirstOrDefault(s =>
 				s.Location == _supplierService.CurrentSupplierType.Location &&
 				s.Type.ServiceTypeId == _supplierService.CurrentSupplierType.Type.ServiceTypeId);
@@ -179,12 +179,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 			var findEquivalent = serviceType.Suppliers.FirstOrDefault(s => s.Id == supplier.Id);
 			if (findEquivalent == null)
 			{
-				await _supplierService.AssignNPSupplier(_currentMove.MoveId, new MoveSupplierModel
-				{
-					SupplierId = supplier.Id,
-					SupplierLocation = (int)serviceType.Location,
-					ServiceTypeID = serviceType.Type.ServiceTypeId
-				});
+				//If the supplier type is not already marked
+				//Mark it, and the current supplier as the selected one for it
+				_supplierService.CurrentSupplierType.IsDone = true;
+				await _supplierService.UpdateCurrentMoveSupplierDone(_supplierService.CurrentSupplierType);
+
+				serviceType.Suppliers.Add(supplier);
+				serviceType.IsDone = true;
+				await _supplierService.UpdateCurrentMoveSuppliersDone(supplierTypes);
 			}
 
 			//Close the view

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -25,6 +26,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectSupplier
         private readonly MvxInteraction<LocationInfo> _interaction = new MvxInteraction<LocationInfo>();
         private readonly MvxInteraction<bool> _showSaveButtonInteraction = new MvxInteraction<bool>();
         private MvxSubscriptionToken _token;
+        private MvxSubscriptionToken _duplicatesToken;
         private ServiceAreaModel _searchArea;
         private List<SupplierModel> _mySupplierList = new List<SupplierModel>();
         private List<SupplierModel> _participatedSupplierList = new List<SupplierModel>();
@@ -67,6 +69,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectSupplier
                 _searchArea = message.Parameters.SearchArea;
                 await LaunchServAction(RefreshData);
             });
+            // A supplier being created that matches the member's own is not saved again: the
+            // matches are offered on the list of existing suppliers instead.
+            _duplicatesToken = Messenger.Subscribe<DuplicateSuppliersMessage>(async message =>
+            {
+                if (!message.Suppliers.Any())
+                {
+                    message.Completion.TrySetResult(true);
+                    return;
+                }
+                AppSettings.ExistingSuppliers = message.Suppliers;
+                message.Completion.TrySetResult(false);
+                await Navigator.Close((IMvxViewModel)message.Sender);
+                await Navigator.Navigate<SupplierListViewModel>();
+            });
             await MonitorAppSettings();
         }
 
@@ -99,6 +115,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectSupplier
         {
             base.ViewDestroy();
             Messenger.Unsubscribe<SearchAreaMessage>(_token);
+            Messenger.Unsubscribe<DuplicateSuppliersMessage>(_duplicatesToken);
         }
 
         private async Task RefreshData()
