@@ -201,8 +201,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                                                       TextSource.GetText("CANCEL")))
                         return;
 
-                    // On success PersistChanges shows an alert whose button logs the user out;
-                    // navigation back happens only when the service reports success.
+                    // The wait dialog is left open here because on success PersistChanges shows an
+                    // alert whose button logs the user out; navigation back happens only when the
+                    // service reports success.
                     if (await LaunchServAction(PersistChanges))
                         await Navigator.Close(this);
                 });
@@ -232,20 +233,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
         }
 
         /// <summary>
-        /// A change the server refuses with an error reaches the caller's LaunchServAction, which
-        /// shows its message. The result is returned so the caller can decide whether to navigate
-        /// back.
+        /// On failure the service's Notification text is shown as-is. The success check is repeated
+        /// for the return value so the caller can decide whether to navigate back.
         /// </summary>
         private async Task<bool> PersistChanges()
         {
-            var result = await _dataService.UpdatePassword(_changePasswordDto);
-            if (result)
+            var result = await _dataService.ChangePassword(_changePasswordDto);
+            if (result.Result == Web.OperationResult.SuccessResult)
                 await _dialogService.ShowConfirmationDialogAsync(TextSource.GetText("MYACCOUNT_PASSCHANGED"), null,
                                                            TextSource.GetText("MYACCOUNT_LOGOUT"),
                                                            null, () => LogOut());
             else
-                await _dialogService.ShowConfirmationDialogAsync(TextSource.GetText("GENERIC_ERROR_SAVE"), "", TextSource.GetText("_MOBILE_OK"));
-            return result;
+                await _dialogService.ShowConfirmationDialogAsync(result.Notification, "", TextSource.GetText("_MOBILE_OK"));
+            return result.Result == Web.OperationResult.SuccessResult;
         }
 
         /// <summary>
