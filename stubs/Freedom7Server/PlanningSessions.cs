@@ -104,7 +104,11 @@ namespace Freedom7Server
                 var spouse = Moves.Owned(ctx, store, moveId).Profile?.FamilyDetails?.Spouse;
                 var family = new List<TransfereeFamilyDetails>();
                 if (spouse != null)
-                    family.Add(new TransfereeFamilyDetails { PersonId = Trips.SpousePersonId.ToString(), PersonName = $"{spouse.FirstName} {spouse.LastName}" });
+                    family.Add(new TransfereeFamilyDetails
+                    {
+                        PersonId = Trips.SpousePersonId.ToString(), PersonName = $"{spouse.FirstName} {spouse.LastName}",
+                        FirstName = spouse.FirstName, MiddleName = spouse.MiddleName, LastName = spouse.LastName
+                    });
                 return Api.Json(family);
             });
             user.MapGet("/transferee/SensitiveFileMessage/{moveId:int}/MSW", (int moveId, HttpContext ctx, Store store) =>

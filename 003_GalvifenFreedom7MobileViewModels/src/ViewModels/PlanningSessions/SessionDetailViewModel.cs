@@ -204,7 +204,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
                 return TextSource.GetText("NONE_IND");
             }
 
-            return spouse.PersonName;
+            // Parts are joined with single spaces, so a missing middle name leaves two spaces.
+            return $"{spouse.FirstName} {spouse.MiddleName} {spouse.LastName}";
         }
 
         private async Task<string> GetCategory(string category)
