@@ -34,6 +34,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
         public const string MealZones = "MealZones";
         public const string TripsStatuses = "tripsstatuses";
         public const string TripTypes = "triptype";
+        public const string TripModesOfTravel = "tripmodesoftravel";
+        public const string PreferredTravelTimes = "preferredtraveltimes";
         public const string FinanseAdvanceStatuses = "finanseadvancestatuses";
         /// <summary>
         /// The constant name and its value differ; callers use the name, the server sees only the

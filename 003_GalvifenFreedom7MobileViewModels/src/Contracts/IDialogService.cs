@@ -14,7 +14,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Contracts
         /// <summary>
         /// Without a negative button text the dialog has only the positive button.
         /// </summary>
-        void ShowConfirmationDialog(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null);
+        void ShowConfirmationDialog(string title, string message, string positiveButton, string negativeButton = null, Action positiveHandler = null, Action negativeHandler = null);
 
         /// <summary>
         /// Completes when a button is pressed: true for the positive one.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.Settings;
@@ -152,6 +153,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
             }
             RaisePropertyChanged(() => PopupValidationError);
             return result.IsValid;
+        }
+
+        private readonly HashSet<string> _requiredProperties = new HashSet<string>();
+
+        /// <summary>
+        /// Makes the property required, with its own "_MOBILE_{NAME}REQUIRED" message; a property
+        /// is made required once, however often this is called.
+        /// </summary>
+        protected void AddValidationFor(Expression<Func<object>> property)
+        {
+            var body = property.Body is UnaryExpression convert ? convert.Operand : property.Body;
+            var name = ((MemberExpression)body).Member.Name;
+            if (_requiredProperties.Add(name))
+            {
+                Validator.AddRequiredRule(property, TextSource.GetText("_MOBILE_" + name.ToUpperInvariant() + "REQUIRED"));
+            }
         }
 
         /// <summary>

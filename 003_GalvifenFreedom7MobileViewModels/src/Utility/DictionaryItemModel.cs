@@ -48,3 +48,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
     }
 }
+
+namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
+{
+    public static class DictionaryItemListExtensions
+    {
+        extension(SelectableListModel<DictionaryItemModel> list)
+        {
+            /// <summary>
+            /// The selected item's id; set, it selects the item with that id, or the first item
+            /// when none has it.
+            /// </summary>
+            public int? SelectedId
+            {
+                get => list.Selected?.Id;
+                set => list.Selected = System.Linq.Enumerable.FirstOrDefault(list, i => i.Id == value) ?? System.Linq.Enumerable.FirstOrDefault(list);
+            }
+        }
+    }
+}

@@ -54,10 +54,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
         }
 
         /// <summary>
-        /// Title and message are set only when non-empty. The negative button only dismisses the
-        /// dialog; positiveHandler may be null.
+        /// Title and message are set only when non-empty. The negative button dismisses the dialog
+        /// and runs negativeHandler; either handler may be null.
         /// </summary>
-        public void ShowConfirmationDialog(string? title, string? message, string positiveButton, string? negativeButton = null, Action? positiveHandler = null)
+        public void ShowConfirmationDialog(string? title, string? message, string positiveButton, string? negativeButton = null, Action? positiveHandler = null, Action? negativeHandler = null)
         {
             var dialog = new AndroidX.AppCompat.App.AlertDialog.Builder(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity);
             if (!string.IsNullOrEmpty(title))
@@ -69,7 +69,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
                 dialog.SetMessage(message);
             }
 
-            dialog.SetNegativeButton(negativeButton, delegate { });
+            dialog.SetNegativeButton(negativeButton, delegate { negativeHandler?.Invoke(); });
             dialog.SetPositiveButton(positiveButton, (s, a) =>
             {
                 positiveHandler?.Invoke();

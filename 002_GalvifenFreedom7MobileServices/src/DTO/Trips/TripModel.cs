@@ -45,13 +45,18 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         /// <summary>
         /// An int rather than a bool, so it may hold more than yes or no.
         /// </summary>
-        public int CarRentalRequiredAtDest { get; set; }
+        public int? CarRentalRequiredAtDest { get; set; }
 
         public string SpecialInstructions { get; set; }
 
         public List<DynamicFieldValue> DynamicFields { get; set; }
 
         public List<TripPersonModel> Persons { get; set; }
+
+        /// <summary>
+        /// Person ids of the dependants newly chosen to travel.
+        /// </summary>
+        public List<int> NewDependants { get; set; }
 
         public bool CanEdit { get; set; }
     }

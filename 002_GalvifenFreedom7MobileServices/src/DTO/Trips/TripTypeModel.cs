@@ -7,6 +7,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         public string TripTypeName { get; set; }
 
         public bool ReturnDateRequired { get; set; }
+        public bool DepartureDateRequired { get; set; }
 
         /// <summary>
         /// A trip of this type cannot be changed once submitted, so the app asks before sending it.

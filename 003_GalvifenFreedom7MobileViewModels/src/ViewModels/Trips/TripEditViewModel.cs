@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO;
-using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -164,10 +163,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 		public async Task DoRefreshData()
 		{
-			// Both lists are the enum values in order with their localized titles; the ids start at
-			// 0 (the titles' first entry is the empty one).
-			var modeOfTravel = ModeOfTravelsTitles.Skip(1).Select((title, i) => new DictionaryItem { Id = i.ToString(), Title = title });
-			var preferredTimeLabels = PreferredTimeOfTravelTitles.Skip(1).Select((title, i) => new DictionaryItem { Id = i.ToString(), Title = title });
+			var modeOfTravel = await DictionaryService.GetModeOfTravels();
+			var preferredTimeLabels = await DictionaryService.GetPreferredTravelTimes();
 			_allTripTypes = await DataService.GetTripTypes(cpk.MoveId);
 			if (OpenMode == TripOpenMode.Create)
             {
@@ -182,10 +179,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 var trip = await DataService.GetTrip(cpk.MoveId, _currentTripId);
                 // A TripDto that is already set, for example after a failed submit refreshes the
                 // data, takes precedence over the server copy for status, dynamic fields and
-                // persons, so unsaved edits are not lost. The chosen dependants stay in the trip
-                // service.
+                // persons, so unsaved edits are not lost. Dependants fill in only when the server
+                // copy has none.
                 if (TripDto != null)
                 {
+                    trip.NewDependants = trip.NewDependants ?? TripDto?.NewDependants;
                     trip.TripStatus = TripDto?.TripStatus ?? trip.TripStatus;
                     trip.currentStatus = TripDto?.currentStatus ?? trip.currentStatus;
                     trip.DynamicFields = TripDto?.DynamicFields ?? trip.DynamicFields;
@@ -196,18 +194,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
             }
 
 			_movePersons = await DataService.GetMovePersons(cpk.MoveId);
-            TripTypes = new SelectableListModel<DictionaryItemModel>(_allTripTypes.Select(d => new DictionaryItemModel(d.TripTypeId, d.TripTypeName)).ToList());
-			// Selecting by the trip's own type id, or the first type when the list lacks it, and
-			// then writing Selected.Id back keeps TripDto in step with whatever the list actually
-			// selected. It needs TripDto to be non-null, which holds only in edit mode or after an
-			// earlier load.
-			TripTypes.Selected = TripTypes.FirstOrDefault(t => t.Id == TripDto.TripTypeId) ?? TripTypes.FirstOrDefault();
+            TripTypes = new SelectableListModel<DictionaryItemModel>(CreateDictionaryItemList(_allTripTypes.Select(d => new DictionaryItemModel(d.TripTypeId, d.TripTypeName)).ToList()));
+			// Selecting by the trip's own type id and then writing Selected.Id back keeps TripDto
+			// in step with whatever the list actually selected. This matters when the stored id is
+			// not in the list. It needs TripDto to be non-null, which holds only in edit mode or
+			// after an earlier load.
+			TripTypes.SelectedId = TripDto.TripTypeId;
 			TripDto.TripTypeId = TripTypes.Selected.Id;
 			// Dynamic fields depend on the selected trip type, so they are loaded only after
 			// TripTypes has a selection.
 			await RefreshDynamicFields();
-			ModeOfTravel = new SelectableListModel<DictionaryItemModel>(modeOfTravel.Select(d => new DictionaryItemModel(d)).ToList());
-			ModeOfTravel.Selected = ModeOfTravel.FirstOrDefault(m => m.Id == (int)TripDto.ModeOfTravel);
+			ModeOfTravel = new SelectableListModel<DictionaryItemModel>(CreateDictionaryItemList(modeOfTravel.Select(d => new DictionaryItemModel(d)).ToList()));
+			ModeOfTravel.SelectedId = (int)TripDto.ModeOfTravel;
 			ModeOfTravel.SetAction(c =>
 			{
 				TripDto.ModeOfTravel = (TripModeOfTravelType)c.Id;
@@ -222,24 +220,33 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			// stored value is shifted down by one to select it. Example: a stored Afternoon of 2
 			// selects lookup id 1, and picking lookup id 1 writes back 2. PreferredDepartureTime
 			// must have a value here, since .Value is read without a check.
-			PreferredDepartureTravelTime.Selected = PreferredDepartureTravelTime.FirstOrDefault(t => t.Id == (int)TripDto.PreferredDepartureTime.Value - 1); //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
+			PreferredDepartureTravelTime.SelectedId = (int)TripDto.PreferredDepartureTime.Value - 1; //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
 			PreferredDepartureTravelTime.SetAction(c => TripDto.PreferredDepartureTime = (PreferredTimeForTravel)(c.Id + 1));
 			PreferredReturnTravelTime = new SelectableListModel<DictionaryItemModel>(preferredTimeLabels.Select(d => new DictionaryItemModel(d)).ToList());
 			// Same shift as the departure time: lookup id = enum value - 1, and the action below
 			// adds 1 back. PreferredReturnTime must have a value here too.
-			PreferredReturnTravelTime.Selected = PreferredReturnTravelTime.FirstOrDefault(t => t.Id == (int)TripDto.PreferredReturnTime.Value - 1); //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
+			PreferredReturnTravelTime.SelectedId = (int)TripDto.PreferredReturnTime.Value - 1; //The lookup ids start at 0, the preferred time enum starts at 1. +/-1 to adjust
 			PreferredReturnTravelTime.SetAction(c => TripDto.PreferredReturnTime = (PreferredTimeForTravel)(c.Id + 1));
-			// The required dates are checked by the rules of AddValidationRules, the return date
-			// according to the selected trip type.
 			_vehicleSizes = await DataService.GetMatrixOfVehicleSize(cpk.MoveId);
+			// Required-date validation is added according to the selected trip type. First throws
+			// if the selected id is missing from _allTripTypes.
+			if (_allTripTypes.First(s => s.TripTypeId == TripTypes.Selected.Id).DepartureDateRequired)
+			{
+				base.AddValidationFor(() => DepartureDate);
+			}
+
+			if (_allTripTypes.First(s => s.TripTypeId == TripTypes.Selected.Id).ReturnDateRequired)
+			{
+				base.AddValidationFor(() => ReturnDate);
+			}
 
 
 			base.RaisePropertyChanged(() => Items2D);
 			base.RaisePropertyChanged(() => Items);
 
-			// CarRentalRequiredAtDest is set to 1 or 0 before the view binds to it.
-			// CarRequiredAtDest reads the same field, so any value but 1 becomes 0.
-			TripDto.CarRentalRequiredAtDest = CarRequiredAtDest ? 1 : 0;
+			// A null CarRentalRequiredAtDest is set to 1 or 0 before the view binds to it.
+			// CarRequiredAtDest reads the same field, so a null becomes 0.
+			TripDto.CarRentalRequiredAtDest = TripDto.CarRentalRequiredAtDest ?? (CarRequiredAtDest ? 1 : 0);
 			base.RaisePropertyChanged(() => CarRequiredAtDest);
 
             base.RaisePropertyChanged(() => VehicleSize);
@@ -253,6 +260,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			base.RaisePropertyChanged(() => CurrentStatusLabel);
 			base.RaisePropertyChanged(() => StatusTitle);
 
+		}
+
+		/// <summary>
+		/// The items of a drop-down, in the order the server gave them.
+		/// </summary>
+		private static List<DictionaryItemModel> CreateDictionaryItemList(List<DictionaryItemModel> items)
+		{
+			return new List<DictionaryItemModel>(items);
 		}
 
 		/// <summary>
@@ -282,6 +297,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 				foreach (var fieldInfo in fields)
 				{
+					if (fieldInfo.FormInfo != null)
+						fieldInfo.FormInfo.InstructionsPosition = PreferredPosition.After;
+
 					// Static instructions are skipped, so they get no stored value and no row.
 					if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.StaticInstruction) continue;
 
@@ -1048,7 +1066,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                             {
                                 DataService.UpdateCurrentTrip(TripDto);
                                 await LaunchServAction(SubmitAction, false);
-                            });
+                            },
+                            () => { });
                         }
                         else
                         {

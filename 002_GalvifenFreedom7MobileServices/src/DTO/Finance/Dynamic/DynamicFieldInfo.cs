@@ -58,5 +58,24 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
         /// Gets or sets information items
         /// </summary>
         public List<StaticInstructionItem> StaticInstructionItems { get; set; }
+
+        /// <summary>
+        /// Gets or sets how the field is laid out in its form
+        /// </summary>
+        public DynamicFieldFormInfo FormInfo { get; set; }
+    }
+
+    public class DynamicFieldFormInfo
+    {
+        /// <summary>
+        /// Where the field's instructions show: before or after the field
+        /// </summary>
+        public PreferredPosition InstructionsPosition { get; set; }
+    }
+
+    public enum PreferredPosition
+    {
+        Before,
+        After
     }
 }
