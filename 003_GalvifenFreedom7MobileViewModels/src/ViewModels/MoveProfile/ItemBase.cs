@@ -15,6 +15,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         public abstract bool IsEditable { get; }
 
         /// <summary>
+        /// The row must be answered; the view marks it so.
+        /// </summary>
+        public bool IsRequired { get; protected set; }
+
+        /// <summary>
         /// Passes false as the third base argument for every row type.
         /// </summary>
         public ItemBase(int groupId, string listTitle, IValidatorOwner parent, string key) : base(parent, key, false)

@@ -26,6 +26,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             _getDicts = getDicts;
         }
 
+        /// <summary>
+        /// The row form of the vehicle sections, always editable: the list comes from
+        /// selectableFunc and its errors from propertyedItem under propertyName. commandFunc is
+        /// not used: the row opens its list.
+        /// </summary>
+        public ItemEditDicts(int rowType, bool isRequred, Func<SelectableListModel<T>> selectableFunc, IValidatorOwner propertyedItem, string propertyName, string title, Func<System.Windows.Input.ICommand> commandFunc)
+            : this(rowType, true, selectableFunc, propertyedItem, propertyName, title)
+        {
+            IsRequired = isRequred;
+        }
+
         public override void Clear()
         {
             // Clearing resets the list to its default selection instead of emptying it.

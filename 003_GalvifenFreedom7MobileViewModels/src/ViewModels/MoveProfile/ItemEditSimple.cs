@@ -61,6 +61,48 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             _isLessThan50Char = isLessThan50Char;
         }
 
+        /// <summary>
+        /// The row form of the vehicle sections: rowType is the group, title the question, the
+        /// value is read and written through valueFunc and valueAction, and errors come from
+        /// propertyedItem under propertyName. commandFunc gives the row's command when it is
+        /// called; keyboardType (the platform's input type) and numberOfLine are hints for the
+        /// editor, null for its defaults; valueToString and valueFromString turn the answer into
+        /// AnswerText and back, ToString and no reading when null.
+        /// </summary>
+        public ItemEditSimple(int rowType, string title, bool isRequred, Func<T> valueFunc, Action<T> valueAction, IValidatorOwner propertyedItem,
+            Func<ICommand> commandFunc, int? keyboardType, int? numberOfLine, bool showErrors, string propertyName = null, bool isEditable = true,
+            Func<T, string> valueToString = null, Func<string, T> valueFromString = null)
+            : this(rowType, title, isEditable, valueFunc, valueAction, propertyedItem, propertyName, command: commandFunc?.Invoke())
+        {
+            IsRequired = isRequred;
+            KeyboardType = keyboardType;
+            NumberOfLine = numberOfLine;
+            ShowErrors = showErrors;
+            _valueToString = valueToString;
+            _valueFromString = valueFromString;
+        }
+
+        Func<T, string> _valueToString;
+        Func<string, T> _valueFromString;
+
+        public int? KeyboardType { get; }
+        public int? NumberOfLine { get; }
+
+        /// <summary>
+        /// The row shows its own error text; the vehicle rows leave that to their section.
+        /// </summary>
+        public bool ShowErrors { get; } = true;
+
+        public string AnswerText
+        {
+            get => _valueToString != null ? _valueToString(Answer) : Answer?.ToString();
+            set
+            {
+                if (_valueFromString != null)
+                    Answer = _valueFromString(value);
+            }
+        }
+
         public override void Clear()
         {
             // Goes through the Answer setter so the cleared value is both written back and

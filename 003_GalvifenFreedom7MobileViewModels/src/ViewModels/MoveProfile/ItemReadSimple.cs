@@ -41,6 +41,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         }
 
         /// <summary>
+        /// The row form of the vehicle sections: rowType is the group, title the question and
+        /// value the answer.
+        /// </summary>
+        public ItemReadSimple(int rowType, string title, Func<string> value) : this(groupId: rowType, question: title, getAnswer: value)
+        {
+        }
+
+        /// <summary>
         /// Read-only row, so clearing has nothing to reset.
         /// </summary>
         public override void Clear()

@@ -55,9 +55,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         {
             return new IEditableTableViewItem[]
             {
-                new ItemReadSimple(groupId: 0,
-                                    question: vehicle.TextSource.GetText("MOVEPROFILE_DESTINTENTION"),
-                                    getAnswer: () =>
+                new ItemReadSimple(rowType: 0,
+                                    title: vehicle.TextSource.GetText("MOVEPROFILE_DESTINTENTION"),
+                                    value: () =>
                                     {
                                         // The value is read when the row displays, so it shows the
                                         // intention selected at that moment.
@@ -74,11 +74,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemEditDicts<DictionaryItemStringModel>(
-                    groupId: 0,
-                    isEditable: true,
-                    getDicts: () => vehicle.Intentions,
-                    parent: vehicle,
-                    key: nameof(VehicleInfoViewModel.Intentions),
+                    rowType: 0,
+                    isRequred: true,
+                    selectableFunc: () => vehicle.Intentions,
+                    propertyedItem: vehicle,
+                    propertyName: nameof(VehicleInfoViewModel.Intentions),
+                    commandFunc: null,
                     title: ts.GetText("MOVEPROFILE_DESTINTENTION")
                 )
             };
@@ -104,9 +105,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemReadSimple(
-                    groupId: 1,
-                    question: ts.GetText("PRA_VEHICLEREGISTERED"),
-                    getAnswer: () => vehicle.IsRegistered
+                    rowType: 1,
+                    title: ts.GetText("PRA_VEHICLEREGISTERED"),
+                    value: () => vehicle.IsRegistered
                                                         ? vehicle.IsRegistered
                                                             ? ts.GetText("MOVEPROFILE_YESLBL")
                                                             : ts.GetText("MOVEPROFILE_NOLBL")
@@ -121,12 +122,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             return new IEditableTableViewItem[]
             {
                 new ItemEditSimple<bool>(
-                    groupId: 1,
-                    question: ts.GetText("PRA_VEHICLEREGISTERED"),
+                    rowType: 1,
+                    title: ts.GetText("PRA_VEHICLEREGISTERED"),
+                    isRequred: false,
+                    valueFunc: () => vehicle.IsRegistered,
+                    valueAction: s => vehicle.IsRegistered = s,
+                    propertyedItem: vehicle,
+                    commandFunc: null,
+                    keyboardType: null,
+                    numberOfLine: null,
+                    showErrors: false,
                     isEditable: false,
-                    getAnswer: () => vehicle.IsRegistered,
-                    setAnswer: s => vehicle.IsRegistered = s,
-                    parent: vehicle)
+                    valueToString: null,
+                    valueFromString: null)
             };
         }
     }
@@ -155,9 +163,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             if (vehicle.IsRegistered)
             {
                 list.Add(new ItemReadSimple(
-                    groupId: 2,
-                    question: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE"),
-                    getAnswer: () =>
+                    rowType: 2,
+                    title: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE"),
+                    value: () =>
                     {
                         return vehicle.Provincies.Selected.Title;
                     }));
@@ -168,24 +176,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemBase[]
                 {
                     new ItemReadSimple(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
-                        getAnswer: () => vehicle.MakeModel
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
+                        value: () => vehicle.MakeModel
                     ),
                     new ItemReadSimple(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
-                        getAnswer: () => vehicle.PlateNumber
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
+                        value: () => vehicle.PlateNumber
                     ),
                     new ItemReadSimple(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VEHICLETYPE"),
-                        getAnswer: () => vehicle.Types.Selected.Title
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VEHICLETYPE"),
+                        value: () => vehicle.Types.Selected.Title
                     ),
                     new ItemReadSimple(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VIN"),
-                        getAnswer: () => vehicle.VIN
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VIN"),
+                        value: () => vehicle.VIN
                     )
                 });
 
@@ -201,11 +209,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             if (vehicle.IsRegistered)
             {
                 list.Add(new ItemEditDicts<DictionaryItemStringModel>(
-                        groupId: 2,
-                        isEditable: true,
-                        getDicts: () => vehicle.Provincies,
-                        parent: vehicle,
-                        key: nameof(VehicleInfoViewModel.Provincies),
+                        rowType: 2,
+                        isRequred: true,
+                        selectableFunc: () => vehicle.Provincies,
+                        propertyedItem: vehicle,
+                        propertyName: nameof(VehicleInfoViewModel.Provincies),
+                        commandFunc: null,
                         title: ts.GetText("MOVEPROFILE_VEHICLEPROVINCE")
                     )
                 );
@@ -215,27 +224,36 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemBase[]
                 {
                     new ItemEditSimple<string>(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
-                        isEditable: true,
-                        getAnswer: () => vehicle.MakeModel,
-                        setAnswer: (string s) => vehicle.MakeModel = s,
-                        parent: vehicle,
-                        key: nameof(VehicleInfoViewModel.MakeModel)),
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VEHICLEMODEL"),
+                        isRequred: true,
+                        valueFunc: () => vehicle.MakeModel,
+                        valueAction: (string s) => vehicle.MakeModel = s,
+                        propertyedItem: vehicle,
+                        propertyName: nameof(VehicleInfoViewModel.MakeModel),
+                        commandFunc: null,
+                        keyboardType: null, 
+                        numberOfLine: null, 
+                        showErrors: false),
                     new ItemEditSimple<string>(
-                        groupId: 2,
-                        question: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
-                        isEditable: true,
-                        getAnswer: () => vehicle.PlateNumber,
-                        setAnswer: (string s) => vehicle.PlateNumber = s,
-                        parent: vehicle,
-                        key: nameof(VehicleInfoViewModel.PlateNumber)),
+                        rowType: 2,
+                        title: ts.GetText("MOVEPROFILE_VEHICLEPLATENUMBER"),
+                        isRequred: true,
+                        valueFunc: () => vehicle.PlateNumber,
+                        valueAction: (string s) => vehicle.PlateNumber = s,
+                        propertyedItem: vehicle,
+                        propertyName: nameof(VehicleInfoViewModel.PlateNumber),
+                        commandFunc: null,
+                        keyboardType: null, 
+                        numberOfLine: null,
+                        showErrors: false),
                     new ItemEditDicts<DictionaryItemStringModel>(
-                        groupId: 2,
-                        isEditable: true,
-                        getDicts: () => vehicle.Types,
-                        parent: vehicle,
-                        key: nameof(VehicleInfoViewModel.Types),
+                        rowType: 2,
+                        isRequred: true,
+                        selectableFunc: () => vehicle.Types,
+                        propertyedItem: vehicle,
+                        propertyName: nameof(VehicleInfoViewModel.Types),
+                        commandFunc: null,
                         title: ts.GetText("MOVEPROFILE_VEHICLETYPE")
                     )
                 });
@@ -243,13 +261,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             // In edit mode the VIN field appears only when ShowVIN is true.
             if (vehicle.ShowVIN)
             {
-                list.Add(new ItemEditSimple<string>(groupId: 2,
-                                                 question: ts.GetText("MOVEPROFILE_VIN"),
-                                                 isEditable: true,
-                                                 getAnswer: () => vehicle.VIN,
-                                                 setAnswer: (string s) => vehicle.VIN = s,
-                                                 parent: vehicle,
-                                                 key: nameof(VehicleInfoViewModel.VIN)));
+                list.Add(new ItemEditSimple<string>(rowType: 2,
+                                                 title: ts.GetText("MOVEPROFILE_VIN"),
+                                                 isRequred: true,
+                                                 valueFunc: () => vehicle.VIN,
+                                                 valueAction: (string s) => vehicle.VIN = s,
+                                                 propertyedItem: vehicle,
+                                                 propertyName: nameof(VehicleInfoViewModel.VIN), 
+                                                 commandFunc: null,
+                                                 keyboardType: null, 
+                                                 numberOfLine: null,
+                                                 showErrors: false));
             }
 
             return list;
