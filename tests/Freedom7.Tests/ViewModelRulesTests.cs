@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
@@ -346,6 +350,44 @@ namespace Freedom7.Tests
             owner.ValidationErrors.TryGetValue(field, out var shown);
             Assert.Equal(error, shown?.Replace(Environment.NewLine, "|"));
         }
+
+        /// <summary>
+        /// A task the server refuses for a reason the screen does not check itself: the refusal
+        /// shows through the Validator, once, and the screen stays open with nothing saved.
+        /// </summary>
+        [Fact]
+        public void TaskRefusedByTheServerShowsItsFieldErrorAndStays() => Sections.OnUiThread(async () =>
+        {
+            await AppSession.SignIn();
+            var edit = ViewModelHost.Make<TaskEditViewModel>();
+            edit.Prepare(new CheckListItem { Task = new TaskModel { Description = "Book movers", CategoryId = "XYZ", DueDate = DateTimeOffset.Now.AddDays(2) } });
+            await edit.Initialize();
+
+            edit.UpdateTaskCommand.Execute(null);
+            await Sections.Until(() => edit.ValidationErrors.ContainsKey("CategoryId"));
+
+            Assert.Equal("Select a category.", edit.ValidationErrors["CategoryId"]);
+            Assert.Single(edit.ValidationErrors);
+            Assert.DoesNotContain(TestHost.Store.ForMove<TaskModel>(1001), t => t.Description == "Book movers");
+            Assert.True(edit.Validate());
+        });
+
+        /// <summary>
+        /// Each day of notifications counts the ones not viewed yet.
+        /// </summary>
+        [Fact]
+        public void NotificationDaysCountTheirUnviewedNotifications() => Sections.OnUiThread(async () =>
+        {
+            await AppSession.SignIn();
+            var list = ViewModelHost.Make<NotificationListViewModel>();
+            await list.Initialize();
+
+            await list.RefreshList();
+
+            Assert.NotEmpty(list.Notifications);
+            Assert.All(list.Notifications, day => Assert.Equal(day.Count(n => !n.IsViewed), day.UnreadCount));
+            Assert.Contains(list.Notifications, day => day.UnreadCount > 0);
+        });
     }
 
     /// <summary>

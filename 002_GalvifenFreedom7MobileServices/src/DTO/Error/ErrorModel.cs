@@ -18,7 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Error
         public int Code { get; set; }
 
         /// <summary>
-        /// The messages for each field of the sent model, by its property name.
+        /// The messages for each field of the sent model, by its property's JSON name.
         /// </summary>
         public Dictionary<string, List<string>> Errors { get; set; }
     }

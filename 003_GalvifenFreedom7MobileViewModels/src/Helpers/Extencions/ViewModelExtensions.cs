@@ -36,13 +36,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Helpers.Extencions
         public static string GetTypeText(this TaskModel task) => task.Type.ToString();
 
         /// <summary>
-        /// Merges the server's field errors into the validator: a field that its own rules find
-        /// valid gets the server's messages, once, at the next validation. The route keeps the
-        /// screen open and validates it; an error with no field goes to the error popup.
+        /// Merges the server's field errors into the validator: a field (the JSON name, camelCase,
+        /// of the sent property) that its own rules find valid gets the server's messages, once,
+        /// at the next validation. The route keeps the screen open and validates it; an error with
+        /// no field goes to the error popup.
         /// </summary>
         public static NextRouting ProcessErrors(this ErrorModel error, ValidationHelper validator)
         {
-            var fields = error.Errors ?? new Dictionary<string, List<string>>();
+            var fields = (error.Errors ?? new Dictionary<string, List<string>>())
+                .ToDictionary(f => char.ToUpperInvariant(f.Key[0]) + f.Key.Substring(1), f => f.Value);
             foreach (var field in fields.Where(f => validator.Validate(f.Key).IsValid))
             {
                 IValidationRule rule = null;
