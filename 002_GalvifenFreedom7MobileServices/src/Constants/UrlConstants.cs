@@ -191,6 +191,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 			return pref + "/move/registration/confirm";
 		}
 
+		public static string ConfirmMoveRegistration => pref + "/move/registration/request";
+
 		public static string MoveProfile(int moveId) => $"{pref}/move/{moveId}/profile";
 
 		public static string GetDocuments(int moveId) => $"{pref}/move/{moveId}/documents";
@@ -250,6 +252,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 		public static string GetPostalCode(string postalCode) => $"{pref}/common/postalcodes/" + postalCode;
 
         public static string GetSuppliersServiceTypes(int moveId) => $"{pref}/move/{moveId}/suppliers/servicetypes";
+
+        public static string SupplierServiceTypeDone(int moveId) => $"{pref}/move/{moveId}/suppliers/servicetypes/done";
 
 		public static string GetSuppliers(int moveId, int servicerAreaId, string servicerTypeId) => $"{pref}/move/{moveId}/suppliers/{servicerAreaId}/{servicerTypeId}";
 
@@ -348,6 +352,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 		public static string Pra(int moveId) => $"{pref}/move/{moveId}/pra";
 
 		public static string SubmitPra(int moveId) => $"{pref}/move/{moveId}/pra/submit";
+
+		public static string CheckPra(int moveId) => $"{pref}/move/{moveId}/pra/check";
 
 		public static string GetTripsMessageByPolicy(int moveId) => $"{pref}/move/{moveId}/finances1/GetScreenTexts/trips";
 

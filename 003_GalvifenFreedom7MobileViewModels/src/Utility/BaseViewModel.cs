@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.Settings;
@@ -123,6 +124,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         }
 
         /// <summary>
+        /// Where the screen goes after its call; see Router.
+        /// </summary>
+        public NextRouting NextRoute { get; set; }
+
+        /// <summary>
         /// The validation error shown as a popup after Validate; none unless a view model chooses
         /// one, since the rows show their own errors.
         /// </summary>
@@ -147,6 +153,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
             }
             RaisePropertyChanged(() => PopupValidationError);
             return result.IsValid;
+        }
+
+        private readonly HashSet<string> _requiredProperties = new HashSet<string>();
+
+        /// <summary>
+        /// Makes the property required, with its own "_MOBILE_{NAME}REQUIRED" message; a property
+        /// is made required once, however often this is called.
+        /// </summary>
+        protected void AddValidationFor(Expression<Func<object>> property)
+        {
+            var body = property.Body is UnaryExpression convert ? convert.Operand : property.Body;
+            var name = ((MemberExpression)body).Member.Name;
+            if (_requiredProperties.Add(name))
+            {
+                Validator.AddRequiredRule(property, TextSource.GetText("_MOBILE_" + name.ToUpperInvariant() + "REQUIRED"));
+            }
         }
 
         /// <summary>
@@ -222,6 +244,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         {
             return LaunchServAction(() => action(arg1, arg2, arg3, arg4), showLoaderIndicator);
         }
+
+        /// <summary>
+        /// Runs a screen action; a failure is kept in ServiceError as for a service call.
+        /// </summary>
+        public void LaunchAction(Action action)
+        {
+            _ = LaunchServAction(() =>
+            {
+                action();
+                return CompletedTask;
+            }, false);
+        }
+
+        public void LaunchAction<T>(Action<T> action, T arg) => LaunchAction(() => action(arg));
 
         /// <summary>
         /// Follows the current move and language settings from now until the view is destroyed.

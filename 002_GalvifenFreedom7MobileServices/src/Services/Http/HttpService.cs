@@ -343,7 +343,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                     Analytics.TrackEvent("ErrorParseError: " + struri + " " + ex.Message);
                 }
 
-                throw new ServerResponseErrorException(error.Message, resp, uri, httpMethod);
+                throw new ServerResponseErrorException(error.Message, resp, uri, httpMethod) { Error = error };
             }
         }
 
@@ -366,7 +366,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                 };
             }
 
-            return new ServerResponseErrorException(error.Message, null, uri, httpMethod);
+            return new TransportException(error.Message, uri, httpMethod);
         }
 
         private StringContent MakeContent(object model)
