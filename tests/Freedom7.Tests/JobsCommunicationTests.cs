@@ -51,6 +51,7 @@ namespace Freedom7.Tests
             await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
             await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.From))).Text == "Julie Boucher");
             Assert.Equal("Your house hunting trip", ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.Subject))).Text);
+            await AppUi.Until(() => AppSession.ViewById<Android.Webkit.WebView>(Resource.Id.webView).Data?.StartsWith("Hello Alex,") == true);
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<CorrespondenceEmailViewModel>() == null);
             await AppUi.Settled(() => list.Correspondence);

@@ -183,7 +183,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             }
             // The body is fetched on its own; a null body becomes an empty string.
             this.Body = await _communicationsService.GetEmailBody(cpk.MoveId, _correspondence.Id) ?? "";
-
+            DataLoaded = true;
         }
         
 
