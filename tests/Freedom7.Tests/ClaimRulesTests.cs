@@ -104,7 +104,7 @@ namespace Freedom7.Tests
         }
 
         [Theory]
-        [InlineData("Lodging", FundingEnvelopeType.Custom)]
+        [InlineData("Lodging", FundingEnvelopeType.SharedCars)]
         [InlineData(null, null)]
         public async Task TheExpenseFilterListsAllFirstAndKeepsTheSavedChoices(string subtype, FundingEnvelopeType? funding)
         {
@@ -115,7 +115,7 @@ namespace Freedom7.Tests
 
             Assert.Equal(new[] { "CLAIMS_SUBTYPEFILTER_ALL", "Transportation", "Lodging", "Meals and incidentals" }, filter.Subtypes.Select(s => s.Title));
             Assert.Equal(subtype ?? "CLAIMS_SUBTYPEFILTER_ALL", filter.Subtypes.Selected.Title);
-            Assert.Equal(new[] { "CLAIMS_SUBTYPEFILTER_ALL", "Core", "Custom", "Personalized" }, filter.Fundings.Select(s => s.Title));
+            Assert.Equal(new[] { "CLAIMS_SUBTYPEFILTER_ALL", "BusinessMissions", "CostCenterOrBudget", "PersonalDevelopment", "EmployeeWellBeing", "SharedCars" }, filter.Fundings.Select(s => s.Title));
             Assert.Equal(funding?.ToString() ?? "CLAIMS_SUBTYPEFILTER_ALL", filter.Fundings.Selected.Title);
         }
     }

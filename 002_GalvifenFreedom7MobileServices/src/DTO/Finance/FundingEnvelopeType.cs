@@ -4,7 +4,12 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance
     {
         Core = 0,        
         Custom = 1,
-        Personalized = 2
+        Personalized = 2,
+        BusinessMissions = 3,
+        CostCenterOrBudget = 4,
+        PersonalDevelopment = 5,
+        EmployeeWellBeing = 6,
+        SharedCars = 7
     }
 
     /// <summary>

@@ -71,9 +71,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             // and the enum name as title.
             var dicsts = new SelectableListModel<DictionaryItemModel>(new[]
             {
-                FundingEnvelopeType.Core,
-                FundingEnvelopeType.Custom,
-                FundingEnvelopeType.Personalized,
+                FundingEnvelopeType.BusinessMissions,
+                FundingEnvelopeType.CostCenterOrBudget,
+                FundingEnvelopeType.PersonalDevelopment,
+                FundingEnvelopeType.EmployeeWellBeing,
+                FundingEnvelopeType.SharedCars,
             }.Select(t => new DictionaryItemModel((int) t, t.ToString())).ToList(), OnFundingSelected);
             if (_filterParameters?.Funding != null)
             {
