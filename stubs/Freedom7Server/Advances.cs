@@ -179,26 +179,38 @@ namespace Freedom7Server
             store.ForMove<AdvanceListModel>(moveId).OfType<AdvanceRecord>().Any(a => a != except && a.Status == AdvanceStatus.Submitted && a.Categories.Any(c => c.ExpenseCategoryId == categoryId));
 
         /// <summary>
-        /// The message of what is wrong with a category of an advance to submit, else null: a
-        /// category the policy gives advances for, an amount above zero, no other advance of it
-        /// waiting for the office, the amount within what remains of its estimate, comments of at most 500 characters, required fields filled.
+        /// What is wrong with a category of an advance to submit, by the field's name in a refusal,
+        /// the first fault first: a category the policy gives advances for, an amount above zero,
+        /// no other advance of it waiting for the office, the amount within what remains of its
+        /// estimate, comments of at most 500 characters, required fields filled.
         /// </summary>
-        static string CategoryError(Store store, MoveRecord move, AdvanceExpenseCategoryModel c, AdvanceRecord advance)
+        static IEnumerable<(string Field, string Message)> CategoryErrors(Store store, MoveRecord move, AdvanceExpenseCategoryModel c, AdvanceRecord advance)
         {
             var category = Finance.Category(store, c.ExpenseCategoryId);
             if (category == null || !category.Advance)
-                return "An advance cannot be asked for this category.";
+            {
+                yield return ("expense_category_id", "An advance cannot be asked for this category.");
+                yield break;
+            }
             if (c.RequestedAmount == null || c.RequestedAmount <= 0)
-                return "Enter the amount requested for " + category.Name + ".";
+                yield return ("request_amount", "Enter the amount requested for " + category.Name + ".");
             if (InProgress(store, move.Move.MoveId, c.ExpenseCategoryId, advance))
-                return $"An advance for {category.Name} is already waiting for the office's decision.";
+                yield return ("expense_category_id", $"An advance for {category.Name} is already waiting for the office's decision.");
             var remaining = Remaining(store, move, c.ExpenseCategoryId, advance);
-            if (c.RequestedAmount > remaining)
-                return $"The amount requested for {category.Name} is more than the {Math.Max(remaining, 0):0.00} $ that remain of its estimate.";
+            if (c.RequestedAmount > Math.Max(remaining, 0))
+                yield return ("request_amount", $"The amount requested for {category.Name} is more than the {Math.Max(remaining, 0):0.00} $ that remain of its estimate.");
             if (c.Comments?.Length > 500)
-                return "The comments must be at most 500 characters.";
-            return Finance.MissingRequired(Finance.Fields(store, category.AdvanceFields), c.DynamicFields);
+                yield return ("comments", "The comments must be at most 500 characters.");
+            var missing = Finance.MissingRequired(Finance.Fields(store, category.AdvanceFields), c.DynamicFields);
+            if (missing != null)
+                yield return ("dynamic_fields", missing);
         }
+
+        /// <summary>
+        /// The message of the first fault of a category of an advance to submit, else null.
+        /// </summary>
+        static string CategoryError(Store store, MoveRecord move, AdvanceExpenseCategoryModel c, AdvanceRecord advance) =>
+            CategoryErrors(store, move, c, advance).Select(e => e.Message).FirstOrDefault();
 
         /// <summary>
         /// Checks and completes the categories sent: known, advance-giving, each once, fields
@@ -339,8 +351,12 @@ namespace Freedom7Server
             lock (store)
             {
                 var category = Categories(store, move, new List<AdvanceExpenseCategoryModel> { c }, null).Single();
+                // A refused category is answered with each field's errors.
                 if (!category.IsValid)
-                    Api.Fail(400, category.ValidationMessage);
+                    throw new ApiException(400, $"The request for {category.ExpenseCategoryName} cannot be submitted.")
+                    {
+                        Errors = CategoryErrors(store, move, category, null).GroupBy(e => e.Field).ToDictionary(g => g.Key, g => g.Select(e => e.Message).ToList())
+                    };
                 return Api.Json(category);
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -6,12 +7,15 @@ using Android.App;
 using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using MvvmCross;
 using Plugin.Fingerprint;
 using Xunit;
 
@@ -19,7 +23,7 @@ namespace Freedom7.Tests
 {
     /// <summary>
     /// The final statement's rules: it is submitted only after the user authenticates again, and demo mode shows fixed
-    /// figures. Each test takes back what it changed.
+    /// figures; an advance category the server refuses shows its field errors. Each test takes back what it changed.
     /// </summary>
     public class FinanceRulesTests
     {
@@ -80,12 +84,42 @@ namespace Freedom7.Tests
             }
         }
 
-        private static async Task<FinalStatementViewModel> FinalStatement()
+        [Fact]
+        public async Task AnAdvanceCategoryWithNoValuesIsRefusedWithItsOtherFieldErrorsButNotTheAmount()
+        {
+            await AppSession.SignIn();
+            // Saved with no category page opened: no amount, and no value for the reason it needs.
+            var service = Mvx.IoCProvider.Resolve<IAdvanceService>();
+            var advance = await service.CreateAdvance(MoveId, new AdvanceModel { Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 7 } } });
+            try
+            {
+                var list = (await Finances(1)).Advances;
+                await AppSession.Until(() => list.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
+                await list.ItemClickCommand.ExecuteAsync(list.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
+                await AppSession.Until(() => AppSession.Screen<AdvanceDetailsViewModel>()?.DataLoaded == true);
+                await AppSession.Screen<AdvanceDetailsViewModel>().SubmitCommand.ExecuteAsync();
+
+                await AppSession.Until(() => Dialog("Give the reason for the advance.") != null);
+                Dialog("Give the reason for the advance.").GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+                Assert.Equal(AdvanceStatus.Draft, Store<AdvanceListModel>().Single(a => a.AdvanceId == advance.AdvanceId).Status);
+            }
+            finally
+            {
+                await service.DeleteAdvance(MoveId, advance.AdvanceId);
+            }
+        }
+
+        private static async Task<FinancesViewModel> Finances(int tab)
         {
             AppSession.Menu().Items.Single(g => g.Type == MenuType.Finances).SelectItem();
             await AppSession.Until(() => AppSession.Screen<FinancesViewModel>() != null);
-            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = 5;
-            var statement = AppSession.Screen<FinancesViewModel>().FinalStatement;
+            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
+            return AppSession.Screen<FinancesViewModel>();
+        }
+
+        private static async Task<FinalStatementViewModel> FinalStatement()
+        {
+            var statement = (await Finances(5)).FinalStatement;
             await AppSession.Until(() => statement.FinalStatements != null);
             return statement;
         }
@@ -101,7 +135,7 @@ namespace Freedom7.Tests
 
         private static Freedom7Server.MoveRecord Move() => TestHost.Store.Moves.Single(m => m.Move.MoveId == MoveId);
 
-        private static System.Collections.Generic.List<T> Store<T>()
+        private static List<T> Store<T>()
         {
             lock (TestHost.Store)
                 return TestHost.Store.ForMove<T>(MoveId).ToList();

@@ -9,7 +9,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Exceptions
     public class TitledErrorException : Exception
     {
         public virtual string Title { get; }
-        public virtual string Message { get; }
+        public override string Message { get; }
 
         public TitledErrorException(string message) : base(message)
         {

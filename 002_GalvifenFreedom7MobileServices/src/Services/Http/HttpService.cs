@@ -343,7 +343,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                     Analytics.TrackEvent("ErrorParseError: " + struri + " " + ex.Message);
                 }
 
-                throw new ServerResponseErrorException(error.Message, resp, uri, httpMethod) { Error = error };
+                // A refusal that names the fields it refused carries them.
+                throw error.Errors?.Count > 0
+                    ? new ApiErrorException(error, resp, uri, httpMethod)
+                    : new ServerResponseErrorException(error.Message, resp, uri, httpMethod) { Error = error };
             }
         }
 

@@ -383,13 +383,29 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                     {
                         await DataService.ValidateAdvanceCategory(_currentMove.MoveId, category);
                     }
-                    catch (ServerResponseErrorException ex)
+                    catch (ApiErrorException ex)
                     {
-                        // A zero amount with entered values and no fields replaces the server
-                        // message with the localized requested-amount message.
-                        if (requestedAmount && category.RequestedAmount == decimal.Zero && !category.DynamicFields.Any())
+                        // With no entered values, the request_amount error is dropped; First
+                        // throws if that error is absent.
+                        if (!requestedAmount)
                         {
-                            throw new TitledErrorException(TextSource.GetText("_COREMOBILE_ERRORREQUESTAMOUT"), ex.Title);
+                            ex.ErrorProperties.Remove(ex.ErrorProperties.First(p => p.fieldName == "request_amount"));
+                        }
+                        else if (
+                                (category.RequestedAmount == decimal.Zero && !category.DynamicFields.Any())
+
+                        )
+                        {
+                            // A zero amount with no fields replaces the server message with the
+                            // localized requested-amount message.
+                            ex.ErrorResponse.Message = TextSource.GetText("_COREMOBILE_ERRORREQUESTAMOUT");
+                        }
+
+                        // When no field errors remain, the error falls back to the general
+                        // response.
+                        if (ex.ErrorProperties.Count == 0)
+                        {
+                            ex.SetProperties(ex.ErrorResponse);
                         }
 
                         // Rethrowing stops the loop, so later categories are not saved and the
