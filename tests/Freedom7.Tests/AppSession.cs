@@ -190,10 +190,13 @@ namespace Freedom7.Tests
         /// <summary>The bindings of the shown screens and of their rows: the view set, the target's name and the member bound.</summary>
         public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
         {
-            var owners = Fragments.Reverse().Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
+            // A fragment's own fragments (the pages of its tabs) bind the views inside its view.
+            var owners = Fragments.Reverse().SelectMany(f => f.ChildFragmentManager.Fragments.AsEnumerable().Reverse().Prepend(f)).Cast<object>()
+                .Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
-            var views = under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll());
-            foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
+            var inside = under?.FindAll().ToHashSet();
+            // Rows are bound by their list's adapter, which may stand outside the view asked about.
+            foreach (var adapter in Roots.SelectMany(r => r.FindAll()).Concat(inside ?? Enumerable.Empty<View>()).Distinct().Select(AdapterOf).Where(a => a != null))
             {
                 contexts.AddRange(ItemContexts(adapter));
             }
@@ -202,7 +205,7 @@ namespace Freedom7.Tests
                 var description = (MvvmCross.Binding.Bindings.MvxBindingDescription)Field(binding, "_description");
                 var targetBinding = Field(binding, "_targetBinding");
                 var view = targetBinding?.GetType().GetProperty("Target", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(targetBinding) as View;
-                if (view != null && (under == null || under.FindAll().Contains(view)))
+                if (view != null && (inside == null || inside.Contains(view)))
                 {
                     yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"));
                 }

@@ -6,9 +6,12 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Views;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
@@ -29,6 +32,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClai
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.Models;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
 using MvvmCross.Commands;
 using Xunit;
@@ -51,58 +56,62 @@ namespace Freedom7.Tests
             var summary = await ClaimsTab();
 
             // Other > Sundry: two of the services, an expense each, then the claim is submitted.
-            var overview = await StartClaim<SSOverviewViewModel>(summary, ClaimTypes.Other, ClaimCategories.SundrySpecialized);
-            overview.Sundry.Buttons.First(b => b.Data == Sundry.CratingCharges).ClickCommand.Execute();
-            overview.Sundry.Buttons.First(b => b.Data == Sundry.AutomatedTellerMachine).ClickCommand.Execute();
-            await Next(overview);
+            await StartClaim<SSOverviewViewModel>(ClaimTypes.Other, ClaimCategories.SundrySpecialized);
+            TapButton("Sundry.Buttons", Sundry.CratingCharges);
+            TapButton("Sundry.Buttons", Sundry.AutomatedTellerMachine);
+            await Next();
             foreach (var page in new[] { "CratingChargesViewModel", "AutomatedTellerMachineViewModel", "OtherExpenseViewModel" })
             {
                 var expenses = await Page<ClaimBaseViewModel>();
                 Assert.Equal(page, expenses.GetType().Name);
                 if (page != "OtherExpenseViewModel")
                 {
-                    var card = ((IEnumerable<ExpenseDetailsModel>)expenses.GetType().GetProperty("Expenses").GetValue(expenses)).Single();
-                    card.ExpenseModel.ValidDateRange.StartDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero);
-                    card.ExpenseModel.ValidAmount.StringAmount = "120.50";
-                    card.ExpenseModel.LocationOptions.Select(card.ExpenseModel.LocationOptions.Last());
-                    card.ExpenseReceiptModel.LostReceiptCommand.Execute();
+                    var card = Row("Expenses", _ => true);
+                    await PickDate("ExpenseModel.ValidDateRange.SetStartDateCommand", new DateTime(2025, 3, 3), card);
+                    AppSession.Type("ExpenseModel.ValidAmount.StringAmount", "120.50", card);
+                    Choose("ExpenseModel.LocationOptions", o => o == AppSession.Items(AppSession.Bound("ExpenseModel.LocationOptions", "ItemsSource", card)).Cast<object>().Last(), card);
+                    AppSession.Tap("ExpenseReceiptModel.LostReceiptCommand", card);
                 }
-                await Next(expenses, true);
+                await Next("ValidateThenNextCommand");
             }
-            var submit = await Page<SSSubmitClaimViewModel>();
-            submit.Comments = "Two sundry services";
-            await Answer(((IMvxAsyncCommand)submit.SubmitCommand).ExecuteAsync());
+            await Page<SSSubmitClaimViewModel>();
+            AppSession.Type("Comments", "Two sundry services");
+            AppSession.Tap("SubmitCommand");
+            await Answer(() => Claims().Any(c => c.ExpenseCategoryId == 6 && c.Status == ClaimStatus.Submitted));
             var sundry = Claims().Single(c => c.ExpenseCategoryId == 6);
             Assert.Equal((ClaimStatus.Submitted, 241.00m), (sundry.Status, sundry.Amount));
 
             // The success dialog closes the flow; the claims tab lists the claim.
-            AppSession.Fragments.OfType<DialogFragment>().Last().Dismiss();
-            await AppSession.Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && summary.RecentClaims.Any(r => r.Model.ClaimId == sundry.ClaimId));
+            await AppSession.Until(() => AppSession.Fragments.OfType<SubmitClaimSuccessDialogFragment>().Any(d => d.Dialog?.IsShowing == true));
+            ((Android.App.AlertDialog)AppSession.Fragments.OfType<SubmitClaimSuccessDialogFragment>().Last().Dialog).GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            await AppSession.Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId));
 
             // A claim left after its category is a draft: the tab reopens it at its step.
-            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
+            await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
             await CloseFlow();
-            await AppSession.Until(() => summary.RecentClaims.Count == Claims().Count);
-            var draft = summary.RecentClaims.Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
-            Assert.True(draft.ShowDeleteButton);
-            Assert.False(summary.RecentClaims.Single(r => r.Model.ClaimId == sundry.ClaimId).ShowDeleteButton);
-            await summary.ItemClickCommand.ExecuteAsync(draft);
+            await AppSession.Until(() => Shown("RecentClaims").Count() == Claims().Count);
+            var draft = Shown("RecentClaims").Cast<RecentClaimViewModel>().Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", Row("RecentClaims", r => r == draft)).Visibility);
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
+            AppSession.TapRow("RecentClaims", r => r == draft);
             Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
             await CloseFlow();
 
             // The full list, filtered by status.
-            await summary.ViewAllCommand.ExecuteAsync();
-            var list = await Page<ClaimListViewModel>();
-            await list.FilterCommand.ExecuteAsync();
-            var filter = await Page<ClaimFilterViewModel>();
-            filter.Statuses.Selected = filter.Statuses.First(s => s.Id == (int)ClaimStatus.Submitted);
-            filter.SubmitCommand.Execute();
-            await AppSession.Until(() => list.Claims?.All(c => c.Item.Status == ClaimStatus.Submitted) == true);
-            Assert.Contains(list.Claims, c => c.Item.ClaimId == sundry.ClaimId);
+            await AppSession.TapAndWait(nameof(summary.ViewAllCommand));
+            await Page<ClaimListViewModel>();
+            await AppSession.TapAndWait(nameof(ClaimListViewModel.FilterCommand));
+            await Page<ClaimFilterViewModel>();
+            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)ClaimStatus.Submitted);
+            Sections.Tap(Resource.Id.navigation_submit);
+            await AppSession.Until(() => Shown("Claims").Any() && Shown("Claims").Cast<ClaimItemWrapper>().All(c => c.Item.Status == ClaimStatus.Submitted));
+            Assert.Contains(Shown("Claims").Cast<ClaimItemWrapper>(), c => c.Item.ClaimId == sundry.ClaimId);
             AndroidHost.PressBack();
 
-            // The draft is deleted from the tab.
-            draft.ActionCommand.Execute();
+            // The draft is deleted from the tab, opened again from the menu.
+            await Finances(3);
+            await AppSession.Until(() => Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
+            AppSession.Tap("ActionCommand", Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
         }
 
@@ -110,7 +119,7 @@ namespace Freedom7.Tests
         public async Task ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits()
         {
             var summary = await ClaimsTab();
-            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
+            await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
             await CloseFlow();
             var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
 
@@ -191,19 +200,20 @@ namespace Freedom7.Tests
         {
             var summary = await ClaimsTab();
             var drafts = Claims().Count;
-            await summary.NewClaimCommand.ExecuteAsync();
-            await Next(await Pick(type));
+            await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
+            await Pick(type);
+            await Next();
             if (category != null)
             {
                 var categories = await Pick(category.Value);
                 if (!categories.IsValid)
                 {
-                    Assert.Equal(shown, categories.ErrorMessage);
+                    Assert.Equal(shown, Text("ErrorMessage"));
                     Assert.Equal(drafts, Claims().Count);
                     await CloseFlow();
                     return;
                 }
-                await Next(categories);
+                await Next();
             }
             Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
             Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
@@ -395,10 +405,10 @@ namespace Freedom7.Tests
             Shown().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
 
-        /// <summary>Waits for the task, declining the app-rating question that a submit may ask.</summary>
-        private static async Task Answer(Task task)
+        /// <summary>Waits until it is done, declining the app-rating question that a submit may ask.</summary>
+        private static async Task Answer(Func<bool> done)
         {
-            for (var i = 0; i < 200 && !task.IsCompleted; i++)
+            for (var i = 0; i < 200 && !done(); i++)
             {
                 foreach (var rating in AndroidHost.Dialogs.OfType<AndroidX.AppCompat.App.AlertDialog>().Where(d => d.IsShowing && d.Title == "APP_FEEDBACK"))
                 {
@@ -406,7 +416,7 @@ namespace Freedom7.Tests
                 }
                 await Task.Delay(25);
             }
-            await task;
+            Assert.True(done(), "The app did not get there in time.");
         }
 
         /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
@@ -459,45 +469,60 @@ namespace Freedom7.Tests
         }
 
         /// <summary>A new claim of that type and category, up to the page after the category.</summary>
-        private static async Task<T> StartClaim<T>(ClaimsSummaryViewModel summary, ClaimTypes type, ClaimCategories category) where T : ClaimBaseViewModel
+        private static async Task<T> StartClaim<T>(ClaimTypes type, ClaimCategories category) where T : ClaimBaseViewModel
         {
-            await summary.NewClaimCommand.ExecuteAsync();
-            await Next(await Pick(type));
-            await Next(await Pick(category));
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand));
+            await Pick(type);
+            await Next();
+            await Pick(category);
+            await Next();
             return await Page<T>();
         }
 
-        /// <summary>Picks the claim type once the page listens to its buttons.</summary>
+        /// <summary>Taps the claim type once the page listens to its buttons.</summary>
         private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
             var page = await Page<ClaimTypeViewModel>();
             await AppSession.Until(() =>
             {
-                page.Items.Buttons.SingleOrDefault(b => b.Data == type)?.ClickCommand.Execute();
-                return page.SelectedItem.Equals(type) && page.IsValid;
+                return Tapped(() => TapButton("Items.Buttons", type)) && page.SelectedItem.Equals(type) && page.IsValid;
             });
             return page;
         }
 
         /// <summary>
-        /// Picks the category once the page has read the move's profile and claims (before that a
-        /// pick is not validated).
+        /// Taps the category once the page has read the move's profile and claims (before that a
+        /// tap is not validated); the page then goes on or shows why it can't.
         /// </summary>
         private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
         {
             var page = await Page<ClaimCategoryViewModel>();
-            var button = page.ClaimCategoryList.Buttons.Single(b => b.Data == category);
             await AppSession.Until(() =>
             {
-                button.ClickCommand.Execute();
-                return page.IsValid || !string.IsNullOrEmpty(page.ErrorMessage);
+                return Tapped(() => TapButton("ClaimCategoryList.Buttons", category)) && (page.IsValid || Text("ErrorMessage") != "");
             });
             return page;
         }
 
-        private static async Task Next(ClaimBaseViewModel page, bool validate = false)
+        /// <summary>Whether the tap was made: the page may still be laying its buttons out.</summary>
+        private static bool Tapped(Action tap)
         {
-            await ((IMvxAsyncCommand)(validate ? page.ValidateThenNextCommand : page.NextCommand)).ExecuteAsync();
+            try
+            {
+                tap();
+                return true;
+            }
+            catch (Exception e) when (e is Xunit.Sdk.XunitException || e is ArgumentOutOfRangeException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Taps the page's next button and waits for the next page.</summary>
+        private static async Task Next(string command = "NextCommand")
+        {
+            var page = AppSession.Screen<ClaimBaseViewModel>();
+            await AppSession.TapAndWait(command);
             await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
@@ -508,14 +533,54 @@ namespace Freedom7.Tests
             var flow = AndroidHost.CurrentActivity;
             await Task.Delay(300);
             await AppSession.Until(() => !page.IsBusy);
-            var close = ((IMvxAsyncCommand)page.CloseModalCommand).ExecuteAsync();
+            AppSession.Tap(nameof(page.CloseModalCommand));
             if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
             {
                 await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
             }
-            await close;
             // Closed once the activity below has started again.
             await AppSession.Until(() => flow.IsDestroyed);
+        }
+
+        /// <summary>The text the view bound to that member shows.</summary>
+        private static string Text(string member, View under = null) => ((TextView)AppSession.Bound(member, "Text", under)).Text ?? "";
+
+        /// <summary>The items that the shown list bound to that member shows (none while no list shows them).</summary>
+        private static IEnumerable<object> Shown(string itemsSource) =>
+            AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => AppSession.Items(b.View).Cast<object>()).FirstOrDefault()
+            ?? Enumerable.Empty<object>();
+
+        /// <summary>The row of the list bound to that member that shows the item.</summary>
+        private static View Row(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            var list = AppSession.Bound(itemsSource, "ItemsSource", under);
+            var position = AppSession.Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            return AppSession.Rows(list)[position];
+        }
+
+        /// <summary>Taps the button of that choice among the page's buttons.</summary>
+        private static void TapButton<T>(string buttons, T choice) =>
+            AppSession.Tap("ClickCommand", Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
+
+        /// <summary>Chooses the item in the drop-down list bound to that member.</summary>
+        private static void Choose(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            var spinner = (Spinner)AppSession.Bound(itemsSource, "ItemsSource", under);
+            var position = AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No item of " + itemsSource + " is that one");
+            spinner.SetSelection(position);
+        }
+
+        /// <summary>Taps the date field bound to that command and picks the date in the date picker it opens.</summary>
+        private static async Task PickDate(string command, DateTime date, View under = null)
+        {
+            var before = AndroidHost.Dialogs.Count();
+            AppSession.Tap(command, under);
+            await AppSession.Until(() => AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Any(d => d.IsShowing));
+            var picker = AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Last();
+            picker.DatePicker.DateTime = date;
+            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
     }
 }
