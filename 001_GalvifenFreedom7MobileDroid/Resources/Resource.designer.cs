@@ -376,6 +376,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int claim_flow_validate_footer = 0x7f0c0906;
             public const int claim_hp_submit_fragment = 0x7f0c000a;
             public const int claim_location_of_dependant = 0x7f0c0907;
+            public const int claim_mileage = 0x7f0c091d;
             public const int claim_overview = 0x7f0c0908;
             public const int claim_submit = 0x7f0c0909;
             public const int claims_edit_fragment = 0x7f0c000b;
@@ -530,14 +531,19 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_attribute = 0x7f0c090b;
             public const int item_claim_attribute_list = 0x7f0c090c;
             public const int item_claim_comments_expense = 0x7f0c090d;
+            public const int item_claim_detail_field = 0x7f0c091a;
             public const int item_claim_expense = 0x7f0c090e;
             public const int item_claim_expense_summary = 0x7f0c090f;
+            public const int item_claim_field = 0x7f0c0919;
             public const int item_claim_group_expense = 0x7f0c0910;
             public const int item_claim_lodging = 0x7f0c0911;
+            public const int item_claim_mileage_vehicle = 0x7f0c091e;
             public const int item_claim_other_expense = 0x7f0c0912;
             public const int item_claim_pill = 0x7f0c0913;
             public const int item_claim_traveller = 0x7f0c0914;
             public const int item_claim_traveller_summary = 0x7f0c0915;
+            public const int item_dynamic_field = 0x7f0c091b;
+            public const int item_finance_comment = 0x7f0c091c;
             public const int item_recent_claim = 0x7f0c0917;
             public const int item_selectable = 0x7f0c0916;
             public const int item_simpleList = 0x7f0c008b;

@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Android layer): list, spinner, expandable list and recycler views with their adapters; each item view is inflated from the item template (MvxItemTemplate / MvxGroupItemTemplate in the layout) in a binding context of its own whose data context is the item; item clicks run the bound command; the pull-to-refresh layout runs its command.
+// Replacement for MvvmCross (Android layer): list, spinner, date picker, expandable list and recycler views with their adapters; each item view is inflated from the item template (MvxItemTemplate / MvxGroupItemTemplate in the layout) in a binding context of its own whose data context is the item; item clicks run the bound command; the pull-to-refresh layout runs its command.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -225,6 +225,33 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             if (position >= 0 && position != SelectedItemPosition)
             {
                 SetSelection(position);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A date picker whose Value (the date picked) is reported by ValueChanged, so that Value binds
+    /// both ways.
+    /// </summary>
+    public class MvxDatePicker : DatePicker
+    {
+        public MvxDatePicker(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public event EventHandler ValueChanged;
+
+        public DateTime Value
+        {
+            get => DateTime;
+            set
+            {
+                if (DateTime == value)
+                {
+                    return;
+                }
+                DateTime = value;
+                ValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
+// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted) source path through PropertyChanged (a getter that throws reads as no value) with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -544,8 +544,7 @@ namespace MvvmCross.Binding.Bindings
                     notifying.PropertyChanged += handler;
                     lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
-                var property = current.GetType().FindProperty(_path[i]);
-                current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
+                current = ValueOf(current, current.GetType().FindProperty(_path[i]));
             }
         }
 
@@ -603,9 +602,30 @@ namespace MvvmCross.Binding.Bindings
                 {
                     return false;
                 }
-                value = leaf.GetValue(owner);
+                try
+                {
+                    value = leaf.GetValue(owner);
+                }
+                catch (TargetInvocationException exception)
+                {
+                    MvxLog.Info($"Binding: {_description.SourcePath} could not be read: {exception.InnerException?.Message}");
+                    return false;
+                }
             }
             return true;
+        }
+
+        /// <summary>The property's value, null where it has no getter or its getter throws (a getter that is not ready yet).</summary>
+        private static object ValueOf(object owner, PropertyInfo property)
+        {
+            try
+            {
+                return property?.GetGetMethod() != null ? property.GetValue(owner) : null;
+            }
+            catch (TargetInvocationException)
+            {
+                return null;
+            }
         }
 
         private void UpdateTarget()

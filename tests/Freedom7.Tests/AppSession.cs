@@ -226,10 +226,17 @@ namespace Freedom7.Tests
             var items = Field(adapter, "_items");
             var contexts = items != null ? Field(items, "_itemContexts") as IEnumerable : null;
             var holders = Field(adapter, "_holders") as IEnumerable;
-            lock (contexts ?? holders ?? new object())
+            // A recycler adapter keeps its rows' contexts in its view holders, list adapters in their items.
+            var found = new List<IMvxBindingContext>();
+            lock (contexts ?? new object())
             {
-                return (contexts?.Cast<IMvxBindingContext>() ?? holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>()).ToList();
+                found.AddRange(contexts?.Cast<IMvxBindingContext>() ?? Enumerable.Empty<IMvxBindingContext>());
             }
+            lock (holders ?? new object())
+            {
+                found.AddRange(holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>());
+            }
+            return found;
         }
 
         /// <summary>A private field of the object or of its base classes; null when there is none.</summary>

@@ -37,6 +37,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
 using MvvmCross.Commands;
 using Xunit;
+using static Freedom7.Tests.Sections;
 using ItemType = Galvifen.Freedom7.Mobile.ViewModels.Utility.ItemType;
 
 namespace Freedom7.Tests
@@ -51,14 +52,14 @@ namespace Freedom7.Tests
         private const int MoveId = 1001;
 
         [Fact]
-        public async Task ClaimsAreMadeInTheClaimFlowListedFilteredReopenedAndDeleted()
+        public void ClaimsAreMadeInTheClaimFlowListedFilteredReopenedAndDeleted() => OnUiThread(async () =>
         {
             var summary = await ClaimsTab();
 
             // Other > Sundry: two of the services, an expense each, then the claim is submitted.
             await StartClaim<SSOverviewViewModel>(ClaimTypes.Other, ClaimCategories.SundrySpecialized);
-            TapButton("Sundry.Buttons", Sundry.CratingCharges);
-            TapButton("Sundry.Buttons", Sundry.AutomatedTellerMachine);
+            await TapButton("Sundry.Buttons", Sundry.CratingCharges);
+            await TapButton("Sundry.Buttons", Sundry.AutomatedTellerMachine);
             await Next();
             foreach (var page in new[] { "CratingChargesViewModel", "AutomatedTellerMachineViewModel", "OtherExpenseViewModel" })
             {
@@ -66,7 +67,7 @@ namespace Freedom7.Tests
                 Assert.Equal(page, expenses.GetType().Name);
                 if (page != "OtherExpenseViewModel")
                 {
-                    var card = Row("Expenses", _ => true);
+                    var card = await Row("Expenses", _ => true);
                     await PickDate("ExpenseModel.ValidDateRange.SetStartDateCommand", new DateTime(2025, 3, 3), card);
                     AppSession.Type("ExpenseModel.ValidAmount.StringAmount", "120.50", card);
                     Choose("ExpenseModel.LocationOptions", o => o == AppSession.Items(AppSession.Bound("ExpenseModel.LocationOptions", "ItemsSource", card)).Cast<object>().Last(), card);
@@ -91,9 +92,9 @@ namespace Freedom7.Tests
             await CloseFlow();
             await AppSession.Until(() => Shown("RecentClaims").Count() == Claims().Count);
             var draft = Shown("RecentClaims").Cast<RecentClaimViewModel>().Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
-            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", Row("RecentClaims", r => r == draft)).Visibility);
-            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
-            AppSession.TapRow("RecentClaims", r => r == draft);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => r == draft)).Visibility);
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
+            await TapRow("RecentClaims", r => r == draft);
             Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
             await CloseFlow();
 
@@ -111,77 +112,80 @@ namespace Freedom7.Tests
             // The draft is deleted from the tab, opened again from the menu.
             await Finances(3);
             await AppSession.Until(() => Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
-            AppSession.Tap("ActionCommand", Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
+            AppSession.Tap("ActionCommand", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
-        }
+        });
 
         [Fact]
-        public async Task ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits()
+        public void ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits() => OnUiThread(async () =>
         {
-            var summary = await ClaimsTab();
+            await ClaimsTab();
             await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
             await CloseFlow();
             var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
+            bool Opened(object claim) => ((ClaimItemWrapper)claim).Item.ClaimId == claimId;
 
-            await summary.ViewAllCommand.ExecuteAsync();
-            var list = await Page<ClaimListViewModel>();
-            await AppSession.Until(() => list.Claims?.Any(c => c.Item.ClaimId == claimId) == true);
-            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand));
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
             var detail = await Page<ClaimDetailViewModel>();
-            await AppSession.Until(() => detail.CanEditOrDelete);
-            await detail.EditCommand.ExecuteAsync();
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == nameof(detail.EditCommand) && b.View.Visibility == ViewStates.Visible));
+            await AppSession.TapAndWait(nameof(detail.EditCommand));
             var edit = await Page<ClaimEditViewModel>();
-            await AppSession.Until(() => edit.Items?.Any(i => i.ItemType == ItemType.DropDown) == true);
+            await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.ItemType == ItemType.DropDown));
 
-            edit.Items.Single(i => i.ItemType == ItemType.Text).EditText = "House hunting in Halifax";
-            var mode = edit.Items.Single(i => i.ItemType == ItemType.DropDown);
-            var modes = mode.DropDownStringValues;
-            modes.Selected = modes.Single(m => m.Id == "PMV");
-            mode.DropDownStringValues = modes;
-            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
-            Date(edit, "End").Date = new DateTime(2025, 3, 4);
-            await AppSession.Until(() => edit.Items.Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
+            await InRow(async () => AppSession.Type("EditText", "House hunting in Halifax", await Field(i => i.ItemType == ItemType.Text)));
+            await InRow(async () => Choose("DropDownStringValues", m => ((DictionaryItemStringModel)m).Id == "PMV", await Field(i => i.ItemType == ItemType.DropDown)));
+            await PickDate("Start", new DateTime(2025, 3, 3));
+            await PickDate("End", new DateTime(2025, 3, 4));
+            await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
 
             // Mileage: the car comes with the move; a motorcycle is added.
-            edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage).IsChecked = true;
-            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.Mileage));
+            await InRow(async () => ((CheckBox)AppSession.Bound("IsChecked", "Checked", await Field(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage))).Checked = true);
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
-            await AppSession.Until(() => mileage.ShowPMVTravelAllowances && mileage.Vehicles != null);
-            mileage.AddVehicleCommand.Execute();
-            var vehicles = await Page<ClaimAddVehicleViewModel>();
-            vehicles.SelectCommandItem.Execute(vehicles.Vehicles.Single(v => v.VehicleDto.Id == "MOTO"));
-            vehicles.SaveCommand.Execute();
-            await AppSession.Until(() => mileage.Vehicles.Count == 2);
-            var motorcycle = mileage.Vehicles.Last();
-            motorcycle.Provinces.Selected = motorcycle.Provinces.Single(p => p.Id == "ON");
+            await AppSession.Until(() => Shown("Vehicles").Count() == 1);
+            AppSession.Tap(nameof(mileage.AddVehicleCommand));
+            await Page<ClaimAddVehicleViewModel>();
+            await TapRow("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
+            Sections.Tap(Resource.Id.save_option);
+            await AppSession.Until(() => Shown("Vehicles").Count() == 2);
+            Choose("Provinces", p => ((DictionaryItemStringModel)p).Id == "ON", await Row("Vehicles", v => v == Shown("Vehicles").Last()));
             await AppSession.Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
             // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
-            Assert.Equal(878.60m, mileage.PMVTravelAllowances.MileageTotal);
-            mileage.SaveCommand.Execute();
+            Assert.Equal(878.60m, decimal.Parse(Text(nameof(mileage.MileageTotal))));
+            Sections.Tap(Resource.Id.navigation_submit);
 
             // Once the form holds its dates, a date change prices the meal allowances of each day.
-            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
+            await Page<ClaimEditViewModel>();
+            await PickDate("End", new DateTime(2025, 3, 5));
+            await PickDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
-            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.AddComment));
-            var comment = await Page<ClaimCommentsViewModel>();
-            comment.NewComment = "Two days of visits";
-            comment.SaveCommand.Execute();
-            await edit.SaveCommand.ExecuteAsync();
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
+            await Page<ClaimCommentsViewModel>();
+            AppSession.Type(nameof(ClaimCommentsViewModel.NewComment), "Two days of visits");
+            Sections.Tap(Resource.Id.navigation_submit);
+            await Page<ClaimEditViewModel>();
+            Sections.Tap(Resource.Id.actionDone);
             var saved = (Freedom7Server.ClaimRecord)Claims().Single(c => c.ClaimId == claimId);
             // Two days of meals in Nova Scotia (114.80) with incidentals (17.30), and the mileage.
-            Assert.Equal(("House hunting in Halifax", 2 * 132.10m + 878.60m), (saved.Name, saved.Amount));
+            await AppSession.Until(() => saved.Name == "House hunting in Halifax");
+            Assert.Equal(2 * 132.10m + 878.60m, saved.Amount);
 
             // Back to the list; the claim opened again is submitted after the confirmation.
-            await ((IMvxAsyncCommand)AppSession.Screen<ClaimDetailViewModel>().BackBtnClickCommand).ExecuteAsync();
-            await list.RefreshCommand.ExecuteAsync();
-            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            await Page<ClaimDetailViewModel>();
+            await AppSession.TapAndWait(nameof(ClaimDetailViewModel.BackBtnClickCommand));
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            ViewOf<ClaimListViewModel>().FindViewById<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(Resource.Id.swiperefresh).PerformRefresh();
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
             detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => detail.ExpenseCategories != null);
-            detail.SubmitCommand.Execute();
+            AppSession.Tap(nameof(detail.SubmitCommand));
             await Confirm("SubmitClaim");
             await AppSession.Until(() => saved.Status == ClaimStatus.Submitted);
             Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
-        }
+        });
 
         /// <summary>
         /// Each claim category the flow offers starts its draft on the server and opens the
@@ -196,7 +200,7 @@ namespace Freedom7.Tests
         [InlineData(ClaimTypes.RentalExpenses, null, "GeneralEligibilityHomeownerViewModel", 5)]
         [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomePurchase, "ELIGIBILITY_RULE_HP_DESTINT", 0)]
         [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomeSale, "ELIGIBILITY_RULE_HS_NOSELL", 0)]
-        public async Task EachClaimCategoryStartsItsDraft(ClaimTypes type, ClaimCategories? category, string shown, int userFlowId)
+        public void EachClaimCategoryStartsItsDraft(ClaimTypes type, ClaimCategories? category, string shown, int userFlowId) => OnUiThread(async () =>
         {
             var summary = await ClaimsTab();
             var drafts = Claims().Count;
@@ -218,10 +222,10 @@ namespace Freedom7.Tests
             Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
             Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
             await CloseFlow();
-        }
+        });
 
         [Fact]
-        public async Task EveryPageOfEveryClaimFlowHasItsAndroidView()
+        public void EveryPageOfEveryClaimFlowHasItsAndroidView() => OnUiThread(async () =>
         {
             // A draft describes the signed-in user's current move.
             await AppSession.SignIn();
@@ -231,10 +235,10 @@ namespace Freedom7.Tests
                 .SelectMany(t => ((DraftState)Activator.CreateInstance(t, MoveId)).OrderedStepsLookup.Select(p => p.Key))
                 .Distinct();
             Assert.Empty(pages.Where(page => presenter.GetViewType(page) == null).Select(page => page.Name));
-        }
+        });
 
         [Fact]
-        public async Task AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered()
+        public void AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered() => OnUiThread(async () =>
         {
             // A document of the move to join to the request.
             await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
@@ -296,10 +300,10 @@ namespace Freedom7.Tests
             await advances.RemainingEstimateCommand.ExecuteAsync();
             var estimate = await Page<AdvanceRemainingEstimateViewModel>();
             await AppSession.Until(() => estimate.Items?.Count > 0);
-        }
+        });
 
         [Fact]
-        public async Task BudgetReceiptsPaymentsAndFinalStatement()
+        public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
             await SignIn();
             var finances = await Finances(0);
@@ -354,7 +358,7 @@ namespace Freedom7.Tests
             statement.ShowReconModalCommand.Execute();
             await Confirm("RECON_CONSENT_TITLE");
             await AppSession.Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
-        }
+        });
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
         private static async Task<int> SubmittedAdvance(decimal amount)
@@ -388,8 +392,44 @@ namespace Freedom7.Tests
                 return TestHost.Store.ForMove<T>(MoveId).ToList();
         }
 
-        private static ClaimEditViewModel.Item Date(ClaimEditViewModel edit, string title) =>
-            edit.Items.Single(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title));
+        /// <summary>The row of the claim form that shows that field.</summary>
+        private static Task<View> Field(Func<ClaimEditViewModel.Item, bool> field) => Row("Items", i => field((ClaimEditViewModel.Item)i), ViewOf<ClaimEditViewModel>());
+
+        /// <summary>
+        /// Picks the date of the claim form's date field whose title starts so, and waits until the
+        /// form, laid out again after the change, shows it.
+        /// </summary>
+        private static async Task PickDate(string title, DateTime date)
+        {
+            async Task<MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker> Picker() =>
+                (MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker)AppSession.Bound("Date", "Value", await Field(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title)));
+            await InRow(async () =>
+            {
+                (await Picker()).Value = date;
+                await Task.Delay(300);
+                Assert.Equal(date, (await Picker()).Value);
+            });
+        }
+
+        /// <summary>Acts in a row once the list has settled: a row laid out again meanwhile is found again.</summary>
+        private static async Task InRow(Func<Task> act)
+        {
+            for (var i = 0; ; i++)
+            {
+                try
+                {
+                    await act();
+                    return;
+                }
+                catch (Xunit.Sdk.XunitException) when (i < 100)
+                {
+                    await Task.Delay(50);
+                }
+            }
+        }
+
+        /// <summary>The view of the shown screen of that view model.</summary>
+        private static View ViewOf<T>() => AppSession.Fragments.Last(f => (f as MvvmCross.Views.IMvxView)?.ViewModel is T).View;
 
         private static async Task<T> Page<T>() where T : class
         {
@@ -483,10 +523,12 @@ namespace Freedom7.Tests
         private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
             var page = await Page<ClaimTypeViewModel>();
-            await AppSession.Until(() =>
+            for (var i = 0; i < 200 && !(page.SelectedItem.Equals(type) && page.IsValid); i++)
             {
-                return Tapped(() => TapButton("Items.Buttons", type)) && page.SelectedItem.Equals(type) && page.IsValid;
-            });
+                await TapButton("Items.Buttons", type);
+                await Task.Delay(25);
+            }
+            Assert.True(page.IsValid, "The app did not get there in time.");
             return page;
         }
 
@@ -497,25 +539,13 @@ namespace Freedom7.Tests
         private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
         {
             var page = await Page<ClaimCategoryViewModel>();
-            await AppSession.Until(() =>
+            for (var i = 0; i < 200 && !(page.IsValid || Text("ErrorMessage") != ""); i++)
             {
-                return Tapped(() => TapButton("ClaimCategoryList.Buttons", category)) && (page.IsValid || Text("ErrorMessage") != "");
-            });
+                await TapButton("ClaimCategoryList.Buttons", category);
+                await Task.Delay(25);
+            }
+            Assert.True(page.IsValid || Text("ErrorMessage") != "", "The app did not get there in time.");
             return page;
-        }
-
-        /// <summary>Whether the tap was made: the page may still be laying its buttons out.</summary>
-        private static bool Tapped(Action tap)
-        {
-            try
-            {
-                tap();
-                return true;
-            }
-            catch (Exception e) when (e is Xunit.Sdk.XunitException || e is ArgumentOutOfRangeException)
-            {
-                return false;
-            }
         }
 
         /// <summary>Taps the page's next button and waits for the next page.</summary>
@@ -545,23 +575,46 @@ namespace Freedom7.Tests
         /// <summary>The text the view bound to that member shows.</summary>
         private static string Text(string member, View under = null) => ((TextView)AppSession.Bound(member, "Text", under)).Text ?? "";
 
-        /// <summary>The items that the shown list bound to that member shows (none while no list shows them).</summary>
+        /// <summary>The items that the shown lists bound to that member show (none while no list shows them).</summary>
         private static IEnumerable<object> Shown(string itemsSource) =>
-            AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => AppSession.Items(b.View).Cast<object>()).FirstOrDefault()
-            ?? Enumerable.Empty<object>();
+            AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => b.View).Distinct().SelectMany(l => AppSession.Items(l).Cast<object>()).ToList();
 
-        /// <summary>The row of the list bound to that member that shows the item.</summary>
-        private static View Row(string itemsSource, Func<object, bool> item, View under = null)
+        /// <summary>The row of the list bound to that member that shows the item, once the list has laid its rows out.</summary>
+        private static async Task<View> Row(string itemsSource, Func<object, bool> item, View under = null)
         {
-            var list = AppSession.Bound(itemsSource, "ItemsSource", under);
-            var position = AppSession.Items(list).Cast<object>().ToList().FindIndex(i => item(i));
-            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
-            return AppSession.Rows(list)[position];
+            for (var i = 0; ; i++)
+            {
+                var list = AppSession.Bound(itemsSource, "ItemsSource", under);
+                var items = AppSession.Items(list).Cast<object>().ToList();
+                var rows = AppSession.Rows(list);
+                var position = items.FindIndex(x => item(x));
+                if (position >= 0 && rows.Length == items.Count)
+                {
+                    return rows[position];
+                }
+                Assert.True(i < 200, "No row of " + itemsSource + " shows the item");
+                await Task.Delay(25);
+            }
+        }
+
+        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item.</summary>
+        private static async Task TapRow(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            var row = await Row(itemsSource, item, under);
+            if (AppSession.Bound(itemsSource, "ItemsSource", under) is AdapterView list)
+            {
+                var position = AppSession.Rows(list).ToList().IndexOf(row);
+                list.PerformItemClick(row, position, position);
+            }
+            else
+            {
+                row.PerformClick();
+            }
         }
 
         /// <summary>Taps the button of that choice among the page's buttons.</summary>
-        private static void TapButton<T>(string buttons, T choice) =>
-            AppSession.Tap("ClickCommand", Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
+        private static async Task TapButton<T>(string buttons, T choice) =>
+            AppSession.Tap("ClickCommand", await Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
 
         /// <summary>Chooses the item in the drop-down list bound to that member.</summary>
         private static void Choose(string itemsSource, Func<object, bool> item, View under = null)
