@@ -390,6 +390,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int dialog_text_edit = 0x7f0c0013;
             public const int expense_edit_fragment = 0x7f0c0014;
             public const int expense_select_claims = 0x7f0c0015;
+            public const int fragment_advance_add_comment = 0x7f0c0928;
             public const int fragment_advance_details = 0x7f0c0016;
             public const int fragment_advance_edit = 0x7f0c0017;
             public const int fragment_advance_list = 0x7f0c0018;
@@ -526,6 +527,14 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int home_pur_ex_mp_upload_apprisal = 0x7f0c0088;
             public const int home_pur_ex_mp_upload_insurance = 0x7f0c0089;
             public const int home_pur_ex_mp_upload_misx = 0x7f0c008a;
+            public const int item_advance = 0x7f0c091f;
+            public const int item_advance_category = 0x7f0c0925;
+            public const int item_advance_document = 0x7f0c0922;
+            public const int item_advance_document_group = 0x7f0c0923;
+            public const int item_advance_edit_category = 0x7f0c0920;
+            public const int item_advance_estimate = 0x7f0c0926;
+            public const int item_advance_estimate_detail = 0x7f0c0927;
+            public const int item_advance_select_document = 0x7f0c0924;
             public const int item_claim = 0x7f0c0918;
             public const int item_claim_attachment = 0x7f0c090a;
             public const int item_claim_attribute = 0x7f0c090b;
@@ -543,6 +552,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_traveller = 0x7f0c0914;
             public const int item_claim_traveller_summary = 0x7f0c0915;
             public const int item_dynamic_field = 0x7f0c091b;
+            public const int item_dynamic_field_edit = 0x7f0c0921;
             public const int item_finance_comment = 0x7f0c091c;
             public const int item_recent_claim = 0x7f0c0917;
             public const int item_selectable = 0x7f0c0916;

@@ -243,63 +243,73 @@ namespace Freedom7.Tests
             // A document of the move to join to the request.
             await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
                 new[] { new Galvifen.Freedom7.Mobile.Services.DTO.Documents.RawDataDocumentForUploadList("purchase-offer.pdf", 4, new byte[] { 0x25, 0x50, 0x44, 0x46 }, "application/pdf") }));
-            var advances = (await Finances(1)).Advances;
-            await AppSession.Until(() => advances.Advances != null);
+            await Finances(1);
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Advances"));
 
-            await advances.AddCommand.ExecuteAsync();
-            var pick = await Page<AdvanceSelectCategoriesViewModel>();
-            await AppSession.Until(() => pick.Items != null);
-            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home purchase"));
-            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home sale"));
-            await ((IMvxAsyncCommand)pick.SaveBtnClickCommand).ExecuteAsync();
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand));
+            await Page<AdvanceSelectCategoriesViewModel>();
+            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
+            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
+            await AppSession.TapAndWait(nameof(AdvanceSelectCategoriesViewModel.SaveBtnClickCommand));
             var edit = await Page<AdvanceEditViewModel>();
-            await AppSession.Until(() => edit.DataLoaded);
-            foreach (var category in edit.Categories.ToList())
+            await AppSession.Until(() => edit.DataLoaded && Shown("Categories").Count() == 2);
+            foreach (AdvanceExpenseCategoryModel category in Shown("Categories"))
             {
-                await edit.EditCategoryCommand.ExecuteAsync(category);
-                var page = await Page<AdvanceCategoryViewModel>();
-                page.RequestedAmountString = category.ExpenseCategoryId == 3 ? "1500" : "500";
-                page.Comments = "Deposit";
-                ((IMvxCommand)page.AddDocumentCommand).Execute();
-                var documents = await Page<AdvanceSelectDocumentViewModel>();
-                await AppSession.Until(() => documents.Documents != null);
-                documents.SelectCommandItem.Execute(documents.Documents.SelectMany(g => g).Single(d => d.Item.FileName == "purchase-offer.pdf"));
-                documents.ConfirmCommand.Execute();
-                await page.SaveCommand.ExecuteAsync();
+                await Page<AdvanceEditViewModel>();
+                await TapRow("Categories", c => c == category);
+                await Page<AdvanceCategoryViewModel>();
+                AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), category.ExpenseCategoryId == 3 ? "1500" : "500");
+                AppSession.Type(nameof(AdvanceCategoryViewModel.Comments), "Deposit");
+                AppSession.Tap(nameof(AdvanceCategoryViewModel.AddDocumentCommand));
+                await Page<AdvanceSelectDocumentViewModel>();
+                await AppSession.Until(() => Shown("Documents").Any());
+                TapChild("Documents", d => ((AdvanceSelectDocumentModelWrapper)d).Item.FileName == "purchase-offer.pdf");
+                Sections.Tap(Resource.Id.submit);
+                await Page<AdvanceCategoryViewModel>();
+                await AppSession.Until(() => Shown("Documents").Any());
+                Sections.Tap(Resource.Id.itemSubmit);
             }
-            await edit.SaveCommand.ExecuteAsync();
+            await Page<AdvanceEditViewModel>();
+            var before = Advances().Count;
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => Advances().Count > before);
             var advance = Advances().Last();
             Assert.Equal((AdvanceStatus.Draft, 2000m), (advance.Status, advance.RequestedAmount));
 
             // Opened from the list: edited (the amount changes), then submitted.
-            await AppSession.Until(() => advances.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
-            await advances.ItemClickCommand.ExecuteAsync(advances.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
+            bool Requested(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
+            await AppSession.Until(() => Shown("Advances").Any(Requested));
+            await TapRow("Advances", Requested);
             var details = await Page<AdvanceDetailsViewModel>();
-            await AppSession.Until(() => details.DataLoaded);
-            Assert.True(details.AllowSubmit);
-            await ((IMvxAsyncCommand)details.EditCommand).ExecuteAsync();
+            await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
+            Sections.Tap(Resource.Id.menu_edit);
             edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded);
-            await edit.EditCategoryCommand.ExecuteAsync(edit.Categories.Single(c => c.ExpenseCategoryId == 4));
-            var sale = await Page<AdvanceCategoryViewModel>();
-            sale.RequestedAmountString = "700";
-            await sale.SaveCommand.ExecuteAsync();
-            await edit.SaveCommand.ExecuteAsync();
-            Assert.Equal(2200m, Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount);
+            await TapRow("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
+            await Page<AdvanceCategoryViewModel>();
+            AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
+            Sections.Tap(Resource.Id.itemSubmit);
+            await Page<AdvanceEditViewModel>();
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
-            await details.SubmitCommand.ExecuteAsync();
+            await AppSession.Until(() => details.DataLoaded);
+            await AppSession.TapAndWait(nameof(details.SubmitCommand));
             Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
 
-            await advances.FilterCommand.ExecuteAsync();
-            var filter = await Page<AdvanceFilterViewModel>();
-            filter.Statuses.Selected = filter.Statuses.Single(s => s.Id == (int)AdvanceStatus.Draft);
-            filter.SubmitCommand.Execute();
-            await AppSession.Until(() => advances.Advances.All(a => a.Item.Status == AdvanceStatus.Draft));
-            Assert.DoesNotContain(advances.Advances, a => a.Item.AdvanceId == advance.AdvanceId);
+            // The list filtered by status; the remaining estimate.
+            await Finances(1);
+            await AppSession.Until(() => Shown("Advances").Any(Requested));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand));
+            await Page<AdvanceFilterViewModel>();
+            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)AdvanceStatus.Draft);
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => !Shown("Advances").Any(Requested) && Shown("Advances").All(a => ((AdvanceListModelWrapper)a).Item.Status == AdvanceStatus.Draft));
 
-            await advances.RemainingEstimateCommand.ExecuteAsync();
-            var estimate = await Page<AdvanceRemainingEstimateViewModel>();
-            await AppSession.Until(() => estimate.Items?.Count > 0);
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand));
+            await Page<AdvanceRemainingEstimateViewModel>();
+            await AppSession.Until(() => Shown("Items").Any());
         });
 
         [Fact]
@@ -615,6 +625,16 @@ namespace Freedom7.Tests
         /// <summary>Taps the button of that choice among the page's buttons.</summary>
         private static async Task TapButton<T>(string buttons, T choice) =>
             AppSession.Tap("ClickCommand", await Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
+
+        /// <summary>Taps the item among the groups of the expandable list bound to that member.</summary>
+        private static void TapChild(string itemsSource, Func<object, bool> item)
+        {
+            var list = (ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
+            var groups = AppSession.Items(list).Cast<System.Collections.IEnumerable>().Select(g => g.Cast<object>().ToList()).ToList();
+            var group = groups.FindIndex(g => g.Any(item));
+            Assert.True(group >= 0, "No item of " + itemsSource + " is that one");
+            list.PerformChildClick(group, groups[group].FindIndex(i => item(i)));
+        }
 
         /// <summary>Chooses the item in the drop-down list bound to that member.</summary>
         private static void Choose(string itemsSource, Func<object, bool> item, View under = null)
