@@ -535,6 +535,11 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_advance_estimate = 0x7f0c0926;
             public const int item_advance_estimate_detail = 0x7f0c0927;
             public const int item_advance_select_document = 0x7f0c0924;
+            public const int item_budget = 0x7f0c092b;
+            public const int item_budget_funding = 0x7f0c092a;
+            public const int item_budget_info = 0x7f0c092d;
+            public const int item_budget_item = 0x7f0c092c;
+            public const int item_budget_summary = 0x7f0c0929;
             public const int item_claim = 0x7f0c0918;
             public const int item_claim_attachment = 0x7f0c090a;
             public const int item_claim_attribute = 0x7f0c090b;
@@ -553,7 +558,11 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_traveller_summary = 0x7f0c0915;
             public const int item_dynamic_field = 0x7f0c091b;
             public const int item_dynamic_field_edit = 0x7f0c0921;
+            public const int item_final_statement = 0x7f0c092f;
             public const int item_finance_comment = 0x7f0c091c;
+            public const int item_mobile_document = 0x7f0c0931;
+            public const int item_payment = 0x7f0c092e;
+            public const int item_receipt = 0x7f0c0930;
             public const int item_recent_claim = 0x7f0c0917;
             public const int item_selectable = 0x7f0c0916;
             public const int item_simpleList = 0x7f0c008b;

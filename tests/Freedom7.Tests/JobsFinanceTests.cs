@@ -17,6 +17,7 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
@@ -225,7 +226,7 @@ namespace Freedom7.Tests
         });
 
         [Fact]
-        public void EveryPageOfEveryClaimFlowHasItsAndroidView() => OnUiThread(async () =>
+        public async Task EveryPageOfEveryClaimFlowHasItsAndroidView()
         {
             // A draft describes the signed-in user's current move.
             await AppSession.SignIn();
@@ -235,7 +236,7 @@ namespace Freedom7.Tests
                 .SelectMany(t => ((DraftState)Activator.CreateInstance(t, MoveId)).OrderedStepsLookup.Select(p => p.Key))
                 .Distinct();
             Assert.Empty(pages.Where(page => presenter.GetViewType(page) == null).Select(page => page.Name));
-        });
+        }
 
         [Fact]
         public void AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered() => OnUiThread(async () =>
@@ -246,7 +247,7 @@ namespace Freedom7.Tests
             await Finances(1);
             await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Advances"));
 
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand), Tab(1));
             await Page<AdvanceSelectCategoriesViewModel>();
             await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
             await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
@@ -279,7 +280,7 @@ namespace Freedom7.Tests
             // Opened from the list: edited (the amount changes), then submitted.
             bool Requested(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
             await AppSession.Until(() => Shown("Advances").Any(Requested));
-            await TapRow("Advances", Requested);
+            await TapRow("Advances", Requested, Tab(1));
             var details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
             Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
@@ -301,13 +302,13 @@ namespace Freedom7.Tests
             // The list filtered by status; the remaining estimate.
             await Finances(1);
             await AppSession.Until(() => Shown("Advances").Any(Requested));
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand), Tab(1));
             await Page<AdvanceFilterViewModel>();
             Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)AdvanceStatus.Draft);
             Sections.Tap(Resource.Id.submit);
             await AppSession.Until(() => !Shown("Advances").Any(Requested) && Shown("Advances").All(a => ((AdvanceListModelWrapper)a).Item.Status == AdvanceStatus.Draft));
 
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
             await Page<AdvanceRemainingEstimateViewModel>();
             await AppSession.Until(() => Shown("Items").Any());
         });
@@ -316,42 +317,44 @@ namespace Freedom7.Tests
         public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
             await SignIn();
-            var finances = await Finances(0);
-            var budget = finances.MyBudget;
-            await AppSession.Until(() => budget.Budgets != null);
-            var categories = budget.Budgets.Count;
+            await Finances(0);
+            await AppSession.Until(() => Shown("Budgets").Any());
+            var budgets = Shown("Budgets").Cast<MyBudgetModelWrapper>().ToList();
 
             // A category opens with its items; the funding filter applies on the next refresh.
-            budget.ItemClickCommand.Execute(budget.Budgets.First());
-            var category = await Page<MyBudgetExpenseCategoryViewModel>();
-            await AppSession.Until(() => category.Budgets != null);
-            Assert.Equal(budget.Budgets.First().Items.Count(), category.Budgets.Count);
+            await TapRow("Budgets", b => b == budgets[0], Tab(0));
+            await Page<MyBudgetExpenseCategoryViewModel>();
+            await AppSession.Until(() => AppSession.Rows(AppSession.Bound("Budgets", "ItemsSource", ViewOf<MyBudgetExpenseCategoryViewModel>())).Length == budgets[0].Items.Count());
             AndroidHost.PressBack();
-            budget.FilterCommand.Execute();
-            var filter = await Page<MyBudgetFilterViewModel>();
-            await AppSession.Until(() => filter.Fundings != null);
-            filter.Fundings.Selected = filter.Fundings.Single(f => f.Id == "2");
-            filter.SubmitCommand.Execute();
-            await budget.RefreshCommand.ExecuteAsync();
-            Assert.InRange(budget.Budgets.Count, 1, categories - 1);
-            Assert.All(budget.Budgets.SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            AppSession.Tap(nameof(MyBudgetViewModel.FilterCommand), Tab(0));
+            await Page<MyBudgetFilterViewModel>();
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound("Fundings", "ItemsSource", ViewOf<MyBudgetFilterViewModel>())).Cast<object>().Any());
+            Choose("Fundings", f => ((DictionaryItemStringModel)f).Id == "2", ViewOf<MyBudgetFilterViewModel>());
+            Sections.Tap(Resource.Id.itemSubmit);
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            Tab(0).FindAll().OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().PerformRefresh();
+            await AppSession.Until(() => Shown("Budgets").Count() != budgets.Count);
+            Assert.InRange(Shown("Budgets").Count(), 1, budgets.Count - 1);
+            Assert.All(Shown("Budgets").Cast<MyBudgetModelWrapper>().SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
 
             // Receipts: uploaded through the file picker and opened.
-            var receipts = (await Finances(2)).Receipts;
-            await AppSession.Until(() => receipts.Receipts != null);
-            var before = receipts.Receipts.Count;
-            var tab = AppSession.Fragments.OfType<FinancesFragment>().Last().ChildFragmentManager.Fragments.OfType<ReceiptListFragment>().Single();
-            tab.View.FindViewById<Android.Widget.ImageButton>(Resource.Id.uploadBtn).PerformClick();
+            await Finances(2);
+            await AppSession.Until(() => AppSession.Bindings(Tab(2)).Any(b => b.Member == "Receipts"));
+            var before = Shown("Receipts").Count();
+            Tab(2).FindViewById<ImageButton>(Resource.Id.uploadBtn).PerformClick();
             AndroidHost.PopupMenus.Last().Menu.PerformIdentifierAction(Resource.Id.action_document, 0);
             var file = Path.Combine(Path.GetTempPath(), "taxi-receipt.png");
             File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
-            await AppSession.Until(() => receipts.Receipts.Count == before + 1);
-            receipts.ItemClickCommand.Execute(receipts.Receipts.First(r => r.Item.Pages.Any(p => p.FileName == "taxi-receipt.png")));
+            await AppSession.Until(() => Shown("Receipts").Count() == before + 1);
+            await TapRow("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), Tab(2));
             var receipt = await Page<ReceiptDetailsViewModel>();
             await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
-            await receipt.DownloadAndShowReceiptCommand.ExecuteAsync();
+            await AppSession.TapAndWait(nameof(receipt.DownloadAndShowReceiptCommand));
             Assert.Contains(AndroidHost.OutsideIntents, i => i.Intent.ToString().Contains("taxi-receipt.png") && i.Intent.ToString().Contains("VIEW"));
+            AppSession.Tap(nameof(receipt.BackBtnClickCommand));
+            await AppSession.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() == null);
 
             // Payments: an advance the office approved is paid. The final statement can't be
             // certified while another advance waits for the office, which says so. Advances other
@@ -361,13 +364,13 @@ namespace Freedom7.Tests
             var paid = await SubmittedAdvance(300);
             await Office($"advances/{paid}", "Approved");
             await SubmittedAdvance(200);
-            var payments = (await Finances(4)).Payments;
-            await AppSession.Until(() => payments.PaymentHistory?.Any(p => p.ExpenseClaimNameValue == $"Advance {paid}") == true);
-            var statement = (await Finances(5)).FinalStatement;
-            await AppSession.Until(() => statement.FinalStatements != null);
-            statement.ShowReconModalCommand.Execute();
+            await Finances(4);
+            await AppSession.Until(() => Shown("PaymentHistory").Any(p => ((PaymentHistoryModel)p).ExpenseClaimNameValue == $"Advance {paid}"));
+            await Finances(5);
+            await AppSession.Until(() => Shown("FinalStatements").Any());
+            AppSession.Tap(nameof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement.FinalStatementViewModel.ShowReconModalCommand), Tab(5));
             await Confirm("RECON_CONSENT_TITLE");
-            await AppSession.Until(() => statement.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
+            await Confirm("The final statement can be certified once the office has processed every claim and advance.");
         });
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
@@ -438,6 +441,14 @@ namespace Freedom7.Tests
             }
         }
 
+        /// <summary>The view of the Finances section's tab at that position, shown (swiped to) if it is not.</summary>
+        private static View Tab(int tab)
+        {
+            var pager = AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager);
+            pager.CurrentItem = tab;
+            return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
+        }
+
         /// <summary>The view of the shown screen of that view model.</summary>
         private static View ViewOf<T>() => AppSession.Fragments.Last(f => (f as MvvmCross.Views.IMvxView)?.ViewModel is T).View;
 
@@ -447,12 +458,12 @@ namespace Freedom7.Tests
             return AppSession.Screen<T>();
         }
 
-        /// <summary>Presses the positive button of the dialog with that title (or message) once it shows.</summary>
+        /// <summary>Presses the positive button (the only one, where there is one) of the dialog with that title (or message) once it shows.</summary>
         private static async Task Confirm(string text)
         {
             Android.App.AlertDialog Shown() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
             await AppSession.Until(() => Shown() != null);
-            Shown().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            (Shown().GetButton((int)Android.Content.DialogButtonType.Positive) ?? Shown().GetButton((int)Android.Content.DialogButtonType.Negative)).PerformClick();
         }
 
         /// <summary>Waits until it is done, declining the app-rating question that a submit may ask.</summary>
@@ -475,7 +486,7 @@ namespace Freedom7.Tests
             var menu = AppSession.Menu();
             menu.Items.Single(g => g.Type == MenuType.Finances).SelectItem();
             var finances = await Page<FinancesViewModel>();
-            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
+            Tab(tab);
             return finances;
         }
 
