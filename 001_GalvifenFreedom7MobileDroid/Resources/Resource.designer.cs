@@ -377,6 +377,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int claim_hp_submit_fragment = 0x7f0c000a;
             public const int claim_location_of_dependant = 0x7f0c0907;
             public const int claim_mileage = 0x7f0c091d;
+            public const int claim_one_allowance = 0x7f0c0937;
             public const int claim_overview = 0x7f0c0908;
             public const int claim_submit = 0x7f0c0909;
             public const int claims_edit_fragment = 0x7f0c000b;
@@ -409,6 +410,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_claim_details = 0x7f0c0025;
             public const int fragment_claim_document_picker = 0x7f0c0026;
             public const int fragment_claim_overview = 0x7f0c0027;
+            public const int fragment_claim_select_categories = 0x7f0c0941;
             public const int fragment_claim_submit = 0x7f0c0028;
             public const int fragment_claim_types = 0x7f0c0029;
             public const int fragment_commdepcare = 0x7f0c002a;
@@ -420,6 +422,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_communications = 0x7f0c002f;
             public const int fragment_create_supplier = 0x7f0c0030;
             public const int fragment_dashboard = 0x7f0c0031;
+            public const int fragment_dependent_information = 0x7f0c093f;
             public const int fragment_destination = 0x7f0c0032;
             public const int fragment_disclaimer = 0x7f0c0033;
             public const int fragment_document_list = 0x7f0c0034;
@@ -429,6 +432,8 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_expense_detail = 0x7f0c0038;
             public const int fragment_expense_medical = 0x7f0c0104;
             public const int fragment_expense_receipt_select = 0x7f0c0039;
+            public const int fragment_expense_select_category = 0x7f0c0942;
+            public const int fragment_expense_select_sub_type = 0x7f0c0943;
             public const int fragment_expensefilter = 0x7f0c003a;
             public const int fragment_expenselist = 0x7f0c003b;
             public const int fragment_fc_eligibility = 0x7f0c010a;
@@ -448,6 +453,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_lease_liability = 0x7f0c0042;
             public const int fragment_login_menu = 0x7f0c0043;
             public const int fragment_main_tasks = 0x7f0c0044;
+            public const int fragment_member_information = 0x7f0c093e;
             public const int fragment_menu = 0x7f0c0045;
             public const int fragment_menu_header = 0x7f0c0181;
             public const int fragment_mobiledocuments = 0x7f0c0046;
@@ -505,6 +511,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_set_eligibility = 0x7f0c0074;
             public const int fragment_set_rentalcar = 0x7f0c0075;
             public const int fragment_signFsa = 0x7f0c0076;
+            public const int fragment_spouse_information = 0x7f0c0940;
             public const int fragment_ss_overview = 0x7f0c025a;
             public const int fragment_submit_claim = 0x7f0c0077;
             public const int fragment_supplier_details = 0x7f0c0303;
@@ -535,18 +542,23 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_advance_estimate = 0x7f0c0926;
             public const int item_advance_estimate_detail = 0x7f0c0927;
             public const int item_advance_select_document = 0x7f0c0924;
+            public const int item_blank = 0x7f0c0933;
             public const int item_budget = 0x7f0c092b;
             public const int item_budget_funding = 0x7f0c092a;
             public const int item_budget_info = 0x7f0c092d;
             public const int item_budget_item = 0x7f0c092c;
             public const int item_budget_summary = 0x7f0c0929;
             public const int item_claim = 0x7f0c0918;
+            public const int item_claim_add_expense = 0x7f0c0938;
+            public const int item_claim_allowance = 0x7f0c0936;
+            public const int item_claim_allowance_expense = 0x7f0c0935;
             public const int item_claim_attachment = 0x7f0c090a;
             public const int item_claim_attribute = 0x7f0c090b;
             public const int item_claim_attribute_list = 0x7f0c090c;
             public const int item_claim_comments_expense = 0x7f0c090d;
             public const int item_claim_detail_field = 0x7f0c091a;
             public const int item_claim_expense = 0x7f0c090e;
+            public const int item_claim_expense_row = 0x7f0c0939;
             public const int item_claim_expense_summary = 0x7f0c090f;
             public const int item_claim_field = 0x7f0c0919;
             public const int item_claim_group_expense = 0x7f0c0910;
@@ -558,6 +570,10 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_traveller_summary = 0x7f0c0915;
             public const int item_dynamic_field = 0x7f0c091b;
             public const int item_dynamic_field_edit = 0x7f0c0921;
+            public const int item_expense = 0x7f0c0932;
+            public const int item_expense_by_status = 0x7f0c093a;
+            public const int item_expense_detail = 0x7f0c093b;
+            public const int item_expense_field = 0x7f0c0934;
             public const int item_final_statement = 0x7f0c092f;
             public const int item_finance_comment = 0x7f0c091c;
             public const int item_mobile_document = 0x7f0c0931;
@@ -597,6 +613,8 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int tab_quick_tip = 0x7f0c00a8;
             public const int tab_user_guide = 0x7f0c00a9;
             public const int tab_vip = 0x7f0c00aa;
+            public const int traveller_information = 0x7f0c093c;
+            public const int traveller_information_buttons = 0x7f0c093d;
             public const int trip_details_dependant_info_item = 0x7f0c00ab;
             public const int trip_details_dependants_info_fragment = 0x7f0c00ac;
             public const int trip_details_fragment = 0x7f0c00ad;

@@ -137,8 +137,8 @@ namespace Freedom7.Tests
 
             await InRow(async () => AppSession.Type("EditText", "House hunting in Halifax", await Field(i => i.ItemType == ItemType.Text)));
             await InRow(async () => Choose("DropDownStringValues", m => ((DictionaryItemStringModel)m).Id == "PMV", await Field(i => i.ItemType == ItemType.DropDown)));
-            await PickDate("Start", new DateTime(2025, 3, 3));
-            await PickDate("End", new DateTime(2025, 3, 4));
+            await PickFormDate("Start", new DateTime(2025, 3, 3));
+            await PickFormDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
 
             // Mileage: the car comes with the move; a motorcycle is added.
@@ -159,8 +159,8 @@ namespace Freedom7.Tests
 
             // Once the form holds its dates, a date change prices the meal allowances of each day.
             await Page<ClaimEditViewModel>();
-            await PickDate("End", new DateTime(2025, 3, 5));
-            await PickDate("End", new DateTime(2025, 3, 4));
+            await PickFormDate("End", new DateTime(2025, 3, 5));
+            await PickFormDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
             await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();
@@ -412,7 +412,7 @@ namespace Freedom7.Tests
         /// Picks the date of the claim form's date field whose title starts so, and waits until the
         /// form, laid out again after the change, shows it.
         /// </summary>
-        private static async Task PickDate(string title, DateTime date)
+        private static async Task PickFormDate(string title, DateTime date)
         {
             async Task<MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker> Picker() =>
                 (MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker)AppSession.Bound("Date", "Value", await Field(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title)));
