@@ -555,6 +555,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_attachment = 0x7f0c090a;
             public const int item_claim_attribute = 0x7f0c090b;
             public const int item_claim_attribute_list = 0x7f0c090c;
+            public const int item_claim_change_fee_expense = 0x7f0c0944;
             public const int item_claim_comments_expense = 0x7f0c090d;
             public const int item_claim_detail_field = 0x7f0c091a;
             public const int item_claim_expense = 0x7f0c090e;
@@ -562,10 +563,13 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_expense_summary = 0x7f0c090f;
             public const int item_claim_field = 0x7f0c0919;
             public const int item_claim_group_expense = 0x7f0c0910;
+            public const int item_claim_hp_expense = 0x7f0c0945;
             public const int item_claim_lodging = 0x7f0c0911;
             public const int item_claim_mileage_vehicle = 0x7f0c091e;
             public const int item_claim_other_expense = 0x7f0c0912;
             public const int item_claim_pill = 0x7f0c0913;
+            public const int item_claim_pmv_expense = 0x7f0c0947;
+            public const int item_claim_rental_expense = 0x7f0c0946;
             public const int item_claim_traveller = 0x7f0c0914;
             public const int item_claim_traveller_summary = 0x7f0c0915;
             public const int item_dynamic_field = 0x7f0c091b;
