@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
@@ -13,13 +12,10 @@ using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
-using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
-using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
@@ -30,13 +26,11 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.DraftStates;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClaim;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
-using MvvmCross.Commands;
 using Xunit;
 using static Freedom7.Tests.Sections;
 using ItemType = Galvifen.Freedom7.Mobile.ViewModels.Utility.ItemType;
@@ -115,6 +109,7 @@ namespace Freedom7.Tests
             await AppSession.Until(() => Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             AppSession.Tap("ActionCommand", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
+            await AppSession.Until(() => Shown("RecentClaims").All(r => ((RecentClaimViewModel)r).Model.ClaimId != draft.Model.ClaimId));
         });
 
         [Fact]
@@ -184,7 +179,7 @@ namespace Freedom7.Tests
             await AppSession.Until(() => detail.ExpenseCategories != null);
             AppSession.Tap(nameof(detail.SubmitCommand));
             await Confirm("SubmitClaim");
-            await AppSession.Until(() => saved.Status == ClaimStatus.Submitted);
+            await AppSession.Until(() => saved.Status == ClaimStatus.Submitted && !detail.IsBusy);
             Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
         });
 
