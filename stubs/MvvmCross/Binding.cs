@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted, "[key]"-indexed) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
+// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted, "[key]"-indexed) source path through PropertyChanged (a getter that throws reads as no value) with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -606,7 +606,8 @@ namespace MvvmCross.Binding.Bindings
         }
 
         /// <summary>
-        /// One step along the path: a property (false when it is missing), or "[key]", the entry of
+        /// One step along the path: a property (false when it is missing or its getter throws, as a
+        /// getter that is not ready yet does), or "[key]", the entry of
         /// the dictionary or list reached so far (null when it has none; not written back).
         /// </summary>
         private static bool Step(object owner, string name, out PropertyInfo leaf, out object value)
@@ -625,7 +626,15 @@ namespace MvvmCross.Binding.Bindings
             {
                 return false;
             }
-            value = leaf.GetValue(owner);
+            try
+            {
+                value = leaf.GetValue(owner);
+            }
+            catch (TargetInvocationException exception)
+            {
+                MvxLog.Info($"Binding: {name} could not be read: {exception.InnerException?.Message}");
+                return false;
+            }
             return true;
         }
 

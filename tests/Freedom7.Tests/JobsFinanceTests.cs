@@ -3,19 +3,19 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Json;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Views;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
-using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
-using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
@@ -30,9 +30,11 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.Models;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
-using MvvmCross.Commands;
 using Xunit;
+using static Freedom7.Tests.Sections;
 using ItemType = Galvifen.Freedom7.Mobile.ViewModels.Utility.ItemType;
 
 namespace Freedom7.Tests
@@ -47,133 +49,141 @@ namespace Freedom7.Tests
         private const int MoveId = 1001;
 
         [Fact]
-        public async Task ClaimsAreMadeInTheClaimFlowListedFilteredReopenedAndDeleted()
+        public void ClaimsAreMadeInTheClaimFlowListedFilteredReopenedAndDeleted() => OnUiThread(async () =>
         {
             var summary = await ClaimsTab();
 
             // Other > Sundry: two of the services, an expense each, then the claim is submitted.
-            var overview = await StartClaim<SSOverviewViewModel>(summary, ClaimTypes.Other, ClaimCategories.SundrySpecialized);
-            overview.Sundry.Buttons.First(b => b.Data == Sundry.CratingCharges).ClickCommand.Execute();
-            overview.Sundry.Buttons.First(b => b.Data == Sundry.AutomatedTellerMachine).ClickCommand.Execute();
-            await Next(overview);
+            await StartClaim<SSOverviewViewModel>(ClaimTypes.Other, ClaimCategories.SundrySpecialized);
+            await TapButton("Sundry.Buttons", Sundry.CratingCharges);
+            await TapButton("Sundry.Buttons", Sundry.AutomatedTellerMachine);
+            await Next();
             foreach (var page in new[] { "CratingChargesViewModel", "AutomatedTellerMachineViewModel", "OtherExpenseViewModel" })
             {
                 var expenses = await Page<ClaimBaseViewModel>();
                 Assert.Equal(page, expenses.GetType().Name);
                 if (page != "OtherExpenseViewModel")
                 {
-                    var card = ((IEnumerable<ExpenseDetailsModel>)expenses.GetType().GetProperty("Expenses").GetValue(expenses)).Single();
-                    card.ExpenseModel.ValidDateRange.StartDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero);
-                    card.ExpenseModel.ValidAmount.StringAmount = "120.50";
-                    card.ExpenseModel.LocationOptions.Select(card.ExpenseModel.LocationOptions.Last());
-                    card.ExpenseReceiptModel.LostReceiptCommand.Execute();
+                    var card = await Row("Expenses", _ => true);
+                    await PickDate("ExpenseModel.ValidDateRange.SetStartDateCommand", new DateTime(2025, 3, 3), card);
+                    AppSession.Type("ExpenseModel.ValidAmount.StringAmount", "120.50", card);
+                    Choose("ExpenseModel.LocationOptions", o => o == AppSession.Items(AppSession.Bound("ExpenseModel.LocationOptions", "ItemsSource", card)).Cast<object>().Last(), card);
+                    AppSession.Tap("ExpenseReceiptModel.LostReceiptCommand", card);
                 }
-                await Next(expenses, true);
+                await Next("ValidateThenNextCommand");
             }
-            var submit = await Page<SSSubmitClaimViewModel>();
-            submit.Comments = "Two sundry services";
-            await Answer(((IMvxAsyncCommand)submit.SubmitCommand).ExecuteAsync());
+            await Page<SSSubmitClaimViewModel>();
+            AppSession.Type("Comments", "Two sundry services");
+            AppSession.Tap("SubmitCommand");
+            await Answer(() => Claims().Any(c => c.ExpenseCategoryId == 6 && c.Status == ClaimStatus.Submitted));
             var sundry = Claims().Single(c => c.ExpenseCategoryId == 6);
             Assert.Equal((ClaimStatus.Submitted, 241.00m), (sundry.Status, sundry.Amount));
 
             // The success dialog closes the flow; the claims tab lists the claim.
-            AppSession.Fragments.OfType<DialogFragment>().Last().Dismiss();
-            await AppSession.Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && summary.RecentClaims.Any(r => r.Model.ClaimId == sundry.ClaimId));
+            await AppSession.Until(() => AppSession.Fragments.OfType<SubmitClaimSuccessDialogFragment>().Any(d => d.Dialog?.IsShowing == true));
+            ((Android.App.AlertDialog)AppSession.Fragments.OfType<SubmitClaimSuccessDialogFragment>().Last().Dialog).GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            await AppSession.Until(() => AndroidHost.CurrentActivity is Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard.MainActivity && Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId));
 
             // A claim left after its category is a draft: the tab reopens it at its step.
-            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
+            await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
             await CloseFlow();
-            await AppSession.Until(() => summary.RecentClaims.Count == Claims().Count);
-            var draft = summary.RecentClaims.Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
-            Assert.True(draft.ShowDeleteButton);
-            Assert.False(summary.RecentClaims.Single(r => r.Model.ClaimId == sundry.ClaimId).ShowDeleteButton);
-            await summary.ItemClickCommand.ExecuteAsync(draft);
+            await AppSession.Until(() => Shown("RecentClaims").Count() == Claims().Count);
+            var draft = Shown("RecentClaims").Cast<RecentClaimViewModel>().Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => r == draft)).Visibility);
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
+            await TapRow("RecentClaims", r => r == draft);
             Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
             await CloseFlow();
 
             // The full list, filtered by status.
-            await summary.ViewAllCommand.ExecuteAsync();
-            var list = await Page<ClaimListViewModel>();
-            await list.FilterCommand.ExecuteAsync();
-            var filter = await Page<ClaimFilterViewModel>();
-            filter.Statuses.Selected = filter.Statuses.First(s => s.Id == (int)ClaimStatus.Submitted);
-            filter.SubmitCommand.Execute();
-            await AppSession.Until(() => list.Claims?.All(c => c.Item.Status == ClaimStatus.Submitted) == true);
-            Assert.Contains(list.Claims, c => c.Item.ClaimId == sundry.ClaimId);
+            await AppSession.TapAndWait(nameof(summary.ViewAllCommand));
+            await Page<ClaimListViewModel>();
+            await AppSession.TapAndWait(nameof(ClaimListViewModel.FilterCommand));
+            await Page<ClaimFilterViewModel>();
+            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)ClaimStatus.Submitted);
+            Sections.Tap(Resource.Id.navigation_submit);
+            await AppSession.Until(() => Shown("Claims").Any() && Shown("Claims").Cast<ClaimItemWrapper>().All(c => c.Item.Status == ClaimStatus.Submitted));
+            Assert.Contains(Shown("Claims").Cast<ClaimItemWrapper>(), c => c.Item.ClaimId == sundry.ClaimId);
             AndroidHost.PressBack();
 
-            // The draft is deleted from the tab.
-            draft.ActionCommand.Execute();
+            // The draft is deleted from the tab, opened again from the menu.
+            await Finances(3);
+            await AppSession.Until(() => Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
+            AppSession.Tap("ActionCommand", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
-        }
+            await AppSession.Until(() => Shown("RecentClaims").All(r => ((RecentClaimViewModel)r).Model.ClaimId != draft.Model.ClaimId));
+        });
 
         [Fact]
-        public async Task ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits()
+        public void ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits() => OnUiThread(async () =>
         {
-            var summary = await ClaimsTab();
-            await StartClaim<EligibilityViewModel>(summary, ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
+            await ClaimsTab();
+            await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
             await CloseFlow();
             var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
+            bool Opened(object claim) => ((ClaimItemWrapper)claim).Item.ClaimId == claimId;
 
-            await summary.ViewAllCommand.ExecuteAsync();
-            var list = await Page<ClaimListViewModel>();
-            await AppSession.Until(() => list.Claims?.Any(c => c.Item.ClaimId == claimId) == true);
-            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand));
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
             var detail = await Page<ClaimDetailViewModel>();
-            await AppSession.Until(() => detail.CanEditOrDelete);
-            await detail.EditCommand.ExecuteAsync();
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == nameof(detail.EditCommand) && b.View.Visibility == ViewStates.Visible));
+            await AppSession.TapAndWait(nameof(detail.EditCommand));
             var edit = await Page<ClaimEditViewModel>();
-            await AppSession.Until(() => edit.Items?.Any(i => i.ItemType == ItemType.DropDown) == true);
+            await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.ItemType == ItemType.DropDown));
 
-            edit.Items.Single(i => i.ItemType == ItemType.Text).EditText = "House hunting in Halifax";
-            var mode = edit.Items.Single(i => i.ItemType == ItemType.DropDown);
-            var modes = mode.DropDownStringValues;
-            modes.Selected = modes.Single(m => m.Id == "PMV");
-            mode.DropDownStringValues = modes;
-            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
-            Date(edit, "End").Date = new DateTime(2025, 3, 4);
-            await AppSession.Until(() => edit.Items.Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
+            await InRow(async () => AppSession.Type("EditText", "House hunting in Halifax", await Field(i => i.ItemType == ItemType.Text)));
+            await InRow(async () => Choose("DropDownStringValues", m => ((DictionaryItemStringModel)m).Id == "PMV", await Field(i => i.ItemType == ItemType.DropDown)));
+            await PickFormDate("Start", new DateTime(2025, 3, 3));
+            await PickFormDate("End", new DateTime(2025, 3, 4));
+            await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
 
             // Mileage: the car comes with the move; a motorcycle is added.
-            edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage).IsChecked = true;
-            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.Mileage));
+            await InRow(async () => ((CheckBox)AppSession.Bound("IsChecked", "Checked", await Field(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage))).Checked = true);
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
-            await AppSession.Until(() => mileage.ShowPMVTravelAllowances && mileage.Vehicles != null);
-            mileage.AddVehicleCommand.Execute();
-            var vehicles = await Page<ClaimAddVehicleViewModel>();
-            vehicles.SelectCommandItem.Execute(vehicles.Vehicles.Single(v => v.VehicleDto.Id == "MOTO"));
-            vehicles.SaveCommand.Execute();
-            await AppSession.Until(() => mileage.Vehicles.Count == 2);
-            var motorcycle = mileage.Vehicles.Last();
-            motorcycle.Provinces.Selected = motorcycle.Provinces.Single(p => p.Id == "ON");
+            await AppSession.Until(() => Shown("Vehicles").Count() == 1);
+            AppSession.Tap(nameof(mileage.AddVehicleCommand));
+            await Page<ClaimAddVehicleViewModel>();
+            await TapRow("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
+            Sections.Tap(Resource.Id.save_option);
+            await AppSession.Until(() => Shown("Vehicles").Count() == 2);
+            Choose("Provinces", p => ((DictionaryItemStringModel)p).Id == "ON", await Row("Vehicles", v => v == Shown("Vehicles").Last()));
             await AppSession.Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
             // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
-            Assert.Equal(878.60m, mileage.PMVTravelAllowances.MileageTotal);
-            mileage.SaveCommand.Execute();
+            Assert.Equal(878.60m, decimal.Parse(Text(nameof(mileage.MileageTotal))));
+            Sections.Tap(Resource.Id.navigation_submit);
 
             // Once the form holds its dates, a date change prices the meal allowances of each day.
-            Date(edit, "Start").Date = new DateTime(2025, 3, 3);
+            await Page<ClaimEditViewModel>();
+            await PickFormDate("End", new DateTime(2025, 3, 5));
+            await PickFormDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
-            edit.SelectCommandItem.Execute(edit.Items.Single(i => i.PType == ClaimEditViewModel.PropertyType.AddComment));
-            var comment = await Page<ClaimCommentsViewModel>();
-            comment.NewComment = "Two days of visits";
-            comment.SaveCommand.Execute();
-            await edit.SaveCommand.ExecuteAsync();
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
+            await Page<ClaimCommentsViewModel>();
+            AppSession.Type(nameof(ClaimCommentsViewModel.NewComment), "Two days of visits");
+            Sections.Tap(Resource.Id.navigation_submit);
+            await Page<ClaimEditViewModel>();
+            Sections.Tap(Resource.Id.actionDone);
             var saved = (Freedom7Server.ClaimRecord)Claims().Single(c => c.ClaimId == claimId);
             // Two days of meals in Nova Scotia (114.80) with incidentals (17.30), and the mileage.
-            Assert.Equal(("House hunting in Halifax", 2 * 132.10m + 878.60m), (saved.Name, saved.Amount));
+            await AppSession.Until(() => saved.Name == "House hunting in Halifax");
+            Assert.Equal(2 * 132.10m + 878.60m, saved.Amount);
 
             // Back to the list; the claim opened again is submitted after the confirmation.
-            await ((IMvxAsyncCommand)AppSession.Screen<ClaimDetailViewModel>().BackBtnClickCommand).ExecuteAsync();
-            await list.RefreshCommand.ExecuteAsync();
-            await list.ItemClickCommand.ExecuteAsync(list.Claims.Single(c => c.Item.ClaimId == claimId));
+            await Page<ClaimDetailViewModel>();
+            await AppSession.TapAndWait(nameof(ClaimDetailViewModel.BackBtnClickCommand));
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            ViewOf<ClaimListViewModel>().FindViewById<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(Resource.Id.swiperefresh).PerformRefresh();
+            await AppSession.Until(() => Shown("Claims").Any(Opened));
+            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
             detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => detail.ExpenseCategories != null);
-            detail.SubmitCommand.Execute();
+            AppSession.Tap(nameof(detail.SubmitCommand));
             await Confirm("SubmitClaim");
-            await AppSession.Until(() => saved.Status == ClaimStatus.Submitted);
+            await AppSession.Until(() => saved.Status == ClaimStatus.Submitted && !detail.IsBusy);
             Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
-        }
+        });
 
         /// <summary>
         /// Each claim category the flow offers starts its draft on the server and opens the
@@ -188,28 +198,29 @@ namespace Freedom7.Tests
         [InlineData(ClaimTypes.RentalExpenses, null, "GeneralEligibilityHomeownerViewModel", 5)]
         [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomePurchase, "ELIGIBILITY_RULE_HP_DESTINT", 0)]
         [InlineData(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesHomeSale, "ELIGIBILITY_RULE_HS_NOSELL", 0)]
-        public async Task EachClaimCategoryStartsItsDraft(ClaimTypes type, ClaimCategories? category, string shown, int userFlowId)
+        public void EachClaimCategoryStartsItsDraft(ClaimTypes type, ClaimCategories? category, string shown, int userFlowId) => OnUiThread(async () =>
         {
             var summary = await ClaimsTab();
             var drafts = Claims().Count;
-            await summary.NewClaimCommand.ExecuteAsync();
-            await Next(await Pick(type));
+            await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
+            await Pick(type);
+            await Next();
             if (category != null)
             {
                 var categories = await Pick(category.Value);
                 if (!categories.IsValid)
                 {
-                    Assert.Equal(shown, categories.ErrorMessage);
+                    Assert.Equal(shown, Text("ErrorMessage"));
                     Assert.Equal(drafts, Claims().Count);
                     await CloseFlow();
                     return;
                 }
-                await Next(categories);
+                await Next();
             }
             Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
             Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
             await CloseFlow();
-        }
+        });
 
         [Fact]
         public async Task EveryPageOfEveryClaimFlowHasItsAndroidView()
@@ -225,110 +236,122 @@ namespace Freedom7.Tests
         }
 
         [Fact]
-        public async Task AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered()
+        public void AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered() => OnUiThread(async () =>
         {
             // A document of the move to join to the request.
             await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
                 new[] { new Galvifen.Freedom7.Mobile.Services.DTO.Documents.RawDataDocumentForUploadList("purchase-offer.pdf", 4, new byte[] { 0x25, 0x50, 0x44, 0x46 }, "application/pdf") }));
-            var advances = (await Finances(1)).Advances;
-            await AppSession.Until(() => advances.Advances != null);
+            await Finances(1);
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Advances"));
 
-            await advances.AddCommand.ExecuteAsync();
-            var pick = await Page<AdvanceSelectCategoriesViewModel>();
-            await AppSession.Until(() => pick.Items != null);
-            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home purchase"));
-            pick.SelectItemCommand.Execute(pick.Items.Single(i => i.Name == "Home sale"));
-            await ((IMvxAsyncCommand)pick.SaveBtnClickCommand).ExecuteAsync();
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand), Tab(1));
+            await Page<AdvanceSelectCategoriesViewModel>();
+            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
+            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
+            await AppSession.TapAndWait(nameof(AdvanceSelectCategoriesViewModel.SaveBtnClickCommand));
             var edit = await Page<AdvanceEditViewModel>();
-            await AppSession.Until(() => edit.DataLoaded);
-            foreach (var category in edit.Categories.ToList())
+            await AppSession.Until(() => edit.DataLoaded && Shown("Categories").Count() == 2);
+            foreach (AdvanceExpenseCategoryModel category in Shown("Categories"))
             {
-                await edit.EditCategoryCommand.ExecuteAsync(category);
-                var page = await Page<AdvanceCategoryViewModel>();
-                page.RequestedAmountString = category.ExpenseCategoryId == 3 ? "1500" : "500";
-                page.Comments = "Deposit";
-                ((IMvxCommand)page.AddDocumentCommand).Execute();
-                var documents = await Page<AdvanceSelectDocumentViewModel>();
-                await AppSession.Until(() => documents.Documents != null);
-                documents.SelectCommandItem.Execute(documents.Documents.SelectMany(g => g).Single(d => d.Item.FileName == "purchase-offer.pdf"));
-                documents.ConfirmCommand.Execute();
-                await page.SaveCommand.ExecuteAsync();
+                await Page<AdvanceEditViewModel>();
+                await TapRow("Categories", c => c == category);
+                await Page<AdvanceCategoryViewModel>();
+                AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), category.ExpenseCategoryId == 3 ? "1500" : "500");
+                AppSession.Type(nameof(AdvanceCategoryViewModel.Comments), "Deposit");
+                AppSession.Tap(nameof(AdvanceCategoryViewModel.AddDocumentCommand));
+                await Page<AdvanceSelectDocumentViewModel>();
+                await AppSession.Until(() => Shown("Documents").Any());
+                TapChild("Documents", d => ((AdvanceSelectDocumentModelWrapper)d).Item.FileName == "purchase-offer.pdf");
+                Sections.Tap(Resource.Id.submit);
+                await Page<AdvanceCategoryViewModel>();
+                await AppSession.Until(() => Shown("Documents").Any());
+                Sections.Tap(Resource.Id.itemSubmit);
             }
-            await edit.SaveCommand.ExecuteAsync();
+            await Page<AdvanceEditViewModel>();
+            var before = Advances().Count;
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => Advances().Count > before);
             var advance = Advances().Last();
             Assert.Equal((AdvanceStatus.Draft, 2000m), (advance.Status, advance.RequestedAmount));
 
             // Opened from the list: edited (the amount changes), then submitted.
-            await AppSession.Until(() => advances.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
-            await advances.ItemClickCommand.ExecuteAsync(advances.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
+            bool Requested(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
+            await AppSession.Until(() => Shown("Advances").Any(Requested));
+            await TapRow("Advances", Requested, Tab(1));
             var details = await Page<AdvanceDetailsViewModel>();
-            await AppSession.Until(() => details.DataLoaded);
-            Assert.True(details.AllowSubmit);
-            await ((IMvxAsyncCommand)details.EditCommand).ExecuteAsync();
+            await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
+            Sections.Tap(Resource.Id.menu_edit);
             edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded);
-            await edit.EditCategoryCommand.ExecuteAsync(edit.Categories.Single(c => c.ExpenseCategoryId == 4));
-            var sale = await Page<AdvanceCategoryViewModel>();
-            sale.RequestedAmountString = "700";
-            await sale.SaveCommand.ExecuteAsync();
-            await edit.SaveCommand.ExecuteAsync();
-            Assert.Equal(2200m, Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount);
+            await TapRow("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
+            await Page<AdvanceCategoryViewModel>();
+            AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
+            Sections.Tap(Resource.Id.itemSubmit);
+            await Page<AdvanceEditViewModel>();
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
-            await details.SubmitCommand.ExecuteAsync();
+            await AppSession.Until(() => details.DataLoaded);
+            await AppSession.TapAndWait(nameof(details.SubmitCommand));
             Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
 
-            await advances.FilterCommand.ExecuteAsync();
-            var filter = await Page<AdvanceFilterViewModel>();
-            filter.Statuses.Selected = filter.Statuses.Single(s => s.Id == (int)AdvanceStatus.Draft);
-            filter.SubmitCommand.Execute();
-            await AppSession.Until(() => advances.Advances.All(a => a.Item.Status == AdvanceStatus.Draft));
-            Assert.DoesNotContain(advances.Advances, a => a.Item.AdvanceId == advance.AdvanceId);
+            // The list filtered by status; the remaining estimate.
+            await Finances(1);
+            await AppSession.Until(() => Shown("Advances").Any(Requested));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand), Tab(1));
+            await Page<AdvanceFilterViewModel>();
+            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)AdvanceStatus.Draft);
+            Sections.Tap(Resource.Id.submit);
+            await AppSession.Until(() => !Shown("Advances").Any(Requested) && Shown("Advances").All(a => ((AdvanceListModelWrapper)a).Item.Status == AdvanceStatus.Draft));
 
-            await advances.RemainingEstimateCommand.ExecuteAsync();
-            var estimate = await Page<AdvanceRemainingEstimateViewModel>();
-            await AppSession.Until(() => estimate.Items?.Count > 0);
-        }
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
+            await Page<AdvanceRemainingEstimateViewModel>();
+            await AppSession.Until(() => Shown("Items").Any());
+        });
 
         [Fact]
-        public async Task BudgetReceiptsPaymentsAndFinalStatement()
+        public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
             await SignIn();
-            var finances = await Finances(0);
-            var budget = finances.MyBudget;
-            await AppSession.Until(() => budget.Budgets != null);
-            var categories = budget.Budgets.Count;
+            await Finances(0);
+            await AppSession.Until(() => Shown("Budgets").Any());
+            var budgets = Shown("Budgets").Cast<MyBudgetModelWrapper>().ToList();
 
             // A category opens with its items; the funding filter applies on the next refresh.
-            budget.ItemClickCommand.Execute(budget.Budgets.First());
-            var category = await Page<MyBudgetExpenseCategoryViewModel>();
-            await AppSession.Until(() => category.Budgets != null);
-            Assert.Equal(budget.Budgets.First().Items.Count(), category.Budgets.Count);
+            await TapRow("Budgets", b => b == budgets[0], Tab(0));
+            await Page<MyBudgetExpenseCategoryViewModel>();
+            await AppSession.Until(() => AppSession.Rows(AppSession.Bound("Budgets", "ItemsSource", ViewOf<MyBudgetExpenseCategoryViewModel>())).Length == budgets[0].Items.Count());
             AndroidHost.PressBack();
-            budget.FilterCommand.Execute();
-            var filter = await Page<MyBudgetFilterViewModel>();
-            await AppSession.Until(() => filter.Fundings != null);
-            filter.Fundings.Selected = filter.Fundings.Single(f => f.Id == "2");
-            filter.SubmitCommand.Execute();
-            await budget.RefreshCommand.ExecuteAsync();
-            Assert.InRange(budget.Budgets.Count, 1, categories - 1);
-            Assert.All(budget.Budgets.SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            AppSession.Tap(nameof(MyBudgetViewModel.FilterCommand), Tab(0));
+            await Page<MyBudgetFilterViewModel>();
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound("Fundings", "ItemsSource", ViewOf<MyBudgetFilterViewModel>())).Cast<object>().Any());
+            Choose("Fundings", f => ((DictionaryItemStringModel)f).Id == "2", ViewOf<MyBudgetFilterViewModel>());
+            Sections.Tap(Resource.Id.itemSubmit);
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            Tab(0).FindAll().OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().PerformRefresh();
+            await AppSession.Until(() => Shown("Budgets").Count() != budgets.Count);
+            Assert.InRange(Shown("Budgets").Count(), 1, budgets.Count - 1);
+            Assert.All(Shown("Budgets").Cast<MyBudgetModelWrapper>().SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
 
             // Receipts: uploaded through the file picker and opened.
-            var receipts = (await Finances(2)).Receipts;
-            await AppSession.Until(() => receipts.Receipts != null);
-            var before = receipts.Receipts.Count;
-            var tab = AppSession.Fragments.OfType<FinancesFragment>().Last().ChildFragmentManager.Fragments.OfType<ReceiptListFragment>().Single();
-            tab.View.FindViewById<Android.Widget.ImageButton>(Resource.Id.uploadBtn).PerformClick();
+            await Finances(2);
+            await AppSession.Until(() => AppSession.Bindings(Tab(2)).Any(b => b.Member == "Receipts"));
+            var before = Shown("Receipts").Count();
+            Tab(2).FindViewById<ImageButton>(Resource.Id.uploadBtn).PerformClick();
             AndroidHost.PopupMenus.Last().Menu.PerformIdentifierAction(Resource.Id.action_document, 0);
             var file = Path.Combine(Path.GetTempPath(), "taxi-receipt.png");
             File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
-            await AppSession.Until(() => receipts.Receipts.Count == before + 1);
-            receipts.ItemClickCommand.Execute(receipts.Receipts.First(r => r.Item.Pages.Any(p => p.FileName == "taxi-receipt.png")));
+            await AppSession.Until(() => Shown("Receipts").Count() == before + 1);
+            await TapRow("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), Tab(2));
             var receipt = await Page<ReceiptDetailsViewModel>();
             await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
-            await receipt.DownloadAndShowReceiptCommand.ExecuteAsync();
+            await AppSession.TapAndWait(nameof(receipt.DownloadAndShowReceiptCommand));
             Assert.Contains(AndroidHost.OutsideIntents, i => i.Intent.ToString().Contains("taxi-receipt.png") && i.Intent.ToString().Contains("VIEW"));
+            AppSession.Tap(nameof(receipt.BackBtnClickCommand));
+            await AppSession.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() == null);
 
             // Payments: an advance the office approved is paid. The final statement can't be
             // certified while another advance waits for the office, which says so. Advances other
@@ -338,15 +361,15 @@ namespace Freedom7.Tests
             var paid = await SubmittedAdvance(300);
             await Office($"advances/{paid}", "Approved");
             await SubmittedAdvance(200);
-            var payments = (await Finances(4)).Payments;
-            await AppSession.Until(() => payments.PaymentHistory?.Any(p => p.ExpenseClaimNameValue == $"Advance {paid}") == true);
-            var statement = (await Finances(5)).FinalStatement;
-            await AppSession.Until(() => statement.FinalStatements != null);
-            statement.ShowReconModalCommand.Execute();
+            await Finances(4);
+            await AppSession.Until(() => Shown("PaymentHistory").Any(p => ((PaymentHistoryModel)p).ExpenseClaimNameValue == $"Advance {paid}"));
+            await Finances(5);
+            await AppSession.Until(() => Shown("FinalStatements").Any());
+            AppSession.Tap(nameof(FinalStatementViewModel.ShowReconModalCommand), Tab(5));
             var recon = await Page<ReconModalViewModel>();
             await AppSession.TapAndWait(nameof(recon.AgreeCommand));
-            await AppSession.Until(() => recon.ServiceError.Value == "The final statement can be certified once the office has processed every claim and advance.");
-        }
+            await Confirm("The final statement can be certified once the office has processed every claim and advance.");
+        });
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
         private static async Task<int> SubmittedAdvance(decimal amount)
@@ -380,8 +403,52 @@ namespace Freedom7.Tests
                 return TestHost.Store.ForMove<T>(MoveId).ToList();
         }
 
-        private static ClaimEditViewModel.Item Date(ClaimEditViewModel edit, string title) =>
-            edit.Items.Single(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title));
+        /// <summary>The row of the claim form that shows that field.</summary>
+        private static Task<View> Field(Func<ClaimEditViewModel.Item, bool> field) => Row("Items", i => field((ClaimEditViewModel.Item)i), ViewOf<ClaimEditViewModel>());
+
+        /// <summary>
+        /// Picks the date of the claim form's date field whose title starts so, and waits until the
+        /// form, laid out again after the change, shows it.
+        /// </summary>
+        private static async Task PickFormDate(string title, DateTime date)
+        {
+            async Task<MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker> Picker() =>
+                (MvvmCross.Platforms.Android.Binding.Views.MvxDatePicker)AppSession.Bound("Date", "Value", await Field(i => i.ItemType == ItemType.Date && i.Title.StartsWith(title)));
+            await InRow(async () =>
+            {
+                (await Picker()).Value = date;
+                await Task.Delay(300);
+                Assert.Equal(date, (await Picker()).Value);
+            });
+        }
+
+        /// <summary>Acts in a row once the list has settled: a row laid out again meanwhile is found again.</summary>
+        private static async Task InRow(Func<Task> act)
+        {
+            for (var i = 0; ; i++)
+            {
+                try
+                {
+                    await act();
+                    return;
+                }
+                catch (Xunit.Sdk.XunitException) when (i < 100)
+                {
+                    await Task.Delay(50);
+                }
+            }
+        }
+
+        /// <summary>The view of the Finances section's tab at that position, shown (swiped to) if it is not.</summary>
+        private static View Tab(int tab)
+        {
+            var pager = AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager);
+            pager.CurrentItem = tab;
+            return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
+        }
+
+        /// <summary>The view of the shown screen of that view model.</summary>
+        private static View ViewOf<T>() => AppSession.Fragments.Last(f => (f as MvvmCross.Views.IMvxView)?.ViewModel is T).View;
 
         private static async Task<T> Page<T>() where T : class
         {
@@ -389,18 +456,18 @@ namespace Freedom7.Tests
             return AppSession.Screen<T>();
         }
 
-        /// <summary>Presses the positive button of the dialog with that title (or message) once it shows.</summary>
+        /// <summary>Presses the positive button (the only one, where there is one) of the dialog with that title (or message) once it shows.</summary>
         private static async Task Confirm(string text)
         {
             Android.App.AlertDialog Shown() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
             await AppSession.Until(() => Shown() != null);
-            Shown().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            (Shown().GetButton((int)Android.Content.DialogButtonType.Positive) ?? Shown().GetButton((int)Android.Content.DialogButtonType.Negative)).PerformClick();
         }
 
-        /// <summary>Waits for the task, declining the app-rating question that a submit may ask.</summary>
-        private static async Task Answer(Task task)
+        /// <summary>Waits until it is done, declining the app-rating question that a submit may ask.</summary>
+        private static async Task Answer(Func<bool> done)
         {
-            for (var i = 0; i < 200 && !task.IsCompleted; i++)
+            for (var i = 0; i < 200 && !done(); i++)
             {
                 foreach (var rating in AndroidHost.Dialogs.OfType<AndroidX.AppCompat.App.AlertDialog>().Where(d => d.IsShowing && d.Title == "APP_FEEDBACK"))
                 {
@@ -408,7 +475,7 @@ namespace Freedom7.Tests
                 }
                 await Task.Delay(25);
             }
-            await task;
+            Assert.True(done(), "The app did not get there in time.");
         }
 
         /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
@@ -417,7 +484,7 @@ namespace Freedom7.Tests
             var menu = AppSession.Menu();
             menu.Items.Single(g => g.Type == MenuType.Finances).SelectItem();
             var finances = await Page<FinancesViewModel>();
-            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
+            Tab(tab);
             return finances;
         }
 
@@ -461,45 +528,50 @@ namespace Freedom7.Tests
         }
 
         /// <summary>A new claim of that type and category, up to the page after the category.</summary>
-        private static async Task<T> StartClaim<T>(ClaimsSummaryViewModel summary, ClaimTypes type, ClaimCategories category) where T : ClaimBaseViewModel
+        private static async Task<T> StartClaim<T>(ClaimTypes type, ClaimCategories category) where T : ClaimBaseViewModel
         {
-            await summary.NewClaimCommand.ExecuteAsync();
-            await Next(await Pick(type));
-            await Next(await Pick(category));
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand));
+            await Pick(type);
+            await Next();
+            await Pick(category);
+            await Next();
             return await Page<T>();
         }
 
-        /// <summary>Picks the claim type once the page listens to its buttons.</summary>
+        /// <summary>Taps the claim type once the page listens to its buttons.</summary>
         private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
             var page = await Page<ClaimTypeViewModel>();
-            await AppSession.Until(() =>
+            for (var i = 0; i < 200 && !(page.SelectedItem.Equals(type) && page.IsValid); i++)
             {
-                page.Items.Buttons.SingleOrDefault(b => b.Data == type)?.ClickCommand.Execute();
-                return page.SelectedItem.Equals(type) && page.IsValid;
-            });
+                await TapButton("Items.Buttons", type);
+                await Task.Delay(25);
+            }
+            Assert.True(page.IsValid, "The app did not get there in time.");
             return page;
         }
 
         /// <summary>
-        /// Picks the category once the page has read the move's profile and claims (before that a
-        /// pick is not validated).
+        /// Taps the category once the page has read the move's profile and claims (before that a
+        /// tap is not validated); the page then goes on or shows why it can't.
         /// </summary>
         private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
         {
             var page = await Page<ClaimCategoryViewModel>();
-            var button = page.ClaimCategoryList.Buttons.Single(b => b.Data == category);
-            await AppSession.Until(() =>
+            for (var i = 0; i < 200 && !(page.IsValid || Text("ErrorMessage") != ""); i++)
             {
-                button.ClickCommand.Execute();
-                return page.IsValid || !string.IsNullOrEmpty(page.ErrorMessage);
-            });
+                await TapButton("ClaimCategoryList.Buttons", category);
+                await Task.Delay(25);
+            }
+            Assert.True(page.IsValid || Text("ErrorMessage") != "", "The app did not get there in time.");
             return page;
         }
 
-        private static async Task Next(ClaimBaseViewModel page, bool validate = false)
+        /// <summary>Taps the page's next button and waits for the next page.</summary>
+        private static async Task Next(string command = "NextCommand")
         {
-            await ((IMvxAsyncCommand)(validate ? page.ValidateThenNextCommand : page.NextCommand)).ExecuteAsync();
+            var page = AppSession.Screen<ClaimBaseViewModel>();
+            await AppSession.TapAndWait(command);
             await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
@@ -510,14 +582,87 @@ namespace Freedom7.Tests
             var flow = AndroidHost.CurrentActivity;
             await Task.Delay(300);
             await AppSession.Until(() => !page.IsBusy);
-            var close = ((IMvxAsyncCommand)page.CloseModalCommand).ExecuteAsync();
+            AppSession.Tap(nameof(page.CloseModalCommand));
             if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
             {
                 await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
             }
-            await close;
             // Closed once the activity below has started again.
             await AppSession.Until(() => flow.IsDestroyed);
+        }
+
+        /// <summary>The text the view bound to that member shows.</summary>
+        private static string Text(string member, View under = null) => ((TextView)AppSession.Bound(member, "Text", under)).Text ?? "";
+
+        /// <summary>The items that the shown lists bound to that member show (none while no list shows them).</summary>
+        private static IEnumerable<object> Shown(string itemsSource) =>
+            AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => b.View).Distinct().SelectMany(l => AppSession.Items(l).Cast<object>()).ToList();
+
+        /// <summary>The row of the list bound to that member that shows the item, once the list has laid its rows out.</summary>
+        private static async Task<View> Row(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            for (var i = 0; ; i++)
+            {
+                var list = AppSession.Bound(itemsSource, "ItemsSource", under);
+                var items = AppSession.Items(list).Cast<object>().ToList();
+                var rows = AppSession.Rows(list);
+                var position = items.FindIndex(x => item(x));
+                if (position >= 0 && rows.Length == items.Count)
+                {
+                    return rows[position];
+                }
+                Assert.True(i < 200, "No row of " + itemsSource + " shows the item");
+                await Task.Delay(25);
+            }
+        }
+
+        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item.</summary>
+        private static async Task TapRow(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            var row = await Row(itemsSource, item, under);
+            if (AppSession.Bound(itemsSource, "ItemsSource", under) is AdapterView list)
+            {
+                var position = AppSession.Rows(list).ToList().IndexOf(row);
+                list.PerformItemClick(row, position, position);
+            }
+            else
+            {
+                row.PerformClick();
+            }
+        }
+
+        /// <summary>Taps the button of that choice among the page's buttons.</summary>
+        private static async Task TapButton<T>(string buttons, T choice) =>
+            AppSession.Tap("ClickCommand", await Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
+
+        /// <summary>Taps the item among the groups of the expandable list bound to that member.</summary>
+        private static void TapChild(string itemsSource, Func<object, bool> item)
+        {
+            var list = (ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
+            var groups = AppSession.Items(list).Cast<System.Collections.IEnumerable>().Select(g => g.Cast<object>().ToList()).ToList();
+            var group = groups.FindIndex(g => g.Any(item));
+            Assert.True(group >= 0, "No item of " + itemsSource + " is that one");
+            list.PerformChildClick(group, groups[group].FindIndex(i => item(i)));
+        }
+
+        /// <summary>Chooses the item in the drop-down list bound to that member.</summary>
+        private static void Choose(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            var spinner = (Spinner)AppSession.Bound(itemsSource, "ItemsSource", under);
+            var position = AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No item of " + itemsSource + " is that one");
+            spinner.SetSelection(position);
+        }
+
+        /// <summary>Taps the date field bound to that command and picks the date in the date picker it opens.</summary>
+        private static async Task PickDate(string command, DateTime date, View under = null)
+        {
+            var before = AndroidHost.Dialogs.Count();
+            AppSession.Tap(command, under);
+            await AppSession.Until(() => AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Any(d => d.IsShowing));
+            var picker = AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Last();
+            picker.DatePicker.DateTime = date;
+            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
     }
 }
