@@ -248,7 +248,7 @@ namespace Freedom7.Tests
             await Page<AdvanceSelectCategoriesViewModel>();
             await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
             await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
-            await AppSession.TapAndWait(nameof(AdvanceSelectCategoriesViewModel.SaveBtnClickCommand));
+            Tap(Resource.Id.submit);
             var edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded && Shown("Categories").Count() == 2);
             foreach (AdvanceExpenseCategoryModel category in Shown("Categories"))

@@ -53,7 +53,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 
         /// <summary>
         /// An existing advance is the one the details screen loaded into the service, or is read
-        /// again when the service holds another; a new one takes the categories picked for it.
+        /// again when the service holds another; a new one takes the categories picked for it,
+        /// passed along or put on the service's current advance by the picker.
         /// </summary>
         protected override async Task OnCurrentMoveSettingInit()
         {
@@ -66,6 +67,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                     {
                         _advance = await AdvanceService.GetAdvance(cpk.MoveId, _parameter.AdvanceId.Value);
                     }
+                }
+                else if (_parameter.CategoryIds == null)
+                {
+                    // The picker's submit put the picked categories on the service's current advance.
+                    _advance = AdvanceService.GetCurrentAdvance();
                 }
                 else
                 {
