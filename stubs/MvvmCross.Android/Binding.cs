@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Android layer): Android binding contexts whose BindingInflate inflates a layout through the host's inflater and binds each view's MvxBind text, the base of the app's target bindings, and the default Android target bindings (Visibility, Click, Checked).
+// Replacement for MvvmCross (Android layer): Android binding contexts whose BindingInflate inflates a layout through the host's inflater and binds each view's MvxBind text, the base of the app's target bindings, and the default Android target bindings (Visibility, Click, Checked, SelectedItemPosition).
 using System;
 using System.Windows.Input;
 using Android.Content;
@@ -218,6 +218,41 @@ namespace MvvmCross.Platforms.Android.Binding.Target
             base.Dispose(isDisposing);
         }
     }
+
+    /// <summary>
+    /// "SelectedItemPosition" (two-way) of an adapter view: a position from 0 selects that item;
+    /// the item the user selects is reported back.
+    /// </summary>
+    public class MvxAdapterViewSelectedItemPositionTargetBinding : MvxAndroidTargetBinding
+    {
+        public MvxAdapterViewSelectedItemPositionTargetBinding(AdapterView target) : base(target)
+        {
+        }
+
+        public override Type TargetType => typeof(int);
+
+        protected override void SetValueImpl(object target, object value)
+        {
+            var view = (AdapterView)target;
+            if ((int)value >= 0 && (int)value != view.SelectedItemPosition)
+            {
+                view.SetSelection((int)value);
+            }
+        }
+
+        public override void SubscribeToEvents() => ((AdapterView)Target).ItemSelected += OnItemSelected;
+
+        private void OnItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) => FireValueChanged(e.Position);
+
+        protected override void Dispose(bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                ((AdapterView)Target).ItemSelected -= OnItemSelected;
+            }
+            base.Dispose(isDisposing);
+        }
+    }
 }
 
 namespace MvvmCross.Platforms.Android.Binding
@@ -234,6 +269,7 @@ namespace MvvmCross.Platforms.Android.Binding
             registry.RegisterCustomBindingFactory<View>("Visibility", view => new MvxViewVisibilityTargetBinding(view));
             registry.RegisterCustomBindingFactory<View>("Click", view => new MvxViewClickTargetBinding(view));
             registry.RegisterCustomBindingFactory<CompoundButton>("Checked", button => new MvxCompoundButtonCheckedTargetBinding(button));
+            registry.RegisterCustomBindingFactory<AdapterView>("SelectedItemPosition", view => new MvxAdapterViewSelectedItemPositionTargetBinding(view));
         }
     }
 }

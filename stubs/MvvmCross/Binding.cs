@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
+// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted, indexed) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -490,7 +490,7 @@ namespace MvvmCross.Binding.Bindings
             _description = description;
             _path = string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "."
                 ? new string[0]
-                : description.SourcePath.Split('.').Select(p => p.Trim()).ToArray();
+                : description.SourcePath.Split('.').SelectMany(p => p.Trim().Split('[')).Select(p => p.Length > 0 && p[p.Length - 1] == ']' ? "[" + p.Trim(']', '\'', '"') : p).ToArray();
             if (!MvxTargetBindingFactoryRegistry.Current.TryCreateBinding(target, description.TargetName, out _targetBinding))
             {
                 MvxLog.Info($"Binding: cannot bind {description.TargetName} on {target?.GetType().Name}");
@@ -533,7 +533,7 @@ namespace MvvmCross.Binding.Bindings
             {
                 if (current is INotifyPropertyChanged notifying)
                 {
-                    var name = _path[i];
+                    var name = _path[i].StartsWith("[") ? "Item[]" : _path[i];
                     PropertyChangedEventHandler handler = (sender, args) =>
                     {
                         if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName == name)
@@ -544,8 +544,7 @@ namespace MvvmCross.Binding.Bindings
                     notifying.PropertyChanged += handler;
                     lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
-                var property = current.GetType().FindProperty(_path[i]);
-                current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
+                current = Step(current, _path[i], out _);
             }
         }
 
@@ -598,14 +597,35 @@ namespace MvvmCross.Binding.Bindings
                     return false;
                 }
                 owner = value;
-                leaf = owner.GetType().FindProperty(name);
-                if (leaf == null || leaf.GetGetMethod() == null)
+                value = Step(owner, name, out leaf);
+                if (leaf == null && !name.StartsWith("["))
                 {
                     return false;
                 }
-                value = leaf.GetValue(owner);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The value of a property, or of an indexer step "[key]" (a dictionary entry, null when the
+        /// key is missing, or a list item); leaf is the property, null for an indexer.
+        /// </summary>
+        private static object Step(object owner, string name, out PropertyInfo leaf)
+        {
+            leaf = null;
+            if (name.StartsWith("["))
+            {
+                var key = name.Substring(1);
+                return owner is IDictionary dictionary ? (dictionary.Contains(key) ? dictionary[key] : null)
+                    : owner is IList list && int.TryParse(key, out var index) && index < list.Count ? list[index] : null;
+            }
+            leaf = owner.GetType().FindProperty(name);
+            if (leaf?.GetGetMethod() == null)
+            {
+                leaf = null;
+                return null;
+            }
+            return leaf.GetValue(owner);
         }
 
         private void UpdateTarget()

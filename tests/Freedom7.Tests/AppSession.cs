@@ -217,15 +217,15 @@ namespace Freedom7.Tests
             _ => null,
         };
 
-        /// <summary>The binding contexts of an MvvmCross adapter's item views.</summary>
+        /// <summary>The binding contexts of an MvvmCross adapter's item views (a recycler adapter's view holders).</summary>
         private static IEnumerable<IMvxBindingContext> ItemContexts(object adapter)
         {
             var items = Field(adapter, "_items");
             var contexts = items != null ? Field(items, "_itemContexts") as IEnumerable : null;
             var holders = Field(adapter, "_holders") as IEnumerable;
-            lock (contexts ?? holders ?? new object())
+            lock (holders ?? contexts ?? new object())
             {
-                return (contexts?.Cast<IMvxBindingContext>() ?? holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>()).ToList();
+                return (holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? contexts?.Cast<IMvxBindingContext>() ?? Enumerable.Empty<IMvxBindingContext>()).ToList();
             }
         }
 

@@ -1,8 +1,11 @@
+using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Android.Views;
 using Android.Webkit;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Help;
@@ -40,10 +43,10 @@ namespace Freedom7.Tests
         public async Task KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories()
         {
             await AppSession.SignIn();
-            var kc = await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
-            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.VIP));
+            await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
+            AppSession.TapRow(nameof(KnowledgeCenterViewModel.Items), i => ((KnowledgeCenterViewModel.Item)i).PType == KnowledgeCenterViewModel.PropertyType.VIP);
             await Page<VIPViewModel, VIPFragment>("Overview of the relocation process");
-            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.FactSheet));
+            AppSession.TapRow(nameof(KnowledgeCenterViewModel.Items), i => ((KnowledgeCenterViewModel.Item)i).PType == KnowledgeCenterViewModel.PropertyType.FactSheet);
             var factSheets = await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
 
             // Its document link asks for a download: the file of the knowledge-centre host is
@@ -57,19 +60,24 @@ namespace Freedom7.Tests
             }
 
             // Search from help, kept to fact sheets.
-            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
-            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Search));
+            await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            AppSession.TapRow(nameof(HelpViewModel.Items), i => ((HelpViewModel.Item)i).Type == TypeOfCell.Search);
             var search = await AppUi.Shown<SearchViewModel, SearchFragment>();
             AppUi.Tap(Resource.Id.action_filter);
-            var categories = await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
-            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.All));
-            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.FactSheets));
+            await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
+            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.All));
+            var factSheetsOnly = RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.FactSheets);
+            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), factSheetsOnly);
+            Assert.True(((CheckBox)factSheetsOnly).Checked);
             AppUi.Tap(Resource.Id.actionSave);
             await AppUi.Shown<SearchViewModel, SearchFragment>();
             AppUi.Search(Resource.Id.action_search, "move", true);
             await AppUi.Until(() => search.Items?.Count > 0);
-            Assert.All(search.Items, i => Assert.Equal(SearchCategory.FactSheets, i.Category));
-            search.Items.Single(i => i.Title == "Planning your move").ItemClickCommand.Execute(null);
+            var results = AppSession.Bound(nameof(SearchViewModel.Items), "ItemsSource");
+            Assert.All(AppSession.Items(results).Cast<SearchResultItem>(), i => Assert.Equal(SearchCategory.FactSheets, i.Category));
+            var planning = RowUi.Row(nameof(SearchViewModel.Items), i => ((SearchResultItem)i).Title == "Planning your move");
+            Assert.Equal("Planning your move", ((TextView)RowUi.Bound(nameof(SearchResultItem.Title), "Text", planning)).Text);
+            RowUi.Tap(nameof(SearchResultItem.ItemClickCommand), planning);
             var found = await AppUi.Shown<FactSheetViewModel, FactSheetFragment>();
             Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", found.URL);
         }
@@ -107,8 +115,8 @@ namespace Freedom7.Tests
         public async Task HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser()
         {
             await AppSession.SignIn();
-            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
-            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Agreements));
+            await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            AppSession.TapRow(nameof(HelpViewModel.Items), i => ((HelpViewModel.Item)i).Type == TypeOfCell.Agreements);
             await Page<AgreementViewModel, AgreementsFragment>("Terms of use");
             // No screen of the app opens the user guide; its page is shown as its view model asks.
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<UserGuideViewModel>();
@@ -148,5 +156,30 @@ namespace Freedom7.Tests
             await AppUi.Until(() => web.Data?.Contains(text) == true);
             return web;
         }
+    }
+
+    /// <summary>
+    /// A list's rows as a user finds and uses them: the row that shows an item, and the views of a
+    /// row (rows bind in binding contexts of their own).
+    /// </summary>
+    internal static class RowUi
+    {
+        /// <summary>The row of the shown list bound to that member that shows the item.</summary>
+        public static View Row(string itemsSource, Func<object, bool> item)
+        {
+            var list = AppSession.Bound(itemsSource, "ItemsSource");
+            var position = AppSession.Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            return AppSession.Rows(list)[position];
+        }
+
+        /// <summary>The view of the row that binds the member for that target.</summary>
+        public static View Bound(string member, string target, View row) =>
+            AppSession.Bindings().FirstOrDefault(b => b.Member == member && b.Target == target && row.FindAll().Contains(b.View)).View
+            ?? throw new Xunit.Sdk.XunitException($"The row binds no {target} {member}");
+
+        public static void Tap(string command, View row) => Assert.True(Bound(command, "Click", row).PerformClick(), "Nothing handled the tap on " + command);
+
+        public static void Type(string member, string text, View row) => ((TextView)Bound(member, "Text", row)).Text = text;
     }
 }
