@@ -544,7 +544,8 @@ namespace MvvmCross.Binding.Bindings
                     notifying.PropertyChanged += handler;
                     lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
-                current = Step(current, _path[i], out _);
+                // The last value is not needed here (a getter that throws is then only logged).
+                current = i < _path.Length - 1 ? Step(current, _path[i], out _) : null;
             }
         }
 

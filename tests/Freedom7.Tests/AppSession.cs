@@ -187,10 +187,10 @@ namespace Freedom7.Tests
         public static IEnumerable Items(View list) =>
             (IEnumerable)list.GetType().GetProperty("ItemsSource")?.GetValue(list) ?? new object[0];
 
-        /// <summary>The bindings of the shown screens and of their rows: the view set, the target's name and the member bound.</summary>
+        /// <summary>The bindings of the shown screens (their pages included) and of their rows: the view set, the target's name and the member bound.</summary>
         public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
         {
-            var owners = Fragments.Reverse().Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
+            var owners = Fragments.Reverse().SelectMany(WithChildren).Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
             var views = under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll());
             foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
@@ -208,6 +208,10 @@ namespace Freedom7.Tests
                 }
             }
         }
+
+        /// <summary>The fragment, then the fragments it holds (pages of a pager), top first.</summary>
+        private static IEnumerable<Fragment> WithChildren(Fragment fragment) =>
+            fragment.ChildFragmentManager.Fragments.Reverse().SelectMany(WithChildren).Prepend(fragment);
 
         private static object AdapterOf(View view) => view switch
         {

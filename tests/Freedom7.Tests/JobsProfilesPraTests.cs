@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
@@ -19,11 +20,13 @@ using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Countries;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PraSubmitVideo;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using Google.Android.Material.Tabs;
 using MvvmCross;
@@ -50,39 +53,49 @@ namespace Freedom7.Tests
             var kept = Copy(move.Profile);
             try
             {
-                var (details, edit) = await OpenMoveProfileEdit();
-                var read = details.ViewModel;
-                Assert.Equal(("Alex", 2), (read.BasicInfo.FirstName, read.FamilyDetails.ListOfDependents.Count));
+                var details = await OpenMoveProfile();
+                Assert.Equal("Alex", Shows(nameof(MoveProfileBasicInfoViewModel.FirstName)));
+                Assert.Equal(2, Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Length);
+                var edit = await EditMoveProfile();
 
                 // A harmless mistake: the save is refused with the code's message on its tab.
-                edit.BasicInfo.MobilePhone = "";
-                Tap(Resource.Id.menu_btn_save);
-                Assert.Equal("! MOVEPROFILE_BASICINFOTITLE", edit.BasicInfoTitle);
-                Assert.Equal("MOVEPROFILE_PHONEREQUIRED", edit.BasicInfo.ValidationErrors["MobilePhone"]);
-
                 var tabs = AppSession.Fragments.OfType<MoveProfileEditFragment>().Last().View.FindViewById<TabLayout>(Resource.Id.tablayout_edit);
                 tabs.SelectTab(tabs.GetTabAt(0));
-                edit.BasicInfo.MobilePhone = "902-555-0100";
-                edit.BasicInfo.MiddleName = "Jean";
+                AppSession.Type(nameof(MoveProfileBasicInfoViewModel.MobilePhone), "");
+                Tap(Resource.Id.menu_btn_save);
+                Assert.Equal(Resource.Drawable.red, tabs.GetTabAt(0).IconResource);
+                Assert.Equal("MOVEPROFILE_PHONEREQUIRED", ((TextView)AppSession.Bound("ValidationErrors['MobilePhone']")).Error);
+
+                AppSession.Type(nameof(MoveProfileBasicInfoViewModel.MobilePhone), "902-555-0100");
+                AppSession.Type(nameof(MoveProfileBasicInfoViewModel.MiddleName), "Jean");
                 tabs.SelectTab(tabs.GetTabAt(1));
-                await edit.FamilyDetails.AddDependentCommand.ExecuteAsync();
-                var child = edit.FamilyDetails.ListOfDependents.Last();
-                child.FirstName = "Lea";
-                child.LastName = "Tremblay";
-                child.RelationshipsToMembers.Selected = child.RelationshipsToMembers.First(r => r.Id == "CHILD");
+                await AppSession.TapAndWait(nameof(MoveProfileFamilyDetailsViewModel.AddDependentCommand));
+                var child = Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Last();
+                RowUi.Type(nameof(DependentInfoViewModel.FirstName), "Lea", child);
+                RowUi.Type(nameof(DependentInfoViewModel.LastName), "Tremblay", child);
+                Choose(nameof(DependentInfoViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
                 tabs.SelectTab(tabs.GetTabAt(2));
-                var moveDetails = edit.MoveDetails;
-                moveDetails.PrincipleResidenceTypes.Selected = moveDetails.PrincipleResidenceTypes.Last();
-                moveDetails.RenterIntentions.Selected = moveDetails.RenterIntentions.Last();
-                moveDetails.RenterInfoMonthlyRent = 1500m;
-                FillAddress(moveDetails.AddressInfoAddressViewModel);
+                Choose(nameof(MoveProfileMoveDetailsViewModel.PrincipleResidenceTypes), t => t == edit.MoveDetails.PrincipleResidenceTypes.Last());
+                Choose(nameof(MoveProfileMoveDetailsViewModel.RenterIntentions), i => i == edit.MoveDetails.RenterIntentions.Last());
+                AppSession.Type(nameof(MoveProfileMoveDetailsViewModel.RenterInfoMonthlyRent), "1500");
+                TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
                 tabs.SelectTab(tabs.GetTabAt(3));
-                await edit.Miscellaneous.AddVehicleCommand.ExecuteAsync();
-                FillVehicle(edit.Miscellaneous.ListOfVehicles.Last());
+                await AppSession.TapAndWait(nameof(MoveProfileMiscellaneousViewModel.AddVehicleCommand));
+                var car = Rows(nameof(MoveProfileMiscellaneousViewModel.ListOfVehicles)).Last();
+                Choose(nameof(VehicleInfoViewModel.Intentions), i => i == ((VehicleInfoViewModel)Item(car)).Intentions.Last(), car);
+                Choose(nameof(VehicleInfoViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
+                RowUi.Type(nameof(VehicleInfoViewModel.PlateNumber), "ABC 123", car);
+                RowUi.Type(nameof(VehicleInfoViewModel.VIN), "1HGCM82633A004352", car);
+                RowUi.Type(nameof(VehicleInfoViewModel.MakeModel), "Honda Civic", car);
                 Tap(Resource.Id.menu_btn_save);
 
-                await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>() == read && read.FamilyDetails.ListOfDependents.Count == 3);
-                Assert.Equal("Jean", read.BasicInfo.MiddleName);
+                // Back on the read screen, its first tab shows what was saved.
+                await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>() == details.ViewModel && !details.ViewModel.IsLoading
+                    && details.ViewModel.FamilyDetails.ListOfDependents.Count == 3);
+                var readTabs = AppSession.Fragments.OfType<MoveProfileDetailsFragment>().Last().View.FindViewById<TabLayout>(Resource.Id.tablayout);
+                readTabs.SelectTab(readTabs.GetTabAt(0));
+                Assert.Equal("Jean", Shows(nameof(MoveProfileBasicInfoViewModel.MiddleName)));
+                Assert.Equal(3, Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Length);
                 var saved = move.Profile;
                 Assert.Equal(("Jean", "902-555-0100"), (saved.BasicInfo.MiddleName, saved.BasicInfo.MobilePhone));
                 Assert.Equal("Lea", saved.FamilyDetails.Dependents.Last().Person.FirstName);
@@ -112,60 +125,64 @@ namespace Freedom7.Tests
                 var pra = Assert.IsType<PraActivity>(AndroidHost.CurrentActivity).ViewModel;
                 await AppSession.Until(() => pra.Pages != null);
                 var pages = pra.Pages;
-                Assert.Equal(5, pages.Count);
-                var firstName = pages[0].Questions.Single(q => q.QuestionId == 4);
-                Assert.Equal("Alex", firstName.Answer);
+                Assert.Equal(5, Rows(nameof(pra.Pages)).Length);
+                Assert.Equal("Alex", ((TextView)RowUi.Bound("Answer", "Text", Question(4))).Text);
 
                 // A harmless mistake: the page left shows as invalid, with the rule's message.
-                firstName.Answer = "";
-                pra.SelectPageCommand.Execute(pages[1]);
-                Assert.Equal((PraPageState.Invalid, "MOVEPROFILE_FIRSTNAMEREQUIRED"), (pages[0].State, firstName.ErrorMessage));
-                pra.SwitchToPreviousPageCommand.Execute();
-                firstName.Answer = "Alex";
+                RowUi.Type("Answer", "", Question(4));
+                AppSession.TapRow(nameof(pra.Pages), p => p == pages[1]);
+                Assert.Equal(PraPageState.Invalid, pages[0].State);
+                AppSession.Tap(nameof(pra.SwitchToPreviousPageCommand));
+                Assert.Equal("MOVEPROFILE_FIRSTNAMEREQUIRED", ((TextView)RowUi.Bound(nameof(PraQuestionViewModel.ErrorMessage), "TextViewError", Question(4))).Error);
+                RowUi.Type("Answer", "Alex", Question(4));
 
-                pra.SelectPageCommand.Execute(pages[1]);
-                var dependants = pages[1].Questions.Single(q => q.Type == QuestionType.ListOfDependants);
-                Assert.Equal(2, dependants.ListOfDependents.Count);
-                dependants.AddDependentCommand.Execute();
-                var child = dependants.ListOfDependents.Last();
-                child.FirstName = "Lea";
-                child.LastName = "Tremblay";
-                child.RelationshipsToMembers.Selected = child.RelationshipsToMembers.First(r => r.Id == "CHILD");
+                AppSession.TapRow(nameof(pra.Pages), p => p == pages[1]);
+                var dependants = Question(QuestionType.ListOfDependants);
+                Assert.Equal(2, Nested(nameof(PraQuestionViewModel.ListOfDependents), dependants).Length);
+                RowUi.Tap(nameof(PraQuestionViewModel.AddDependentCommand), dependants);
+                var child = Nested(nameof(PraQuestionViewModel.ListOfDependents), dependants).Last();
+                RowUi.Type(nameof(PraDependentViewModel.FirstName), "Lea", child);
+                RowUi.Type(nameof(PraDependentViewModel.LastName), "Tremblay", child);
+                Choose(nameof(PraDependentViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
 
-                pra.SelectPageCommand.Execute(pages[2]);
-                var rent = pages[2].Questions.Single(q => q.QuestionId == 23);
-                Assert.True(rent.IsHidden);
-                pages[2].Questions.Single(q => q.Type == QuestionType.YesNoBool).Answer = true;
-                Assert.False(rent.IsHidden);
-                rent.Answer = 950m;
-                var address = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
-                // The country is picked on the countries screen, which hands it back to the question.
-                pages[2].SelectQuestionCommand.Execute(pages[2].Items2D.SelectMany(g => g).OfType<PraCountryItem>().First(c => c.Dicts == address.Countries));
+                AppSession.TapRow(nameof(pra.Pages), p => p == pages[2]);
+                Assert.Equal(ViewStates.Gone, Question(23).Visibility);
+                RowUi.Bound("Answer", "Checked", Question(QuestionType.YesNoBool)).PerformClick();
+                Assert.Equal(ViewStates.Visible, Question(23).Visibility);
+                RowUi.Type("Answer", "950", Question(23));
+                var address = Question(QuestionType.Address);
+                var addressInfo = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
+                // No row of the questionnaire opens the countries screen; the question's country
+                // item does, and the screen hands the country back.
+                pages[2].SelectQuestionCommand.Execute(pages[2].Items2D.SelectMany(g => g).OfType<PraCountryItem>().First(c => c.Dicts == addressInfo.Countries));
                 await AppSession.Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
-                var countries = ((CountriesActivity)AndroidHost.CurrentActivity).ViewModel;
-                countries.SelectCountryCommand.Execute(countries.Countries.First(c => c.Id == "USA"));
-                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && address.Countries.Selected?.Id == "USA");
-                address.Countries.Selected = address.Countries.First(c => c.Id == "CAN");
-                await AppSession.Until(() => address.Provincies.Any(p => p.Id == "ON"));
-                FillAddress(address);
+                AppSession.TapRow(nameof(CountriesViewModel.Countries), c => ((DictionaryItemStringModel)c).Id == "USA");
+                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && addressInfo.Countries.Selected?.Id == "USA");
+                address = Question(QuestionType.Address);
+                Choose("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN", address);
+                await AppSession.Until(() => addressInfo.Provincies.Any(p => p.Id == "ON"));
+                RowUi.Type("AddressInfo.Address", "1 Main St", address);
+                RowUi.Type("AddressInfo.City", "Ottawa", address);
+                RowUi.Type("AddressInfo.PostalCode", "K1A 0B1", address);
+                Choose("AddressInfo.Provincies", p => ((DictionaryItemStringModel)p).Id == "ON", address);
 
-                pra.SelectPageCommand.Execute(pages[3]);
-                var vehicles = pages[3].Questions.Single(q => q.Type == QuestionType.ListOfVehicles);
-                vehicles.AddVehicleCommand.Execute();
-                var car = vehicles.ListOfVehicles.Single();
-                car.Intentions.Selected = car.Intentions.Last();
-                car.Types.Selected = car.Types.First(t => t.Id == "PERSON");
-                car.PlateNumber = "ABC 123";
-                car.VIN = "1HGCM82633A004352";
+                AppSession.TapRow(nameof(pra.Pages), p => p == pages[3]);
+                var vehicles = Question(QuestionType.ListOfVehicles);
+                RowUi.Tap(nameof(PraQuestionViewModel.AddVehicleCommand), vehicles);
+                var car = Nested(nameof(PraQuestionViewModel.ListOfVehicles), vehicles).Single();
+                Choose(nameof(PraVehicleViewModel.Intentions), i => i == ((PraVehicleViewModel)Item(car)).Intentions.Last(), car);
+                Choose(nameof(PraVehicleViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
+                RowUi.Type(nameof(PraVehicleViewModel.PlateNumber), "ABC 123", car);
+                RowUi.Type(nameof(PraVehicleViewModel.VIN), "1HGCM82633A004352", car);
                 Tap(Resource.Id.menu_profile_savebtn);
                 Assert.False(TestHost.Store.ForMove<Pra>(1001).Single().Submited);
 
-                pra.SelectPageCommand.Execute(pages[4]);
+                AppSession.TapRow(nameof(pra.Pages), p => p == pages[4]);
                 Assert.Equal(new[] { PraPageState.Valid, PraPageState.Valid, PraPageState.Valid, PraPageState.Valid, PraPageState.Current },
                     pages.Select(p => p.State));
-                pages[4].Questions.Single(q => q.Type == QuestionType.PraConfirmationText).IsConfirmedPreview = true;
-                Assert.True(pra.ShowSubmitButton);
-                pra.SubmitCommand.Execute();
+                RowUi.Bound(nameof(PraQuestionViewModel.IsConfirmedPreview), "Checked", Question(QuestionType.PraConfirmationText)).PerformClick();
+                Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(pra.SubmitCommand), "Click").Visibility);
+                AppSession.Tap(nameof(pra.SubmitCommand));
                 await Confirm("PRA_ARESUREWANTTOSUBMIT");
                 await Confirm("PRA_PRAISSUBMITTED");
 
@@ -173,7 +190,7 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => AndroidHost.CurrentActivity is PraSubmitVideoActivity);
                 var submitted = (PraSubmitVideoActivity)AndroidHost.CurrentActivity;
                 Assert.EndsWith("?language=en", submitted.FindViewById<VideoView>(Resource.Id.pra_video).VideoUri.ToString());
-                submitted.FindViewById(Resource.Id.go_button).PerformClick();
+                AppSession.Tap(nameof(PraSubmitVideoViewModel.GoToDashboardCommand));
                 await AppSession.Until(() => AppSession.Screen<DashboardViewModel>() != null);
                 Assert.True(move.Move.IsPRACompleted);
                 var profile = move.Profile;
@@ -202,37 +219,44 @@ namespace Freedom7.Tests
             {
                 await SignIn();
                 var profile = await OpenUserProfile();
-                Assert.Equal(AppSession.Email, profile.Email);
+                Assert.Equal(AppSession.Email, Shows(nameof(profile.Email)));
 
-                await ((IMvxAsyncCommand)profile.EditBankAccountCommand).ExecuteAsync();
+                await AppSession.TapAndWait(nameof(profile.EditBankAccountCommand));
                 var bank = Shown<BankAccountFragment>().ViewModel;
                 await AppSession.Until(() => bank.AllBanksList != null);
-                bank.AllBanksList.Selected = bank.AllBanksList.First(b => b.Id == "003");
-                (bank.TransitNumber, bank.ConfirmTransitNumber) = ("12345", "12345");
-                (bank.AccountNumber, bank.ConfirmAccountNumber) = ("1234567", "7654321");
+                Choose(nameof(bank.AllBanksList), b => ((DictionaryItemStringModel)b).Id == "003");
+                AppSession.Type(nameof(bank.TransitNumber), "12345");
+                AppSession.Type(nameof(bank.ConfirmTransitNumber), "12345");
+                AppSession.Type(nameof(bank.AccountNumber), "1234567");
+                AppSession.Type(nameof(bank.ConfirmAccountNumber), "7654321");
                 Tap(Resource.Id.header_save_button);
-                Assert.Equal("PROFILE_ACCOUNTNUMNOTMATCH", bank.ValidationErrors["ConfirmAccountNumber"]);
-                bank.ConfirmAccountNumber = "1234567";
+                Assert.Equal("PROFILE_ACCOUNTNUMNOTMATCH", ((TextView)AppSession.Bound("ValidationErrors['ConfirmAccountNumber']")).Error);
+                AppSession.Type(nameof(bank.ConfirmAccountNumber), "1234567");
                 Tap(Resource.Id.header_save_button);
                 await Confirm("PROFILE_PROFILESUCCESS");
                 Assert.Equal(("003", "12345", "1234567"), (account.Profile.BankId, account.Profile.TransitNumber, account.Profile.AccountNumber));
-                await ((IMvxAsyncCommand)profile.ChequeCommand).ExecuteAsync();
+                await Settled(profile);
+                Assert.Equal("••••567", Shows(nameof(profile.AccountNumberDotted)));
+                await AppSession.TapAndWait(nameof(profile.ChequeCommand));
                 Shown<ChequeFragment>();
                 AndroidHost.PressBack();
 
-                profile.LanguagePreferences.Selected = profile.LanguagePreferences.Single(l => l.Id == (int)Language.FR);
+                await Settled(profile);
+                Choose(nameof(profile.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
                 Tap(Resource.Id.header_save_button);
                 await Confirm("PROFILE_PROFILESUCCESS");
                 Assert.Equal((Language?)Language.FR, account.Profile.LanguagePreference);
                 Assert.Equal(("fr-CA", (Language?)Language.FR), (CultureInfo.CurrentUICulture.Name, AppSettings.CurrentLanguage));
 
-                await ((IMvxAsyncCommand)profile.ChangePasswordClickCommand).ExecuteAsync();
-                var password = Shown<ChangePasswordFragment>().ViewModel;
-                (password.OldPassword, password.NewPassword, password.Confirm) = ("Freedom7!Wrong", "Freedom8Move", "Freedom8Move");
+                await AppSession.TapAndWait(nameof(profile.ChangePasswordClickCommand));
+                Shown<ChangePasswordFragment>();
+                TypeRow(nameof(ChangePasswordViewModel.OldPassword), "Freedom7!Wrong");
+                TypeRow(nameof(ChangePasswordViewModel.NewPassword), "Freedom8Move");
+                TypeRow(nameof(ChangePasswordViewModel.Confirm), "Freedom8Move");
                 Tap(Resource.Id.header_edit_button);
                 await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
                 await Confirm("GENERIC_ERROR_SAVE");
-                password.OldPassword = AppSession.Password;
+                TypeRow(nameof(ChangePasswordViewModel.OldPassword), AppSession.Password);
                 Tap(Resource.Id.header_edit_button);
                 await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
                 await Confirm("MYACCOUNT_PASSCHANGED");
@@ -241,19 +265,21 @@ namespace Freedom7.Tests
 
                 await SignIn("Freedom8Move");
                 profile = await OpenUserProfile();
-                profile.ChangeEmailDialogCommand.Execute();
+                AppSession.Tap(nameof(profile.ChangeEmailDialogCommand));
                 await Confirm("PROFILE_EMAILDLGWARNING");
                 await AppSession.Until(() => AppSession.Screen<ChangeEmailViewModel>() != null);
-                var email = Shown<ChangeEmailFragment>().ViewModel;
-                (email.NewEmail, email.ConfirmEmail, email.Password) = ("alex.tremblay@example.com", "alex.tremblay@example", "Freedom8Move");
+                Shown<ChangeEmailFragment>();
+                TypeRow(nameof(ChangeEmailViewModel.NewEmail), "alex.tremblay@example.com");
+                TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example");
+                TypeRow(nameof(ChangeEmailViewModel.Password), "Freedom8Move");
                 Tap(Resource.Id.header_edit_button);
-                Assert.Equal("PROFILE_CONFIRMNEWEMAILREQUIRED", email.ValidationErrors["ConfirmEmail"]);
-                email.ConfirmEmail = email.NewEmail;
+                Assert.Equal("PROFILE_CONFIRMNEWEMAILREQUIRED", ((TextView)RowUi.Bound(nameof(ValidatedItemModel.ErrorMessage), "TextViewError", Row(nameof(ChangeEmailViewModel.ConfirmEmail)))).Error);
+                TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example.com");
                 Tap(Resource.Id.header_edit_button);
                 var codeDialog = await Dialog("_MOBILE_CONFIRM_INFO_MSG");
-                ((EditText)codeDialog.ContentView).Text = TestHost.Store.Mailbox.Last(m => m.To == email.NewEmail).Code;
+                ((EditText)codeDialog.ContentView).Text = TestHost.Store.Mailbox.Last(m => m.To == "alex.tremblay@example.com").Code;
                 codeDialog.GetButton((int)DialogButtonType.Positive).PerformClick();
-                email.SubmitBtnClickCommand.Execute();
+                AppSession.Tap(nameof(ChangeEmailViewModel.SubmitBtnClickCommand));
                 await Confirm("PROFILE_EMAILCONFIRMSUCCESS");
                 Assert.Same(account, TestHost.Store.FindAccount("alex.tremblay@example.com"));
             }
@@ -283,7 +309,8 @@ namespace Freedom7.Tests
         [InlineData("registered vehicle without province", "Provincies", "PRAVALIDATION_VEHICLEPROVINCEREQUIRED")]
         public async Task MoveProfileSectionsRefuseEachMistakeWithItsMessage(string mistake, string field, string error)
         {
-            var (_, edit) = await OpenMoveProfileEdit();
+            await OpenMoveProfile();
+            var edit = await EditMoveProfile();
             IValidatorOwner owner = edit.BasicInfo;
             switch (mistake)
             {
@@ -377,10 +404,10 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
-        /// Signs in, opens the dashboard from the menu and the move profile from its move card, waits
-        /// for the profile, then opens the edit screen from the action bar.
+        /// Signs in, opens the dashboard from the menu and the move profile from its move card, and
+        /// waits for the profile.
         /// </summary>
-        private static async Task<(MoveProfileDetailsFragment, MoveProfileEditViewModel)> OpenMoveProfileEdit()
+        private static async Task<MoveProfileDetailsFragment> OpenMoveProfile()
         {
             await SignIn();
             await OpenDashboard();
@@ -388,10 +415,18 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>()?.Miscellaneous.ListOfVehicles != null);
             var details = Shown<MoveProfileDetailsFragment>();
             await AppSession.Until(() => !details.ViewModel.IsLoading);
+            return details;
+        }
+
+        /// <summary>
+        /// Opens the edit screen from the action bar of the shown move profile.
+        /// </summary>
+        private static async Task<MoveProfileEditViewModel> EditMoveProfile()
+        {
             Tap(Resource.Id.menu_btn_edit);
             var edit = Shown<MoveProfileEditFragment>().ViewModel;
             await AppSession.Until(() => !edit.IsBusy && edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
-            return (details, edit);
+            return edit;
         }
 
         private static async Task<IValidatorOwner> MakeMistake(MoveProfileEditViewModel edit, string mistake)
@@ -480,6 +515,43 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Fragments.LastOrDefault() is DashboardFragment);
         }
 
+        /// <summary>
+        /// The rows of the shown list bound to that member.
+        /// </summary>
+        private static Android.Views.View[] Rows(string itemsSource) => AppSession.Rows(AppSession.Bound(itemsSource, "ItemsSource"));
+
+        /// <summary>
+        /// The row of the shown questionnaire page for that question.
+        /// </summary>
+        private static Android.Views.View Question(int questionId) =>
+            RowUi.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).QuestionId == questionId);
+
+        private static Android.Views.View Question(QuestionType type) =>
+            RowUi.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).Type == type);
+
+        /// <summary>
+        /// The rows of the list bound to that member in a row.
+        /// </summary>
+        private static Android.Views.View[] Nested(string itemsSource, Android.Views.View row) =>
+            AppSession.Rows(RowUi.Bound(itemsSource, "ItemsSource", row));
+
+        /// <summary>
+        /// The item a row shows.
+        /// </summary>
+        private static object Item(Android.Views.View row) =>
+            AppSession.Bindings().First(b => row.FindAll().Contains(b.View)).DataContext;
+
+        /// <summary>
+        /// Types an address into the address form shown in that part of the screen.
+        /// </summary>
+        private static void TypeAddress(Android.Views.View form)
+        {
+            AppSession.Type(nameof(AddressInfoViewModel.Address), "1 Main St", form);
+            AppSession.Type(nameof(AddressInfoViewModel.City), "Ottawa", form);
+            AppSession.Type(nameof(AddressInfoViewModel.PostalCode), "K1A 0B1", form);
+            Choose(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "ON", form);
+        }
+
         private static void FillAddress(AddressInfoViewModel address)
         {
             (address.Address, address.City, address.PostalCode) = ("1 Main St", "Ottawa", "K1A 0B1");
@@ -492,6 +564,36 @@ namespace Freedom7.Tests
             vehicle.Types.Selected = vehicle.Types.First(t => t.Id == "PERSON");
             (vehicle.PlateNumber, vehicle.VIN, vehicle.MakeModel) = ("ABC 123", "1HGCM82633A004352", "Honda Civic");
         }
+
+        /// <summary>
+        /// What the shown view bound to that member shows.
+        /// </summary>
+        private static string Shows(string member) => ((TextView)AppSession.Bound(member, "Text")).Text;
+
+        /// <summary>
+        /// Chooses the item in the shown spinner (of that row or part of the screen) bound to that
+        /// list, as a user picks it.
+        /// </summary>
+        private static void Choose(string itemsSource, Func<object, bool> item, Android.Views.View within = null)
+        {
+            var spinner = (AdapterView)(within != null && AppSession.Bindings(within).All(b => b.Member != itemsSource)
+                ? RowUi.Bound(itemsSource, "ItemsSource", within)
+                : AppSession.Bound(itemsSource, "ItemsSource", within));
+            spinner.SetSelection(AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i)));
+        }
+
+        /// <summary>
+        /// The row of the shown form for that field (its validation key).
+        /// </summary>
+        private static Android.Views.View Row(string key) => RowUi.Row("Items", i => ((ValidatedItemModel)i).Key == key);
+
+        private static void TypeRow(string key, string text) => RowUi.Type("Text", text, Row(key));
+
+        /// <summary>
+        /// Waits for the loads the user profile starts as it appears again.
+        /// </summary>
+        private static Task Settled(UserProfileViewModel profile) =>
+            AppUi.Settled(() => profile.IsBusy ? null : profile.LanguagePreferences);
 
         private static T Shown<T>() where T : Fragment => Assert.IsType<T>(AppSession.Fragments.Last());
 
