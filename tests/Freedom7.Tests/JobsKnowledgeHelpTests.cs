@@ -9,6 +9,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Help;
+using Galvifen.Freedom7.Mobile.Droid.Helpers.Enum;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.KnowlegeCenter;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Login;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
@@ -25,6 +26,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
+using Google.Android.Material.Navigation;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
@@ -40,7 +42,7 @@ namespace Freedom7.Tests
     public class JobsKnowledgeHelpTests
     {
         [Fact]
-        public async Task KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories()
+        public void KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
@@ -78,9 +80,9 @@ namespace Freedom7.Tests
             var planning = RowUi.Row(nameof(SearchViewModel.Items), i => ((SearchResultItem)i).Title == "Planning your move");
             Assert.Equal("Planning your move", ((TextView)RowUi.Bound(nameof(SearchResultItem.Title), "Text", planning)).Text);
             RowUi.Tap(nameof(SearchResultItem.ItemClickCommand), planning);
-            var found = await AppUi.Shown<FactSheetViewModel, FactSheetFragment>();
-            Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", found.URL);
-        }
+            await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
+            Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", AppSession.Screen<FactSheetViewModel>().URL);
+        });
 
         /// <summary>
         /// The category filter of the search: All stands for every other category and follows them;
@@ -112,7 +114,7 @@ namespace Freedom7.Tests
         }
 
         [Fact]
-        public async Task HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser()
+        public void HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
@@ -134,17 +136,20 @@ namespace Freedom7.Tests
             // Before sign-in: help and the privacy policy from the sign-in screen's menu.
             await AppSession.SignOut();
             await ((IMvxAsyncCommand)(await AppUi.Shown<LoginViewModel, SignInFragment>()).ShowDropDownMenu).ExecuteAsync();
-            var loginMenu = await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
-            loginMenu.ShowNeedHelpCommand.Execute(null);
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            var loginMenu = AppSession.Fragments.OfType<LoginMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.navigation_view).Menu;
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
             var needHelp = await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
             await AppUi.Until(() => needHelp.Text == "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>");
-            loginMenu.ShowPrivacyPolicyCommand.Execute(null);
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
             var policy = await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
             await AppUi.Until(() => policy.Text?.Contains("never sold") == true);
-            // Back is not handled on these screens; the sign-in screen is opened again as sign-out does.
+            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
+            Assert.IsType<NeedHelpFragment>(AppSession.Fragments.Last());
+            // Back is not handled on the help screen; the sign-in screen is opened again as sign-out does.
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LoginViewModel>();
             await AppUi.Shown<LoginViewModel, SignInFragment>();
-        }
+        });
 
         /// <summary>
         /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.

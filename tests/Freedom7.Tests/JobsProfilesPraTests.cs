@@ -12,6 +12,7 @@ using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Activities.PRA;
 using Galvifen.Freedom7.Mobile.Droid.Activities.PraSubmitVideo;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
@@ -27,6 +28,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PraSubmitVideo;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using Google.Android.Material.Tabs;
 using MvvmCross;
@@ -47,7 +49,7 @@ namespace Freedom7.Tests
         // Job 19: move profile
 
         [Fact]
-        public async Task MoveProfileIsReadThenEditedSectionBySectionAndSaved()
+        public void MoveProfileIsReadThenEditedSectionBySectionAndSaved() => Sections.OnUiThread(async () =>
         {
             var move = TestHost.Store.Moves.First(m => m.Move.MoveId == 1001);
             var kept = Copy(move.Profile);
@@ -78,6 +80,12 @@ namespace Freedom7.Tests
                 Choose(nameof(MoveProfileMoveDetailsViewModel.PrincipleResidenceTypes), t => t == edit.MoveDetails.PrincipleResidenceTypes.Last());
                 Choose(nameof(MoveProfileMoveDetailsViewModel.RenterIntentions), i => i == edit.MoveDetails.RenterIntentions.Last());
                 AppSession.Type(nameof(MoveProfileMoveDetailsViewModel.RenterInfoMonthlyRent), "1500");
+                AppSession.Tap(nameof(MoveProfileMoveDetailsViewModel.IntentionClickCommand));
+                var intentions = await AppUi.Shown<SelectIntentionViewModel, SelectIntentionFragment>();
+                await AppSession.Until(() => intentions.DestinationIntentions != null);
+                AppSession.TapRow(nameof(intentions.DestinationIntentions), i => ((DictionaryItemStringModel)i).Id == "DESRES");
+                await AppSession.TapAndWait(nameof(intentions.SaveBtnClickCommand));
+                Assert.Equal("Designated residence", Shows("DestinationIntentions.Selected.Title"));
                 TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
                 tabs.SelectTab(tabs.GetTabAt(3));
                 await AppSession.TapAndWait(nameof(MoveProfileMiscellaneousViewModel.AddVehicleCommand));
@@ -100,18 +108,18 @@ namespace Freedom7.Tests
                 Assert.Equal(("Jean", "902-555-0100"), (saved.BasicInfo.MiddleName, saved.BasicInfo.MobilePhone));
                 Assert.Equal("Lea", saved.FamilyDetails.Dependents.Last().Person.FirstName);
                 Assert.Equal((true, 1500m, "1 Main St"), (saved.MoveDetails.IsRenter, saved.MoveDetails.RenterInfo.MonthlyRent, saved.MoveDetails.PrincipalResidence.Address));
-                Assert.Equal("ABC 123", saved.Miscellaneous.Vehicles.Single().PlateNumber);
+                Assert.Equal(("ABC 123", "DESRES"), (saved.Miscellaneous.Vehicles.Single().PlateNumber, saved.MoveDetails.DestinationPropertyInfo.IntentionId));
             }
             finally
             {
                 move.Profile = kept;
             }
-        }
+        });
 
         // Job 20: PRA
 
         [Fact]
-        public async Task PraIsAnsweredPageByPageThenSubmittedIntoTheMoveProfile()
+        public void PraIsAnsweredPageByPageThenSubmittedIntoTheMoveProfile() => Sections.OnUiThread(async () =>
         {
             var move = TestHost.Store.Moves.First(m => m.Move.MoveId == 1001);
             var kept = Copy(move.Profile);
@@ -144,6 +152,11 @@ namespace Freedom7.Tests
                 RowUi.Type(nameof(PraDependentViewModel.FirstName), "Lea", child);
                 RowUi.Type(nameof(PraDependentViewModel.LastName), "Tremblay", child);
                 Choose(nameof(PraDependentViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
+                RowUi.Tap(nameof(PraDependentViewModel.ViewPraTooltipCommand), child);
+                await AppSession.Until(() => AppSession.Fragments.LastOrDefault() is PRATooltipFragment);
+                Assert.Equal("PRA_TIN", Shows(nameof(PRATooltipViewModel.Title)));
+                await AppSession.TapAndWait(nameof(PRATooltipViewModel.BackBtnClickCommand));
+                Assert.DoesNotContain(AppSession.Fragments, f => f is PRATooltipFragment);
 
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[2]);
                 Assert.Equal(ViewStates.Gone, Question(23).Visibility);
@@ -192,6 +205,8 @@ namespace Freedom7.Tests
                 Assert.EndsWith("?language=en", submitted.FindViewById<VideoView>(Resource.Id.pra_video).VideoUri.ToString());
                 AppSession.Tap(nameof(PraSubmitVideoViewModel.GoToDashboardCommand));
                 await AppSession.Until(() => AppSession.Screen<DashboardViewModel>() != null);
+                var dashboard = AppSession.Screen<DashboardViewModel>();
+                await AppUi.Settled(() => dashboard.IsBusy ? null : dashboard);
                 Assert.True(move.Move.IsPRACompleted);
                 var profile = move.Profile;
                 Assert.Equal(("Lea", "CHILD"), (profile.FamilyDetails.Dependents.Last().Person.FirstName, profile.FamilyDetails.Dependents.Last().RelationshipToMemberId));
@@ -206,12 +221,12 @@ namespace Freedom7.Tests
                 move.Profile = kept;
                 TestHost.Store.ForMove<Pra>(1001).Clear();
             }
-        }
+        });
 
         // Job 21: user profile, settings and language
 
         [Fact]
-        public async Task UserProfileSavesBankLanguagePasswordAndEmail()
+        public void UserProfileSavesBankLanguagePasswordAndEmail() => Sections.OnUiThread(async () =>
         {
             var account = TestHost.Store.FindAccount(AppSession.Email);
             var kept = Copy(account.Profile);
@@ -282,6 +297,8 @@ namespace Freedom7.Tests
                 AppSession.Tap(nameof(ChangeEmailViewModel.SubmitBtnClickCommand));
                 await Confirm("PROFILE_EMAILCONFIRMSUCCESS");
                 Assert.Same(account, TestHost.Store.FindAccount("alex.tremblay@example.com"));
+                await AppSession.Until(() => AppSession.Screen<UserProfileViewModel>() == profile);
+                await Settled(profile);
             }
             finally
             {
@@ -290,7 +307,7 @@ namespace Freedom7.Tests
                 account.SetPassword(AppSession.Password);
                 Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
             }
-        }
+        });
 
         // The rules these jobs rest on
 
