@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Plugin.Messenger): a publish/subscribe hub that delivers each message synchronously to its subscribers until their token is disposed or unsubscribed.
+// Replacement for MvvmCross (Plugin.Messenger): a publish/subscribe hub that delivers each message synchronously to its subscribers while their token is referenced (subscriptions are weak, as MvvmCross's are by default) and until it is disposed or unsubscribed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +19,17 @@ namespace MvvmCross.Plugin.Messenger
     {
         private Action _disposeMe;
 
-        public MvxSubscriptionToken(Guid id, Action disposeMe)
+        /// <summary>
+        /// The token keeps the dependent objects (the delivery action) alive while it is referenced.
+        /// </summary>
+        public MvxSubscriptionToken(Guid id, Action disposeMe, params object[] dependentObjects)
         {
             Id = id;
             _disposeMe = disposeMe;
+            DependentObjects = dependentObjects;
         }
+
+        private object[] DependentObjects { get; }
 
         public Guid Id { get; }
 
@@ -50,7 +56,7 @@ namespace MvvmCross.Plugin.Messenger
         {
             public Guid Id;
             public Type MessageType;
-            public Action<MvxMessage> Deliver;
+            public WeakReference<Action<MvxMessage>> Deliver;
         }
 
         private readonly List<Subscription> _subscriptions = new List<Subscription>();
@@ -58,11 +64,12 @@ namespace MvvmCross.Plugin.Messenger
         public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage
         {
             var id = Guid.NewGuid();
+            Action<MvxMessage> deliver = m => deliveryAction((TMessage)m);
             lock (_subscriptions)
             {
-                _subscriptions.Add(new Subscription { Id = id, MessageType = typeof(TMessage), Deliver = m => deliveryAction((TMessage)m) });
+                _subscriptions.Add(new Subscription { Id = id, MessageType = typeof(TMessage), Deliver = new WeakReference<Action<MvxMessage>>(deliver) });
             }
-            return new MvxSubscriptionToken(id, () => Remove(id));
+            return new MvxSubscriptionToken(id, () => Remove(id), deliver);
         }
 
         public void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken) where TMessage : MvxMessage
@@ -99,9 +106,17 @@ namespace MvvmCross.Plugin.Messenger
                 {
                     stillSubscribed = _subscriptions.Contains(receiver);
                 }
-                if (stillSubscribed)
+                if (!stillSubscribed)
                 {
-                    receiver.Deliver(message);
+                    continue;
+                }
+                if (receiver.Deliver.TryGetTarget(out var deliver))
+                {
+                    deliver(message);
+                }
+                else
+                {
+                    Remove(receiver.Id);
                 }
             }
         }

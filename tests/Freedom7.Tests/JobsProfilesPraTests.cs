@@ -84,6 +84,10 @@ namespace Freedom7.Tests
                 var intentions = await AppUi.Shown<SelectIntentionViewModel, SelectIntentionFragment>();
                 await AppSession.Until(() => intentions.DestinationIntentions != null);
                 AppSession.TapRow(nameof(intentions.DestinationIntentions), i => ((DictionaryItemStringModel)i).Id == "DESRES");
+                // The chosen intention goes out to the move profiles that listen; screens of
+                // earlier sessions (some left before they loaded) stop listening once collected.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
                 await AppSession.TapAndWait(nameof(intentions.SaveBtnClickCommand));
                 Assert.Equal("Designated residence", Shows("DestinationIntentions.Selected.Title"));
                 TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
