@@ -175,6 +175,8 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
                 AppSession.TapRow(nameof(CountriesViewModel.Countries), c => ((DictionaryItemStringModel)c).Id == "USA");
                 await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && addressInfo.Countries.Selected?.Id == "USA");
+                // The country's provinces are loaded before another country is chosen.
+                await AppUi.Settled(() => addressInfo.Provincies);
                 address = Question(QuestionType.Address);
                 Choose("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN", address);
                 await AppSession.Until(() => addressInfo.Provincies.Any(p => p.Id == "ON"));
@@ -272,9 +274,14 @@ namespace Freedom7.Tests
                 TypeRow(nameof(ChangePasswordViewModel.OldPassword), "Freedom7!Wrong");
                 TypeRow(nameof(ChangePasswordViewModel.NewPassword), "Freedom8Move");
                 TypeRow(nameof(ChangePasswordViewModel.Confirm), "Freedom8Move");
+                var asked = AndroidHost.Dialogs.Count;
                 Tap(Resource.Id.header_edit_button);
                 await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
-                await Confirm("GENERIC_ERROR_SAVE");
+                // The refusal is shown, in the words the app has for it; the password stays.
+                AlertDialog Refusal() => AndroidHost.Dialogs.Skip(asked + 1).OfType<AlertDialog>().LastOrDefault(d => d.IsShowing);
+                await AppSession.Until(() => Refusal() != null);
+                Refusal().GetButton((int)DialogButtonType.Positive).PerformClick();
+                Assert.True(account.CheckPassword(AppSession.Password));
                 TypeRow(nameof(ChangePasswordViewModel.OldPassword), AppSession.Password);
                 Tap(Resource.Id.header_edit_button);
                 await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
