@@ -444,7 +444,6 @@ namespace MvvmCross.DroidX.RecyclerView
         public override RecyclerViewBase.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
-            _items.Track(itemContext);
             return new MvxRecyclerViewHolder(itemContext.BindingInflate(ItemTemplateId, parent, false), itemContext);
         }
 
@@ -457,6 +456,8 @@ namespace MvvmCross.DroidX.RecyclerView
             itemHolder.DataContext = GetItem(position);
             if (!itemHolder.ClickHooked)
             {
+                // The holder's context is kept whoever made the holder (an adapter of the app's may).
+                _items.Track(itemHolder.BindingContext);
                 itemHolder.ClickHooked = true;
                 itemHolder.ItemView.Click += (s, e) => MvvmCross.Platforms.Android.Binding.Views.MvxListView.Execute(ItemClick, itemHolder.DataContext);
             }

@@ -87,6 +87,9 @@ namespace Freedom7.Tests
             var menu = Menu();
             if (menu != null)
             {
+                // The screens shown on the way back to the menu load again; the user signs out once they have.
+                await Task.Delay(50);
+                await Until(() => TestHost.RequestsUnderWay == 0);
                 await ((IMvxAsyncCommand)menu.SignOutCommand).ExecuteAsync();
             }
         }
@@ -187,12 +190,11 @@ namespace Freedom7.Tests
         public static IEnumerable Items(View list) =>
             (IEnumerable)list.GetType().GetProperty("ItemsSource")?.GetValue(list) ?? new object[0];
 
-        /// <summary>The bindings of the shown screens and of their rows: the view set, the target's name and the member bound.</summary>
+        /// <summary>The bindings of the shown screens (their pages included) and of their rows: the view set, the target's name and the member bound.</summary>
         public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
         {
             // A fragment's own fragments (the pages of its tabs) bind the views inside its view.
-            var owners = Fragments.Reverse().SelectMany(f => f.ChildFragmentManager.Fragments.AsEnumerable().Reverse().Prepend(f)).Cast<object>()
-                .Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
+            var owners = Fragments.Reverse().SelectMany(WithChildren).Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
             var inside = under?.FindAll().ToHashSet();
             // Rows are bound by their list's adapter, which may stand outside the view asked about.
@@ -212,6 +214,10 @@ namespace Freedom7.Tests
             }
         }
 
+        /// <summary>The fragment, then the fragments it holds (pages of a pager), top first.</summary>
+        private static IEnumerable<Fragment> WithChildren(Fragment fragment) =>
+            fragment.ChildFragmentManager.Fragments.Reverse().SelectMany(WithChildren).Prepend(fragment);
+
         private static object AdapterOf(View view) => view switch
         {
             ExpandableListView expandable => expandable.ExpandableListAdapter,
@@ -220,7 +226,7 @@ namespace Freedom7.Tests
             _ => null,
         };
 
-        /// <summary>The binding contexts of an MvvmCross adapter's item views.</summary>
+        /// <summary>The binding contexts of an MvvmCross adapter's item views (a recycler adapter's view holders).</summary>
         private static IEnumerable<IMvxBindingContext> ItemContexts(object adapter)
         {
             var items = Field(adapter, "_items");

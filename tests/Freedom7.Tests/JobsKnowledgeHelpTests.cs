@@ -1,11 +1,15 @@
+using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Android.Views;
 using Android.Webkit;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Help;
+using Galvifen.Freedom7.Mobile.Droid.Helpers.Enum;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.KnowlegeCenter;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Login;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
@@ -22,6 +26,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.SearchCategories;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
+using Google.Android.Material.Navigation;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
@@ -37,13 +42,13 @@ namespace Freedom7.Tests
     public class JobsKnowledgeHelpTests
     {
         [Fact]
-        public async Task KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories()
+        public void KnowledgeCentrePagesLoadAFileIsPreviewedAndSearchKeepsTheChosenCategories() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
-            var kc = await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
-            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.VIP));
+            await AppUi.Open<KnowledgeCenterViewModel, KnowledgeCenterFragment>(MenuType.KC);
+            AppSession.TapRow(nameof(KnowledgeCenterViewModel.Items), i => ((KnowledgeCenterViewModel.Item)i).PType == KnowledgeCenterViewModel.PropertyType.VIP);
             await Page<VIPViewModel, VIPFragment>("Overview of the relocation process");
-            kc.SelectCommandItem.Execute(kc.Items.Single(i => i.PType == KnowledgeCenterViewModel.PropertyType.FactSheet));
+            AppSession.TapRow(nameof(KnowledgeCenterViewModel.Items), i => ((KnowledgeCenterViewModel.Item)i).PType == KnowledgeCenterViewModel.PropertyType.FactSheet);
             var factSheets = await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
 
             // Its document link asks for a download: the file of the knowledge-centre host is
@@ -57,22 +62,27 @@ namespace Freedom7.Tests
             }
 
             // Search from help, kept to fact sheets.
-            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
-            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Search));
+            await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            AppSession.TapRow(nameof(HelpViewModel.Items), i => ((HelpViewModel.Item)i).Type == TypeOfCell.Search);
             var search = await AppUi.Shown<SearchViewModel, SearchFragment>();
             AppUi.Tap(Resource.Id.action_filter);
-            var categories = await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
-            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.All));
-            categories.ChangeCategoryCommand.Execute(categories.Items.Single(i => i.Category == SearchCategory.FactSheets));
+            await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
+            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.All));
+            var factSheetsOnly = RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.FactSheets);
+            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), factSheetsOnly);
+            Assert.True(((CheckBox)factSheetsOnly).Checked);
             AppUi.Tap(Resource.Id.actionSave);
             await AppUi.Shown<SearchViewModel, SearchFragment>();
             AppUi.Search(Resource.Id.action_search, "move", true);
             await AppUi.Until(() => search.Items?.Count > 0);
-            Assert.All(search.Items, i => Assert.Equal(SearchCategory.FactSheets, i.Category));
-            search.Items.Single(i => i.Title == "Planning your move").ItemClickCommand.Execute(null);
-            var found = await AppUi.Shown<FactSheetViewModel, FactSheetFragment>();
-            Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", found.URL);
-        }
+            var results = AppSession.Bound(nameof(SearchViewModel.Items), "ItemsSource");
+            Assert.All(AppSession.Items(results).Cast<SearchResultItem>(), i => Assert.Equal(SearchCategory.FactSheets, i.Category));
+            var planning = RowUi.Row(nameof(SearchViewModel.Items), i => ((SearchResultItem)i).Title == "Planning your move");
+            Assert.Equal("Planning your move", ((TextView)RowUi.Bound(nameof(SearchResultItem.Title), "Text", planning)).Text);
+            RowUi.Tap(nameof(SearchResultItem.ItemClickCommand), planning);
+            await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
+            Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", AppSession.Screen<FactSheetViewModel>().URL);
+        });
 
         /// <summary>
         /// The category filter of the search: All stands for every other category and follows them;
@@ -104,11 +114,11 @@ namespace Freedom7.Tests
         }
 
         [Fact]
-        public async Task HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser()
+        public void HelpSupportAndPolicyPagesComeFromTheStandInAndThePolicyGoesToTheBrowser() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
-            var help = await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
-            help.ItemClickCommand.Execute(help.Items.Single(i => i.Type == TypeOfCell.Agreements));
+            await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
+            AppSession.TapRow(nameof(HelpViewModel.Items), i => ((HelpViewModel.Item)i).Type == TypeOfCell.Agreements);
             await Page<AgreementViewModel, AgreementsFragment>("Terms of use");
             // No screen of the app opens the user guide; its page is shown as its view model asks.
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<UserGuideViewModel>();
@@ -126,17 +136,20 @@ namespace Freedom7.Tests
             // Before sign-in: help and the privacy policy from the sign-in screen's menu.
             await AppSession.SignOut();
             await ((IMvxAsyncCommand)(await AppUi.Shown<LoginViewModel, SignInFragment>()).ShowDropDownMenu).ExecuteAsync();
-            var loginMenu = await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
-            loginMenu.ShowNeedHelpCommand.Execute(null);
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            var loginMenu = AppSession.Fragments.OfType<LoginMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.navigation_view).Menu;
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
             var needHelp = await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
             await AppUi.Until(() => needHelp.Text == "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>");
-            loginMenu.ShowPrivacyPolicyCommand.Execute(null);
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
             var policy = await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
             await AppUi.Until(() => policy.Text?.Contains("never sold") == true);
-            // Back is not handled on these screens; the sign-in screen is opened again as sign-out does.
+            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
+            Assert.IsType<NeedHelpFragment>(AppSession.Fragments.Last());
+            // Back is not handled on the help screen; the sign-in screen is opened again as sign-out does.
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LoginViewModel>();
             await AppUi.Shown<LoginViewModel, SignInFragment>();
-        }
+        });
 
         /// <summary>
         /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.
@@ -148,5 +161,30 @@ namespace Freedom7.Tests
             await AppUi.Until(() => web.Data?.Contains(text) == true);
             return web;
         }
+    }
+
+    /// <summary>
+    /// A list's rows as a user finds and uses them: the row that shows an item, and the views of a
+    /// row (rows bind in binding contexts of their own).
+    /// </summary>
+    internal static class RowUi
+    {
+        /// <summary>The row of the shown list bound to that member that shows the item.</summary>
+        public static View Row(string itemsSource, Func<object, bool> item)
+        {
+            var list = AppSession.Bound(itemsSource, "ItemsSource");
+            var position = AppSession.Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            return AppSession.Rows(list)[position];
+        }
+
+        /// <summary>The view of the row that binds the member for that target.</summary>
+        public static View Bound(string member, string target, View row) =>
+            AppSession.Bindings().FirstOrDefault(b => b.Member == member && b.Target == target && row.FindAll().Contains(b.View)).View
+            ?? throw new Xunit.Sdk.XunitException($"The row binds no {target} {member}");
+
+        public static void Tap(string command, View row) => Assert.True(Bound(command, "Click", row).PerformClick(), "Nothing handled the tap on " + command);
+
+        public static void Type(string member, string text, View row) => ((TextView)Bound(member, "Text", row)).Text = text;
     }
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using Android.App;
 using Android.Runtime;
 using Galvifen.Freedom7.Mobile.Droid;
@@ -48,6 +49,44 @@ namespace Freedom7.Tests
         internal static void Init()
         {
             // Touching the class runs its static constructor before any test.
+            System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(new Requests());
+        }
+
+        private static int _requestsUnderWay;
+
+        /// <summary>The HTTP requests sent in this process and not yet answered.</summary>
+        public static int RequestsUnderWay => Volatile.Read(ref _requestsUnderWay);
+
+        /// <summary>Counts the requests HttpClient sends, from its diagnostic events.</summary>
+        private sealed class Requests : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public void OnNext(System.Diagnostics.DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                {
+                    listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+                }
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                {
+                    Interlocked.Increment(ref _requestsUnderWay);
+                }
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                {
+                    Interlocked.Decrement(ref _requestsUnderWay);
+                }
+            }
+
+            public void OnCompleted()
+            {
+            }
+
+            public void OnError(Exception error)
+            {
+            }
         }
 
         /// <summary>The server stand-in, started on first use.</summary>
