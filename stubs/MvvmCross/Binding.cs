@@ -1,4 +1,4 @@
-// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
+// Replacement for MvvmCross (Binding): platform-neutral data binding - target bindings and their factory registry, bindings that follow a (dotted, indexed) source path through PropertyChanged with converters and one-/two-way modes, binding contexts, fluent binding sets and the "Target Path, Converter=X" binding text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -528,12 +528,10 @@ namespace MvvmCross.Binding.Bindings
 
         private void Subscribe()
         {
-            var current = _dataContext;
-            for (var i = 0; i < _path.Length && current != null; i++)
+            void Watch(object source, string name)
             {
-                if (current is INotifyPropertyChanged notifying)
+                if (source is INotifyPropertyChanged notifying)
                 {
-                    var name = _path[i];
                     PropertyChangedEventHandler handler = (sender, args) =>
                     {
                         if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName == name)
@@ -544,10 +542,49 @@ namespace MvvmCross.Binding.Bindings
                     notifying.PropertyChanged += handler;
                     lock (_unsubscribe) _unsubscribe.Add(() => notifying.PropertyChanged -= handler);
                 }
-                var property = current.GetType().FindProperty(_path[i]);
-                current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
+            }
+
+            var current = _dataContext;
+            for (var i = 0; i < _path.Length && current != null; i++)
+            {
+                var (name, key) = Step(_path[i]);
+                if (name.Length > 0)
+                {
+                    Watch(current, name);
+                    var property = current.GetType().FindProperty(name);
+                    try
+                    {
+                        current = property?.GetGetMethod() != null ? property.GetValue(current) : null;
+                    }
+                    catch (TargetInvocationException)
+                    {
+                        // A getter that fails (its data not loaded yet) is watched again on its next change.
+                        current = null;
+                    }
+                }
+                if (key != null)
+                {
+                    Watch(current, "Item[]");
+                    current = Index(current, key);
+                }
             }
         }
+
+        /// <summary>
+        /// A step of the path: "Name", "Name[key]" or "Name['key']" (an indexer: a dictionary's key, a list's position).
+        /// </summary>
+        private static (string Name, string Key) Step(string step)
+        {
+            var open = step.IndexOf('[');
+            return open < 0 || !step.EndsWith("]") ? (step, null) : (step.Substring(0, open), step.Substring(open + 1, step.Length - open - 2).Trim('\'', '"'));
+        }
+
+        private static object Index(object source, string key) => source switch
+        {
+            IDictionary dictionary => dictionary.Contains(key) ? dictionary[key] : null,
+            IList list when int.TryParse(key, out var position) => position < list.Count ? list[position] : null,
+            _ => null,
+        };
 
         private void Unsubscribe()
         {
@@ -591,19 +628,28 @@ namespace MvvmCross.Binding.Bindings
             {
                 return false;
             }
-            foreach (var name in _path)
+            foreach (var step in _path)
             {
                 if (value == null)
                 {
                     return false;
                 }
-                owner = value;
-                leaf = owner.GetType().FindProperty(name);
-                if (leaf == null || leaf.GetGetMethod() == null)
+                var (name, key) = Step(step);
+                if (name.Length > 0)
                 {
-                    return false;
+                    owner = value;
+                    leaf = owner.GetType().FindProperty(name);
+                    if (leaf == null || leaf.GetGetMethod() == null)
+                    {
+                        return false;
+                    }
+                    value = leaf.GetValue(owner);
                 }
-                value = leaf.GetValue(owner);
+                if (key != null)
+                {
+                    leaf = null;
+                    value = Index(value, key);
+                }
             }
             return true;
         }

@@ -35,9 +35,9 @@ namespace Freedom7.Tests
         public static Fragment[] Fragments =>
             (AndroidHost.CurrentActivity as AppCompatActivity)?.SupportFragmentManager.Fragments.ToArray() ?? new Fragment[0];
 
-        /// <summary>The view model of the newest shown fragment or activity of that view-model type.</summary>
+        /// <summary>The view model of the newest shown fragment (its views or dialog made) or activity of that view-model type.</summary>
         public static T Screen<T>() where T : class =>
-            Fragments.OfType<IMvxView>().Select(v => v.ViewModel).OfType<T>().LastOrDefault()
+            Fragments.Where(f => f.View != null || f is DialogFragment).OfType<IMvxView>().Select(v => v.ViewModel).OfType<T>().LastOrDefault()
             ?? (AndroidHost.CurrentActivity as IMvxView)?.ViewModel as T;
 
         /// <summary>Waits (up to 5 s) for what a tap started to show, as a user waits for the screen.</summary>
@@ -81,13 +81,14 @@ namespace Freedom7.Tests
             return Screen<LoginViewModel>();
         }
 
-        /// <summary>Signs out through the menu's own command, when the signed-in app is shown.</summary>
+        /// <summary>Signs out through the menu's sign-out row, when the signed-in app is shown.</summary>
         public static async Task SignOut()
         {
             var menu = Menu();
             if (menu != null)
             {
-                await ((IMvxAsyncCommand)menu.SignOutCommand).ExecuteAsync();
+                TapRow(nameof(menu.Items), g => ((MenuListGroup)g).Type == MenuType.SignOut);
+                await Until(() => Screen<LoginViewModel>() != null && string.IsNullOrEmpty(Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings.AccessToken));
             }
         }
 
@@ -135,11 +136,24 @@ namespace Freedom7.Tests
         /// target when one is named ("Text", "Click", "ItemsSource"...).
         /// </summary>
         public static View Bound(string member, string target = null, View under = null) =>
-            Bindings(under).FirstOrDefault(b => b.Member == member && (target == null || b.Target == target)).View
+            Bindings(under).FirstOrDefault(b => b.Member == member && (target == null || b.Target == target) && Visible(b.View)).View
             ?? throw new Xunit.Sdk.XunitException($"No shown view binds {target} {member}");
+
+        /// <summary>Whether the view and the views holding it are visible.</summary>
+        private static bool Visible(View view) => view == null || (view.Visibility == ViewStates.Visible && Visible(view.Parent as View));
 
         /// <summary>Types the text into the view bound to that member, as a user does.</summary>
         public static void Type(string member, string text, View under = null) => ((TextView)Bound(member, "Text", under)).Text = text;
+
+        /// <summary>Ticks or clears the check box (switch) bound to that member, as a user taps it.</summary>
+        public static void Check(string member, bool value)
+        {
+            var box = (CompoundButton)Bound(member, "Checked");
+            if (box.Checked != value)
+            {
+                Assert.True(box.PerformClick());
+            }
+        }
 
         /// <summary>Taps the view whose Click is bound to that command.</summary>
         public static View Tap(string command, View under = null)
@@ -149,33 +163,64 @@ namespace Freedom7.Tests
             return view;
         }
 
-        /// <summary>Taps the view bound to that command and waits until the command has run to its end.</summary>
+        /// <summary>Taps the view bound to that command and waits until the command it runs has run to its end.</summary>
         public static async Task TapAndWait(string command, View under = null)
         {
-            var binding = Bindings(under).First(b => b.Member == command && b.Target == "Click");
-            var running = Source(binding.DataContext, command);
+            var binding = AllBindings(under).First(b => b.Member == command && b.Target == "Click" && Visible(b.View));
+            var running = Field(binding.TargetBinding, "_command");
             Assert.True(binding.View.PerformClick(), "Nothing handled the tap on " + command);
             await Until(() => !(running is MvxAsyncCommandBase) || (int)Field(running, "_running") == 0);
         }
 
-        /// <summary>The value at a binding's source path ("Member" or "Member.Sub") of its data context.</summary>
-        private static object Source(object dataContext, string path) =>
-            path.Split('.').Aggregate(dataContext, (o, member) => o?.GetType().GetProperty(member)?.GetValue(o));
+        /// <summary>The text that the view bound to that member shows.</summary>
+        public static string Shown(string member, View under = null) => ((TextView)Bound(member, "Text", under)).Text;
+
+        /// <summary>Taps the view bound to that command and picks the date in the date picker it opens.</summary>
+        public static void PickDate(string command, DateTime date)
+        {
+            Tap(command);
+            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
+            picker.DatePicker.DateTime = date;
+            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+        }
 
         /// <summary>The row views of a list (list, spinner, recycler or expandable list), in order.</summary>
         public static View[] Rows(View list) => Enumerable.Range(0, ((ViewGroup)list).ChildCount).Select(((ViewGroup)list).GetChildAt).ToArray();
 
-        /// <summary>Taps the row of the list bound to that member (its ItemsSource) that shows the item.</summary>
+        /// <summary>
+        /// Taps the row of the list bound to that member (its ItemsSource) that shows the item: a spinner chooses it, an
+        /// expandable list opens the group that holds it first (a group that matches itself is tapped as a group).
+        /// </summary>
         public static void TapRow(string itemsSource, Func<object, bool> item)
         {
             var list = Bound(itemsSource, "ItemsSource");
-            var rows = Rows(list);
-            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            var items = Items(list).Cast<object>().ToList();
+            var position = items.FindIndex(i => item(i));
+            if (list is ExpandableListView expandable)
+            {
+                var group = position >= 0 ? position : items.FindIndex(g => ((IEnumerable)g).Cast<object>().Any(item));
+                Assert.True(group >= 0, "No row of " + itemsSource + " shows the item");
+                if (position >= 0)
+                {
+                    expandable.PerformGroupClick(group);
+                    return;
+                }
+                if (!expandable.IsGroupExpanded(group))
+                {
+                    expandable.PerformGroupClick(group);
+                }
+                expandable.PerformChildClick(group, ((IEnumerable)items[group]).Cast<object>().ToList().FindIndex(i => item(i)));
+                return;
+            }
             Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            var rows = Rows(list);
             switch (list)
             {
+                case Spinner spinner:
+                    spinner.SetSelection(position);
+                    break;
                 case AdapterView adapterView:
-                    adapterView.PerformItemClick(rows[position], position, position);
+                    adapterView.PerformItemClick(rows.ElementAtOrDefault(position), position, position);
                     break;
                 default:
                     rows[position].PerformClick();
@@ -187,12 +232,15 @@ namespace Freedom7.Tests
         public static IEnumerable Items(View list) =>
             (IEnumerable)list.GetType().GetProperty("ItemsSource")?.GetValue(list) ?? new object[0];
 
-        /// <summary>The bindings of the shown screens and of their rows: the view set, the target's name and the member bound.</summary>
-        public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
+        /// <summary>The bindings of the shown views of the screens and of their rows: the view set, the target's name and the member bound.</summary>
+        public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null) =>
+            AllBindings(under).Select(b => (b.View, b.Target, b.Member, b.DataContext));
+
+        private static IEnumerable<(View View, string Target, string Member, object DataContext, object TargetBinding)> AllBindings(View under)
         {
-            var owners = Fragments.Reverse().Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
+            var owners = Fragments.Reverse().SelectMany(WithChildren).Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
-            var views = under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll());
+            var views = new HashSet<View>(under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll()));
             foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
             {
                 contexts.AddRange(ItemContexts(adapter));
@@ -202,12 +250,16 @@ namespace Freedom7.Tests
                 var description = (MvvmCross.Binding.Bindings.MvxBindingDescription)Field(binding, "_description");
                 var targetBinding = Field(binding, "_targetBinding");
                 var view = targetBinding?.GetType().GetProperty("Target", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(targetBinding) as View;
-                if (view != null && (under == null || under.FindAll().Contains(view)))
+                if (view != null && views.Contains(view))
                 {
-                    yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"));
+                    yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"), targetBinding);
                 }
             }
         }
+
+        /// <summary>A fragment and the fragments it shows inside it (the pages of its view pager), top first.</summary>
+        private static IEnumerable<Fragment> WithChildren(Fragment fragment) =>
+            new[] { fragment }.Concat(fragment.ChildFragmentManager.Fragments.Reverse().SelectMany(WithChildren));
 
         private static object AdapterOf(View view) => view switch
         {
@@ -221,11 +273,18 @@ namespace Freedom7.Tests
         private static IEnumerable<IMvxBindingContext> ItemContexts(object adapter)
         {
             var items = Field(adapter, "_items");
-            var contexts = items != null ? Field(items, "_itemContexts") as IEnumerable : null;
-            var holders = Field(adapter, "_holders") as IEnumerable;
-            lock (contexts ?? holders ?? new object())
+            // A recycler adapter keeps its rows' contexts in its view holders, the other adapters in their items.
+            if (Field(adapter, "_holders") is IEnumerable holders)
             {
-                return (contexts?.Cast<IMvxBindingContext>() ?? holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>()).ToList();
+                lock (holders)
+                {
+                    return holders.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext).ToList();
+                }
+            }
+            var contexts = (IEnumerable)Field(items, "_itemContexts");
+            lock (contexts)
+            {
+                return contexts.Cast<IMvxBindingContext>().ToList();
             }
         }
 

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Webkit;
+using Android.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Activities.PRA;
@@ -15,6 +17,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using Galvifen.Freedom7.Mobile.Services.Exceptions;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels;
@@ -52,7 +55,8 @@ namespace Freedom7.Tests
             }
         }
 
-        static Task Next(BottomNavigationViewModel screen) => ((IMvxAsyncCommand)screen.RightNavigationClickCommand).ExecuteAsync();
+        /// <summary>The bottom navigation's next button of the shown step.</summary>
+        static Task Next() => AppSession.TapAndWait(nameof(BottomNavigationViewModel.RightNavigationClickCommand));
 
         static string LastDialog => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault()?.Message;
 
@@ -101,20 +105,21 @@ namespace Freedom7.Tests
         [Fact]
         public async Task RememberedEmailIsShownByTheNextSignInScreen()
         {
-            (await AppSession.SignInScreen()).NeedToRememberEmail = true;
+            await AppSession.SignInScreen();
+            AppSession.Check(nameof(LoginViewModel.NeedToRememberEmail), true);
             try
             {
                 await AppSession.SignIn();
                 await AppSession.SignOut();
 
                 // The sign-in screen shown now is made anew and reads what the app reads at start.
-                var next = AppSession.Screen<LoginViewModel>();
-                Assert.Equal(AppSession.Email, next.Email);
-                Assert.True(next.NeedToRememberEmail);
+                Assert.Equal(AppSession.Email, AppSession.Shown(nameof(LoginViewModel.Email)));
+                Assert.True(((Android.Widget.CompoundButton)AppSession.Bound(nameof(LoginViewModel.NeedToRememberEmail), "Checked")).Checked);
             }
             finally
             {
-                (await AppSession.SignInScreen()).NeedToRememberEmail = false;
+                await AppSession.SignInScreen();
+                AppSession.Check(nameof(LoginViewModel.NeedToRememberEmail), false);
             }
             Assert.Equal(string.Empty, AppSettings.Email);
         }
@@ -125,33 +130,37 @@ namespace Freedom7.Tests
         public async Task RegistrationMakesTheAccountOfItsMoveAndTheNextSignInOpensIt()
         {
             const string email = "sam.gagnon@example.com";
-            await ((IMvxAsyncCommand)(await AppSession.SignInScreen()).RegisterLinkClickCommand).ExecuteAsync();
+            await AppSession.SignInScreen();
+            await AppSession.TapAndWait(nameof(LoginViewModel.RegisterLinkClickCommand));
 
-            var register = AppSession.Screen<RegisterEmailViewModel>();
-            register.Email = register.ConfirmEmail = email;
-            await ((IMvxAsyncCommand)register.SelectLanguageCommand).ExecuteAsync();
-            var language = AppSession.Screen<RegistrationLanguageViewModel>();
-            await ((IMvxAsyncCommand<LanguagePreferencesViewModel.LanguageItem>)language.ItemClickCommand).ExecuteAsync(language.LanguageTableItems[1]);
-            Assert.Equal(Language.FR, register.Language);
+            AppSession.Type(nameof(RegisterEmailViewModel.Email), email);
+            AppSession.Type(nameof(RegisterEmailViewModel.ConfirmEmail), email);
+            await AppSession.TapAndWait(nameof(RegisterEmailViewModel.SelectLanguageCommand));
+            AppSession.TapRow(nameof(RegistrationLanguageViewModel.LanguageTableItems), i => ((LanguagePreferencesViewModel.LanguageItem)i).Id == Language.FR);
+            await AppSession.Until(() => AppSession.Screen<RegistrationLanguageViewModel>() == null);
+            Assert.Equal("Français", AppSession.Shown(nameof(RegisterEmailViewModel.Language)));
             await SolveRecaptcha();
-            await Next(register);
-            Assert.True(register.Succeed);
-            register.ConfirmationCode = "WRONG";
-            await Next(register);
+            await Next();
+            AppSession.Type(nameof(RegisterEmailViewModel.ConfirmationCode), "WRONG");
+            await Next();
             Assert.Equal("REGISTRATION_INVALIDTOKEN", LastDialog);
-            register.ConfirmationCode = await MailedCode(email);
-            await Next(register);
+            AppSession.Type(nameof(RegisterEmailViewModel.ConfirmationCode), await MailedCode(email));
+            await Next();
 
-            var move = AppSession.Screen<RegisterMoveViewModel>();
-            (move.FirstName, move.LastName, move.MoveNumber, move.COSDate) = ("Sam", "Gagnon", "MV-1002", new DateTimeOffset(2026, 8, 3, 0, 0, 0, TimeSpan.Zero));
-            await Next(move);
+            await AppSession.Until(() => AppSession.Screen<RegisterMoveViewModel>() != null);
+            AppSession.Type(nameof(RegisterMoveViewModel.FirstName), "Sam");
+            AppSession.Type(nameof(RegisterMoveViewModel.LastName), "Gagnon");
+            AppSession.Type(nameof(RegisterMoveViewModel.MoveNumber), "MV-1002");
+            AppSession.PickDate(nameof(RegisterMoveViewModel.SetCOSDateCommand), new DateTime(2026, 8, 3));
+            await Next();
 
-            var password = AppSession.Screen<SetupPasswordViewModel>();
-            password.Password = password.ConfirmPassword = "Freedom7Sam";
-            password.Questions[2].Select();
-            password.Answer = "Rex";
-            await Next(password);
-            Assert.True(password.ServiceSucceeded);
+            await AppSession.Until(() => AppSession.Screen<SetupPasswordViewModel>()?.Questions != null);
+            AppSession.Type(nameof(SetupPasswordViewModel.Password), "Freedom7Sam");
+            AppSession.Type(nameof(SetupPasswordViewModel.ConfirmPassword), "Freedom7Sam");
+            AppSession.TapRow(nameof(SetupPasswordViewModel.Questions), q => ((DictionaryItemModel)q).Id == 2);
+            AppSession.Type(nameof(SetupPasswordViewModel.Answer), "Rex");
+            await Next();
+            await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
 
             Assert.Equal((2, Language.FR), (TestHost.Store.FindAccount(email).Profile.SecurityQuestionId, TestHost.Store.FindAccount(email).Profile.LanguagePreference));
             // The questionnaire is a job of its own, taken as done. The next sign-in asks for the move's consent: declined
@@ -159,14 +168,14 @@ namespace Freedom7.Tests
             var registered = TestHost.Store.Moves.Single(m => m.Move.MoveId == 1002);
             registered.Move.IsPRACompleted = true;
             await AppSession.SignIn(email, "Freedom7Sam");
-            Assert.IsType<AcknowledgementActivity>(AndroidHost.CurrentActivity).FindViewById(Resource.Id.decline_button).PerformClick();
+            Assert.IsType<AcknowledgementActivity>(AndroidHost.CurrentActivity);
+            await AppSession.TapAndWait(nameof(BottomNavigationViewModel.LeftNavigationClickCommand));
             Assert.Equal("ACCOUNT_DECLINECONSENTDLG", LastDialog);
             AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().Last().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
             await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
             await AppSession.SignIn(email, "Freedom7Sam");
-            var accept = Assert.IsType<AcknowledgementActivity>(AndroidHost.CurrentActivity).FindViewById<Android.Widget.Button>(Resource.Id.accept_button);
-            Assert.Equal("ACCOUNT_ACCEPTBTN", accept.Text);
-            accept.PerformClick();
+            Assert.Equal("ACCOUNT_ACCEPTBTN", AppSession.Shown(nameof(BottomNavigationViewModel.RightNavigationLabel)));
+            await AppSession.TapAndWait(nameof(BottomNavigationViewModel.RightNavigationClickCommand));
             await AppSession.Until(() => AndroidHost.CurrentActivity is MainActivity);
             Assert.True(registered.ConsentSubmitted);
             Assert.Equal((1002, Language.FR), (AppSettings.CurrentMove.MoveId, AppSettings.CurrentLanguage));
@@ -178,26 +187,27 @@ namespace Freedom7.Tests
         [Fact]
         public async Task ForgottenPasswordIsResetWithTheMailedCodeAndTheAnswer()
         {
-            await ((IMvxAsyncCommand)(await AppSession.SignInScreen()).ForgotPasswordClickCommand).ExecuteAsync();
+            await AppSession.SignInScreen();
+            await AppSession.TapAndWait(nameof(LoginViewModel.ForgotPasswordClickCommand));
             try
             {
                 var forgot = AppSession.Screen<ForgotPasswordViewModel>();
-                forgot.Items[0].Text = AppSession.Email;
+                AppSession.Type(nameof(forgot.Email), AppSession.Email);
                 await SolveRecaptcha();
-                forgot.RightNavigationClickCommand.Execute();
+                AppSession.Tap(nameof(forgot.RightNavigationClickCommand));
                 await AppSession.Until(() => forgot.Succeed);
-                forgot.MoveToForgotPasswordConfirmViewModel.Execute();
+                AppSession.Tap(nameof(forgot.MoveToForgotPasswordConfirmViewModel));
                 await AppSession.Until(() => AppSession.Screen<ForgotPasswordConfirmViewModel>() != null);
 
-                var confirm = AppSession.Screen<ForgotPasswordConfirmViewModel>();
-                confirm.Items[0].Text = await MailedCode(AppSession.Email);
-                confirm.RightNavigationClickCommand.Execute();
+                AppSession.Type(nameof(ForgotPasswordConfirmViewModel.ConfirmationCode), await MailedCode(AppSession.Email));
+                AppSession.Tap(nameof(ForgotPasswordConfirmViewModel.RightNavigationClickCommand));
                 await AppSession.Until(() => AppSession.Screen<ResetPasswordViewModel>() != null);
 
-                var reset = AppSession.Screen<ResetPasswordViewModel>();
-                Assert.Equal("In what city were you born?", reset.SecurityQuestion);
-                (reset.SecurityQuestionAnswer, reset.NewPassword, reset.Confirm) = ("Moncton", "Freedom7Reset", "Freedom7Reset");
-                await ((IMvxAsyncCommand)reset.UpdatePasswordBtnClickCommand).ExecuteAsync();
+                Assert.Equal("In what city were you born?", AppSession.Shown(nameof(ResetPasswordViewModel.SecurityQuestion)));
+                AppSession.Type(nameof(ResetPasswordViewModel.SecurityQuestionAnswer), "Moncton");
+                AppSession.Type(nameof(ResetPasswordViewModel.NewPassword), "Freedom7Reset");
+                AppSession.Type(nameof(ResetPasswordViewModel.Confirm), "Freedom7Reset");
+                await AppSession.TapAndWait(nameof(ResetPasswordViewModel.UpdatePasswordBtnClickCommand));
 
                 // It signs in with the new password and opens the main screen.
                 Assert.IsType<MainActivity>(AndroidHost.CurrentActivity);
@@ -213,6 +223,9 @@ namespace Freedom7.Tests
 
         // Job 5: add a move and choose it
 
+        static IEnumerable<string> MoveNumbersShown() =>
+            AppSession.Bindings().Where(b => b.Member == nameof(MoveChooserItem.MoveNumber)).Select(b => ((TextView)b.View).Text);
+
         [Fact]
         public async Task AddedMoveIsListedAndChosenAsTheCurrentMove()
         {
@@ -220,25 +233,27 @@ namespace Freedom7.Tests
             try
             {
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
-                await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>()?.Moves != null);
+                await AppSession.Until(() => MoveNumbersShown().Any());
+                Assert.Equal(new[] { "MV-1001" }, MoveNumbersShown());
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.goNext, 0);
                 await AppSession.Until(() => AppSession.Screen<AddMoveViewModel>() != null);
 
-                var add = AppSession.Screen<AddMoveViewModel>();
-                (add.FirstName, add.LastName, add.MoveNumber, add.COSDate) = ("Alex", "Tremblay", "MV-1003", new DateTimeOffset(2027, 6, 1, 0, 0, 0, TimeSpan.Zero));
-                await Next(add);
-                var confirm = AppSession.Screen<ConfirmViewModel>();
-                Assert.Equal("Edmonton", confirm.ConfirmMoveDto.DestinationCity);
-                await ((IMvxAsyncCommand)confirm.ConfirmMoveCommand).ExecuteAsync();
+                AppSession.Type(nameof(AddMoveViewModel.FirstName), "Alex");
+                AppSession.Type(nameof(AddMoveViewModel.LastName), "Tremblay");
+                AppSession.Type(nameof(AddMoveViewModel.MoveNumber), "MV-1003");
+                AppSession.PickDate(nameof(AddMoveViewModel.SetCOSDateCommand), new DateTime(2027, 6, 1));
+                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.goNext, 0);
+                await AppSession.Until(() => AppSession.Screen<ConfirmViewModel>() != null);
+                Assert.Equal("Edmonton", AppSession.Shown("ConfirmMoveDto.DestinationCity"));
+                await AppSession.TapAndWait(nameof(ConfirmViewModel.ConfirmMoveCommand));
                 Assert.Equal(AppSession.Email, TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner);
 
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
-                await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>()?.Moves?.Count == 2);
-                var chooser = AppSession.Screen<MoveChooserViewModel>();
-                await ((IMvxAsyncCommand<Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser.MoveChooserItem>)chooser.SelectMoveCommand).ExecuteAsync(chooser.Moves.Single(m => m.MoveId == 1003));
+                await AppSession.Until(() => MoveNumbersShown().Count() == 2);
+                AppSession.TapRow(nameof(MoveChooserViewModel.Moves), m => ((MoveChooserItem)m).MoveId == 1003);
+                await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>() == null);
 
                 Assert.Equal(1003, AppSettings.CurrentMove.MoveId);
-                Assert.Null(AppSession.Screen<MoveChooserViewModel>());
             }
             finally
             {
