@@ -213,19 +213,27 @@ namespace Freedom7.Tests
                 return;
             }
             Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
-            var rows = Rows(list);
             switch (list)
             {
                 case Spinner spinner:
                     spinner.SetSelection(position);
                     break;
                 case AdapterView adapterView:
-                    adapterView.PerformItemClick(rows.ElementAtOrDefault(position), position, position);
+                    adapterView.PerformItemClick(Rows(list).ElementAtOrDefault(position), position, position);
                     break;
                 default:
-                    rows[position].PerformClick();
+                    Rows(list)[position].PerformClick();
                     break;
             }
+        }
+
+        /// <summary>The row view of the list bound to that member (its ItemsSource) that shows the item.</summary>
+        public static View Row(string itemsSource, Func<object, bool> item)
+        {
+            var list = Bound(itemsSource, "ItemsSource");
+            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            return Rows(list)[position];
         }
 
         /// <summary>The items a list shows: its adapter's ItemsSource.</summary>
@@ -240,21 +248,29 @@ namespace Freedom7.Tests
         {
             var owners = Fragments.Reverse().SelectMany(WithChildren).Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
-            var views = new HashSet<View>(under != null ? under.FindAll() : Roots.SelectMany(r => r.FindAll()));
-            foreach (var adapter in views.Select(AdapterOf).Where(a => a != null))
+            // Each shown view once, top screen first (the activity's root holds the fragments' views too).
+            var shown = new Dictionary<View, int>();
+            foreach (var view in Roots.SelectMany(r => r.FindAll()))
+            {
+                shown.TryAdd(view, shown.Count);
+            }
+            foreach (var adapter in shown.Keys.Select(AdapterOf).Where(a => a != null).Distinct())
             {
                 contexts.AddRange(ItemContexts(adapter));
             }
-            foreach (var binding in contexts.Where(c => c != null).SelectMany(c => ((IEnumerable)Field(c, "_bindings")).Cast<object>().ToList()))
+            var views = under != null ? new HashSet<View>(under.FindAll()) : null;
+            var bindings = new List<(View View, string Target, string Member, object DataContext, object TargetBinding)>();
+            foreach (var binding in contexts.Where(c => c != null).Distinct().SelectMany(c => ((IEnumerable)Field(c, "_bindings")).Cast<object>().ToList()))
             {
                 var description = (MvvmCross.Binding.Bindings.MvxBindingDescription)Field(binding, "_description");
                 var targetBinding = Field(binding, "_targetBinding");
                 var view = targetBinding?.GetType().GetProperty("Target", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(targetBinding) as View;
-                if (view != null && views.Contains(view))
+                if (view != null && shown.ContainsKey(view) && (views == null || views.Contains(view)))
                 {
-                    yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"), targetBinding);
+                    bindings.Add((view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"), targetBinding));
                 }
             }
+            return bindings.OrderBy(b => shown[b.View]);
         }
 
         /// <summary>A fragment and the fragments it shows inside it (the pages of its view pager), top first.</summary>

@@ -35,30 +35,31 @@ namespace Freedom7.Tests
     /// </summary>
     public class JobsSectionsTests
     {
+        /// <summary>The texts that the shown views bound to that member show, rows included.</summary>
+        static string[] Texts(string member) =>
+            AppSession.Bindings().Where(b => b.Member == member && b.Target == "Text" && b.View.Visibility == Android.Views.ViewStates.Visible)
+                .Select(b => ((TextView)b.View).Text).ToArray();
+
         [Fact]
         public void DashboardShowsTheMoveAndTheMenuOpensEverySection() => OnUiThread(async () =>
         {
             await AppSession.SignIn();
             await Until(() => AppSession.Screen<DashboardViewModel>()?.DashboardItems != null);
-            var dashboard = AppSession.Screen<DashboardViewModel>();
-            var tasks = (DashboardViewModel.TaskHeaderInfo)dashboard.DashboardItems[0].Info;
-            var budget = (DashboardViewModel.FinaceHeaderInfo)dashboard.DashboardItems[1].Info;
-            var soonest = TestHost.Store.ForMove<TaskModel>(1001).Where(t => !t.IsCompleted).OrderBy(t => t.DueDate).First();
-            Assert.Equal(("Halifax", "F7-1001", soonest.Description), (dashboard.MoveTo, dashboard.RefNumber, tasks.Task1Info.Title));
-            Assert.Equal(("$ 12,000.00", "$ 8,500.00"), (budget.CFunding.Amount, budget.PFunding.Amount));
+            Assert.Equal(("Halifax", "F7-1001"), (AppSession.Shown(nameof(DashboardViewModel.MoveTo)), AppSession.Shown(nameof(DashboardViewModel.RefNumber))));
+            Assert.Equal(("$ 12,000.00", "$ 8,500.00"), (AppSession.Shown("DashboardItems[1].Info.CFunding.Amount"), AppSession.Shown("DashboardItems[1].Info.PFunding.Amount")));
 
             var unviewed = TestHost.Store.ForMove<TaskModel>(1001).Count(t => !t.IsViewed)
                 + TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Communications.Notification>(1001).Count(n => !n.IsViewed);
-            var notifications = AppSession.Menu().Items.First(g => g.Type == MenuType.Notifications);
-            await Until(() => notifications.NotificationsCount == unviewed.ToString());
+            Assert.NotNull(AppSession.Menu());
+            await Until(() => Texts(nameof(MenuListGroup.NotificationsCount)).SequenceEqual(new[] { unviewed.ToString() }));
 
             // The finance section leaves no way back to the menu on this layout, so it is opened last.
-            foreach (var entry in AppSession.Menu().Items.Where(g => g.Type != MenuType.SignOut).OrderBy(g => g.Type == MenuType.Finances).ToList())
+            foreach (var entry in AppSession.Menu().Items.Where(g => g.Type != MenuType.SignOut).OrderBy(g => g.Type == MenuType.Finances).Select(g => g.Type).ToList())
             {
-                var menu = AppSession.Menu();
+                Assert.NotNull(AppSession.Menu());
                 var shown = AppSession.Fragments.Last();
-                menu.Items.First(g => g.Type == entry.Type).SelectItem();
-                if (entry.Type != MenuType.MyRelocationPolicy)
+                AppSession.TapRow(nameof(MenuViewModel.Items), g => ((MenuListGroup)g).Type == entry);
+                if (entry != MenuType.MyRelocationPolicy)
                 {
                     await Until(() => AppSession.Fragments.Last() is IMvxView view && view != shown && view.ViewModel != null);
                 }
@@ -68,17 +69,16 @@ namespace Freedom7.Tests
         [Fact]
         public void MovePlannerOpensTheScreensOfTheMove() => OnUiThread(async () =>
         {
-            var planner = await Open<MovePlannerViewModel>(MenuType.MovePlanner, p => p.Origin != null);
+            await Open<MovePlannerViewModel>(MenuType.MovePlanner, p => p.Origin != null);
             Assert.IsType<MovePlannerFragment>(AppSession.Fragments.Last());
-            Assert.Equal(5, planner.Items.Count);
-            Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Suppliers.SupplierLocation.Origin, planner.Origin.Location);
-            Assert.StartsWith("Ottawa", planner.Origin.City);
+            Assert.StartsWith("Ottawa", AppSession.Shown("Origin.City"));
+            Assert.Equal(5, AppSession.Rows(AppSession.Bound(nameof(MovePlannerViewModel.Items), "ItemsSource")).Length);
 
-            planner.SelectCommand.Execute(planner.Items.SelectMany(s => s).First(i => i.Type == ItemType.Origin));
+            AppSession.TapRow(nameof(MovePlannerViewModel.Items), i => (i as MovePlannerViewModel.Item)?.Type == ItemType.Origin);
             await Until(() => AppSession.Screen<SupplierServicesViewModel>()?.Services != null);
-            planner = await Open<MovePlannerViewModel>(MenuType.MovePlanner, p => p.Origin != null);
-            planner.SelectCommand.Execute(planner.Items.SelectMany(s => s).First(i => i.Type == ItemType.Checklist));
-            await Until(() => AppSession.Screen<CheckListViewModel>()?.CheckListGroups?.Count == 2);
+            await Open<MovePlannerViewModel>(MenuType.MovePlanner, p => p.Origin != null);
+            AppSession.TapRow(nameof(MovePlannerViewModel.Items), i => (i as MovePlannerViewModel.Item)?.Type == ItemType.Checklist);
+            await Until(() => AppSession.Screen<CheckListViewModel>() != null && Texts(nameof(CheckListGroupWrapper.DisplayName)).Length == 2);
         });
 
         [Fact]
@@ -91,23 +91,25 @@ namespace Freedom7.Tests
             var main = await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups != null && m.CheckList.CheckListGroups != null);
 
             Tap(Resource.Id.menu_add_task);
-            var edit = await Shown<TaskEditViewModel>(e => e.Categories != null);
+            await Shown<TaskEditViewModel>(e => e.Categories != null);
             Tap(Resource.Id.menu_update);
-            Assert.Equal("TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200", edit.ValidationErrors["Description"]);
-            edit.Description = "Buy boxes";
-            edit.DueDate = DateTimeOffset.Now.AddDays(3);
-            edit.Categories.Selected = edit.Categories.First(c => c.Id == "OTH");
+            Assert.Equal("TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200", ((TextView)AppSession.Bound(nameof(TaskEditViewModel.Description), "Text")).Error);
+            AppSession.Type(nameof(TaskEditViewModel.Description), "Buy boxes");
+            AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(3));
+            AppSession.TapRow(nameof(TaskEditViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "OTH");
             Tap(Resource.Id.menu_update);
             await Until(() => main.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.Description == "Buy boxes"));
             var created = store.Single(t => t.Description == "Buy boxes");
 
-            main.TaskList.TaskGroups.SelectMany(g => g).First(w => w.Dto.TaskId == created.TaskId).ViewTaskCommand.Execute();
+            AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == created.TaskId);
             await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == created.TaskId);
+            Assert.Equal("Buy boxes", AppSession.Shown("TaskDto.Description"));
             Tap(Resource.Id.menu_task_edit);
-            edit = await Shown<TaskEditViewModel>(e => e.Categories != null);
-            edit.Comments = "Twenty medium boxes";
+            await Shown<TaskEditViewModel>(e => e.Categories != null && e.TaskDto.TaskId == created.TaskId);
+            AppSession.Type(nameof(TaskEditViewModel.Comments), "Twenty medium boxes");
             Tap(Resource.Id.menu_update);
-            var details = await Shown<TaskDetailsViewModel>(d => d.TaskDto.Comments == "Twenty medium boxes");
+            await Shown<TaskDetailsViewModel>(d => d.TaskDto.Comments == "Twenty medium boxes");
+            Assert.Equal("Twenty medium boxes", AppSession.Shown("TaskDto.Comments"));
             Assert.Equal("Twenty medium boxes", store.Single(t => t.TaskId == created.TaskId).Comments);
 
             Tap(Resource.Id.menu_task_delete);
@@ -116,23 +118,24 @@ namespace Freedom7.Tests
 
             // The office's task is marked viewed when opened.
             main = await Shown<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.TaskId == system.TaskId && w.IsNew));
-            main.TaskList.TaskGroups.SelectMany(g => g).First(w => w.Dto.TaskId == system.TaskId).ViewTaskCommand.Execute();
+            AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == system.TaskId);
             await Until(() => store.First(t => t.TaskId == system.TaskId).IsViewed);
+            await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == system.TaskId);
             AndroidHost.PressBack();
 
             main = await Shown<TasksMainViewModel>(m => m.TaskList.TaskGroups != null);
-            main.TaskList.FilterCommand.Execute();
-            var filter = await Shown<TaskFilterViewModel>(f => f.Categories != null);
-            filter.Categories.Selected = filter.Categories.First(c => c.Id == "DOC");
+            AppSession.Tap(nameof(TaskListViewModel.FilterCommand));
+            await Shown<TaskFilterViewModel>(f => f.Categories != null);
+            AppSession.TapRow(nameof(TaskFilterViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "DOC");
             Tap(Resource.Id.menu_submit);
             await Until(() => main.TaskList.TaskGroups.SelectMany(g => g).Any() && main.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.CategoryId == "DOC"));
 
             var item = main.CheckList.CheckListGroups.SelectMany(g => g).First(i => i.Task == null);
-            main.CheckList.ItemClickCommand.Execute(item);
-            edit = await Shown<TaskEditViewModel>(e => e.Categories != null);
-            Assert.Equal((item.Description, item.TaskCategoryId), (edit.Description, edit.Categories.Selected.Id));
-            edit.DueDate = DateTimeOffset.Now.AddDays(5);
-            edit.SwitchToggledOnDroid = true;
+            AppSession.TapRow(nameof(CheckListViewModel.CheckListGroups), i => i == item);
+            await Shown<TaskEditViewModel>(e => e.Categories != null);
+            Assert.Equal(item.Description, AppSession.Shown(nameof(TaskEditViewModel.Description)));
+            AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(5));
+            AppSession.Check(nameof(TaskEditViewModel.SwitchToggledOnDroid), true);
             Tap(Resource.Id.menu_update);
             await Until(() => main.CheckList.CheckListGroups.SelectMany(g => g).Any(i => i.Description == item.Description && i.Task?.IsCompleted == true));
             InStore(() => store.RemoveAll(t => t.Description == item.Description));
@@ -142,32 +145,34 @@ namespace Freedom7.Tests
         public void TripsAreCreatedEditedWithDependantsChangedCancelledAndDeleted() => OnUiThread(async () =>
         {
             var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
-            var list = await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
+            await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
             Tap(Resource.Id.toolbar_menu_plus);
             var edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             FillTrip(edit);
             // A harmless mistake: a dependant without a TIN in the move profile.
             Tick(edit, "DependantsTravelling", "true");
             Tap(Resource.Id.menu_save);
-            await Until(() => edit.ServiceError.Value == "_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE");
+            await Until(() => LastDialog()?.Message == "_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE");
             Tick(edit, "DependantsTravelling", "false");
             Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.Trip.DepartureCity == "Moncton"));
             var trip = store.Single(r => r.Trip.DepartureCity == "Moncton").Trip;
             Assert.Equal((TripStatus.Submitted, 1), (trip.TripStatus, trip.Persons.Single().PersonId));
+            bool Listed(object row) => ((TripListModelWrapper)row).Item.TripId == trip.TripId;
 
             // Edited: a dependant travels too.
-            list = await Shown<TripListViewModel>(l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
-            await list.ItemClickCommand.ExecuteAsync(list.Trips.First(t => t.Item.TripId == trip.TripId));
+            await Shown<TripListViewModel>(l => l.Trips?.Any(Listed) == true);
+            AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+            Assert.Equal("Halifax", AppSession.Shown(nameof(TripDetailsViewModel.DestinationCity)));
             Tap(Resource.Id.trip_edit_button);
             edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             Tick(edit, "DependantsTravelling", "true");
-            await Field(edit, "DependantsTravelling").PersonInfoCommand.ExecuteAsync();
+            AppSession.Tap(nameof(TripsDynamicFieldDetailsWrapper.PersonInfoCommand), FieldRow("DependantsTravelling"));
             var dependants = await Shown<TripEditDependantsViewModel>(d => d.Dependants != null);
-            foreach (var d in dependants.Dependants)
+            foreach (var d in dependants.Dependants.Where(d => d.Selected != d.Dependant.Name.StartsWith("Emma")).ToList())
             {
-                d.Selected = d.Dependant.Name.StartsWith("Emma");
+                AppSession.TapRow(nameof(dependants.Dependants), row => row == d);
             }
             Tap(Resource.Id.header_save_button);
             edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0 && AppSession.Screen<TripEditDependantsViewModel>() == null);
@@ -180,28 +185,29 @@ namespace Freedom7.Tests
                 (await http.PostAsync($"{TestHost.ServerUrl}/_travelagent/1001/trips/{trip.TripId}/book", null)).EnsureSuccessStatusCode();
             }
             AndroidHost.PressBack();
-            list = await Shown<TripListViewModel>(l => l.Trips?.Any(t => t.Item.TripId == trip.TripId && t.Item.TripStatus == TripStatus.Booked) == true);
-            await list.ItemClickCommand.ExecuteAsync(list.Trips.First(t => t.Item.TripId == trip.TripId));
+            await Shown<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Booked) == true);
+            AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await Shown<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_edit_button);
             edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
-            edit.ReturnDate = edit.ReturnDate.Value.AddDays(2);
+            AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
             Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.ParentTripId == trip.TripId));
             AndroidHost.PressBack();
-            list = await Shown<TripListViewModel>(l => l.Trips?.FirstOrDefault(t => t.Item.TripId == trip.TripId)?.Item.ChildTrips?.Count == 1);
-            await list.ItemClickCommand.ExecuteAsync(list.Trips.First(t => t.Item.TripId == trip.TripId));
+            await Shown<TripListViewModel>(l => l.Trips?.FirstOrDefault(Listed)?.Item.ChildTrips?.Count == 1);
+            AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             var children = await Shown<ChildTripsViewModel>(c => c.Trips?.Count == 2);
 
             // The change is cancelled from its details, then deleted from the list of changes.
-            await children.ItemClickCommand.ExecuteAsync(children.Trips.Last());
+            var change = children.Trips.Last().Item.TripId;
+            AppSession.TapRow(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change);
             await Shown<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_remove_button);
             Confirm();
             var child = store.Single(r => r.ParentTripId == trip.TripId).Trip;
             await Until(() => child.TripStatus == TripStatus.Cancelled);
-            children = await Shown<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
-            children.Trips.Last().DeleteCommand.Execute();
+            await Shown<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
+            AppSession.Tap(nameof(ChildTripsModelWrapper.DeleteCommand), AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
             Confirm();
             await Until(() => !store.Any(r => r.ParentTripId == trip.TripId));
             InStore(() => store.RemoveAll(r => r.Trip.TripId == trip.TripId));

@@ -74,7 +74,7 @@ namespace Freedom7.Tests
         {
             await AppSession.SignIn();
             await Until(() => AppSession.Menu() != null);
-            AppSession.Menu().Items.First(g => g.Type == section).SelectItem();
+            AppSession.TapRow(nameof(MenuViewModel.Items), g => ((MenuListGroup)g).Type == section);
             return await Shown(loaded);
         }
 
@@ -102,7 +102,7 @@ namespace Freedom7.Tests
             {
                 await Task.Delay(50);
             }
-            Assert.True(Check(), "The app did not get there in time.");
+            Assert.True(Check(), $"The app did not get there in time; shown: {AndroidHost.CurrentActivity?.GetType().Name} {string.Join(", ", AppSession.Fragments.Select(f => f.GetType().Name))}");
         }
 
         /// <summary>Changes the stand-in's store as its routes do, under its lock.</summary>
@@ -143,12 +143,13 @@ namespace Freedom7.Tests
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(file)) });
         }
 
+        /// <summary>The trip's cities and dates typed and picked, the member travelling and the travel rules read ticked.</summary>
         public static void FillTrip(TripEditViewModel edit)
         {
-            edit.DepartureCity = "Moncton";
-            edit.DestinationCity = "Halifax";
-            edit.DepartureDate = DateTimeOffset.Now.Date.AddDays(20);
-            edit.ReturnDate = DateTimeOffset.Now.Date.AddDays(25);
+            AppSession.Type(nameof(edit.DepartureCity), "Moncton");
+            AppSession.Type(nameof(edit.DestinationCity), "Halifax");
+            AppSession.PickDate(nameof(edit.SetDepartureDateCommand), DateTime.Today.AddDays(20));
+            AppSession.PickDate(nameof(edit.SetReturnDateCommand), DateTime.Today.AddDays(25));
             Tick(edit, "MemberTravelling", "true");
             Tick(edit, "TravelRulesRead", "true");
         }
@@ -156,6 +157,18 @@ namespace Freedom7.Tests
         public static TripsDynamicFieldDetailsWrapper Field(TripEditViewModel edit, string name) =>
             edit.DynamicFieldsWrapper.First(f => f.DynamicFieldInfo.FieldName == name);
 
-        public static void Tick(TripEditViewModel edit, string name, string value) => Field(edit, name).DynamicFieldValue.FieldValue = value;
+        /// <summary>The row of the trip's field of that name.</summary>
+        public static Android.Views.View FieldRow(string name) =>
+            AppSession.Row(nameof(TripEditViewModel.DynamicFieldsWrapper), f => ((TripsDynamicFieldDetailsWrapper)f).DynamicFieldInfo.FieldName == name);
+
+        /// <summary>Ticks ("true") or clears the check box of the trip's field of that name.</summary>
+        public static void Tick(TripEditViewModel edit, string name, string value)
+        {
+            var box = (CompoundButton)AppSession.Bound("DynamicFieldValue.FieldValue", "Checked", FieldRow(name));
+            if (box.Checked != bool.Parse(value))
+            {
+                box.PerformClick();
+            }
+        }
     }
 }
