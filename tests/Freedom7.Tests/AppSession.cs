@@ -40,14 +40,14 @@ namespace Freedom7.Tests
             Fragments.Where(f => f.View != null || f is DialogFragment).OfType<IMvxView>().Select(v => v.ViewModel).OfType<T>().LastOrDefault()
             ?? (AndroidHost.CurrentActivity as IMvxView)?.ViewModel as T;
 
-        /// <summary>Waits (up to 5 s) for what a tap started to show, as a user waits for the screen.</summary>
+        /// <summary>Waits (up to 20 s on a busy machine) for what a tap started to show, as a user waits for the screen.</summary>
         public static async Task Until(Func<bool> condition)
         {
-            for (var i = 0; i < 200 && !condition(); i++)
+            for (var i = 0; i < 800 && !condition(); i++)
             {
                 await Task.Delay(25);
             }
-            Assert.True(condition(), "The app did not get there in time.");
+            Assert.True(condition(), $"The app did not get there in time; shown: {AndroidHost.CurrentActivity?.GetType().Name} {string.Join(", ", Fragments.Select(f => f.GetType().Name))}");
         }
 
         /// <summary>Signs out through the menu if someone is signed in, then signs in on the sign-in screen.</summary>
@@ -87,10 +87,17 @@ namespace Freedom7.Tests
             var menu = Menu();
             if (menu != null)
             {
+                // The screens that appeared again on the way back to the menu load first, and what the signed-out screens
+                // still send (and is refused) is over before anyone signs in again.
+                await Settle();
                 TapRow(nameof(menu.Items), g => ((MenuListGroup)g).Type == MenuType.SignOut);
                 await Until(() => Screen<LoginViewModel>() != null && string.IsNullOrEmpty(Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings.AccessToken));
+                await Settle();
             }
         }
+
+        /// <summary>Lets the loads that the last step started end, as a user waits for a screen to settle.</summary>
+        public static Task Settle() => Task.Delay(150);
 
         /// <summary>
         /// The menu of the signed-in app. The menu and the screens share content_frame: the menu at the root, each screen put

@@ -35,6 +35,10 @@ namespace Freedom7.Tests
     /// </summary>
     public class JobsSectionsTests
     {
+        /// <summary>The screen once it is the top one (what closed over it has gone) and loaded.</summary>
+        static Task<T> OnTop<T>(Func<T, bool> loaded) where T : class =>
+            Shown<T>(screen => (AppSession.Fragments.LastOrDefault() as IMvxView)?.ViewModel == screen && loaded(screen));
+
         /// <summary>The texts that the shown views bound to that member show, rows included.</summary>
         static string[] Texts(string member) =>
             AppSession.Bindings().Where(b => b.Member == member && b.Target == "Text" && b.View.Visibility == Android.Views.ViewStates.Visible)
@@ -91,24 +95,24 @@ namespace Freedom7.Tests
             var main = await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups != null && m.CheckList.CheckListGroups != null);
 
             Tap(Resource.Id.menu_add_task);
-            await Shown<TaskEditViewModel>(e => e.Categories != null);
+            await OnTop<TaskEditViewModel>(e => e.Categories != null);
             Tap(Resource.Id.menu_update);
             Assert.Equal("TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200", ((TextView)AppSession.Bound(nameof(TaskEditViewModel.Description), "Text")).Error);
             AppSession.Type(nameof(TaskEditViewModel.Description), "Buy boxes");
             AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(3));
             AppSession.TapRow(nameof(TaskEditViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "OTH");
             Tap(Resource.Id.menu_update);
-            await Until(() => main.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.Description == "Buy boxes"));
+            await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.Description == "Buy boxes"));
             var created = store.Single(t => t.Description == "Buy boxes");
 
             AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == created.TaskId);
-            await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == created.TaskId);
+            await OnTop<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == created.TaskId);
             Assert.Equal("Buy boxes", AppSession.Shown("TaskDto.Description"));
             Tap(Resource.Id.menu_task_edit);
-            await Shown<TaskEditViewModel>(e => e.Categories != null && e.TaskDto.TaskId == created.TaskId);
+            await OnTop<TaskEditViewModel>(e => e.Categories != null && e.TaskDto.TaskId == created.TaskId);
             AppSession.Type(nameof(TaskEditViewModel.Comments), "Twenty medium boxes");
             Tap(Resource.Id.menu_update);
-            await Shown<TaskDetailsViewModel>(d => d.TaskDto.Comments == "Twenty medium boxes");
+            await OnTop<TaskDetailsViewModel>(d => d.TaskDto.Comments == "Twenty medium boxes");
             Assert.Equal("Twenty medium boxes", AppSession.Shown("TaskDto.Comments"));
             Assert.Equal("Twenty medium boxes", store.Single(t => t.TaskId == created.TaskId).Comments);
 
@@ -117,22 +121,22 @@ namespace Freedom7.Tests
             await Until(() => !store.Any(t => t.TaskId == created.TaskId));
 
             // The office's task is marked viewed when opened.
-            main = await Shown<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.TaskId == system.TaskId && w.IsNew));
+            main = await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.TaskId == system.TaskId && w.IsNew));
             AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == system.TaskId);
             await Until(() => store.First(t => t.TaskId == system.TaskId).IsViewed);
-            await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == system.TaskId);
+            await OnTop<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == system.TaskId);
             AndroidHost.PressBack();
 
-            main = await Shown<TasksMainViewModel>(m => m.TaskList.TaskGroups != null);
+            main = await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups != null);
             AppSession.Tap(nameof(TaskListViewModel.FilterCommand));
-            await Shown<TaskFilterViewModel>(f => f.Categories != null);
+            await OnTop<TaskFilterViewModel>(f => f.Categories != null);
             AppSession.TapRow(nameof(TaskFilterViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "DOC");
             Tap(Resource.Id.menu_submit);
-            await Until(() => main.TaskList.TaskGroups.SelectMany(g => g).Any() && main.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.CategoryId == "DOC"));
+            await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any() && m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.CategoryId == "DOC"));
 
             var item = main.CheckList.CheckListGroups.SelectMany(g => g).First(i => i.Task == null);
             AppSession.TapRow(nameof(CheckListViewModel.CheckListGroups), i => i == item);
-            await Shown<TaskEditViewModel>(e => e.Categories != null);
+            await OnTop<TaskEditViewModel>(e => e.Categories != null);
             Assert.Equal(item.Description, AppSession.Shown(nameof(TaskEditViewModel.Description)));
             AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(5));
             AppSession.Check(nameof(TaskEditViewModel.SwitchToggledOnDroid), true);
@@ -147,7 +151,7 @@ namespace Freedom7.Tests
             var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
             await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
             Tap(Resource.Id.toolbar_menu_plus);
-            var edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            var edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             FillTrip(edit);
             // A harmless mistake: a dependant without a TIN in the move profile.
             Tick(edit, "DependantsTravelling", "true");
@@ -161,23 +165,24 @@ namespace Freedom7.Tests
             bool Listed(object row) => ((TripListModelWrapper)row).Item.TripId == trip.TripId;
 
             // Edited: a dependant travels too.
-            await Shown<TripListViewModel>(l => l.Trips?.Any(Listed) == true);
+            await OnTop<TripListViewModel>(l => l.Trips?.Any(Listed) == true);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
-            await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Assert.Equal("Halifax", AppSession.Shown(nameof(TripDetailsViewModel.DestinationCity)));
             Tap(Resource.Id.trip_edit_button);
-            edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             Tick(edit, "DependantsTravelling", "true");
             AppSession.Tap(nameof(TripsDynamicFieldDetailsWrapper.PersonInfoCommand), FieldRow("DependantsTravelling"));
-            var dependants = await Shown<TripEditDependantsViewModel>(d => d.Dependants != null);
+            var dependants = await OnTop<TripEditDependantsViewModel>(d => d.Dependants != null);
             foreach (var d in dependants.Dependants.Where(d => d.Selected != d.Dependant.Name.StartsWith("Emma")).ToList())
             {
                 AppSession.TapRow(nameof(dependants.Dependants), row => row == d);
             }
             Tap(Resource.Id.header_save_button);
-            edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0 && AppSession.Screen<TripEditDependantsViewModel>() == null);
+            edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0 && AppSession.Screen<TripEditDependantsViewModel>() == null);
             Tap(Resource.Id.menu_save);
             await Until(() => store.Single(r => r.Trip.TripId == trip.TripId).Trip.Persons.Count == 2);
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
 
             // The travel agency books it; a change then is a child trip of it, listed under it.
             using (var http = new HttpClient())
@@ -185,28 +190,29 @@ namespace Freedom7.Tests
                 (await http.PostAsync($"{TestHost.ServerUrl}/_travelagent/1001/trips/{trip.TripId}/book", null)).EnsureSuccessStatusCode();
             }
             AndroidHost.PressBack();
-            await Shown<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Booked) == true);
+            await OnTop<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Booked) == true);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
-            await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_edit_button);
-            edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
             Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.ParentTripId == trip.TripId));
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             AndroidHost.PressBack();
-            await Shown<TripListViewModel>(l => l.Trips?.FirstOrDefault(Listed)?.Item.ChildTrips?.Count == 1);
+            await OnTop<TripListViewModel>(l => l.Trips?.FirstOrDefault(Listed)?.Item.ChildTrips?.Count == 1);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
-            var children = await Shown<ChildTripsViewModel>(c => c.Trips?.Count == 2);
+            var children = await OnTop<ChildTripsViewModel>(c => c.Trips?.Count == 2);
 
             // The change is cancelled from its details, then deleted from the list of changes.
             var change = children.Trips.Last().Item.TripId;
             AppSession.TapRow(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change);
-            await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_remove_button);
             Confirm();
             var child = store.Single(r => r.ParentTripId == trip.TripId).Trip;
             await Until(() => child.TripStatus == TripStatus.Cancelled);
-            await Shown<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
+            await OnTop<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
             AppSession.Tap(nameof(ChildTripsModelWrapper.DeleteCommand), AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
             Confirm();
             await Until(() => !store.Any(r => r.ParentTripId == trip.TripId));

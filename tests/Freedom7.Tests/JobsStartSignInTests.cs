@@ -249,7 +249,7 @@ namespace Freedom7.Tests
                 Assert.Equal(AppSession.Email, TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner);
 
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
-                await AppSession.Until(() => MoveNumbersShown().Count() == 2);
+                await AppSession.Until(() => MoveNumbersShown().Distinct().OrderBy(n => n).SequenceEqual(new[] { "MV-1001", "MV-1003" }));
                 AppSession.TapRow(nameof(MoveChooserViewModel.Moves), m => ((MoveChooserItem)m).MoveId == 1003);
                 await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>() == null);
 
