@@ -247,6 +247,9 @@ namespace Freedom7.Tests
                 Assert.Equal("Edmonton", AppSession.Shown("ConfirmMoveDto.DestinationCity"));
                 await AppSession.TapAndWait(nameof(ConfirmViewModel.ConfirmMoveCommand));
                 Assert.Equal(AppSession.Email, TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner);
+                // The dashboard opened again shows the current move once loaded.
+                await AppSession.Until(() => AppSession.Screen<DashboardViewModel>()?.RefNumber == "F7-1001");
+                await AppSession.Settle();
 
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
                 await AppSession.Until(() => MoveNumbersShown().Distinct().OrderBy(n => n).SequenceEqual(new[] { "MV-1001", "MV-1003" }));
@@ -254,6 +257,7 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>() == null);
 
                 Assert.Equal(1003, AppSettings.CurrentMove.MoveId);
+                await AppSession.Settle();
             }
             finally
             {
