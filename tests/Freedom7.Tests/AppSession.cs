@@ -304,7 +304,10 @@ namespace Freedom7.Tests
                     return holders.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext).ToList();
                 }
             }
-            var contexts = (IEnumerable)Field(items, "_itemContexts");
+            if (!(items != null && Field(items, "_itemContexts") is IEnumerable contexts))
+            {
+                return Enumerable.Empty<IMvxBindingContext>();
+            }
             lock (contexts)
             {
                 return contexts.Cast<IMvxBindingContext>().ToList();

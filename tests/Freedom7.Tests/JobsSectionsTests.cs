@@ -169,6 +169,12 @@ namespace Freedom7.Tests
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Assert.Equal("Halifax", AppSession.Shown(nameof(TripDetailsViewModel.DestinationCity)));
+            // The mode of travel's info button tells what it means.
+            AppSession.Tap(nameof(TripDetailsViewModel.ShowModeOfTravelTooltipCommand));
+            await OnTop<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel>(t => t.Text != null);
+            Assert.Equal("TRIP_MODEOFTRAVELTOOLTIP", AppSession.Shown(nameof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel.Text)));
+            await AppSession.TapAndWait(nameof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel.BackBtnClickCommand));
+            await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             Tick(edit, "DependantsTravelling", "true");
