@@ -42,6 +42,8 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int dialog_button_right_corner_invalid = 0x7f08000c;
             public const int down_arrow_24px_gray = 0x7f08000d;
             public const int down_arrow_24px_orange = 0x7f08000e;
+            public const int factsheets = 0x7f080812;
+            public const int faq = 0x7f08080f;
             public const int hamburger = 0x7f08000f;
             public const int header_diogenes = 0x7f080010;
             public const int ic_arrowback = 0x7f080011;
@@ -85,10 +87,26 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int mealentry_header_bacground_closed = 0x7f080031;
             public const int mealentry_header_bacground_open = 0x7f080032;
             public const int menu_close = 0x7f080033;
+            public const int menu_communications = 0x7f080806;
             public const int menu_dashboard = 0x7f080034;
+            public const int menu_destination = 0x7f080805;
+            public const int menu_documents = 0x7f080809;
+            public const int menu_finances = 0x7f080803;
+            public const int menu_help = 0x7f08080c;
+            public const int menu_knowledge_centre = 0x7f08080a;
+            public const int menu_move_planner = 0x7f080800;
+            public const int menu_notifications = 0x7f080807;
+            public const int menu_planning_sessions = 0x7f080808;
+            public const int menu_relocation_policy = 0x7f08080b;
+            public const int menu_sign_out = 0x7f08080e;
+            public const int menu_suppliers = 0x7f080804;
+            public const int menu_support = 0x7f08080d;
+            public const int menu_tasks = 0x7f080801;
+            public const int menu_trips = 0x7f080802;
             public const int photo = 0x7f080035;
             public const int picture_icon = 0x7f080036;
             public const int pra_stepper_success = 0x7f080037;
+            public const int quick_tips = 0x7f080810;
             public const int red = 0x7f080038;
             public const int red_pdf_icon = 0x7f080039;
             public const int right_arrow_outline = 0x7f08003a;
@@ -116,6 +134,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int up_arrow_24px_gray = 0x7f080046;
             public const int up_arrow_24px_orange = 0x7f080047;
             public const int video_icon = 0x7f080048;
+            public const int vip = 0x7f080811;
             public const int work_status_end_btn = 0x7f080049;
             public const int work_status_start_btn = 0x7f08004a;
         }
@@ -433,6 +452,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_document_upload = 0x7f0c0035;
             public const int fragment_eligibility = 0x7f0c0036;
             public const int fragment_email = 0x7f0c0037;
+            public const int fragment_expense_comment = 0x7f0c0811;
             public const int fragment_expense_detail = 0x7f0c0038;
             public const int fragment_expense_medical = 0x7f0c0104;
             public const int fragment_expense_receipt_select = 0x7f0c0039;
@@ -521,6 +541,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_set_rentalcar = 0x7f0c0075;
             public const int fragment_signFsa = 0x7f0c0076;
             public const int fragment_spouse_information = 0x7f0c0940;
+            public const int fragment_special_instructions = 0x7f0c0812;
             public const int fragment_ss_overview = 0x7f0c025a;
             public const int fragment_submit_claim = 0x7f0c0077;
             public const int fragment_supplier_details = 0x7f0c0303;
@@ -534,6 +555,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_task_edit = 0x7f0c007e;
             public const int fragment_task_filter = 0x7f0c007f;
             public const int fragment_task_list = 0x7f0c0080;
+            public const int fragment_tooltip = 0x7f0c0810;
             public const int fragment_tpsp_overview = 0x7f0c0081;
             public const int fragment_travellers = 0x7f0c0082;
             public const int fragment_trip_edit = 0x7f0c0083;
@@ -624,6 +646,19 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_search_category = 0x7f0c0b08;
             public const int item_search_result = 0x7f0c0b09;
             public const int item_vehicle = 0x7f0c0b0b;
+            public const int item_check_list = 0x7f0c080c;
+            public const int item_check_list_group = 0x7f0c080b;
+            public const int item_dashboard_kc = 0x7f0c0804;
+            public const int item_dashboard_task = 0x7f0c0803;
+            public const int item_list_title = 0x7f0c0808;
+            public const int item_menu = 0x7f0c0806;
+            public const int item_menu_group = 0x7f0c0805;
+            public const int item_move_chooser = 0x7f0c0801;
+            public const int item_task = 0x7f0c080a;
+            public const int item_task_group = 0x7f0c0809;
+            public const int item_trip = 0x7f0c080d;
+            public const int item_trip_field = 0x7f0c080e;
+            public const int item_trip_field_read = 0x7f0c080f;
             public const int kc_fact_sheet = 0x7f0c008c;
             public const int kc_faq = 0x7f0c008d;
             public const int layout_drawer_navigation = 0x7f0c008e;

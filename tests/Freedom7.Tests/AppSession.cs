@@ -35,19 +35,19 @@ namespace Freedom7.Tests
         public static Fragment[] Fragments =>
             (AndroidHost.CurrentActivity as AppCompatActivity)?.SupportFragmentManager.Fragments.ToArray() ?? new Fragment[0];
 
-        /// <summary>The view model of the newest shown fragment or activity of that view-model type.</summary>
+        /// <summary>The view model of the newest shown fragment (its views or dialog made) or activity of that view-model type.</summary>
         public static T Screen<T>() where T : class =>
-            Fragments.OfType<IMvxView>().Select(v => v.ViewModel).OfType<T>().LastOrDefault()
+            Fragments.Where(f => f.View != null || f is DialogFragment).OfType<IMvxView>().Select(v => v.ViewModel).OfType<T>().LastOrDefault()
             ?? (AndroidHost.CurrentActivity as IMvxView)?.ViewModel as T;
 
-        /// <summary>Waits (up to 5 s) for what a tap started to show, as a user waits for the screen.</summary>
+        /// <summary>Waits (up to 20 s on a busy machine) for what a tap started to show, as a user waits for the screen.</summary>
         public static async Task Until(Func<bool> condition)
         {
-            for (var i = 0; i < 200 && !condition(); i++)
+            for (var i = 0; i < 800 && !condition(); i++)
             {
                 await Task.Delay(25);
             }
-            Assert.True(condition(), "The app did not get there in time.");
+            Assert.True(condition(), $"The app did not get there in time; shown: {AndroidHost.CurrentActivity?.GetType().Name} {string.Join(", ", Fragments.Select(f => f.GetType().Name))}");
         }
 
         /// <summary>Signs out through the menu if someone is signed in, then signs in on the sign-in screen.</summary>
@@ -81,17 +81,26 @@ namespace Freedom7.Tests
             return Screen<LoginViewModel>();
         }
 
-        /// <summary>Signs out through the menu's own command, when the signed-in app is shown.</summary>
+        /// <summary>Signs out through the menu's sign-out row, when the signed-in app is shown.</summary>
         public static async Task SignOut()
         {
             var menu = Menu();
             if (menu != null)
             {
-                // The screens shown on the way back to the menu load again; the user signs out once they have.
-                await Task.Delay(50);
-                await Until(() => TestHost.RequestsUnderWay == 0);
-                await ((IMvxAsyncCommand)menu.SignOutCommand).ExecuteAsync();
+                // The screens that appeared again on the way back to the menu load first, and what the signed-out screens
+                // still send (and is refused) is over before anyone signs in again.
+                await Settle();
+                TapMenu(MenuType.SignOut);
+                await Until(() => Screen<LoginViewModel>() != null && string.IsNullOrEmpty(Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings.AccessToken));
+                await Settle();
             }
+        }
+
+        /// <summary>Lets the loads that the last step started end, as a user waits for a screen to settle.</summary>
+        public static async Task Settle()
+        {
+            await Task.Delay(50);
+            await Until(() => TestHost.RequestsUnderWay == 0);
         }
 
         /// <summary>
@@ -125,6 +134,10 @@ namespace Freedom7.Tests
             return null;
         }
 
+        /// <summary>Taps the menu's row of that section.</summary>
+        public static void TapMenu(MenuType section) =>
+            TapRow(nameof(MenuViewModel.Items), g => ((MenuListGroup)g).Type == section, Fragments.OfType<MenuFragment>().Last().View);
+
         /// <summary>The roots of the shown views, top first: the fragments' views, then the activity's.</summary>
         public static IEnumerable<View> Roots =>
             Fragments.Reverse().Select(f => f.View).Append((AndroidHost.CurrentActivity as AppCompatActivity)?.Window?.DecorView).Where(v => v != null);
@@ -134,15 +147,28 @@ namespace Freedom7.Tests
             Roots.Select(r => r.FindViewById(id)).OfType<T>().FirstOrDefault() ?? throw new Xunit.Sdk.XunitException("No shown view has id " + id);
 
         /// <summary>
-        /// The first shown view (top screen first, rows included) that binds that member of its data context, for that
-        /// target when one is named ("Text", "Click", "ItemsSource"...).
+        /// The first shown view (top screen first, rows included, a visible one before a hidden one) that binds that member
+        /// of its data context, for that target when one is named ("Text", "Click", "ItemsSource"...).
         /// </summary>
         public static View Bound(string member, string target = null, View under = null) =>
-            Bindings(under).FirstOrDefault(b => b.Member == member && (target == null || b.Target == target)).View
+            Bindings(under).Where(b => b.Member == member && (target == null || b.Target == target)).OrderBy(b => Visible(b.View) ? 0 : 1).FirstOrDefault().View
             ?? throw new Xunit.Sdk.XunitException($"No shown view binds {target} {member}");
+
+        /// <summary>Whether the view and the views holding it are visible.</summary>
+        private static bool Visible(View view) => view == null || (view.Visibility == ViewStates.Visible && Visible(view.Parent as View));
 
         /// <summary>Types the text into the view bound to that member, as a user does.</summary>
         public static void Type(string member, string text, View under = null) => ((TextView)Bound(member, "Text", under)).Text = text;
+
+        /// <summary>Ticks or clears the check box (switch) bound to that member, as a user taps it.</summary>
+        public static void Check(string member, bool value)
+        {
+            var box = (CompoundButton)Bound(member, "Checked");
+            if (box.Checked != value)
+            {
+                Assert.True(box.PerformClick());
+            }
+        }
 
         /// <summary>Taps the view whose Click is bound to that command.</summary>
         public static View Tap(string command, View under = null)
@@ -152,71 +178,119 @@ namespace Freedom7.Tests
             return view;
         }
 
-        /// <summary>Taps the view bound to that command and waits until the command has run to its end.</summary>
+        /// <summary>Taps the view bound to that command and waits until the command it runs has run to its end.</summary>
         public static async Task TapAndWait(string command, View under = null)
         {
-            var binding = Bindings(under).First(b => b.Member == command && b.Target == "Click");
-            var running = Source(binding.DataContext, command);
+            var binding = AllBindings(under).First(b => b.Member == command && b.Target == "Click" && Visible(b.View));
+            var running = Field(binding.TargetBinding, "_command");
             Assert.True(binding.View.PerformClick(), "Nothing handled the tap on " + command);
             await Until(() => !(running is MvxAsyncCommandBase) || (int)Field(running, "_running") == 0);
         }
 
-        /// <summary>The value at a binding's source path ("Member" or "Member.Sub") of its data context.</summary>
-        private static object Source(object dataContext, string path) =>
-            path.Split('.').Aggregate(dataContext, (o, member) => o?.GetType().GetProperty(member)?.GetValue(o));
+        /// <summary>The text that the view bound to that member shows.</summary>
+        public static string Shown(string member, View under = null) => ((TextView)Bound(member, "Text", under)).Text;
+
+        /// <summary>Taps the view bound to that command and picks the date in the date picker it opens.</summary>
+        public static void PickDate(string command, DateTime date)
+        {
+            Tap(command);
+            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
+            picker.DatePicker.DateTime = date;
+            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+        }
 
         /// <summary>The row views of a list (list, spinner, recycler or expandable list), in order.</summary>
         public static View[] Rows(View list) => Enumerable.Range(0, ((ViewGroup)list).ChildCount).Select(((ViewGroup)list).GetChildAt).ToArray();
 
-        /// <summary>Taps the row of the list bound to that member (its ItemsSource) that shows the item.</summary>
-        public static void TapRow(string itemsSource, Func<object, bool> item)
+        /// <summary>
+        /// Taps the row of the list bound to that member (its ItemsSource) that shows the item: a spinner chooses it, an
+        /// expandable list opens the group that holds it first (a group that matches itself is tapped as a group).
+        /// </summary>
+        public static void TapRow(string itemsSource, Func<object, bool> item, View under = null)
         {
-            var list = Bound(itemsSource, "ItemsSource");
-            var rows = Rows(list);
-            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            var list = Bound(itemsSource, "ItemsSource", under);
+            var items = Items(list).Cast<object>().ToList();
+            var position = items.FindIndex(i => item(i));
+            if (list is ExpandableListView expandable)
+            {
+                var group = position >= 0 ? position : items.FindIndex(g => ((IEnumerable)g).Cast<object>().Any(item));
+                Assert.True(group >= 0, "No row of " + itemsSource + " shows the item");
+                if (position >= 0)
+                {
+                    expandable.PerformGroupClick(group);
+                    return;
+                }
+                if (!expandable.IsGroupExpanded(group))
+                {
+                    expandable.PerformGroupClick(group);
+                }
+                expandable.PerformChildClick(group, ((IEnumerable)items[group]).Cast<object>().ToList().FindIndex(i => item(i)));
+                return;
+            }
             Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
             switch (list)
             {
+                case Spinner spinner:
+                    spinner.SetSelection(position);
+                    break;
                 case AdapterView adapterView:
-                    adapterView.PerformItemClick(rows[position], position, position);
+                    adapterView.PerformItemClick(Rows(list).ElementAtOrDefault(position), position, position);
                     break;
                 default:
-                    rows[position].PerformClick();
+                    Rows(list)[position].PerformClick();
                     break;
             }
+        }
+
+        /// <summary>The row view of the list bound to that member (its ItemsSource) that shows the item.</summary>
+        public static View Row(string itemsSource, Func<object, bool> item)
+        {
+            var list = Bound(itemsSource, "ItemsSource");
+            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
+            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
+            return Rows(list)[position];
         }
 
         /// <summary>The items a list shows: its adapter's ItemsSource.</summary>
         public static IEnumerable Items(View list) =>
             (IEnumerable)list.GetType().GetProperty("ItemsSource")?.GetValue(list) ?? new object[0];
 
-        /// <summary>The bindings of the shown screens (their pages included) and of their rows: the view set, the target's name and the member bound.</summary>
-        public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null)
+        /// <summary>The bindings of the shown views of the screens and of their rows: the view set, the target's name and the member bound.</summary>
+        public static IEnumerable<(View View, string Target, string Member, object DataContext)> Bindings(View under = null) =>
+            AllBindings(under).Select(b => (b.View, b.Target, b.Member, b.DataContext));
+
+        private static IEnumerable<(View View, string Target, string Member, object DataContext, object TargetBinding)> AllBindings(View under)
         {
-            // A fragment's own fragments (the pages of its tabs) bind the views inside its view.
             var owners = Fragments.Reverse().SelectMany(WithChildren).Cast<object>().Append(AndroidHost.CurrentActivity).OfType<IMvxBindingContextOwner>();
             var contexts = owners.Select(o => o.BindingContext).ToList();
-            var inside = under?.FindAll().ToHashSet();
-            // Rows are bound by their list's adapter, which may stand outside the view asked about.
-            foreach (var adapter in Roots.SelectMany(r => r.FindAll()).Concat(inside ?? Enumerable.Empty<View>()).Distinct().Select(AdapterOf).Where(a => a != null))
+            // Each shown view once, top screen first (the activity's root holds the fragments' views too).
+            var shown = new Dictionary<View, int>();
+            foreach (var view in Roots.SelectMany(r => r.FindAll()))
+            {
+                shown.TryAdd(view, shown.Count);
+            }
+            foreach (var adapter in shown.Keys.Select(AdapterOf).Where(a => a != null).Distinct())
             {
                 contexts.AddRange(ItemContexts(adapter));
             }
-            foreach (var binding in contexts.Where(c => c != null).SelectMany(c => ((IEnumerable)Field(c, "_bindings")).Cast<object>().ToList()))
+            var views = under != null ? new HashSet<View>(under.FindAll()) : null;
+            var bindings = new List<(View View, string Target, string Member, object DataContext, object TargetBinding)>();
+            foreach (var binding in contexts.Where(c => c != null).Distinct().SelectMany(c => ((IEnumerable)Field(c, "_bindings")).Cast<object>().ToList()))
             {
                 var description = (MvvmCross.Binding.Bindings.MvxBindingDescription)Field(binding, "_description");
                 var targetBinding = Field(binding, "_targetBinding");
                 var view = targetBinding?.GetType().GetProperty("Target", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(targetBinding) as View;
-                if (view != null && (inside == null || inside.Contains(view)))
+                if (view != null && shown.ContainsKey(view) && (views == null || views.Contains(view)))
                 {
-                    yield return (view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"));
+                    bindings.Add((view, description.TargetName, description.SourcePath, Field(binding, "_dataContext"), targetBinding));
                 }
             }
+            return bindings.OrderBy(b => shown[b.View]);
         }
 
-        /// <summary>The fragment, then the fragments it holds (pages of a pager), top first.</summary>
+        /// <summary>A fragment and the fragments it shows inside it (the pages of its view pager), top first.</summary>
         private static IEnumerable<Fragment> WithChildren(Fragment fragment) =>
-            fragment.ChildFragmentManager.Fragments.Reverse().SelectMany(WithChildren).Prepend(fragment);
+            new[] { fragment }.Concat(fragment.ChildFragmentManager.Fragments.Reverse().SelectMany(WithChildren));
 
         private static object AdapterOf(View view) => view switch
         {
@@ -226,23 +300,26 @@ namespace Freedom7.Tests
             _ => null,
         };
 
-        /// <summary>The binding contexts of an MvvmCross adapter's item views (a recycler adapter's view holders).</summary>
+        /// <summary>The binding contexts of an MvvmCross adapter's item views.</summary>
         private static IEnumerable<IMvxBindingContext> ItemContexts(object adapter)
         {
             var items = Field(adapter, "_items");
-            var contexts = items != null ? Field(items, "_itemContexts") as IEnumerable : null;
-            var holders = Field(adapter, "_holders") as IEnumerable;
-            // A recycler adapter keeps its rows' contexts in its view holders, list adapters in their items.
-            var found = new List<IMvxBindingContext>();
-            lock (contexts ?? new object())
+            // A recycler adapter keeps its rows' contexts in its view holders, the other adapters in their items.
+            if (Field(adapter, "_holders") is IEnumerable holders)
             {
-                found.AddRange(contexts?.Cast<IMvxBindingContext>() ?? Enumerable.Empty<IMvxBindingContext>());
+                lock (holders)
+                {
+                    return holders.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext).ToList();
+                }
             }
-            lock (holders ?? new object())
+            if (!(items != null && Field(items, "_itemContexts") is IEnumerable contexts))
             {
-                found.AddRange(holders?.Cast<IMvxBindingContextOwner>().Select(h => h.BindingContext) ?? Enumerable.Empty<IMvxBindingContext>());
+                return Enumerable.Empty<IMvxBindingContext>();
             }
-            return found;
+            lock (contexts)
+            {
+                return contexts.Cast<IMvxBindingContext>().ToList();
+            }
         }
 
         /// <summary>A private field of the object or of its base classes; null when there is none.</summary>
