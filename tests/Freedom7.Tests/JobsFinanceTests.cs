@@ -104,7 +104,9 @@ namespace Freedom7.Tests
             Sections.Tap(Resource.Id.navigation_submit);
             await AppSession.Until(() => Shown("Claims").Any() && Shown("Claims").Cast<ClaimItemWrapper>().All(c => c.Item.Status == ClaimStatus.Submitted));
             Assert.Contains(Shown("Claims").Cast<ClaimItemWrapper>(), c => c.Item.ClaimId == sundry.ClaimId);
+            // Back from the list shows the claims tab again.
             AndroidHost.PressBack();
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
 
             // The draft is deleted from the tab, opened again from the menu.
             await Finances(3);
@@ -118,7 +120,19 @@ namespace Freedom7.Tests
         public void ClaimFormEditsMileageVehiclesAllowancesAndCommentThenSubmits() => OnUiThread(async () =>
         {
             await ClaimsTab();
+            // The trip's signed form, chosen on the device, is filed in the move's documents under
+            // the trip's category and attached; the eligibility page then goes on.
             await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
+            await PickDate("TravelDates.SetStartDateCommand", new DateTime(2025, 3, 3));
+            await PickDate("TravelDates.SetEndDateCommand", new DateTime(2025, 3, 4));
+            AppSession.Tap(nameof(EligibilityViewModel.AttachCommand));
+            ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
+            var form = Path.Combine(Path.GetTempPath(), "hht-signed-form.png");
+            File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 4, 5, 6 });
+            AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
+            await AppSession.Until(() => Shown("Form.AttachedReceipts").Any());
+            Assert.Contains(Store<Freedom7Server.DocumentRecord>(), d => d.Info.FileName == "hht-signed-form.png" && d.Info.Category == "C234");
+            await Next("ValidateThenNextCommand");
             await CloseFlow();
             var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
             bool Opened(object claim) => ((ClaimItemWrapper)claim).Item.ClaimId == claimId;
@@ -126,9 +140,10 @@ namespace Freedom7.Tests
             await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand));
             await AppSession.Until(() => Shown("Claims").Any(Opened));
             await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
+            // A draft is edited from the menu.
             var detail = await Page<ClaimDetailViewModel>();
-            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == nameof(detail.EditCommand) && b.View.Visibility == ViewStates.Visible));
-            await AppSession.TapAndWait(nameof(detail.EditCommand));
+            await AppSession.Until(() => AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.navigation_add) != null);
+            Sections.Tap(Resource.Id.navigation_add);
             var edit = await Page<ClaimEditViewModel>();
             await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.ItemType == ItemType.DropDown));
 
@@ -140,7 +155,7 @@ namespace Freedom7.Tests
 
             // Mileage: the car comes with the move; a motorcycle is added.
             await InRow(async () => ((CheckBox)AppSession.Bound("IsChecked", "Checked", await Field(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage))).Checked = true);
-            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage, ViewOf<ClaimEditViewModel>());
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
             await AppSession.Until(() => Shown("Vehicles").Count() == 1);
             AppSession.Tap(nameof(mileage.AddVehicleCommand));
@@ -156,8 +171,6 @@ namespace Freedom7.Tests
 
             // Once the form holds its dates, a date change prices the meal allowances of each day.
             await Page<ClaimEditViewModel>();
-            await PickFormDate("End", new DateTime(2025, 3, 5));
-            await PickFormDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
             await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();
@@ -350,8 +363,13 @@ namespace Freedom7.Tests
             await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
             await AppSession.TapAndWait(nameof(receipt.DownloadAndShowReceiptCommand));
             Assert.Contains(AndroidHost.OutsideIntents, i => i.Intent.ToString().Contains("taxi-receipt.png") && i.Intent.ToString().Contains("VIEW"));
+            // Back shows the receipts again, as the filter's save does.
             AppSession.Tap(nameof(receipt.BackBtnClickCommand));
-            await AppSession.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() == null);
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            await AppSession.TapAndWait(nameof(ReceiptListViewModel.FilterCommand), Tab(2));
+            await Page<ReceiptFilterViewModel>();
+            Sections.Tap(Resource.Id.action_save);
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
 
             // Payments: an advance the office approved is paid. The final statement can't be
             // certified while another advance waits for the office, which says so. Advances other

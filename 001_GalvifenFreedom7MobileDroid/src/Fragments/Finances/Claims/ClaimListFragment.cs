@@ -15,9 +15,9 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 {
     /// <summary>
-    /// Hosts the claims list. No presentation attribute here, so where it is shown is left to the
-    /// presenter's defaults or to whoever places it.
+    /// Hosts the claims list, pushed onto the back stack as the claim screens opened from it are.
     /// </summary>
+    [MvxFragmentPresentation(typeof(ViewModels.ViewModels.Main.Droid.MainDroidViewModel), Resource.Id.navigation_home, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimListFragment")]
     public class ClaimListFragment : BaseFragment<ClaimListViewModel>
     {

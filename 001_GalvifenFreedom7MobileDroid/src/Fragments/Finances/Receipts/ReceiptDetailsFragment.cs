@@ -33,7 +33,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
     /// Shows one receipt with its page images in a peeking pager, and offers download and delete
     /// from the toolbar menu.
     /// </summary>
-    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame)]
+    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.receipts.ReceiptDetailsFragment")]
     public class ReceiptDetailsFragment : BaseFragment<ReceiptDetailsViewModel>
     {

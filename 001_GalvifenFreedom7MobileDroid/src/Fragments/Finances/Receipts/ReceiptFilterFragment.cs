@@ -16,7 +16,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
     /// Edits the receipt list filter. Save and reset are toolbar actions, and the fields come from
     /// the layout bindings.
     /// </summary>
-    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame)]
+    [MvxFragmentPresentation(typeof(MainDroidViewModel), Resource.Id.content_frame, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.receipts.ReceiptFilterFragment")]
     public class ReceiptFilterFragment : BaseFragment<ReceiptFilterViewModel>
     {

@@ -1203,6 +1203,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         private async Task OnDynamicSetDate()
         {
+            // The claim takes the form's values first: the rows edit the fields' wrappers.
+            await FillDynamicValues();
             // FirstOrDefault is followed directly by .FieldValue, so both allowance date fields
             // must be present in DynamicFields when a date is set.
             var startDate = ClaimDto.DynamicFields.Where(d => d.FieldId == _claimSettings.MealAllowancesStartDateDynamicFieldId.Value)?.FirstOrDefault().FieldValue;

@@ -506,7 +506,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // The folder's processed files are fetched and attached even when every picked
                 // file was filtered out.
                 var uploadedFiles = await DocumentServiceProcessFiles(moveId, folderId, fileCategoryId);
-                UploadSyncFilesFromDocument(uploadedFiles);
+                AttachDocumentsByUploadSync(uploadedFiles);
 
             }
             finally
