@@ -15,6 +15,15 @@ using Microsoft.AspNetCore.Routing;
 
 namespace Freedom7Server
 {
+    /// <summary>The expense as the app's form sends it: the amount it edits comes as AmountNullable.</summary>
+    public class ExpenseForm : ExpenseModel
+    {
+        public decimal? AmountNullable { private get; set; }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        void Read(System.Runtime.Serialization.StreamingContext context) => Amount = AmountNullable ?? Amount;
+    }
+
     public static class Expenses
     {
         public static void Map(RouteGroupBuilder api, RouteGroupBuilder user)
@@ -99,6 +108,9 @@ namespace Freedom7Server
         /// </summary>
         static void Check(Store store, int moveId, ExpenseModel e)
         {
+            // The app's form sends a tax it lists as not selected as -1.
+            e.Tax1 = e.Tax1 >= 0 ? e.Tax1 : null;
+            e.Tax2 = e.Tax2 >= 0 ? e.Tax2 : null;
             var category = Finance.Category(store, e.ExpenseCategoryId);
             if (category == null)
                 Api.Fail(400, "Select an expense category.");
@@ -153,7 +165,7 @@ namespace Freedom7Server
         /// </summary>
         static async Task<IResult> Create(int moveId, HttpContext ctx, Store store)
         {
-            var e = await Api.Read<ExpenseModel>(ctx);
+            ExpenseModel e = await Api.Read<ExpenseForm>(ctx);
             var list = Of(ctx, store, moveId);
             lock (store)
             {
@@ -179,7 +191,7 @@ namespace Freedom7Server
         /// </summary>
         static async Task<IResult> Update(int moveId, HttpContext ctx, Store store)
         {
-            var e = await Api.Read<ExpenseModel>(ctx);
+            ExpenseModel e = await Api.Read<ExpenseForm>(ctx);
             var list = Of(ctx, store, moveId);
             lock (store)
             {

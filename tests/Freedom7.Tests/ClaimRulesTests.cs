@@ -77,6 +77,16 @@ namespace Freedom7.Tests
         }
 
         [Fact]
+        public async Task AnEndDateChangedOnAStoredClaimsFormPricesEachDayOfTheNewDates()
+        {
+            var edit = await Edit((await Stored("AIR", false)).ClaimId);
+
+            edit.Items.Single(i => i.Wrapper?.DynamicFieldInfo.FieldName == "EndDate").Date = new DateTime(2025, 3, 6);
+
+            await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 4);
+        }
+
+        [Fact]
         public async Task AReviewedClaimAcknowledgedOnItsFormIsReconciledAndTheFormCloses()
         {
             var claim = await Stored("AIR", true);

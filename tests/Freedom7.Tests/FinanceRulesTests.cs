@@ -40,17 +40,17 @@ namespace Freedom7.Tests
                 await Office($"advances/{advance.AdvanceId}");
             var statement = await FinalStatement();
             Assert.True(statement.IsEditable);
-            statement.SwitchToggledOnDroid = true;
+            AppSession.Check(nameof(statement.SwitchToggledOnDroid), true);
             try
             {
                 // The device has no finger enrolled: the user is told, and nothing is submitted.
-                statement.AgreeBtnCommandDroid.Execute();
+                AppSession.Tap(nameof(statement.AgreeBtnCommandDroid));
                 await Confirm("RECON_CONSENT_TITLE");
                 await AppSession.Until(() => Dialog("REAUTHENTICATION_ERROR") != null);
                 Assert.Null(AppSession.Screen<FSASubmissionViewModel>());
 
                 CrossFingerprint.Enrol();
-                statement.AgreeBtnCommandDroid.Execute();
+                AppSession.Tap(nameof(statement.AgreeBtnCommandDroid));
                 await Confirm("RECON_CONSENT_TITLE");
                 await AppSession.Until(() => CrossFingerprint.Prompt != null);
                 Assert.Contains("FSA_RE_AUTH_PRIMARY_CONTACT", CrossFingerprint.Prompt);
@@ -111,7 +111,8 @@ namespace Freedom7.Tests
 
         private static async Task<FinancesViewModel> Finances(int tab)
         {
-            AppSession.Menu().Items.Single(g => g.Type == MenuType.Finances).SelectItem();
+            Assert.NotNull(AppSession.Menu());
+            AppSession.TapMenu(MenuType.Finances);
             await AppSession.Until(() => AppSession.Screen<FinancesViewModel>() != null);
             AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
             return AppSession.Screen<FinancesViewModel>();

@@ -16,6 +16,7 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Comment;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget;
@@ -30,6 +31,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
@@ -144,7 +146,7 @@ namespace Freedom7.Tests
             var detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.navigation_add) != null);
             Sections.Tap(Resource.Id.navigation_add);
-            var edit = await Page<ClaimEditViewModel>();
+            await Page<ClaimEditViewModel>();
             await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.ItemType == ItemType.DropDown));
 
             await InRow(async () => AppSession.Type("EditText", "House hunting in Halifax", await Field(i => i.ItemType == ItemType.Text)));
@@ -163,15 +165,18 @@ namespace Freedom7.Tests
             await TapRow("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
             Sections.Tap(Resource.Id.save_option);
             await AppSession.Until(() => Shown("Vehicles").Count() == 2);
+            // The vehicle type's help opens over the mileage and closes back to it.
+            await Tooltip(nameof(ClaimPMVTravelVehicleWrapper.ViewTypeOfVehicleTooltipCommand), "CLAIMS_IFTOWTRAILERTOOLTIP");
             Choose("Provinces", p => ((DictionaryItemStringModel)p).Id == "ON", await Row("Vehicles", v => v == Shown("Vehicles").Last()));
             await AppSession.Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
             // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
             Assert.Equal(878.60m, decimal.Parse(Text(nameof(mileage.MileageTotal))));
             Sections.Tap(Resource.Id.navigation_submit);
 
-            // Once the form holds its dates, a date change prices the meal allowances of each day.
+            // The form's two days are priced as meal allowances.
             await Page<ClaimEditViewModel>();
-            await AppSession.Until(() => edit.ClaimDto.MealAllowances?.Count == 2);
+            await InRow(async () => Assert.Equal("$ 229.6", Text("Text", await Field(i => i.Title == "_MOBILE_TOTALMEALAMOUNT"))));
+
             await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();
             AppSession.Type(nameof(ClaimCommentsViewModel.NewComment), "Two days of visits");
@@ -182,6 +187,12 @@ namespace Freedom7.Tests
             // Two days of meals in Nova Scotia (114.80) with incidentals (17.30), and the mileage.
             await AppSession.Until(() => saved.Name == "House hunting in Halifax");
             Assert.Equal(2 * 132.10m + 878.60m, saved.Amount);
+            // A taxi fare the member puts on the saved claim.
+            var taxi = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(MoveId, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+            {
+                ClaimId = claimId, Name = "Taxi", MerchantName = "Halifax Cabs", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero),
+                ExpenseCategoryId = 12, ExpenseSubTypeId = 1201, Amount = 40, ReceiptIsLost = true
+            });
 
             // Back to the list; the claim opened again is submitted after the confirmation.
             await Page<ClaimDetailViewModel>();
@@ -192,6 +203,33 @@ namespace Freedom7.Tests
             await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
             detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => detail.ExpenseCategories != null);
+            // The taxi opens from the claim's expenses, with its amount's help; its comment is
+            // written on its own form and saved.
+            await TapRow("Items", i => ((ClaimDetailViewModel.Item)i).PType == ClaimDetailViewModel.PropertyType.Expense && ((ClaimDetailViewModel.Item)i).ItemType == ItemType.Select, ViewOf<ClaimDetailViewModel>());
+            await Page<ClaimDetailExpensesViewModel>();
+            AppSession.Tap("ShowExpenseCommand", await Row("ExpenseList", e => ((ClaimDetailExpensesViewModel.ExpenseListItemWrapper)e).Item.ExpenseId == taxi.ExpenseId));
+            var expense = await Page<ExpenseDetailViewModel>();
+            await AppSession.Until(() => expense.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
+            await Tooltip(nameof(expense.ViewTooltipTotalAmountCommand), "EXPENSES_TOTALAMOUNTTOOLTIP");
+            Sections.Tap(Resource.Id.menu_edit);
+            var expenseForm = await Page<ExpenseEditViewModel>();
+            await AppSession.Until(() => AppSession.Shown(nameof(expenseForm.MerchantName)) == "Halifax Cabs");
+            // The form's sections are opened as a user taps their headers.
+            var sections = (ExpandableListView)AppSession.Bound(nameof(expenseForm.Items2D), "ItemsSource");
+            for (var g = 0; g < sections.ExpandableListAdapter.GroupCount; g++)
+                sections.PerformGroupClick(g);
+            await Tooltip(nameof(ExpenseEditViewModel.Item.ShowTotalAmountInfoCommand), "_MOBILE_TOTALAMOUNTTOOLTIP");
+            TapChild(nameof(expenseForm.Items2D), i => (i as ExpenseEditViewModel.Item)?.ItemType == ItemType.Comment);
+            await Page<ExpenseCommentViewModel>();
+            AppSession.Type(nameof(ExpenseCommentViewModel.Comment), "Open houses in Dartmouth");
+            AppSession.Tap(nameof(ExpenseCommentViewModel.SaveCommand));
+            await AppSession.Until(() => AppSession.Screen<ExpenseCommentViewModel>() == null);
+            Sections.Tap(Resource.Id.save_option);
+            await AppSession.Until(() => Store<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>().Single(e => e.ExpenseId == taxi.ExpenseId).Description == "Open houses in Dartmouth");
+            AppSession.Tap(nameof(expense.BackBtnClickCommand), ViewOf<ExpenseDetailViewModel>());
+            await Page<ClaimDetailExpensesViewModel>();
+            AndroidHost.PressBack();
+            await Page<ClaimDetailViewModel>();
             AppSession.Tap(nameof(detail.SubmitCommand));
             await Confirm("SubmitClaim");
             await AppSession.Until(() => saved.Status == ClaimStatus.Submitted && !detail.IsBusy);
@@ -465,6 +503,16 @@ namespace Freedom7.Tests
             return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
         }
 
+        /// <summary>Taps the help button bound to that command, reads the help it opens and closes it.</summary>
+        private static async Task Tooltip(string command, string text)
+        {
+            AppSession.Tap(command);
+            await Page<TooltipViewModel>();
+            Assert.Equal(text, Text(nameof(TooltipViewModel.Text)));
+            await AppSession.TapAndWait(nameof(TooltipViewModel.BackBtnClickCommand));
+            await AppSession.Until(() => AppSession.Screen<TooltipViewModel>() == null);
+        }
+
         /// <summary>The view of the shown screen of that view model.</summary>
         private static View ViewOf<T>() => AppSession.Fragments.Last(f => (f as MvvmCross.Views.IMvxView)?.ViewModel is T).View;
 
@@ -499,8 +547,8 @@ namespace Freedom7.Tests
         /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
         private static async Task<FinancesViewModel> Finances(int tab)
         {
-            var menu = AppSession.Menu();
-            menu.Items.Single(g => g.Type == MenuType.Finances).SelectItem();
+            Assert.NotNull(AppSession.Menu());
+            AppSession.TapMenu(MenuType.Finances);
             var finances = await Page<FinancesViewModel>();
             Tab(tab);
             return finances;
