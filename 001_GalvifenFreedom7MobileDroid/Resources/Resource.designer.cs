@@ -573,6 +573,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_document_group = 0x7f0c0a09;
             public const int item_mobile_document = 0x7f0c0a0a;
             public const int item_notification = 0x7f0c0a0b;
+            public const int item_notification_group = 0x7f0c0d00;
             public const int item_place = 0x7f0c0a0c;
             public const int item_recording = 0x7f0c0a0d;
             public const int item_search_area = 0x7f0c0a0e;

@@ -474,7 +474,7 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// Deletes a draft, returned or cancelled trip (with its child trips).
+        /// Deletes a draft, returned, cancelled or tentative trip (with its child trips).
         /// </summary>
         static IResult Remove(int moveId, string tripId, HttpContext ctx, Store store)
         {
@@ -482,8 +482,8 @@ namespace Freedom7Server
             lock (store)
             {
                 var r = Find(list, tripId);
-                if (r.Trip.TripStatus != TripStatus.Draft && r.Trip.TripStatus != TripStatus.Returned && r.Trip.TripStatus != TripStatus.Cancelled)
-                    Api.Fail(400, "Only a draft or cancelled trip can be deleted; cancel a submitted trip first.");
+                if (r.Trip.TripStatus != TripStatus.Draft && r.Trip.TripStatus != TripStatus.Returned && r.Trip.TripStatus != TripStatus.Cancelled && r.Trip.TripStatus != TripStatus.Tontative)
+                    Api.Fail(400, "Only a draft, cancelled or tentative trip can be deleted; cancel a submitted trip first.");
                 RemoveWithChildren(list, r);
                 return Api.Json(true);
             }

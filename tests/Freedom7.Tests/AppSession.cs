@@ -134,9 +134,12 @@ namespace Freedom7.Tests
             return null;
         }
 
-        /// <summary>Taps the menu's row of that section.</summary>
-        public static void TapMenu(MenuType section) =>
+        /// <summary>Taps the menu's row of that section, back on the menu first.</summary>
+        public static void TapMenu(MenuType section)
+        {
+            Assert.NotNull(Menu());
             TapRow(nameof(MenuViewModel.Items), g => ((MenuListGroup)g).Type == section, Fragments.OfType<MenuFragment>().Last().View);
+        }
 
         /// <summary>The roots of the shown views, top first: the fragments' views, then the activity's.</summary>
         public static IEnumerable<View> Roots =>

@@ -63,7 +63,7 @@ namespace Freedom7.Tests
             Assert.Equal(new[] { "Your house hunting trip", "Welcome to your relocation" }, AppUi.Children(nameof(list.Correspondence)).Select(t => t[0]));
 
             // Notifications, kept to one day.
-            AppSession.Menu().Items.First(g => g.Type == MenuType.Notifications).SelectItem();
+            AppSession.TapMenu(MenuType.Notifications);
             var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
             await AppUi.Until(() => notifications.Notifications?.SelectMany(g => g).Any(n => n.Title == "Welcome to Freedom7") == true);
             AppUi.Tap(Resource.Id.filterBtn);
@@ -73,11 +73,12 @@ namespace Freedom7.Tests
             Assert.Equal("01/06/2026", ((Android.Widget.TextView)AppSession.Bound(nameof(NotificationsFilterViewModel.FromDate))).Text);
             AppUi.Tap(Resource.Id.navigation_submit);
             await AppUi.Until(() => notifications.ShouldScrollTop);
-            Assert.Equal(new[] { new DateTime(2026, 6, 1).ToString("MMMM dd, yyyy") }, AppSession.Rows(AppSession.Bound(nameof(notifications.Notifications), "ItemsSource")).Select(r => AppUi.Texts(r)[0]));
+            var unread = TestHost.Store.ForMove<Notification>(1001).Count(n => n.Date.Date == new DateTime(2026, 6, 1) && !n.IsViewed);
+            Assert.Equal(new[] { new[] { new DateTime(2026, 6, 1).ToString("MMMM dd, yyyy"), unread.ToString() } }, AppSession.Rows(AppSession.Bound(nameof(notifications.Notifications), "ItemsSource")).Select(AppUi.Texts));
             Assert.Contains("Welcome to Freedom7", AppUi.Children(nameof(notifications.Notifications)).Select(t => t[0]));
 
             // Recordings: videos only, one handed to the video view, then all again and an audio call played.
-            AppSession.Menu().Items.First(g => g.Type == MenuType.Communication).SelectItem();
+            AppSession.TapMenu(MenuType.Communication);
             await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_RECORDINGS");
             var recordings = await AppUi.Shown<RecordingListViewModel, CommunicationRecordingListFragment>();
@@ -218,7 +219,7 @@ namespace Freedom7.Tests
         /// </summary>
         public static Task<T> Open<T, TFragment>(MenuType section) where T : class where TFragment : Fragment
         {
-            AppSession.Menu().Items.First(g => g.Type == section).SelectItem();
+            AppSession.TapMenu(section);
             return Shown<T, TFragment>();
         }
 

@@ -124,13 +124,13 @@ namespace Freedom7.Tests
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<UserGuideViewModel>();
             await Page<UserGuideViewModel, UserGuideFragment>("Complete your pre-relocation assessment.");
 
-            AppSession.Menu().Items.Single(g => g.Type == MenuType.Support).SelectItem();
+            AppSession.TapMenu(MenuType.Support);
             await AppUi.Shown<SupportViewModel, SupportFragment>();
             var support = AppUi.Views<WebView>(AppSession.Fragments.OfType<SupportFragment>().Last().View).Single();
             await AppUi.Until(() => support.Url != null);
             Assert.Contains("?name=Alex%20Tremblay&lang=en&refnumber=F7-1001&email=", support.Url);
 
-            AppSession.Menu().Items.Single(g => g.Type == MenuType.MyRelocationPolicy).SelectItem();
+            AppSession.TapMenu(MenuType.MyRelocationPolicy);
             Assert.Equal("WebBrowser.ShowWebPage https://www.njc-cnm.gc.ca/directive/app_d.php?lang=en", MvxLog.Entries.Last());
 
             // Before sign-in: help and the privacy policy from the sign-in screen's menu.

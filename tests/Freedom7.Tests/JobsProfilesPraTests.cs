@@ -84,10 +84,6 @@ namespace Freedom7.Tests
                 var intentions = await AppUi.Shown<SelectIntentionViewModel, SelectIntentionFragment>();
                 await AppSession.Until(() => intentions.DestinationIntentions != null);
                 AppSession.TapRow(nameof(intentions.DestinationIntentions), i => ((DictionaryItemStringModel)i).Id == "DESRES");
-                // The chosen intention goes out to the move profiles that listen; screens of
-                // earlier sessions (some left before they loaded) stop listening once collected.
-                GC.Collect();
-                GC.WaitForPendingFinalizers();
                 await AppSession.TapAndWait(nameof(intentions.SaveBtnClickCommand));
                 Assert.Equal("Designated residence", Shows("DestinationIntentions.Selected.Title"));
                 TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
@@ -511,7 +507,7 @@ namespace Freedom7.Tests
         private static async Task<UserProfileViewModel> OpenUserProfile()
         {
             await OpenDashboard();
-            await ((IMvxAsyncCommand)Shown<DashboardFragment>().ViewModel.MyProfileCommand).ExecuteAsync();
+            await AppSession.TapAndWait(nameof(DashboardViewModel.MyProfileCommand));
             var profile = Shown<UserProfileFragment>().ViewModel;
             await AppSession.Until(() => profile.AllBanksList != null);
             return profile;
@@ -539,7 +535,7 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task OpenDashboard()
         {
-            AppSession.Menu().Items.First(g => g.Type == MenuType.Dashboard).SelectItem();
+            AppSession.TapMenu(MenuType.Dashboard);
             await AppSession.Until(() => AppSession.Fragments.LastOrDefault() is DashboardFragment);
         }
 

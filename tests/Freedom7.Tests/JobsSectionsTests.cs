@@ -51,6 +51,9 @@ namespace Freedom7.Tests
             await Until(() => AppSession.Screen<DashboardViewModel>()?.DashboardItems != null);
             Assert.Equal(("Halifax", "F7-1001"), (AppSession.Shown(nameof(DashboardViewModel.MoveTo)), AppSession.Shown(nameof(DashboardViewModel.RefNumber))));
             Assert.Equal(("$ 12,000.00", "$ 8,500.00"), (AppSession.Shown("DashboardItems[1].Info.CFunding.Amount"), AppSession.Shown("DashboardItems[1].Info.PFunding.Amount")));
+            Assert.Equal(string.Format("{0:C2}", 20500m), AppSession.Shown(nameof(DashboardViewModel.EstimateTotal)));
+            var open = TestHost.Store.ForMove<TaskModel>(1001).Where(t => !t.IsCompleted).OrderBy(t => t.DueDate).Select(t => t.Description);
+            Assert.Equal(open, Texts(nameof(TaskModel.Description)));
 
             var unviewed = TestHost.Store.ForMove<TaskModel>(1001).Count(t => !t.IsViewed)
                 + TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Communications.Notification>(1001).Count(n => !n.IsViewed);
@@ -98,6 +101,7 @@ namespace Freedom7.Tests
             await OnTop<TaskEditViewModel>(e => e.Categories != null);
             Tap(Resource.Id.menu_update);
             await Until(() => ((TextView)AppSession.Bound(nameof(TaskEditViewModel.Description), "Text")).Error == "TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200");
+            Assert.Equal(("_MOBILE_TASK", "CLAIMS_SELECTCATEGORY"), (AppSession.Shown(nameof(TaskEditViewModel.Title)), AppSession.Shown("ValidationErrors['Categories']")));
             AppSession.Type(nameof(TaskEditViewModel.Description), "Buy boxes");
             AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(3));
             AppSession.TapRow(nameof(TaskEditViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "OTH");
@@ -153,6 +157,8 @@ namespace Freedom7.Tests
             Tap(Resource.Id.toolbar_menu_plus);
             var edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             FillTrip(edit);
+            AppSession.Check(nameof(edit.CarRequiredAtDest), true);
+            await Until(() => AppSession.Shown(nameof(edit.VehicleSize)) == "Compact");
             // A harmless mistake: a dependant without a TIN in the move profile.
             Tick(edit, "DependantsTravelling", "true");
             Tap(Resource.Id.menu_save);
@@ -161,14 +167,14 @@ namespace Freedom7.Tests
             Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.Trip.DepartureCity == "Moncton"));
             var trip = store.Single(r => r.Trip.DepartureCity == "Moncton").Trip;
-            Assert.Equal((TripStatus.Submitted, 1), (trip.TripStatus, trip.Persons.Single().PersonId));
+            Assert.Equal((TripStatus.Submitted, 1, 1), (trip.TripStatus, trip.Persons.Single().PersonId, trip.CarRentalRequiredAtDest));
             bool Listed(object row) => ((TripListModelWrapper)row).Item.TripId == trip.TripId;
 
             // Edited: a dependant travels too.
             await OnTop<TripListViewModel>(l => l.Trips?.Any(Listed) == true);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
-            Assert.Equal("Halifax", AppSession.Shown(nameof(TripDetailsViewModel.DestinationCity)));
+            Assert.Equal(("Halifax", trip.SubmitDate.Value.ToString("dd MMMM, yyyy")), (AppSession.Shown(nameof(TripDetailsViewModel.DestinationCity)), AppSession.Shown(nameof(TripDetailsViewModel.SubmitDate))));
             // The mode of travel's info button tells what it means.
             AppSession.Tap(nameof(TripDetailsViewModel.ShowModeOfTravelTooltipCommand));
             await OnTop<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel>(t => t.Text != null);
@@ -201,6 +207,7 @@ namespace Freedom7.Tests
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            Assert.Equal(("TRIP_BOOKEDSTATUS", "Moncton"), (AppSession.Shown(nameof(edit.StatusLabel)), AppSession.Shown(nameof(edit.DepartureCity))));
             AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
             Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.ParentTripId == trip.TripId));
@@ -210,7 +217,7 @@ namespace Freedom7.Tests
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             var children = await OnTop<ChildTripsViewModel>(c => c.Trips?.Count == 2);
 
-            // The change is cancelled from its details, then deleted from the list of changes.
+            // The change is cancelled from its details; its row offers no delete.
             var change = children.Trips.Last().Item.TripId;
             AppSession.TapRow(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
@@ -219,10 +226,18 @@ namespace Freedom7.Tests
             var child = store.Single(r => r.ParentTripId == trip.TripId).Trip;
             await Until(() => child.TripStatus == TripStatus.Cancelled);
             await OnTop<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
-            AppSession.Tap(nameof(ChildTripsModelWrapper.DeleteCommand), AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
+            var delete = AppSession.Bound(nameof(ChildTripsModelWrapper.DeleteCommand), "Click", AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
+            Assert.Equal(Android.Views.ViewStates.Gone, delete.Visibility);
+
+            // A trip the travel agency holds tentatively is deleted, with its changes, from the list.
+            InStore(() => store.Single(r => r.Trip.TripId == trip.TripId).Trip.TripStatus = TripStatus.Tontative);
+            AndroidHost.PressBack();
+            await OnTop<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Tontative) == true);
+            delete = AppSession.Bound(nameof(TripListModelWrapper.DeleteCommand), "Click", AppSession.Row(nameof(TripListViewModel.Trips), Listed));
+            Assert.Equal(Android.Views.ViewStates.Visible, delete.Visibility);
+            delete.PerformClick();
             Confirm();
-            await Until(() => !store.Any(r => r.ParentTripId == trip.TripId));
-            InStore(() => store.RemoveAll(r => r.Trip.TripId == trip.TripId));
+            await Until(() => !store.Any(r => r.Trip.TripId == trip.TripId || r.ParentTripId == trip.TripId));
         });
     }
 }

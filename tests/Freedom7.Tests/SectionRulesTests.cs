@@ -79,8 +79,8 @@ namespace Freedom7.Tests
             InStore(() => store.Add(task));
             try
             {
-                var main = await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups?.SelectMany(g => g).Any(w => w.Dto.TaskId == task.TaskId) == true);
-                main.TaskList.TaskGroups.SelectMany(g => g).First(w => w.Dto.TaskId == task.TaskId).ViewTaskCommand.Execute();
+                await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups?.SelectMany(g => g).Any(w => w.Dto.TaskId == task.TaskId) == true);
+                AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == task.TaskId);
                 await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == task.TaskId);
                 Tap(Resource.Id.menu_task_delete);
                 Confirm();
@@ -122,8 +122,8 @@ namespace Freedom7.Tests
             InStore(() => store.Add(new Freedom7Server.TripRecord { Trip = trip }));
             try
             {
-                var list = await Open<TripListViewModel>(MenuType.Trips, l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
-                await list.ItemClickCommand.ExecuteAsync(list.Trips.First(t => t.Item.TripId == trip.TripId));
+                await Open<TripListViewModel>(MenuType.Trips, l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
+                AppSession.TapRow(nameof(TripListViewModel.Trips), t => ((TripListModelWrapper)t).Item.TripId == trip.TripId);
                 var details = await Shown<TripDetailsViewModel>(d => d.DataLoaded);
                 var menu = AndroidHost.CurrentActivity.OptionsMenu;
                 Assert.Equal((offered, offered), (menu.FindItem(Resource.Id.trip_edit_button).IsVisible, menu.FindItem(Resource.Id.trip_remove_button).IsVisible));
@@ -139,6 +139,62 @@ namespace Freedom7.Tests
             finally
             {
                 InStore(() => store.RemoveAll(r => r.Trip.TripId == trip.TripId));
+            }
+        });
+
+        /// <summary>
+        /// The edit screen shows the status and car rental of the trip it loaded, not those of the empty trip its views
+        /// read before the load; so a booked trip is saved as a change of it.
+        /// </summary>
+        [Fact]
+        public void ATripIsEditedWithItsOwnStatus() => OnUiThread(async () =>
+        {
+            var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
+            var trip = new TripModel
+            {
+                TripId = "rule-" + Guid.NewGuid().ToString("N"), TripTypeId = 1, TripStatus = TripStatus.Booked, CarRentalRequiredAtDest = 1,
+                DepartureCity = "Moncton", DestinationCity = "Halifax", DepartureDate = DateTimeOffset.Now.AddDays(10), ReturnDate = DateTimeOffset.Now.AddDays(13),
+                PreferredDepartureTime = PreferredTimeForTravel.Morning, PreferredReturnTime = PreferredTimeForTravel.Morning,
+                Persons = new List<TripPersonModel>(), DynamicFields = new List<DynamicFieldValue>()
+            };
+            InStore(() => store.Add(new Freedom7Server.TripRecord { Trip = trip }));
+            try
+            {
+                await Open<TripListViewModel>(MenuType.Trips, l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
+                AppSession.TapRow(nameof(TripListViewModel.Trips), t => ((TripListModelWrapper)t).Item.TripId == trip.TripId);
+                await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+                Tap(Resource.Id.trip_edit_button);
+                var edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+
+                await Until(() => AppSession.Shown(nameof(edit.StatusLabel)) == "TRIP_BOOKEDSTATUS");
+                Assert.True(((Android.Widget.CompoundButton)AppSession.Bound(nameof(edit.CarRequiredAtDest), "Checked")).Checked);
+            }
+            finally
+            {
+                InStore(() => store.RemoveAll(r => r.Trip.TripId == trip.TripId));
+            }
+        });
+
+        /// <summary>
+        /// The dashboard lists the open tasks only, the soonest due first, as they arrive.
+        /// </summary>
+        [Fact]
+        public void TheDashboardListsTheOpenTasksSoonestFirst() => OnUiThread(async () =>
+        {
+            var store = TestHost.Store.ForMove<TaskModel>(1001);
+            var done = new TaskModel { TaskId = 900200, Type = TaskType.User, CategoryId = "OTH", Description = "Done task", DueDate = DateTimeOffset.Now, IsCompleted = true, IsViewed = true };
+            var soon = new TaskModel { TaskId = 900201, Type = TaskType.User, CategoryId = "OTH", Description = "Soon task", DueDate = DateTimeOffset.Now.AddDays(1), IsViewed = true };
+            InStore(() => store.AddRange(new[] { done, soon }));
+            try
+            {
+                await Open<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard.DashboardViewModel>(MenuType.Dashboard, d => d.DashboardItems != null);
+                var shown = AppSession.Rows(AppSession.Bound("TaskList", "ItemsSource")).Select(r => ((Android.Widget.TextView)AppSession.Bound(nameof(TaskModel.Description), "Text", r)).Text).ToList();
+                Assert.Equal("Soon task", shown.First());
+                Assert.DoesNotContain("Done task", shown);
+            }
+            finally
+            {
+                InStore(() => store.RemoveAll(t => t == done || t == soon));
             }
         });
 

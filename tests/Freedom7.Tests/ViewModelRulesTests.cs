@@ -436,15 +436,15 @@ namespace Freedom7.Tests
         [Fact]
         public void TaskRefusedByTheServerShowsItsFieldErrorAndStays() => Sections.OnUiThread(async () =>
         {
-            await AppSession.SignIn();
-            var edit = ViewModelHost.Make<TaskEditViewModel>();
-            edit.Prepare(new CheckListItem { Task = new TaskModel { Description = "Book movers", CategoryId = "XYZ", DueDate = DateTimeOffset.Now.AddDays(2) } });
-            await edit.Initialize();
+            await Sections.Open<TasksMainViewModel>(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu.MenuType.Tasks, m => m.TaskList.TaskGroups != null);
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<TaskEditViewModel, CheckListItem>(
+                new CheckListItem { Task = new TaskModel { Description = "Book movers", CategoryId = "XYZ", DueDate = DateTimeOffset.Now.AddDays(2) } });
+            var edit = await Sections.Shown<TaskEditViewModel>(e => e.Categories != null);
 
-            edit.UpdateTaskCommand.Execute(null);
+            Sections.Tap(Galvifen.Freedom7.Mobile.Droid.Resource.Id.menu_update);
             await Sections.Until(() => edit.ValidationErrors.ContainsKey("CategoryId"));
 
-            Assert.Equal("Select a category.", edit.ValidationErrors["CategoryId"]);
+            Assert.Equal("Select a category.", AppSession.Shown("ValidationErrors['CategoryId']"));
             Assert.Single(edit.ValidationErrors);
             Assert.DoesNotContain(TestHost.Store.ForMove<TaskModel>(1001), t => t.Description == "Book movers");
             Assert.True(edit.Validate());
@@ -466,6 +466,23 @@ namespace Freedom7.Tests
             Assert.All(list.Notifications, day => Assert.Equal(day.Count(n => !n.IsViewed), day.UnreadCount));
             Assert.Contains(list.Notifications, day => day.UnreadCount > 0);
         });
+
+        /// <summary>
+        /// A move profile whose view is gone takes no more intention or country chosen on another
+        /// screen, whether or not its lists loaded.
+        /// </summary>
+        [Fact]
+        public async Task AClosedMoveProfileTakesNoMoreChoices()
+        {
+            await AppSession.SignInScreen();
+            var closed = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile.MoveProfileReadViewModel>();
+            closed.ViewDestroy();
+
+            var messenger = Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>();
+            messenger.Publish(new MoveProfileSelectIntentionMessage(this) { SelectedItem = new DictionaryItemStringModel("DESRES", "Designated residence") });
+            messenger.Publish(new MoveProfileDestinationDetailsSelectedCountryIdMessage(this) { CountryId = "CAN" });
+            Assert.Null(closed.MoveDetails.DestinationIntentions);
+        }
     }
 
     /// <summary>

@@ -357,12 +357,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
                 await Task.WhenAll(budgetTask, taskTask, moveTask, kcTask);
 
                 _budgetInfo = await budgetTask;
+                // The budget totals are read from _budgetInfo, so their views read them again.
+                await RaiseAllPropertiesChanged();
                 // This expects the budget call to return an object; a null result throws here and
                 // ends up in the alert below.
                 AppSettings.MyBudgetDate = _budgetInfo.LastSyncTime;
                 // Keeps only open tasks, soonest due date first, so the first three entries become
                 // the tasks shown on the dashboard.
-                _taskList = (await taskTask)?.Where(s => !s.IsCompleted)?.OrderBy(s => s.DueDate)?.ToList();
+                TaskList = (await taskTask)?.Where(s => !s.IsCompleted)?.OrderBy(s => s.DueDate)?.ToList();
                 KCItems = (await kcTask)?.Select(item => new KCItemWrapper(this, item)).ToList();
 
                 var mi = await moveTask;

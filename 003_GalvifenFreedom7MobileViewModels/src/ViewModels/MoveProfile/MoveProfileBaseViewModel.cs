@@ -168,6 +168,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             get => _closeBtn ?? (_closeBtn = new MvxAsyncCommand(() => Navigator.Close(this)));
         }
 
+        /// <summary>
+        /// The tabs go with the page, so what they subscribed to is released with it.
+        /// </summary>
+        public override void ViewDestroy()
+        {
+            foreach (var child in Children)
+                child.ViewDestroy();
+            base.ViewDestroy();
+        }
+
         public abstract override void Prepare(MoveProfileChildrenViewModel parameter);
 
         protected abstract override Task OnCurrentMoveSettingInit();

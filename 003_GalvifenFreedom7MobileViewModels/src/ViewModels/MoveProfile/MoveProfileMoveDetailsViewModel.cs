@@ -1139,6 +1139,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             Messenger.Unsubscribe<MoveProfileHomeOwnerSelectedCountryIdMessage>(_tokenSelectedHomeOwnerCountryId);
             Messenger.Unsubscribe<MoveProfileRenterSelectedCountryIdMessage>(_tokenSelectedRenterCountryId);
             Messenger.Unsubscribe<MoveProfileMailingAddressSelectedCountryIdMessage>(_tokenSelectMailingCountryId);
+            Messenger.Unsubscribe<MoveProfileDestinationDetailsSelectedCountryIdMessage>(_tokenSelectDestinationCountryId);
             base.ViewDestroy();
         }
 

@@ -180,8 +180,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 // A TripDto that is already set, for example after a failed submit refreshes the
                 // data, takes precedence over the server copy for status, dynamic fields and
                 // persons, so unsaved edits are not lost. Dependants fill in only when the server
-                // copy has none.
-                if (TripDto != null)
+                // copy has none. The empty trip the bindings made before the load is not this trip.
+                if (TripDto?.TripId == _currentTripId)
                 {
                     trip.NewDependants = trip.NewDependants ?? TripDto?.NewDependants;
                     trip.TripStatus = TripDto?.TripStatus ?? trip.TripStatus;
@@ -259,7 +259,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			base.RaisePropertyChanged(() => PreferredReturnTimeLabel);
 			base.RaisePropertyChanged(() => CurrentStatusLabel);
 			base.RaisePropertyChanged(() => StatusTitle);
-
+			// The views bound to the loaded trip's own fields read them again too.
+			await RaiseAllPropertiesChanged();
 		}
 
 		/// <summary>
