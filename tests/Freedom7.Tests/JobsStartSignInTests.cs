@@ -226,8 +226,11 @@ namespace Freedom7.Tests
         static IEnumerable<string> MoveNumbersShown() =>
             AppSession.Bindings().Where(b => b.Member == nameof(MoveChooserItem.MoveNumber)).Select(b => ((TextView)b.View).Text);
 
+        /// <summary>
+        /// Run on one UI-like thread, as Android lays the chooser's list out: two layouts at once would show its rows twice.
+        /// </summary>
         [Fact]
-        public async Task AddedMoveIsListedAndChosenAsTheCurrentMove()
+        public void AddedMoveIsListedAndChosenAsTheCurrentMove() => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             try
@@ -252,7 +255,7 @@ namespace Freedom7.Tests
                 await AppSession.Settle();
 
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
-                await AppSession.Until(() => MoveNumbersShown().Distinct().OrderBy(n => n).SequenceEqual(new[] { "MV-1001", "MV-1003" }));
+                await AppSession.Until(() => MoveNumbersShown().OrderBy(n => n).SequenceEqual(new[] { "MV-1001", "MV-1003" }));
                 AppSession.TapRow(nameof(MoveChooserViewModel.Moves), m => ((MoveChooserItem)m).MoveId == 1003);
                 await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>() == null);
 
@@ -263,7 +266,7 @@ namespace Freedom7.Tests
             {
                 TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner = null;
             }
-        }
+        });
 
         // The order of the registration steps
 
