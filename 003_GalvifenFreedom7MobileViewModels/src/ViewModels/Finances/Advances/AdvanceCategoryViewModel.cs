@@ -123,16 +123,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                         AdvanceCategoryDTO.DynamicFields.Add(dynamicFieldValue);
                     }
 
-                    if (AutoGenerateAmount && fieldInfo.AutoGenerateAmount)
-                    {
-                        dynamicFieldValue.FieldValue = fieldInfo.DefaultValue;
-                    }
-
                     // A drop-down lists the dictionary named by the field's AdditionalInfo.
                     List<DictionaryItem> dropDown = null;
                     if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Dropdown || fieldInfo.TypeInfo.FieldType == DynamicFieldType.MultiSelectDropDown)
                     {
                         dropDown = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
+                    }
+                    else
+                    {
+                        if (AutoGenerateAmount && fieldInfo.AutoGenerateAmount)
+                        {
+                            dynamicFieldValue.FieldValue = fieldInfo.DefaultValue;
+                        }
                     }
 
                     // The row edits the wrapper, and every change is copied back into the
