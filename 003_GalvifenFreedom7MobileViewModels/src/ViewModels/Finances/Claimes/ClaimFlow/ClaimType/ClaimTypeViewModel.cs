@@ -33,7 +33,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public event EventHandler BankInfoMissing;
         private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
-        public IClaimService DataService => _claimService;
+        private IClaimService _claimService;
+        public IClaimService DataService => _claimService ?? (_claimService = Mvx.IoCProvider.Resolve<IClaimService>());
 
         private List<ClaimListModel> claims;
         public string ErrorMessage
@@ -148,7 +149,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (claims != null && claims.Any())
             {
                 // A claim counts as already reimbursed in any status other than Draft or
-                // Rejected, so a rejected grant can be claimed again.
+                // Unsuccessful, so an unsuccessful grant can be claimed again.
                 result = claims.Any(c => c.ExpenseCategoryId == (int)catId && c.Status != ClaimStatus.Draft && c.Status != ClaimStatus.Rejected);
             }
 

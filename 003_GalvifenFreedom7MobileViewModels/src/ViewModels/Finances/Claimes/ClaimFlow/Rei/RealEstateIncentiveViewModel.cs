@@ -486,7 +486,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
 
         /// <summary>
-        /// Fills the fields from the draft and from _moveProfile. The yes/no answers and
+        /// Fills the fields from the draft and from the move profile in _moveProfile. The yes/no answers and
         /// percentages fall back to No and 0 when the profile is missing.
         /// </summary>
         protected override EligibilityModel RefreshEligibilityFromDraft()
