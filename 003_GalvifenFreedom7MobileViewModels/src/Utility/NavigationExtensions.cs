@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -16,6 +17,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
         public static Task<bool> CloseAllDialogsAsync(this IMvxNavigationService navigator)
         {
             return navigator.ChangePresentation(new CloseAllDialogsPresentationHint());
+        }
+
+        /// <summary>
+        /// Lets the task run on unawaited; a failure is logged instead of lost.
+        /// </summary>
+        public static async void ToBackground(this Task task)
+        {
+            try
+            {
+                await task;
+            }
+            catch (Exception ex)
+            {
+                Services.Logger.Instance.Error(ex);
+            }
         }
     }
 }

@@ -125,14 +125,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             
                 // Close and Navigate both run unawaited, so the new screen may start before this
                 // one has finished closing.
-                Navigator.Close(this);
+                Navigator.Close(this).ToBackground();
                 
                 // A video neighbour opens this same screen again and any other type opens the
                 // audio screen, so each step stays on the player that fits the recording.
                 if (this.NextRecording.RecordingType == RecordingType.Video)
-                    Navigator.Navigate<RecordingsVideoViewModel, Recording>(this.NextRecording);
+                    Navigator.Navigate<RecordingsVideoViewModel, Recording>(this.NextRecording).ToBackground();
                 else
-                    Navigator.Navigate<RecordingsAudioViewModel, Recording>(this.NextRecording);
+                    Navigator.Navigate<RecordingsAudioViewModel, Recording>(this.NextRecording).ToBackground();
             }));
         /// <summary>
         /// This version awaits the close before it navigates, and it always opens the detail screen
@@ -161,12 +161,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                 if (this.PreviousRecording == null)
                     return;
             
-                Navigator.Close(this);
+                Navigator.Close(this).ToBackground();
 
                 if (this.PreviousRecording.RecordingType == RecordingType.Video)
-                    Navigator.Navigate<RecordingsVideoViewModel, Recording>(this.PreviousRecording);
+                    Navigator.Navigate<RecordingsVideoViewModel, Recording>(this.PreviousRecording).ToBackground();
                 else
-                    Navigator.Navigate<RecordingsAudioViewModel, Recording>(this.PreviousRecording);
+                    Navigator.Navigate<RecordingsAudioViewModel, Recording>(this.PreviousRecording).ToBackground();
             }));
 
         public IMvxCommand PrevioustRecordingiOSClick =>
@@ -178,12 +178,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
                 // Unlike the next-recording version for the same platform, this one does not await
                 // the close.
-                Navigator.Close(this);
+                Navigator.Close(this).ToBackground();
 
                 if (this.PreviousRecording.RecordingType == RecordingType.Video)
-                    Navigator.Navigate<RecordingDetailViewModel, Recording>(this.PreviousRecording);
+                    Navigator.Navigate<RecordingDetailViewModel, Recording>(this.PreviousRecording).ToBackground();
                 else
-                    Navigator.Navigate<RecordingDetailViewModel, Recording>(this.PreviousRecording);
+                    Navigator.Navigate<RecordingDetailViewModel, Recording>(this.PreviousRecording).ToBackground();
 
             }));
 

@@ -271,8 +271,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
         }
 
         /// <summary>
-        /// Default filter: all backend categories plus every other category except All, which
-        /// stands for no single category.
+        /// Default filter: all backend categories plus every other category except Tutorial, which
+        /// is never searched unless a filter message adds it.
         /// </summary>
         private void RefreshData()
         {
@@ -281,7 +281,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search
                 .ToList();
 
             _kcCategories = AllCategories
-                .Where(c => (!IsBackendCategory(c) && c != SearchCategory.All)).ToList();
+                .Where(c => (!IsBackendCategory(c))).ToList();
         }
 
         async Task OnMessage(SearchFilterMessage message)

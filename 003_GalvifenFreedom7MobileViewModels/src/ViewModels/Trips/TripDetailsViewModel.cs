@@ -190,7 +190,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 int numberOfPersons = 0;
                 foreach (var entry in DynamicFieldsWrapper)
                 {
-                    // Only BooleanTripPersonSelect fields ticked "true" (any case) are counted;
+                    // Only BooleanTripPersonSelect fields ticked "true" (any letter case) are counted;
                     // AdditionalInfo holds the PersonDataType as an integer.
                     if (entry.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanTripPersonSelect &&
                         !string.IsNullOrEmpty(entry.DynamicFieldValue.FieldValue) &&

@@ -240,11 +240,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
         {
             var result = await _dataService.ChangePassword(_changePasswordDto);
             if (result.Result == Web.OperationResult.SuccessResult)
-                await _dialogService.ShowConfirmationDialogAsync(TextSource.GetText("MYACCOUNT_PASSCHANGED"), null,
+                await _dialogService.ShowConfirmationDialogAsync(null, TextSource.GetText("MYACCOUNT_PASSCHANGED"),
                                                            TextSource.GetText("MYACCOUNT_LOGOUT"),
                                                            null, () => LogOut());
             else
-                await _dialogService.ShowConfirmationDialogAsync(result.Notification, "", TextSource.GetText("_MOBILE_OK"));
+                await _dialogService.ShowConfirmationDialogAsync("", result.Notification, TextSource.GetText("_MOBILE_OK"));
             return result.Result == Web.OperationResult.SuccessResult;
         }
 
