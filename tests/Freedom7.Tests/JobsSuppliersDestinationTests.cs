@@ -145,7 +145,7 @@ namespace Freedom7.Tests
             await AppSession.SignIn();
             var destination = await AppUi.Open<DestinationViewModel, DestinationFragment>(MenuType.Destination);
             var lists = new PlacesByCategoryViewModel[] { destination.RestaurantList, destination.SchoolList, destination.StoreList, destination.HospitalList };
-            await AppUi.Until(() => lists.All(l => l.Places?.Count > 0) && destination.CurrentMoveGeometry != null);
+            await AppUi.Until(() => lists.All(l => l.Places?.Count > 0) && destination.CurrentMoveGeometry != null && Places<RestaurantListFragment>().Length == 4);
             Assert.Equal("Bluenose Grill,Lighthouse Pub,Lobster Pot Kitchen,Pier 21 Café", string.Join(",", Places<RestaurantListFragment>().Select(r => AppUi.Texts(r)[0])));
             var tabs = AppUi.Views<TabLayout>(AppSession.Fragments.OfType<DestinationFragment>().Last().View).Single();
             tabs.GetTabAt(3).Select();
@@ -173,6 +173,6 @@ namespace Freedom7.Tests
 
         /// <summary>The rows of the places list of a category's tab.</summary>
         private static Android.Views.View[] Places<TFragment>() where TFragment : AndroidX.Fragment.App.Fragment =>
-            AppSession.Rows((AppSession.Fragments.OfType<TFragment>().LastOrDefault() ?? throw new System.Exception("DEBUG " + string.Join(",", AppSession.Fragments.Select(f => f.GetType().Name + (f.View == null ? "-":"+"))))).View.FindViewById(Resource.Id.tabListV));
+            AppSession.Fragments.OfType<TFragment>().LastOrDefault()?.View is { } view ? AppSession.Rows(view.FindViewById(Resource.Id.tabListV)) : new Android.Views.View[0];
     }
 }
