@@ -135,7 +135,8 @@ namespace Freedom7.Tests
 
             // Before sign-in: help and the privacy policy from the sign-in screen's menu.
             await AppSession.SignOut();
-            await ((IMvxAsyncCommand)(await AppUi.Shown<LoginViewModel, SignInFragment>()).ShowDropDownMenu).ExecuteAsync();
+            await AppUi.Shown<LoginViewModel, SignInFragment>();
+            await AppSession.TapAndWait(nameof(LoginViewModel.ShowDropDownMenu));
             await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
             var loginMenu = AppSession.Fragments.OfType<LoginMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.navigation_view).Menu;
             Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
