@@ -21,7 +21,6 @@ using Galvifen.Freedom7.Mobile.Services.DTO.PRA;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Countries;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
@@ -165,12 +164,9 @@ namespace Freedom7.Tests
                 RowUi.Type("Answer", "950", Question(23));
                 var address = Question(QuestionType.Address);
                 var addressInfo = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
-                // No row of the questionnaire opens the countries screen; the question's country
-                // item does, and the screen hands the country back.
-                pages[2].SelectQuestionCommand.Execute(pages[2].Items2D.SelectMany(g => g).OfType<PraCountryItem>().First(c => c.Dicts == addressInfo.Countries));
-                await AppSession.Until(() => (AndroidHost.CurrentActivity as CountriesActivity)?.ViewModel.Countries != null);
-                AppSession.TapRow(nameof(CountriesViewModel.Countries), c => ((DictionaryItemStringModel)c).Id == "USA");
-                await AppSession.Until(() => AndroidHost.CurrentActivity is PraActivity && addressInfo.Countries.Selected?.Id == "USA" && addressInfo.Provincies.Any(p => p.Id == "Other"));
+                // The address row's country list picks the country and reloads its provinces.
+                Choose("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "USA", address);
+                await AppSession.Until(() => addressInfo.Countries.Selected?.Id == "USA" && addressInfo.Provincies.Any(p => p.Id == "Other"));
                 // The country's provinces are loaded before another country is chosen.
                 await AppUi.Settled(() => addressInfo.Provincies);
                 address = Question(QuestionType.Address);
