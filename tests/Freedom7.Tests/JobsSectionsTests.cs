@@ -16,6 +16,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.KnowlegeCenter;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MovePlanner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
@@ -54,6 +55,9 @@ namespace Freedom7.Tests
             Assert.Equal(string.Format("{0:C2}", 20500m), AppSession.Shown(nameof(DashboardViewModel.EstimateTotal)));
             var open = TestHost.Store.ForMove<TaskModel>(1001).Where(t => !t.IsCompleted).OrderBy(t => t.DueDate).Select(t => t.Description);
             Assert.Equal(open, Texts(nameof(TaskModel.Description)));
+            AppSession.Tap("DashboardItems[2].Info.MoveToKCCommand");
+            await OnTop<KnowledgeCenterViewModel>(k => true);
+            AndroidHost.PressBack();
 
             var unviewed = TestHost.Store.ForMove<TaskModel>(1001).Count(t => !t.IsViewed)
                 + TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Communications.Notification>(1001).Count(n => !n.IsViewed);
