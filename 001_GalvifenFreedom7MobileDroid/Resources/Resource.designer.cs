@@ -615,6 +615,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_claim_other_expense = 0x7f0c0912;
             public const int item_claim_pill = 0x7f0c0913;
             public const int item_claim_pmv_expense = 0x7f0c0947;
+            public const int item_claim_purchaser = 0x7f0c1100;
             public const int item_claim_rental_expense = 0x7f0c0946;
             public const int item_claim_traveller = 0x7f0c0914;
             public const int item_claim_traveller_summary = 0x7f0c0915;
