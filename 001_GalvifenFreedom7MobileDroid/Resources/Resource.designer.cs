@@ -386,7 +386,9 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int change_password_fragment = 0x7f0c0007;
             public const int cheque_fragment = 0x7f0c0008;
             public const int claim_allowances_expenses_list_filter_layout = 0x7f0c0009;
+            public const int claim_destination_address = 0x7f0c1600;
             public const int claim_eligibility = 0x7f0c0900;
+            public const int claim_eligibility_form = 0x7f0c1601;
             public const int claim_expense_fields = 0x7f0c0901;
             public const int claim_flow_expenses = 0x7f0c0902;
             public const int claim_flow_footer = 0x7f0c0903;
@@ -397,6 +399,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int claim_location_of_dependant = 0x7f0c0907;
             public const int claim_mileage = 0x7f0c091d;
             public const int claim_one_allowance = 0x7f0c0937;
+            public const int claim_origin_address = 0x7f0c1602;
             public const int claim_overview = 0x7f0c0908;
             public const int claim_submit = 0x7f0c0909;
             public const int claims_edit_fragment = 0x7f0c000b;
@@ -478,6 +481,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_lease_liability = 0x7f0c0042;
             public const int fragment_login_menu = 0x7f0c0043;
             public const int fragment_main_tasks = 0x7f0c0044;
+            public const int fragment_meals_and_inc_custom = 0x7f0c1603;
             public const int fragment_member_information = 0x7f0c093e;
             public const int fragment_menu = 0x7f0c0045;
             public const int fragment_menu_header = 0x7f0c0181;
@@ -526,10 +530,12 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_rent_inspection = 0x7f0c0068;
             public const int fragment_rta_eligibility = 0x7f0c0069;
             public const int fragment_rta_overview = 0x7f0c006a;
+            public const int fragment_rtdra_eligibility = 0x7f0c1604;
             public const int fragment_rtfs_eligibility = 0x7f0c006b;
             public const int fragment_search = 0x7f0c006c;
             public const int fragment_search_area = 0x7f0c006d;
             public const int fragment_search_filters = 0x7f0c006e;
+            public const int fragment_see_eligibility = 0x7f0c1605;
             public const int fragment_select_country = 0x7f0c0b01;
             public const int fragment_select_intention = 0x7f0c0b02;
             public const int fragment_select_supplier = 0x7f0c006f;
@@ -561,6 +567,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_trip_edit = 0x7f0c0083;
             public const int fragment_trip_list = 0x7f0c0084;
             public const int fragment_trip_person_details = 0x7f0c0085;
+            public const int fragment_utilities_eligibility = 0x7f0c1606;
             public const int home_pur_ex_lt_upload_attending_attorney_fees = 0x7f0c0086;
             public const int home_pur_ex_lt_upload_land_transfer = 0x7f0c0087;
             public const int home_pur_ex_mp_upload_apprisal = 0x7f0c0088;
@@ -638,6 +645,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_supplier_service = 0x7f0c0a15;
             public const int item_text = 0x7f0c0a16;
             public const int item_title = 0x7f0c0a17;
+            public const int item_travel_date_meal = 0x7f0c1607;
             public const int item_upload_document = 0x7f0c0a18;
             public const int item_upload_parameter = 0x7f0c0a19;
             public const int item_checked_title = 0x7f0c0b03;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -11,8 +12,13 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
@@ -23,7 +29,8 @@ namespace Freedom7.Tests
 {
     /// <summary>
     /// The final statement's rules: it is submitted only after the user authenticates again, and demo mode shows fixed
-    /// figures; an advance category the server refuses shows its field errors. Each test takes back what it changed.
+    /// figures; an advance category the server refuses shows its field errors; a claim-flow page's own fields are
+    /// filled in its views. Each test takes back what it changed.
     /// </summary>
     public class FinanceRulesTests
     {
@@ -107,6 +114,75 @@ namespace Freedom7.Tests
             {
                 await service.DeleteAdvance(MoveId, advance.AdvanceId);
             }
+        }
+
+        /// <summary>
+        /// A home-sale return trip is started from the claims tab; its eligibility page is filled in its views (the
+        /// trip's dates, the sale's dates and amounts, the signed report chosen on the device) and goes on to the
+        /// travellers. The move profile keeps the sale's figures.
+        /// </summary>
+        [Fact]
+        public void TheHomeSaleEligibilityPageIsFilledInItsViewsAndGoesOn() => Sections.OnUiThread(async () =>
+        {
+            await AppSession.SignIn();
+            var profile = Move().Profile;
+            var claims = Store<ClaimListModel>().Count;
+            try
+            {
+                var summary = (await Finances(3)).Claims;
+                await AppSession.Until(() => summary.RecentClaims != null);
+                await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
+                await Choose("Items.Buttons", ClaimTypes.ReturnTrips);
+                await Choose("ClaimCategoryList.Buttons", ClaimCategories.ReturnTripFinalizeSale);
+                var page = AppSession.Screen<RtfsEligibilityViewModel>();
+                // The page shows the move once it has read the profile (and the draft) into its fields.
+                await AppSession.Until(() => !string.IsNullOrEmpty(AppSession.Shown(nameof(page.DestinationLocation))));
+                var day = new DateTime(2025, 3, 3);
+                foreach (var date in new[] { "TravelDates.SetStartDateCommand", "TravelDates.SetEndDateCommand", "ListingAgreementDate.SetDateCommand", "ClosingDate.SetDateCommand", "PossessionDate.SetDateCommand" })
+                    AppSession.PickDate(date, day = day.AddDays(1));
+                AppSession.Type("ListPrice.StringAmount", "325000");
+                AppSession.Type("AppraisedValue.StringAmount", "310000");
+                AppSession.Tap(nameof(page.AttachCommand));
+                ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
+                var report = Path.Combine(Path.GetTempPath(), "hge-report.png");
+                File.WriteAllBytes(report, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
+                AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + report) });
+                await AppSession.Until(() => page.IsFormAttached);
+
+                await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
+                await AppSession.Until(() => AppSession.Screen<TravellersViewModel>() != null);
+                var sale = Move().Profile.MoveDetails.HomeOwnerInfo;
+                Assert.Equal<(decimal?, decimal?, DateTime?)>((325000m, 310000m, new DateTime(2025, 3, 6)), (sale.ListPrice, sale.AppraisedValue, sale.ListingEffectiveDate?.Date));
+
+                // The flow is closed from the travellers' page, keeping the draft.
+                var flow = AndroidHost.CurrentActivity;
+                await AppSession.Until(() => !AppSession.Screen<TravellersViewModel>().IsBusy);
+                AppSession.Tap(nameof(page.CloseModalCommand));
+                await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
+                await AppSession.Until(() => flow.IsDestroyed);
+            }
+            finally
+            {
+                foreach (var draft in Store<ClaimListModel>().Skip(claims))
+                    await Mvx.IoCProvider.Resolve<IClaimService>().Delete(MoveId, draft.ClaimId);
+                lock (TestHost.Store)
+                    Move().Profile = profile;
+            }
+        });
+
+        /// <summary>Taps that choice among the claim flow page's buttons until the page takes it, then goes on.</summary>
+        private static async Task Choose<T>(string buttons, T choice)
+        {
+            var page = AppSession.Screen<ClaimBaseViewModel>();
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == buttons && AppSession.Items(b.View).Cast<object>().Any()));
+            var button = AppSession.Items(AppSession.Bound(buttons, "ItemsSource")).Cast<ButtonSelectModel<T>>().Single(b => Equals(b.Data, choice));
+            for (var i = 0; i < 200 && !(button.IsSelected && page.IsValid); i++)
+            {
+                AppSession.Tap(nameof(button.ClickCommand), AppSession.Row(buttons, b => b == button));
+                await Task.Delay(25);
+            }
+            await AppSession.TapAndWait(nameof(page.NextCommand));
+            await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
         private static async Task<FinancesViewModel> Finances(int tab)

@@ -9,7 +9,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 {
     /// <summary>
-    /// Custom meals and incidentals step of the travel claims; uses the layout of PrivateLodgingFragment.
+    /// Custom meals and incidentals step of the travel claims: the quick fill and each travel day's meals.
     /// </summary>
     [MvxFragmentPresentation(
         typeof(MainClaimFlowViewModel),
@@ -22,6 +22,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.MealsAndIncCustomFragment")]
     public class MealsAndIncCustomFragment : BaseFragment<MealsAndIncCustomViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_privatelodging;
+        protected override int FragmentId => Resource.Layout.fragment_meals_and_inc_custom;
     }
 }

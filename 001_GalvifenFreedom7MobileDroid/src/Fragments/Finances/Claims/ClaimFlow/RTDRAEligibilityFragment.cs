@@ -12,6 +12,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.RTDRAEligibilityFragment")]
     public class RTDRAEligibilityFragment : DocumentPickerFragment<RTDRAEligibilityViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_eligibility;
+        protected override int FragmentId => Resource.Layout.fragment_rtdra_eligibility;
     }
 }

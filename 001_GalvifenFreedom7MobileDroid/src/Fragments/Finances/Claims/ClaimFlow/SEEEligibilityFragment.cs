@@ -13,10 +13,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.SEEEligibilityFragment")]
     public class SEEEligibilityFragment : BaseFragment<SEEEligibilityViewModel>
     {
-        /// <summary>
-        /// It reuses the shared eligibility layout, so its binding names must match
-        /// SEEEligibilityViewModel.
-        /// </summary>
-        protected override int FragmentId => Resource.Layout.fragment_eligibility;
+        protected override int FragmentId => Resource.Layout.fragment_see_eligibility;
     }
 }

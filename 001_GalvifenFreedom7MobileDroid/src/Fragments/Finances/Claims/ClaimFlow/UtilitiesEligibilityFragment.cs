@@ -8,7 +8,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 {
     /// <summary>
-    /// Eligibility step of the utilities claim; uses the layout of EligibilityFragment.
+    /// Eligibility step of the utilities claim: the origin, destination and dependants' addresses.
     /// </summary>
     [MvxFragmentPresentation(
         typeof(MainClaimFlowViewModel),
@@ -21,6 +21,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.UtilitiesEligibilityFragment")]
     public class UtilitiesEligibilityFragment : DocumentPickerFragment<UtilitiesEligibilityViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_eligibility;
+        protected override int FragmentId => Resource.Layout.fragment_utilities_eligibility;
     }
 }
