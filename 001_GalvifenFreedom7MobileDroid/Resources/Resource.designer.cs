@@ -561,6 +561,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_task_edit = 0x7f0c007e;
             public const int fragment_task_filter = 0x7f0c007f;
             public const int fragment_task_list = 0x7f0c0080;
+            public const int fragment_tdra_eligibility = 0x7f0c1700;
             public const int fragment_tooltip = 0x7f0c0810;
             public const int fragment_tpsp_overview = 0x7f0c0081;
             public const int fragment_travellers = 0x7f0c0082;

@@ -18,10 +18,13 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
+using Newtonsoft.Json;
 using Plugin.Fingerprint;
 using Xunit;
 
@@ -122,7 +125,58 @@ namespace Freedom7.Tests
         /// travellers. The move profile keeps the sale's figures.
         /// </summary>
         [Fact]
-        public void TheHomeSaleEligibilityPageIsFilledInItsViewsAndGoesOn() => Sections.OnUiThread(async () =>
+        public void TheHomeSaleEligibilityPageIsFilledInItsViewsAndGoesOn() => InANewClaim(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripFinalizeSale, async () =>
+        {
+            var page = AppSession.Screen<RtfsEligibilityViewModel>();
+            // The page shows the move once it has read the profile (and the draft) into its fields.
+            await AppSession.Until(() => !string.IsNullOrEmpty(AppSession.Shown(nameof(page.DestinationLocation))));
+            var day = new DateTime(2025, 3, 3);
+            foreach (var date in new[] { "TravelDates.SetStartDateCommand", "TravelDates.SetEndDateCommand", "ListingAgreementDate.SetDateCommand", "ClosingDate.SetDateCommand", "PossessionDate.SetDateCommand" })
+                AppSession.PickDate(date, day = day.AddDays(1));
+            AppSession.Type("ListPrice.StringAmount", "325000");
+            AppSession.Type("AppraisedValue.StringAmount", "310000");
+            await AttachAForm(page);
+
+            await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
+            await AppSession.Until(() => AppSession.Screen<TravellersViewModel>() != null);
+            var sale = Move().Profile.MoveDetails.HomeOwnerInfo;
+            Assert.Equal<(decimal?, decimal?, DateTime?)>((325000m, 310000m, new DateTime(2025, 3, 6)), (sale.ListPrice, sale.AppraisedValue, sale.ListingEffectiveDate?.Date));
+        });
+
+        /// <summary>
+        /// A temporary dual residence claim is started from the claims tab; its eligibility page is filled in its views
+        /// (the sale's and the move's dates, the appraised value, the origin address, the form) and goes on to the
+        /// overview. The draft keeps them.
+        /// </summary>
+        [Fact]
+        public void TheDualResidenceEligibilityPageIsFilledInItsViewsAndGoesOn() => InANewClaim(ClaimTypes.HomeExpenses, ClaimCategories.HomeExpensesTemporaryDualResidenceAssistance, async () =>
+        {
+            var page = AppSession.Screen<TDRAEligibilityViewModel>();
+            // The origin address offers the countries once the page has read the profile.
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound("OriginAddress.Countries", "ItemsSource")).Cast<object>().Any());
+            var day = new DateTime(2025, 3, 3);
+            foreach (var date in new[] { "ListingDate", "AppraisalDate", "PackDate", "LoadDate", "CleanDate", "PossessionDate" })
+                AppSession.PickDate(date + ".SetDateCommand", day = day.AddDays(1));
+            AppSession.Type("AppraisedValue.StringAmount", "310000");
+            AppSession.TapRow("OriginAddress.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN");
+            // The country's provinces are loaded and the first one chosen.
+            await AppSession.Until(() => page.OriginAddress.SelectedProvince != null);
+            AppSession.Type("OriginAddress.PrincipalAddress", "12 Elm Street");
+            AppSession.Type("OriginAddress.City", "Ottawa");
+            AppSession.Type("OriginAddress.PostalCode", "K1A 0B1");
+            await AttachAForm(page);
+
+            await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
+            await AppSession.Until(() => AppSession.Screen<TDRAOverviewViewModel>() != null);
+            var draft = JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(((Freedom7Server.ClaimRecord)Store<ClaimListModel>().Last()).Draft.UserFlowStateJson).details;
+            Assert.Equal(("12 Elm Street", "CAN", 310000m, new DateTime(2025, 3, 9), 1), (draft.originAddress.Address, draft.originAddress.CountryId, draft.appraisalValue, draft.possessionDate?.Date, draft.tdraForms.Count));
+        });
+
+        /// <summary>
+        /// Starts a draft of that claim category from the claims tab and lets the test fill in its first page and go
+        /// on; the flow is then closed from the next page, keeping the draft. The drafts and the profile are taken back.
+        /// </summary>
+        private static void InANewClaim(ClaimTypes type, ClaimCategories category, Func<Task> fillInAndGoOn) => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             var profile = Move().Profile;
@@ -132,32 +186,13 @@ namespace Freedom7.Tests
                 var summary = (await Finances(3)).Claims;
                 await AppSession.Until(() => summary.RecentClaims != null);
                 await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
-                await Choose("Items.Buttons", ClaimTypes.ReturnTrips);
-                await Choose("ClaimCategoryList.Buttons", ClaimCategories.ReturnTripFinalizeSale);
-                var page = AppSession.Screen<RtfsEligibilityViewModel>();
-                // The page shows the move once it has read the profile (and the draft) into its fields.
-                await AppSession.Until(() => !string.IsNullOrEmpty(AppSession.Shown(nameof(page.DestinationLocation))));
-                var day = new DateTime(2025, 3, 3);
-                foreach (var date in new[] { "TravelDates.SetStartDateCommand", "TravelDates.SetEndDateCommand", "ListingAgreementDate.SetDateCommand", "ClosingDate.SetDateCommand", "PossessionDate.SetDateCommand" })
-                    AppSession.PickDate(date, day = day.AddDays(1));
-                AppSession.Type("ListPrice.StringAmount", "325000");
-                AppSession.Type("AppraisedValue.StringAmount", "310000");
-                AppSession.Tap(nameof(page.AttachCommand));
-                ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
-                var report = Path.Combine(Path.GetTempPath(), "hge-report.png");
-                File.WriteAllBytes(report, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
-                AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + report) });
-                await AppSession.Until(() => page.IsFormAttached);
+                await Choose("Items.Buttons", type);
+                await Choose("ClaimCategoryList.Buttons", category);
+                await fillInAndGoOn();
 
-                await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
-                await AppSession.Until(() => AppSession.Screen<TravellersViewModel>() != null);
-                var sale = Move().Profile.MoveDetails.HomeOwnerInfo;
-                Assert.Equal<(decimal?, decimal?, DateTime?)>((325000m, 310000m, new DateTime(2025, 3, 6)), (sale.ListPrice, sale.AppraisedValue, sale.ListingEffectiveDate?.Date));
-
-                // The flow is closed from the travellers' page, keeping the draft.
                 var flow = AndroidHost.CurrentActivity;
-                await AppSession.Until(() => !AppSession.Screen<TravellersViewModel>().IsBusy);
-                AppSession.Tap(nameof(page.CloseModalCommand));
+                await AppSession.Until(() => !AppSession.Screen<ClaimBaseViewModel>().IsBusy);
+                AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
                 await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
                 await AppSession.Until(() => flow.IsDestroyed);
             }
@@ -169,6 +204,17 @@ namespace Freedom7.Tests
                     Move().Profile = profile;
             }
         });
+
+        /// <summary>Attaches the page's form: a photo chosen on the device through its attach button.</summary>
+        private static async Task AttachAForm(BaseTravelEligibilityViewModel page)
+        {
+            AppSession.Tap(nameof(page.AttachCommand));
+            ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
+            var form = Path.Combine(Path.GetTempPath(), "signed-form.png");
+            File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
+            AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
+            await AppSession.Until(() => page.IsFormAttached);
+        }
 
         /// <summary>Taps that choice among the claim flow page's buttons until the page takes it, then goes on.</summary>
         private static async Task Choose<T>(string buttons, T choice)

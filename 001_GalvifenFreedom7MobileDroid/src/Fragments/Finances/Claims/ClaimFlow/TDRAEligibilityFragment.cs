@@ -14,9 +14,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     public class TDRAEligibilityFragment : DocumentPickerFragment<TDRAEligibilityViewModel>
     {
         /// <summary>
-        /// It reuses the home-sale eligibility layout of RtfsEligibilityFragment, so its binding
-        /// names must match TDRAEligibilityViewModel.
+        /// Its own layout: the sale and move dates, the appraised value, the origin address, the
+        /// dependants' address and the form.
         /// </summary>
-        protected override int FragmentId => Resource.Layout.fragment_rtfs_eligibility;
+        protected override int FragmentId => Resource.Layout.fragment_tdra_eligibility;
     }
 }

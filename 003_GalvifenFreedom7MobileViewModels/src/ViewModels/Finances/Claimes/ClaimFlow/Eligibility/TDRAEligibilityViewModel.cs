@@ -221,7 +221,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 					// A stored value of zero is shown as an empty box, so the required rule treats
 					// it as not entered.
-					AppraisedValue.StringAmount = _moveProfile?.MoveDetails?.HomeOwnerInfo.AppraisedValue == 0 ? string.Empty : _moveProfile?.MoveDetails?.HomeOwnerInfo.AppraisedValue.ToString();
+					AppraisedValue.StringAmount = _moveProfile?.MoveDetails?.HomeOwnerInfo?.AppraisedValue == 0 ? string.Empty : _moveProfile?.MoveDetails?.HomeOwnerInfo?.AppraisedValue.ToString();
 					
 					if(_moveProfile?.MoveDetails?.DestinationPropertyInfo?.IntentionId == "PURRES")
 						FormInstructions = string.Format(TextSource.GetText("YOUR_MOVE_PROFILE_PURRES"), Environment.NewLine, Environment.NewLine); 
