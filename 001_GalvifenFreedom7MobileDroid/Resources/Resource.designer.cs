@@ -387,6 +387,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int cheque_fragment = 0x7f0c0008;
             public const int claim_allowances_expenses_list_filter_layout = 0x7f0c0009;
             public const int claim_eligibility = 0x7f0c0900;
+            public const int claim_eligibility_form = 0x7f0c1500;
             public const int claim_expense_fields = 0x7f0c0901;
             public const int claim_flow_expenses = 0x7f0c0902;
             public const int claim_flow_footer = 0x7f0c0903;
@@ -394,6 +395,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int claim_flow_pills = 0x7f0c0905;
             public const int claim_flow_validate_footer = 0x7f0c0906;
             public const int claim_hp_submit_fragment = 0x7f0c000a;
+            public const int claim_home_general_info = 0x7f0c1501;
             public const int claim_location_of_dependant = 0x7f0c0907;
             public const int claim_mileage = 0x7f0c091d;
             public const int claim_one_allowance = 0x7f0c0937;
@@ -464,6 +466,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_filter_advance = 0x7f0c003c;
             public const int fragment_finances = 0x7f0c003d;
             public const int fragment_fsa_submission = 0x7f0c0601;
+            public const int fragment_general_info_hp = 0x7f0c1502;
             public const int fragment_general_info_hs = 0x7f0c011c;
             public const int fragment_h_p_cleaning_at_destination = 0x7f0c0123;
             public const int fragment_h_p_home_renovations_for_disabled = 0x7f0c0135;
@@ -506,12 +509,14 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int fragment_otherconsiderations = 0x7f0c0058;
             public const int fragment_otherexpense = 0x7f0c0059;
             public const int fragment_payment_history = 0x7f0c005a;
+            public const int fragment_pet_expense = 0x7f0c1503;
             public const int fragment_pmvdestination = 0x7f0c005b;
             public const int fragment_pra_tooltip = 0x7f0c0b00;
             public const int fragment_privacy_policy = 0x7f0c01c5;
             public const int fragment_privatelodging = 0x7f0c005c;
             public const int fragment_re_general_homeowner_eligibility = 0x7f0c0215;
             public const int fragment_re_submit_claim = 0x7f0c005d;
+            public const int fragment_real_estate_incentive = 0x7f0c1504;
             public const int fragment_receipt_details = 0x7f0c005e;
             public const int fragment_receipt_filter = 0x7f0c005f;
             public const int fragment_receipt_image = 0x7f0c0060;
@@ -656,6 +661,7 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_menu = 0x7f0c0806;
             public const int item_menu_group = 0x7f0c0805;
             public const int item_move_chooser = 0x7f0c0801;
+            public const int item_move_timeline = 0x7f0c1505;
             public const int item_task = 0x7f0c080a;
             public const int item_task_group = 0x7f0c0809;
             public const int item_trip = 0x7f0c080d;

@@ -1,25 +1,43 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.ViewPager.Widget;
+using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
+using Galvifen.Freedom7.Mobile.ViewModels.Models;
+using Galvifen.Freedom7.Mobile.ViewModels.Utility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Navigation.EventArguments;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Freedom7.Tests
 {
     /// <summary>
     /// The claim form's rules that rest on what the server says of a stored claim (its saved mode
-    /// of travel, the office's review), and the claim expenses filter's lists.
+    /// of travel, the office's review), the claim flow's first pages of the claims whose own
+    /// fields have their own views, and the claim expenses filter's lists.
     /// </summary>
     public class ClaimRulesTests
     {
@@ -111,6 +129,116 @@ namespace Freedom7.Tests
 
             Assert.Equal(ClaimStatus.Reconciled, (await Claims.GetClaim(MoveId, claim.ClaimId)).Status);
             Assert.True(closed);
+        }
+
+        /// <summary>
+        /// A new claim of the category from the claims tab: its first page is filled through its
+        /// own views (the move timeline's dates and the storage question; the appraisal, the
+        /// waiver and the origin address), with the form attached, and passes on. The draft's name
+        /// carries the page's dates.
+        /// </summary>
+        [Theory]
+        [InlineData(ClaimTypes.Travel, ClaimCategories.MoveToDestination, "TravellersViewModel", "03-03-2025 - 09-03-2025")]
+        [InlineData(ClaimTypes.Other, ClaimCategories.RealEstateIncentive, "OtherExpenseViewModel", "03-03-2025 - 07-03-2025")]
+        public void AClaimsFirstPageIsFilledThroughItsOwnViewsAndPassed(ClaimTypes type, ClaimCategories category, string next, string dates) => Sections.OnUiThread(async () =>
+        {
+            var move = TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId);
+            var kept = JsonConvert.SerializeObject(move.Profile);
+            try
+            {
+                // Claims are paid to the bank account of the user's profile.
+                var profiles = Mvx.IoCProvider.Resolve<IUserProfileService>();
+                var user = await profiles.GetUserProfile();
+                (user.BankId, user.TransitNumber, user.AccountNumber) = ((await profiles.GetAllBanks())[0].BankId, "12345", "1234567");
+                await profiles.UpdateUserProfile(user);
+                var finances = await Sections.Open<FinancesViewModel>(MenuType.Finances, _ => true);
+                AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = 3;
+                await AppSession.Until(() => finances.Claims.RecentClaims != null);
+                await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand));
+                await Choose<ClaimTypeViewModel, ClaimTypes>("Items.Buttons", type);
+                await Choose<ClaimCategoryViewModel, ClaimCategories>("ClaimCategoryList.Buttons", category);
+                // Loaded once it has read the move's profile and the draft.
+                var page = await Sections.Shown<LocationOfDependantEligibilityViewModel>(p => p.LocationOfDependant != null);
+                if (page is MtdEligibilityViewModel)
+                {
+                    var day = 3;
+                    foreach (var item in ((MtdEligibilityViewModel)page).MoveTimeline.MoveTimelineItems.Where(i => !i.IsTitleOnly))
+                    {
+                        AppSession.Tap("Date.SetDateCommand", await Row("MoveTimeline.MoveTimelineItems", item));
+                        Picked(new DateTime(2025, 3, day++));
+                    }
+                    AppSession.Tap("HgeInLts.YesSelectedCommand");
+                    AppSession.PickDate("LtsDates.SetStartDateCommand", new DateTime(2025, 3, 8));
+                    AppSession.PickDate("LtsDates.SetEndDateCommand", new DateTime(2025, 4, 8));
+                }
+                else
+                {
+                    await Pick("OriginAddress.Countries", "CAN");
+                    await Pick("OriginAddress.Provinces", "NS");
+                    AppSession.Type("OriginAddress.PrincipalAddress", "5 Spring Garden Rd");
+                    AppSession.Type("OriginAddress.City", "Halifax");
+                    AppSession.Type("OriginAddress.PostalCode", "B3H 1A1");
+                    AppSession.PickDate("DateOfAppraisal.SetDateCommand", new DateTime(2025, 3, 3));
+                    AppSession.Type("AppraisedValue.StringAmount", "350000");
+                    AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
+                    AppSession.Tap("ConfirmedCommand");
+                }
+                AppSession.Tap("AttachCommand");
+                ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
+                var form = Path.Combine(Path.GetTempPath(), "signed-form.png");
+                File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+                AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
+                await AppSession.Until(() => page.IsFormAttached);
+                await AppSession.TapAndWait("ValidateThenNextCommand");
+
+                await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);
+                lock (TestHost.Store)
+                    Assert.EndsWith(dates, TestHost.Store.ForMove<ClaimListModel>(MoveId).Last(c => c.ExpenseCategoryId == (int)category).Name);
+                var flow = AndroidHost.CurrentActivity;
+                AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
+                await AppSession.Until(() => Sections.LastDialog()?.Message == "YOUR_CLAIM_NOT_SUBMITTED");
+                Sections.Confirm();
+                await AppSession.Until(() => flow.IsDestroyed);
+            }
+            finally
+            {
+                move.Profile = JsonConvert.DeserializeObject<MoveProfile>(kept);
+            }
+        });
+
+        /// <summary>Taps the choice among the page's buttons until the page takes it, then goes on.</summary>
+        private static async Task Choose<TPage, T>(string buttons, T choice) where TPage : ClaimBaseViewModel
+        {
+            var page = await Sections.Shown<TPage>(_ => true);
+            await AppSession.Until(() =>
+            {
+                AppSession.Tap("ClickCommand", AppSession.Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
+                return page.IsValid;
+            });
+            await AppSession.TapAndWait(nameof(page.NextCommand));
+        }
+
+        /// <summary>Chooses the item of that id in the drop-down list bound to that member, once the list has it.</summary>
+        private static async Task Pick(string itemsSource, string id)
+        {
+            bool Listed(object i) => ((DictionaryItemStringModel)i).Id == id;
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound(itemsSource, "ItemsSource")).Cast<object>().Any(Listed));
+            AppSession.TapRow(itemsSource, Listed);
+        }
+
+        /// <summary>The row of the list bound to that member that shows the item, once the list has laid its rows out.</summary>
+        private static async Task<View> Row(string itemsSource, object item)
+        {
+            await AppSession.Until(() => AppSession.Rows(AppSession.Bound(itemsSource, "ItemsSource")).Length > 0);
+            return AppSession.Row(itemsSource, i => i == item);
+        }
+
+        /// <summary>Picks the date in the date picker that a tap on a row's date opened.</summary>
+        private static void Picked(DateTime date)
+        {
+            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last(d => d.IsShowing);
+            picker.DatePicker.DateTime = date;
+            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
 
         [Theory]

@@ -8,7 +8,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 {
-    /// <summary>General info (purchase details) step of the home purchase flow; it shares the home sale general info layout.</summary>
+    /// <summary>General info (purchase details) step of the home purchase flow; its layout shares the home sale general info fields.</summary>
     [MvxFragmentPresentation(
         typeof(MainClaimFlowViewModel),
         Resource.Id.content_frame,
@@ -20,6 +20,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.HomeExpensesGeneralInfoHPFragment")]
     public class HomeExpensesGeneralInfoHPFragment : BaseFragment<HomeExpensesGeneralInfoHPViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_general_info_hs;
+        protected override int FragmentId => Resource.Layout.fragment_general_info_hp;
     }
 }

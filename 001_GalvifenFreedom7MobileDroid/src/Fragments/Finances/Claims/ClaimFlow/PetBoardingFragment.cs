@@ -8,7 +8,7 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 {
     /// <summary>
-    /// Pet boarding (kennel) date-range expense; shares fragment_commlodging with the other date-range steps.
+    /// Pet boarding (kennel) date-range expense; its layout adds the pet fields to the date-range expenses.
     /// </summary>
     [MvxFragmentPresentation(
         typeof(MainClaimFlowViewModel),
@@ -21,6 +21,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.PetBoardingFragment")]
     public class PetBoardingFragment : DocumentPickerFragment<PetBoardingViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_commlodging;
+        protected override int FragmentId => Resource.Layout.fragment_pet_expense;
     }
 }

@@ -6,12 +6,12 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 {
     /// <summary>
-    /// Real estate incentive step, an eligibility screen like MtdEligibilityFragment.
+    /// Real estate incentive step, an eligibility screen like MtdEligibilityFragment, with its own layout.
     /// </summary>
     [MvxFragmentPresentation(typeof(MainClaimFlowViewModel), Resource.Id.content_frame, true)]
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.RealEstateIncentiveFragment")]
     public class RealEstateIncentiveFragment : DocumentPickerFragment<RealEstateIncentiveViewModel>
     {
-        protected override int FragmentId => Resource.Layout.fragment_mtd_eligibility;
+        protected override int FragmentId => Resource.Layout.fragment_real_estate_incentive;
     }
 }
