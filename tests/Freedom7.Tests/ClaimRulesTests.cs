@@ -183,12 +183,7 @@ namespace Freedom7.Tests
                     AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
                     AppSession.Tap("ConfirmedCommand");
                 }
-                AppSession.Tap("AttachCommand");
-                ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
-                var form = Path.Combine(Path.GetTempPath(), "signed-form.png");
-                File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
-                AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
-                await AppSession.Until(() => page.IsFormAttached);
+                await FinanceRulesTests.AttachAForm(() => page.IsFormAttached);
                 await AppSession.TapAndWait("ValidateThenNextCommand");
 
                 await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);

@@ -135,7 +135,7 @@ namespace Freedom7.Tests
                 AppSession.PickDate(date, day = day.AddDays(1));
             AppSession.Type("ListPrice.StringAmount", "325000");
             AppSession.Type("AppraisedValue.StringAmount", "310000");
-            await AttachAForm(page);
+            await AttachAForm(() => page.IsFormAttached);
 
             await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
             await AppSession.Until(() => AppSession.Screen<TravellersViewModel>() != null);
@@ -164,7 +164,7 @@ namespace Freedom7.Tests
             AppSession.Type("OriginAddress.PrincipalAddress", "12 Elm Street");
             AppSession.Type("OriginAddress.City", "Ottawa");
             AppSession.Type("OriginAddress.PostalCode", "K1A 0B1");
-            await AttachAForm(page);
+            await AttachAForm(() => page.IsFormAttached);
 
             await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
             await AppSession.Until(() => AppSession.Screen<TDRAOverviewViewModel>() != null);
@@ -206,14 +206,15 @@ namespace Freedom7.Tests
         });
 
         /// <summary>Attaches the page's form: a photo chosen on the device through its attach button.</summary>
-        private static async Task AttachAForm(BaseTravelEligibilityViewModel page)
+        internal static async Task AttachAForm(Func<bool> attached)
         {
-            AppSession.Tap(nameof(page.AttachCommand));
+            AppSession.Tap(nameof(ClaimBaseViewModel.AttachCommand));
             ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
-            var form = Path.Combine(Path.GetTempPath(), "signed-form.png");
+            // A name of its own: the page attaches the folder's files that bear the names it uploaded, and other tests upload forms too.
+            var form = Path.Combine(Path.GetTempPath(), $"signed-form-{Guid.NewGuid():N}.png");
             File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
-            await AppSession.Until(() => page.IsFormAttached);
+            await AppSession.Until(attached);
         }
 
         /// <summary>Taps that choice among the claim flow page's buttons until the page takes it, then goes on.</summary>
