@@ -484,6 +484,7 @@ namespace MvvmCross.Binding.Bindings
         private readonly List<Action> _unsubscribe = new List<Action>();
         private object _dataContext;
         private bool _updatingSource;
+        private object _updatingSourceWith;
 
         public MvxFullBinding(object target, MvxBindingDescription description, object dataContext = null)
         {
@@ -562,7 +563,8 @@ namespace MvvmCross.Binding.Bindings
 
         /// <summary>
         /// Changes raised from two threads at once (continuations with no UI thread to return to)
-        /// are taken one after the other, as the UI thread would take them.
+        /// are taken one after the other, as the UI thread would take them. While the target's value
+        /// is written to the source, only the echo of that value is not set back.
         /// </summary>
         private void OnSourceChanged()
         {
@@ -570,7 +572,7 @@ namespace MvvmCross.Binding.Bindings
             {
                 Unsubscribe();
                 Subscribe();
-                if (!_updatingSource)
+                if (!_updatingSource || TryGetSource(out var value, out _, out _) && !Equals(value, _updatingSourceWith))
                 {
                     UpdateTarget();
                 }
@@ -685,7 +687,7 @@ namespace MvvmCross.Binding.Bindings
                     return;
                 }
                 _updatingSource = true;
-                leaf.SetValue(owner, leaf.PropertyType.MakeSafeValue(value));
+                leaf.SetValue(owner, _updatingSourceWith = leaf.PropertyType.MakeSafeValue(value));
             }
             catch (Exception exception)
             {

@@ -24,6 +24,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -142,8 +144,7 @@ namespace Freedom7.Tests
         [InlineData(ClaimTypes.Other, ClaimCategories.RealEstateIncentive, "OtherExpenseViewModel", "03-03-2025 - 07-03-2025")]
         public void AClaimsFirstPageIsFilledThroughItsOwnViewsAndPassed(ClaimTypes type, ClaimCategories category, string next, string dates) => Sections.OnUiThread(async () =>
         {
-            var move = TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId);
-            var kept = JsonConvert.SerializeObject(move.Profile);
+            var restore = KeepTheProfile();
             try
             {
                 // Claims are paid to the bank account of the user's profile.
@@ -189,17 +190,57 @@ namespace Freedom7.Tests
                 await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);
                 lock (TestHost.Store)
                     Assert.EndsWith(dates, TestHost.Store.ForMove<ClaimListModel>(MoveId).Last(c => c.ExpenseCategoryId == (int)category).Name);
-                var flow = AndroidHost.CurrentActivity;
-                AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
-                await AppSession.Until(() => Sections.LastDialog()?.Message == "YOUR_CLAIM_NOT_SUBMITTED");
-                Sections.Confirm();
-                await AppSession.Until(() => flow.IsDestroyed);
+                await CloseFlow();
             }
             finally
             {
-                move.Profile = JsonConvert.DeserializeObject<MoveProfile>(kept);
+                restore();
             }
         });
+
+        /// <summary>
+        /// A trip's draft reopened at its pet boarding page, as the claims tab opens a draft: the pet
+        /// type picked is the one the drop-down shows once the page has dropped its hint row.
+        /// </summary>
+        [Fact]
+        public void APetTypePickedStaysShownWhenThePageDropsTheHintRow() => Sections.OnUiThread(async () =>
+        {
+            var restore = KeepTheProfile();
+            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 11, ClaimCategory = 11, UserFlowStateJson = "{\"step\":\"DitPetBoarding\",\"details\":{\"onSite\":{},\"lodging\":{},\"petBoarding\":true}}" });
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
+                var page = await Sections.Shown<PetBoardingViewModel>(p => p.PetTypes != null && !p.IsBusy);
+                await Pick(nameof(page.PetTypes), "DOG");
+
+                var types = (Spinner)AppSession.Bound(nameof(page.PetTypes), "ItemsSource");
+                Assert.Equal("DOG", ((DictionaryItemStringModel)AppSession.Items(types).Cast<object>().ElementAt(types.SelectedItemPosition)).Id);
+                await CloseFlow();
+            }
+            finally
+            {
+                await Claims.Delete(MoveId, draft.Id);
+                restore();
+            }
+        });
+
+        /// <summary>Puts the move's profile, which the claim flow's pages save to, back as it is now.</summary>
+        private static Action KeepTheProfile()
+        {
+            var move = TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId);
+            var kept = JsonConvert.SerializeObject(move.Profile);
+            return () => move.Profile = JsonConvert.DeserializeObject<MoveProfile>(kept);
+        }
+
+        /// <summary>Closes the claim flow from its page, confirming that the draft is kept.</summary>
+        private static async Task CloseFlow()
+        {
+            var flow = AndroidHost.CurrentActivity;
+            AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
+            await AppSession.Until(() => Sections.LastDialog()?.Message == "YOUR_CLAIM_NOT_SUBMITTED");
+            Sections.Confirm();
+            await AppSession.Until(() => flow.IsDestroyed);
+        }
 
         /// <summary>Taps the choice among the page's buttons until the page takes it, then goes on.</summary>
         private static async Task Choose<TPage, T>(string buttons, T choice) where TPage : ClaimBaseViewModel
