@@ -142,60 +142,40 @@ namespace Freedom7.Tests
         [Theory]
         [InlineData(ClaimTypes.Travel, ClaimCategories.MoveToDestination, "TravellersViewModel", "03-03-2025 - 09-03-2025")]
         [InlineData(ClaimTypes.Other, ClaimCategories.RealEstateIncentive, "OtherExpenseViewModel", "03-03-2025 - 07-03-2025")]
-        public void AClaimsFirstPageIsFilledThroughItsOwnViewsAndPassed(ClaimTypes type, ClaimCategories category, string next, string dates) => Sections.OnUiThread(async () =>
+        public void AClaimsFirstPageIsFilledThroughItsOwnViewsAndPassed(ClaimTypes type, ClaimCategories category, string next, string dates) => FinanceRulesTests.InANewClaim(type, category, async () =>
         {
-            var restore = KeepTheProfile();
-            try
+            // Loaded once it has read the move's profile and the draft.
+            var page = await Sections.Shown<LocationOfDependantEligibilityViewModel>(p => p.LocationOfDependant != null);
+            if (page is MtdEligibilityViewModel)
             {
-                // Claims are paid to the bank account of the user's profile.
-                var profiles = Mvx.IoCProvider.Resolve<IUserProfileService>();
-                var user = await profiles.GetUserProfile();
-                (user.BankId, user.TransitNumber, user.AccountNumber) = ((await profiles.GetAllBanks())[0].BankId, "12345", "1234567");
-                await profiles.UpdateUserProfile(user);
-                var finances = await Sections.Open<FinancesViewModel>(MenuType.Finances, _ => true);
-                AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = 3;
-                await AppSession.Until(() => finances.Claims.RecentClaims != null);
-                await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand));
-                await Choose<ClaimTypeViewModel, ClaimTypes>("Items.Buttons", type);
-                await Choose<ClaimCategoryViewModel, ClaimCategories>("ClaimCategoryList.Buttons", category);
-                // Loaded once it has read the move's profile and the draft.
-                var page = await Sections.Shown<LocationOfDependantEligibilityViewModel>(p => p.LocationOfDependant != null);
-                if (page is MtdEligibilityViewModel)
+                var day = 3;
+                foreach (var item in ((MtdEligibilityViewModel)page).MoveTimeline.MoveTimelineItems.Where(i => !i.IsTitleOnly))
                 {
-                    var day = 3;
-                    foreach (var item in ((MtdEligibilityViewModel)page).MoveTimeline.MoveTimelineItems.Where(i => !i.IsTitleOnly))
-                    {
-                        AppSession.Tap("Date.SetDateCommand", await Row("MoveTimeline.MoveTimelineItems", item));
-                        Picked(new DateTime(2025, 3, day++));
-                    }
-                    AppSession.Tap("HgeInLts.YesSelectedCommand");
-                    AppSession.PickDate("LtsDates.SetStartDateCommand", new DateTime(2025, 3, 8));
-                    AppSession.PickDate("LtsDates.SetEndDateCommand", new DateTime(2025, 4, 8));
+                    AppSession.Tap("Date.SetDateCommand", await Row("MoveTimeline.MoveTimelineItems", item));
+                    Picked(new DateTime(2025, 3, day++));
                 }
-                else
-                {
-                    await Pick("OriginAddress.Countries", "CAN");
-                    await Pick("OriginAddress.Provinces", "NS");
-                    AppSession.Type("OriginAddress.PrincipalAddress", "5 Spring Garden Rd");
-                    AppSession.Type("OriginAddress.City", "Halifax");
-                    AppSession.Type("OriginAddress.PostalCode", "B3H 1A1");
-                    AppSession.PickDate("DateOfAppraisal.SetDateCommand", new DateTime(2025, 3, 3));
-                    AppSession.Type("AppraisedValue.StringAmount", "350000");
-                    AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
-                    AppSession.Tap("ConfirmedCommand");
-                }
-                await FinanceRulesTests.AttachAForm(() => page.IsFormAttached);
-                await AppSession.TapAndWait("ValidateThenNextCommand");
+                AppSession.Tap("HgeInLts.YesSelectedCommand");
+                AppSession.PickDate("LtsDates.SetStartDateCommand", new DateTime(2025, 3, 8));
+                AppSession.PickDate("LtsDates.SetEndDateCommand", new DateTime(2025, 4, 8));
+            }
+            else
+            {
+                await Pick("OriginAddress.Countries", "CAN");
+                await Pick("OriginAddress.Provinces", "NS");
+                AppSession.Type("OriginAddress.PrincipalAddress", "5 Spring Garden Rd");
+                AppSession.Type("OriginAddress.City", "Halifax");
+                AppSession.Type("OriginAddress.PostalCode", "B3H 1A1");
+                AppSession.PickDate("DateOfAppraisal.SetDateCommand", new DateTime(2025, 3, 3));
+                AppSession.Type("AppraisedValue.StringAmount", "350000");
+                AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
+                AppSession.Tap("ConfirmedCommand");
+            }
+            await FinanceRulesTests.AttachAForm(() => page.IsFormAttached);
+            await AppSession.TapAndWait("ValidateThenNextCommand");
 
-                await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);
-                lock (TestHost.Store)
-                    Assert.EndsWith(dates, TestHost.Store.ForMove<ClaimListModel>(MoveId).Last(c => c.ExpenseCategoryId == (int)category).Name);
-                await CloseFlow();
-            }
-            finally
-            {
-                restore();
-            }
+            await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);
+            lock (TestHost.Store)
+                Assert.EndsWith(dates, TestHost.Store.ForMove<ClaimListModel>(MoveId).Last(c => c.ExpenseCategoryId == (int)category).Name);
         });
 
         /// <summary>
@@ -233,25 +213,13 @@ namespace Freedom7.Tests
         }
 
         /// <summary>Closes the claim flow from its page, confirming that the draft is kept.</summary>
-        private static async Task CloseFlow()
+        internal static async Task CloseFlow()
         {
             var flow = AndroidHost.CurrentActivity;
             AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
             await AppSession.Until(() => Sections.LastDialog()?.Message == "YOUR_CLAIM_NOT_SUBMITTED");
             Sections.Confirm();
             await AppSession.Until(() => flow.IsDestroyed);
-        }
-
-        /// <summary>Taps the choice among the page's buttons until the page takes it, then goes on.</summary>
-        private static async Task Choose<TPage, T>(string buttons, T choice) where TPage : ClaimBaseViewModel
-        {
-            var page = await Sections.Shown<TPage>(_ => true);
-            await AppSession.Until(() =>
-            {
-                AppSession.Tap("ClickCommand", AppSession.Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
-                return page.IsValid;
-            });
-            await AppSession.TapAndWait(nameof(page.NextCommand));
         }
 
         /// <summary>Chooses the item of that id in the drop-down list bound to that member, once the list has it.</summary>

@@ -176,7 +176,7 @@ namespace Freedom7.Tests
         /// Starts a draft of that claim category from the claims tab and lets the test fill in its first page and go
         /// on; the flow is then closed from the next page, keeping the draft. The drafts and the profile are taken back.
         /// </summary>
-        private static void InANewClaim(ClaimTypes type, ClaimCategories category, Func<Task> fillInAndGoOn) => Sections.OnUiThread(async () =>
+        internal static void InANewClaim(ClaimTypes type, ClaimCategories category, Func<Task> fillInAndGoOn) => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             var profile = Move().Profile;
@@ -190,11 +190,8 @@ namespace Freedom7.Tests
                 await Choose("ClaimCategoryList.Buttons", category);
                 await fillInAndGoOn();
 
-                var flow = AndroidHost.CurrentActivity;
                 await AppSession.Until(() => !AppSession.Screen<ClaimBaseViewModel>().IsBusy);
-                AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
-                await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
-                await AppSession.Until(() => flow.IsDestroyed);
+                await ClaimRulesTests.CloseFlow();
             }
             finally
             {
