@@ -1,6 +1,7 @@
 // Stand-in for the Freedom7 server: sign-in, token refresh and logout (AuthTokenRequestService),
-// registration of an e-mail and of its password (AccountService), forgot and reset password, the
-// security questions and the signed-in user's profile.
+// registration of an e-mail and of its password (AccountService), forgot and reset password (the
+// code e-mailed, checked, then a new password e-mailed), the security questions and the signed-in
+// user's profile.
 using System;
 using System.Linq;
 using System.Net.Mail;
@@ -28,6 +29,7 @@ namespace Freedom7Server
             api.MapPost("/account/registration/setuppassword", SetupPassword);
             api.MapPost("/account/resetpassword", SendResetCode);
             api.MapPost("/account/resetpassword/check", CheckResetCode);
+            api.MapPost("/account/resetpassword/step3/{id:int}", ResetStep3);
             api.MapPost("/account/resetpassword/confirm", ResetPassword);
             user.MapGet("/transferee/profile", (HttpContext ctx) => Api.Json(Api.User(ctx).Profile));
         }
@@ -194,17 +196,39 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// An unknown or used code answers ConfirmationCodeIsValid = false; a valid one gives the
-        /// e-mail and the account's security question.
+        /// Step 2. An unknown or used code answers ConfirmationCodeIsValid = false and Id 0; a valid
+        /// one gives the e-mail, the account's security question and the id step 3 is asked for.
         /// </summary>
         static async Task<IResult> CheckResetCode(HttpContext ctx, Store store)
         {
             var reset = ValidReset(store, (await Api.Read<ResetPasswordCheckModel>(ctx)).ConfirmationCode);
             if (reset == null)
                 return Api.Json(new ResetPasswordRequestStep2Model { ConfirmationCodeIsValid = false });
+            lock (store)
+                if (reset.Id == 0)
+                    reset.Id = store.NextId();
             var account = store.FindAccount(reset.Email);
             var question = store.SecurityQuestions.FirstOrDefault(q => q.Id == account.Profile.SecurityQuestionId?.ToString());
-            return Api.Json(new ResetPasswordRequestStep2Model { Email = account.Email, SecurityQuestion = question?.TitleIn(Api.IsFrench(ctx)), ConfirmationCodeIsValid = true });
+            return Api.Json(new ResetPasswordRequestStep2Model { Email = account.Email, SecurityQuestion = question?.TitleIn(Api.IsFrench(ctx)), ConfirmationCodeIsValid = true, Id = reset.Id });
+        }
+
+        /// <summary>
+        /// Step 3, for a checked code's id: the account gets a new password, e-mailed to it; the
+        /// code is used up and the account's sessions end. False for an id no valid checked code has.
+        /// </summary>
+        static IResult ResetStep3(int id, Store store)
+        {
+            lock (store)
+            {
+                var reset = store.Resets.FirstOrDefault(r => id != 0 && r.Id == id && !r.Used && r.Expires > DateTimeOffset.UtcNow);
+                if (reset == null)
+                    return Api.Json(false);
+                var account = store.FindAccount(reset.Email);
+                account.SetPassword(store.SendCode(account.Email, "Freedom7 password reset: your new password"));
+                reset.Used = true;
+                store.RevokeAll(account);
+            }
+            return Api.Json(true);
         }
 
         /// <summary>

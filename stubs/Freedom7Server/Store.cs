@@ -111,6 +111,10 @@ namespace Freedom7Server
         public string Email;
         public DateTimeOffset Expires;
         public bool Used;
+        /// <summary>
+        /// Given when the code is checked (0 until then); step 3 is asked for it.
+        /// </summary>
+        public int Id;
     }
 
     public class Mail

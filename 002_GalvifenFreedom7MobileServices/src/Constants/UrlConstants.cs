@@ -118,6 +118,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Constants
 			}
         }
 
+        public static string ResetPasswordRequestStep3(int id) => pref + "/account/resetpassword/step3/" + id;
+
         public static string GetResetPasswordInfo(string token) {
 		
 			return pref + "/account/resetpassword/confirm";

@@ -28,9 +28,18 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<List<SecurityQuestionModel>> GetSecurityQuestions();
         Task<string> SendResetPasswordInfo(ForgotPasswordModel model);
         /// <summary>
+        /// Sends the forgotten-password request with the token of the solved reCAPTCHA.
+        /// </summary>
+        Task<string> RequestPasswordReset(ForgotPasswordModel model);
+        /// <summary>
         /// Returns the next-step data for the reset flow, so it must run before ResetPassword.
         /// </summary>
         Task<ResetPasswordRequestStep2Model> CheckConfirmationCode(ResetPasswordCheckModel model);
+        /// <summary>
+        /// Step 3, for the id the code check answered: the server sets a new password and e-mails
+        /// it; false when no checked code has that id.
+        /// </summary>
+        Task<bool> ResetPasswordRequestStep3(int id);
         Task ResetPassword(ResetPasswordModel model);
         Task<ResetPasswordRequestModel> GetResetPasswordInfo();
         /// <summary>

@@ -155,6 +155,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
             return result.IsValid;
         }
 
+        /// <summary>
+        /// Validates as the screen's Validate does (its rows show their errors) and gives the
+        /// result.
+        /// </summary>
+        public ValidationResult ValidateAsync()
+        {
+            Validate();
+            return Validator.ValidateAll();
+        }
+
         private readonly HashSet<string> _requiredProperties = new HashSet<string>();
 
         /// <summary>

@@ -9,5 +9,10 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Account
         public string SecurityQuestion { get; set; }
 
         public bool ConfirmationCodeIsValid { get; set; }
+
+        /// <summary>
+        /// The checked code's id, which step 3 is sent for.
+        /// </summary>
+        public int Id { get; set; }
     }
 }

@@ -144,6 +144,16 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Account
             throw new NotImplementedException();
         }
 
+        public Task<string> RequestPasswordReset(ForgotPasswordModel model)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<bool> ResetPasswordRequestStep3(int id)
+        {
+            throw new NotImplementedException();
+        }
+
         public Task<DTO.PRA.ConsentInfo> GetConsentInfo(int moveId)
         {
             throw new NotImplementedException();

@@ -98,6 +98,18 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Account
             return HttpService.Post<ResetPasswordRequestStep2Model>(url, model);
         }
 
+        public Task<string> RequestPasswordReset(ForgotPasswordModel model)
+        {
+            // The token is the one the reCAPTCHA page handed to the screen.
+            model.RecaptchaToken = AppSettings.RecaptchaToken;
+            return SendResetPasswordInfo(model);
+        }
+
+        public Task<bool> ResetPasswordRequestStep3(int id)
+        {
+            return HttpService.Post<bool>(UrlConstants.ResetPasswordRequestStep3(id), (HttpContent)null);
+        }
+
         public Task<ConsentInfo> GetConsentInfo(int moveId)
         {
             var url = UrlConstants.Consent(moveId);

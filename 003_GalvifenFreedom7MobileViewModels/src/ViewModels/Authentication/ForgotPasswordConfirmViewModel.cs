@@ -78,22 +78,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             {
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                            {
-                               if (!Validate())
+                               var validationResult = ValidateAsync();
+                               if (!validationResult.IsValid)
                                {
                                    return;
                                }
 
-                               // The checked code and the account's security question are kept
-                               // for the reset step, which sends the code with the new password.
+                               // The id from the code-check response is the only input to step 3,
+                               // so step 3 is sent only after the code check has returned.
                                var accountStep2Resp = await _accountService.CheckConfirmationCode(_checkModel);
-                               var confirmed = accountStep2Resp?.ConfirmationCodeIsValid;
+                               var confirmed = await _accountService.ResetPasswordRequestStep3(accountStep2Resp.Id);
                                // With `is true`, both false and null keep the user on this screen,
-                               // and only a valid code goes on to the new password.
+                               // and only a confirmed reset goes back to sign-in.
                                if (confirmed is true)
                                {
-                                   AppSettings.ResetPasswordToken = _checkModel.ConfirmationCode;
-                                   AppSettings.ResetPasswordRequestModel = accountStep2Resp;
-                                   await Navigator.Navigate<ResetPasswordViewModel>();
+                                   Navigator.Navigate<LoginViewModel>();
 
                                }
 

@@ -104,7 +104,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                            {
 
-                               if (!Validate())
+                               var validationResult = ValidateAsync();
+                               if (!validationResult.IsValid)
                                {
                                    return;
                                }
@@ -120,8 +121,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
 
                                // Succeed is set only after the request returns. If the service
                                // throws, Succeed stays false and the screen does not change state.
-                               _dto.RecaptchaToken = AppSettings.RecaptchaToken;
-                               await _accountService.SendResetPasswordInfo(_dto);
+                               await _accountService.RequestPasswordReset(_dto);
                                Succeed = true;
 
                            }));
@@ -160,7 +160,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                 return _submitClickCommand ?? (_submitClickCommand = new MvxCommand(async () =>
                 {
 
-                    if (!Validate())
+                    var validationResult = ValidateAsync();
+                    if (!validationResult.IsValid)
                     {
                         return;
                     }
@@ -171,8 +172,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                     }
 
 
-                    _dto.RecaptchaToken = AppSettings.RecaptchaToken;
-                    await _accountService.SendResetPasswordInfo(_dto);
+                    await _accountService.RequestPasswordReset(_dto);
                     Succeed = true;
 
                 }));

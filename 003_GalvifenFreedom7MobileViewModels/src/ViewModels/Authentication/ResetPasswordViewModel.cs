@@ -257,8 +257,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             // The request model comes from AppSettings, so Prepare must run before Email or
             // SecurityQuestion is read; both dereference it without a null check.
             _resetPasswordRequestDto = AppSettings.ResetPasswordRequestModel;
-            // The reset is sent with the confirmation code checked on the previous screen.
-            _resetPasswordDto.ConfirmationCode = AppSettings.ResetPasswordToken;
             // The answer field has no fixed hint, so its hint becomes the user's own security
             // question, taken from the request model just loaded.
             Items.ElementAt(0).Hint = _resetPasswordRequestDto.SecurityQuestion;
