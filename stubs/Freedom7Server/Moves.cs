@@ -93,16 +93,18 @@ namespace Freedom7Server
 
         /// <summary>
         /// With the e-mailed code: finds the move and ties it to that registration. Without a code
-        /// (adding a move): needs a signed-in user and only shows the move found.
+        /// (adding a move): needs a signed-in user, whose account the move found is added to; it
+        /// becomes current if the account has none.
         /// </summary>
         static async Task<IResult> Register(string code, HttpContext ctx, Store store)
         {
             var info = await Api.Read<MoveInfoSendModel>(ctx);
             string email;
             Registration reg = null;
+            UserAccount account = null;
             if (string.IsNullOrEmpty(code))
             {
-                var account = store.AccountForAccessToken(Api.Bearer(ctx));
+                account = store.AccountForAccessToken(Api.Bearer(ctx));
                 if (account == null)
                     return Api.Error(401, Api.Unauthorized);
                 email = account.Email;
@@ -119,6 +121,11 @@ namespace Freedom7Server
                 var move = Find(store, info);
                 if (reg != null)
                     reg.MoveId = move.Move.MoveId;
+                else
+                {
+                    move.Owner = email;
+                    account.CurrentMoveId ??= move.Move.MoveId;
+                }
                 return Api.Json(Info(move, email));
             }
         }

@@ -7,7 +7,7 @@ using Galvifen.Freedom7.Mobile.Services.Exceptions;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using MvvmCross.Commands;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
@@ -50,13 +50,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         {
                 try
                 {
-                   await _accountService.ConfirmMove(AppSettings.ConfirmMoveRegistrationModel.MoveInfo);
                    var result = await _moveChooserService.GetAllMoves();
-                   // With no move marked current, item is null and no move is current here either.
+                   // With no move marked current, item is null and navigation gets null as its
+                   // parameter.
                    var item = result.FirstOrDefault(m => m.IsCurrent);
                     
-                    await _moveChooserService.SetCurrentMove(item);
-                    await Navigator.Navigate<DashboardViewModel>();
+                    await Navigator.Navigate<MainDroidViewModel, MoveChooserItem>(item);
                 }
                 catch (System.Exception ex)
                 {
