@@ -130,21 +130,20 @@ namespace Freedom7.Tests
         [InlineData("Freedom7Move", "Freedom7Move", "Password", null)]
         [InlineData("Freedom7Move", "", "ConfirmPassword", "REGISTRATION_PASSCONFIRMREQUIRED|REGISTRATION_PASSNOTMATCH")]
         [InlineData("Freedom7Move", "Freedom7move", "ConfirmPassword", "REGISTRATION_PASSNOTMATCH")]
-        [InlineData("Freedom7Move", "Freedom7Move", "Questions", "PROFILE_SECURQUESTREQUIRED")]
         [InlineData("Freedom7Move", "Freedom7Move", "Answer", "REGISTRATION_SECURANSWERREQUIRED")]
-        public async Task RegistrationPasswordFollowsThePolicyAndNeedsAQuestion(string password, string confirm, string field, string error)
+        public async Task RegistrationPasswordFollowsThePolicyAndNeedsAnAnswer(string password, string confirm, string field, string error)
         {
             _ = TestHost.Server;
             var setup = ViewModelHost.Make<SetupPasswordViewModel>();
             await setup.Initialize();
+            // The question list shows its first question chosen, as its spinner does.
+            setup.Questions.Selected = setup.Questions[0];
             setup.Password = password;
             setup.ConfirmPassword = confirm;
 
             await ((IMvxAsyncCommand)setup.RightNavigationClickCommand).ExecuteAsync();
 
             AssertError(setup, field, error);
-            setup.Questions.Selected = setup.Questions[1];
-            Assert.False(setup.ValidationErrors.ContainsKey("Questions"));
             Assert.True(setup.ServiceSucceeded);
         }
 

@@ -245,11 +245,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             if (questions != null)
             {
                 // Maps each question to a dictionary entry keyed by its id, which is the value
-                // later compared with EmptyValueKey; the placeholder entry comes first and is
-                // selected until the user picks a question.
-                Questions = new SelectableListModel<DictionaryItemModel>(new[] { new DictionaryItemModel(EmptyValueKey, EmptyValue) }
-                    .Concat(questions.Select(ms => new DictionaryItemModel(ms.SecurityQuestionId, ms.SecurityQuestion))).ToList(), DictionaryItem_SelectItem);
-                Questions.SelectDefault();
+                // later compared with EmptyValueKey; a question picked is copied into the model.
+                Questions = new SelectableListModel<DictionaryItemModel>(questions.Select(ms => new DictionaryItemModel(ms.SecurityQuestionId, ms.SecurityQuestion)).ToList(), DictionaryItem_SelectItem);
             }
         }
         #endregion
