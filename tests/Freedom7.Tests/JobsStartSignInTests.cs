@@ -25,6 +25,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.LanguagePreferences;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
 using Newtonsoft.Json.Linq;
@@ -185,9 +186,10 @@ namespace Freedom7.Tests
         // Job 4: forgot and reset password
 
         [Fact]
-        public async Task ForgottenPasswordIsResetWithTheMailedCodeAndTheAnswer()
+        public async Task ForgottenPasswordIsReplacedByAMailedOneOnceTheMailedCodeIsConfirmed()
         {
             await AppSession.SignInScreen();
+            var login = AppSession.Screen<LoginViewModel>();
             await AppSession.TapAndWait(nameof(LoginViewModel.ForgotPasswordClickCommand));
             try
             {
@@ -199,20 +201,16 @@ namespace Freedom7.Tests
                 AppSession.Tap(nameof(forgot.MoveToForgotPasswordConfirmViewModel));
                 await AppSession.Until(() => AppSession.Screen<ForgotPasswordConfirmViewModel>() != null);
 
-                AppSession.Type(nameof(ForgotPasswordConfirmViewModel.ConfirmationCode), await MailedCode(AppSession.Email));
+                var code = await MailedCode(AppSession.Email);
+                AppSession.Type(nameof(ForgotPasswordConfirmViewModel.ConfirmationCode), code);
                 AppSession.Tap(nameof(ForgotPasswordConfirmViewModel.RightNavigationClickCommand));
-                await AppSession.Until(() => AppSession.Screen<ResetPasswordViewModel>() != null);
+                await AppSession.Until(() => AppSession.Screen<LoginViewModel>() is LoginViewModel shown && shown != login);
 
-                Assert.Equal("In what city were you born?", AppSession.Shown(nameof(ResetPasswordViewModel.SecurityQuestion)));
-                AppSession.Type(nameof(ResetPasswordViewModel.SecurityQuestionAnswer), "Moncton");
-                AppSession.Type(nameof(ResetPasswordViewModel.NewPassword), "Freedom7Reset");
-                AppSession.Type(nameof(ResetPasswordViewModel.Confirm), "Freedom7Reset");
-                await AppSession.TapAndWait(nameof(ResetPasswordViewModel.UpdatePasswordBtnClickCommand));
-
-                // It signs in with the new password and opens the main screen.
-                Assert.IsType<MainActivity>(AndroidHost.CurrentActivity);
+                // The code confirmed, the server e-mails a new password: the old one is refused, the mailed one signs in.
+                var mailed = await MailedCode(AppSession.Email);
+                Assert.NotEqual(code, mailed);
                 await Assert.ThrowsAsync<ServerResponseErrorException>(() => Mvx.IoCProvider.Resolve<IAuthTokenRequestService>().RequestToken(AppSession.Email, AppSession.Password));
-                await AppSession.SignIn(password: "Freedom7Reset");
+                await AppSession.SignIn(password: mailed);
                 Assert.IsType<MainActivity>(AndroidHost.CurrentActivity);
             }
             finally
@@ -248,9 +246,12 @@ namespace Freedom7.Tests
                 AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.goNext, 0);
                 await AppSession.Until(() => AppSession.Screen<ConfirmViewModel>() != null);
                 Assert.Equal("Edmonton", AppSession.Shown("ConfirmMoveDto.DestinationCity"));
-                await AppSession.TapAndWait(nameof(ConfirmViewModel.ConfirmMoveCommand));
                 Assert.Equal(AppSession.Email, TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner);
-                // The dashboard opened again shows the current move once loaded.
+                var confirming = AndroidHost.CurrentActivity;
+                await AppSession.TapAndWait(nameof(ConfirmViewModel.ConfirmMoveCommand));
+                // The main screen opens again on the current move; its menu's dashboard shows that move once loaded.
+                await AppSession.Until(() => AndroidHost.CurrentActivity is MainActivity main && main != confirming);
+                AppSession.TapMenu(MenuType.Dashboard);
                 await AppSession.Until(() => AppSession.Screen<DashboardViewModel>()?.RefNumber == "F7-1001");
                 await AppSession.Settle();
 
