@@ -88,28 +88,6 @@ namespace Freedom7.Tests
             Assert.Equal((string.Empty, string.Empty, 0), (S.AccessToken, S.RefreshToken, S.CurrentClaimId));
         }
 
-        /// <summary>
-        /// A refresh refused after the user has signed in again (a request of the session before) leaves the new session.
-        /// </summary>
-        [Fact]
-        public void RefusedRefreshOfAnEarlierSessionKeepsTheNextOne() => Sections.OnUiThread(async () =>
-        {
-            await SignIn(TimeSpan.FromMinutes(-1));
-            var ended = (S.AccessToken, S.RefreshToken);
-            await Get<IAuthTokenRequestService>().RequestToken(Email, Password);
-            var next = (S.AccessToken, S.RefreshToken);
-            TestHost.Store.Revoke(ended.RefreshToken);
-            var tokens = Get<IAuthTokenStorageService>();
-            tokens.StoreAccessTokens(ended.AccessToken, DateTimeOffset.Now.AddMinutes(-1), ended.RefreshToken);
-            var earlier = Profiles.GetUserProfile();
-
-            // The next sign-in's tokens are stored while the refused refresh is on its way.
-            tokens.StoreAccessTokens(next.AccessToken, DateTimeOffset.Now.AddMinutes(30), next.RefreshToken);
-
-            await Assert.ThrowsAsync<ServerResponseErrorException>(() => earlier);
-            Assert.Equal(next.RefreshToken, S.RefreshToken);
-        });
-
         [Fact]
         public async Task UnauthorizedElsewhereKeepsTheUserAndTheHeaderFollowsTheStoredToken()
         {

@@ -217,8 +217,6 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
         {
             HttpResponseMessage resp = null;
             String struri = uri.ToString();
-            // The session this request belongs to; a refresh token is sent as it is stored now.
-            string refreshToken = AppSettings.RefreshToken;
 
             AddAcceptLanguageHeader(struri);
 
@@ -273,9 +271,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                 if (resp.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     // A 401 on any other route is not handled here and falls through to the error
-                    // model below. Only a rejected refresh call logs the user out, and only while
-                    // its session is the stored one: a sign-in since then is not ended by it.
-                    if (struri.EndsWith(UrlConstants.RefreshToken) && refreshToken == AppSettings.RefreshToken)
+                    // model below. Only a rejected refresh call logs the user out.
+                    if (struri.EndsWith(UrlConstants.RefreshToken))
                     {
                         //logout on invalid refresh token, because we cannot recover from that state
                         Analytics.TrackEvent("HttpStatusCodeUnauthorizedLogout & StrUriEndsWithRefreshToken");
