@@ -174,7 +174,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
             {
                 try
                 {
-                    using (var httpResponse = await httpClient.GetAsync(UrlConstants.mobileVersionUri))
+                    using (var httpResponse = await httpClient.GetAsync(UrlConstants.ServerAddress("https://version-service.example/Freedom7API/api/common/curMobVer")))
                     {
                         if (httpResponse.StatusCode == System.Net.HttpStatusCode.OK)
                         {
