@@ -37,7 +37,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         {
             var b = _dto.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_TIN"), true, () => _dto.TIN, (s) => _dto.TIN = s, _dto, nameof(_dto.TIN), command: command),
+                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_TIN"), true, () => _dto.TIN, (s) => _dto.TIN = s, _dto, nameof(_dto.TIN), isForCommand:true, command: command),
             };
         }
     }
