@@ -3,7 +3,8 @@
 // what remains of its estimate (budget estimates less what was claimed and advanced), with its
 // fields, documents of the move and comments. It is saved as a draft, changed, submitted and
 // deleted here; the office's decision is the stand-in route POST
-// /_office/{moveId}/advances/{advanceId}/assess, and an approved advance is loaded on the relo card.
+// /_office/{moveId}/advances/{advanceId}/assess (approved, rejected, or not acknowledged: sent back
+// with its comments and nothing given), and an approved advance is loaded on the relo card.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -421,8 +422,9 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// The office approves (each category at the amount asked unless it says less) or
-        /// rejects a submitted advance; an approved advance is paid on the relo card.
+        /// The office approves (each category at the amount asked unless it says less), rejects
+        /// or does not acknowledge a submitted advance; an approved advance is paid on the relo
+        /// card.
         /// </summary>
         static async Task<IResult> Assess(int moveId, int advanceId, HttpContext ctx, Store store)
         {
@@ -435,8 +437,8 @@ namespace Freedom7Server
                 var a = Find(store.ForMove<AdvanceListModel>(moveId), advanceId);
                 if (a.Status != AdvanceStatus.Submitted)
                     Api.Fail(400, "Only a submitted advance can be decided.");
-                if (decision.Status != AdvanceStatus.Approved && decision.Status != AdvanceStatus.Rejected)
-                    Api.Fail(400, "The decision must approve or reject the advance.");
+                if (decision.Status != AdvanceStatus.Approved && decision.Status != AdvanceStatus.Rejected && decision.Status != AdvanceStatus.NotAcknowledged)
+                    Api.Fail(400, "The decision must approve, reject or not acknowledge the advance.");
                 a.Decisions = a.Categories.ToDictionary(c => c.ExpenseCategoryId, c =>
                 {
                     var d = decision.Categories?.FirstOrDefault(x => x.ExpenseCategoryId == c.ExpenseCategoryId);
@@ -445,12 +447,12 @@ namespace Freedom7Server
                     {
                         ExpenseCategoryId = c.ExpenseCategoryId,
                         ExpenseCategoryName = c.ExpenseCategoryName,
-                        ApprovedAmount = decision.Status == AdvanceStatus.Rejected ? 0 : Math.Clamp(d?.ApprovedAmount ?? asked, 0, asked),
+                        ApprovedAmount = decision.Status != AdvanceStatus.Approved ? 0 : Math.Clamp(d?.ApprovedAmount ?? asked, 0, asked),
                         ApprovedComments = d?.ApprovedComments
                     };
                 });
                 a.ApprovedAmount = a.Decisions.Values.Sum(d => d.ApprovedAmount);
-                a.Status = decision.Status == AdvanceStatus.Approved && a.ApprovedAmount > 0 ? AdvanceStatus.Approved : AdvanceStatus.Rejected;
+                a.Status = decision.Status == AdvanceStatus.Approved && a.ApprovedAmount == 0 ? AdvanceStatus.Rejected : decision.Status;
                 a.ProcessDate = DateTimeOffset.UtcNow;
                 AddComment(a, "Relocation office", decision.Comment);
                 if (a.Status == AdvanceStatus.Approved)

@@ -6,7 +6,8 @@
 // amounts are worked out from what was sent: expense lines, meal allowances priced from the meal
 // zone rates and mileage from the kilometric rates of the finance policy. The office's review is
 // the stand-in route POST /_office/{moveId}/claims/{claimId}/assess; a rejected or returned claim
-// goes back to draft (UnsubmitDraft), a reviewed one is acknowledged by the member.
+// goes back to draft (UnsubmitDraft), an unsuccessful one does not; a reviewed one is acknowledged
+// by the member (reconciled) and then paid by the office (the same route).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -259,6 +260,12 @@ namespace Freedom7Server
         }
 
         static bool Editable(ClaimRecord c) => c.Status == ClaimStatus.Draft || c.Status == ClaimStatus.Returned;
+
+        /// <summary>
+        /// The status of an expense on the claim: edited again while the office has returned the
+        /// claim, else assigned.
+        /// </summary>
+        static ExpenseStatus OnClaim(ClaimRecord c) => c.Status == ClaimStatus.Returned ? ExpenseStatus.Editing : ExpenseStatus.Assigned;
 
         static IResult Get(int moveId, int claimId, HttpContext ctx, Store store)
         {
@@ -564,7 +571,7 @@ namespace Freedom7Server
                     expenses.Add(e);
                 }
                 e.ClaimId = c.ClaimId;
-                e.Status = ExpenseStatus.Assigned;
+                e.Status = OnClaim(c);
             }
             c.ExpenseCategoryId = category.ExpenseCategoryId;
             AddComment(c, Finance.Member(move), m.Comment);
@@ -677,7 +684,7 @@ namespace Freedom7Server
         }
 
         static bool Reimbursed(Store store, int moveId, int categoryId, ClaimRecord except) =>
-            store.ForMove<ClaimListModel>(moveId).Any(x => x != except && x.ExpenseCategoryId == categoryId && x.Status != ClaimStatus.Draft && x.Status != ClaimStatus.Rejected);
+            store.ForMove<ClaimListModel>(moveId).Any(x => x != except && x.ExpenseCategoryId == categoryId && x.Status != ClaimStatus.Draft && x.Status != ClaimStatus.Rejected && x.Status != ClaimStatus.Unsuccessful);
 
         /// <summary>
         /// Which travel allowances the mode of travel saved on a claim form takes: (commercial,
@@ -853,9 +860,10 @@ namespace Freedom7Server
         // ---- the office ----
 
         /// <summary>
-        /// The office reviews a submitted claim: returned to the member, rejected, or assessed
-        /// line by line (eligible amounts default to the amounts asked; approved becomes
-        /// partially approved when a line gets less). Whatever is eligible is paid.
+        /// The office reviews a submitted claim: returned to the member (its expenses are edited
+        /// again), rejected, found unsuccessful (nothing is eligible and it is not taken back),
+        /// or assessed line by line (eligible amounts default to the amounts asked; approved
+        /// becomes partially approved when a line gets less). A reconciled claim is paid.
         /// </summary>
         static async Task<IResult> Assess(int moveId, int claimId, HttpContext ctx, Store store)
         {
@@ -866,11 +874,13 @@ namespace Freedom7Server
             lock (store)
             {
                 var c = Find(store.ForMove<ClaimListModel>(moveId), claimId);
+                var status = decision.Status;
+                if (status == ClaimStatus.Paid)
+                    return Pay(store, move, c);
                 if (c.Status != ClaimStatus.Submitted)
                     Api.Fail(400, "Only a submitted claim can be reviewed.");
-                var status = decision.Status;
                 if (status == ClaimStatus.Draft || status == ClaimStatus.Submitted || status == ClaimStatus.Reconciled)
-                    Api.Fail(400, "The review must approve, partly approve, reject, return or mark the claim reviewed.");
+                    Api.Fail(400, "The review must approve, partly approve, reject, return, find unsuccessful or mark the claim reviewed.");
                 c.ProcessedBy = string.IsNullOrWhiteSpace(decision.ProcessedBy) ? Office : decision.ProcessedBy;
                 c.ReviewedDate = DateTimeOffset.UtcNow;
                 AddComment(c, c.ProcessedBy, decision.Comment);
@@ -878,39 +888,52 @@ namespace Freedom7Server
                 {
                     c.Status = ClaimStatus.Returned;
                     foreach (var e in store.ForMove<ExpenseModel>(moveId).Where(e => e.ClaimId == claimId))
-                        e.Status = ExpenseStatus.Assigned;
+                        e.Status = OnClaim(c);
                     Recompute(store, move, c);
                     Dashboard.Notify(store, moveId, "Claim returned", $"Your claim {c.Name} was returned to you for changes.");
                     return Api.Json(Out(store, c));
                 }
+                var refused = status == ClaimStatus.Rejected || status == ClaimStatus.Unsuccessful;
                 foreach (var line in c.Lines)
                 {
                     var d = decision.Expenses?.FirstOrDefault(x => x.ExpenseId == line.ExpenseId);
-                    line.EligibleAmount = status == ClaimStatus.Rejected ? 0 : Math.Clamp(d?.EligibleAmount ?? line.Amount, 0, line.Amount);
+                    line.EligibleAmount = refused ? 0 : Math.Clamp(d?.EligibleAmount ?? line.Amount, 0, line.Amount);
                     line.ExpenseStatus = line.EligibleAmount == 0 ? 5 : line.EligibleAmount == line.Amount ? 4 : 6;
                     line.Comment = d?.Comment ?? line.Comment;
                 }
-                c.AllowancesEligible = status == ClaimStatus.Rejected ? 0 : c.AllowancesAmount ?? 0;
+                c.AllowancesEligible = refused ? 0 : c.AllowancesAmount ?? 0;
                 c.EligibleAmount = Finance.Round(c.Lines.Sum(l => l.EligibleAmount) + c.AllowancesEligible);
                 if (status == ClaimStatus.Approved || status == ClaimStatus.PartiallyApproved)
                     status = c.EligibleAmount == 0 ? ClaimStatus.Rejected : c.Lines.Any(l => l.ExpenseStatus != 4) ? ClaimStatus.PartiallyApproved : ClaimStatus.Approved;
                 c.Status = status;
-                if (c.EligibleAmount > 0)
-                    store.ForMove<PaymentHistoryDTO>(moveId).Add(new PaymentHistoryDTO
-                    {
-                        ApprovalDate = DateTime.UtcNow,
-                        TransactiontType = "Claim",
-                        ExpenseClaimName = c.Name,
-                        ClaimCategory = c.ExpenseCategoryName,
-                        SubmittedDate = c.SubmittedDate.Value.UtcDateTime,
-                        SubmittedAmount = (double)c.Amount,
-                        TotalAmount = (double)c.EligibleAmount,
-                        Paid = (double)c.EligibleAmount,
-                        OutstandingAmount = 0
-                    });
                 Dashboard.Notify(store, moveId, "Claim reviewed", $"Your claim {c.Name} was reviewed: {c.Status}, {c.EligibleAmount:0.00} $ eligible.");
                 return Api.Json(Out(store, c));
             }
+        }
+
+        /// <summary>
+        /// The office pays a reconciled claim what is eligible.
+        /// </summary>
+        static IResult Pay(Store store, MoveRecord move, ClaimRecord c)
+        {
+            if (c.Status != ClaimStatus.Reconciled || !(c.EligibleAmount > 0))
+                Api.Fail(400, "Only a reconciled claim with an eligible amount can be paid.");
+            c.Status = ClaimStatus.Paid;
+            Recompute(store, move, c);
+            store.ForMove<PaymentHistoryDTO>(move.Move.MoveId).Add(new PaymentHistoryDTO
+            {
+                ApprovalDate = DateTime.UtcNow,
+                TransactiontType = "Claim",
+                ExpenseClaimName = c.Name,
+                ClaimCategory = c.ExpenseCategoryName,
+                SubmittedDate = c.SubmittedDate.Value.UtcDateTime,
+                SubmittedAmount = (double)c.Amount,
+                TotalAmount = (double)c.EligibleAmount,
+                Paid = (double)c.EligibleAmount,
+                OutstandingAmount = 0
+            });
+            Dashboard.Notify(store, move.Move.MoveId, "Claim paid", $"Your claim {c.Name} was paid: {c.EligibleAmount:0.00} $.");
+            return Api.Json(Out(store, c));
         }
 
         // ---- expenses of the move on claims (Expenses routes) ----
@@ -927,7 +950,7 @@ namespace Freedom7Server
             if (c.ExpenseCategoryId != e.ExpenseCategoryId)
                 Api.Fail(400, "Each expense must be of the claim's category.");
             e.ClaimId = claimId;
-            e.Status = ExpenseStatus.Assigned;
+            e.Status = OnClaim(c);
         }
 
         public static void ExpenseChanged(Store store, int moveId, ExpenseModel e)

@@ -1,8 +1,9 @@
 // Stand-in for the Freedom7 server: the move's expenses (ExpenseService) and the expense
 // categories, sub-types and their dynamic fields of the finance policy. An expense is a draft
-// until it is put on a claim (assigned) and submitted with it; a submitted expense can no longer
-// be changed or deleted. Whether an expense is complete (IsValid) is worked out from its sub-type:
-// a receipt or a lost-receipt note where one is required, and every required field filled.
+// until it is put on a claim (assigned) and submitted with it (edited again while the office has
+// returned the claim); a submitted expense can no longer be changed or deleted. Whether an
+// expense is complete (IsValid) is worked out from its sub-type: a receipt or a lost-receipt note
+// where one is required, and every required field filled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,8 +187,8 @@ namespace Freedom7Server
         }
 
         /// <summary>
-        /// Changes a draft or assigned expense; its status and claim stay the store's, and the
-        /// claim it is on takes the new figures. An assigned expense keeps its category.
+        /// Changes an expense not submitted; its status and claim stay the store's, and the
+        /// claim it is on takes the new figures. An expense on a claim keeps its category.
         /// </summary>
         static async Task<IResult> Update(int moveId, HttpContext ctx, Store store)
         {

@@ -2,8 +2,9 @@
 // multipart parts named "file" ("single": all pages make one receipt, "multi": each page is a
 // receipt of its own) within the document size limit, kept with their bytes and sent back for
 // download (the thumbnail is the page itself). A receipt is available until an expense or a claim
-// line holds it (assigned), and submitted once that claim is submitted; only an available receipt
-// can be deleted. The dynamic field values of a receipt are those of the expense holding it.
+// line holds it (assigned), submitted once that claim is submitted and accepted once the office
+// finds that line eligible; only an available receipt can be deleted. The dynamic field values of
+// a receipt are those of the expense holding it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,7 +108,8 @@ namespace Freedom7Server
             r.Info.ExpenseId = expense?.ExpenseId ?? line.Line?.ExpenseId;
             r.Info.MoveId = moveId;
             r.Info.Amount = expense?.Amount;
-            r.Info.Status = expense?.Status == ExpenseStatus.Submitted || (line.Claim != null && line.Claim.Status != ClaimStatus.Draft) ? ReceiptStatus.Submitted
+            r.Info.Status = line.Claim?.EligibleAmount != null && line.Line.EligibleAmount > 0 ? ReceiptStatus.Accepted
+                : expense?.Status == ExpenseStatus.Submitted || (line.Claim != null && line.Claim.Status != ClaimStatus.Draft) ? ReceiptStatus.Submitted
                 : expense != null || line.Claim != null ? ReceiptStatus.Assigned
                 : ReceiptStatus.Available;
             return r.Info;

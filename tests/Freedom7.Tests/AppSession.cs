@@ -338,5 +338,16 @@ namespace Freedom7.Tests
             }
             return null;
         }
+
+        /// <summary>The view of the Finances section's tab at that position, the section opened from the menu.</summary>
+        public static async Task<View> FinancesTab(int tab)
+        {
+            TapMenu(MenuType.Finances);
+            await Until(() => Screen<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinancesViewModel>() != null);
+            var pager = Fragments.OfType<Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.FinancesFragment>().Last().View
+                .FindViewById<AndroidX.ViewPager.Widget.ViewPager>(Galvifen.Freedom7.Mobile.Droid.Resource.Id.viewpager);
+            pager.CurrentItem = tab;
+            return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
+        }
     }
 }

@@ -12,13 +12,17 @@ using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
@@ -26,6 +30,8 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -110,11 +116,7 @@ namespace Freedom7.Tests
         public async Task AReviewedClaimAcknowledgedOnItsFormIsReconciledAndTheFormCloses()
         {
             var claim = await Stored("AIR", true);
-            using (var http = new HttpClient())
-            {
-                var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/claims/{claim.ClaimId}/assess", new StringContent("{\"status\":\"Reviewed\"}", System.Text.Encoding.UTF8, "application/json"));
-                response.EnsureSuccessStatusCode();
-            }
+            await Office($"claims/{claim.ClaimId}", "Reviewed");
             var edit = await Edit(claim.ClaimId);
             var closed = false;
             EventHandler<NavigateEventArgs> handler = (s, e) => closed |= e.ViewModel == edit;
@@ -132,6 +134,180 @@ namespace Freedom7.Tests
             Assert.Equal(ClaimStatus.Reconciled, (await Claims.GetClaim(MoveId, claim.ClaimId)).Status);
             Assert.True(closed);
         }
+
+        /// <summary>The relocation office's decision on a submitted claim or advance of the move ("claims/7"), with what more it says.</summary>
+        private static async Task Office(string what, string status, string more = "")
+        {
+            using var http = new HttpClient();
+            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"" + status + "\"" + more + "}", System.Text.Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// An advance's category opens the office's comment once the office has not acknowledged
+        /// the advance, and the member's own once it has approved it.
+        /// </summary>
+        [Theory]
+        [InlineData("NotAcknowledged", "Send the signed offer first.")]
+        [InlineData("Approved", "Deposit")]
+        public void AnAdvanceCategoryOpensTheOfficesCommentOnceTheAdvanceIsNotAcknowledged(string decision, string comment) => Sections.OnUiThread(async () =>
+        {
+            var advances = Mvx.IoCProvider.Resolve<IAdvanceService>();
+            // One advance of a category waits for the office at a time.
+            var waiting = new List<AdvanceListModel>();
+            Sections.InStore(() => waiting = TestHost.Store.ForMove<AdvanceListModel>(MoveId).Where(a => a.Status == AdvanceStatus.Submitted).ToList());
+            foreach (var other in waiting)
+                await Office($"advances/{other.AdvanceId}", "Rejected");
+            var advance = await advances.CreateAdvance(MoveId, new AdvanceModel { Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = 50, Comments = "Deposit" } } });
+            await advances.SubmitAdvance(MoveId, advance.AdvanceId);
+            await Office($"advances/{advance.AdvanceId}", decision, ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
+
+            var tab = await AppSession.FinancesTab(1);
+            bool Decided(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
+            await Sections.Until(() => AppSession.Items(AppSession.Bound("Advances", "ItemsSource", tab)).Cast<object>().Any(Decided));
+            AppSession.TapRow("Advances", Decided, tab);
+            var details = await Sections.Shown<AdvanceDetailsViewModel>(d => d.DataLoaded);
+            // Its category row's comment button, as the row binds it (the screen sets Categories
+            // without telling its views, so the stand-in lays out no row).
+            var category = details.Categories.Single();
+            Assert.True(category.HasComment);
+            category.ShowCommentCommand.Execute();
+            Assert.Equal(comment, (await Sections.Shown<AdvanceShowCommentViewModel>(s => true)).Comment);
+        });
+
+        /// <summary>The claims tab's full list, opened from the menu, once it shows the claim; it tells whether a row shows a claim.</summary>
+        private static async Task<Func<object, bool>> ClaimList(int claimId)
+        {
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand), await AppSession.FinancesTab(3));
+            Func<object, bool> listed = row => ((ClaimItemWrapper)row).Item.ClaimId == claimId;
+            await Sections.Until(() => AppSession.Screen<ClaimListViewModel>() != null && AppSession.Items(AppSession.Bound("Claims", "ItemsSource")).Cast<object>().Any(listed)
+                && AppSession.Rows(AppSession.Bound("Claims", "ItemsSource")).Length > 0);
+            return listed;
+        }
+
+        /// <summary>
+        /// An expense of a claim the office has returned is edited again on its form, where its
+        /// category (the claim's) can't be changed.
+        /// </summary>
+        [Fact]
+        public void AnExpenseOfAReturnedClaimKeepsItsCategoryOnItsForm() => Sections.OnUiThread(async () =>
+        {
+            var claim = await Stored("AIR", true);
+            await Office($"claims/{claim.ClaimId}", "Returned");
+
+            AppSession.TapRow("Claims", await ClaimList(claim.ClaimId));
+            bool Expenses(ClaimDetailViewModel.Item i) => i.PType == ClaimDetailViewModel.PropertyType.Expense && i.ItemType == ItemType.Select;
+            var detail = await Sections.Shown<ClaimDetailViewModel>(d => d.Items?.Any(Expenses) == true);
+            await Row("Items", detail.Items.First(Expenses));
+            AppSession.TapRow("Items", i => Expenses((ClaimDetailViewModel.Item)i));
+            var expenses = await Sections.Shown<ClaimDetailExpensesViewModel>(e => e.ExpenseList?.Any() == true);
+            AppSession.Tap("ShowExpenseCommand", await Row("ExpenseList", expenses.ExpenseList.Single()));
+            await Sections.Shown<ExpenseDetailViewModel>(e => e.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
+            Sections.Tap(Resource.Id.menu_edit);
+
+            await Sections.Shown<ExpenseEditViewModel>(e => e.ExpenseOpenMode == ExpenseOpenMode.Edit);
+            await Sections.Until(() => !AppSession.ViewById<Spinner>(Resource.Id.CategoryTextViewSpinner).Enabled);
+        });
+
+        /// <summary>
+        /// The claims list offers to delete a claim until the office has paid it: a reconciled
+        /// claim keeps its delete button, a paid one has none.
+        /// </summary>
+        [Fact]
+        public void AClaimThatTheOfficePaidCanNoLongerBeDeletedFromTheList() => Sections.OnUiThread(async () =>
+        {
+            async Task<int> Reconciled()
+            {
+                var claim = await Stored("AIR", true);
+                await Office($"claims/{claim.ClaimId}", "Reviewed");
+                Assert.True(await Claims.AcknowledgeClaim(MoveId, claim.ClaimId));
+                return claim.ClaimId;
+            }
+            var reconciled = await Reconciled();
+            var paid = await Reconciled();
+            await Office($"claims/{paid}", "Paid");
+
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("DeleteClaimCommand", "Click", AppSession.Row("Claims", await ClaimList(paid))).Visibility);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("DeleteClaimCommand", "Click", AppSession.Row("Claims", c => ((ClaimItemWrapper)c).Item.ClaimId == reconciled)).Visibility);
+        });
+
+        /// <summary>
+        /// A movement grant claimed already stops a new one on the claim type page, unless the
+        /// office found that claim unsuccessful: a rejected one still stops it.
+        /// </summary>
+        [Fact]
+        public void AMovementGrantFoundUnsuccessfulCanBeClaimedAgainButNotARejectedOne() => Sections.OnUiThread(async () =>
+        {
+            async Task<int> Decided(string status)
+            {
+                var claim = await Claims.CreateAndSubmitClaim(MoveId, new ClaimModel
+                {
+                    Name = "Grant", ExpenseCategoryId = 23, DynamicFields = new List<DynamicFieldValue>(), MealAllowances = new List<ClaimMealAllowancesModel>(),
+                    Expenses = new List<ClaimExpenseModel> { new ClaimExpenseModel { ExpenseSubTypeId = 2301, Amount = 650 } }
+                });
+                await Office($"claims/{claim.ClaimId}", status);
+                return claim.ClaimId;
+            }
+            await Decided("Unsuccessful");
+            Assert.Equal("", await ClaimTypeMessage(ClaimTypes.MovementGrant));
+            var rejected = await Decided("Rejected");
+            try
+            {
+                Assert.Equal("ELIGIBILITY_RULE_MG_EXIST", await ClaimTypeMessage(ClaimTypes.MovementGrant));
+            }
+            finally
+            {
+                await Claims.Delete(MoveId, rejected);
+            }
+        });
+
+        /// <summary>
+        /// The message of a new claim's type page once that type is chosen (the page has read the
+        /// move's claims by then); the flow is closed again.
+        /// </summary>
+        private static async Task<string> ClaimTypeMessage(ClaimTypes type)
+        {
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand), await AppSession.FinancesTab(3));
+            var page = await Sections.Shown<ClaimTypeViewModel>(p => true);
+            var flow = AndroidHost.CurrentActivity;
+            await Sections.Until(() => AppSession.Rows(AppSession.Bound("Items.Buttons", "ItemsSource")).Length > 0);
+            // The page validates a choice once it has read the move's claims, as it does on each
+            // appearance (a refresh under way is let finish first).
+            await Sections.Until(() => page.RefreshCommand.CanExecute(null));
+            await page.RefreshCommand.ExecuteAsync();
+            AppSession.Tap("ClickCommand", AppSession.Row("Items.Buttons", b => Equals(((ButtonSelectModel<ClaimTypes>)b).Data, type)));
+            await Sections.Until(() => Equals(page.SelectedItem, type));
+            await AppSession.Settle();
+            var message = AppSession.Shown(nameof(page.ErrorMessage));
+            AppSession.Tap(nameof(page.CloseModalCommand));
+            await Sections.Until(() => flow.IsDestroyed);
+            return message;
+        }
+
+        /// <summary>
+        /// A receipt of an expense that the office approved, opened as the receipts list opens a
+        /// receipt (the list itself shows only receipts that nothing holds): its menu offers no
+        /// delete.
+        /// </summary>
+        [Fact]
+        public void AReceiptTheOfficeAcceptedOffersNoDelete() => Sections.OnUiThread(async () =>
+        {
+            var receipts = Mvx.IoCProvider.Resolve<IReceiptService>();
+            var receiptId = (await receipts.UploadReceipt(MoveId, "single", new[] { new ReceiptPageModel { FileName = "taxi-fare.png", RawData = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1 } } })).Max(r => r.ReceiptId);
+            var claim = await Stored("AIR", false);
+            await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(MoveId, new ExpenseModel
+            {
+                ClaimId = claim.ClaimId, Name = "Taxi", MerchantName = "Halifax Cabs", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero),
+                ExpenseCategoryId = 12, ExpenseSubTypeId = 1201, Amount = 40, ReceiptId = receiptId
+            });
+            await Claims.SubmitSpecificClaim(MoveId, await Claims.GetClaim(MoveId, claim.ClaimId));
+            await Office($"claims/{claim.ClaimId}", "Approved");
+
+            await AppSession.FinancesTab(2);
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ReceiptDetailsViewModel, ReceiptModel>(await receipts.Get(MoveId, receiptId));
+            await Sections.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() != null && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.action_download) != null);
+            Assert.Null(AndroidHost.CurrentActivity.OptionsMenu.FindItem(Resource.Id.action_delete));
+        });
 
         /// <summary>
         /// A new claim of the category from the claims tab: its first page is filled through its

@@ -247,9 +247,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
             else if (e.PropertyName == nameof(ExpenseEditViewModel.Title))
             {
                 Activity.Title = ViewModel.Title;
-                // Once a title change arrives while the status is Assigned, the category spinner
+                // Once a title change arrives while the status is Editing, the category spinner
                 // stays disabled. Nothing in this class turns it back on.
-                if (ViewModel.Status == ExpenseStatus.Assigned)
+                if (ViewModel.Status == ExpenseStatus.Editing)
                 {
                     categorySpinner.Enabled = false;
                 }

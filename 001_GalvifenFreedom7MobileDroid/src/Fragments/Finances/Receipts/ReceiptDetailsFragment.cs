@@ -159,8 +159,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
         {
             inflater.Inflate(Resource.Menu.delete_receipt_menu, menu);
 
-            // Submitted receipts cannot be deleted, so the action is removed from the menu.
-            if (ViewModel.ReceiptDto.Status == ReceiptStatus.Submitted)
+            // Accepted receipts cannot be deleted, so the action is removed from the menu.
+            if (ViewModel.ReceiptDto.Status == ReceiptStatus.Accepted)
                 menu.RemoveItem(Resource.Id.action_delete);
 
             base.OnCreateOptionsMenu(menu, inflater);

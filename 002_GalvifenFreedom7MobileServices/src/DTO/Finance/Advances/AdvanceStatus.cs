@@ -11,6 +11,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances
         Rejected = 3,
         Pending = 4,
         Completed = 5,
-        Unknown = 6
+        Unknown = 6,
+        NotAcknowledged = 7
     }
 }

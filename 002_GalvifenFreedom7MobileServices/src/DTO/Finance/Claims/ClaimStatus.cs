@@ -18,5 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims
         Ok = 10,
         Missing = 11,
         Synchronized = 12,
+        Paid = 13,
+        Unsuccessful = 14,
     }
 }

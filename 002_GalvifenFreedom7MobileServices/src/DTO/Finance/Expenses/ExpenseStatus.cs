@@ -13,6 +13,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses
         Approved = 6,
         Refused = 7,
         Claimed = 8,
-        Validated = 9
+        Validated = 9,
+        Editing = 10
     }
 }

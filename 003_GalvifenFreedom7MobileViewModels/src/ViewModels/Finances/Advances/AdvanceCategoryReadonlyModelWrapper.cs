@@ -38,10 +38,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
         public string RequestedAmountTitle => this.TextSource.GetText("ADVANCES_REQUESTEDAMOUNT") + ": ";
 
         /// <summary>
-        /// Approved and Rejected rows show the approver's comment; every other status
+        /// NotAcknowledged and Rejected rows show the approver's comment; every other status
         /// shows the requester's comment.
         /// </summary>
-        public bool HasComment => this._status == AdvanceStatus.Approved ||
+        public bool HasComment => this._status == AdvanceStatus.NotAcknowledged ||
                                   this._status == AdvanceStatus.Rejected ?
             !string.IsNullOrEmpty(Item.ApprovedComments) :
             !string.IsNullOrEmpty(Item.RequestedComments);
@@ -71,7 +71,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             parameter.Title = Item.ExpenseCategoryName;
             // Must pick the same status split as HasComment, or the comment shown could differ
             // from what decided the comment icon.
-            if (this._status == AdvanceStatus.Approved ||
+            if (this._status == AdvanceStatus.NotAcknowledged ||
                 this._status == AdvanceStatus.Rejected)
             {
                 parameter.Comment = Item.ApprovedComments;

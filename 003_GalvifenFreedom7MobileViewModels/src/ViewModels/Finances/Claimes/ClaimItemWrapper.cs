@@ -47,9 +47,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         public int? ClaimId => _dto.ClaimId;
         public string Name => _dto.Name;
         /// <summary>
-        /// Every status except Reconciled allows delete.
+        /// Every status except Paid allows delete.
         /// </summary>
-        public bool CanBeDeleted => _dto.Status != ClaimStatus.Reconciled;
+        public bool CanBeDeleted => _dto.Status != ClaimStatus.Paid;
         public int DrawableId { get; set; }
 
         public ClaimListModel Item => _dto;

@@ -150,7 +150,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 // A claim counts as already reimbursed in any status other than Draft or
                 // Unsuccessful, so an unsuccessful grant can be claimed again.
-                result = claims.Any(c => c.ExpenseCategoryId == (int)catId && c.Status != ClaimStatus.Draft && c.Status != ClaimStatus.Rejected);
+                result = claims.Any(c => c.ExpenseCategoryId == (int)catId && c.Status != ClaimStatus.Draft && c.Status != ClaimStatus.Unsuccessful);
             }
 
             return result;
