@@ -30,14 +30,9 @@ namespace Freedom7Server
     public class MoveCorrespondence
     {
         public Advisor Advisor;
-        public List<SeedEmail> Emails = new List<SeedEmail>();
+        public List<EmailInfo> Emails = new List<EmailInfo>();
         public List<SeedChat> Chats = new List<SeedChat>();
         public List<Recording> Recordings = new List<Recording>();
-    }
-
-    public class SeedEmail : EmailInfo
-    {
-        public string Body;
     }
 
     public class SeedChat : ChatInfo
@@ -100,7 +95,7 @@ namespace Freedom7Server
             return store.Content.Communications.Moves.GetValueOrDefault(moveId) ?? new MoveCorrespondence();
         }
 
-        static EmailInfo Email(HttpContext ctx, SeedEmail e) => new EmailInfo
+        static EmailInfo Email(HttpContext ctx, EmailInfo e) => new EmailInfo
         {
             Id = e.Id,
             Sender = e.Sender,
@@ -108,7 +103,9 @@ namespace Freedom7Server
             Subject = e.Subject,
             MessageTime = e.MessageTime,
             // Attachments are pictures the office sent; the seed names them.
-            Attachments = e.Attachments?.Select(a => new Attachment { Url = Media.IdenticonUrl(ctx, a.Url) }).ToList() ?? new List<Attachment>()
+            Attachments = e.Attachments?.Select(a => new Attachment { Url = Media.IdenticonUrl(ctx, a.Url) }).ToList() ?? new List<Attachment>(),
+            Body = e.Body,
+            BodyHTML = e.BodyHTML
         };
 
         /// <summary>

@@ -339,4 +339,50 @@ namespace Freedom7.Tests
             return null;
         }
     }
+
+    /// <summary>
+    /// The addresses of the HTTP requests that the process sends while this is open (HttpClient's diagnostic events).
+    /// </summary>
+    public sealed class SentRequests : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>, IDisposable
+    {
+        public readonly System.Collections.Concurrent.ConcurrentQueue<Uri> Uris = new System.Collections.Concurrent.ConcurrentQueue<Uri>();
+        private readonly List<IDisposable> _subscriptions = new List<IDisposable>();
+
+        public SentRequests() => _subscriptions.Add(System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(this));
+
+        public void OnNext(System.Diagnostics.DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+            {
+                lock (_subscriptions)
+                {
+                    _subscriptions.Add(listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut")));
+                }
+            }
+        }
+
+        public void OnNext(KeyValuePair<string, object> e)
+        {
+            if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+            {
+                Uris.Enqueue(((System.Net.Http.HttpRequestMessage)e.Value.GetType().GetProperty("Request").GetValue(e.Value)).RequestUri);
+            }
+        }
+
+        public void Dispose()
+        {
+            lock (_subscriptions)
+            {
+                _subscriptions.ForEach(s => s.Dispose());
+            }
+        }
+
+        public void OnCompleted()
+        {
+        }
+
+        public void OnError(Exception error)
+        {
+        }
+    }
 }

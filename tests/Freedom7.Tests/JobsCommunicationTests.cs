@@ -111,6 +111,39 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
+        /// The correspondence list asks the version check for the app's latest version once its list is loaded; an
+        /// e-mail that the office wrote in HTML only shows that HTML as its body, which comes with the e-mail.
+        /// </summary>
+        [Fact]
+        public void TheCorrespondenceChecksTheVersionAndShowsAnHtmlOnlyEmail() => Sections.OnUiThread(async () =>
+        {
+            var email = new EmailInfo
+            {
+                Id = "E-1001-html", MessageTime = new DateTimeOffset(2026, 6, 12, 15, 0, 0, TimeSpan.Zero), Subject = "Your moving checklist",
+                Sender = new Participant { FullName = "Julie Boucher" }, Addressees = new(), BodyHTML = "<p>Hello Alex,</p><p>Your checklist is ready.</p>"
+            };
+            var emails = TestHost.Store.Content.Communications.Moves[1001].Emails;
+            Sections.InStore(() => emails.Add(email));
+            try
+            {
+                await AppSession.SignIn();
+                await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
+                using var sent = new SentRequests();
+                AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_CORRESPONDENCE");
+                var list = await AppUi.Shown<CorrespondenceListViewModel, CommunicationCorrespondenceListFragment>();
+                await AppUi.Settled(() => list.Correspondence);
+                await AppUi.Until(() => sent.Uris.Any(u => u.AbsolutePath == "/Freedom7API/api/common/curMobVer"));
+                AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Id == email.Id);
+                await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
+                await AppUi.Until(() => AppSession.ViewById<Android.Webkit.WebView>(Resource.Id.webView).Data == email.BodyHTML);
+            }
+            finally
+            {
+                Sections.InStore(() => emails.Remove(email));
+            }
+        });
+
+        /// <summary>
         /// The recordings filter (CommunicationsService, after the whole list is fetched): the type,
         /// and from and to dates that take in the whole of their day.
         /// </summary>

@@ -95,16 +95,18 @@ namespace Freedom7.Tests
 
         /// <summary>
         /// Trips are put in the state the office or the travel agency leaves them in; the details screen offers edit and
-        /// remove as the status allows, and removing says why it can't be done.
+        /// remove as the status allows, and removing says why it can't be done; the submit button goes once the trip is
+        /// cancelled, completed or waiting for an approval.
         /// </summary>
         [Theory]
-        [InlineData(TripStatus.Draft, 10, 1, true, "TRIP_DELETEDLG")]
-        [InlineData(TripStatus.Submitted, 10, 1, true, "TRIP_CANCELDLG")]
-        [InlineData(TripStatus.Submitted, -2, 1, true, "TRIP_SUBMITTED_DATE_PAST")]
-        [InlineData(TripStatus.Submitted, 10, 2, true, "TRIP_SUBMITTED_CANEDIT_FALSE")]
-        [InlineData(TripStatus.Booked, 10, 1, true, "TRIP_CANCELDLG")]
-        [InlineData(TripStatus.Cancelled, 10, 1, false, null)]
-        public void TheTripStatusDecidesWhatTheDetailsOffer(TripStatus status, int departureInDays, int tripType, bool offered, string removeMessage) => OnUiThread(async () =>
+        [InlineData(TripStatus.Draft, 10, 1, true, "TRIP_DELETEDLG", true)]
+        [InlineData(TripStatus.Submitted, 10, 1, true, "TRIP_CANCELDLG", true)]
+        [InlineData(TripStatus.Submitted, -2, 1, true, "TRIP_SUBMITTED_DATE_PAST", true)]
+        [InlineData(TripStatus.Submitted, 10, 2, true, "TRIP_SUBMITTED_CANEDIT_FALSE", true)]
+        [InlineData(TripStatus.Booked, 10, 1, true, "TRIP_CANCELDLG", true)]
+        [InlineData(TripStatus.Cancelled, 10, 1, false, null, false)]
+        [InlineData(TripStatus.WaitingForFreedom, 10, 1, false, null, false)]
+        public void TheTripStatusDecidesWhatTheDetailsOffer(TripStatus status, int departureInDays, int tripType, bool offered, string removeMessage, bool submitShown) => OnUiThread(async () =>
         {
             var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
             var trip = new TripModel
@@ -127,6 +129,7 @@ namespace Freedom7.Tests
                 var details = await Shown<TripDetailsViewModel>(d => d.DataLoaded);
                 var menu = AndroidHost.CurrentActivity.OptionsMenu;
                 Assert.Equal((offered, offered), (menu.FindItem(Resource.Id.trip_edit_button).IsVisible, menu.FindItem(Resource.Id.trip_remove_button).IsVisible));
+                Assert.Equal(submitShown, AppSession.ViewById<Android.Views.View>(Resource.Id.submit_button).Visibility == Android.Views.ViewStates.Visible);
 
                 if (offered)
                 {

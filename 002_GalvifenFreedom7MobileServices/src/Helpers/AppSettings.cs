@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
@@ -7,6 +8,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.DTO.Search;
 using Galvifen.Freedom7.Mobile.Services.DTO.Suppliers;
 using Galvifen.Freedom7.Mobile.Services.DTO.UserProfile;
+using Galvifen.Freedom7.Mobile.Services.Services.Settings;
 using Acr.Settings;
 
 namespace Galvifen.Freedom7.Mobile.Services.Helpers
@@ -554,5 +556,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Helpers
             get => CrossSettings.Current.Get(MyBudgetDateKey, default(DateTimeOffset?));
             set => CrossSettings.Current.Set(MyBudgetDateKey, value);
         }
+
+        private static IAppSettingsService _appSettingsApi;
+
+        /// <summary>
+        /// The server's answers about the app itself (the version check).
+        /// </summary>
+        public static IAppSettingsService AppSettingsApi => _appSettingsApi ?? (_appSettingsApi = new AppSettingsService());
     }
 }

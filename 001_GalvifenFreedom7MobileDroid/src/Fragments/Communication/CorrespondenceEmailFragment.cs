@@ -55,6 +55,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
 			// The handler is attached only while the screen is resumed and removed in OnPause, so
 			// it is never added twice and a paused screen gets no updates.
 			ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+			// An e-mail that loaded before the screen resumed is shown now.
+			if (ViewModel.DataLoaded)
+			{
+				OnDataLoaded();
+			}
 		}
 
 		public override void OnPause()

@@ -61,9 +61,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Trips
                     {
                         CrossCurrentActivity.Current.Activity.InvalidateOptionsMenu();
                     }
-                    // Once submitted (any status but Draft) the trip can no longer be submitted; the
-                    // button is hidden and never shown again from this handler.
-                    if (ViewModel.TripIsSubmitted)
+                    // In these statuses the trip can no longer be submitted; the button is hidden
+                    // and never shown again from this handler.
+                    if (ViewModel.Status == TripStatus.Cancelled || ViewModel.Status == TripStatus.Completed || ViewModel.Status == TripStatus.WaitingForApprovalCashAdvance || ViewModel.Status == TripStatus.WaitingForApprovalTripIncomplete || ViewModel.Status == TripStatus.WaitingForApprovalExpenseReport || ViewModel.Status == TripStatus.WaitingForFreedomCashAdvance || ViewModel.Status == TripStatus.WaitingForFreedom)
                     {
                         submitButton.Visibility = ViewStates.Gone;
                     }

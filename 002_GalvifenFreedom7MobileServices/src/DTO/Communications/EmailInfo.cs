@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Communications
 {
     /// <summary>
-    /// Email header without a body.
+    /// An email: its header, and its body as plain text (Body) or HTML (BodyHTML).
     /// </summary>
     public class EmailInfo
     {
@@ -14,5 +14,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Communications
         public string Subject { get; set; }
         public DateTimeOffset MessageTime { get; set; }
         public List<Attachment> Attachments { get; set; }
+        public string Body { get; set; }
+        public string BodyHTML { get; set; }
     }
 }

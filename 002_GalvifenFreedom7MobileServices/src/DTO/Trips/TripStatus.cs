@@ -21,6 +21,11 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Trips
         Assigned = 12,
         Completed = 13,
         Arrived = 14,
-        Tontative = 15
+        Tontative = 15,
+        WaitingForApprovalCashAdvance = 16,
+        WaitingForApprovalTripIncomplete = 17,
+        WaitingForApprovalExpenseReport = 18,
+        WaitingForFreedomCashAdvance = 19,
+        WaitingForFreedom = 20
     }
 }

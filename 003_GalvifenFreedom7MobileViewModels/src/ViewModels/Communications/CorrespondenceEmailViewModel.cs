@@ -169,7 +169,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             var info = await _communicationsService.GetEmailInfo(cpk.MoveId, _correspondence.Id);
             Subject = info.Subject;
-            From = info.Sender?.FullName;
+            From = info.Sender.FullName;
             // Joins recipient addresses with ", ", e.g. a and b give "a, b"; no recipients gives
             // an empty string.
             this.Recipients = info.Addressees.Aggregate("", (current, participant) =>
@@ -181,8 +181,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                 if (attachment.ImageData == null)
                     attachment.ImageData = await _communicationsService.GetImage(attachment.Url);
             }
-            // The body is fetched on its own; a null body becomes an empty string.
-            this.Body = await _communicationsService.GetEmailBody(cpk.MoveId, _correspondence.Id) ?? "";
+            // Plain Body takes priority over BodyHTML; when both are null the body is an empty
+            // string, never null.
+            this.Body = info.Body ?? info.BodyHTML ?? "";
             DataLoaded = true;
         }
         

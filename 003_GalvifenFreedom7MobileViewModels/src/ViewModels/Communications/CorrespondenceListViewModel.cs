@@ -234,14 +234,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
 
         /// <summary>
-        /// The current move is read first, since the list is loaded for it; filter messages are
-        /// followed from here on.
+        /// The list is loaded before the version check, so a slow or failing version call never
+        /// holds back the list.
         /// </summary>
         public override async Task Initialize()
         {
             _token = Messenger.Subscribe<CorrespondenceFilterMessage>(OnFilterMessageReceived);
             await MonitorAppSettings();
             await RefreshList();
+            await AppSettings.AppSettingsApi.GetLatestVersionAsync();
         }
 
         public override void ViewDisappearing()
