@@ -63,7 +63,7 @@ namespace Freedom7.Tests
                 AppSession.Tap(nameof(statement.AgreeBtnCommandDroid));
                 await Confirm("RECON_CONSENT_TITLE");
                 await AppSession.Until(() => CrossFingerprint.Prompt != null);
-                Assert.Contains("FSA_RE_AUTH_PRIMARY_CONTACT", CrossFingerprint.Prompt);
+                Assert.Contains("FSA_RE_AUTH_PRIMARY_CONTACT 613-555-0142\n FSA_RE_AUTH_SECONDARY_CONTACT 613-555-0199\nFSA_RE_AUTH_EMAIL_ADDRESS transferee@example.com", CrossFingerprint.Prompt);
                 Assert.True(CrossFingerprint.Touch());
                 await AppSession.Until(() => AppSession.Screen<FSASubmissionViewModel>()?.ReportText != null);
                 Assert.Contains("Certified", AppSession.Screen<FSASubmissionViewModel>().ReportText);

@@ -239,6 +239,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                     throw new TitledErrorException("No ConsentInfo received for this user!", "HTTP Response Error");
                 }
 
+                // The member's contact details (UserSettings), which the final statement shows when
+                // it asks the member to authenticate again.
+                var basicInfo = (await MvvmCross.Mvx.IoCProvider.Resolve<IMoveProfileService>().GetMoveProfile(currentMove.MoveId)).BasicInfo;
+                UserSettings.HomePhone = basicInfo.HomePhone;
+                UserSettings.CellOrOtherPhone = basicInfo.MobilePhone ?? basicInfo.WorkPhone;
+                UserSettings.EmailAddress = Email;
+
                 // The profile language is applied only once the questionnaire is done. A profile
                 // fetch failure is tracked and ignored so it cannot block sign-in.
                 if (currentMove.IsPRACompleted)

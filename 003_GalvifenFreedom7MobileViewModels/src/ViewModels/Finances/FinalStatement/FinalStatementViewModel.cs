@@ -187,13 +187,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
         private async Task SubmitPRA()
         {
             var dialogService = MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>();
-            // The member's contact details are those of the move profile and the user profile.
-            var basicInfo = (await MvvmCross.Mvx.IoCProvider.Resolve<IMoveProfileService>().GetMoveProfile(cpk.MoveId))?.BasicInfo;
-            var userProfile = await MvvmCross.Mvx.IoCProvider.Resolve<IUserProfileService>().GetUserProfile();
             string promptMessage = $"{TextSource.GetText("FSA_FINANCIAL_CONFIRM_AUTHENTICATION_PROMPT")}\n" +
-                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {basicInfo?.HomePhone.FormatPhoneNumber()}\n " +
-                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {(basicInfo?.MobilePhone ?? basicInfo?.WorkPhone).FormatPhoneNumber()}\n" +
-                $"{TextSource.GetText("FSA_RE_AUTH_EMAIL_ADDRESS")} {userProfile?.Email}" +
+                $"{TextSource.GetText("FSA_RE_AUTH_PRIMARY_CONTACT")} {UserSettings.HomePhone.FormatPhoneNumber()}\n " +
+                $"{TextSource.GetText("FSA_RE_AUTH_SECONDARY_CONTACT")} {UserSettings.CellOrOtherPhone.FormatPhoneNumber()}\n" +
+                $"{TextSource.GetText("FSA_RE_AUTH_EMAIL_ADDRESS")} {UserSettings.EmailAddress}" +
                 $"\n{TextSource.GetText("FSA_RE_AUTH_DIRECT_TO_SUPPORT")}\n 1-800-555-0100";
 
             // The result is read from AppSettings.AuthenticationSuccessful afterwards, not from a
