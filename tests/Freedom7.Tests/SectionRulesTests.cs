@@ -146,6 +146,37 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
+        /// A divider among a trip type's fields gets no row (and no value) on the trip edit screen.
+        /// </summary>
+        [Fact]
+        public void ATripTypesDividerGetsNoRowOnTheEditScreen() => OnUiThread(async () =>
+        {
+            var policy = TestHost.Store.Content.Trips;
+            var divider = new DynamicFieldInfo { FieldId = 190, FieldName = "TravelDivider", TypeInfo = new DynamicFieldTypeInfo { FieldType = DynamicFieldType.Divider } };
+            InStore(() =>
+            {
+                policy.Fields.Add(divider);
+                policy.Types[0].FieldIds.Insert(0, divider.FieldId);
+            });
+            try
+            {
+                await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
+                Tap(Resource.Id.toolbar_menu_plus);
+                await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+                var rows = AppSession.Items(AppSession.Bound(nameof(TripEditViewModel.DynamicFieldsWrapper), "ItemsSource")).Cast<TripsDynamicFieldDetailsWrapper>();
+                Assert.Equal(new[] { "MemberTravelling", "SpouseTravelling", "DependantsTravelling", "TravelRulesRead" }, rows.Select(r => r.DynamicFieldInfo.FieldName));
+            }
+            finally
+            {
+                InStore(() =>
+                {
+                    policy.Fields.Remove(divider);
+                    policy.Types[0].FieldIds.Remove(divider.FieldId);
+                });
+            }
+        });
+
+        /// <summary>
         /// The edit screen shows the status and car rental of the trip it loaded, not those of the empty trip its views
         /// read before the load; so a booked trip is saved as a change of it.
         /// </summary>

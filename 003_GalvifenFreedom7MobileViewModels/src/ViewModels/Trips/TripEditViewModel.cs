@@ -167,11 +167,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			var preferredTimeLabels = await DictionaryService.GetPreferredTravelTimes();
 			_allTripTypes = await DataService.GetTripTypes(cpk.MoveId);
 			if (OpenMode == TripOpenMode.Create)
-            {
                 _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
-                // A new trip starts from the blank trip the list put in the trip service.
-                TripDto = TripDto ?? DataService.GetCurrentTrip();
-            }
             else
             {
                 _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
@@ -273,9 +269,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
 		/// <summary>
 		/// Rebuilds DynamicFieldsWrapper from the field definitions for the selected trip type.
-		/// Every field except a static instruction gets a value in TripDto.DynamicFields and a
-		/// wrapper whose changes refresh the vehicle size and the item list. Nothing happens while
-		/// TripDto is null.
+		/// Every field except a Divider gets a value in TripDto.DynamicFields and a wrapper whose
+		/// changes refresh the vehicle size and the item list. Nothing happens while TripDto is
+		/// null.
 		/// </summary>
 		private async Task RefreshDynamicFields()
 		{
@@ -301,8 +297,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 					if (fieldInfo.FormInfo != null)
 						fieldInfo.FormInfo.InstructionsPosition = PreferredPosition.After;
 
-					// Static instructions are skipped, so they get no stored value and no row.
-					if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.StaticInstruction) continue;
+					// Dividers are skipped, so they get no stored value and no row.
+					if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.Divider) continue;
 
 					DynamicFieldValue fieldValue = TripDto.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId);
 					if (fieldValue == null)

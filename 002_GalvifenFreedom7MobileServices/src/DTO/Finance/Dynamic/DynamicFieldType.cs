@@ -1,7 +1,8 @@
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
 {
     /// <summary>
-    /// BooleanAndTooltip is 100, set apart from the 0 to 11 range of the other kinds.
+    /// BooleanAndTooltip (100) and Divider (101) are set apart from the 0 to 11 range of the other
+    /// kinds.
     /// </summary>
     public enum DynamicFieldType
     {
@@ -17,6 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
         BooleanRequired = 9,
         MultiSelectDropDown = 10,
         FileUpload = 11,
-        BooleanAndTooltip = 100
+        BooleanAndTooltip = 100,
+        Divider = 101
     }
 }
