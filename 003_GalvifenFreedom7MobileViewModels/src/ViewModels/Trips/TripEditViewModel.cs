@@ -167,10 +167,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			var preferredTimeLabels = await DictionaryService.GetPreferredTravelTimes();
 			_allTripTypes = await DataService.GetTripTypes(cpk.MoveId);
 			if (OpenMode == TripOpenMode.Create)
-                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
+                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId)).FirstOrDefault();
             else
             {
-                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId))?.FirstOrDefault() ?? new ScreenTextModel();
+                _tripDetailScreenTextModel = (await DataService.GetTripEditScreenTextByPolicy(cpk.MoveId)).FirstOrDefault();
 
                 var trip = await DataService.GetTrip(cpk.MoveId, _currentTripId);
                 // A TripDto that is already set, for example after a failed submit refreshes the
