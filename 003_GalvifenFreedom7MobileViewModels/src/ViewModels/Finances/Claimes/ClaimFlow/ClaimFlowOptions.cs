@@ -31,6 +31,28 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     }
 
     /// <summary>
+    /// Expense category ids (the server's) that drafts give their claim and document category.
+    /// </summary>
+    public static class ExpenseCategory
+    {
+        public const int sundry = 6;
+        public const int DestinationInspection = 11;
+    }
+
+    /// <summary>
+    /// User flow ids (the server's, as the expense category ids) of the drafts that name theirs.
+    /// </summary>
+    public static class UserFlow
+    {
+        public const int claimTypeSpecial = 6;
+    }
+
+    public enum ClaimUserFlow
+    {
+        DestinationInspection = 11
+    }
+
+    /// <summary>
     /// Folders of the documents repository that claim uploads go to (the move's "Real estate"
     /// folder, 4, as the other drafts' uploads).
     /// </summary>

@@ -52,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// The result is "C" followed by the numeric value of
         /// ExpenseCategory.DestinationInspection.
         /// </summary>
-        public override string UploadSyncSelectClaimCategoryId => "C" + 11;
+        public override string UploadSyncSelectClaimCategoryId => "C" + (int)ExpenseCategory.DestinationInspection;
         public override int UploadSyncSelectFolderId => 4;
         /// <summary>
         /// Uploads in this flow go to the document repository. Only that repository is shown, not
@@ -128,8 +128,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public DITDraftState(int moveId) : base(moveId)
         {
-            ClaimDraft.UserFlowId = 11;
-            ClaimDraft.ClaimCategory = 11;
+            ClaimDraft.UserFlowId = (int)ClaimUserFlow.DestinationInspection;
+            ClaimDraft.ClaimCategory = (int)ClaimUserFlow.DestinationInspection;
             // Starting at DitEligibility skips the ClaimType and ClaimCategory screens that come
             // first in OrderedStepsLookup.
             UserFlowState.step = ClaimStep.DitEligibility;

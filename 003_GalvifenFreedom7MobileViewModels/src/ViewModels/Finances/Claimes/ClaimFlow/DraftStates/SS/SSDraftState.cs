@@ -56,8 +56,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public SSDraftState( int moveId ) : base( moveId )
         {
-            this.ClaimDraft.UserFlowId = 6;
-            this.ClaimDraft.ClaimCategory = 6;
+            this.ClaimDraft.UserFlowId = UserFlow.claimTypeSpecial;
+            this.ClaimDraft.ClaimCategory = ExpenseCategory.sundry;
 
             this.UserFlowState.step = ClaimStep.SundrySpecialized;
             this.UserFlowState.type = Web.Finance1Models.ClaimType.MISC;
