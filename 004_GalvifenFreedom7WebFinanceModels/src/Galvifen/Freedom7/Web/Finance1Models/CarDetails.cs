@@ -249,6 +249,10 @@ namespace Galvifen.Freedom7.Web.Finance1Models
         public decimal bestPrincipleAmt { get; set; }
         public decimal diffInterestRates { get; set; }
         public decimal totalPayableAmount { get; set; }
+        /// <summary>
+        /// Set by the vehicle shipping pages that save their entries with the trailer shown.
+        /// </summary>
+        public bool showTrailer { get; set; }
     }
 
     public class PmvDraft

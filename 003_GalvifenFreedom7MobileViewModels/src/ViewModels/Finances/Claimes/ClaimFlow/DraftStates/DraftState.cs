@@ -1496,12 +1496,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             UserFlowState.comment = comment;
         }
 
-        public virtual void UpdateExpenses(IEnumerable<ExpenseDetailsModel> expenses, ExpenseType expenseType, ClaimStep? nextStep = null, bool setQuantity = true) {
-            if (nextStep != null) {
+        /// <summary>
+        /// showTrailer is kept on each saved entry of the type; with mustBeFilled only the filled
+        /// (Populated) rows are saved; updateNextStep false leaves the draft's step as it is.
+        /// </summary>
+        public virtual void UpdateExpenses(IEnumerable<ExpenseDetailsModel> expenses, ExpenseType expenseType, ClaimStep? nextStep = null, bool setQuantity = true, bool showTrailer = false, bool mustBeFilled = false, bool updateNextStep = true) {
+            if (nextStep != null && updateNextStep) {
                 UserFlowState.step = nextStep.Value;
             }
 
+            if (mustBeFilled) {
+                expenses = expenses.Where(x => x.Populated).ToList();
+            }
+
             AddExpenses(expenses, expenseType, setQuantity);
+            UserFlowState.expenses.Where(x => x.type == expenseType).ToList().ForEach(x => x.showTrailer = showTrailer);
         }
 
         public virtual void UpdateRvExpenses(IEnumerable<RecVehicleExpenseModel> expenses, ClaimStep nextStep) {

@@ -303,7 +303,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 await UpdateMoveProfile();
                 await SaveDraft();
 
-                await _pageNodeManager.Next(currentViewModel: this, _parameter, navigate: true);
+                await _pageNodeManager.Next(viewModel: this, _parameter, forwardTransition: true);
             }
             finally
             {
@@ -323,7 +323,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 await UpdateMoveProfile();
                 await SaveDraft();
 
-                await _pageNodeManager.Back(currentViewModel: this, _parameter);
+                await _pageNodeManager.Back(viewModel: this, _parameter);
             }
             finally
             {

@@ -133,7 +133,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
-                setQuantity: true);
+                updateNextStep: true);
         }
 
         protected override async Task OnNext()
@@ -163,7 +163,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
                 _pageNodeManager.NextStep,
-                setQuantity: true);
+                updateNextStep: true);
 
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
@@ -191,7 +191,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 HomeExpensesDraftState.UpdateExpenses(Expenses,
                 ExpenseType.QACOReviewOtherExpenses_PurchHome,
                 _pageNodeManager.PreviousStep,
-                setQuantity: true);
+                updateNextStep: true);
 
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);

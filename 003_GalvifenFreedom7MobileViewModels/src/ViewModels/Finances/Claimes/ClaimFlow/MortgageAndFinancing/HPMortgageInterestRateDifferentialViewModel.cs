@@ -121,7 +121,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 HPDraftState?.UpdateHPMortgageInterestRateDifferentialExpenses(Expenses, _pageNodeManager.NextStep, ExpenseType.MortgageInterestRateDifferential);
 
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, navigate: true);
+                await _pageNodeManager.Next(this, _parameter, onDoubleTap: true);
             }
             finally
             {

@@ -169,7 +169,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // saved. Its result is not checked, so the flow goes on even if the update fails.
                 await UpdateMoveProfile(this.Expenses.FirstOrDefault());
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, navigate: true);
+                await _pageNodeManager.Next(this, _parameter, onDoubleTap: true);
             }
             finally
             {

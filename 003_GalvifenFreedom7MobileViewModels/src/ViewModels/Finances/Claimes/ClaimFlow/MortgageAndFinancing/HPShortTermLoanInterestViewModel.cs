@@ -141,7 +141,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // throws when it reads the null expense.
                 await UpdateMoveProfile(this.Expenses.FirstOrDefault());
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, navigate: true);
+                await _pageNodeManager.Next(this, _parameter, onDoubleTap: true);
             }
             finally
             {

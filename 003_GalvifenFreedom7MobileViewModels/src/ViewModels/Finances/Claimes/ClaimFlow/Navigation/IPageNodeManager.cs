@@ -26,9 +26,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         void SetToFirstPage();
 
-        Task Next(IMvxViewModel currentViewModel, ClaimFlowParameter parameter, bool navigate = true);
+        /// <summary>
+        /// The pages name the switch that opens the next page (navigate) also forwardTransition,
+        /// onDoubleTap and enableDraft; the page opens unless one of them is false.
+        /// </summary>
+        Task Next(IMvxViewModel viewModel, ClaimFlowParameter parameter, bool navigate = true, bool forwardTransition = true, bool onDoubleTap = true, bool enableDraft = true);
 
-        Task Back(IMvxViewModel currentViewModel, ClaimFlowParameter parameter);
+        Task Back(IMvxViewModel viewModel, ClaimFlowParameter parameter);
 
         void ClearPagesAtCurrentPage();
 

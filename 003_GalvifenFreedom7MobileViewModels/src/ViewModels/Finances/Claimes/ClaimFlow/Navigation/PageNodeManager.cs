@@ -331,6 +331,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
         }
 
+        Task IPageNodeManager.Next(IMvxViewModel viewModel, ClaimFlowParameter parameter, bool navigate, bool forwardTransition, bool onDoubleTap, bool enableDraft) =>
+            Next(viewModel, parameter, navigate && forwardTransition && onDoubleTap && enableDraft);
+
         public async Task Back(IMvxViewModel currentViewModel, ClaimFlowParameter parameter)
         {
             ClaimStep? previousStep = null;

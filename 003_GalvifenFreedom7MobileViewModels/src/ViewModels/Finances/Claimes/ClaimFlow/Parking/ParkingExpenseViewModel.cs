@@ -37,7 +37,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, setQuantity: true);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, mustBeFilled: true);
         }
 
 
@@ -52,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.NextStep, setQuantity: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.NextStep, mustBeFilled: true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter, true);
             }
@@ -70,7 +70,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.PreviousStep, setQuantity: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.ParkingCost, _pageNodeManager.PreviousStep, mustBeFilled: true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

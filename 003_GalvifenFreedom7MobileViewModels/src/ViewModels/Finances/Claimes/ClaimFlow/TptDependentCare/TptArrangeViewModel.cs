@@ -77,7 +77,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 
                 await SaveDraft();
-                await _pageNodeManager.Next(this, _parameter, navigate: true);
+                await _pageNodeManager.Next(this, _parameter, enableDraft:true);
             }
             finally
             {

@@ -62,7 +62,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, setQuantity: false);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, showTrailer: false);
         }
 
         protected override async Task OnNext()
@@ -76,7 +76,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // The next step is stored in the draft before it is saved, so a resumed claim
                 // opens on the following screen.
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.NextStep, setQuantity: false);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.NextStep, showTrailer: false);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter);
             }
@@ -90,7 +90,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.PreviousStep, setQuantity: false);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVPreparationTransportation, nextStep: _pageNodeManager.PreviousStep, showTrailer: false);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

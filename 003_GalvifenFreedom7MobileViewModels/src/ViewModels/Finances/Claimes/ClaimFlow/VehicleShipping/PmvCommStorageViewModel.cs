@@ -37,7 +37,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter?.DraftState?.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, setQuantity: true);
+            _parameter?.DraftState?.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, showTrailer: true);
         }
 
         protected override async Task OnNext()
@@ -51,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter?.DraftState?.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, nextStep: _pageNodeManager.NextStep, setQuantity: true);
+                _parameter?.DraftState?.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, nextStep: _pageNodeManager.NextStep, showTrailer: true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter);
             }
@@ -67,7 +67,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = false;
                 // Unlike the null-conditional calls above, this one fails if _parameter or
                 // DraftState is null.
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, nextStep: _pageNodeManager.PreviousStep, setQuantity: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.POVSynopsisEntry, nextStep: _pageNodeManager.PreviousStep, showTrailer: true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }

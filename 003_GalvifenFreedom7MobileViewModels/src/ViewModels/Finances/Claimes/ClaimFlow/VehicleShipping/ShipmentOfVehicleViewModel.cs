@@ -67,7 +67,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraft()
         {
-            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, setQuantity: true);
+            _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, showTrailer: true);
         }
 
         protected override async Task OnNext()
@@ -81,7 +81,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // The draft records the next step before saving, so a resumed claim reopens on the
                 // next screen.
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.NextStep, setQuantity: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.NextStep, showTrailer: true);
                 await SaveDraft();
                 await _pageNodeManager.Next(this, _parameter);
             }
@@ -95,7 +95,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.PreviousStep, setQuantity: true);
+                _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.VehicleDriver, nextStep: _pageNodeManager.PreviousStep, showTrailer: true);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
             }
