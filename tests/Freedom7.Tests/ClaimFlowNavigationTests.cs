@@ -55,8 +55,12 @@ namespace Freedom7.Tests
         /// the pages from there on are walked with Next, without opening screens.
         /// </summary>
         [Theory]
-        [InlineData(23, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType MVG_MVG_2")]
-        [InlineData(26, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType ClaimCategory RPP_REI_5 OTHER_EXPENSES REVIEW_0_0")]
+        [InlineData(23, "{'step':'MVG_MVG_2'}", "MovementGrantViewModel", 2, "MVG_MVG_2")]
+        [InlineData(26, "{'step':'RPP_REI_5'}", "RealEstateIncentiveViewModel", 3, "RPP_REI_5 OTHER_EXPENSES REVIEW_0_0")]
+        // A move to destination by the member's own vehicle from home, and an unaccompanied trip
+        // whose baggage goes on the transit time allotment.
+        [InlineData(28, "{'step':'MTD_PMV_TO_DEST','details':{'toDestination':'Home','onSite':{},'lodging':{}}}", "PmvToDestExpenseViewModel", 6, "MTD_PMV_TO_DEST ADDITIONAL_FEES MEALS_INC_TE OTHER_EXPENSES MTD_SUBMIT_CLAIM")]
+        [InlineData(20, "{'step':'UatBaggageAsk','details':{'unaccompaniedBaggage':true,'unaccompaniedBaggageType':'TRANSIT_TIME_ALLOTMENT','onSite':{},'lodging':{}}}", "BaggageAskViewModel", 7, "UatBaggageAsk UatPersonalShippingExpense UatOtherExpense UatSubmitClaim")]
         // Sundry: before its overview is passed the flow ends there; after it, the ticked pages
         // (in the builder's fixed order, not the lookup's), other expenses and submit follow.
         [InlineData(6, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType ClaimCategory SundrySpecialized")]
@@ -81,12 +85,12 @@ namespace Freedom7.Tests
         [Fact]
         public async Task NextOpensTheNextScreenAndBackClosesItAgain()
         {
-            var manager = await LoadDraft(26, "{'step':'ClaimType'}");
+            var manager = await LoadDraft(6, "{'step':'ClaimType'}");
 
             await manager.Next(_opened[0], _parameter);
 
             Assert.Equal("ClaimCategoryViewModel", _opened[1].GetType().Name);
-            Assert.Equal((ClaimStep.ClaimCategory, ClaimStep.ClaimType, ClaimStep.RPP_REI_5, 2), (manager.CurrentStep, manager.PreviousStep, manager.NextStep, manager.CurrentPageNumber));
+            Assert.Equal((ClaimStep.ClaimCategory, ClaimStep.ClaimType, ClaimStep.SundrySpecialized, 2), (manager.CurrentStep, manager.PreviousStep, manager.NextStep, manager.CurrentPageNumber));
 
             await manager.Back(_opened[1], _parameter);
 
@@ -102,7 +106,7 @@ namespace Freedom7.Tests
         [Fact]
         public async Task PagesAddedClearedAndReplacedAfterTheCurrentPage()
         {
-            var manager = await LoadDraft(26, "{'step':'ClaimCategory'}");
+            var manager = await LoadDraft(26, "{'step':'CAT_TRA_3'}");
 
             manager.AddPagesInCurrentPage(new[] { ClaimStep.CratingCharges, ClaimStep.SITCosts });
             Assert.Equal((ClaimStep.CratingCharges, 7), (manager.NextStep, manager.NumberOfPages));
@@ -118,7 +122,7 @@ namespace Freedom7.Tests
             manager.AddPagesToRoot(new[] { ClaimStep.SSSummary });
             Assert.Equal((ClaimStep.SSSummary, 6), (manager.NextStep, manager.NumberOfPages));
 
-            var skipping = await LoadDraft(26, "{'step':'ClaimCategory'}");
+            var skipping = await LoadDraft(26, "{'step':'CAT_TRA_3'}");
             skipping.AddPagesInCurrentPage(new[] { ClaimStep.CratingCharges });
             skipping.ClearPagesAtCurrentPage();
             Assert.Equal((ClaimStep.RPP_REI_5, 5), (skipping.NextStep, skipping.NumberOfPages));

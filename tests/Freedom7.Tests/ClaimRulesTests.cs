@@ -10,6 +10,7 @@ using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
@@ -25,7 +26,10 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Parking;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -260,5 +264,63 @@ namespace Freedom7.Tests
             Assert.Equal(new[] { "CLAIMS_SUBTYPEFILTER_ALL", "BusinessMissions", "CostCenterOrBudget", "PersonalDevelopment", "EmployeeWellBeing", "SharedCars" }, filter.Fundings.Select(s => s.Title));
             Assert.Equal(funding?.ToString() ?? "CLAIMS_SUBTYPEFILTER_ALL", filter.Fundings.Selected.Title);
         }
+        /// <summary>
+        /// A new claim taken back, page by page, from the page after its category to its type page:
+        /// the category page keeps the draft at the step the type page starts a claim with.
+        /// </summary>
+        [Fact]
+        public void AClaimTakenBackToItsTypePageIsKeptAtTheClaimTypeAndCategoryStep() => FinanceRulesTests.InANewClaim(ClaimTypes.Other, ClaimCategories.SundrySpecialized, async () =>
+        {
+            await Sections.Shown<SSOverviewViewModel>(p => !p.IsBusy);
+            AndroidHost.PressBack();
+            var category = await Sections.Shown<ClaimCategoryViewModel>(p => !p.IsBusy);
+            await AppSession.Until(() => AppSession.Fragments.Last() is ClaimCategoryFragment);
+            AndroidHost.PressBack();
+            await Sections.Shown<ClaimTypeViewModel>(p => !p.IsBusy);
+            await Sections.Until(() => Step(((Freedom7Server.ClaimRecord)TestHost.Store.ForMove<ClaimListModel>(MoveId).Last()).Draft) == "ClaimTypeAndCategory");
+
+            // On again to the page after the category, which the flow is closed from.
+            await AppSession.Until(() => AppSession.Fragments.Last() is ClaimTypeFragment);
+            AppSession.Tap(nameof(ClaimBaseViewModel.NextCommand));
+            var again = await Sections.Shown<ClaimCategoryViewModel>(p => p != category && !p.IsBusy);
+            var sundry = AppSession.Items(AppSession.Bound("ClaimCategoryList.Buttons", "ItemsSource")).Cast<ButtonSelectModel<ClaimCategories>>().Single(b => b.Data == ClaimCategories.SundrySpecialized);
+            await Sections.Until(() => sundry.IsSelected && again.IsValid || AppSession.Tap(nameof(sundry.ClickCommand), AppSession.Row("ClaimCategoryList.Buttons", b => b == sundry)) == null);
+            AppSession.Tap(nameof(ClaimBaseViewModel.NextCommand));
+            await Sections.Shown<SSOverviewViewModel>(p => !p.IsBusy);
+        });
+
+        /// <summary>
+        /// Drafts reopened at an expense page and closed from it, as the claims tab opens them: the
+        /// parking page keeps only the rows filled in (a row with just an amount is left out), the
+        /// vehicle shipment page keeps its rows with the trailer shown.
+        /// </summary>
+        [Fact]
+        public void ExpensePagesSaveTheirRowsAsTheyAsk() => Sections.OnUiThread(async () =>
+        {
+            var parking = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 11, ClaimCategory = 11, UserFlowStateJson = "{\"step\":\"DitParking\",\"details\":{\"toDestination\":\"rc\",\"onSite\":{},\"lodging\":{},\"fees\":{\"pa\":true}}}" });
+            var shipment = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 9, ClaimCategory = 9, UserFlowStateJson = "{\"step\":\"vsv\",\"details\":{\"vehicleDocumentation\":{},\"vehicleShippingStorage\":{\"sv\":true}}}" });
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(parking, true);
+                await Sections.Shown<ParkingExpenseViewModel>(p => p.Expenses.Any() && !p.IsBusy);
+                AppSession.Type("ExpenseModel.ValidAmount.StringAmount", "12.50");
+                await CloseFlow();
+                Assert.DoesNotContain(Saved(await Claims.GetClaimDraft(MoveId, parking.Id)).expenses ?? new List<Galvifen.Freedom7.Web.Finance1Models.ExpenseDraft>(), e => e.type == Galvifen.Freedom7.Web.Finance1Models.ExpenseType.ParkingCost);
+
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(shipment, true);
+                await Sections.Shown<ShipmentOfVehicleViewModel>(p => p.Expenses.Any() && !p.IsBusy);
+                await CloseFlow();
+                Assert.True(Assert.Single(Saved(await Claims.GetClaimDraft(MoveId, shipment.Id)).expenses, e => e.type == Galvifen.Freedom7.Web.Finance1Models.ExpenseType.VehicleDriver).showTrailer);
+            }
+            finally
+            {
+                await Claims.Delete(MoveId, parking.Id);
+                await Claims.Delete(MoveId, shipment.Id);
+            }
+        });
+
+        private static Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState Saved(ClaimDraft draft) => JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(draft.UserFlowStateJson);
+
+        private static string Step(ClaimDraft draft) => (string)Newtonsoft.Json.Linq.JObject.Parse(draft.UserFlowStateJson)["step"];
     }
 }

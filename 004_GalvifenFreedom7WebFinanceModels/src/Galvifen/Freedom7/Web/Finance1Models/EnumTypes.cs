@@ -781,6 +781,35 @@ namespace Galvifen.Freedom7.Web.Finance1Models
         UatPersonalShippingExpense = 724,
         UatOtherExpense = 725,
         UatSubmitClaim = 726,
+        /// <summary>
+        /// The claim type and category pages' steps as each flow's step list names them (the flow
+        /// with no draft yet starts at ClaimTypeAndCategory).
+        /// </summary>
+        ClaimTypeAndCategory = 727,
+        Type = 728,
+        Category = 729,
+        SelectClaimType = 730,
+        SelectClaimForm = 731,
+        getClaimType = 732,
+        getClaimCategory = 733,
+        ClaimTypeViewModel = 734,
+        ClaimCategoryViewModel = 735,
+        TYPE_0_0 = 736,
+        STANDARD_CLAIM_TYPE_SELECT = 737,
+        CLAIM_STEP_CLAIM_CAT_SELECT = 738,
+        SELECT_CLAIM_TYPE = 739,
+        SELECT_CLAIM_CATEGORY = 740,
+        CAT_TRA_3 = 741,
+        dd_selecttype = 742,
+        SelectCategory = 743,
+        typeState = 744,
+        claimCategory = 745,
+        Type_Move = 746,
+        Category_ReturnToFinalizeTheSale = 747,
+        INIT = 748,
+        CLAIM_CATEGORY = 749,
+        ct = 750,
+        cc = 751,
     }
 
     public enum ClaimType
@@ -835,6 +864,8 @@ namespace Galvifen.Freedom7.Web.Finance1Models
         ct = 0,
         pv = 1,
         rc = 2,
+        OnSite = 3,
+        Home = 4,
     }
 
     /// <summary>
@@ -844,6 +875,7 @@ namespace Galvifen.Freedom7.Web.Finance1Models
     {
         cc = 0,
         ps = 1,
+        TRANSIT_TIME_ALLOTMENT = 2,
     }
 
     public enum BaggageType

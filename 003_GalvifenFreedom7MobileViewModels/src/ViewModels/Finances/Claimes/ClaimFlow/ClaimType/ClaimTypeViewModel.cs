@@ -279,7 +279,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             var firstSteps = new List<ClaimStep>
             {
-                ClaimStep.ClaimType
+                ClaimStep.ClaimTypeAndCategory
             };
 
             if (SelectedItem == ClaimTypes.MovementGrant)
@@ -347,7 +347,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             else
             {
                 // Other claim types get no draft here. Their first step after type selection is
-                // adding expenses.
+                // the claim category, whose page creates the draft.
                 firstSteps.Add(ClaimStep.ClaimCategory);
             }
 

@@ -50,8 +50,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.Type),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.Category),
             new KeyValuePair<Type, ClaimStep>(typeof(FCEligibilityViewModel), ClaimStep.FE),
             new KeyValuePair<Type, ClaimStep>(typeof(FCOverviewViewModel), ClaimStep.FCOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(PassportPhotoViewModel), ClaimStep.PassportPhoto),

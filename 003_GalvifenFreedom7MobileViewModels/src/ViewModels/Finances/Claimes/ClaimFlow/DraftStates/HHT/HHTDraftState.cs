@@ -147,10 +147,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     _steps =
                     new List<KeyValuePair<Type, Web.Finance1Models.ClaimStep>> {
                     // Entry Point
-                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimTypeViewModel),        Web.Finance1Models.ClaimStep.ClaimType),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimTypeViewModel),        Web.Finance1Models.ClaimStep.SelectClaimType),
 
                     // Common Pages
-                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimCategoryViewModel),    Web.Finance1Models.ClaimStep.ClaimCategory),
+                    new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(ClaimCategoryViewModel),    Web.Finance1Models.ClaimStep.SelectClaimForm),
 
                     // Travel Claim Pages
                     new KeyValuePair<Type, Web.Finance1Models.ClaimStep>(typeof(EligibilityViewModel),    Web.Finance1Models.ClaimStep.HHT_Eligibility),

@@ -81,8 +81,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),ClaimStep.ClaimType),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),ClaimStep.ClaimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),ClaimStep.getClaimType),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),ClaimStep.getClaimCategory),
                 new KeyValuePair<Type, ClaimStep>(typeof(HomeExpensesGeneralInfoHPViewModel),ClaimStep.genInfoPriorLossHP),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageFinancingCategoryViewModel),ClaimStep.mortgageFinancingCat),
                 new KeyValuePair<Type, ClaimStep>(typeof(LegalAndTaxCategoryViewModel),ClaimStep.legalAndTaxCat),

@@ -96,8 +96,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimTypeViewModel),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategoryViewModel),
                 
                 new KeyValuePair<Type, ClaimStep>(typeof(HomeExpensesGeneralInfoHSViewModel), ClaimStep.GeneralCategoryHSViewModel),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageFinancingCategoryViewModel), ClaimStep.MortgageFinancingCategoryViewModel),

@@ -63,7 +63,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // of the wizard pages.
                 return this._steps ?? (this._steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                 new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
+                 new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.TYPE_0_0),
                  new KeyValuePair<Type, ClaimStep>(typeof(MovementGrantViewModel), ClaimStep.MVG_MVG_2),
 
                 });

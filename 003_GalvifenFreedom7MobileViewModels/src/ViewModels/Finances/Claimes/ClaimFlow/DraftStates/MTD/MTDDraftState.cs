@@ -195,8 +195,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // order of the flow, so inserting or moving an entry changes navigation.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
-                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.STANDARD_CLAIM_TYPE_SELECT),
+                    new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.CLAIM_STEP_CLAIM_CAT_SELECT),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility.MtdEligibilityViewModel), ClaimStep.MTD_ELIGIBILITY),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers.TravellersViewModel), ClaimStep.MTD_TRAVELERS),
                     new KeyValuePair<Type, ClaimStep>(typeof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview.MtdOverviewViewModel), ClaimStep.MTD_OVERVIEW),

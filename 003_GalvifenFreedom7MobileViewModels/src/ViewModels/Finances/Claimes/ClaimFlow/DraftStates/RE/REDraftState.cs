@@ -58,8 +58,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.SELECT_CLAIM_TYPE),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.SELECT_CLAIM_CATEGORY),
                 new KeyValuePair<Type, ClaimStep>(typeof(GeneralEligibilityHomeownerViewModel), ClaimStep.RE_GENERAL_ELIGIBILITY),
                 new KeyValuePair<Type, ClaimStep>(typeof(Overview.REOverviewViewModel), ClaimStep.RE_OVERVIEW),
                 new KeyValuePair<Type, ClaimStep>(typeof(Overview.TPSPViewModel), ClaimStep.RE_TSPS),

@@ -88,8 +88,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimType.ClaimTypeViewModel), ClaimStep.dd_selecttype),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategory.ClaimCategoryViewModel), ClaimStep.SelectCategory),
             new KeyValuePair<Type, ClaimStep>(typeof(RtaEligibilityViewModel), ClaimStep.EligibilityPage),
             new KeyValuePair<Type, ClaimStep>(typeof(RtaOverviewViewModel), ClaimStep.ClaimOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(CarrierTypeViewModel), ClaimStep.SelectCarrier),

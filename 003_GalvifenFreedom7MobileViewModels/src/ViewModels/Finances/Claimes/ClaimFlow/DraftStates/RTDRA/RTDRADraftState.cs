@@ -32,8 +32,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup =>
             _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
             {
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.typeState),
+                new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.claimCategory),
                 new KeyValuePair<Type, ClaimStep>(typeof(RTDRAEligibilityViewModel), ClaimStep.rtdraEligibilityState),
                 new KeyValuePair<Type, ClaimStep>(typeof(RTDRAOverviewViewModel), ClaimStep.rtdraOverviewState),
                 new KeyValuePair<Type, ClaimStep>(typeof(MortgageInterestViewModel), ClaimStep.rtdraMortgageInterestState),

@@ -80,8 +80,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// </summary>
         public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => (_steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
         {
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.Type_Move),
+            new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.Category_ReturnToFinalizeTheSale),
             new KeyValuePair<Type, ClaimStep>(typeof(RtfsEligibilityViewModel), ClaimStep.Eligibility_RTFS),
             new KeyValuePair<Type, ClaimStep>(typeof(TravellersViewModel), ClaimStep.Travellers),
             new KeyValuePair<Type, ClaimStep>(typeof(RtfsOverviewViewModel), ClaimStep.Overview_RTFS),

@@ -78,8 +78,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             #region Normal Steps
 
-            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.ClaimType),
-            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimType.ClaimTypeViewModel), ClaimStep.Type),
+            new KeyValuePair<Type, ClaimStep>(typeof(Claimes.ClaimFlow.ClaimCategory.ClaimCategoryViewModel), ClaimStep.Category),
             new KeyValuePair<Type, ClaimStep>(typeof(RtltsEligibilityViewModel), ClaimStep.Eligibility),
             new KeyValuePair<Type, ClaimStep>(typeof(Overview.RtltsOverviewViewModel), ClaimStep.TravelOverview),
             new KeyValuePair<Type, ClaimStep>(typeof(CarrierType.CarrierTypeViewModel), ClaimStep.TravelCarrierType),

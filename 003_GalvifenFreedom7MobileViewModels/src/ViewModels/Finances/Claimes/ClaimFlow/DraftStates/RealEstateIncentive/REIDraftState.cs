@@ -108,8 +108,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // expenses, then review.
                 return this._steps ?? (this._steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.TYPE_0_0),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.CAT_TRA_3),
 
                     new KeyValuePair<Type, ClaimStep>(typeof(RealEstateIncentiveViewModel), ClaimStep.RPP_REI_5),
 

@@ -56,8 +56,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // before the overview, and the submit screen is always last.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.INIT),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.CLAIM_CATEGORY),
                     new KeyValuePair<Type, ClaimStep>(typeof(SetEligibilityViewModel), ClaimStep.INIT_TRIP),
                     new KeyValuePair<Type, ClaimStep>(typeof(SetOverviewViewModel), ClaimStep.SHOPPING_TIME),
                     new KeyValuePair<Type, ClaimStep>(typeof(AirlineExpenseViewModel), ClaimStep.AIRLINE),

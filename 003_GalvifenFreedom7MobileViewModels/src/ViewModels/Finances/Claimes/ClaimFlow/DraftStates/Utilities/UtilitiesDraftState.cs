@@ -100,8 +100,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		/// </summary>
 		public override List<KeyValuePair<Type, ClaimStep>> OrderedStepsLookup => _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>
 		{
-			new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.ClaimType),
-			new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.ClaimCategory),
+			new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel), ClaimStep.SELECT_CLAIM_TYPE),
+			new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel), ClaimStep.SELECT_CLAIM_CATEGORY),
 			new KeyValuePair<Type, ClaimStep>(typeof(UtilitiesEligibilityViewModel), ClaimStep.PT_U_1),
 			new KeyValuePair<Type, ClaimStep>(typeof(UtilitiesOverviewViewModel), ClaimStep.PT_U_2),
 			new KeyValuePair<Type, ClaimStep>(typeof(WaterExpenseViewModel), ClaimStep.PT_U_3),

@@ -65,8 +65,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // make to it persist for later reads.
                 return _steps ?? (_steps = new List<KeyValuePair<Type, ClaimStep>>()
                 {
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),                          ClaimStep.ClaimType),
-                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),                      ClaimStep.ClaimCategory),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimTypeViewModel),                          ClaimStep.ct),
+                    new KeyValuePair<Type, ClaimStep>(typeof(ClaimCategoryViewModel),                      ClaimStep.cc),
                     new KeyValuePair<Type, ClaimStep>(typeof(VehicleDocsOverviewViewModel), ClaimStep.vsdco),
                     new KeyValuePair<Type, ClaimStep>(typeof(VehicleShippingOverviewViewModel), ClaimStep.vsdso),
                     new KeyValuePair<Type, ClaimStep>(typeof(DriverLicenseExpenseViewModel),   ClaimStep.vsddl),

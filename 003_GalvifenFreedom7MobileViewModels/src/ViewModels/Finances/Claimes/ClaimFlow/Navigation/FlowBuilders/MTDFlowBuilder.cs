@@ -97,7 +97,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
                 // Carrier pages apply only to on-site travel, and toCarrier may be null, so both
                 // are checked before its flags are read.
-                if (DraftState.UserFlowState.details.toDestination == ToDestination.ct && DraftState.UserFlowState.details.toCarrier != null)
+                if (DraftState.UserFlowState.details.toDestination == ToDestination.OnSite && DraftState.UserFlowState.details.toCarrier != null)
                 {
                     var claimSteps = new List<ClaimStep>();
                     if (DraftState.UserFlowState.details.toCarrier.pp)
@@ -220,12 +220,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         private List<ClaimStep> GetToDestinationSteps()
         {
             var claimSteps = new List<ClaimStep>();
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.ct)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.OnSite)
             {
                 claimSteps.Add(DraftState.GetClaimStep(typeof(CarrierTypeViewModel)));
                 claimSteps.Add(DraftState.GetClaimStep(typeof(CarrierTravelViewModel)));
             }
-            else if (DraftState.UserFlowState.details.toDestination == ToDestination.pv)
+            else if (DraftState.UserFlowState.details.toDestination == ToDestination.Home)
             {
                 claimSteps.Add(DraftState.GetClaimStep(typeof(PmvToDestExpenseViewModel)));
                 claimSteps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));

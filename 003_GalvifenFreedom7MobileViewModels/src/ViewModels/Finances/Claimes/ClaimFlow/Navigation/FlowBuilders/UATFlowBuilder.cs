@@ -151,7 +151,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     List<ClaimStep> unaccompaniedBaggage = new List<ClaimStep>();
 
-                    if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.ps)
+                    if (DraftState.UserFlowState.details.unaccompaniedBaggageType == UnaccompaniedBaggageType.TRANSIT_TIME_ALLOTMENT)
                     {
                         unaccompaniedBaggage.Add(DraftState.GetClaimStep(typeof(PersonalShippingViewModel)));
                     }
