@@ -221,8 +221,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
         protected virtual async Task OnNext()
         {
-            if (IsValid)
-                PassModel();
         }
         /// <summary>
         /// Hands the parameter on to the next step; pages that use the page-node manager leave it empty.
