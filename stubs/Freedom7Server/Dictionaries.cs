@@ -1,6 +1,7 @@
 // Stand-in for the Freedom7 server: the reference lists of DictionaryService (seeded, in English or
-// French by the Accept-Language the app sends) and the app version check that MainLoginActivity
-// reads (UrlConstants.mobileVersionUri).
+// French by the Accept-Language the app sends; the meal zones also as those where a meal is paid at
+// a zone's rate) and the app version check that MainLoginActivity reads (UrlConstants.mobileVersionUri).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
@@ -14,7 +15,9 @@ namespace Freedom7Server
     {
         public static void Map(RouteGroupBuilder api, RouteGroupBuilder user)
         {
-            user.MapGet("/dictionaries/{name}", (string name, HttpContext ctx, Store store) => Get(ctx, store, name));
+            user.MapGet("/dictionaries/{name}", (string name, HttpContext ctx, Store store) => name.Equals("MealZones", StringComparison.OrdinalIgnoreCase) && ctx.Request.Query.ContainsKey("zoneId")
+                ? MealZones(ctx, store, ctx.Request.Query["zoneId"].ToString(), ctx.Request.Query["meal"].ToString())
+                : Get(ctx, store, name));
             user.MapGet("/dictionaries/{name}/{parameter}", (string name, string parameter, HttpContext ctx, Store store) => Get(ctx, store, name + "/" + parameter));
             // The latest published app version, as a JSON string.
             api.MapGet("/common/curMobVer", (Store store) => Api.Json(store.MobileAppVersion));
@@ -34,6 +37,29 @@ namespace Freedom7Server
                 items = new List<SeedItem> { new SeedItem { Id = "Other", Title = "Other", TitleFr = "Autre" } };
             }
             return Api.Json(items.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) }));
+        }
+
+        /// <summary>
+        /// The meal zones where a meal ("BF", "LUN", "DIN"; the incidentals without one) is paid at
+        /// the rate the policy's meal rates give it in that zone. The zones no rate covers (their
+        /// rates are entered) go together; an empty zone gives every zone.
+        /// </summary>
+        static IResult MealZones(HttpContext ctx, Store store, string zoneId, string meal)
+        {
+            Func<MealRate, decimal> rateOf = meal switch
+            {
+                "BF" => r => r.Breakfast,
+                "LUN" => r => r.Lunch,
+                "DIN" => r => r.Dinner,
+                "" => r => r.Incidentals,
+                _ => null
+            };
+            if (rateOf == null)
+                return Api.Error(404, $"The meal '{meal}' is not known.");
+            var rates = Finance.Policy(store).MealRates;
+            decimal? RateIn(string zone) => rates.Where(r => r.Zones.Contains(zone, StringComparer.OrdinalIgnoreCase)).Select(r => (decimal?)rateOf(r)).FirstOrDefault();
+            var zones = store.Dictionaries["MealZones"].Where(z => zoneId == "" || RateIn(z.Id) == RateIn(zoneId));
+            return Api.Json(zones.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) }));
         }
     }
 }

@@ -176,6 +176,20 @@ namespace Freedom7.Tests
             // The form's two days are priced as meal allowances.
             await Page<ClaimEditViewModel>();
             await InRow(async () => Assert.Equal("$ 229.6", Text("Text", await Field(i => i.Title == "_MOBILE_TOTALMEALAMOUNT"))));
+            // A day offers the zones paid Nova Scotia's incidentals and, for each meal, those paid
+            // its rate there (the provinces, not the territories, the US or the other countries).
+            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Allowance, ViewOf<ClaimEditViewModel>());
+            await Page<ClaimDetailAllowanceViewModel>();
+            await TapRow("Items", i => true, ViewOf<ClaimDetailAllowanceViewModel>());
+            await Page<ClaimDetailOneAllowanceViewModel>();
+            await AppSession.Until(() => Shown("DinnerLocations").Any());
+            string[] Zones(string list) => Shown(list).Skip(1).Select(z => ((DictionaryItemStringModel)z).Id).ToArray();
+            Assert.Equal(new[] { "AB", "BC", "MB", "NB", "NL", "NS", "NT", "NU", "ON", "PE", "QC", "SK", "YT", "US" }, Zones("Zones"));
+            foreach (var meal in new[] { "BreakfastLocations", "LunchLocations", "DinnerLocations" })
+                Assert.Equal(new[] { "AB", "BC", "MB", "NB", "NL", "NS", "ON", "PE", "QC", "SK" }, Zones(meal));
+            AndroidHost.PressBack();
+            AndroidHost.PressBack();
+            await AppSession.Until(() => AppSession.Screen<ClaimDetailAllowanceViewModel>() == null);
 
             await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();

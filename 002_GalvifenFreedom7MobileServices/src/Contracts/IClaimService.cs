@@ -21,6 +21,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<ClaimModel> GetCurrentClaim(int moveId, bool isNew = false);
         Task<ClaimModel> UpdateClaim(int moveId, ClaimModel model);
         Task<ClaimModel> GetClaim(int moveId, int ClaimId);
+        /// <summary>
+        /// The claim of that id of the current move: with current, the claim being edited (isNew
+        /// as for GetCurrentClaim) when it is that one; otherwise the stored one.
+        /// </summary>
+        Task<ClaimModel> GetClaim(int claimId, bool current, bool isNew);
         Task Delete(int moveId, int claimId);
         Task<IEnumerable<ClaimListModel>> GetClaimList(int moveId);
         Task<ClaimReadonlyModel> GetClaimDetail(int moveid, int ClaimId);

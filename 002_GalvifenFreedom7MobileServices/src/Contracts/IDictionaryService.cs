@@ -14,5 +14,15 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         /// The extra parameter narrows the list, for example provinces of one country.
         /// </summary>
         Task<List<DictionaryItem>> Get(string dictionaryName, string parameter);
+        /// <summary>
+        /// The meal zones where the incidentals are paid at the rate they have in that zone; every
+        /// zone for an empty one.
+        /// </summary>
+        Task<List<DictionaryItem>> GetMealZonesAsync(string zoneId);
+        /// <summary>
+        /// The meal zones where a meal ("BF", "LUN" or "DIN") is paid at the rate it has in that
+        /// zone; every zone for an empty one.
+        /// </summary>
+        Task<List<DictionaryItem>> GetMealLocations(string meal, string zoneId);
     }
 }

@@ -331,6 +331,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock
             return await Task.FromResult(GetProvincies());
         }
 
+        public Task<List<DictionaryItem>> GetMealZonesAsync(string zoneId) => Task.FromResult(GetMealZones());
+
+        public Task<List<DictionaryItem>> GetMealLocations(string meal, string zoneId) => Task.FromResult(GetMealZones());
+
 
 
     }

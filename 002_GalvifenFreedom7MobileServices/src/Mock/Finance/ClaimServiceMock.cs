@@ -215,6 +215,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             return _claims.FirstOrDefault(c => c.ClaimId == claimId);
         }
 
+        public Task<ClaimModel> GetClaim(int claimId, bool current, bool isNew) => current ? GetCurrentClaim(0, claimId) : GetClaim(0, claimId);
+
         public async Task<ClaimModel> GetCurrentClaim(int moveId, int claimId) {
             await Task.Delay(250);
 

@@ -74,5 +74,15 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Dictionaries
 
             return result;
         }
+
+        public Task<List<DictionaryItem>> GetMealZonesAsync(string zoneId)
+        {
+            return HttpService.Get<List<DictionaryItem>>(UrlConstants.GetDictionaries(DictionaryConstants.MealZones) + "?zoneId=" + System.Uri.EscapeDataString(zoneId ?? ""));
+        }
+
+        public Task<List<DictionaryItem>> GetMealLocations(string meal, string zoneId)
+        {
+            return HttpService.Get<List<DictionaryItem>>(UrlConstants.GetDictionaries(DictionaryConstants.MealZones) + "?meal=" + meal + "&zoneId=" + System.Uri.EscapeDataString(zoneId ?? ""));
+        }
     }
 }

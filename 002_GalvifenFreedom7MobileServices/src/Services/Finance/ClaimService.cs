@@ -94,6 +94,12 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
             return claim;
         }
 
+        public async Task<ClaimModel> GetClaim(int claimId, bool current, bool isNew)
+        {
+            var claim = current ? await GetCurrentClaim(AppSettings.CurrentMove.MoveId, isNew) : null;
+            return claim?.ClaimId == claimId ? claim : await GetClaim(AppSettings.CurrentMove.MoveId, claimId);
+        }
+
         /// <summary>
         /// Also replaces the cached claim, so loading a read-only claim overwrites a draft being
         /// edited.

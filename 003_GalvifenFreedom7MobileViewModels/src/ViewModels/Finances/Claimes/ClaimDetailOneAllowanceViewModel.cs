@@ -584,30 +584,30 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         public async Task RefreshData()
         {
-            Claim = await ClaimService.GetClaim(AppSettings.CurrentMove.MoveId, _claimId);
+            Claim = await ClaimService.GetClaim(_claimId, true, false);
             // The allowance is matched on exact DateTime equality with the page date. If no
             // allowance matches, Allowance is null and the zone lookups below depend on it.
             Allowance = Claim.MealAllowances.FirstOrDefault(s => s.Date == _dateAllowance);
 
-            // The zones and each meal's locations are the meal zones. Each list gets a blank
+            // Zones are loaded for the current incidental zone. Each location list gets a blank
             // first entry keyed by EmptyValueKey that carries the picker prompt, so a missing
             // selection maps to that entry.
-            IList<DictionaryItem> items = await DictionaryService.Get(DictionaryConstants.MealZones);
+            IList<DictionaryItem> items = await DictionaryService.GetMealZonesAsync(Allowance.IncidentalAmountZoneId);
             List<DictionaryItemStringModel> listItems = items.Select(d => new DictionaryItemStringModel(d)).ToList();
             listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             Zones = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.Get(DictionaryConstants.MealZones);
+            items = await DictionaryService.GetMealLocations("BF", Allowance.BreakfastMealZoneId);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
             listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             BreakfastLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.Get(DictionaryConstants.MealZones);
+            items = await DictionaryService.GetMealLocations("LUN", Allowance.LunchMealZoneId);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
             listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             LunchLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
 
-            items = await DictionaryService.Get(DictionaryConstants.MealZones);
+            items = await DictionaryService.GetMealLocations("DIN", Allowance.DinnerMealZoneId);
             listItems = items.Select(s => new DictionaryItemStringModel(s.Id, s.Title)).ToList();
             listItems.Insert(0, new DictionaryItemStringModel(EmptyValueKey, TextSource.GetText(LocalizationKeys.SUPPLIER_LIST_PICKERTITLE)));
             DinnerLocations = new SelectableListModel<DictionaryItemStringModel>(listItems);
