@@ -19,6 +19,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
@@ -173,10 +174,25 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
-        /// Starts a draft of that claim category from the claims tab and lets the test fill in its first page and go
-        /// on; the flow is then closed from the next page, keeping the draft. The drafts and the profile are taken back.
+        /// A rental expenses claim is started from the claims tab; its eligibility page offers the destination
+        /// intentions of the profile's home owner (returning to an owned residence is a renter's), and one is picked.
         /// </summary>
-        internal static void InANewClaim(ClaimTypes type, ClaimCategories category, Func<Task> fillInAndGoOn) => Sections.OnUiThread(async () =>
+        [Fact]
+        public void TheRentalEligibilityPageOffersTheDestinationIntentionsOfTheResidenceType() => InANewClaim(ClaimTypes.RentalExpenses, null, async () =>
+        {
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound("DestinationIntentions", "ItemsSource")).Cast<object>().Any());
+            Assert.Equal(new[] { "PURRES", "DESRES", "MQGHOU", "RENT", "APLSQ", "UNDECI" },
+                AppSession.Items(AppSession.Bound("DestinationIntentions", "ItemsSource")).Cast<DictionaryItemStringModel>().Select(i => i.Id));
+            AppSession.TapRow("DestinationIntentions", i => ((DictionaryItemStringModel)i).Id == "RENT");
+            Assert.Equal("RENT", AppSession.Screen<GeneralEligibilityHomeownerViewModel>().DestinationIntentions.Selected.Id);
+        });
+
+        /// <summary>
+        /// Starts a draft of that claim category (of the type, when it has none) from the claims tab and lets the test
+        /// fill in its first page and go on; the flow is then closed, keeping the draft. The drafts and the profile are
+        /// taken back.
+        /// </summary>
+        internal static void InANewClaim(ClaimTypes type, ClaimCategories? category, Func<Task> fillInAndGoOn) => Sections.OnUiThread(async () =>
         {
             await AppSession.SignIn();
             var profile = Move().Profile;
@@ -187,7 +203,8 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => summary.RecentClaims != null);
                 await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
                 await Choose("Items.Buttons", type);
-                await Choose("ClaimCategoryList.Buttons", category);
+                if (category != null)
+                    await Choose("ClaimCategoryList.Buttons", category.Value);
                 await fillInAndGoOn();
 
                 await AppSession.Until(() => !AppSession.Screen<ClaimBaseViewModel>().IsBusy);

@@ -856,9 +856,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 model.LeaseStartDate = RenterDates.StartDate;
                 model.LeaseEndDate = RenterDates.EndDate;
             }
-            // A draft kept before the intentions are chosen (the flow closed early) keeps them unset.
-            model.IntentionId = Intentions?.Selected?.Id;
-            model.DestIntentionId = DestinationIntentions?.Selected?.Id;
+            model.IntentionId = Intentions.Selected.Id;
+            // A profile without a destination intention leaves none selected until one is picked.
+            model.DestIntentionId = DestinationIntentions.Selected?.Id;
 
             REDraftState.UpdateEligibility(model);
             // When the profile has no move type, "POSTIN" is used.
@@ -886,7 +886,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private async Task InitializeDestinationItems(string desIntentionId)
         {
-            var liItem = (await _dictionaryService.Get("destinationintensions")).Select(d => new DictionaryItemStringModel(d)).ToList();
+            var liItem = (await TripDestinationIntentions.ResidenceTypeIntentions(_moveProfile, desIntentionId)).Select(d => new DictionaryItemStringModel(d)).ToList();
             DestinationIntentions = new SelectableListModel<DictionaryItemStringModel>(liItem);
             // When no item matches desIntentionId, Selected ends up null.
             DestinationIntentions.Selected = liItem.FirstOrDefault();
