@@ -180,7 +180,8 @@ namespace Freedom7.Tests
         [Fact]
         public void TheRentalEligibilityPageOffersTheDestinationIntentionsOfTheResidenceType() => InANewClaim(ClaimTypes.RentalExpenses, null, async () =>
         {
-            await AppSession.Until(() => AppSession.Items(AppSession.Bound("DestinationIntentions", "ItemsSource")).Cast<object>().Any());
+            // Loaded once it shows the intentions of the profile's home owner.
+            await AppSession.Until(() => AppSession.Items(AppSession.Bound("Intentions", "ItemsSource")).Cast<object>().Any());
             Assert.Equal(new[] { "PURRES", "DESRES", "MQGHOU", "RENT", "APLSQ", "UNDECI" },
                 AppSession.Items(AppSession.Bound("DestinationIntentions", "ItemsSource")).Cast<DictionaryItemStringModel>().Select(i => i.Id));
             AppSession.TapRow("DestinationIntentions", i => ((DictionaryItemStringModel)i).Id == "RENT");
@@ -235,6 +236,9 @@ namespace Freedom7.Tests
         private static async Task Choose<T>(string buttons, T choice)
         {
             var page = AppSession.Screen<ClaimBaseViewModel>();
+            // Once the page has read the move's profile and claims (its Next needs them).
+            await Task.Delay(300);
+            await AppSession.Until(() => !page.IsBusy);
             await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == buttons && AppSession.Items(b.View).Cast<object>().Any()));
             var button = AppSession.Items(AppSession.Bound(buttons, "ItemsSource")).Cast<ButtonSelectModel<T>>().Single(b => Equals(b.Data, choice));
             for (var i = 0; i < 200 && !(button.IsSelected && page.IsValid); i++)

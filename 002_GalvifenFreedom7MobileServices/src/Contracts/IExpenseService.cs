@@ -15,7 +15,15 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<ExpenseModel> UpdateExpense(int moveId, ExpenseModel model);
         Task<ExpenseModel> GetExpense(int moveId, int expenseId);
         Task<List<ExpenseModel>> GetExpenses(int moveId, ExpensesFilterParameters _filterParameters);
-        Task<bool> DeleteExpense(int moveId, int expenseId);
+        Task DeleteExpense(int moveId, int expenseId);
+        /// <summary>
+        /// Deletes the expense; true once the server has.
+        /// </summary>
+        Task<bool> Delete(int moveId, int expenseId);
+        /// <summary>
+        /// Deletes an expense of the current move; true once the server has.
+        /// </summary>
+        Task<bool> DeleteExpense(int expenseId);
         Task<List<ExpenseCategoryModel>> GetExpenseCategories(int moveId);
         /// <summary>
         /// Subtypes belong to a category, so the category must be chosen first.

@@ -74,18 +74,31 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
         }
 
         /// <summary>
-        /// A missing id and a Submitted expense are left as they are, and the result is false.
+        /// A missing id is ignored rather than reported, and a Submitted expense is left in place
+        /// without any error. Callers cannot tell either case from a successful delete.
         /// </summary>
-        public async Task<bool> DeleteExpense(int moveId, int expenseId)
+        public async Task DeleteExpense(int moveId, int expenseId)
         {
             await Task.Delay(250);
             var expense = _expenses.FirstOrDefault(s => s.ExpenseId == expenseId);
             if(expense == null)
-                return false;
+                return;
             if (expense.Status == ExpenseStatus.Submitted)
-                return false;
-            return _expenses.Remove(expense);
+                return;
+            _expenses.Remove(expense);
         }
+
+        /// <summary>
+        /// True when the expense was there to delete.
+        /// </summary>
+        public async Task<bool> Delete(int moveId, int expenseId)
+        {
+            var found = _expenses.Any(s => s.ExpenseId == expenseId && s.Status != ExpenseStatus.Submitted);
+            await DeleteExpense(moveId, expenseId);
+            return found;
+        }
+
+        public Task<bool> DeleteExpense(int expenseId) => Delete(0, expenseId);
 
         public async Task<ExpenseModel> GetExpense(int moveId, int expenseId)
         {

@@ -5,6 +5,7 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Dictionary;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Services.BaseHttp;
 
 namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
@@ -22,10 +23,20 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
             return HttpService.Post<ExpenseModel>(requestUri, model);
         }
 
-        public Task<bool> DeleteExpense(int moveId, int expenseId)
+        public Task DeleteExpense(int moveId, int expenseId)
         {
             string requestUri = UrlConstants.Expense(moveId, expenseId);
-            return HttpService.Delete<bool>(requestUri);
+            return HttpService.Delete(requestUri);
+        }
+
+        public Task<bool> Delete(int moveId, int expenseId)
+        {
+            return HttpService.Delete<bool>(UrlConstants.Expense(moveId, expenseId));
+        }
+
+        public Task<bool> DeleteExpense(int expenseId)
+        {
+            return Delete(AppSettings.CurrentMove.MoveId, expenseId);
         }
 
         public Task<List<DynamicFieldInfo>> GetCategoryDynamicFields(int moveId, int categoryId)

@@ -1,7 +1,7 @@
 namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
 {
     /// <summary>
-    /// BooleanAndTooltip is 100, set apart from the 0 to 11 range of the other kinds.
+    /// BooleanAndTooltip is 100, set apart from the 0 to 13 range of the other kinds.
     /// </summary>
     public enum DynamicFieldType
     {
@@ -17,6 +17,8 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic
         BooleanRequired = 9,
         MultiSelectDropDown = 10,
         FileUpload = 11,
+        SupportDates = 12,
+        Amount = 13,
         BooleanAndTooltip = 100
     }
 }

@@ -98,7 +98,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                 var currenctCategory = expCategories.FirstOrDefault(IsCurrentCategory);
                 if (currenctCategory != null)
                 {
-                    IsTripExpenseCategory = currenctCategory.IsTripExpenseCategory;
+                    // The list's category holds neither the currency nor a requested amount to copy.
                 }
             }
 

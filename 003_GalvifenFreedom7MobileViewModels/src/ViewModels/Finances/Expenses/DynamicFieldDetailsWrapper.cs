@@ -309,7 +309,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.String
             || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Date
             || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Dropdown
-            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Decimal
+            || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.SupportDates
             || DynamicFieldInfo.TypeInfo.FieldType == Services.DTO.Finance.Dynamic.DynamicFieldType.Integer;
     }
 }

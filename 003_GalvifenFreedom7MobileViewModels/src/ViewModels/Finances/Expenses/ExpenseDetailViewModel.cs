@@ -323,7 +323,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     DialogService.ShowConfirmationDialog(TextSource.GetText("EXPENSES_DELETEDLGHEAD"), ExpenseDto.Status == Services.DTO.Finance.Expenses.ExpenseStatus.Assigned ? assignedHintText : unassignedHintText, TextSource.GetText("TASK_OKBTN"), TextSource.GetText("TRIP_CANCELBTN"),
                         async () =>
                         {
-                            var result = await DataService.DeleteExpense(_currentMove.MoveId, expenseId);
+                            var result = await DataService.Delete(_currentMove.MoveId, expenseId);
                             if (result)
                             {
                                 //back to expense list
@@ -490,7 +490,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
 
         /// <summary>
-        /// Checks a dynamic receipt-required field first. When its value is set and differs,
+        /// Checks a dynamic Amount field first. When its value is set and differs,
         /// case-insensitively, from the AdditionalInfo text, no receipt is required. When it
         /// matches and no receipt is attached, a receipt is required. In every other case the
         /// expense subtype's IsReceiptRequired flag decides.
@@ -498,12 +498,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         private bool CheckReceiptIsRequired()
         {
 
-            //check based on the receipt-required field
+            //check based on Amount field
             if (DynamicFieldsWrapper.Count > 0)
             {
                 // This assumes every wrapper has TypeInfo. RefreshData only adds fields whose
                 // TypeInfo is non-null.
-                var dynamicField = DynamicFieldsWrapper.FirstOrDefault(s => s.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanReceiptRequired);
+                var dynamicField = DynamicFieldsWrapper.FirstOrDefault(s => s.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.Amount);
                 if (dynamicField != null && !string.IsNullOrEmpty(dynamicField.DynamicFieldInfo.TypeInfo.AdditionalInfo) && dynamicField.DynamicFieldValue != null && !string.IsNullOrEmpty(dynamicField.DynamicFieldValue.FieldValue))
                 {
                     if (dynamicField.DynamicFieldInfo.TypeInfo.AdditionalInfo.ToLower() != dynamicField.DynamicFieldValue.FieldValue.ToLower()) return false;

@@ -264,7 +264,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 TextSource.GetText("TASK_OKBTN"), TextSource.GetText("TRIP_CANCELBTN"),
                 async () => await _viewModel.LaunchServAction(async () =>
                {
-                   var status = await _viewModel.DataService.DeleteExpense(AppSettings.CurrentMove.MoveId, _dtoModel.ExpenseId);
+                   var status = await _viewModel.DataService.DeleteExpense(_dtoModel.ExpenseId);
                    // The list is reloaded only when the service reports success; on failure the
                    // entry stays as shown.
                    if (status)
