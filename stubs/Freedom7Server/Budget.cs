@@ -1,5 +1,5 @@
 // Stand-in for the Freedom7 server: the move's budget (BudgetService: budgets by category and
-// sub-type, funding and total details), payment history (PaymentHistoryService) and the final
+// sub-type, funding and total details, of one category or envelope when asked), payment history (PaymentHistoryService) and the final
 // statement with its reconciliation consent (ReconRecoveryService). Estimates, the amounts paid
 // to third parties and earlier payments are the office's (seeded with the move), the core
 // envelope has no limit; what was claimed and advanced comes from the store's claims and advances.
@@ -24,6 +24,11 @@ namespace Freedom7Server
         public const string Enabled = "Enable";
         public const string Disabled = "Disable";
 
+        /// <summary>
+        /// The expense category that a total or funding detail is asked for, none for every one.
+        /// </summary>
+        static int? CategoryAsked(HttpContext ctx) => int.TryParse(ctx.Request.Query["expenseCategoryId"], out var id) ? id : null;
+
         public static void Map(RouteGroupBuilder api, RouteGroupBuilder user)
         {
             const string budgets = "/move/{moveId:int}/finances/mybudgets";
@@ -38,10 +43,11 @@ namespace Freedom7Server
                 Moves.Owned(ctx, store, moveId);
                 if (!Enum.TryParse<FundingEnvelopeType>(fundingType, true, out var envelope))
                     Api.Fail(400, "The funding envelope is not known.");
+                var category = CategoryAsked(ctx);
                 lock (store)
                 {
                     var claimed = Claims.Claimed(store, moveId).Where(x => x.Envelope == envelope).ToList();
-                    return Api.Json(Finance.Policy(store).Categories
+                    return Api.Json(Finance.Policy(store).Categories.Where(c => category == null || c.ExpenseCategoryId == category)
                         .Select(c => new FundingDetailModel { Name = c.Name, Spent = claimed.Where(x => x.Claim.ExpenseCategoryId == c.ExpenseCategoryId).Sum(x => x.Amount) })
                         .Where(d => d.Spent != 0).ToList());
                 }
@@ -49,8 +55,11 @@ namespace Freedom7Server
             user.MapGet(budgets + "/totalDetails", (int moveId, HttpContext ctx, Store store) =>
             {
                 Moves.Owned(ctx, store, moveId);
+                var category = CategoryAsked(ctx);
+                FundingEnvelopeType? envelope = Enum.TryParse<FundingEnvelopeType>(ctx.Request.Query["fundingType"], true, out var e) ? e : null;
                 lock (store)
-                    return Api.Json(Claims.Claimed(store, moveId).GroupBy(x => x.Claim).Select(g => new TotalDetailModel
+                    return Api.Json(Claims.Claimed(store, moveId).Where(x => (category == null || x.Claim.ExpenseCategoryId == category) && (envelope == null || x.Envelope == envelope))
+                        .GroupBy(x => x.Claim).Select(g => new TotalDetailModel
                     {
                         ExpenseCategoryId = g.Key.ExpenseCategoryId,
                         Amount = g.Sum(x => x.Amount),

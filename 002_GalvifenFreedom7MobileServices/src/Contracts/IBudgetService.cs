@@ -16,6 +16,14 @@ namespace Galvifen.Freedom7.Mobile.Services.Contracts
         Task<List<FundingDetailModel>> GetMyBudgetFundingDetails(int moveId, FundingEnvelopeType fundingType);
         Task<List<TotalDetailModel>> GetMyBudgetTotalDetails(int moveId);
         Task<List<ScreenTextModel>> GetMyBudgetPersonalizedSection(int moveId);
+        /// <summary>
+        /// The totals claimed in that category (every category for none) from that funding envelope.
+        /// </summary>
+        Task<List<TotalDetailModel>> GetTotal(int moveId, string expenseCategoryId, FundingEnvelopeType funding);
+        /// <summary>
+        /// What that category (every category for none) has spent from that funding envelope.
+        /// </summary>
+        Task<List<FundingDetailModel>> GetFundingTotals(int moveId, string expenseCategoryId, FundingEnvelopeType funding);
 
     }
 }

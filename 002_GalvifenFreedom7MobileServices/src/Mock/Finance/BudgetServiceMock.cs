@@ -66,6 +66,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
             return totalDetailsModel;
         }
 
+        public Task<List<TotalDetailModel>> GetTotal(int moveId, string expenseCategoryId, FundingEnvelopeType funding) => GetMyBudgetTotalDetails(moveId);
+
+        public Task<List<FundingDetailModel>> GetFundingTotals(int moveId, string expenseCategoryId, FundingEnvelopeType funding) => GetMyBudgetFundingDetails(moveId, funding);
+
         public Task<List<DTO.ScreenTextModel>> GetMyBudgetPersonalizedSection(int moveId)
         {
             throw new NotImplementedException();

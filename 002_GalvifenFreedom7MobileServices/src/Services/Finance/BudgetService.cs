@@ -51,5 +51,17 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
             string url = UrlConstants.GetMyBudgetPersonalizedSection(moveId);
             return await HttpService.Get<List<ScreenTextModel>>(url);
         }
+
+        public Task<List<TotalDetailModel>> GetTotal(int moveId, string expenseCategoryId, FundingEnvelopeType funding)
+        {
+            string url = UrlConstants.GetMyBudgetTotalDetails(moveId) + $"?expenseCategoryId={expenseCategoryId}&fundingType={funding}";
+            return HttpService.Get<List<TotalDetailModel>>(url);
+        }
+
+        public Task<List<FundingDetailModel>> GetFundingTotals(int moveId, string expenseCategoryId, FundingEnvelopeType funding)
+        {
+            string url = UrlConstants.GetMyBudgetFundingDetails(moveId, funding) + "?expenseCategoryId=" + expenseCategoryId;
+            return HttpService.Get<List<FundingDetailModel>>(url);
+        }
     }
 }

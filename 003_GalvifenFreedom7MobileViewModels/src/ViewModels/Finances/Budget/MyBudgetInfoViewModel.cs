@@ -72,11 +72,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             // A missing funding filter is sent as default(FundingEnvelopeType), the enum's zero
             // value, not as "no filter".
             var totalTasks = new Task<List<Services.DTO.Finance.Budget.TotalDetailModel>>(() =>
-                                this.BudgetService.GetMyBudgetTotalDetails(_currentMove.MoveId)
+                                this.BudgetService.GetTotal(_currentMove.MoveId, _parameter.ExpenseCategoryId,
+                                                            _parameter.Funding.GetValueOrDefault())
                                 .Result) { };
 
             var fundingTasks = new Task<List<Services.DTO.Finance.Budget.FundingDetailModel>>(() =>
-                                this.BudgetService.GetMyBudgetFundingDetails(_currentMove.MoveId,
+                                this.BudgetService.GetFundingTotals(_currentMove.MoveId, _parameter.ExpenseCategoryId,
                                                                 _parameter.Funding.GetValueOrDefault())
                                 .Result) { };
 

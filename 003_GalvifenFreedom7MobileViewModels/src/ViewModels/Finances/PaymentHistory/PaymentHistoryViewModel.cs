@@ -51,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.PaymentHistory
                 return;
             }               
             await MonitorAppSettings(true);
-            await LaunchServAction(RefreshData);
+            await RefreshData();
         }
 
         public async Task RefreshData()
