@@ -7,11 +7,13 @@ using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Communications;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Communication;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Notifications;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications;
 using MediaManager;
 using MediaManager.Player;
 using MvvmCross;
@@ -62,8 +64,10 @@ namespace Freedom7.Tests
             await AppUi.Until(() => list.ShouldScrollTop);
             Assert.Equal(new[] { "Your house hunting trip", "Welcome to your relocation" }, AppUi.Children(nameof(list.Correspondence)).Select(t => t[0]));
 
-            // Notifications, kept to one day.
-            AppSession.TapMenu(MenuType.Notifications);
+            // The hub's notifications, kept to one day.
+            AppSession.TapMenu(MenuType.Communication);
+            await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+            AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_NOTIFICATIONS");
             var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
             await AppUi.Until(() => notifications.Notifications?.SelectMany(g => g).Any(n => n.Title == "Welcome to Freedom7") == true);
             AppUi.Tap(Resource.Id.filterBtn);
@@ -108,6 +112,45 @@ namespace Freedom7.Tests
                 CrossMediaManager.Current.Queue.Current.MediaUri);
             Assert.Equal(Android.Views.ViewStates.Visible, AppSession.Bound(nameof(call.IsPrevRecording)).Visibility);
             await CrossMediaManager.Current.Stop();
+        });
+
+        /// <summary>
+        /// The menu's notifications show the tasks and notifications not seen yet; a notification swiped away there is
+        /// read: the menu's count drops by one, and its day in the hub's notifications counts no unread one.
+        /// </summary>
+        [Fact]
+        public void ANotificationSwipedAwayIsReadAndTheUnreadCountsDrop() => Sections.OnUiThread(async () =>
+        {
+            var welcome = TestHost.Store.ForMove<Notification>(1001).Single(n => n.Title == "Welcome to Freedom7");
+            try
+            {
+                await AppSession.SignIn();
+                string Count() => ((Android.Widget.TextView)AppSession.Bindings().First(b => b.Member == nameof(MenuListGroup.NotificationsCount)
+                    && ((MenuListGroup)b.DataContext).Type == MenuType.Notifications).View).Text;
+                await AppUi.Until(() => AppSession.Menu() != null && !string.IsNullOrEmpty(Count()));
+                var before = int.Parse(Count());
+
+                await AppUi.Open<NotificationsMainViewModel, NotificationsMainFragment>(MenuType.Notifications);
+                var pager = AppSession.ViewById<AndroidX.ViewPager.Widget.ViewPager>(Resource.Id.notificationsViewPager);
+                var list = ((Fragment)pager.Adapter.InstantiateItem(pager, 1)).View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.notificationsRecyclerView);
+                int Position() => AppSession.Items(list).Cast<Notification>().ToList().FindIndex(n => n.NotificationId == welcome.NotificationId);
+                await AppUi.Until(() => Position() >= 0);
+                list.SwipeItem(Position(), AndroidX.RecyclerView.Widget.ItemTouchHelper.Left);
+                await Sections.Until(() => welcome.IsViewed && Position() < 0);
+
+                await AppUi.Until(() => AppSession.Menu() != null && Count() == (before > 1 ? (before - 1).ToString() : ""));
+                AppSession.TapMenu(MenuType.Communication);
+                await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+                AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_NOTIFICATIONS");
+                var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
+                await AppUi.Settled(() => notifications.Notifications);
+                Assert.Equal(new[] { welcome.Date.Date.ToString("MMMM dd, yyyy"), "0" },
+                    AppUi.Texts(await AppUi.Row(nameof(notifications.Notifications), g => (g as NotificationListGroup)?.Date == welcome.Date.Date)));
+            }
+            finally
+            {
+                Sections.InStore(() => welcome.IsViewed = false);
+            }
         });
 
         /// <summary>

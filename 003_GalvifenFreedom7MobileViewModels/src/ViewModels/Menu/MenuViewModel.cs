@@ -18,6 +18,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Help;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.KnowlegeCenter;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MovePlanner;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.SessionList;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
@@ -114,7 +115,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu
                 Group<SupplierMainViewModel>("MENU_SUPPLIERS", "menu_suppliers", MenuType.Suppliers),
                 Group<DestinationViewModel>("MENU_DESTINATION", "menu_destination", MenuType.Destination),
                 Group<CommunicationViewModel>("MENU_COMMUNICATIONS", "menu_communications", MenuType.Communication),
-                Group<NotificationListViewModel>("MENU_NOTIFICATIONS", "menu_notifications", MenuType.Notifications),
+                Group<NotificationsMainViewModel>("MENU_NOTIFICATIONS", "menu_notifications", MenuType.Notifications),
                 Group<SessionListViewModel>("DASHBOARD_PLANNINGSESSIONTITLE", "menu_planning_sessions", MenuType.PlanningSessions),
                 Group<DocumentListViewModel>("MENU_DOCUMENTS", "menu_documents", MenuType.Documents),
                 Group<KnowledgeCenterViewModel>("MENU_KNOWLEDGECENTRE", "menu_knowledge_centre", MenuType.KC, true),

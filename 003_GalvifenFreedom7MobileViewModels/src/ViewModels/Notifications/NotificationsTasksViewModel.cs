@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
+using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.ViewModels;
 
@@ -10,7 +11,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications
 {
     /// <summary>
     /// The tasks tab: the current move's tasks not viewed yet; a removed one is marked viewed on
-    /// the server.
+    /// the server and the notification counter is told to recount.
     /// </summary>
     public class NotificationsTasksViewModel : BaseViewModel
     {
@@ -50,6 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications
             }
             Tasks.Remove(task);
             await LaunchServAction(() => _taskService.SetTaskViewed(AppSettings.CurrentMove.MoveId, taskId));
+            Messenger.Publish(new UpdateNotificationsCountMessage(this));
         }
     }
 }

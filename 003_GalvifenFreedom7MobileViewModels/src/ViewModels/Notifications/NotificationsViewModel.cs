@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
+using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross.ViewModels;
 
@@ -10,7 +11,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications
 {
     /// <summary>
     /// The notifications tab: the current move's unread notifications; a removed one is marked
-    /// read on the server.
+    /// read on the server and the notification counter is told to recount.
     /// </summary>
     public class NotificationsViewModel : BaseViewModel
     {
@@ -50,6 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Notifications
             }
             Notifications.Remove(notification);
             await LaunchServAction(() => _communicationsService.SetNotificationRead(AppSettings.CurrentMove.MoveId, notificationId));
+            Messenger.Publish(new UpdateNotificationsCountMessage(this));
         }
     }
 }
