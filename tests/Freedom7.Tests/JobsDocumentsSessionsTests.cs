@@ -63,13 +63,16 @@ namespace Freedom7.Tests
             await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
             Tap(Resource.Id.action_new_item);
             await Shown<SessionSaveViewModel>(s => true);
-            AppSession.Tap(nameof(SessionSaveViewModel.SelectTimeCommand));
-            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
-            picker.DatePicker.DateTime = Weekday(3);
-            picker.GetButton((int)DialogButtonType.Positive).PerformClick();
+            Assert.Equal("REQUESTED_TIME", AppSession.Shown(nameof(SessionSaveViewModel.RequestedTime)));
+            AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Weekday(3));
             await Shown<SessionSaveRequestTimeViewModel>(t => t.Times?.Count == 4);
-            Fragment().View.FindViewById<ListView>(Resource.Id.session_request_times_list).PerformItemClick(null, 1, 1);
+
+            // Each time row shows its time only; the one picked shows on the save screen with its day.
+            var times = Fragment().View.FindViewById<ListView>(Resource.Id.session_request_times_list);
+            Assert.Equal(new[] { "9:00 AM", "10:30 AM", "1:00 PM", "2:30 PM" }, AppSession.Rows(times).Select(r => string.Concat(AppUi.Texts(r))));
+            times.PerformItemClick(null, 1, 1);
             await Shown<SessionSaveViewModel>(s => AppSession.Screen<SessionSaveRequestTimeViewModel>() == null);
+            await Until(() => AppSession.Shown(nameof(SessionSaveViewModel.RequestedTime)) == $"{Weekday(3):d} 10:30 AM");
             Tap(Resource.Id.action_save_session);
             await Shown<SessionListViewModel>(l => l.Sessions?.Count == 1);
             var session = store.Single(s => s.Status == "New");

@@ -40,6 +40,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models
             Title = first.Title;
             SubTitle = first.Subtitle;
         }
+
+        /// <summary>
+        /// A group of texts; its header is the first text (a time slot's time), with no subtitle.
+        /// </summary>
+        public SimpleListItemGroup(IEnumerable<string> titles) : this(titles.Select(title => new SimpleListItemInfo { Title = title }))
+        {
+        }
     }
 
     public class SimpleListItemInfo : MvxNotifyPropertyChanged

@@ -116,7 +116,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
 
             // Each slot becomes its own single-entry group whose Title is the time text, which the
             // select handlers depend on.
-            Times = _availableTimesResponses.Select(item => new SimpleListItemGroup(new List<SimpleListItemInfo>() { new SimpleListItemInfo(item) })).ToList();
+            Times = _availableTimesResponses.Select(item => new SimpleListItemGroup(new List<string>() { item.AvailableTime })).ToList();
 
             CompletedDataCheck = true;
         }

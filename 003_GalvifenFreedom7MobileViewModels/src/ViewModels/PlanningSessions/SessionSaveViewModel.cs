@@ -28,9 +28,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
 
         public string Title => TextSource.GetText("PLANNING_SESSION");
 
+        /// <summary>
+        /// The day and time picked on the time screen; until one is picked, the label that asks
+        /// for it.
+        /// </summary>
+        public string RequestedTime => _selectedTime == null ? TextSource.GetText("REQUESTED_TIME") : $"{AppSettings.CreateSessionSelectedDate:d} {_selectedTime.Title}";
+
         public override async Task Initialize()
         {
-            _token = Messenger.Subscribe<SessionTimeSelectedMessage>(message => _selectedTime = message.Selected);
+            _token = Messenger.Subscribe<SessionTimeSelectedMessage>(message =>
+            {
+                _selectedTime = message.Selected;
+                RaisePropertyChanged(() => RequestedTime);
+            });
             await MonitorAppSettings();
         }
 
