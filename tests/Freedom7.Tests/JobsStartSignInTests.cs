@@ -262,6 +262,13 @@ namespace Freedom7.Tests
 
                 Assert.Equal(1003, AppSettings.CurrentMove.MoveId);
                 await AppSession.Settle();
+
+                // Opened again, the chooser ticks the move the app holds current now.
+                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
+                await AppSession.Until(() => MoveNumbersShown().Count() == 2);
+                Assert.Equal(new[] { 1003 }, AppSession.Bindings().Where(b => b.Member == nameof(MoveChooserItem.IsCurrent) && ((CheckBox)b.View).Checked)
+                    .Select(b => ((MoveChooserItem)b.DataContext).MoveId));
+                AndroidHost.PressBack();
             }
             finally
             {

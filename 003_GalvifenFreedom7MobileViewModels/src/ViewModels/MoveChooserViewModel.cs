@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using MvvmCross.Commands;
@@ -40,7 +41,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels
 
         public override async Task Initialize()
         {
-            Moves = await LaunchServAction(() => _moveChooserService.GetAllMoves());
+            var moves = await LaunchServAction(() => _moveChooserService.GetAllMoves());
+            // The tick shows the move that the app holds current (SetCurrentMove keeps it in the
+            // settings), not the one the server flags.
+            moves?.ForEach(m => m.IsCurrent = m.MoveId == AppSettings.CurrentMove?.MoveId);
+            Moves = moves;
         }
     }
 }
