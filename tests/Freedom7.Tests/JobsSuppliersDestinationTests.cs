@@ -91,6 +91,7 @@ namespace Freedom7.Tests
             var selected = await AppUi.Shown<SelectedSuppliersListViewModel, SelectedListSupplierFragment>();
             await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource")).Length == 1);
             Assert.Equal("Home inspector", ((Android.Widget.TextView)AppSession.Bound(nameof(selected.Title))).Text);
+            Assert.Equal("Ann Moore", AppSession.Shown("Name", AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource"))[0]));
 
             // Unselected again once confirmed.
             await AppUi.TapIn(nameof(selected.Suppliers), s => true, nameof(SelectedSupplierWrapper.RemoveSupplierCommand));
@@ -113,7 +114,7 @@ namespace Freedom7.Tests
             }
             AppSession.Tap(nameof(CreateSupplierViewModel.SetPostalCodeCommand));
             await AppUi.Until(() => AppSession.Screen<DialogValueViewModel<string>>() != null);
-            AppSession.Screen<DialogValueViewModel<string>>().Value = "B3H 4R2";
+            ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.EditText>().Single().Text = "B3H 4R2";
             ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
             await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.City), "Text")).Text == "Halifax");
             Assert.Equal("B3H 4R2", ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.PostalCode), "Text")).Text);

@@ -17,6 +17,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier.SelectedSuppli
             _viewModel = viewModel;
         }
 
+        /// <summary>
+        /// The representative's name, as the other supplier rows show it.
+        /// </summary>
+        public string Name => $"{_dto.RepresentativeFirstName} {_dto.RepresentativeLastName}";
+
         public IMvxCommand RemoveSupplierCommand => new MvxAsyncCommand(() => _viewModel.ConfirmRemoveSupplier(_dto));
 
         public IMvxCommand OpenEmailCommand => new MvxCommand(() => _viewModel.OpenEmail(_dto.Email));
