@@ -82,7 +82,7 @@ namespace Freedom7.Tests
         {
             await Open<MovePlannerViewModel>(MenuType.MovePlanner, p => p.Origin != null);
             Assert.IsType<MovePlannerFragment>(AppSession.Fragments.Last());
-            Assert.StartsWith("Ottawa", AppSession.Shown("Origin.City"));
+            Assert.Equal(("Ottawa", "Halifax"), (AppSession.Shown("CurrentMove.OriginCity"), AppSession.Shown("CurrentMove.DestinationCity")));
             Assert.Equal(5, AppSession.Rows(AppSession.Bound(nameof(MovePlannerViewModel.Items), "ItemsSource")).Length);
 
             AppSession.TapRow(nameof(MovePlannerViewModel.Items), i => (i as MovePlannerViewModel.Item)?.Type == ItemType.Origin);
