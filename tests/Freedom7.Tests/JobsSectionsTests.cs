@@ -150,6 +150,12 @@ namespace Freedom7.Tests
             AppSession.Check(nameof(TaskEditViewModel.SwitchToggledOnDroid), true);
             Tap(Resource.Id.menu_update);
             await Until(() => main.CheckList.CheckListGroups.SelectMany(g => g).Any(i => i.Description == item.Description && i.Task?.IsCompleted == true));
+            // The row's box shows the status that the editor saved; a tap on it changes nothing.
+            var list = (ExpandableListView)AppSession.Bound(nameof(CheckListViewModel.CheckListGroups), "ItemsSource");
+            list.ExpandGroup(main.CheckList.CheckListGroups.FindIndex(g => g.Any(i => i.Description == item.Description)));
+            var box = (CompoundButton)AppSession.Bindings(list).Single(b => b.Member == "Task.IsCompleted" && ((CheckListItem)b.DataContext).Description == item.Description).View;
+            box.PerformClick();
+            Assert.True(box.Checked);
             InStore(() => store.RemoveAll(t => t.Description == item.Description));
         });
 
