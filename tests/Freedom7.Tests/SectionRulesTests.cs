@@ -86,6 +86,8 @@ namespace Freedom7.Tests
                 Confirm();
 
                 await Shown<TasksMainViewModel>(m => !store.Contains(task) && m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.TaskId != task.TaskId));
+                // The rows shown, not only the view model, leave it.
+                Assert.DoesNotContain(task.Description, AppSession.Bindings().Where(b => b.Member == "Dto.Description").Select(b => ((Android.Widget.TextView)b.View).Text));
             }
             finally
             {
