@@ -125,6 +125,32 @@ namespace Freedom7.Tests
             Assert.Equal(string.Empty, AppSettings.Email);
         }
 
+        /// <summary>The rule's message that the field bound to that member shows.</summary>
+        static string ErrorShown(string member) => ((TextView)AppSession.Bound("ValidationErrors['" + member + "']")).Error;
+
+        [Fact]
+        public async Task AHarmlessMistakeOnSignInRegistrationOrForgotPasswordShowsTheRulesMessageOnItsField()
+        {
+            await AppSession.SignInScreen();
+            AppSession.Type(nameof(LoginViewModel.Email), AppSession.Email);
+            AppSession.Type(nameof(LoginViewModel.Password), "");
+            await AppSession.TapAndWait(nameof(LoginViewModel.LoginBtnClickCommand));
+            Assert.Equal("PROFILE_NEWPASSREQUIRED", ErrorShown(nameof(LoginViewModel.Password)));
+
+            await AppSession.TapAndWait(nameof(LoginViewModel.RegisterLinkClickCommand));
+            AppSession.Type(nameof(RegisterEmailViewModel.Email), "morgan.leblanc@relocate-test");
+            AppSession.Type(nameof(RegisterEmailViewModel.ConfirmEmail), "morgan.leblanc@relocate-test");
+            await Next();
+            Assert.Equal("LOGIN_EMAILISINVALID", ErrorShown(nameof(RegisterEmailViewModel.Email)));
+            await AppSession.TapAndWait(nameof(BottomNavigationViewModel.LeftNavigationClickCommand));
+            await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
+
+            await AppSession.TapAndWait(nameof(LoginViewModel.ForgotPasswordClickCommand));
+            AppSession.Type(nameof(ForgotPasswordViewModel.Email), "transferee@example");
+            AppSession.Tap(nameof(ForgotPasswordViewModel.RightNavigationClickCommand));
+            Assert.Equal("RESETPASS_EMAILISINVALID", ErrorShown(nameof(ForgotPasswordViewModel.Email)));
+        }
+
         // Job 3: registration
 
         [Fact]
