@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Android.App;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -16,11 +17,15 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Option;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Search;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Support;
+using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.Services.DTO.Search;
+using Galvifen.Freedom7.Mobile.Services.Helpers;
+using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Help;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.KnowlegeCenter;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.LanguagePreferences;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Options;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Search;
@@ -133,24 +138,85 @@ namespace Freedom7.Tests
             AppSession.TapMenu(MenuType.MyRelocationPolicy);
             Assert.Equal("WebBrowser.ShowWebPage https://www.njc-cnm.gc.ca/directive/app_d.php?lang=en", MvxLog.Entries.Last());
 
-            // Before sign-in: help and the privacy policy from the sign-in screen's menu.
+            // Before sign-in, the sign-in screen's menu: help, the privacy policy and the language, each leading back to
+            // the menu, whose back leads to sign-in.
             await AppSession.SignOut();
             await AppUi.Shown<LoginViewModel, SignInFragment>();
             await AppSession.TapAndWait(nameof(LoginViewModel.ShowDropDownMenu));
             await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
-            var loginMenu = AppSession.Fragments.OfType<LoginMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.navigation_view).Menu;
+            Assert.Equal("MOBILE_PREFERRED_LANGUAGE", ((TextView)AppSession.Bound(nameof(LoginMenuViewModel.ShowLanguagePreferencesCommand), "Click")).Text);
+            // The menu (the first commit's drawer over the login screens) opens one page over the other: back from it
+            // makes the page below again, after its text came, and its text shows.
+            const string help = "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>";
+            var loginMenu = LoginMenu();
             Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
-            var needHelp = await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
-            await AppUi.Until(() => needHelp.Text == "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>");
+            await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
+            await AppUi.Until(() => WebText<NeedHelpFragment>() == help);
             Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
-            var policy = await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
-            await AppUi.Until(() => policy.Text?.Contains("never sold") == true);
+            await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
+            await AppUi.Until(() => WebText<PrivacyPolicyMenuLoginFragment>()?.Contains("never sold") == true);
             await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
-            Assert.IsType<NeedHelpFragment>(AppSession.Fragments.Last());
-            // Back is not handled on the help screen; the sign-in screen is opened again as sign-out does.
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LoginViewModel>();
+            await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
+            Assert.Equal(help, WebText<NeedHelpFragment>());
+            AndroidHost.PressBack();
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            loginMenu = LoginMenu();
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
+            await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
+            await AppUi.Until(() => WebText<PrivacyPolicyMenuLoginFragment>()?.Contains("never sold") == true);
+            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
+            await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
+            await AppUi.Until(() => WebText<NeedHelpFragment>() == help);
+            AndroidHost.PressBack();
+            await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
+            Assert.Contains("never sold", WebText<PrivacyPolicyMenuLoginFragment>());
+            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+
+            await AppSession.TapAndWait(nameof(LoginMenuViewModel.ShowLanguagePreferencesCommand));
+            await AppUi.Shown<LoginMenuLanguageViewModel, LoginLanguageFragment>();
+            await AppSession.TapAndWait(nameof(LanguagePreferencesViewModel.CancelBtnClickCommand));
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            await AppSession.TapAndWait(nameof(LoginMenuViewModel.ShowLanguagePreferencesCommand));
+            await AppUi.Shown<LoginMenuLanguageViewModel, LoginLanguageFragment>();
+            AndroidHost.PressBack();
+            await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+            AndroidHost.PressBack();
             await AppUi.Shown<LoginViewModel, SignInFragment>();
+            Assert.IsType<SignInFragment>(AppSession.Fragments.Single());
+
+            // French chosen on the menu's language screen is the app's language: the policy comes in French, and back
+            // on sign-in the language stays.
+            try
+            {
+                await AppSession.TapAndWait(nameof(LoginViewModel.ShowDropDownMenu));
+                await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+                await AppSession.TapAndWait(nameof(LoginMenuViewModel.ShowLanguagePreferencesCommand));
+                await AppUi.Shown<LoginMenuLanguageViewModel, LoginLanguageFragment>();
+                AppSession.TapRow(nameof(LanguagePreferencesViewModel.LanguageTableItems), i => ((LanguagePreferencesViewModel.LanguageItem)i).Id == Language.FR);
+                await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+                Assert.True(LoginMenu().PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
+                await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
+                await AppUi.Until(() => WebText<PrivacyPolicyMenuLoginFragment>()?.Contains("ne sont jamais vendus") == true);
+                AndroidHost.PressBack();
+                await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
+                AndroidHost.PressBack();
+                await AppUi.Shown<LoginViewModel, SignInFragment>();
+                Assert.Equal(Language.FR, AppSettings.CurrentLanguage);
+            }
+            finally
+            {
+                Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
+            }
         });
+
+        /// <summary>The items of the sign-in screen's menu that shows.</summary>
+        private static IMenu LoginMenu() =>
+            AppSession.Fragments.OfType<LoginMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.navigation_view).Menu;
+
+        /// <summary>The HTML in the web view of the shown page.</summary>
+        private static string WebText<TFragment>() where TFragment : Fragment =>
+            AppUi.Views<WebView>(AppSession.Fragments.OfType<TFragment>().Last().View).Single().Data;
 
         /// <summary>
         /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.

@@ -19,10 +19,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
 {
     /// <summary>
     /// Side menu shown on the login screen; it is presented into content_frame of the
-    /// MainLoginViewModel host.
+    /// MainLoginViewModel host, over the screen it is opened from and on the back stack, so back
+    /// shows that screen again.
     /// </summary>
     [Register("galvifen.freedom7.mobile.droid.fragments.menu.LoginMenuFragment")]
-    [MvxFragmentPresentation(typeof(MainLoginViewModel), Resource.Id.content_frame, false)]
+    [MvxFragmentPresentation(typeof(MainLoginViewModel), Resource.Id.content_frame, true)]
     public class LoginMenuFragment : BaseMenuFragment<LoginMenuViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
