@@ -267,11 +267,21 @@ namespace Freedom7Server
         /// </summary>
         static ExpenseStatus OnClaim(ClaimRecord c) => c.Status == ClaimStatus.Returned ? ExpenseStatus.Editing : ExpenseStatus.Assigned;
 
+        /// <summary>
+        /// The claim itself: its form and the read-only claim that its detail acknowledges. The
+        /// detail shows the office's review, and offers to acknowledge it, only for Approved, so a
+        /// claim approved in part is Approved here; the list tells it apart.
+        /// </summary>
         static IResult Get(int moveId, int claimId, HttpContext ctx, Store store)
         {
             var (move, list) = Of(ctx, store, moveId);
             lock (store)
-                return Api.Json(Out(store, Find(list, claimId)));
+            {
+                var claim = Out(store, Find(list, claimId));
+                if (claim.Status == ClaimStatus.PartiallyApproved)
+                    claim.Status = ClaimStatus.Approved;
+                return Api.Json(claim);
+            }
         }
 
         static ClaimOut Out(Store store, ClaimRecord c)

@@ -214,6 +214,23 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
+        /// A claim the office partly approved opens from the claims list with the office's review:
+        /// reviewed, the amount asked and the amount found eligible, and the acknowledge button.
+        /// </summary>
+        [Fact]
+        public void AClaimTheOfficePartlyApprovedShowsItsReviewOnItsDetail() => Sections.OnUiThread(async () =>
+        {
+            var claim = await Stored("AIR", true);
+            await Office($"claims/{claim.ClaimId}", "PartiallyApproved", $",\"expenses\":[{{\"expenseId\":{claim.Expenses.Single().ExpenseId},\"eligibleAmount\":30}}]");
+
+            AppSession.TapRow("Claims", await ClaimList(claim.ClaimId));
+            await Sections.Shown<ClaimDetailViewModel>(d => d.ExpenseStatusGroupItems.Any());
+            Assert.Equal("CLAIMS_REVIEWEDST", AppSession.Shown("StatusLabel"));
+            Assert.Equal(("$40.00", "$30.00"), (AppSession.Shown("TotalRequestedAmount"), AppSession.Shown("TotalEligibleAmount")));
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("AcknowledgeClaimCommand", "Click").Visibility);
+        });
+
+        /// <summary>
         /// The claims list offers to delete a claim until the office has paid it: a reconciled
         /// claim keeps its delete button, a paid one has none.
         /// </summary>
