@@ -86,6 +86,16 @@ namespace Freedom7.Tests
                 await AppSession.TapAndWait(nameof(intentions.SaveBtnClickCommand));
                 Assert.Equal("Designated residence", Shows("DestinationIntentions.Selected.Title"));
                 TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
+                // An address abroad: the country chosen on the country screen brings that country's provinces.
+                AppSession.Tap(nameof(MoveProfileMoveDetailsViewModel.DestinationCountryClickCommand));
+                var countries = await AppUi.Shown<SelectCountryViewModel, SelectCountryFragment>();
+                await AppSession.Until(() => countries.Countries != null);
+                AppSession.TapRow(nameof(countries.Countries), c => ((DictionaryItemStringModel)c).Id == "FRA");
+                await AppSession.TapAndWait(nameof(countries.SaveBtnClickCommand));
+                var abroad = AppSession.ViewById<Android.Views.View>(Resource.Id.destination_address_info);
+                await AppSession.Until(() => AppSession.Items(AppSession.Bound(nameof(AddressInfoViewModel.Provincies), "ItemsSource", abroad)).Cast<DictionaryItemStringModel>().Any(p => p.Id == "Other"));
+                Choose(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "Other", abroad);
+                AppSession.Type(nameof(AddressInfoViewModel.ProvinceOther), "Provence", abroad);
                 tabs.SelectTab(tabs.GetTabAt(3));
                 await AppSession.TapAndWait(nameof(MoveProfileMiscellaneousViewModel.AddVehicleCommand));
                 var car = Rows(nameof(MoveProfileMiscellaneousViewModel.ListOfVehicles)).Last();
@@ -108,6 +118,8 @@ namespace Freedom7.Tests
                 Assert.Equal("Lea", saved.FamilyDetails.Dependents.Last().Person.FirstName);
                 Assert.Equal((true, 1500m, "1 Main St"), (saved.MoveDetails.IsRenter, saved.MoveDetails.RenterInfo.MonthlyRent, saved.MoveDetails.PrincipalResidence.Address));
                 Assert.Equal(("ABC 123", "DESRES"), (saved.Miscellaneous.Vehicles.Single().PlateNumber, saved.MoveDetails.DestinationPropertyInfo.IntentionId));
+                var destination = saved.MoveDetails.DestinationPropertyInfo.PropertyAddress;
+                Assert.Equal(("FRA", "Other", "Provence"), (destination.CountryId, destination.ProvinceId, destination.ProvinceOther));
             }
             finally
             {

@@ -7,6 +7,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Messages;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
+using Newtonsoft.Json;
 
 namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
 {
@@ -34,7 +35,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         {
             BasicInfo.BasicInfoDto = parameter.BasicInfo.BasicInfoDto.Clone();
             FamilyDetails.FamilyDetailsDto = parameter.FamilyDetails.FamilyDetailsDto.Clone();
-            MoveDetails.MoveDetailsDto = parameter.MoveDetails.MoveDetailsDto.Clone();
+            // Copied whole, addresses too: Clone shares them with the read screen, whose addresses follow the same country messages.
+            MoveDetails.MoveDetailsDto = JsonConvert.DeserializeObject<MoveProfileMoveDetails>(JsonConvert.SerializeObject(parameter.MoveDetails.MoveDetailsDto));
             Miscellaneous.MiscellaneousDto = parameter.Miscellaneous.MiscellaneousDto.Clone();
         }
 
