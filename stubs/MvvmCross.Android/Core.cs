@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using Android.Content;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core;
@@ -43,7 +44,9 @@ namespace MvvmCross.Platforms.Android
                                     ?? throw new MvxException("No setup registered or found for {0}", context.GetType().Assembly.GetName().Name);
                     var setup = (MvxAndroidSetup)Activator.CreateInstance(setupType);
                     setup.ApplicationContext = context.ApplicationContext;
-                    setup.Initialize();
+                    // MvvmCross runs the app's initialization on a background task: what it sets in the flowing
+                    // context (the culture) stays out of the UI thread's later taps.
+                    Task.Run(setup.Initialize).GetAwaiter().GetResult();
                     Instance = setup;
                 }
                 return Instance;

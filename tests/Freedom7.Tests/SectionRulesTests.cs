@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Galvifen.Freedom7.Mobile.Droid;
@@ -16,6 +17,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Extensions;
 using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
@@ -24,6 +26,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Support;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using MvvmCross;
 using Xunit;
 using static Freedom7.Tests.Sections;
@@ -320,24 +323,48 @@ namespace Freedom7.Tests
             email.ViewDestroy();
         }
 
-        [Theory]
-        [InlineData(Language.FR, "fr")]
-        [InlineData(Language.EN, "en")]
-        public async Task TheSupportPageIsAskedForInTheLanguageShown(Language language, string lang)
+        /// <summary>
+        /// The support page is asked for in the language the screens show: the profile's English once signed in, though the
+        /// app started in French, then French once it is chosen on the profile. The taps run in the flow the app started in.
+        /// </summary>
+        [Fact]
+        public void TheSupportPageIsAskedForInTheLanguageShown()
         {
-            ViewModelHost.Start();
-            var languages = Mvx.IoCProvider.Resolve<ILanguageService>();
-            languages.SetUpLanguage(language);
-            try
+            TestHost.EnsureApp();
+            ExecutionContext.Run(TestHost.StartFlow, _ => OnUiThread(async () =>
             {
-                var support = ViewModelHost.Make<SupportViewModel>();
-                await support.RefreshData();
-                Assert.Contains("&lang=" + lang + "&", support.URL);
-            }
-            finally
-            {
-                languages.SetUpLanguage(Language.EN);
-            }
+                var account = TestHost.Store.FindAccount(AppSession.Email);
+                var kept = account.Profile.LanguagePreference;
+                try
+                {
+                    await Open<SupportViewModel>(MenuType.Support, s => s.URL != null);
+                    Assert.Contains("&lang=en&", await SupportPage());
+                    AppSession.TapMenu(MenuType.Dashboard);
+                    await Shown<DashboardViewModel>(d => true);
+                    await AppSession.TapAndWait(nameof(DashboardViewModel.MyProfileCommand));
+                    await Shown<UserProfileViewModel>(p => p.LanguagePreferences != null && !p.IsBusy);
+                    AppSession.TapRow(nameof(UserProfileViewModel.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
+                    AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.header_save_button, 0);
+                    await Until(() => LastDialog()?.Message == "PROFILE_PROFILESUCCESS");
+                    Confirm();
+                    AppSession.TapMenu(MenuType.Support);
+                    Assert.Contains("&lang=fr&", await SupportPage());
+                }
+                finally
+                {
+                    account.Profile.LanguagePreference = kept;
+                    Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
+                }
+            }), null);
+        }
+
+        /// <summary>The address of the support page that the shown support screen loads.</summary>
+        private static async Task<string> SupportPage()
+        {
+            await Shown<SupportViewModel>(s => s.URL != null);
+            var page = AppSession.Fragments.OfType<Galvifen.Freedom7.Mobile.Droid.Fragments.Support.SupportFragment>().Last().View.FindViewById<Android.Webkit.WebView>(Resource.Id.fragment_support_web_view);
+            await Until(() => page.Url != null);
+            return page.Url;
         }
 
         /// <summary>

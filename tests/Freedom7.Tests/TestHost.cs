@@ -109,6 +109,7 @@ namespace Freedom7.Tests
             AndroidHost.LaunchMain(typeof(MainApplication).Assembly);
             AndroidHost.Shown -= record;
             StartCulture = CultureInfo.CurrentUICulture.Name;
+            StartFlow = ExecutionContext.Capture();
             // The other tests run in English.
             Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
             return true;
@@ -141,5 +142,8 @@ namespace Freedom7.Tests
 
         /// <summary>The UI culture right after the start.</summary>
         public static string StartCulture { get; private set; }
+
+        /// <summary>The flow the app started in: Android runs every later tap on the thread the app started on, in its flow.</summary>
+        public static ExecutionContext StartFlow { get; private set; }
     }
 }
