@@ -339,7 +339,7 @@ namespace Freedom7.Tests
         [InlineData("dependant without relationship", "RelationshipsToMembers", "MOVEPROFILE_DEPENDANTRELATIONREQUIRED")]
         [InlineData("personal vehicle without VIN", "VIN", "MOVEPROFILE_VINREQUIRED|MOVEPROFILE_MAXLENGTH50")]
         [InlineData("registered vehicle without province", "Provincies", "PRAVALIDATION_VEHICLEPROVINCEREQUIRED")]
-        public async Task MoveProfileSectionsRefuseEachMistakeWithItsMessage(string mistake, string field, string error)
+        public void MoveProfileSectionsRefuseEachMistakeWithItsMessage(string mistake, string field, string error) => Sections.OnUiThread(async () =>
         {
             await OpenMoveProfile();
             var edit = await EditMoveProfile();
@@ -358,7 +358,7 @@ namespace Freedom7.Tests
             Assert.False(edit.Validate());
             owner.ValidationErrors.TryGetValue(field, out var shown);
             Assert.Equal(error, shown?.Replace(Environment.NewLine, "|"));
-        }
+        });
 
         /// <summary>
         /// Leaving a page marks it valid or invalid, with the message of the rule that failed; the
