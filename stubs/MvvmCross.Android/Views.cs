@@ -419,7 +419,9 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
 
     /// <summary>
     /// Pages made of fragments: each page's fragment is built once, given the request's view model
-    /// and added to the fragment manager in the pager.
+    /// and added to the fragment manager in the pager under the page's tag (its own, else the
+    /// pager's id and the position). A page whose fragment the manager already holds with the same
+    /// view model (the pager's view made again) gets that fragment back.
     /// </summary>
     public class MvxCachingFragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
     {
@@ -443,13 +445,18 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
                 return cached;
             }
             var info = FragmentsInfo[position];
+            var tag = string.IsNullOrEmpty(info.Tag) ? "android:switcher:" + container.Id + ":" + position : info.Tag;
+            if (_fragmentManager.FindFragmentByTag(tag) is IMvxView kept && kept.ViewModel == (info.Request as MvxViewModelInstanceRequest)?.ViewModelInstance)
+            {
+                return _fragments[position] = (Fragment)kept;
+            }
             var fragment = (Fragment)Activator.CreateInstance(info.FragmentType);
             if (fragment is IMvxView view)
             {
                 view.ViewModel = (info.Request as MvxViewModelInstanceRequest)?.ViewModelInstance ?? MvxViewModelLoader.Load(info.Request?.ViewModelType);
             }
             _fragments[position] = fragment;
-            _fragmentManager.BeginTransaction().Add(container.Id, fragment, info.Tag).Commit();
+            _fragmentManager.BeginTransaction().Add(container.Id, fragment, tag).Commit();
             return fragment;
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Galvifen.Freedom7.Mobile.Droid;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
@@ -80,6 +81,12 @@ namespace Freedom7.Tests
             try
             {
                 await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups?.SelectMany(g => g).Any(w => w.Dto.TaskId == task.TaskId) == true);
+                // The user looks at the task and comes back first: the tabs come back once, not beside new copies.
+                AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == task.TaskId);
+                await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == task.TaskId);
+                AndroidHost.PressBack();
+                await Shown<TasksMainViewModel>(m => AppSession.Fragments.Last() is TaskMainFragment);
+                Assert.Single(AppSession.Bindings().Where(b => b.Member == "Dto.Description" && ((Android.Widget.TextView)b.View).Text == task.Description));
                 AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == task.TaskId);
                 await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == task.TaskId);
                 Tap(Resource.Id.menu_task_delete);
