@@ -33,7 +33,8 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
     /// <summary>
     /// The view is a fragment shown in the view with id fragmentContentId of the activity whose view
     /// model is activityHostViewModelType (the current activity when null), added or replacing
-    /// what is there, optionally on the back stack. Animations and caching do nothing here.
+    /// what is there, optionally on the back stack (covering the fragments of the other containers until it is popped).
+    /// Animations and caching do nothing here.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class MvxFragmentPresentationAttribute : Attribute
@@ -273,6 +274,12 @@ namespace MvvmCross.Platforms.Android.Presenters
             }
             if (attribute.AddToBackStack)
             {
+                // The page covers the pages of the other containers until back takes it away: hidden, they are not
+                // asked for the toolbar's items (Android asks only shown fragments), so its own items reach it.
+                foreach (var covered in fragmentManager.Fragments.Where(f => f.Id != 0 && f.Id != attribute.FragmentContentId && !f.IsHidden))
+                {
+                    transaction.Hide(covered);
+                }
                 transaction.AddToBackStack(tag);
             }
             transaction.Commit();

@@ -328,9 +328,10 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => Shown("Documents").Any());
                 TapChild("Documents", d => ((AdvanceSelectDocumentModelWrapper)d).Item.FileName == "purchase-offer.pdf");
                 Sections.Tap(Resource.Id.submit);
-                await Page<AdvanceCategoryViewModel>();
+                await AppSession.Until(() => AppSession.Screen<AdvanceSelectDocumentViewModel>() == null);
                 await AppSession.Until(() => Shown("Documents").Any());
                 Sections.Tap(Resource.Id.itemSubmit);
+                await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
             }
             await Page<AdvanceEditViewModel>();
             var before = Advances().Count;
@@ -353,7 +354,7 @@ namespace Freedom7.Tests
             await Page<AdvanceCategoryViewModel>();
             AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
             Sections.Tap(Resource.Id.itemSubmit);
-            await Page<AdvanceEditViewModel>();
+            await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
             Sections.Tap(Resource.Id.submit);
             await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
