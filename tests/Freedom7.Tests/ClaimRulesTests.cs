@@ -171,11 +171,9 @@ namespace Freedom7.Tests
             await Sections.Until(() => AppSession.Items(AppSession.Bound("Advances", "ItemsSource", tab)).Cast<object>().Any(Decided));
             AppSession.TapRow("Advances", Decided, tab);
             var details = await Sections.Shown<AdvanceDetailsViewModel>(d => d.DataLoaded);
-            // Its category row's comment button, as the row binds it (the screen sets Categories
-            // without telling its views, so the stand-in lays out no row).
-            var category = details.Categories.Single();
-            Assert.True(category.HasComment);
-            category.ShowCommentCommand.Execute();
+            // Its category row's comment button.
+            Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand), "Click").Visibility);
+            AppSession.Tap(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand));
             Assert.Equal(comment, (await Sections.Shown<AdvanceShowCommentViewModel>(s => true)).Comment);
         });
 

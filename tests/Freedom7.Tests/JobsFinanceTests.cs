@@ -359,6 +359,8 @@ namespace Freedom7.Tests
             await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded);
+            // The detail back from the edit shows the category's new amount.
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Item.RequestedAmount" && ((TextView)b.View).Text == string.Format("{0:C2}", 700m)));
             await AppSession.TapAndWait(nameof(details.SubmitCommand));
             Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
 

@@ -308,6 +308,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 
                 // Totals must be computed before CreateItems, because the Total row copies them.
                 CreateItems();
+                // The views read the reloaded advance (status, dates, categories, comments) with DataLoaded.
+                RaiseAllPropertiesChanged();
                 DataLoaded = true;
             }
             catch(Exception)
