@@ -599,6 +599,11 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int item_advance_edit_category = 0x7f0c0920;
             public const int item_advance_estimate = 0x7f0c0926;
             public const int item_advance_estimate_detail = 0x7f0c0927;
+            public const int item_advance_estimate_complete = 0x7f0c2701;
+            public const int item_advance_estimate_relo_card = 0x7f0c2702;
+            public const int item_advance_estimate_single = 0x7f0c2703;
+            public const int item_advance_estimate_subtotal = 0x7f0c2704;
+            public const int item_advance_estimate_total = 0x7f0c2705;
             public const int item_advance_select_document = 0x7f0c0924;
             public const int item_blank = 0x7f0c0933;
             public const int item_budget = 0x7f0c092b;

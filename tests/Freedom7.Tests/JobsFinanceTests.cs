@@ -378,6 +378,46 @@ namespace Freedom7.Tests
             await AppSession.Until(() => Shown("Items").Any());
         });
 
+        /// <summary>
+        /// Once the office has approved an advance, its detail shows it approved and offers no
+        /// submit; the relo card shows the amount loaded for it and the total estimate its amounts.
+        /// </summary>
+        [Fact]
+        public void AnApprovedAdvancesDetailReloCardAndEstimateShowTheirAmounts() => OnUiThread(async () =>
+        {
+            var approved = 0;
+            await SignIn(async () =>
+            {
+                foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
+                    await Office($"advances/{waiting.AdvanceId}", "Rejected");
+                approved = await SubmittedAdvance(70.35m);
+                await Office($"advances/{approved}", "Approved");
+            });
+            await Finances(1);
+            bool Approved(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == approved;
+            await AppSession.Until(() => Shown("Advances").Any(Approved));
+            await TapRow("Advances", Approved, Tab(1));
+            var details = await Page<AdvanceDetailsViewModel>();
+            await AppSession.Until(() => Text(nameof(details.StatusLabel)) == "ADVANCES_APPROVEDST");
+            Assert.Equal(ViewStates.Gone, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
+
+            AndroidHost.PressBack();
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
+            await Page<AdvanceRemainingEstimateViewModel>();
+            AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewReloCardCommand));
+            await Page<AdvanceRemainingEstimateDetailViewModel>();
+            var loaded = string.Format("${0:#,#.00}", 70.35m);
+            var card = await Row("Items", i => (((AdvanceRemainingEstimateDetailViewModel.Item)i).Info as AdvanceRemainingEstimateDetailViewModel.RelocardInfo)?.Amount == loaded);
+            Assert.Equal(("Home purchase", loaded), (Text("Info.CategoryName", card), Text("Info.Amount", card)));
+            AndroidHost.PressBack();
+            AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewTotalEstimateCommand));
+            var estimate = await Page<AdvanceRemainingEstimateDetailViewModel>();
+            await AppSession.Until(() => estimate.Items != null);
+            var total = await Row("Items", i => i == estimate.Items.Last());
+            Assert.Equal(("ADVANCES_TOTAL", ((AdvanceRemainingEstimateDetailViewModel.TotalInfo)estimate.Items.Last().Info).Amount), (Text("Info.Title", total), Text("Info.Amount", total)));
+        });
+
         [Fact]
         public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
