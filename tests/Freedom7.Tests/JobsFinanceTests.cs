@@ -328,9 +328,10 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => Shown("Documents").Any());
                 TapChild("Documents", d => ((AdvanceSelectDocumentModelWrapper)d).Item.FileName == "purchase-offer.pdf");
                 Sections.Tap(Resource.Id.submit);
-                await Page<AdvanceCategoryViewModel>();
+                await AppSession.Until(() => AppSession.Screen<AdvanceSelectDocumentViewModel>() == null);
                 await AppSession.Until(() => Shown("Documents").Any());
                 Sections.Tap(Resource.Id.itemSubmit);
+                await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
             }
             await Page<AdvanceEditViewModel>();
             var before = Advances().Count;
@@ -353,11 +354,13 @@ namespace Freedom7.Tests
             await Page<AdvanceCategoryViewModel>();
             AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
             Sections.Tap(Resource.Id.itemSubmit);
-            await Page<AdvanceEditViewModel>();
+            await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
             Sections.Tap(Resource.Id.submit);
             await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded);
+            // The detail back from the edit shows the category's new amount.
+            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Item.RequestedAmount" && ((TextView)b.View).Text == string.Format("{0:C2}", 700m)));
             await AppSession.TapAndWait(nameof(details.SubmitCommand));
             Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
 
@@ -373,6 +376,46 @@ namespace Freedom7.Tests
             await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
             await Page<AdvanceRemainingEstimateViewModel>();
             await AppSession.Until(() => Shown("Items").Any());
+        });
+
+        /// <summary>
+        /// Once the office has approved an advance, its detail shows it approved and offers no
+        /// submit; the relo card shows the amount loaded for it and the total estimate its amounts.
+        /// </summary>
+        [Fact]
+        public void AnApprovedAdvancesDetailReloCardAndEstimateShowTheirAmounts() => OnUiThread(async () =>
+        {
+            var approved = 0;
+            await SignIn(async () =>
+            {
+                foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
+                    await Office($"advances/{waiting.AdvanceId}", "Rejected");
+                approved = await SubmittedAdvance(70.35m);
+                await Office($"advances/{approved}", "Approved");
+            });
+            await Finances(1);
+            bool Approved(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == approved;
+            await AppSession.Until(() => Shown("Advances").Any(Approved));
+            await TapRow("Advances", Approved, Tab(1));
+            var details = await Page<AdvanceDetailsViewModel>();
+            await AppSession.Until(() => Text(nameof(details.StatusLabel)) == "ADVANCES_APPROVEDST");
+            Assert.Equal(ViewStates.Gone, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
+
+            AndroidHost.PressBack();
+            await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
+            await Page<AdvanceRemainingEstimateViewModel>();
+            AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewReloCardCommand));
+            await Page<AdvanceRemainingEstimateDetailViewModel>();
+            var loaded = string.Format("${0:#,#.00}", 70.35m);
+            var card = await Row("Items", i => (((AdvanceRemainingEstimateDetailViewModel.Item)i).Info as AdvanceRemainingEstimateDetailViewModel.RelocardInfo)?.Amount == loaded);
+            Assert.Equal(("Home purchase", loaded), (Text("Info.CategoryName", card), Text("Info.Amount", card)));
+            AndroidHost.PressBack();
+            AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewTotalEstimateCommand));
+            var estimate = await Page<AdvanceRemainingEstimateDetailViewModel>();
+            await AppSession.Until(() => estimate.Items != null);
+            var total = await Row("Items", i => i == estimate.Items.Last());
+            Assert.Equal(("ADVANCES_TOTAL", ((AdvanceRemainingEstimateDetailViewModel.TotalInfo)estimate.Items.Last().Info).Amount), (Text("Info.Title", total), Text("Info.Amount", total)));
         });
 
         [Fact]
