@@ -193,11 +193,13 @@ namespace Freedom7.Tests
         /// <summary>The text that the view bound to that member shows.</summary>
         public static string Shown(string member, View under = null) => ((TextView)Bound(member, "Text", under)).Text;
 
-        /// <summary>Taps the view bound to that command and picks the date in the date picker it opens.</summary>
-        public static void PickDate(string command, DateTime date)
+        /// <summary>Taps the view bound to that command (in that view, when one is named) and picks the date in the date picker it opens.</summary>
+        public static async Task PickDate(string command, DateTime date, View under = null)
         {
-            Tap(command);
-            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
+            var before = AndroidHost.Dialogs.Count;
+            Tap(command, under);
+            await Until(() => AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Any(d => d.IsShowing));
+            var picker = AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Last();
             picker.DatePicker.DateTime = date;
             picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
@@ -245,13 +247,29 @@ namespace Freedom7.Tests
             }
         }
 
-        /// <summary>The row view of the list bound to that member (its ItemsSource) that shows the item.</summary>
-        public static View Row(string itemsSource, Func<object, bool> item)
+        /// <summary>
+        /// The row view of the list bound to that member (its ItemsSource; in that view, when one is named) that shows the
+        /// item, once the list has laid it out: the row whose views bind to the item (an expandable list's group that holds
+        /// it is opened first, as a user opens it).
+        /// </summary>
+        public static async Task<View> Row(string itemsSource, Func<object, bool> item, View under = null)
         {
-            var list = Bound(itemsSource, "ItemsSource");
-            var position = Items(list).Cast<object>().ToList().FindIndex(i => item(i));
-            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
-            return Rows(list)[position];
+            View row = null;
+            await Until(() =>
+            {
+                var list = Bound(itemsSource, "ItemsSource", under);
+                var groups = Items(list).Cast<object>().ToList();
+                var expandable = list as ExpandableListView;
+                var shown = groups.Concat(expandable == null ? new object[0] : groups.SelectMany(g => ((IEnumerable)g).Cast<object>())).Where(item).ToList();
+                if (expandable != null)
+                {
+                    OpenGroups(expandable, g => ((IEnumerable)g).Cast<object>().Any(shown.Contains));
+                }
+                var rows = Rows(list);
+                row = Bindings().Where(b => shown.Contains(b.DataContext)).Select(b => rows.FirstOrDefault(r => r.FindAll().Contains(b.View))).FirstOrDefault(r => r != null);
+                return row != null;
+            });
+            return row;
         }
 
         /// <summary>The items a list shows: its adapter's ItemsSource.</summary>
@@ -339,15 +357,116 @@ namespace Freedom7.Tests
             return null;
         }
 
-        /// <summary>The view of the Finances section's tab at that position, the section opened from the menu.</summary>
-        public static async Task<View> FinancesTab(int tab)
+        /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
+        public static async Task<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinancesViewModel> Finances(int tab)
         {
             TapMenu(MenuType.Finances);
             await Until(() => Screen<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinancesViewModel>() != null);
+            FinancesTab(tab);
+            return Screen<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinancesViewModel>();
+        }
+
+        /// <summary>The view of the shown Finances section's tab at that position, shown (swiped to) if it is not.</summary>
+        public static View FinancesTab(int tab)
+        {
             var pager = Fragments.OfType<Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.FinancesFragment>().Last().View
                 .FindViewById<AndroidX.ViewPager.Widget.ViewPager>(Galvifen.Freedom7.Mobile.Droid.Resource.Id.viewpager);
             pager.CurrentItem = tab;
             return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
+        }
+
+        /// <summary>
+        /// Taps the item of the action bar's menu, which the screen handles: it answers true for it, unless it is one of the
+        /// screens that answer false for an item they handle (answersTrue: false).
+        /// </summary>
+        public static void Tap(int menuItem, bool answersTrue = true)
+        {
+            var menu = AndroidHost.CurrentActivity.OptionsMenu;
+            Assert.NotNull(menu.FindItem(menuItem));
+            Assert.True(menu.PerformIdentifierAction(menuItem, 0) || !answersTrue, "Nothing handled the menu item " + menuItem);
+        }
+
+        /// <summary>The newest shown dialog (with that title or message, when one is named), once it is shown.</summary>
+        public static async Task<Android.App.AlertDialog> Dialog(string text = null)
+        {
+            Android.App.AlertDialog Find() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (text == null || d.Title == text || d.Message == text));
+            await Until(() => Find() != null);
+            return Find();
+        }
+
+        /// <summary>Presses the positive button (the only one, where there is one) of the dialog (with that title or message) once it shows.</summary>
+        public static async Task Confirm(string text = null)
+        {
+            var dialog = await Dialog(text);
+            (dialog.GetButton((int)Android.Content.DialogButtonType.Positive) ?? dialog.GetButton((int)Android.Content.DialogButtonType.Negative)).PerformClick();
+        }
+
+        /// <summary>
+        /// Signs in (with that password) and runs the test's own calls to the app's services; requests still running for
+        /// the session just closed may sign this one out (their refused token refresh signs out), so it is done again then.
+        /// </summary>
+        public static async Task SignInAgainIfSignedOut(string password = Password, Func<Task> calls = null)
+        {
+            for (var attempt = 0; ; attempt++)
+            {
+                await SignIn(Email, password);
+                try
+                {
+                    await Task.Delay(200);
+                    Assert.False(string.IsNullOrEmpty(Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings.AccessToken), "The session was signed out");
+                    await (calls?.Invoke() ?? Task.CompletedTask);
+                    return;
+                }
+                catch (Exception e) when (attempt < 2 && (e is Galvifen.Freedom7.Mobile.Services.Exceptions.ServerResponseErrorException || e is Xunit.Sdk.FalseException))
+                {
+                }
+            }
+        }
+
+        /// <summary>Opens the groups of the expandable list that match (those not open yet), as a tap on their rows does.</summary>
+        public static void OpenGroups(ExpandableListView expandable, Func<object, bool> group)
+        {
+            var groups = Items(expandable).Cast<object>().ToList();
+            for (var g = 0; g < groups.Count; g++)
+            {
+                if (group(groups[g]) && !expandable.IsGroupExpanded(g))
+                {
+                    expandable.PerformGroupClick(g);
+                }
+            }
+        }
+
+        /// <summary>Taps the button of that choice among the buttons of the list bound to that member.</summary>
+        public static async Task TapChoice<T>(string buttons, T choice) =>
+            Tap("ClickCommand", await Row(buttons, b => Equals(((Galvifen.Freedom7.Mobile.ViewModels.Models.ButtonSelectModel<T>)b).Data, choice)));
+
+        /// <summary>
+        /// Taps the button of that choice until the page has taken it: a claim-flow page validates a tap only once it has
+        /// read the move's profile and claims.
+        /// </summary>
+        public static async Task TapChoiceUntil<T>(string buttons, T choice, Func<bool> taken)
+        {
+            for (var i = 0; i < 800 && !taken(); i++)
+            {
+                await TapChoice(buttons, choice);
+                await Task.Delay(25);
+            }
+            Assert.True(taken(), "The page did not take the choice in time.");
+        }
+
+        /// <summary>What the stand-in's store holds of that kind for the move, read under its lock as its routes read it.</summary>
+        public static List<T> Store<T>(int moveId)
+        {
+            lock (TestHost.Store)
+                return TestHost.Store.ForMove<T>(moveId).ToList();
+        }
+
+        /// <summary>The relocation office's decision on a submitted claim or advance of the move ("claims/7"), with what more it says.</summary>
+        public static async Task Office(int moveId, string what, string status, string more = "")
+        {
+            using var http = new System.Net.Http.HttpClient();
+            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{moveId}/{what}/assess", new System.Net.Http.StringContent("{\"status\":\"" + status + "\"" + more + "}", System.Text.Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
         }
     }
 

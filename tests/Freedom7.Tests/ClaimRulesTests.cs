@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
@@ -120,7 +119,7 @@ namespace Freedom7.Tests
         public async Task AReviewedClaimAcknowledgedOnItsFormIsReconciledAndTheFormCloses()
         {
             var claim = await Stored("AIR", true);
-            await Office($"claims/{claim.ClaimId}", "Reviewed");
+            await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "Reviewed");
             var edit = await Edit(claim.ClaimId);
             var closed = false;
             EventHandler<NavigateEventArgs> handler = (s, e) => closed |= e.ViewModel == edit;
@@ -139,14 +138,6 @@ namespace Freedom7.Tests
             Assert.True(closed);
         }
 
-        /// <summary>The relocation office's decision on a submitted claim or advance of the move ("claims/7"), with what more it says.</summary>
-        private static async Task Office(string what, string status, string more = "")
-        {
-            using var http = new HttpClient();
-            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"" + status + "\"" + more + "}", System.Text.Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-        }
-
         /// <summary>
         /// An advance's category opens the office's comment once the office has not acknowledged
         /// the advance, and the member's own once it has approved it.
@@ -161,12 +152,13 @@ namespace Freedom7.Tests
             var waiting = new List<AdvanceListModel>();
             Sections.InStore(() => waiting = TestHost.Store.ForMove<AdvanceListModel>(MoveId).Where(a => a.Status == AdvanceStatus.Submitted).ToList());
             foreach (var other in waiting)
-                await Office($"advances/{other.AdvanceId}", "Rejected");
+                await AppSession.Office(MoveId, $"advances/{other.AdvanceId}", "Rejected");
             var advance = await advances.CreateAdvance(MoveId, new AdvanceModel { Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = 50, Comments = "Deposit" } } });
             await advances.SubmitAdvance(MoveId, advance.AdvanceId);
-            await Office($"advances/{advance.AdvanceId}", decision, ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
+            await AppSession.Office(MoveId, $"advances/{advance.AdvanceId}", decision, ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
 
-            var tab = await AppSession.FinancesTab(1);
+            await AppSession.Finances(1);
+            var tab = AppSession.FinancesTab(1);
             bool Decided(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
             await Sections.Until(() => AppSession.Items(AppSession.Bound("Advances", "ItemsSource", tab)).Cast<object>().Any(Decided));
             AppSession.TapRow("Advances", Decided, tab);
@@ -180,7 +172,8 @@ namespace Freedom7.Tests
         /// <summary>The claims tab's full list, opened from the menu, once it shows the claim; it tells whether a row shows a claim.</summary>
         private static async Task<Func<object, bool>> ClaimList(int claimId)
         {
-            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand), await AppSession.FinancesTab(3));
+            await AppSession.Finances(3);
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand), AppSession.FinancesTab(3));
             Func<object, bool> listed = row => ((ClaimItemWrapper)row).Item.ClaimId == claimId;
             await Sections.Until(() => AppSession.Screen<ClaimListViewModel>() != null && AppSession.Items(AppSession.Bound("Claims", "ItemsSource")).Cast<object>().Any(listed)
                 && AppSession.Rows(AppSession.Bound("Claims", "ItemsSource")).Length > 0);
@@ -195,17 +188,17 @@ namespace Freedom7.Tests
         public void AnExpenseOfAReturnedClaimKeepsItsCategoryOnItsForm() => Sections.OnUiThread(async () =>
         {
             var claim = await Stored("AIR", true);
-            await Office($"claims/{claim.ClaimId}", "Returned");
+            await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "Returned");
 
             AppSession.TapRow("Claims", await ClaimList(claim.ClaimId));
             bool Expenses(ClaimDetailViewModel.Item i) => i.PType == ClaimDetailViewModel.PropertyType.Expense && i.ItemType == ItemType.Select;
             var detail = await Sections.Shown<ClaimDetailViewModel>(d => d.Items?.Any(Expenses) == true);
-            await Row("Items", detail.Items.First(Expenses));
+            await AppSession.Row("Items", i => i == detail.Items.First(Expenses));
             AppSession.TapRow("Items", i => Expenses((ClaimDetailViewModel.Item)i));
             var expenses = await Sections.Shown<ClaimDetailExpensesViewModel>(e => e.ExpenseList?.Any() == true);
-            AppSession.Tap("ShowExpenseCommand", await Row("ExpenseList", expenses.ExpenseList.Single()));
+            AppSession.Tap("ShowExpenseCommand", await AppSession.Row("ExpenseList", e => e == expenses.ExpenseList.Single()));
             await Sections.Shown<ExpenseDetailViewModel>(e => e.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
-            Sections.Tap(Resource.Id.menu_edit);
+            AppSession.Tap(Resource.Id.menu_edit);
 
             await Sections.Shown<ExpenseEditViewModel>(e => e.ExpenseOpenMode == ExpenseOpenMode.Edit);
             await Sections.Until(() => !AppSession.ViewById<Spinner>(Resource.Id.CategoryTextViewSpinner).Enabled);
@@ -219,7 +212,7 @@ namespace Freedom7.Tests
         public void AClaimTheOfficePartlyApprovedShowsItsReviewOnItsDetail() => Sections.OnUiThread(async () =>
         {
             var claim = await Stored("AIR", true);
-            await Office($"claims/{claim.ClaimId}", "PartiallyApproved", $",\"expenses\":[{{\"expenseId\":{claim.Expenses.Single().ExpenseId},\"eligibleAmount\":30}}]");
+            await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "PartiallyApproved", $",\"expenses\":[{{\"expenseId\":{claim.Expenses.Single().ExpenseId},\"eligibleAmount\":30}}]");
 
             AppSession.TapRow("Claims", await ClaimList(claim.ClaimId));
             await Sections.Shown<ClaimDetailViewModel>(d => d.ExpenseStatusGroupItems.Any());
@@ -238,16 +231,16 @@ namespace Freedom7.Tests
             async Task<int> Reconciled()
             {
                 var claim = await Stored("AIR", true);
-                await Office($"claims/{claim.ClaimId}", "Reviewed");
+                await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "Reviewed");
                 Assert.True(await Claims.AcknowledgeClaim(MoveId, claim.ClaimId));
                 return claim.ClaimId;
             }
             var reconciled = await Reconciled();
             var paid = await Reconciled();
-            await Office($"claims/{paid}", "Paid");
+            await AppSession.Office(MoveId, $"claims/{paid}", "Paid");
 
-            Assert.Equal(ViewStates.Gone, AppSession.Bound("DeleteClaimCommand", "Click", AppSession.Row("Claims", await ClaimList(paid))).Visibility);
-            Assert.Equal(ViewStates.Visible, AppSession.Bound("DeleteClaimCommand", "Click", AppSession.Row("Claims", c => ((ClaimItemWrapper)c).Item.ClaimId == reconciled)).Visibility);
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("DeleteClaimCommand", "Click", await AppSession.Row("Claims", await ClaimList(paid))).Visibility);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("DeleteClaimCommand", "Click", await AppSession.Row("Claims", c => ((ClaimItemWrapper)c).Item.ClaimId == reconciled)).Visibility);
         });
 
         /// <summary>
@@ -264,7 +257,7 @@ namespace Freedom7.Tests
                     Name = "Grant", ExpenseCategoryId = 23, DynamicFields = new List<DynamicFieldValue>(), MealAllowances = new List<ClaimMealAllowancesModel>(),
                     Expenses = new List<ClaimExpenseModel> { new ClaimExpenseModel { ExpenseSubTypeId = 2301, Amount = 650 } }
                 });
-                await Office($"claims/{claim.ClaimId}", status);
+                await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", status);
                 return claim.ClaimId;
             }
             await Decided("Unsuccessful");
@@ -286,7 +279,8 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task<string> ClaimTypeMessage(ClaimTypes type)
         {
-            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand), await AppSession.FinancesTab(3));
+            await AppSession.Finances(3);
+            await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand), AppSession.FinancesTab(3));
             var page = await Sections.Shown<ClaimTypeViewModel>(p => true);
             var flow = AndroidHost.CurrentActivity;
             await Sections.Until(() => AppSession.Rows(AppSession.Bound("Items.Buttons", "ItemsSource")).Length > 0);
@@ -294,7 +288,7 @@ namespace Freedom7.Tests
             // appearance (a refresh under way is let finish first).
             await Sections.Until(() => page.RefreshCommand.CanExecute(null));
             await page.RefreshCommand.ExecuteAsync();
-            AppSession.Tap("ClickCommand", AppSession.Row("Items.Buttons", b => Equals(((ButtonSelectModel<ClaimTypes>)b).Data, type)));
+            await AppSession.TapChoice("Items.Buttons", type);
             await Sections.Until(() => Equals(page.SelectedItem, type));
             await AppSession.Settle();
             var message = AppSession.Shown(nameof(page.ErrorMessage));
@@ -320,9 +314,9 @@ namespace Freedom7.Tests
                 ExpenseCategoryId = 12, ExpenseSubTypeId = 1201, Amount = 40, ReceiptId = receiptId
             });
             await Claims.SubmitSpecificClaim(MoveId, await Claims.GetClaim(MoveId, claim.ClaimId));
-            await Office($"claims/{claim.ClaimId}", "Approved");
+            await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "Approved");
 
-            await AppSession.FinancesTab(2);
+            await AppSession.Finances(2);
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ReceiptDetailsViewModel, ReceiptModel>(await receipts.Get(MoveId, receiptId));
             await Sections.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() != null && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.action_download) != null);
             Assert.Null(AndroidHost.CurrentActivity.OptionsMenu.FindItem(Resource.Id.action_delete));
@@ -346,12 +340,11 @@ namespace Freedom7.Tests
                 var day = 3;
                 foreach (var item in ((MtdEligibilityViewModel)page).MoveTimeline.MoveTimelineItems.Where(i => !i.IsTitleOnly))
                 {
-                    AppSession.Tap("Date.SetDateCommand", await Row("MoveTimeline.MoveTimelineItems", item));
-                    Picked(new DateTime(2025, 3, day++));
+                    await AppSession.PickDate("Date.SetDateCommand", new DateTime(2025, 3, day++), await AppSession.Row("MoveTimeline.MoveTimelineItems", i => i == item));
                 }
                 AppSession.Tap("HgeInLts.YesSelectedCommand");
-                AppSession.PickDate("LtsDates.SetStartDateCommand", new DateTime(2025, 3, 8));
-                AppSession.PickDate("LtsDates.SetEndDateCommand", new DateTime(2025, 4, 8));
+                await AppSession.PickDate("LtsDates.SetStartDateCommand", new DateTime(2025, 3, 8));
+                await AppSession.PickDate("LtsDates.SetEndDateCommand", new DateTime(2025, 4, 8));
             }
             else
             {
@@ -360,9 +353,9 @@ namespace Freedom7.Tests
                 AppSession.Type("OriginAddress.PrincipalAddress", "5 Spring Garden Rd");
                 AppSession.Type("OriginAddress.City", "Halifax");
                 AppSession.Type("OriginAddress.PostalCode", "B3H 1A1");
-                AppSession.PickDate("DateOfAppraisal.SetDateCommand", new DateTime(2025, 3, 3));
+                await AppSession.PickDate("DateOfAppraisal.SetDateCommand", new DateTime(2025, 3, 3));
                 AppSession.Type("AppraisedValue.StringAmount", "350000");
-                AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
+                await AppSession.PickDate("DateWaiverSigned.SetDateCommand", new DateTime(2025, 3, 7));
                 AppSession.Tap("ConfirmedCommand");
             }
             await FinanceRulesTests.AttachAForm(() => page.IsFormAttached);
@@ -407,13 +400,19 @@ namespace Freedom7.Tests
             return () => move.Profile = JsonConvert.DeserializeObject<MoveProfile>(kept);
         }
 
-        /// <summary>Closes the claim flow from its page, confirming that the draft is kept.</summary>
+        /// <summary>Closes the claim flow from its loaded page, confirming (past its type and category pages) that the draft is kept.</summary>
         internal static async Task CloseFlow()
         {
+            var page = AppSession.Screen<ClaimBaseViewModel>();
             var flow = AndroidHost.CurrentActivity;
-            AppSession.Tap(nameof(ClaimBaseViewModel.CloseModalCommand));
-            await AppSession.Until(() => Sections.LastDialog()?.Message == "YOUR_CLAIM_NOT_SUBMITTED");
-            Sections.Confirm();
+            await Task.Delay(300);
+            await AppSession.Until(() => !page.IsBusy);
+            AppSession.Tap(nameof(page.CloseModalCommand));
+            if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
+            {
+                await AppSession.Confirm("YOUR_CLAIM_NOT_SUBMITTED");
+            }
+            // Closed once the activity below has started again.
             await AppSession.Until(() => flow.IsDestroyed);
         }
 
@@ -423,21 +422,6 @@ namespace Freedom7.Tests
             bool Listed(object i) => ((DictionaryItemStringModel)i).Id == id;
             await AppSession.Until(() => AppSession.Items(AppSession.Bound(itemsSource, "ItemsSource")).Cast<object>().Any(Listed));
             AppSession.TapRow(itemsSource, Listed);
-        }
-
-        /// <summary>The row of the list bound to that member that shows the item, once the list has laid its rows out.</summary>
-        private static async Task<View> Row(string itemsSource, object item)
-        {
-            await AppSession.Until(() => AppSession.Rows(AppSession.Bound(itemsSource, "ItemsSource")).Length > 0);
-            return AppSession.Row(itemsSource, i => i == item);
-        }
-
-        /// <summary>Picks the date in the date picker that a tap on a row's date opened.</summary>
-        private static void Picked(DateTime date)
-        {
-            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last(d => d.IsShowing);
-            picker.DatePicker.DateTime = date;
-            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
         }
 
         [Theory]
@@ -475,7 +459,7 @@ namespace Freedom7.Tests
             AppSession.Tap(nameof(ClaimBaseViewModel.NextCommand));
             var again = await Sections.Shown<ClaimCategoryViewModel>(p => p != category && !p.IsBusy);
             var sundry = AppSession.Items(AppSession.Bound("ClaimCategoryList.Buttons", "ItemsSource")).Cast<ButtonSelectModel<ClaimCategories>>().Single(b => b.Data == ClaimCategories.SundrySpecialized);
-            await Sections.Until(() => sundry.IsSelected && again.IsValid || AppSession.Tap(nameof(sundry.ClickCommand), AppSession.Row("ClaimCategoryList.Buttons", b => b == sundry)) == null);
+            await AppSession.TapChoiceUntil("ClaimCategoryList.Buttons", sundry.Data, () => sundry.IsSelected && again.IsValid);
             AppSession.Tap(nameof(ClaimBaseViewModel.NextCommand));
             await Sections.Shown<SSOverviewViewModel>(p => !p.IsBusy);
         });

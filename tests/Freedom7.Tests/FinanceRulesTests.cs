@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
-using AndroidX.ViewPager.Widget;
-using Galvifen.Freedom7.Mobile.Droid;
-using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
@@ -22,7 +18,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using MvvmCross;
 using Newtonsoft.Json;
@@ -45,10 +40,10 @@ namespace Freedom7.Tests
         {
             await AppSession.SignIn();
             // The office has decided every claim and advance, so the statement can be certified.
-            foreach (var claim in Store<ClaimListModel>().Where(c => c.Status == ClaimStatus.Submitted))
-                await Office($"claims/{claim.ClaimId}");
-            foreach (var advance in Store<AdvanceListModel>().Where(a => a.Status == AdvanceStatus.Submitted))
-                await Office($"advances/{advance.AdvanceId}");
+            foreach (var claim in AppSession.Store<ClaimListModel>(MoveId).Where(c => c.Status == ClaimStatus.Submitted))
+                await AppSession.Office(MoveId, $"claims/{claim.ClaimId}", "Rejected");
+            foreach (var advance in AppSession.Store<AdvanceListModel>(MoveId).Where(a => a.Status == AdvanceStatus.Submitted))
+                await AppSession.Office(MoveId, $"advances/{advance.AdvanceId}", "Rejected");
             var statement = await FinalStatement();
             Assert.True(statement.IsEditable);
             AppSession.Check(nameof(statement.SwitchToggledOnDroid), true);
@@ -56,13 +51,13 @@ namespace Freedom7.Tests
             {
                 // The device has no finger enrolled: the user is told, and nothing is submitted.
                 AppSession.Tap(nameof(statement.AgreeBtnCommandDroid));
-                await Confirm("RECON_CONSENT_TITLE");
-                await AppSession.Until(() => Dialog("REAUTHENTICATION_ERROR") != null);
+                await AppSession.Confirm("RECON_CONSENT_TITLE");
+                await AppSession.Dialog("REAUTHENTICATION_ERROR");
                 Assert.Null(AppSession.Screen<FSASubmissionViewModel>());
 
                 CrossFingerprint.Enrol();
                 AppSession.Tap(nameof(statement.AgreeBtnCommandDroid));
-                await Confirm("RECON_CONSENT_TITLE");
+                await AppSession.Confirm("RECON_CONSENT_TITLE");
                 await AppSession.Until(() => CrossFingerprint.Prompt != null);
                 Assert.Contains("FSA_RE_AUTH_PRIMARY_CONTACT 613-555-0142\n FSA_RE_AUTH_SECONDARY_CONTACT 613-555-0199\nFSA_RE_AUTH_EMAIL_ADDRESS transferee@example.com", CrossFingerprint.Prompt);
                 Assert.True(CrossFingerprint.Touch());
@@ -104,15 +99,14 @@ namespace Freedom7.Tests
             var advance = await service.CreateAdvance(MoveId, new AdvanceModel { Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 7 } } });
             try
             {
-                var list = (await Finances(1)).Advances;
+                var list = (await AppSession.Finances(1)).Advances;
                 await AppSession.Until(() => list.Advances?.Any(a => a.Item.AdvanceId == advance.AdvanceId) == true);
                 await list.ItemClickCommand.ExecuteAsync(list.Advances.Single(a => a.Item.AdvanceId == advance.AdvanceId));
                 await AppSession.Until(() => AppSession.Screen<AdvanceDetailsViewModel>()?.DataLoaded == true);
                 await AppSession.Screen<AdvanceDetailsViewModel>().SubmitCommand.ExecuteAsync();
 
-                await AppSession.Until(() => Dialog("Give the reason for the advance.") != null);
-                Dialog("Give the reason for the advance.").GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
-                Assert.Equal(AdvanceStatus.Draft, Store<AdvanceListModel>().Single(a => a.AdvanceId == advance.AdvanceId).Status);
+                (await AppSession.Dialog("Give the reason for the advance.")).GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+                Assert.Equal(AdvanceStatus.Draft, AppSession.Store<AdvanceListModel>(MoveId).Single(a => a.AdvanceId == advance.AdvanceId).Status);
             }
             finally
             {
@@ -133,7 +127,7 @@ namespace Freedom7.Tests
             await AppSession.Until(() => !string.IsNullOrEmpty(AppSession.Shown(nameof(page.DestinationLocation))));
             var day = new DateTime(2025, 3, 3);
             foreach (var date in new[] { "TravelDates.SetStartDateCommand", "TravelDates.SetEndDateCommand", "ListingAgreementDate.SetDateCommand", "ClosingDate.SetDateCommand", "PossessionDate.SetDateCommand" })
-                AppSession.PickDate(date, day = day.AddDays(1));
+                await AppSession.PickDate(date, day = day.AddDays(1));
             AppSession.Type("ListPrice.StringAmount", "325000");
             AppSession.Type("AppraisedValue.StringAmount", "310000");
             await AttachAForm(() => page.IsFormAttached);
@@ -157,7 +151,7 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Items(AppSession.Bound("OriginAddress.Countries", "ItemsSource")).Cast<object>().Any());
             var day = new DateTime(2025, 3, 3);
             foreach (var date in new[] { "ListingDate", "AppraisalDate", "PackDate", "LoadDate", "CleanDate", "PossessionDate" })
-                AppSession.PickDate(date + ".SetDateCommand", day = day.AddDays(1));
+                await AppSession.PickDate(date + ".SetDateCommand", day = day.AddDays(1));
             AppSession.Type("AppraisedValue.StringAmount", "310000");
             AppSession.TapRow("OriginAddress.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN");
             // The country's provinces are loaded and the first one chosen.
@@ -169,7 +163,7 @@ namespace Freedom7.Tests
 
             await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
             await AppSession.Until(() => AppSession.Screen<TDRAOverviewViewModel>() != null);
-            var draft = JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(((Freedom7Server.ClaimRecord)Store<ClaimListModel>().Last()).Draft.UserFlowStateJson).details;
+            var draft = JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(((Freedom7Server.ClaimRecord)AppSession.Store<ClaimListModel>(MoveId).Last()).Draft.UserFlowStateJson).details;
             Assert.Equal(("12 Elm Street", "CAN", 310000m, new DateTime(2025, 3, 9), 1), (draft.originAddress.Address, draft.originAddress.CountryId, draft.appraisalValue, draft.possessionDate?.Date, draft.tdraForms.Count));
         });
 
@@ -197,43 +191,42 @@ namespace Freedom7.Tests
         {
             await AppSession.SignIn();
             var profile = Move().Profile;
-            var claims = Store<ClaimListModel>().Count;
+            var claims = AppSession.Store<ClaimListModel>(MoveId).Count;
             try
             {
-                var summary = (await Finances(3)).Claims;
+                var summary = (await AppSession.Finances(3)).Claims;
                 await AppSession.Until(() => summary.RecentClaims != null);
                 await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
-                await Choose("Items.Buttons", type);
+                await ChooseAndGoOn("Items.Buttons", type);
                 if (category != null)
-                    await Choose("ClaimCategoryList.Buttons", category.Value);
+                    await ChooseAndGoOn("ClaimCategoryList.Buttons", category.Value);
                 await fillInAndGoOn();
 
-                await AppSession.Until(() => !AppSession.Screen<ClaimBaseViewModel>().IsBusy);
                 await ClaimRulesTests.CloseFlow();
             }
             finally
             {
-                foreach (var draft in Store<ClaimListModel>().Skip(claims))
+                foreach (var draft in AppSession.Store<ClaimListModel>(MoveId).Skip(claims))
                     await Mvx.IoCProvider.Resolve<IClaimService>().Delete(MoveId, draft.ClaimId);
                 lock (TestHost.Store)
                     Move().Profile = profile;
             }
         });
 
-        /// <summary>Attaches the page's form: a photo chosen on the device through its attach button.</summary>
-        internal static async Task AttachAForm(Func<bool> attached)
+        /// <summary>Attaches the page's form: a photo (of that name, when one is given) chosen on the device through its attach button.</summary>
+        internal static async Task AttachAForm(Func<bool> attached, string name = null)
         {
             AppSession.Tap(nameof(ClaimBaseViewModel.AttachCommand));
             ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Android.Widget.Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
-            // A name of its own: the page attaches the folder's files that bear the names it uploaded, and other tests upload forms too.
-            var form = Path.Combine(Path.GetTempPath(), $"signed-form-{Guid.NewGuid():N}.png");
+            // Else a name of its own: the page attaches the folder's files that bear the names it uploaded, and other tests upload forms too.
+            var form = Path.Combine(Path.GetTempPath(), name ?? $"signed-form-{Guid.NewGuid():N}.png");
             File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
             await AppSession.Until(attached);
         }
 
         /// <summary>Taps that choice among the claim flow page's buttons until the page takes it, then goes on.</summary>
-        private static async Task Choose<T>(string buttons, T choice)
+        private static async Task ChooseAndGoOn<T>(string buttons, T choice)
         {
             var page = AppSession.Screen<ClaimBaseViewModel>();
             // Once the page has read the move's profile and claims (its Next needs them).
@@ -241,54 +234,18 @@ namespace Freedom7.Tests
             await AppSession.Until(() => !page.IsBusy);
             await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == buttons && AppSession.Items(b.View).Cast<object>().Any()));
             var button = AppSession.Items(AppSession.Bound(buttons, "ItemsSource")).Cast<ButtonSelectModel<T>>().Single(b => Equals(b.Data, choice));
-            for (var i = 0; i < 200 && !(button.IsSelected && page.IsValid); i++)
-            {
-                AppSession.Tap(nameof(button.ClickCommand), AppSession.Row(buttons, b => b == button));
-                await Task.Delay(25);
-            }
+            await AppSession.TapChoiceUntil(buttons, choice, () => button.IsSelected && page.IsValid);
             await AppSession.TapAndWait(nameof(page.NextCommand));
             await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
-        private static async Task<FinancesViewModel> Finances(int tab)
-        {
-            Assert.NotNull(AppSession.Menu());
-            AppSession.TapMenu(MenuType.Finances);
-            await AppSession.Until(() => AppSession.Screen<FinancesViewModel>() != null);
-            AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager).CurrentItem = tab;
-            return AppSession.Screen<FinancesViewModel>();
-        }
-
         private static async Task<FinalStatementViewModel> FinalStatement()
         {
-            var statement = (await Finances(5)).FinalStatement;
+            var statement = (await AppSession.Finances(5)).FinalStatement;
             await AppSession.Until(() => statement.FinalStatements != null);
             return statement;
         }
 
-        private static AlertDialog Dialog(string text) =>
-            AndroidHost.Dialogs.OfType<AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
-
-        private static async Task Confirm(string text)
-        {
-            await AppSession.Until(() => Dialog(text) != null);
-            Dialog(text).GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
-        }
-
         private static Freedom7Server.MoveRecord Move() => TestHost.Store.Moves.Single(m => m.Move.MoveId == MoveId);
-
-        private static List<T> Store<T>()
-        {
-            lock (TestHost.Store)
-                return TestHost.Store.ForMove<T>(MoveId).ToList();
-        }
-
-        /// <summary>The relocation office rejects a submitted claim or advance ("claims/7").</summary>
-        private static async Task Office(string what)
-        {
-            using var http = new HttpClient();
-            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"Rejected\"}", System.Text.Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-        }
     }
 }

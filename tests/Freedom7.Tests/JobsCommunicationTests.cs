@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
-using Android.Content;
 using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Communications;
@@ -42,14 +41,14 @@ namespace Freedom7.Tests
             Assert.Equal("julie.boucher@relocation.example", ((Android.Widget.TextView)AppSession.Bound(nameof(list.AdvisorEmail))).Text);
             AppSession.Tap(nameof(list.EmailToAdvisorCommand));
             Assert.StartsWith("Email.ComposeEmail to=julie.boucher@relocation.example cc= subject=F7-1001: Need help", MvvmCross.Logging.MvxLog.Entries.Last());
-            AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.IsChat == true);
+            AppSession.TapRow(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.IsChat == true);
             await AppUi.Shown<CorrespondenceChatViewModel, CorrespondenceChatFragment>();
             await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(CorrespondenceChatViewModel.Messages), "ItemsSource")).Length == 2);
             Assert.Contains("Yes, once the consent form is on file.", AppUi.Texts(AppSession.Rows(AppSession.Bound(nameof(CorrespondenceChatViewModel.Messages), "ItemsSource"))[1]));
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<CorrespondenceChatViewModel>() == null);
             await AppUi.Settled(() => list.Correspondence);
-            AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Name == "Your house hunting trip");
+            AppSession.TapRow(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Name == "Your house hunting trip");
             await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
             await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.From))).Text == "Julie Boucher");
             Assert.Equal("Your house hunting trip", ((Android.Widget.TextView)AppSession.Bound(nameof(CorrespondenceEmailViewModel.Subject))).Text);
@@ -57,10 +56,10 @@ namespace Freedom7.Tests
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<CorrespondenceEmailViewModel>() == null);
             await AppUi.Settled(() => list.Correspondence);
-            AppUi.Tap(Resource.Id.filterBtn);
+            AppSession.Tap(Resource.Id.filterBtn);
             await AppUi.Shown<CorrespondenceFilterViewModel, CorrespondenceFilterFragment>();
-            AppUi.Choose(nameof(CorrespondenceFilterViewModel.CorrespondenceTypes), t => ((DictionaryItemModel)t).Id == (int)CorrespondenceType.Email);
-            AppUi.Tap(Resource.Id.navigation_submit);
+            AppSession.TapRow(nameof(CorrespondenceFilterViewModel.CorrespondenceTypes), t => ((DictionaryItemModel)t).Id == (int)CorrespondenceType.Email);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await AppUi.Until(() => list.ShouldScrollTop);
             Assert.Equal(new[] { "Your house hunting trip", "Welcome to your relocation" }, AppUi.Children(nameof(list.Correspondence)).Select(t => t[0]));
 
@@ -70,12 +69,12 @@ namespace Freedom7.Tests
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_NOTIFICATIONS");
             var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
             await AppUi.Until(() => notifications.Notifications?.SelectMany(g => g).Any(n => n.Title == "Welcome to Freedom7") == true);
-            AppUi.Tap(Resource.Id.filterBtn);
+            AppSession.Tap(Resource.Id.filterBtn);
             await AppUi.Shown<NotificationsFilterViewModel, NotificationsFilterFragment>();
-            await AppUi.PickDate(nameof(NotificationsFilterViewModel.SetFromDateCommand), new DateTime(2026, 6, 1));
-            await AppUi.PickDate(nameof(NotificationsFilterViewModel.SetToDateCommand), new DateTime(2026, 6, 1));
+            await AppSession.PickDate(nameof(NotificationsFilterViewModel.SetFromDateCommand), new DateTime(2026, 6, 1));
+            await AppSession.PickDate(nameof(NotificationsFilterViewModel.SetToDateCommand), new DateTime(2026, 6, 1));
             Assert.Equal("01/06/2026", ((Android.Widget.TextView)AppSession.Bound(nameof(NotificationsFilterViewModel.FromDate))).Text);
-            AppUi.Tap(Resource.Id.navigation_submit);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await AppUi.Until(() => notifications.ShouldScrollTop);
             var unread = TestHost.Store.ForMove<Notification>(1001).Count(n => n.Date.Date == new DateTime(2026, 6, 1) && !n.IsViewed);
             Assert.Equal(new[] { new[] { new DateTime(2026, 6, 1).ToString("MMMM dd, yyyy"), unread.ToString() } }, AppSession.Rows(AppSession.Bound(nameof(notifications.Notifications), "ItemsSource")).Select(AppUi.Texts));
@@ -87,24 +86,24 @@ namespace Freedom7.Tests
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_RECORDINGS");
             var recordings = await AppUi.Shown<RecordingListViewModel, CommunicationRecordingListFragment>();
             await AppUi.Until(() => recordings.Recordings?.Count > 1);
-            AppUi.Tap(Resource.Id.filterBtn);
+            AppSession.Tap(Resource.Id.filterBtn);
             await AppUi.Shown<RecordingsFilterViewModel, RecordingsFilterFragment>();
-            AppUi.Choose(nameof(RecordingsFilterViewModel.RecordingTypes), t => ((DictionaryItemModel)t).Id == (int)RecordingType.Video);
-            AppUi.Tap(Resource.Id.navigation_submit);
+            AppSession.TapRow(nameof(RecordingsFilterViewModel.RecordingTypes), t => ((DictionaryItemModel)t).Id == (int)RecordingType.Video);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await AppUi.Until(() => recordings.ShouldScrollTop);
             Assert.Equal(new[] { "Real estate briefing" }, AppUi.Children(nameof(recordings.Recordings)).Select(t => t[0]));
-            AppUi.TapChild(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Real estate briefing");
+            AppSession.TapRow(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Real estate briefing");
             await AppUi.Shown<RecordingsVideoViewModel, RecordingsVideoFragment>();
-            var player = AppUi.Views<SmartVideoView>(AppSession.Fragments.OfType<RecordingsVideoFragment>().Last().View).Single();
+            var player = AppSession.Fragments.OfType<RecordingsVideoFragment>().Last().View.FindAll().OfType<SmartVideoView>().Single();
             Assert.Equal(recordings.Recordings.Single().Single().StreamUrl, player.VideoUri.ToString());
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<RecordingsVideoViewModel>() == null);
-            AppUi.Tap(Resource.Id.filterBtn);
+            AppSession.Tap(Resource.Id.filterBtn);
             await AppUi.Shown<RecordingsFilterViewModel, RecordingsFilterFragment>();
-            AppUi.Tap(Resource.Id.navigation_reset_filter);
-            AppUi.Tap(Resource.Id.navigation_submit);
+            AppSession.Tap(Resource.Id.navigation_reset_filter);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await AppUi.Until(() => AppUi.Children(nameof(recordings.Recordings)).Length == 3);
-            AppUi.TapChild(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Pre-move planning call");
+            AppSession.TapRow(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Pre-move planning call");
             var call = await AppUi.Shown<RecordingsAudioViewModel, RecordingsAudioFragment>();
             AppSession.Tap(nameof(call.PlayPause));
             await AppUi.Until(() => CrossMediaManager.Current.State == MediaPlayerState.Playing);
@@ -145,7 +144,7 @@ namespace Freedom7.Tests
                 var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
                 await AppUi.Settled(() => notifications.Notifications);
                 Assert.Equal(new[] { welcome.Date.Date.ToString("MMMM dd, yyyy"), "0" },
-                    AppUi.Texts(await AppUi.Row(nameof(notifications.Notifications), g => (g as NotificationListGroup)?.Date == welcome.Date.Date)));
+                    AppUi.Texts(await AppSession.Row(nameof(notifications.Notifications), g => (g as NotificationListGroup)?.Date == welcome.Date.Date)));
             }
             finally
             {
@@ -176,7 +175,7 @@ namespace Freedom7.Tests
                 var list = await AppUi.Shown<CorrespondenceListViewModel, CommunicationCorrespondenceListFragment>();
                 await AppUi.Settled(() => list.Correspondence);
                 await AppUi.Until(() => sent.Uris.Any(u => u.AbsolutePath == "/Freedom7API/api/common/curMobVer"));
-                AppUi.TapChild(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Id == email.Id);
+                AppSession.TapRow(nameof(list.Correspondence), i => (i as CorrespondenceListItem)?.Id == email.Id);
                 await AppUi.Shown<CorrespondenceEmailViewModel, CorrespondenceEmailFragment>();
                 await AppUi.Until(() => AppSession.ViewById<Android.Webkit.WebView>(Resource.Id.webView).Data == email.BodyHTML);
             }
@@ -215,7 +214,7 @@ namespace Freedom7.Tests
         public async Task CorrespondenceFilterKeepsTheKindAndWholeDays(CorrespondenceType? type, string from, string to, string ids)
         {
             await AppSession.SignIn();
-            var list = AppUi.Make<CorrespondenceListViewModel>();
+            var list = ViewModelHost.Make<CorrespondenceListViewModel>();
             await list.Initialize();
             Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(new Galvifen.Freedom7.Mobile.ViewModels.Messages.CorrespondenceFilterMessage(this)
             {
@@ -243,18 +242,17 @@ namespace Freedom7.Tests
 
         public static async Task Until(Func<bool> done)
         {
-            for (var i = 0; i < 800; i++)
+            try
             {
-                if (done())
-                {
-                    return;
-                }
-                await Task.Delay(25);
+                await AppSession.Until(done);
             }
-            // What the app's unawaited commands failed with tells why.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            throw new TimeoutException($"The app did not get there in 20 seconds; shown: {string.Join(", ", AppSession.Fragments.Select(f => f.GetType().Name))}; failed: {string.Join(" / ", Failures.TakeLast(3))}");
+            catch (Xunit.Sdk.TrueException)
+            {
+                // What the app's unawaited commands failed with tells why.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                throw new TimeoutException($"The app did not get there in 20 seconds; shown: {string.Join(", ", AppSession.Fragments.Select(f => f.GetType().Name))}; failed: {string.Join(" / ", Failures.TakeLast(3))}");
+            }
         }
 
         /// <summary>
@@ -300,55 +298,17 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
-        /// Taps an item of the action bar's menu.
-        /// </summary>
-        public static void Tap(int id) => Assert.True(AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(id, 0));
-
-        /// <summary>
         /// Types into the search box of an item of the action bar's menu.
         /// </summary>
         public static void Search(int id, string text, bool submit) =>
             ((AndroidX.AppCompat.Widget.SearchView)AndroidHost.CurrentActivity.OptionsMenu.FindItem(id).ActionView).SetQuery(text, submit);
 
-        public static T Make<T>() where T : class => Mvx.IoCProvider.IoCConstruct<T>();
-
         /// <summary>
         /// Taps the view, in the row of the list bound to that member (its ItemsSource) that shows the item, whose
         /// Click is bound to that command; an expandable list's group is opened first, as a user opens it.
         /// </summary>
-        public static async Task TapIn(string itemsSource, Func<object, bool> item, string command)
-        {
-            Android.Views.View view = null;
-            await Until(() => (view = Bound(itemsSource, item).FirstOrDefault(b => b.Member == command && b.Target == "Click").View) != null);
-            Assert.True(view.PerformClick(), "Nothing handled the tap on " + command);
-        }
-
-        /// <summary>
-        /// The row of the list bound to that member that shows the item (its group opened first), once it is laid out.
-        /// </summary>
-        public static async Task<Android.Views.View> Row(string itemsSource, Func<object, bool> item)
-        {
-            Android.Views.View row = null;
-            await Until(() => (row = Bound(itemsSource, item).FirstOrDefault().Row) != null);
-            return row;
-        }
-
-        /// <summary>
-        /// The bindings of the laid-out rows of the list bound to that member that show the item, with their rows.
-        /// </summary>
-        private static System.Collections.Generic.List<(Android.Views.View View, string Target, string Member, Android.Views.View Row)> Bound(string itemsSource, Func<object, bool> item)
-        {
-            var list = AppSession.Bound(itemsSource, "ItemsSource");
-            var items = AppSession.Items(list).Cast<object>().SelectMany(i => new[] { i }.Concat(ItemsOf(i))).Where(item).ToList();
-            if (list is Android.Widget.ExpandableListView expandable)
-            {
-                Open(expandable, g => ItemsOf(g).Any(items.Contains));
-            }
-            var rows = AppSession.Rows(list);
-            return AppSession.Bindings().Where(b => items.Contains(b.DataContext))
-                .Select(b => (b.View, b.Target, b.Member, Row: rows.FirstOrDefault(r => r.FindAll().Contains(b.View))))
-                .Where(b => b.Row != null).ToList();
-        }
+        public static async Task TapIn(string itemsSource, Func<object, bool> item, string command) =>
+            AppSession.Tap(command, await AppSession.Row(itemsSource, item));
 
         /// <summary>
         /// Whether the list bound to that member (its ItemsSource) shows the item, as a row or in a group.
@@ -357,25 +317,12 @@ namespace Freedom7.Tests
             AppSession.Items(AppSession.Bound(itemsSource, "ItemsSource")).Cast<object>().Any(i => item(i) || ItemsOf(i).Any(item));
 
         /// <summary>
-        /// Taps the child row of the expandable list bound to that member that shows the item, its group opened first.
-        /// </summary>
-        public static void TapChild(string itemsSource, Func<object, bool> item)
-        {
-            var expandable = (Android.Widget.ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
-            var groups = AppSession.Items(expandable).Cast<object>().ToList();
-            var group = groups.FindIndex(g => ItemsOf(g).Any(item));
-            Assert.True(group >= 0, "No group of " + itemsSource + " holds the item");
-            Open(expandable, g => g == groups[group]);
-            expandable.PerformChildClick(group, ItemsOf(groups[group]).FindIndex(i => item(i)));
-        }
-
-        /// <summary>
         /// The texts of the child rows of the expandable list bound to that member, each group opened, in order.
         /// </summary>
         public static string[][] Children(string itemsSource)
         {
             var expandable = (Android.Widget.ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
-            Open(expandable, g => true);
+            AppSession.OpenGroups(expandable, g => true);
             var children = AppSession.Items(expandable).Cast<object>().SelectMany(ItemsOf).ToList();
             var bindings = AppSession.Bindings().Where(b => children.Contains(b.DataContext)).ToList();
             return AppSession.Rows(expandable).Where(r => bindings.Any(b => r.FindAll().Contains(b.View))).Select(Texts).ToArray();
@@ -385,71 +332,14 @@ namespace Freedom7.Tests
             group is System.Collections.IEnumerable items && !(group is string) ? items.Cast<object>().ToList() : new System.Collections.Generic.List<object>();
 
         /// <summary>
-        /// Opens the groups of the expandable list that the user would open, as a tap on their rows does.
-        /// </summary>
-        private static void Open(Android.Widget.ExpandableListView expandable, Func<object, bool> group)
-        {
-            var groups = AppSession.Items(expandable).Cast<object>().ToList();
-            for (var g = 0; g < groups.Count; g++)
-            {
-                if (group(groups[g]) && !expandable.IsGroupExpanded(g))
-                {
-                    expandable.PerformGroupClick(g);
-                }
-            }
-        }
-
-        /// <summary>
         /// The texts a row shows, in order (a list inside the row shows its chosen item only).
         /// </summary>
         public static string[] Texts(Android.Views.View row) =>
-            Views<Android.Widget.TextView>(row).Where(t => t == row || !(t.Parent is Android.Widget.AdapterView) || t.Parent == row).Select(t => t.Text).ToArray();
+            row.FindAll().OfType<Android.Widget.TextView>().Where(t => t == row || !(t.Parent is Android.Widget.AdapterView) || t.Parent == row).Select(t => t.Text).ToArray();
 
         /// <summary>
         /// The text of the item a spinner shows.
         /// </summary>
         public static string Chosen(Android.Widget.Spinner spinner) => Texts(spinner.GetChildAt(spinner.SelectedItemPosition)).Single();
-
-        /// <summary>
-        /// Chooses the item in the spinner bound to that member (its ItemsSource), as a user does.
-        /// </summary>
-        public static void Choose(string itemsSource, Func<object, bool> item)
-        {
-            var spinner = (Android.Widget.Spinner)AppSession.Bound(itemsSource, "ItemsSource");
-            var position = AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i));
-            Assert.True(position >= 0, "The spinner of " + itemsSource + " has no such item");
-            spinner.SetSelection(position);
-        }
-
-        /// <summary>
-        /// Taps the view bound to that command, picks the day in the date picker it opens and confirms.
-        /// </summary>
-        public static async Task PickDate(string command, DateTime day)
-        {
-            var before = AndroidHost.Dialogs.Count;
-            AppSession.Tap(command);
-            await Until(() => AndroidHost.Dialogs.Count > before);
-            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
-            picker.DatePicker.DateTime = day;
-            picker.GetButton((int)DialogButtonType.Positive).PerformClick();
-        }
-
-        public static System.Collections.Generic.IEnumerable<T> Views<T>(Android.Views.View view) where T : Android.Views.View
-        {
-            if (view is T found)
-            {
-                yield return found;
-            }
-            if (view is Android.Views.ViewGroup group)
-            {
-                for (var i = 0; i < group.ChildCount; i++)
-                {
-                    foreach (var child in Views<T>(group.GetChildAt(i)))
-                    {
-                        yield return child;
-                    }
-                }
-            }
-        }
     }
 }

@@ -26,27 +26,27 @@ namespace Freedom7.Tests
         {
             var store = TestHost.Store.ForMove<Freedom7Server.DocumentRecord>(1001);
             await Open<DocumentListViewModel>(MenuType.Documents, l => l.Documents != null);
-            Tap(Resource.Id.action_upload);
+            AppSession.Tap(Resource.Id.action_upload);
             await Shown<DocumentUploadViewModel>(u => u.Parameters.Count == 2);
-            Assert.Equal("Move documents", AppUi.Chosen(AppUi.Views<Spinner>(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Parameters), "ItemsSource"))[0]).Single()));
+            Assert.Equal("Move documents", AppUi.Chosen(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Parameters), "ItemsSource"))[0].FindAll().OfType<Spinner>().Single()));
 
             // Nothing picked: the code's message shows on the documents' heading.
-            Tap(Resource.Id.action_upload);
+            AppSession.Tap(Resource.Id.action_upload);
             await Until(() => ((TextView)AppSession.Bound(nameof(DocumentUploadViewModel.DocumentsTitle))).Error == "_MOBILE_DOCUMENTUPLOADEMPTYDOCS");
-            Confirm();
+            await AppSession.Confirm();
 
             Pick(Fragment(), "posting-message.pdf", 2048);
             Assert.Contains("posting-message.pdf", AppUi.Texts(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Documents), "ItemsSource")).Single()));
-            Tap(Resource.Id.action_upload);
+            AppSession.Tap(Resource.Id.action_upload);
             await Until(() => LastDialog()?.Title == "DOCUMENTUPLOAD_NEWDOCUMENTSADDED");
-            Confirm();
+            await AppSession.Confirm();
 
             // Back on the list, the folder's row opens on the new document; tapping it opens the file.
             await Until(() => AppSession.Screen<DocumentUploadViewModel>() == null
                 && AppUi.Shows(nameof(DocumentListViewModel.Documents), d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf"));
             var uploaded = store.Single(d => d.Info.FileName == "posting-message.pdf");
             Assert.Equal(2048, uploaded.Data.Length);
-            Assert.Equal("Move documents", AppUi.Texts(await AppUi.Row(nameof(DocumentListViewModel.Documents), g => g is DocumentListGroup folder && folder.Any(d => d.Item.FileName == "posting-message.pdf")))[0]);
+            Assert.Equal("Move documents", AppUi.Texts(await AppSession.Row(nameof(DocumentListViewModel.Documents), g => g is DocumentListGroup folder && folder.Any(d => d.Item.FileName == "posting-message.pdf")))[0]);
             var before = AndroidHost.OutsideIntents.Count;
             await AppUi.TapIn(nameof(DocumentListViewModel.Documents), d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf", nameof(DocumentListModelWrapper.DownloadAndShowDocumentCommand));
             await Until(() => AndroidHost.OutsideIntents.Count > before);
@@ -61,10 +61,10 @@ namespace Freedom7.Tests
         {
             var store = TestHost.Store.ForMove<SessionDetails>(1001);
             await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
-            Tap(Resource.Id.action_new_item);
+            AppSession.Tap(Resource.Id.action_new_item);
             await Shown<SessionSaveViewModel>(s => true);
             Assert.Equal("REQUESTED_TIME", AppSession.Shown(nameof(SessionSaveViewModel.RequestedTime)));
-            AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Weekday(3));
+            await AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Weekday(3));
             await Shown<SessionSaveRequestTimeViewModel>(t => t.Times?.Count == 4);
 
             // Each time row shows its time only; the one picked shows on the save screen with its day.
@@ -73,7 +73,7 @@ namespace Freedom7.Tests
             times.PerformItemClick(null, 1, 1);
             await Shown<SessionSaveViewModel>(s => AppSession.Screen<SessionSaveRequestTimeViewModel>() == null);
             await Until(() => AppSession.Shown(nameof(SessionSaveViewModel.RequestedTime)) == $"{Weekday(3):d} 10:30 AM");
-            Tap(Resource.Id.action_save_session);
+            AppSession.Tap(Resource.Id.action_save_session);
             await Shown<SessionListViewModel>(l => l.Sessions?.Count == 1);
             var session = store.Single(s => s.Status == "New");
             Assert.Equal(Weekday(3).AddHours(10.5), session.MeetingDateTime);
@@ -88,13 +88,13 @@ namespace Freedom7.Tests
             // While it is open a second request is refused with the code's message.
             AndroidHost.PressBack();
             await Shown<SessionListViewModel>(l => l.Sessions != null);
-            Tap(Resource.Id.action_new_item);
+            AppSession.Tap(Resource.Id.action_new_item);
             Assert.Equal("CREATE_SESSION_DIALOG_MESSAGE", LastDialog().Message);
 
             Fragment().View.FindViewById<ListView>(Resource.Id.fragment_session_list_list_view).PerformItemClick(null, 1, 1);
             await Shown<SessionDetailViewModel>(d => d.CanEditOrDelete);
-            Tap(Resource.Id.item_delete);
-            Confirm();
+            AppSession.Tap(Resource.Id.item_delete);
+            await AppSession.Confirm();
             await Until(() => session.Status == "Cancelled");
         });
     }

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using Android.Widget;
-using AndroidX.Fragment.App;
-using AndroidX.ViewPager.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
@@ -30,7 +27,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.SubmitClai
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared;
 using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
@@ -57,8 +53,8 @@ namespace Freedom7.Tests
 
             // Other > Sundry: two of the services, an expense each, then the claim is submitted.
             await StartClaim<SSOverviewViewModel>(ClaimTypes.Other, ClaimCategories.SundrySpecialized);
-            await TapButton("Sundry.Buttons", Sundry.CratingCharges);
-            await TapButton("Sundry.Buttons", Sundry.AutomatedTellerMachine);
+            await AppSession.TapChoice("Sundry.Buttons", Sundry.CratingCharges);
+            await AppSession.TapChoice("Sundry.Buttons", Sundry.AutomatedTellerMachine);
             await Next();
             foreach (var page in new[] { "CratingChargesViewModel", "AutomatedTellerMachineViewModel", "OtherExpenseViewModel" })
             {
@@ -66,10 +62,10 @@ namespace Freedom7.Tests
                 Assert.Equal(page, expenses.GetType().Name);
                 if (page != "OtherExpenseViewModel")
                 {
-                    var card = await Row("Expenses", _ => true);
-                    await PickDate("ExpenseModel.ValidDateRange.SetStartDateCommand", new DateTime(2025, 3, 3), card);
+                    var card = await AppSession.Row("Expenses", _ => true);
+                    await AppSession.PickDate("ExpenseModel.ValidDateRange.SetStartDateCommand", new DateTime(2025, 3, 3), card);
                     AppSession.Type("ExpenseModel.ValidAmount.StringAmount", "120.50", card);
-                    Choose("ExpenseModel.LocationOptions", o => o == AppSession.Items(AppSession.Bound("ExpenseModel.LocationOptions", "ItemsSource", card)).Cast<object>().Last(), card);
+                    AppSession.TapRow("ExpenseModel.LocationOptions", o => o == AppSession.Items(AppSession.Bound("ExpenseModel.LocationOptions", "ItemsSource", card)).Cast<object>().Last(), card);
                     AppSession.Tap("ExpenseReceiptModel.LostReceiptCommand", card);
                 }
                 await Next("ValidateThenNextCommand");
@@ -88,22 +84,22 @@ namespace Freedom7.Tests
 
             // A claim left after its category is a draft: the tab reopens it at its step.
             await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.DestinationInspectionTrip);
-            await CloseFlow();
+            await ClaimRulesTests.CloseFlow();
             await AppSession.Until(() => Shown("RecentClaims").Count() == Claims().Count);
             var draft = Shown("RecentClaims").Cast<RecentClaimViewModel>().Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
-            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => r == draft)).Visibility);
-            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
-            await TapRow("RecentClaims", r => r == draft);
+            Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", await AppSession.Row("RecentClaims", r => r == draft)).Visibility);
+            Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", await AppSession.Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
+            await TapRowOnceShown("RecentClaims", r => r == draft);
             Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
-            await CloseFlow();
+            await ClaimRulesTests.CloseFlow();
 
             // The full list, filtered by status.
             await AppSession.TapAndWait(nameof(summary.ViewAllCommand));
             await Page<ClaimListViewModel>();
             await AppSession.TapAndWait(nameof(ClaimListViewModel.FilterCommand));
             await Page<ClaimFilterViewModel>();
-            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)ClaimStatus.Submitted);
-            Sections.Tap(Resource.Id.navigation_submit);
+            AppSession.TapRow("Statuses", s => ((DictionaryItemModel)s).Id == (int)ClaimStatus.Submitted);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await AppSession.Until(() => Shown("Claims").Any() && Shown("Claims").Cast<ClaimItemWrapper>().All(c => c.Item.Status == ClaimStatus.Submitted));
             Assert.Contains(Shown("Claims").Cast<ClaimItemWrapper>(), c => c.Item.ClaimId == sundry.ClaimId);
             // Back from the list shows the claims tab again.
@@ -111,9 +107,9 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
 
             // The draft is deleted from the tab, opened again from the menu.
-            await Finances(3);
+            await AppSession.Finances(3);
             await AppSession.Until(() => Shown("RecentClaims").Any(r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
-            AppSession.Tap("ActionCommand", await Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
+            AppSession.Tap("ActionCommand", await AppSession.Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == draft.Model.ClaimId));
             await AppSession.Until(() => Claims().All(c => c.ClaimId != draft.Model.ClaimId));
             await AppSession.Until(() => Shown("RecentClaims").All(r => ((RecentClaimViewModel)r).Model.ClaimId != draft.Model.ClaimId));
         });
@@ -125,62 +121,57 @@ namespace Freedom7.Tests
             // The trip's signed form, chosen on the device, is filed in the move's documents under
             // the trip's category and attached; the eligibility page then goes on.
             await StartClaim<EligibilityViewModel>(ClaimTypes.Travel, ClaimCategories.HouseHuntingTrip);
-            await PickDate("TravelDates.SetStartDateCommand", new DateTime(2025, 3, 3));
-            await PickDate("TravelDates.SetEndDateCommand", new DateTime(2025, 3, 4));
-            AppSession.Tap(nameof(EligibilityViewModel.AttachCommand));
-            ((AlertDialog)AndroidHost.Dialogs.Last()).ContentView.FindAll().OfType<Button>().Single(b => b.Text == "CHOOSE_PHOTO").PerformClick();
-            var form = Path.Combine(Path.GetTempPath(), "hht-signed-form.png");
-            File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 4, 5, 6 });
-            AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
-            await AppSession.Until(() => Shown("Form.AttachedReceipts").Any());
-            Assert.Contains(Store<Freedom7Server.DocumentRecord>(), d => d.Info.FileName == "hht-signed-form.png" && d.Info.Category == "C234");
+            await AppSession.PickDate("TravelDates.SetStartDateCommand", new DateTime(2025, 3, 3));
+            await AppSession.PickDate("TravelDates.SetEndDateCommand", new DateTime(2025, 3, 4));
+            await FinanceRulesTests.AttachAForm(() => Shown("Form.AttachedReceipts").Any(), "hht-signed-form.png");
+            Assert.Contains(AppSession.Store<Freedom7Server.DocumentRecord>(MoveId), d => d.Info.FileName == "hht-signed-form.png" && d.Info.Category == "C234");
             await Next("ValidateThenNextCommand");
-            await CloseFlow();
+            await ClaimRulesTests.CloseFlow();
             var claimId = Claims().Last(c => c.ExpenseCategoryId == 12).ClaimId;
             bool Opened(object claim) => ((ClaimItemWrapper)claim).Item.ClaimId == claimId;
 
             await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand));
             await AppSession.Until(() => Shown("Claims").Any(Opened));
-            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
+            await TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
             // A draft is edited from the menu.
             var detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.navigation_add) != null);
-            Sections.Tap(Resource.Id.navigation_add);
+            AppSession.Tap(Resource.Id.navigation_add);
             await Page<ClaimEditViewModel>();
             await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.ItemType == ItemType.DropDown));
 
             await InRow(async () => AppSession.Type("EditText", "House hunting in Halifax", await Field(i => i.ItemType == ItemType.Text)));
-            await InRow(async () => Choose("DropDownStringValues", m => ((DictionaryItemStringModel)m).Id == "PMV", await Field(i => i.ItemType == ItemType.DropDown)));
+            await InRow(async () => AppSession.TapRow("DropDownStringValues", m => ((DictionaryItemStringModel)m).Id == "PMV", await Field(i => i.ItemType == ItemType.DropDown)));
             await PickFormDate("Start", new DateTime(2025, 3, 3));
             await PickFormDate("End", new DateTime(2025, 3, 4));
             await AppSession.Until(() => Shown("Items").OfType<ClaimEditViewModel.Item>().Any(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage));
 
             // Mileage: the car comes with the move; a motorcycle is added.
             await InRow(async () => ((CheckBox)AppSession.Bound("IsChecked", "Checked", await Field(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage))).Checked = true);
-            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
+            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
             await AppSession.Until(() => Shown("Vehicles").Count() == 1);
             AppSession.Tap(nameof(mileage.AddVehicleCommand));
             await Page<ClaimAddVehicleViewModel>();
-            await TapRow("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
-            Sections.Tap(Resource.Id.save_option);
+            await TapRowOnceShown("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
+            AppSession.Tap(Resource.Id.save_option);
             await AppSession.Until(() => Shown("Vehicles").Count() == 2);
             // The vehicle type's help opens over the mileage and closes back to it.
             await Tooltip(nameof(ClaimPMVTravelVehicleWrapper.ViewTypeOfVehicleTooltipCommand), "CLAIMS_IFTOWTRAILERTOOLTIP");
-            Choose("Provinces", p => ((DictionaryItemStringModel)p).Id == "ON", await Row("Vehicles", v => v == Shown("Vehicles").Last()));
+            AppSession.TapRow("Provinces", p => ((DictionaryItemStringModel)p).Id == "ON", await AppSession.Row("Vehicles", v => v == Shown("Vehicles").Last()));
             await AppSession.Until(() => mileage.PMVTravelAllowances.Vehicles.All(v => v.ProvinceOfVehicleRegistrationId == "ON" && v.MileageRate > 0));
             // 955 km from Ottawa at Ontario's 0.575 $/km for the car and 60 % of it for the motorcycle.
-            Assert.Equal(878.60m, decimal.Parse(Text(nameof(mileage.MileageTotal))));
-            Sections.Tap(Resource.Id.navigation_submit);
+            Assert.Equal(878.60m, decimal.Parse(AppSession.Shown(nameof(mileage.MileageTotal))));
+            AppSession.Tap(Resource.Id.navigation_submit);
 
             // The form's two days are priced as meal allowances.
             await Page<ClaimEditViewModel>();
-            await InRow(async () => Assert.Equal("$ 229.6", Text("Text", await Field(i => i.Title == "_MOBILE_TOTALMEALAMOUNT"))));
+            await InRow(async () => Assert.Equal("$ 229.6", AppSession.Shown("Text", await Field(i => i.Title == "_MOBILE_TOTALMEALAMOUNT"))));
             // A day offers the zones paid Nova Scotia's incidentals and, for each meal, those paid
             // its rate there (the provinces, not the territories, the US or the other countries).
-            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Allowance, ViewOf<ClaimEditViewModel>());
+            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Allowance, ViewOf<ClaimEditViewModel>());
             await Page<ClaimDetailAllowanceViewModel>();
-            await TapRow("Items", i => true, ViewOf<ClaimDetailAllowanceViewModel>());
+            await TapRowOnceShown("Items", i => true, ViewOf<ClaimDetailAllowanceViewModel>());
             await Page<ClaimDetailOneAllowanceViewModel>();
             await AppSession.Until(() => Shown("DinnerLocations").Any());
             string[] Zones(string list) => Shown(list).Skip(1).Select(z => ((DictionaryItemStringModel)z).Id).ToArray();
@@ -191,12 +182,12 @@ namespace Freedom7.Tests
             AndroidHost.PressBack();
             await AppSession.Until(() => AppSession.Screen<ClaimDetailAllowanceViewModel>() == null);
 
-            await TapRow("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
+            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();
             AppSession.Type(nameof(ClaimCommentsViewModel.NewComment), "Two days of visits");
-            Sections.Tap(Resource.Id.navigation_submit);
+            AppSession.Tap(Resource.Id.navigation_submit);
             await Page<ClaimEditViewModel>();
-            Sections.Tap(Resource.Id.actionDone);
+            AppSession.Tap(Resource.Id.actionDone);
             var saved = (Freedom7Server.ClaimRecord)Claims().Single(c => c.ClaimId == claimId);
             // Two days of meals in Nova Scotia (114.80) with incidentals (17.30), and the mileage.
             await AppSession.Until(() => saved.Name == "House hunting in Halifax");
@@ -214,18 +205,18 @@ namespace Freedom7.Tests
             await AppSession.Until(() => Shown("Claims").Any(Opened));
             ViewOf<ClaimListViewModel>().FindViewById<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(Resource.Id.swiperefresh).PerformRefresh();
             await AppSession.Until(() => Shown("Claims").Any(Opened));
-            await TapRow("Claims", Opened, ViewOf<ClaimListViewModel>());
+            await TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
             detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => detail.ExpenseCategories != null);
             // The taxi opens from the claim's expenses, with its amount's help; its comment is
             // written on its own form and saved.
-            await TapRow("Items", i => ((ClaimDetailViewModel.Item)i).PType == ClaimDetailViewModel.PropertyType.Expense && ((ClaimDetailViewModel.Item)i).ItemType == ItemType.Select, ViewOf<ClaimDetailViewModel>());
+            await TapRowOnceShown("Items", i => ((ClaimDetailViewModel.Item)i).PType == ClaimDetailViewModel.PropertyType.Expense && ((ClaimDetailViewModel.Item)i).ItemType == ItemType.Select, ViewOf<ClaimDetailViewModel>());
             await Page<ClaimDetailExpensesViewModel>();
-            AppSession.Tap("ShowExpenseCommand", await Row("ExpenseList", e => ((ClaimDetailExpensesViewModel.ExpenseListItemWrapper)e).Item.ExpenseId == taxi.ExpenseId));
+            AppSession.Tap("ShowExpenseCommand", await AppSession.Row("ExpenseList", e => ((ClaimDetailExpensesViewModel.ExpenseListItemWrapper)e).Item.ExpenseId == taxi.ExpenseId));
             var expense = await Page<ExpenseDetailViewModel>();
             await AppSession.Until(() => expense.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
             await Tooltip(nameof(expense.ViewTooltipTotalAmountCommand), "EXPENSES_TOTALAMOUNTTOOLTIP");
-            Sections.Tap(Resource.Id.menu_edit);
+            AppSession.Tap(Resource.Id.menu_edit);
             var expenseForm = await Page<ExpenseEditViewModel>();
             await AppSession.Until(() => AppSession.Shown(nameof(expenseForm.MerchantName)) == "Halifax Cabs");
             // The form's sections are opened as a user taps their headers.
@@ -233,19 +224,19 @@ namespace Freedom7.Tests
             for (var g = 0; g < sections.ExpandableListAdapter.GroupCount; g++)
                 sections.PerformGroupClick(g);
             await Tooltip(nameof(ExpenseEditViewModel.Item.ShowTotalAmountInfoCommand), "_MOBILE_TOTALAMOUNTTOOLTIP");
-            TapChild(nameof(expenseForm.Items2D), i => (i as ExpenseEditViewModel.Item)?.ItemType == ItemType.Comment);
+            AppSession.TapRow(nameof(expenseForm.Items2D), i => (i as ExpenseEditViewModel.Item)?.ItemType == ItemType.Comment);
             await Page<ExpenseCommentViewModel>();
             AppSession.Type(nameof(ExpenseCommentViewModel.Comment), "Open houses in Dartmouth");
             AppSession.Tap(nameof(ExpenseCommentViewModel.SaveCommand));
             await AppSession.Until(() => AppSession.Screen<ExpenseCommentViewModel>() == null);
-            Sections.Tap(Resource.Id.save_option);
-            await AppSession.Until(() => Store<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>().Single(e => e.ExpenseId == taxi.ExpenseId).Description == "Open houses in Dartmouth");
+            AppSession.Tap(Resource.Id.save_option);
+            await AppSession.Until(() => AppSession.Store<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(MoveId).Single(e => e.ExpenseId == taxi.ExpenseId).Description == "Open houses in Dartmouth");
             AppSession.Tap(nameof(expense.BackBtnClickCommand), ViewOf<ExpenseDetailViewModel>());
             await Page<ClaimDetailExpensesViewModel>();
             AndroidHost.PressBack();
             await Page<ClaimDetailViewModel>();
             AppSession.Tap(nameof(detail.SubmitCommand));
-            await Confirm("SubmitClaim");
+            await AppSession.Confirm("SubmitClaim");
             await AppSession.Until(() => saved.Status == ClaimStatus.Submitted && !detail.IsBusy);
             Assert.Contains(saved.History, h => h.Comments == "Two days of visits");
         });
@@ -275,16 +266,16 @@ namespace Freedom7.Tests
                 var categories = await Pick(category.Value);
                 if (!categories.IsValid)
                 {
-                    Assert.Equal(shown, Text("ErrorMessage"));
+                    Assert.Equal(shown, AppSession.Shown("ErrorMessage"));
                     Assert.Equal(drafts, Claims().Count);
-                    await CloseFlow();
+                    await ClaimRulesTests.CloseFlow();
                     return;
                 }
                 await Next();
             }
             Assert.Equal(shown, (await Page<ClaimBaseViewModel>()).GetType().Name);
             Assert.Equal(userFlowId, ((Freedom7Server.ClaimRecord)Claims().Last()).Draft.UserFlowId);
-            await CloseFlow();
+            await ClaimRulesTests.CloseFlow();
         });
 
         [Fact]
@@ -304,38 +295,38 @@ namespace Freedom7.Tests
         public void AdvancesAreRequestedWithCategoriesAndDocumentsEditedSubmittedAndFiltered() => OnUiThread(async () =>
         {
             // A document of the move to join to the request.
-            await SignIn(() => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
+            await AppSession.SignInAgainIfSignedOut(calls: () => Mvx.IoCProvider.Resolve<IDocumentService>().UploadSyncDocuments(MoveId, 4, "RE",
                 new[] { new Galvifen.Freedom7.Mobile.Services.DTO.Documents.RawDataDocumentForUploadList("purchase-offer.pdf", 4, new byte[] { 0x25, 0x50, 0x44, 0x46 }, "application/pdf") }));
-            await Finances(1);
+            await AppSession.Finances(1);
             await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == "Advances"));
 
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand), Tab(1));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand), AppSession.FinancesTab(1));
             await Page<AdvanceSelectCategoriesViewModel>();
-            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
-            await TapRow("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
-            Tap(Resource.Id.submit);
+            await TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
+            await TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
+            AppSession.Tap(Resource.Id.submit);
             var edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded && Shown("Categories").Count() == 2);
             foreach (AdvanceExpenseCategoryModel category in Shown("Categories"))
             {
                 await Page<AdvanceEditViewModel>();
-                await TapRow("Categories", c => c == category);
+                await TapRowOnceShown("Categories", c => c == category);
                 await Page<AdvanceCategoryViewModel>();
                 AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), category.ExpenseCategoryId == 3 ? "1500" : "500");
                 AppSession.Type(nameof(AdvanceCategoryViewModel.Comments), "Deposit");
                 AppSession.Tap(nameof(AdvanceCategoryViewModel.AddDocumentCommand));
                 await Page<AdvanceSelectDocumentViewModel>();
                 await AppSession.Until(() => Shown("Documents").Any());
-                TapChild("Documents", d => ((AdvanceSelectDocumentModelWrapper)d).Item.FileName == "purchase-offer.pdf");
-                Sections.Tap(Resource.Id.submit);
+                AppSession.TapRow("Documents", d => (d as AdvanceSelectDocumentModelWrapper)?.Item.FileName == "purchase-offer.pdf");
+                AppSession.Tap(Resource.Id.submit);
                 await AppSession.Until(() => AppSession.Screen<AdvanceSelectDocumentViewModel>() == null);
                 await AppSession.Until(() => Shown("Documents").Any());
-                Sections.Tap(Resource.Id.itemSubmit);
+                AppSession.Tap(Resource.Id.itemSubmit);
                 await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
             }
             await Page<AdvanceEditViewModel>();
             var before = Advances().Count;
-            Sections.Tap(Resource.Id.submit);
+            AppSession.Tap(Resource.Id.submit);
             await AppSession.Until(() => Advances().Count > before);
             var advance = Advances().Last();
             Assert.Equal((AdvanceStatus.Draft, 2000m), (advance.Status, advance.RequestedAmount));
@@ -343,19 +334,19 @@ namespace Freedom7.Tests
             // Opened from the list: edited (the amount changes), then submitted.
             bool Requested(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
             await AppSession.Until(() => Shown("Advances").Any(Requested));
-            await TapRow("Advances", Requested, Tab(1));
+            await TapRowOnceShown("Advances", Requested, AppSession.FinancesTab(1));
             var details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
             Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
-            Sections.Tap(Resource.Id.menu_edit);
+            AppSession.Tap(Resource.Id.menu_edit);
             edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded);
-            await TapRow("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
+            await TapRowOnceShown("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
             await Page<AdvanceCategoryViewModel>();
             AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
-            Sections.Tap(Resource.Id.itemSubmit);
+            AppSession.Tap(Resource.Id.itemSubmit);
             await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
-            Sections.Tap(Resource.Id.submit);
+            AppSession.Tap(Resource.Id.submit);
             await AppSession.Until(() => Advances().Single(a => a.AdvanceId == advance.AdvanceId).RequestedAmount == 2200m);
             details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded);
@@ -365,15 +356,15 @@ namespace Freedom7.Tests
             Assert.Equal(AdvanceStatus.Submitted, Advances().Single(a => a.AdvanceId == advance.AdvanceId).Status);
 
             // The list filtered by status; the remaining estimate.
-            await Finances(1);
+            await AppSession.Finances(1);
             await AppSession.Until(() => Shown("Advances").Any(Requested));
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand), Tab(1));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.FilterCommand), AppSession.FinancesTab(1));
             await Page<AdvanceFilterViewModel>();
-            Choose("Statuses", s => ((DictionaryItemModel)s).Id == (int)AdvanceStatus.Draft);
-            Sections.Tap(Resource.Id.submit);
+            AppSession.TapRow("Statuses", s => ((DictionaryItemModel)s).Id == (int)AdvanceStatus.Draft);
+            AppSession.Tap(Resource.Id.submit);
             await AppSession.Until(() => !Shown("Advances").Any(Requested) && Shown("Advances").All(a => ((AdvanceListModelWrapper)a).Item.Status == AdvanceStatus.Draft));
 
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), AppSession.FinancesTab(1));
             await Page<AdvanceRemainingEstimateViewModel>();
             await AppSession.Until(() => Shown("Items").Any());
         });
@@ -386,74 +377,74 @@ namespace Freedom7.Tests
         public void AnApprovedAdvancesDetailReloCardAndEstimateShowTheirAmounts() => OnUiThread(async () =>
         {
             var approved = 0;
-            await SignIn(async () =>
+            await AppSession.SignInAgainIfSignedOut(calls: async () =>
             {
                 foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
-                    await Office($"advances/{waiting.AdvanceId}", "Rejected");
+                    await AppSession.Office(MoveId, $"advances/{waiting.AdvanceId}", "Rejected");
                 approved = await SubmittedAdvance(70.35m);
-                await Office($"advances/{approved}", "Approved");
+                await AppSession.Office(MoveId, $"advances/{approved}", "Approved");
             });
-            await Finances(1);
+            await AppSession.Finances(1);
             bool Approved(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == approved;
             await AppSession.Until(() => Shown("Advances").Any(Approved));
-            await TapRow("Advances", Approved, Tab(1));
+            await TapRowOnceShown("Advances", Approved, AppSession.FinancesTab(1));
             var details = await Page<AdvanceDetailsViewModel>();
-            await AppSession.Until(() => Text(nameof(details.StatusLabel)) == "ADVANCES_APPROVEDST");
+            await AppSession.Until(() => AppSession.Shown(nameof(details.StatusLabel)) == "ADVANCES_APPROVEDST");
             Assert.Equal(ViewStates.Gone, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
 
             AndroidHost.PressBack();
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
-            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), Tab(1));
+            await AppSession.TapAndWait(nameof(AdvanceListViewModel.RemainingEstimateCommand), AppSession.FinancesTab(1));
             await Page<AdvanceRemainingEstimateViewModel>();
             AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewReloCardCommand));
             await Page<AdvanceRemainingEstimateDetailViewModel>();
             var loaded = string.Format("${0:#,#.00}", 70.35m);
-            var card = await Row("Items", i => (((AdvanceRemainingEstimateDetailViewModel.Item)i).Info as AdvanceRemainingEstimateDetailViewModel.RelocardInfo)?.Amount == loaded);
-            Assert.Equal(("Home purchase", loaded), (Text("Info.CategoryName", card), Text("Info.Amount", card)));
+            var card = await AppSession.Row("Items", i => (((AdvanceRemainingEstimateDetailViewModel.Item)i).Info as AdvanceRemainingEstimateDetailViewModel.RelocardInfo)?.Amount == loaded);
+            Assert.Equal(("Home purchase", loaded), (AppSession.Shown("Info.CategoryName", card), AppSession.Shown("Info.Amount", card)));
             AndroidHost.PressBack();
             AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewTotalEstimateCommand));
             var estimate = await Page<AdvanceRemainingEstimateDetailViewModel>();
             await AppSession.Until(() => estimate.Items != null);
-            var total = await Row("Items", i => i == estimate.Items.Last());
-            Assert.Equal(("ADVANCES_TOTAL", ((AdvanceRemainingEstimateDetailViewModel.TotalInfo)estimate.Items.Last().Info).Amount), (Text("Info.Title", total), Text("Info.Amount", total)));
+            var total = await AppSession.Row("Items", i => i == estimate.Items.Last());
+            Assert.Equal(("ADVANCES_TOTAL", ((AdvanceRemainingEstimateDetailViewModel.TotalInfo)estimate.Items.Last().Info).Amount), (AppSession.Shown("Info.Title", total), AppSession.Shown("Info.Amount", total)));
         });
 
         [Fact]
         public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
-            await SignIn();
-            await Finances(0);
+            await AppSession.SignInAgainIfSignedOut();
+            await AppSession.Finances(0);
             await AppSession.Until(() => Shown("Budgets").Any());
             var budgets = Shown("Budgets").Cast<MyBudgetModelWrapper>().ToList();
 
             // A category opens with its items; the funding filter applies on the next refresh.
-            await TapRow("Budgets", b => b == budgets[0], Tab(0));
+            await TapRowOnceShown("Budgets", b => b == budgets[0], AppSession.FinancesTab(0));
             await Page<MyBudgetExpenseCategoryViewModel>();
             await AppSession.Until(() => AppSession.Rows(AppSession.Bound("Budgets", "ItemsSource", ViewOf<MyBudgetExpenseCategoryViewModel>())).Length == budgets[0].Items.Count());
             AndroidHost.PressBack();
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
-            AppSession.Tap(nameof(MyBudgetViewModel.FilterCommand), Tab(0));
+            AppSession.Tap(nameof(MyBudgetViewModel.FilterCommand), AppSession.FinancesTab(0));
             await Page<MyBudgetFilterViewModel>();
             await AppSession.Until(() => AppSession.Items(AppSession.Bound("Fundings", "ItemsSource", ViewOf<MyBudgetFilterViewModel>())).Cast<object>().Any());
-            Choose("Fundings", f => ((DictionaryItemStringModel)f).Id == "2", ViewOf<MyBudgetFilterViewModel>());
-            Sections.Tap(Resource.Id.itemSubmit);
+            AppSession.TapRow("Fundings", f => ((DictionaryItemStringModel)f).Id == "2", ViewOf<MyBudgetFilterViewModel>());
+            AppSession.Tap(Resource.Id.itemSubmit);
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
-            Tab(0).FindAll().OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().PerformRefresh();
+            AppSession.FinancesTab(0).FindAll().OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().PerformRefresh();
             await AppSession.Until(() => Shown("Budgets").Count() != budgets.Count);
             Assert.InRange(Shown("Budgets").Count(), 1, budgets.Count - 1);
             Assert.All(Shown("Budgets").Cast<MyBudgetModelWrapper>().SelectMany(b => b.Items), i => Assert.Equal(Galvifen.Freedom7.Mobile.Services.DTO.Finance.FundingEnvelopeType.Personalized, i.FundingEnvelope));
 
             // Receipts: uploaded through the file picker and opened.
-            await Finances(2);
-            await AppSession.Until(() => AppSession.Bindings(Tab(2)).Any(b => b.Member == "Receipts"));
+            await AppSession.Finances(2);
+            await AppSession.Until(() => AppSession.Bindings(AppSession.FinancesTab(2)).Any(b => b.Member == "Receipts"));
             var before = Shown("Receipts").Count();
-            Tab(2).FindViewById<ImageButton>(Resource.Id.uploadBtn).PerformClick();
+            AppSession.FinancesTab(2).FindViewById<ImageButton>(Resource.Id.uploadBtn).PerformClick();
             AndroidHost.PopupMenus.Last().Menu.PerformIdentifierAction(Resource.Id.action_document, 0);
             var file = Path.Combine(Path.GetTempPath(), "taxi-receipt.png");
             File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
             await AppSession.Until(() => Shown("Receipts").Count() == before + 1);
-            await TapRow("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), Tab(2));
+            await TapRowOnceShown("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), AppSession.FinancesTab(2));
             var receipt = await Page<ReceiptDetailsViewModel>();
             await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
             await AppSession.TapAndWait(nameof(receipt.DownloadAndShowReceiptCommand));
@@ -461,27 +452,27 @@ namespace Freedom7.Tests
             // Back shows the receipts again, as the filter's save does.
             AppSession.Tap(nameof(receipt.BackBtnClickCommand));
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
-            await AppSession.TapAndWait(nameof(ReceiptListViewModel.FilterCommand), Tab(2));
+            await AppSession.TapAndWait(nameof(ReceiptListViewModel.FilterCommand), AppSession.FinancesTab(2));
             await Page<ReceiptFilterViewModel>();
-            Sections.Tap(Resource.Id.action_save);
+            AppSession.Tap(Resource.Id.action_save);
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
 
             // Payments: an advance the office approved is paid. The final statement can't be
             // certified while another advance waits for the office, which says so. Advances other
             // tests left waiting are rejected first (one advance of a category waits at a time).
             foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
-                await Office($"advances/{waiting.AdvanceId}", "Rejected");
+                await AppSession.Office(MoveId, $"advances/{waiting.AdvanceId}", "Rejected");
             var paid = await SubmittedAdvance(300);
-            await Office($"advances/{paid}", "Approved");
+            await AppSession.Office(MoveId, $"advances/{paid}", "Approved");
             await SubmittedAdvance(200);
-            await Finances(4);
+            await AppSession.Finances(4);
             await AppSession.Until(() => Shown("PaymentHistory").Any(p => ((PaymentHistoryModel)p).ExpenseClaimNameValue == $"Advance {paid}"));
-            await Finances(5);
+            await AppSession.Finances(5);
             await AppSession.Until(() => Shown("FinalStatements").Any());
-            AppSession.Tap(nameof(FinalStatementViewModel.ShowReconModalCommand), Tab(5));
+            AppSession.Tap(nameof(FinalStatementViewModel.ShowReconModalCommand), AppSession.FinancesTab(5));
             var recon = await Page<ReconModalViewModel>();
             await AppSession.TapAndWait(nameof(recon.AgreeCommand));
-            await Confirm("The final statement can be certified once the office has processed every claim and advance.");
+            await AppSession.Confirm("The final statement can be certified once the office has processed every claim and advance.");
         });
 
         /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
@@ -496,28 +487,14 @@ namespace Freedom7.Tests
             return advance.AdvanceId;
         }
 
-        /// <summary>The relocation office's decision on a submitted claim or advance ("claims/7").</summary>
-        private static async Task Office(string what, string status)
-        {
-            using var http = new HttpClient();
-            var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{MoveId}/{what}/assess", new StringContent("{\"status\":\"" + status + "\"}", System.Text.Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-        }
-
         // ---- helpers ----
 
-        private static List<ClaimListModel> Claims() => Store<ClaimListModel>();
+        private static List<ClaimListModel> Claims() => AppSession.Store<ClaimListModel>(MoveId);
 
-        private static List<AdvanceListModel> Advances() => Store<AdvanceListModel>();
-
-        private static List<T> Store<T>()
-        {
-            lock (TestHost.Store)
-                return TestHost.Store.ForMove<T>(MoveId).ToList();
-        }
+        private static List<AdvanceListModel> Advances() => AppSession.Store<AdvanceListModel>(MoveId);
 
         /// <summary>The row of the claim form that shows that field.</summary>
-        private static Task<View> Field(Func<ClaimEditViewModel.Item, bool> field) => Row("Items", i => field((ClaimEditViewModel.Item)i), ViewOf<ClaimEditViewModel>());
+        private static Task<View> Field(Func<ClaimEditViewModel.Item, bool> field) => AppSession.Row("Items", i => field((ClaimEditViewModel.Item)i), ViewOf<ClaimEditViewModel>());
 
         /// <summary>
         /// Picks the date of the claim form's date field whose title starts so, and waits until the
@@ -552,20 +529,12 @@ namespace Freedom7.Tests
             }
         }
 
-        /// <summary>The view of the Finances section's tab at that position, shown (swiped to) if it is not.</summary>
-        private static View Tab(int tab)
-        {
-            var pager = AppSession.Fragments.OfType<FinancesFragment>().Last().View.FindViewById<ViewPager>(Resource.Id.viewpager);
-            pager.CurrentItem = tab;
-            return ((Fragment)pager.Adapter.InstantiateItem(pager, tab)).View;
-        }
-
         /// <summary>Taps the help button bound to that command, reads the help it opens and closes it.</summary>
         private static async Task Tooltip(string command, string text)
         {
             AppSession.Tap(command);
             await Page<TooltipViewModel>();
-            Assert.Equal(text, Text(nameof(TooltipViewModel.Text)));
+            Assert.Equal(text, AppSession.Shown(nameof(TooltipViewModel.Text)));
             await AppSession.TapAndWait(nameof(TooltipViewModel.BackBtnClickCommand));
             await AppSession.Until(() => AppSession.Screen<TooltipViewModel>() == null);
         }
@@ -573,19 +542,7 @@ namespace Freedom7.Tests
         /// <summary>The view of the shown screen of that view model.</summary>
         private static View ViewOf<T>() => AppSession.Fragments.Last(f => (f as MvvmCross.Views.IMvxView)?.ViewModel is T).View;
 
-        private static async Task<T> Page<T>() where T : class
-        {
-            await AppSession.Until(() => AppSession.Screen<T>() != null);
-            return AppSession.Screen<T>();
-        }
-
-        /// <summary>Presses the positive button (the only one, where there is one) of the dialog with that title (or message) once it shows.</summary>
-        private static async Task Confirm(string text)
-        {
-            Android.App.AlertDialog Shown() => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
-            await AppSession.Until(() => Shown() != null);
-            (Shown().GetButton((int)Android.Content.DialogButtonType.Positive) ?? Shown().GetButton((int)Android.Content.DialogButtonType.Negative)).PerformClick();
-        }
+        private static Task<T> Page<T>() where T : class => Sections.Shown<T>(page => true);
 
         /// <summary>Waits until it is done, declining the app-rating question that a submit may ask.</summary>
         private static async Task Answer(Func<bool> done)
@@ -601,42 +558,10 @@ namespace Freedom7.Tests
             Assert.True(done(), "The app did not get there in time.");
         }
 
-        /// <summary>The Finances section opened from the menu, on the tab at that position.</summary>
-        private static async Task<FinancesViewModel> Finances(int tab)
-        {
-            Assert.NotNull(AppSession.Menu());
-            AppSession.TapMenu(MenuType.Finances);
-            var finances = await Page<FinancesViewModel>();
-            Tab(tab);
-            return finances;
-        }
-
-        /// <summary>
-        /// Signs in and runs the test's own calls to the app's services; requests still running
-        /// for the session just closed may sign this one out, so it is done once more then.
-        /// </summary>
-        private static async Task SignIn(Func<Task> calls = null)
-        {
-            for (var attempt = 0; ; attempt++)
-            {
-                await AppSession.SignIn();
-                try
-                {
-                    await Task.Delay(100);
-                    Assert.NotNull(AppSession.Menu());
-                    await (calls?.Invoke() ?? Task.CompletedTask);
-                    return;
-                }
-                catch (Exception e) when (attempt < 2 && (e is Galvifen.Freedom7.Mobile.Services.Exceptions.ServerResponseErrorException || e is Xunit.Sdk.NotNullException))
-                {
-                }
-            }
-        }
-
         /// <summary>The claims tab, signed in with bank details in the profile (claims are paid to them).</summary>
         private static async Task<ClaimsSummaryViewModel> ClaimsTab()
         {
-            await SignIn(async () =>
+            await AppSession.SignInAgainIfSignedOut(calls: async () =>
             {
                 var profiles = Mvx.IoCProvider.Resolve<IUserProfileService>();
                 var profile = await profiles.GetUserProfile();
@@ -645,7 +570,7 @@ namespace Freedom7.Tests
                 profile.AccountNumber = "1234567";
                 await profiles.UpdateUserProfile(profile);
             });
-            var summary = (await Finances(3)).Claims;
+            var summary = (await AppSession.Finances(3)).Claims;
             await AppSession.Until(() => summary.RecentClaims != null);
             return summary;
         }
@@ -665,12 +590,7 @@ namespace Freedom7.Tests
         private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
             var page = await Page<ClaimTypeViewModel>();
-            for (var i = 0; i < 200 && !(page.SelectedItem.Equals(type) && page.IsValid); i++)
-            {
-                await TapButton("Items.Buttons", type);
-                await Task.Delay(25);
-            }
-            Assert.True(page.IsValid, "The app did not get there in time.");
+            await AppSession.TapChoiceUntil("Items.Buttons", type, () => page.SelectedItem.Equals(type) && page.IsValid);
             return page;
         }
 
@@ -681,12 +601,7 @@ namespace Freedom7.Tests
         private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
         {
             var page = await Page<ClaimCategoryViewModel>();
-            for (var i = 0; i < 200 && !(page.IsValid || Text("ErrorMessage") != ""); i++)
-            {
-                await TapButton("ClaimCategoryList.Buttons", category);
-                await Task.Delay(25);
-            }
-            Assert.True(page.IsValid || Text("ErrorMessage") != "", "The app did not get there in time.");
+            await AppSession.TapChoiceUntil("ClaimCategoryList.Buttons", category, () => page.IsValid || !string.IsNullOrEmpty(AppSession.Shown("ErrorMessage")));
             return page;
         }
 
@@ -698,94 +613,15 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
-        /// <summary>Closes the claim flow from its loaded page, confirming that the draft is kept.</summary>
-        private static async Task CloseFlow()
-        {
-            var page = AppSession.Screen<ClaimBaseViewModel>();
-            var flow = AndroidHost.CurrentActivity;
-            await Task.Delay(300);
-            await AppSession.Until(() => !page.IsBusy);
-            AppSession.Tap(nameof(page.CloseModalCommand));
-            if (!(page is ClaimTypeViewModel || page is ClaimCategoryViewModel))
-            {
-                await Confirm("YOUR_CLAIM_NOT_SUBMITTED");
-            }
-            // Closed once the activity below has started again.
-            await AppSession.Until(() => flow.IsDestroyed);
-        }
-
-        /// <summary>The text the view bound to that member shows.</summary>
-        private static string Text(string member, View under = null) => ((TextView)AppSession.Bound(member, "Text", under)).Text ?? "";
-
         /// <summary>The items that the shown lists bound to that member show (none while no list shows them).</summary>
         private static IEnumerable<object> Shown(string itemsSource) =>
             AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => b.View).Distinct().SelectMany(l => AppSession.Items(l).Cast<object>()).ToList();
 
-        /// <summary>The row of the list bound to that member that shows the item, once the list has laid its rows out.</summary>
-        private static async Task<View> Row(string itemsSource, Func<object, bool> item, View under = null)
+        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item, once the list has laid it out.</summary>
+        private static async Task TapRowOnceShown(string itemsSource, Func<object, bool> item, View under = null)
         {
-            for (var i = 0; ; i++)
-            {
-                var list = AppSession.Bound(itemsSource, "ItemsSource", under);
-                var items = AppSession.Items(list).Cast<object>().ToList();
-                var rows = AppSession.Rows(list);
-                var position = items.FindIndex(x => item(x));
-                if (position >= 0 && rows.Length == items.Count)
-                {
-                    return rows[position];
-                }
-                Assert.True(i < 200, "No row of " + itemsSource + " shows the item");
-                await Task.Delay(25);
-            }
-        }
-
-        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item.</summary>
-        private static async Task TapRow(string itemsSource, Func<object, bool> item, View under = null)
-        {
-            var row = await Row(itemsSource, item, under);
-            if (AppSession.Bound(itemsSource, "ItemsSource", under) is AdapterView list)
-            {
-                var position = AppSession.Rows(list).ToList().IndexOf(row);
-                list.PerformItemClick(row, position, position);
-            }
-            else
-            {
-                row.PerformClick();
-            }
-        }
-
-        /// <summary>Taps the button of that choice among the page's buttons.</summary>
-        private static async Task TapButton<T>(string buttons, T choice) =>
-            AppSession.Tap("ClickCommand", await Row(buttons, b => Equals(((ButtonSelectModel<T>)b).Data, choice)));
-
-        /// <summary>Taps the item among the groups of the expandable list bound to that member.</summary>
-        private static void TapChild(string itemsSource, Func<object, bool> item)
-        {
-            var list = (ExpandableListView)AppSession.Bound(itemsSource, "ItemsSource");
-            var groups = AppSession.Items(list).Cast<System.Collections.IEnumerable>().Select(g => g.Cast<object>().ToList()).ToList();
-            var group = groups.FindIndex(g => g.Any(item));
-            Assert.True(group >= 0, "No item of " + itemsSource + " is that one");
-            list.PerformChildClick(group, groups[group].FindIndex(i => item(i)));
-        }
-
-        /// <summary>Chooses the item in the drop-down list bound to that member.</summary>
-        private static void Choose(string itemsSource, Func<object, bool> item, View under = null)
-        {
-            var spinner = (Spinner)AppSession.Bound(itemsSource, "ItemsSource", under);
-            var position = AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i));
-            Assert.True(position >= 0, "No item of " + itemsSource + " is that one");
-            spinner.SetSelection(position);
-        }
-
-        /// <summary>Taps the date field bound to that command and picks the date in the date picker it opens.</summary>
-        private static async Task PickDate(string command, DateTime date, View under = null)
-        {
-            var before = AndroidHost.Dialogs.Count();
-            AppSession.Tap(command, under);
-            await AppSession.Until(() => AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Any(d => d.IsShowing));
-            var picker = AndroidHost.Dialogs.Skip(before).OfType<DatePickerDialog>().Last();
-            picker.DatePicker.DateTime = date;
-            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            await AppSession.Row(itemsSource, item, under);
+            AppSession.TapRow(itemsSource, item, under);
         }
     }
 }

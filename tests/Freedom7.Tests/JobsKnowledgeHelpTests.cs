@@ -70,21 +70,21 @@ namespace Freedom7.Tests
             await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);
             AppSession.TapRow(nameof(HelpViewModel.Items), i => ((HelpViewModel.Item)i).Type == TypeOfCell.Search);
             var search = await AppUi.Shown<SearchViewModel, SearchFragment>();
-            AppUi.Tap(Resource.Id.action_filter);
+            AppSession.Tap(Resource.Id.action_filter);
             await AppUi.Shown<SearchCategoriesViewModel, SearchFilterFragment>();
-            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.All));
-            var factSheetsOnly = RowUi.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.FactSheets);
-            RowUi.Tap(nameof(SearchCategoryItem.CheckCommand), factSheetsOnly);
+            AppSession.Tap(nameof(SearchCategoryItem.CheckCommand), await AppSession.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.All));
+            var factSheetsOnly = await AppSession.Row(nameof(SearchCategoriesViewModel.Items), i => ((SearchCategoryItem)i).Category == SearchCategory.FactSheets);
+            AppSession.Tap(nameof(SearchCategoryItem.CheckCommand), factSheetsOnly);
             Assert.True(((CheckBox)factSheetsOnly).Checked);
-            AppUi.Tap(Resource.Id.actionSave);
+            AppSession.Tap(Resource.Id.actionSave);
             await AppUi.Shown<SearchViewModel, SearchFragment>();
             AppUi.Search(Resource.Id.action_search, "move", true);
             await AppUi.Until(() => search.Items?.Count > 0);
             var results = AppSession.Bound(nameof(SearchViewModel.Items), "ItemsSource");
             Assert.All(AppSession.Items(results).Cast<SearchResultItem>(), i => Assert.Equal(SearchCategory.FactSheets, i.Category));
-            var planning = RowUi.Row(nameof(SearchViewModel.Items), i => ((SearchResultItem)i).Title == "Planning your move");
-            Assert.Equal("Planning your move", ((TextView)RowUi.Bound(nameof(SearchResultItem.Title), "Text", planning)).Text);
-            RowUi.Tap(nameof(SearchResultItem.ItemClickCommand), planning);
+            var planning = await AppSession.Row(nameof(SearchViewModel.Items), i => ((SearchResultItem)i).Title == "Planning your move");
+            Assert.Equal("Planning your move", ((TextView)AppSession.Bound(nameof(SearchResultItem.Title), "Text", planning)).Text);
+            AppSession.Tap(nameof(SearchResultItem.ItemClickCommand), planning);
             await Page<FactSheetViewModel, FactSheetFragment>("Planning your move");
             Assert.EndsWith("/api/cm/kc/content/mobile/factsheets#1", AppSession.Screen<FactSheetViewModel>().URL);
         });
@@ -102,7 +102,7 @@ namespace Freedom7.Tests
         public void SearchCategoriesMarkAllAndSplitTheChoice(SearchCategory[] taps, bool all, string backend, string kc)
         {
             ViewModelHost.Start();
-            var categories = AppUi.Make<SearchCategoriesViewModel>();
+            var categories = ViewModelHost.Make<SearchCategoriesViewModel>();
             categories.Prepare();
             foreach (var tap in taps)
             {
@@ -131,7 +131,7 @@ namespace Freedom7.Tests
 
             AppSession.TapMenu(MenuType.Support);
             await AppUi.Shown<SupportViewModel, SupportFragment>();
-            var support = AppUi.Views<WebView>(AppSession.Fragments.OfType<SupportFragment>().Last().View).Single();
+            var support = AppSession.Fragments.OfType<SupportFragment>().Last().View.FindAll().OfType<WebView>().Single();
             await AppUi.Until(() => support.Url != null);
             Assert.Contains("?name=Alex%20Tremblay&lang=en&refnumber=F7-1001&email=", support.Url);
 
@@ -216,7 +216,7 @@ namespace Freedom7.Tests
 
         /// <summary>The HTML in the web view of the shown page.</summary>
         private static string WebText<TFragment>() where TFragment : Fragment =>
-            AppUi.Views<WebView>(AppSession.Fragments.OfType<TFragment>().Last().View).Single().Data;
+            AppSession.Fragments.OfType<TFragment>().Last().View.FindAll().OfType<WebView>().Single().Data;
 
         /// <summary>
         /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.
@@ -224,34 +224,9 @@ namespace Freedom7.Tests
         private static async Task<WebView> Page<T, TFragment>(string text) where T : class where TFragment : Fragment
         {
             await AppUi.Shown<T, TFragment>();
-            var web = AppUi.Views<WebView>(AppSession.Fragments.OfType<TFragment>().Last().View).Single();
+            var web = AppSession.Fragments.OfType<TFragment>().Last().View.FindAll().OfType<WebView>().Single();
             await AppUi.Until(() => web.Data?.Contains(text) == true);
             return web;
         }
-    }
-
-    /// <summary>
-    /// A list's rows as a user finds and uses them: the row that shows an item, and the views of a
-    /// row (rows bind in binding contexts of their own).
-    /// </summary>
-    internal static class RowUi
-    {
-        /// <summary>The row of the shown list bound to that member that shows the item.</summary>
-        public static View Row(string itemsSource, Func<object, bool> item)
-        {
-            var list = AppSession.Bound(itemsSource, "ItemsSource");
-            var position = AppSession.Items(list).Cast<object>().ToList().FindIndex(i => item(i));
-            Assert.True(position >= 0, "No row of " + itemsSource + " shows the item");
-            return AppSession.Rows(list)[position];
-        }
-
-        /// <summary>The view of the row that binds the member for that target.</summary>
-        public static View Bound(string member, string target, View row) =>
-            AppSession.Bindings().FirstOrDefault(b => b.Member == member && b.Target == target && row.FindAll().Contains(b.View)).View
-            ?? throw new Xunit.Sdk.XunitException($"The row binds no {target} {member}");
-
-        public static void Tap(string command, View row) => Assert.True(Bound(command, "Click", row).PerformClick(), "Nothing handled the tap on " + command);
-
-        public static void Type(string member, string text, View row) => ((TextView)Bound(member, "Text", row)).Text = text;
     }
 }

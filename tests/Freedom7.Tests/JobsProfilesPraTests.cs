@@ -55,7 +55,7 @@ namespace Freedom7.Tests
             try
             {
                 var details = await OpenMoveProfile();
-                Assert.Equal("Alex", Shows(nameof(MoveProfileBasicInfoViewModel.FirstName)));
+                Assert.Equal("Alex", AppSession.Shown(nameof(MoveProfileBasicInfoViewModel.FirstName)));
                 Assert.Equal(2, Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Length);
                 var edit = await EditMoveProfile();
 
@@ -63,7 +63,7 @@ namespace Freedom7.Tests
                 var tabs = AppSession.Fragments.OfType<MoveProfileEditFragment>().Last().View.FindViewById<TabLayout>(Resource.Id.tablayout_edit);
                 tabs.SelectTab(tabs.GetTabAt(0));
                 AppSession.Type(nameof(MoveProfileBasicInfoViewModel.MobilePhone), "");
-                Tap(Resource.Id.menu_btn_save);
+                AppSession.Tap(Resource.Id.menu_btn_save, answersTrue: false);
                 Assert.Equal(Resource.Drawable.red, tabs.GetTabAt(0).IconResource);
                 Assert.Equal("MOVEPROFILE_PHONEREQUIRED", ((TextView)AppSession.Bound("ValidationErrors['MobilePhone']")).Error);
 
@@ -72,19 +72,19 @@ namespace Freedom7.Tests
                 tabs.SelectTab(tabs.GetTabAt(1));
                 await AppSession.TapAndWait(nameof(MoveProfileFamilyDetailsViewModel.AddDependentCommand));
                 var child = Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Last();
-                RowUi.Type(nameof(DependentInfoViewModel.FirstName), "Lea", child);
-                RowUi.Type(nameof(DependentInfoViewModel.LastName), "Tremblay", child);
-                Choose(nameof(DependentInfoViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
+                AppSession.Type(nameof(DependentInfoViewModel.FirstName), "Lea", child);
+                AppSession.Type(nameof(DependentInfoViewModel.LastName), "Tremblay", child);
+                AppSession.TapRow(nameof(DependentInfoViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
                 tabs.SelectTab(tabs.GetTabAt(2));
-                Choose(nameof(MoveProfileMoveDetailsViewModel.PrincipleResidenceTypes), t => t == edit.MoveDetails.PrincipleResidenceTypes.Last());
-                Choose(nameof(MoveProfileMoveDetailsViewModel.RenterIntentions), i => i == edit.MoveDetails.RenterIntentions.Last());
+                AppSession.TapRow(nameof(MoveProfileMoveDetailsViewModel.PrincipleResidenceTypes), t => t == edit.MoveDetails.PrincipleResidenceTypes.Last());
+                AppSession.TapRow(nameof(MoveProfileMoveDetailsViewModel.RenterIntentions), i => i == edit.MoveDetails.RenterIntentions.Last());
                 AppSession.Type(nameof(MoveProfileMoveDetailsViewModel.RenterInfoMonthlyRent), "1500");
                 AppSession.Tap(nameof(MoveProfileMoveDetailsViewModel.IntentionClickCommand));
                 var intentions = await AppUi.Shown<SelectIntentionViewModel, SelectIntentionFragment>();
                 await AppSession.Until(() => intentions.DestinationIntentions != null);
                 AppSession.TapRow(nameof(intentions.DestinationIntentions), i => ((DictionaryItemStringModel)i).Id == "DESRES");
                 await AppSession.TapAndWait(nameof(intentions.SaveBtnClickCommand));
-                Assert.Equal("Designated residence", Shows("DestinationIntentions.Selected.Title"));
+                Assert.Equal("Designated residence", AppSession.Shown("DestinationIntentions.Selected.Title"));
                 TypeAddress(AppSession.ViewById<Android.Views.View>(Resource.Id.address_info));
                 // An address abroad: the country chosen on the country screen brings that country's provinces.
                 AppSession.Tap(nameof(MoveProfileMoveDetailsViewModel.DestinationCountryClickCommand));
@@ -94,24 +94,24 @@ namespace Freedom7.Tests
                 await AppSession.TapAndWait(nameof(countries.SaveBtnClickCommand));
                 var abroad = AppSession.ViewById<Android.Views.View>(Resource.Id.destination_address_info);
                 await AppSession.Until(() => AppSession.Items(AppSession.Bound(nameof(AddressInfoViewModel.Provincies), "ItemsSource", abroad)).Cast<DictionaryItemStringModel>().Any(p => p.Id == "Other"));
-                Choose(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "Other", abroad);
+                AppSession.TapRow(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "Other", abroad);
                 AppSession.Type(nameof(AddressInfoViewModel.ProvinceOther), "Provence", abroad);
                 tabs.SelectTab(tabs.GetTabAt(3));
                 await AppSession.TapAndWait(nameof(MoveProfileMiscellaneousViewModel.AddVehicleCommand));
                 var car = Rows(nameof(MoveProfileMiscellaneousViewModel.ListOfVehicles)).Last();
-                Choose(nameof(VehicleInfoViewModel.Intentions), i => i == ((VehicleInfoViewModel)Item(car)).Intentions.Last(), car);
-                Choose(nameof(VehicleInfoViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
-                RowUi.Type(nameof(VehicleInfoViewModel.PlateNumber), "ABC 123", car);
-                RowUi.Type(nameof(VehicleInfoViewModel.VIN), "1HGCM82633A004352", car);
-                RowUi.Type(nameof(VehicleInfoViewModel.MakeModel), "Honda Civic", car);
-                Tap(Resource.Id.menu_btn_save);
+                AppSession.TapRow(nameof(VehicleInfoViewModel.Intentions), i => i == ((VehicleInfoViewModel)Item(car)).Intentions.Last(), car);
+                AppSession.TapRow(nameof(VehicleInfoViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
+                AppSession.Type(nameof(VehicleInfoViewModel.PlateNumber), "ABC 123", car);
+                AppSession.Type(nameof(VehicleInfoViewModel.VIN), "1HGCM82633A004352", car);
+                AppSession.Type(nameof(VehicleInfoViewModel.MakeModel), "Honda Civic", car);
+                AppSession.Tap(Resource.Id.menu_btn_save, answersTrue: false);
 
                 // Back on the read screen, its first tab shows what was saved.
                 await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>() == details.ViewModel && !details.ViewModel.IsLoading
                     && details.ViewModel.FamilyDetails.ListOfDependents.Count == 3);
                 var readTabs = AppSession.Fragments.OfType<MoveProfileDetailsFragment>().Last().View.FindViewById<TabLayout>(Resource.Id.tablayout);
                 readTabs.SelectTab(readTabs.GetTabAt(0));
-                Assert.Equal("Jean", Shows(nameof(MoveProfileBasicInfoViewModel.MiddleName)));
+                Assert.Equal("Jean", AppSession.Shown(nameof(MoveProfileBasicInfoViewModel.MiddleName)));
                 Assert.Equal(3, Rows(nameof(MoveProfileFamilyDetailsViewModel.ListOfDependents)).Length);
                 var saved = move.Profile;
                 Assert.Equal(("Jean", "902-555-0100"), (saved.BasicInfo.MiddleName, saved.BasicInfo.MobilePhone));
@@ -140,74 +140,74 @@ namespace Freedom7.Tests
             move.Move.IsPRACompleted = false;
             try
             {
-                await SignIn();
+                await AppSession.SignInAgainIfSignedOut();
                 var pra = Assert.IsType<PraActivity>(AndroidHost.CurrentActivity).ViewModel;
                 await AppSession.Until(() => pra.Pages != null);
                 var pages = pra.Pages;
                 Assert.Equal(5, Rows(nameof(pra.Pages)).Length);
-                Assert.Equal("Alex", ((TextView)RowUi.Bound("Answer", "Text", Question(4))).Text);
+                Assert.Equal("Alex", ((TextView)AppSession.Bound("Answer", "Text", await Question(4))).Text);
 
                 // A harmless mistake: the page left shows as invalid, with the rule's message.
-                RowUi.Type("Answer", "", Question(4));
+                AppSession.Type("Answer", "", await Question(4));
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[1]);
                 Assert.Equal(PraPageState.Invalid, pages[0].State);
                 AppSession.Tap(nameof(pra.SwitchToPreviousPageCommand));
-                Assert.Equal("MOVEPROFILE_FIRSTNAMEREQUIRED", ((TextView)RowUi.Bound(nameof(PraQuestionViewModel.ErrorMessage), "TextViewError", Question(4))).Error);
-                RowUi.Type("Answer", "Alex", Question(4));
+                Assert.Equal("MOVEPROFILE_FIRSTNAMEREQUIRED", ((TextView)AppSession.Bound(nameof(PraQuestionViewModel.ErrorMessage), "TextViewError", await Question(4))).Error);
+                AppSession.Type("Answer", "Alex", await Question(4));
 
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[1]);
-                var dependants = Question(QuestionType.ListOfDependants);
+                var dependants = await Question(QuestionType.ListOfDependants);
                 Assert.Equal(2, Nested(nameof(PraQuestionViewModel.ListOfDependents), dependants).Length);
-                RowUi.Tap(nameof(PraQuestionViewModel.AddDependentCommand), dependants);
+                AppSession.Tap(nameof(PraQuestionViewModel.AddDependentCommand), dependants);
                 var child = Nested(nameof(PraQuestionViewModel.ListOfDependents), dependants).Last();
-                RowUi.Type(nameof(PraDependentViewModel.FirstName), "Lea", child);
-                RowUi.Type(nameof(PraDependentViewModel.LastName), "Tremblay", child);
-                Choose(nameof(PraDependentViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
-                RowUi.Tap(nameof(PraDependentViewModel.ViewPraTooltipCommand), child);
+                AppSession.Type(nameof(PraDependentViewModel.FirstName), "Lea", child);
+                AppSession.Type(nameof(PraDependentViewModel.LastName), "Tremblay", child);
+                AppSession.TapRow(nameof(PraDependentViewModel.RelationshipsToMembers), r => ((DictionaryItemStringModel)r).Id == "CHILD", child);
+                AppSession.Tap(nameof(PraDependentViewModel.ViewPraTooltipCommand), child);
                 await AppSession.Until(() => AppSession.Fragments.LastOrDefault() is PRATooltipFragment);
-                Assert.Equal("PRA_TIN", Shows(nameof(PRATooltipViewModel.Title)));
+                Assert.Equal("PRA_TIN", AppSession.Shown(nameof(PRATooltipViewModel.Title)));
                 await AppSession.TapAndWait(nameof(PRATooltipViewModel.BackBtnClickCommand));
                 Assert.DoesNotContain(AppSession.Fragments, f => f is PRATooltipFragment);
 
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[2]);
-                Assert.Equal(ViewStates.Gone, Question(23).Visibility);
-                RowUi.Bound("Answer", "Checked", Question(QuestionType.YesNoBool)).PerformClick();
-                Assert.Equal(ViewStates.Visible, Question(23).Visibility);
-                RowUi.Type("Answer", "950", Question(23));
-                var address = Question(QuestionType.Address);
+                Assert.Equal(ViewStates.Gone, (await Question(23)).Visibility);
+                AppSession.Bound("Answer", "Checked", await Question(QuestionType.YesNoBool)).PerformClick();
+                Assert.Equal(ViewStates.Visible, (await Question(23)).Visibility);
+                AppSession.Type("Answer", "950", await Question(23));
+                var address = await Question(QuestionType.Address);
                 var addressInfo = pages[2].Questions.Single(q => q.Type == QuestionType.Address).AddressInfo;
                 // The address row's country list picks the country and reloads its provinces.
-                Choose("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "USA", address);
+                AppSession.TapRow("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "USA", address);
                 await AppSession.Until(() => addressInfo.Countries.Selected?.Id == "USA" && addressInfo.Provincies.Any(p => p.Id == "Other"));
                 // The country's provinces are loaded before another country is chosen.
                 await AppUi.Settled(() => addressInfo.Provincies);
-                address = Question(QuestionType.Address);
-                Choose("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN", address);
+                address = await Question(QuestionType.Address);
+                AppSession.TapRow("AddressInfo.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN", address);
                 await AppSession.Until(() => addressInfo.Provincies.Any(p => p.Id == "ON"));
-                RowUi.Type("AddressInfo.Address", "1 Main St", address);
-                RowUi.Type("AddressInfo.City", "Ottawa", address);
-                RowUi.Type("AddressInfo.PostalCode", "K1A 0B1", address);
-                Choose("AddressInfo.Provincies", p => ((DictionaryItemStringModel)p).Id == "ON", address);
+                AppSession.Type("AddressInfo.Address", "1 Main St", address);
+                AppSession.Type("AddressInfo.City", "Ottawa", address);
+                AppSession.Type("AddressInfo.PostalCode", "K1A 0B1", address);
+                AppSession.TapRow("AddressInfo.Provincies", p => ((DictionaryItemStringModel)p).Id == "ON", address);
 
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[3]);
-                var vehicles = Question(QuestionType.ListOfVehicles);
-                RowUi.Tap(nameof(PraQuestionViewModel.AddVehicleCommand), vehicles);
+                var vehicles = await Question(QuestionType.ListOfVehicles);
+                AppSession.Tap(nameof(PraQuestionViewModel.AddVehicleCommand), vehicles);
                 var car = Nested(nameof(PraQuestionViewModel.ListOfVehicles), vehicles).Single();
-                Choose(nameof(PraVehicleViewModel.Intentions), i => i == ((PraVehicleViewModel)Item(car)).Intentions.Last(), car);
-                Choose(nameof(PraVehicleViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
-                RowUi.Type(nameof(PraVehicleViewModel.PlateNumber), "ABC 123", car);
-                RowUi.Type(nameof(PraVehicleViewModel.VIN), "1HGCM82633A004352", car);
-                Tap(Resource.Id.menu_profile_savebtn);
+                AppSession.TapRow(nameof(PraVehicleViewModel.Intentions), i => i == ((PraVehicleViewModel)Item(car)).Intentions.Last(), car);
+                AppSession.TapRow(nameof(PraVehicleViewModel.Types), t => ((DictionaryItemStringModel)t).Id == "PERSON", car);
+                AppSession.Type(nameof(PraVehicleViewModel.PlateNumber), "ABC 123", car);
+                AppSession.Type(nameof(PraVehicleViewModel.VIN), "1HGCM82633A004352", car);
+                AppSession.Tap(Resource.Id.menu_profile_savebtn);
                 Assert.False(TestHost.Store.ForMove<Pra>(1001).Single().Submited);
 
                 AppSession.TapRow(nameof(pra.Pages), p => p == pages[4]);
                 Assert.Equal(new[] { PraPageState.Valid, PraPageState.Valid, PraPageState.Valid, PraPageState.Valid, PraPageState.Current },
                     pages.Select(p => p.State));
-                RowUi.Bound(nameof(PraQuestionViewModel.IsConfirmedPreview), "Checked", Question(QuestionType.PraConfirmationText)).PerformClick();
+                AppSession.Bound(nameof(PraQuestionViewModel.IsConfirmedPreview), "Checked", await Question(QuestionType.PraConfirmationText)).PerformClick();
                 Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(pra.SubmitCommand), "Click").Visibility);
                 AppSession.Tap(nameof(pra.SubmitCommand));
-                await Confirm("PRA_ARESUREWANTTOSUBMIT");
-                await Confirm("PRA_PRAISSUBMITTED");
+                await AppSession.Confirm("PRA_ARESUREWANTTOSUBMIT");
+                await AppSession.Confirm("PRA_PRAISSUBMITTED");
 
                 // The submitted screen plays the video in the app's language, then goes on to the dashboard.
                 await AppSession.Until(() => AndroidHost.CurrentActivity is PraSubmitVideoActivity);
@@ -242,75 +242,75 @@ namespace Freedom7.Tests
             var kept = Copy(account.Profile);
             try
             {
-                await SignIn();
+                await AppSession.SignInAgainIfSignedOut();
                 var profile = await OpenUserProfile();
-                Assert.Equal(AppSession.Email, Shows(nameof(profile.Email)));
+                Assert.Equal(AppSession.Email, AppSession.Shown(nameof(profile.Email)));
 
                 await AppSession.TapAndWait(nameof(profile.EditBankAccountCommand));
                 var bank = Shown<BankAccountFragment>().ViewModel;
                 await AppSession.Until(() => bank.AllBanksList != null);
-                Choose(nameof(bank.AllBanksList), b => ((DictionaryItemStringModel)b).Id == "003");
+                AppSession.TapRow(nameof(bank.AllBanksList), b => ((DictionaryItemStringModel)b).Id == "003");
                 AppSession.Type(nameof(bank.TransitNumber), "12345");
                 AppSession.Type(nameof(bank.ConfirmTransitNumber), "12345");
                 AppSession.Type(nameof(bank.AccountNumber), "1234567");
                 AppSession.Type(nameof(bank.ConfirmAccountNumber), "7654321");
-                Tap(Resource.Id.header_save_button);
+                AppSession.Tap(Resource.Id.header_save_button);
                 Assert.Equal("PROFILE_ACCOUNTNUMNOTMATCH", ((TextView)AppSession.Bound("ValidationErrors['ConfirmAccountNumber']")).Error);
                 AppSession.Type(nameof(bank.ConfirmAccountNumber), "1234567");
-                Tap(Resource.Id.header_save_button);
-                await Confirm("PROFILE_PROFILESUCCESS");
+                AppSession.Tap(Resource.Id.header_save_button);
+                await AppSession.Confirm("PROFILE_PROFILESUCCESS");
                 Assert.Equal(("003", "12345", "1234567"), (account.Profile.BankId, account.Profile.TransitNumber, account.Profile.AccountNumber));
                 await Settled(profile);
-                Assert.Equal("••••567", Shows(nameof(profile.AccountNumberDotted)));
+                Assert.Equal("••••567", AppSession.Shown(nameof(profile.AccountNumberDotted)));
                 await AppSession.TapAndWait(nameof(profile.ChequeCommand));
                 Shown<ChequeFragment>();
                 AndroidHost.PressBack();
 
                 await Settled(profile);
-                Choose(nameof(profile.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
-                Tap(Resource.Id.header_save_button);
-                await Confirm("PROFILE_PROFILESUCCESS");
+                AppSession.TapRow(nameof(profile.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
+                AppSession.Tap(Resource.Id.header_save_button, answersTrue: false);
+                await AppSession.Confirm("PROFILE_PROFILESUCCESS");
                 Assert.Equal((Language?)Language.FR, account.Profile.LanguagePreference);
                 Assert.Equal(("fr-CA", (Language?)Language.FR), (CultureInfo.CurrentUICulture.Name, AppSettings.CurrentLanguage));
 
                 await AppSession.TapAndWait(nameof(profile.ChangePasswordClickCommand));
                 Shown<ChangePasswordFragment>();
-                TypeRow(nameof(ChangePasswordViewModel.OldPassword), "Freedom7!Wrong");
-                TypeRow(nameof(ChangePasswordViewModel.NewPassword), "Freedom8Move");
-                TypeRow(nameof(ChangePasswordViewModel.Confirm), "Freedom8Move");
+                await TypeRow(nameof(ChangePasswordViewModel.OldPassword), "Freedom7!Wrong");
+                await TypeRow(nameof(ChangePasswordViewModel.NewPassword), "Freedom8Move");
+                await TypeRow(nameof(ChangePasswordViewModel.Confirm), "Freedom8Move");
                 var asked = AndroidHost.Dialogs.Count;
-                Tap(Resource.Id.header_edit_button);
-                await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
+                AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
+                await AppSession.Confirm("PROFILE_CHANGEPASSDLGQUESTION");
                 // The refusal is shown, in the words the app has for it; the password stays.
                 AlertDialog Refusal() => AndroidHost.Dialogs.Skip(asked + 1).OfType<AlertDialog>().LastOrDefault(d => d.IsShowing);
                 await AppSession.Until(() => Refusal() != null);
                 Refusal().GetButton((int)DialogButtonType.Positive).PerformClick();
                 Assert.True(account.CheckPassword(AppSession.Password));
-                TypeRow(nameof(ChangePasswordViewModel.OldPassword), AppSession.Password);
-                Tap(Resource.Id.header_edit_button);
-                await Confirm("PROFILE_CHANGEPASSDLGQUESTION");
-                await Confirm("MYACCOUNT_PASSCHANGED");
+                await TypeRow(nameof(ChangePasswordViewModel.OldPassword), AppSession.Password);
+                AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
+                await AppSession.Confirm("PROFILE_CHANGEPASSDLGQUESTION");
+                await AppSession.Confirm("MYACCOUNT_PASSCHANGED");
                 await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
                 Assert.True(account.CheckPassword("Freedom8Move"));
 
-                await SignIn("Freedom8Move");
+                await AppSession.SignInAgainIfSignedOut("Freedom8Move");
                 profile = await OpenUserProfile();
                 AppSession.Tap(nameof(profile.ChangeEmailDialogCommand));
-                await Confirm("PROFILE_EMAILDLGWARNING");
+                await AppSession.Confirm("PROFILE_EMAILDLGWARNING");
                 await AppSession.Until(() => AppSession.Screen<ChangeEmailViewModel>() != null);
                 Shown<ChangeEmailFragment>();
-                TypeRow(nameof(ChangeEmailViewModel.NewEmail), "alex.tremblay@example.com");
-                TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example");
-                TypeRow(nameof(ChangeEmailViewModel.Password), "Freedom8Move");
-                Tap(Resource.Id.header_edit_button);
-                Assert.Equal("PROFILE_CONFIRMNEWEMAILREQUIRED", ((TextView)RowUi.Bound(nameof(ValidatedItemModel.ErrorMessage), "TextViewError", Row(nameof(ChangeEmailViewModel.ConfirmEmail)))).Error);
-                TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example.com");
-                Tap(Resource.Id.header_edit_button);
-                var codeDialog = await Dialog("_MOBILE_CONFIRM_INFO_MSG");
+                await TypeRow(nameof(ChangeEmailViewModel.NewEmail), "alex.tremblay@example.com");
+                await TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example");
+                await TypeRow(nameof(ChangeEmailViewModel.Password), "Freedom8Move");
+                AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
+                Assert.Equal("PROFILE_CONFIRMNEWEMAILREQUIRED", ((TextView)AppSession.Bound(nameof(ValidatedItemModel.ErrorMessage), "TextViewError", await FieldRow(nameof(ChangeEmailViewModel.ConfirmEmail)))).Error);
+                await TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example.com");
+                AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
+                var codeDialog = await AppSession.Dialog("_MOBILE_CONFIRM_INFO_MSG");
                 ((EditText)codeDialog.ContentView).Text = TestHost.Store.Mailbox.Last(m => m.To == "alex.tremblay@example.com").Code;
                 codeDialog.GetButton((int)DialogButtonType.Positive).PerformClick();
                 AppSession.Tap(nameof(ChangeEmailViewModel.SubmitBtnClickCommand));
-                await Confirm("PROFILE_EMAILCONFIRMSUCCESS");
+                await AppSession.Confirm("PROFILE_EMAILCONFIRMSUCCESS");
                 Assert.Same(account, TestHost.Store.FindAccount("alex.tremblay@example.com"));
                 await AppSession.Until(() => AppSession.Screen<UserProfileViewModel>() == profile);
                 await Settled(profile);
@@ -428,7 +428,7 @@ namespace Freedom7.Tests
             if (field == null)
             {
                 Assert.Empty(change.ValidationErrors);
-                (await Dialog("PROFILE_CHANGEPASSDLGQUESTION")).GetButton((int)DialogButtonType.Negative).PerformClick();
+                (await AppSession.Dialog("PROFILE_CHANGEPASSDLGQUESTION")).GetButton((int)DialogButtonType.Negative).PerformClick();
                 return;
             }
             Assert.Equal(error, change.ValidationErrors[field].Replace(Environment.NewLine, "|"));
@@ -441,7 +441,7 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task<MoveProfileDetailsFragment> OpenMoveProfile()
         {
-            await SignIn();
+            await AppSession.SignInAgainIfSignedOut();
             await OpenDashboard();
             Shown<DashboardFragment>().View.FindViewById(Resource.Id.moveInfoCard).PerformClick();
             await AppSession.Until(() => AppSession.Screen<MoveProfileReadViewModel>()?.Miscellaneous.ListOfVehicles != null);
@@ -455,7 +455,7 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task<MoveProfileEditViewModel> EditMoveProfile()
         {
-            Tap(Resource.Id.menu_btn_edit);
+            AppSession.Tap(Resource.Id.menu_btn_edit);
             var edit = Shown<MoveProfileEditFragment>().ViewModel;
             await AppSession.Until(() => !edit.IsBusy && edit.Miscellaneous.ListOfVehicles != null && edit.MoveDetails.DestinationIntentions != null && edit.FamilyDetails.ItemsEdit2D != null && edit.BasicInfo.ItemsEdit2D != null);
             return edit;
@@ -506,7 +506,7 @@ namespace Freedom7.Tests
         /// </summary>
         private static async Task<System.Collections.Generic.List<PraPageViewModel>> OpenPra()
         {
-            await SignIn();
+            await AppSession.SignInAgainIfSignedOut();
             var pra = Mvx.IoCProvider.IoCConstruct<PraViewModel>();
             await pra.Initialize();
             return pra.Pages;
@@ -519,23 +519,6 @@ namespace Freedom7.Tests
             var profile = Shown<UserProfileFragment>().ViewModel;
             await AppSession.Until(() => profile.AllBanksList != null);
             return profile;
-        }
-
-        /// <summary>
-        /// Signs in; requests still running for the session just closed may end the new one (their
-        /// refused token refresh signs out), so it is done again then.
-        /// </summary>
-        private static async Task SignIn(string password = AppSession.Password)
-        {
-            for (var attempt = 0; attempt < 3; attempt++)
-            {
-                await AppSession.SignIn(AppSession.Email, password);
-                await Task.Delay(200);
-                if (!string.IsNullOrEmpty(AppSettings.AccessToken))
-                {
-                    return;
-                }
-            }
         }
 
         /// <summary>
@@ -555,17 +538,17 @@ namespace Freedom7.Tests
         /// <summary>
         /// The row of the shown questionnaire page for that question.
         /// </summary>
-        private static Android.Views.View Question(int questionId) =>
-            RowUi.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).QuestionId == questionId);
+        private static Task<Android.Views.View> Question(int questionId) =>
+            AppSession.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).QuestionId == questionId);
 
-        private static Android.Views.View Question(QuestionType type) =>
-            RowUi.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).Type == type);
+        private static Task<Android.Views.View> Question(QuestionType type) =>
+            AppSession.Row("CurrentPage.Questions", q => ((PraQuestionViewModel)q).Type == type);
 
         /// <summary>
         /// The rows of the list bound to that member in a row.
         /// </summary>
         private static Android.Views.View[] Nested(string itemsSource, Android.Views.View row) =>
-            AppSession.Rows(RowUi.Bound(itemsSource, "ItemsSource", row));
+            AppSession.Rows(AppSession.Bound(itemsSource, "ItemsSource", row));
 
         /// <summary>
         /// The item a row shows.
@@ -581,7 +564,7 @@ namespace Freedom7.Tests
             AppSession.Type(nameof(AddressInfoViewModel.Address), "1 Main St", form);
             AppSession.Type(nameof(AddressInfoViewModel.City), "Ottawa", form);
             AppSession.Type(nameof(AddressInfoViewModel.PostalCode), "K1A 0B1", form);
-            Choose(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "ON", form);
+            AppSession.TapRow(nameof(AddressInfoViewModel.Provincies), p => ((DictionaryItemStringModel)p).Id == "ON", form);
         }
 
         private static void FillAddress(AddressInfoViewModel address)
@@ -598,28 +581,11 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
-        /// What the shown view bound to that member shows.
-        /// </summary>
-        private static string Shows(string member) => ((TextView)AppSession.Bound(member, "Text")).Text;
-
-        /// <summary>
-        /// Chooses the item in the shown spinner (of that row or part of the screen) bound to that
-        /// list, as a user picks it.
-        /// </summary>
-        private static void Choose(string itemsSource, Func<object, bool> item, Android.Views.View within = null)
-        {
-            var spinner = (AdapterView)(within != null && AppSession.Bindings(within).All(b => b.Member != itemsSource)
-                ? RowUi.Bound(itemsSource, "ItemsSource", within)
-                : AppSession.Bound(itemsSource, "ItemsSource", within));
-            spinner.SetSelection(AppSession.Items(spinner).Cast<object>().ToList().FindIndex(i => item(i)));
-        }
-
-        /// <summary>
         /// The row of the shown form for that field (its validation key).
         /// </summary>
-        private static Android.Views.View Row(string key) => RowUi.Row("Items", i => ((ValidatedItemModel)i).Key == key);
+        private static Task<Android.Views.View> FieldRow(string key) => AppSession.Row("Items", i => ((ValidatedItemModel)i).Key == key);
 
-        private static void TypeRow(string key, string text) => RowUi.Type("Text", text, Row(key));
+        private static async Task TypeRow(string key, string text) => AppSession.Type("Text", text, await FieldRow(key));
 
         /// <summary>
         /// Waits for the loads the user profile starts as it appears again.
@@ -628,32 +594,6 @@ namespace Freedom7.Tests
             AppUi.Settled(() => profile.IsBusy ? null : profile.LanguagePreferences);
 
         private static T Shown<T>() where T : Fragment => Assert.IsType<T>(AppSession.Fragments.Last());
-
-        /// <summary>
-        /// Taps an item of the action bar's menu (the screens answer false for some they handle).
-        /// </summary>
-        private static void Tap(int id)
-        {
-            var menu = AndroidHost.CurrentActivity.OptionsMenu;
-            Assert.NotNull(menu.FindItem(id));
-            menu.PerformIdentifierAction(id, 0);
-        }
-
-        /// <summary>
-        /// The newest dialog that shows this text, once it is shown.
-        /// </summary>
-        private static async Task<AlertDialog> Dialog(string text)
-        {
-            AlertDialog Find() => AndroidHost.Dialogs.OfType<AlertDialog>().LastOrDefault(d => d.IsShowing && (d.Title == text || d.Message == text));
-            await AppSession.Until(() => Find() != null);
-            return Assert.IsAssignableFrom<AlertDialog>(Find());
-        }
-
-        /// <summary>
-        /// Answers the dialog that shows this text with its positive button.
-        /// </summary>
-        private static async Task Confirm(string text) =>
-            (await Dialog(text)).GetButton((int)DialogButtonType.Positive).PerformClick();
 
         private static T Copy<T>(T value) => JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value));
     }

@@ -101,31 +101,31 @@ namespace Freedom7.Tests
             system.IsViewed = false;
             var main = await Open<TasksMainViewModel>(MenuType.Tasks, m => m.TaskList.TaskGroups != null && m.CheckList.CheckListGroups != null);
 
-            Tap(Resource.Id.menu_add_task);
+            AppSession.Tap(Resource.Id.menu_add_task);
             await OnTop<TaskEditViewModel>(e => e.Categories != null);
-            Tap(Resource.Id.menu_update);
+            AppSession.Tap(Resource.Id.menu_update);
             await Until(() => ((TextView)AppSession.Bound(nameof(TaskEditViewModel.Description), "Text")).Error == "TASK_NAMEREQUIRED\nMOBILE_LENGTHMORETHAN200");
             Assert.Equal(("_MOBILE_TASK", "CLAIMS_SELECTCATEGORY"), (AppSession.Shown(nameof(TaskEditViewModel.Title)), AppSession.Shown("ValidationErrors['Categories']")));
             AppSession.Type(nameof(TaskEditViewModel.Description), "Buy boxes");
-            AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(3));
+            await AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(3));
             AppSession.TapRow(nameof(TaskEditViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "OTH");
-            Tap(Resource.Id.menu_update);
+            AppSession.Tap(Resource.Id.menu_update);
             await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.Description == "Buy boxes"));
             var created = store.Single(t => t.Description == "Buy boxes");
 
             AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == created.TaskId);
             await OnTop<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == created.TaskId);
             Assert.Equal("Buy boxes", AppSession.Shown("TaskDto.Description"));
-            Tap(Resource.Id.menu_task_edit);
+            AppSession.Tap(Resource.Id.menu_task_edit);
             await OnTop<TaskEditViewModel>(e => e.Categories != null && e.TaskDto.TaskId == created.TaskId);
             AppSession.Type(nameof(TaskEditViewModel.Comments), "Twenty medium boxes");
-            Tap(Resource.Id.menu_update);
+            AppSession.Tap(Resource.Id.menu_update);
             await OnTop<TaskDetailsViewModel>(d => d.TaskDto.Comments == "Twenty medium boxes");
             Assert.Equal("Twenty medium boxes", AppSession.Shown("TaskDto.Comments"));
             Assert.Equal("Twenty medium boxes", store.Single(t => t.TaskId == created.TaskId).Comments);
 
-            Tap(Resource.Id.menu_task_delete);
-            Confirm();
+            AppSession.Tap(Resource.Id.menu_task_delete);
+            await AppSession.Confirm();
             await Until(() => !store.Any(t => t.TaskId == created.TaskId));
 
             // The office's task is marked viewed when opened.
@@ -139,16 +139,16 @@ namespace Freedom7.Tests
             AppSession.Tap(nameof(TaskListViewModel.FilterCommand));
             await OnTop<TaskFilterViewModel>(f => f.Categories != null);
             AppSession.TapRow(nameof(TaskFilterViewModel.Categories), c => ((DictionaryItemStringModel)c).Id == "DOC");
-            Tap(Resource.Id.menu_submit);
+            AppSession.Tap(Resource.Id.menu_submit);
             await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any() && m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.CategoryId == "DOC"));
 
             var item = main.CheckList.CheckListGroups.SelectMany(g => g).First(i => i.Task == null);
             AppSession.TapRow(nameof(CheckListViewModel.CheckListGroups), i => i == item);
             await OnTop<TaskEditViewModel>(e => e.Categories != null);
             Assert.Equal(item.Description, AppSession.Shown(nameof(TaskEditViewModel.Description)));
-            AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(5));
+            await AppSession.PickDate(nameof(TaskEditViewModel.SetDueDateCommand), DateTime.Today.AddDays(5));
             AppSession.Check(nameof(TaskEditViewModel.SwitchToggledOnDroid), true);
-            Tap(Resource.Id.menu_update);
+            AppSession.Tap(Resource.Id.menu_update);
             await Until(() => main.CheckList.CheckListGroups.SelectMany(g => g).Any(i => i.Description == item.Description && i.Task?.IsCompleted == true));
             // The row's box shows the status that the editor saved; a tap on it changes nothing.
             var list = (ExpandableListView)AppSession.Bound(nameof(CheckListViewModel.CheckListGroups), "ItemsSource");
@@ -164,17 +164,17 @@ namespace Freedom7.Tests
         {
             var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
             await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
-            Tap(Resource.Id.toolbar_menu_plus);
+            AppSession.Tap(Resource.Id.toolbar_menu_plus);
             var edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
-            FillTrip(edit);
+            await FillTrip(edit);
             AppSession.Check(nameof(edit.CarRequiredAtDest), true);
             await Until(() => AppSession.Shown(nameof(edit.VehicleSize)) == "Compact");
             // A harmless mistake: a dependant without a TIN in the move profile.
-            Tick(edit, "DependantsTravelling", "true");
-            Tap(Resource.Id.menu_save);
+            await Tick(edit, "DependantsTravelling", "true");
+            AppSession.Tap(Resource.Id.menu_save);
             await Until(() => LastDialog()?.Message == "_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE");
-            Tick(edit, "DependantsTravelling", "false");
-            Tap(Resource.Id.menu_save);
+            await Tick(edit, "DependantsTravelling", "false");
+            AppSession.Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.Trip.DepartureCity == "Moncton"));
             var trip = store.Single(r => r.Trip.DepartureCity == "Moncton").Trip;
             Assert.Equal((TripStatus.Submitted, 1, 1), (trip.TripStatus, trip.Persons.Single().PersonId, trip.CarRentalRequiredAtDest));
@@ -191,18 +191,18 @@ namespace Freedom7.Tests
             Assert.Equal("TRIP_MODEOFTRAVELTOOLTIP", AppSession.Shown(nameof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel.Text)));
             await AppSession.TapAndWait(nameof(Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Shared.TooltipViewModel.BackBtnClickCommand));
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
-            Tap(Resource.Id.trip_edit_button);
+            AppSession.Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
-            Tick(edit, "DependantsTravelling", "true");
-            AppSession.Tap(nameof(TripsDynamicFieldDetailsWrapper.PersonInfoCommand), FieldRow("DependantsTravelling"));
+            await Tick(edit, "DependantsTravelling", "true");
+            AppSession.Tap(nameof(TripsDynamicFieldDetailsWrapper.PersonInfoCommand), await FieldRow("DependantsTravelling"));
             var dependants = await OnTop<TripEditDependantsViewModel>(d => d.Dependants != null);
             foreach (var d in dependants.Dependants.Where(d => d.Selected != d.Dependant.Name.StartsWith("Emma")).ToList())
             {
                 AppSession.TapRow(nameof(dependants.Dependants), row => row == d);
             }
-            Tap(Resource.Id.header_save_button);
+            AppSession.Tap(Resource.Id.header_save_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0 && AppSession.Screen<TripEditDependantsViewModel>() == null);
-            Tap(Resource.Id.menu_save);
+            AppSession.Tap(Resource.Id.menu_save);
             await Until(() => store.Single(r => r.Trip.TripId == trip.TripId).Trip.Persons.Count == 2);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
 
@@ -215,11 +215,11 @@ namespace Freedom7.Tests
             await OnTop<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Booked) == true);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
-            Tap(Resource.Id.trip_edit_button);
+            AppSession.Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
             Assert.Equal(("TRIP_BOOKEDSTATUS", "Moncton"), (AppSession.Shown(nameof(edit.StatusLabel)), AppSession.Shown(nameof(edit.DepartureCity))));
-            AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
-            Tap(Resource.Id.menu_save);
+            await AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
+            AppSession.Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.ParentTripId == trip.TripId));
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             AndroidHost.PressBack();
@@ -231,22 +231,22 @@ namespace Freedom7.Tests
             var change = children.Trips.Last().Item.TripId;
             AppSession.TapRow(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
-            Tap(Resource.Id.trip_remove_button);
-            Confirm();
+            AppSession.Tap(Resource.Id.trip_remove_button);
+            await AppSession.Confirm();
             var child = store.Single(r => r.ParentTripId == trip.TripId).Trip;
             await Until(() => child.TripStatus == TripStatus.Cancelled);
             await OnTop<ChildTripsViewModel>(c => c.Trips?.LastOrDefault()?.Item.TripStatus == TripStatus.Cancelled);
-            var delete = AppSession.Bound(nameof(ChildTripsModelWrapper.DeleteCommand), "Click", AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
+            var delete = AppSession.Bound(nameof(ChildTripsModelWrapper.DeleteCommand), "Click", await AppSession.Row(nameof(ChildTripsViewModel.Trips), row => ((ChildTripsModelWrapper)row).Item.TripId == change));
             Assert.Equal(Android.Views.ViewStates.Gone, delete.Visibility);
 
             // A trip the travel agency holds tentatively is deleted, with its changes, from the list.
             InStore(() => store.Single(r => r.Trip.TripId == trip.TripId).Trip.TripStatus = TripStatus.Tontative);
             AndroidHost.PressBack();
             await OnTop<TripListViewModel>(l => l.Trips?.Any(t => Listed(t) && t.Item.TripStatus == TripStatus.Tontative) == true);
-            delete = AppSession.Bound(nameof(TripListModelWrapper.DeleteCommand), "Click", AppSession.Row(nameof(TripListViewModel.Trips), Listed));
+            delete = AppSession.Bound(nameof(TripListModelWrapper.DeleteCommand), "Click", await AppSession.Row(nameof(TripListViewModel.Trips), Listed));
             Assert.Equal(Android.Views.ViewStates.Visible, delete.Visibility);
             delete.PerformClick();
-            Confirm();
+            await AppSession.Confirm();
             await Until(() => !store.Any(r => r.Trip.TripId == trip.TripId || r.ParentTripId == trip.TripId));
         });
     }

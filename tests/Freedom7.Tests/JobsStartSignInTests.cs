@@ -178,7 +178,7 @@ namespace Freedom7.Tests
             AppSession.Type(nameof(RegisterMoveViewModel.FirstName), "Sam");
             AppSession.Type(nameof(RegisterMoveViewModel.LastName), "Gagnon");
             AppSession.Type(nameof(RegisterMoveViewModel.MoveNumber), "MV-1002");
-            AppSession.PickDate(nameof(RegisterMoveViewModel.SetCOSDateCommand), new DateTime(2026, 8, 3));
+            await AppSession.PickDate(nameof(RegisterMoveViewModel.SetCOSDateCommand), new DateTime(2026, 8, 3));
             await Next();
 
             await AppSession.Until(() => AppSession.Screen<SetupPasswordViewModel>()?.Questions != null);
@@ -259,17 +259,17 @@ namespace Freedom7.Tests
             await AppSession.SignIn();
             try
             {
-                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
+                AppSession.Tap(Resource.Id.action_move);
                 await AppSession.Until(() => MoveNumbersShown().Any());
                 Assert.Equal(new[] { "MV-1001" }, MoveNumbersShown());
-                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.goNext, 0);
+                AppSession.Tap(Resource.Id.goNext);
                 await AppSession.Until(() => AppSession.Screen<AddMoveViewModel>() != null);
 
                 AppSession.Type(nameof(AddMoveViewModel.FirstName), "Alex");
                 AppSession.Type(nameof(AddMoveViewModel.LastName), "Tremblay");
                 AppSession.Type(nameof(AddMoveViewModel.MoveNumber), "MV-1003");
-                AppSession.PickDate(nameof(AddMoveViewModel.SetCOSDateCommand), new DateTime(2027, 6, 1));
-                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.goNext, 0);
+                await AppSession.PickDate(nameof(AddMoveViewModel.SetCOSDateCommand), new DateTime(2027, 6, 1));
+                AppSession.Tap(Resource.Id.goNext);
                 await AppSession.Until(() => AppSession.Screen<ConfirmViewModel>() != null);
                 Assert.Equal("Edmonton", AppSession.Shown("ConfirmMoveDto.DestinationCity"));
                 Assert.Equal(AppSession.Email, TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner);
@@ -281,7 +281,7 @@ namespace Freedom7.Tests
                 await AppSession.Until(() => AppSession.Screen<DashboardViewModel>()?.RefNumber == "F7-1001");
                 await AppSession.Settle();
 
-                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
+                AppSession.Tap(Resource.Id.action_move);
                 await AppSession.Until(() => MoveNumbersShown().OrderBy(n => n).SequenceEqual(new[] { "MV-1001", "MV-1003" }));
                 AppSession.TapRow(nameof(MoveChooserViewModel.Moves), m => ((MoveChooserItem)m).MoveId == 1003);
                 await AppSession.Until(() => AppSession.Screen<MoveChooserViewModel>() == null);
@@ -290,7 +290,7 @@ namespace Freedom7.Tests
                 await AppSession.Settle();
 
                 // Opened again, the chooser ticks the move the app holds current now.
-                AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.action_move, 0);
+                AppSession.Tap(Resource.Id.action_move);
                 await AppSession.Until(() => MoveNumbersShown().Count() == 2);
                 Assert.Equal(new[] { 1003 }, AppSession.Bindings().Where(b => b.Member == nameof(MoveChooserItem.IsCurrent) && ((CheckBox)b.View).Checked)
                     .Select(b => ((MoveChooserItem)b.DataContext).MoveId));

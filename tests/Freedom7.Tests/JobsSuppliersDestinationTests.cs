@@ -62,15 +62,15 @@ namespace Freedom7.Tests
             // code's city and selected.
             await AppUi.TapIn(nameof(select.MySuppliers), g => (g as SelectSupplierGroup)?.IsAddButton == true, nameof(SelectSupplierGroup.Command));
             var create = await AppUi.Shown<CreateSupplierViewModel, CreateSupplierFragment>();
-            AppUi.Tap(Resource.Id.action_save_supplier);
+            AppSession.Tap(Resource.Id.action_save_supplier);
             Assert.Equal("SUPPLIER_COMPANYNAMEREQUIRED", ((Android.Widget.TextView)AppSession.Bound(nameof(create.CompanyName), "Text")).Error);
             await NewSupplier("Moore Law");
             await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>();
             await AppUi.Until(() => AppUi.Shows(nameof(select.MySuppliers), s => (s as SelectSupplierItemWrapper)?.IsSelected == true));
-            Assert.True(AppUi.Views<Android.Widget.CheckBox>(await AppUi.Row(nameof(select.MySuppliers), s => (s as SelectSupplierItemWrapper)?.IsSelected == true)).Single().Checked);
-            AppUi.Tap(Resource.Id.action_save_supplier);
+            Assert.True((await AppSession.Row(nameof(select.MySuppliers), s => (s as SelectSupplierItemWrapper)?.IsSelected == true)).FindAll().OfType<Android.Widget.CheckBox>().Single().Checked);
+            AppSession.Tap(Resource.Id.action_save_supplier);
             await AppUi.Until(() => AppSession.Screen<SelectSupplierViewModel>() == null && services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").Item.Suppliers.Any());
-            Assert.Equal("Lawyer or notary - 1 SUPPLIER_SELECTED", AppUi.Texts(await AppUi.Row(nameof(services.Services), Service("LAW")))[0]);
+            Assert.Equal("Lawyer or notary - 1 SUPPLIER_SELECTED", AppUi.Texts(await AppSession.Row(nameof(services.Services), Service("LAW")))[0]);
             var own = services.Services.Single(s => s.Item.Type.ServiceTypeId == "LAW").Item.Suppliers.Single();
             Assert.Equal(("Moore Law", "Halifax", "NS", "CAN"), (own.Name, own.City, own.Province, own.Country));
 
@@ -118,7 +118,7 @@ namespace Freedom7.Tests
             ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
             await AppUi.Until(() => ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.City), "Text")).Text == "Halifax");
             Assert.Equal("B3H 4R2", ((Android.Widget.TextView)AppSession.Bound(nameof(CreateSupplierViewModel.PostalCode), "Text")).Text);
-            AppUi.Tap(Resource.Id.action_save_supplier);
+            AppSession.Tap(Resource.Id.action_save_supplier);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Freedom7.Tests
         public async Task ServiceAreaSearchMatchesCityProvinceOrAreaAsTyped(string text, string areas)
         {
             await AppSession.SignIn();
-            var search = AppUi.Make<SearchAreaViewModel>();
+            var search = ViewModelHost.Make<SearchAreaViewModel>();
             search.Prepare(null);
             await search.Filter(text);
             Assert.Equal(areas, string.Join(",", search.ServiceAreas.Select(a => a.Area)));
@@ -148,7 +148,7 @@ namespace Freedom7.Tests
             var lists = new PlacesByCategoryViewModel[] { destination.RestaurantList, destination.SchoolList, destination.StoreList, destination.HospitalList };
             await AppUi.Until(() => lists.All(l => l.Places?.Count > 0) && destination.CurrentMoveGeometry != null && Places<RestaurantListFragment>().Length == 4);
             Assert.Equal("Bluenose Grill,Lighthouse Pub,Lobster Pot Kitchen,Pier 21 Café", string.Join(",", Places<RestaurantListFragment>().Select(r => AppUi.Texts(r)[0])));
-            var tabs = AppUi.Views<TabLayout>(AppSession.Fragments.OfType<DestinationFragment>().Last().View).Single();
+            var tabs = AppSession.Fragments.OfType<DestinationFragment>().Last().View.FindAll().OfType<TabLayout>().Single();
             tabs.GetTabAt(3).Select();
             Assert.Equal("Halifax Harbour Hospital", AppUi.Texts(Places<HospitalListFragment>().Single())[0]);
             tabs.GetTabAt(2).Select();

@@ -92,8 +92,8 @@ namespace Freedom7.Tests
                 Assert.Single(AppSession.Bindings().Where(b => b.Member == "Dto.Description" && ((Android.Widget.TextView)b.View).Text == task.Description));
                 AppSession.TapRow(nameof(TaskListViewModel.TaskGroups), w => (w as TaskListModelWrapper)?.Dto.TaskId == task.TaskId);
                 await Shown<TaskDetailsViewModel>(d => d.TaskDto?.TaskId == task.TaskId);
-                Tap(Resource.Id.menu_task_delete);
-                Confirm();
+                AppSession.Tap(Resource.Id.menu_task_delete);
+                await AppSession.Confirm();
 
                 await Shown<TasksMainViewModel>(m => !store.Contains(task) && m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.TaskId != task.TaskId));
                 // The rows shown, not only the view model, leave it.
@@ -146,7 +146,7 @@ namespace Freedom7.Tests
                 if (offered)
                 {
                     var dialogs = AndroidHost.Dialogs.Count;
-                    Tap(Resource.Id.trip_remove_button);
+                    AppSession.Tap(Resource.Id.trip_remove_button);
                     Assert.Equal(dialogs + 1, AndroidHost.Dialogs.Count);
                     Assert.Equal(removeMessage, LastDialog().Message);
                 }
@@ -173,7 +173,7 @@ namespace Freedom7.Tests
             try
             {
                 await Open<TripListViewModel>(MenuType.Trips, l => l.Trips != null);
-                Tap(Resource.Id.toolbar_menu_plus);
+                AppSession.Tap(Resource.Id.toolbar_menu_plus);
                 await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
                 var rows = AppSession.Items(AppSession.Bound(nameof(TripEditViewModel.DynamicFieldsWrapper), "ItemsSource")).Cast<TripsDynamicFieldDetailsWrapper>();
                 Assert.Equal(new[] { "MemberTravelling", "SpouseTravelling", "DependantsTravelling", "TravelRulesRead" }, rows.Select(r => r.DynamicFieldInfo.FieldName));
@@ -209,7 +209,7 @@ namespace Freedom7.Tests
                 await Open<TripListViewModel>(MenuType.Trips, l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
                 AppSession.TapRow(nameof(TripListViewModel.Trips), t => ((TripListModelWrapper)t).Item.TripId == trip.TripId);
                 await Shown<TripDetailsViewModel>(d => d.DataLoaded);
-                Tap(Resource.Id.trip_edit_button);
+                AppSession.Tap(Resource.Id.trip_edit_button);
                 var edit = await Shown<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
 
                 await Until(() => AppSession.Shown(nameof(edit.StatusLabel)) == "TRIP_BOOKEDSTATUS");
@@ -263,7 +263,7 @@ namespace Freedom7.Tests
             try
             {
                 await Open<DocumentListViewModel>(MenuType.Documents, l => l.Documents != null);
-                Tap(Resource.Id.action_upload);
+                AppSession.Tap(Resource.Id.action_upload);
                 var upload = await Shown<DocumentUploadViewModel>(u => u.Folders != null);
                 Pick(Fragment(), name, size);
                 if (mode == 2)
@@ -273,7 +273,7 @@ namespace Freedom7.Tests
                     return;
                 }
 
-                Tap(Resource.Id.action_upload);
+                AppSession.Tap(Resource.Id.action_upload);
                 if (title == null)
                 {
                     Assert.Equal(message, upload.Documents.Single().ErrorMessage);
@@ -353,9 +353,9 @@ namespace Freedom7.Tests
                     await AppSession.TapAndWait(nameof(DashboardViewModel.MyProfileCommand));
                     await Shown<UserProfileViewModel>(p => p.LanguagePreferences != null && !p.IsBusy);
                     AppSession.TapRow(nameof(UserProfileViewModel.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
-                    AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(Resource.Id.header_save_button, 0);
+                    AppSession.Tap(Resource.Id.header_save_button, answersTrue: false);
                     await Until(() => LastDialog()?.Message == "PROFILE_PROFILESUCCESS");
-                    Confirm();
+                    await AppSession.Confirm();
                     AppSession.TapMenu(MenuType.Support);
                     Assert.Contains("&lang=fr&", await SupportPage());
                 }
@@ -401,7 +401,7 @@ namespace Freedom7.Tests
         public void FreeTimesAreOfferedOnWeekdays(DayOfWeek day, int times) => OnUiThread(async () =>
         {
             await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
-            Tap(Resource.Id.action_new_item);
+            AppSession.Tap(Resource.Id.action_new_item);
             var save = await Shown<SessionSaveViewModel>(s => true);
             save.SelectTimeCommand.Execute();
             var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();

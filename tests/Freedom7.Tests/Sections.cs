@@ -10,7 +10,6 @@ using Android.Widget;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
-using Xunit;
 
 namespace Freedom7.Tests
 {
@@ -88,22 +87,13 @@ namespace Freedom7.Tests
         /// Waits, up to 20 s on a busy machine, for what a tap started; the stand-in's store is read as its routes
         /// read it, under its lock.
         /// </summary>
-        public static async Task Until(Func<bool> condition)
+        public static Task Until(Func<bool> condition) => AppSession.Until(() =>
         {
-            bool Check()
+            lock (TestHost.Store)
             {
-                lock (TestHost.Store)
-                {
-                    return condition();
-                }
+                return condition();
             }
-
-            for (var i = 0; i < 400 && !Check(); i++)
-            {
-                await Task.Delay(50);
-            }
-            Assert.True(Check(), $"The app did not get there in time; shown: {AndroidHost.CurrentActivity?.GetType().Name} {string.Join(", ", AppSession.Fragments.Select(f => f.GetType().Name))}");
-        }
+        });
 
         /// <summary>Changes the stand-in's store as its routes do, under its lock.</summary>
         public static void InStore(Action change)
@@ -116,11 +106,7 @@ namespace Freedom7.Tests
 
         public static AndroidX.Fragment.App.Fragment Fragment() => AppSession.Fragments.Last();
 
-        public static void Tap(int menuItem) => Assert.True(AndroidHost.CurrentActivity.OptionsMenu.PerformIdentifierAction(menuItem, 0));
-
         public static AlertDialog LastDialog() => AndroidHost.Dialogs.LastOrDefault() as AlertDialog;
-
-        public static void Confirm() => LastDialog().GetButton((int)DialogButtonType.Positive).PerformClick();
 
         /// <summary>The first weekday at least that many days ahead.</summary>
         public static DateTime Weekday(int days)
@@ -144,27 +130,27 @@ namespace Freedom7.Tests
         }
 
         /// <summary>The trip's cities and dates typed and picked, the member travelling and the travel rules read ticked.</summary>
-        public static void FillTrip(TripEditViewModel edit)
+        public static async Task FillTrip(TripEditViewModel edit)
         {
             AppSession.Type(nameof(edit.DepartureCity), "Moncton");
             AppSession.Type(nameof(edit.DestinationCity), "Halifax");
-            AppSession.PickDate(nameof(edit.SetDepartureDateCommand), DateTime.Today.AddDays(20));
-            AppSession.PickDate(nameof(edit.SetReturnDateCommand), DateTime.Today.AddDays(25));
-            Tick(edit, "MemberTravelling", "true");
-            Tick(edit, "TravelRulesRead", "true");
+            await AppSession.PickDate(nameof(edit.SetDepartureDateCommand), DateTime.Today.AddDays(20));
+            await AppSession.PickDate(nameof(edit.SetReturnDateCommand), DateTime.Today.AddDays(25));
+            await Tick(edit, "MemberTravelling", "true");
+            await Tick(edit, "TravelRulesRead", "true");
         }
 
         public static TripsDynamicFieldDetailsWrapper Field(TripEditViewModel edit, string name) =>
             edit.DynamicFieldsWrapper.First(f => f.DynamicFieldInfo.FieldName == name);
 
         /// <summary>The row of the trip's field of that name.</summary>
-        public static Android.Views.View FieldRow(string name) =>
+        public static Task<Android.Views.View> FieldRow(string name) =>
             AppSession.Row(nameof(TripEditViewModel.DynamicFieldsWrapper), f => ((TripsDynamicFieldDetailsWrapper)f).DynamicFieldInfo.FieldName == name);
 
         /// <summary>Ticks ("true") or clears the check box of the trip's field of that name.</summary>
-        public static void Tick(TripEditViewModel edit, string name, string value)
+        public static async Task Tick(TripEditViewModel edit, string name, string value)
         {
-            var box = (CompoundButton)AppSession.Bound("DynamicFieldValue.FieldValue", "Checked", FieldRow(name));
+            var box = (CompoundButton)AppSession.Bound("DynamicFieldValue.FieldValue", "Checked", await FieldRow(name));
             if (box.Checked != bool.Parse(value))
             {
                 box.PerformClick();

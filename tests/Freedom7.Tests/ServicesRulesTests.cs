@@ -24,9 +24,6 @@ namespace Freedom7.Tests
     /// </summary>
     public class ServicesRulesTests
     {
-        const string Email = "transferee@example.com";
-        const string Password = "Freedom7!Move";
-
         public ServicesRulesTests()
         {
             TestHost.EnsureApp();
@@ -43,15 +40,15 @@ namespace Freedom7.Tests
         /// Signs the seeded user in while the server issues tokens of this lifetime; the user's
         /// earlier sessions end, so only the stored token is accepted.
         /// </summary>
-        static async Task SignIn(TimeSpan lifetime)
+        static async Task SignInWithTokensLasting(TimeSpan lifetime)
         {
             var store = TestHost.Store;
-            store.RevokeAll(store.FindAccount(Email));
+            store.RevokeAll(store.FindAccount(AppSession.Email));
             var keep = store.TokenLifetime;
             store.TokenLifetime = lifetime;
             try
             {
-                await Get<IAuthTokenRequestService>().RequestToken(Email, Password);
+                await Get<IAuthTokenRequestService>().RequestToken(AppSession.Email, AppSession.Password);
             }
             finally
             {
@@ -64,11 +61,11 @@ namespace Freedom7.Tests
         [Fact]
         public async Task ExpiredAccessTokenIsRefreshedBeforeTheCall()
         {
-            await SignIn(TimeSpan.FromMinutes(-1));
+            await SignInWithTokensLasting(TimeSpan.FromMinutes(-1));
             var (access, refresh) = (S.AccessToken, S.RefreshToken);
 
             // The server rejects the expired token, so the call passes only with the refreshed one in the header.
-            Assert.Equal(Email, (await Profiles.GetUserProfile()).Email);
+            Assert.Equal(AppSession.Email, (await Profiles.GetUserProfile()).Email);
             Assert.NotEqual(access, S.AccessToken);
             Assert.NotEqual(refresh, S.RefreshToken);
             Assert.True(S.AccessTokenExpiresIn > DateTime.Now);
@@ -77,7 +74,7 @@ namespace Freedom7.Tests
         [Fact]
         public async Task RejectedRefreshSignsTheUserOut()
         {
-            await SignIn(TimeSpan.FromMinutes(-1));
+            await SignInWithTokensLasting(TimeSpan.FromMinutes(-1));
             TestHost.Store.Revoke(S.RefreshToken);
             S.CurrentClaimId = 7;
 
@@ -91,7 +88,7 @@ namespace Freedom7.Tests
         [Fact]
         public async Task UnauthorizedElsewhereKeepsTheUserAndTheHeaderFollowsTheStoredToken()
         {
-            await SignIn(TimeSpan.FromMinutes(30));
+            await SignInWithTokensLasting(TimeSpan.FromMinutes(30));
             var token = S.AccessToken;
             S.AccessToken = "not-a-token";
             Http.SetAuthorizationHeader();
@@ -103,7 +100,7 @@ namespace Freedom7.Tests
             Assert.NotEqual(string.Empty, S.RefreshToken);
             S.AccessToken = token;
             Http.SetAuthorizationHeader();
-            Assert.Equal(Email, (await Profiles.GetUserProfile()).Email);
+            Assert.Equal(AppSession.Email, (await Profiles.GetUserProfile()).Email);
         }
 
         [Fact]
@@ -119,10 +116,10 @@ namespace Freedom7.Tests
         [Fact]
         public async Task SignInClearsTheEarlierUserFirstAndReportsTheServerError()
         {
-            await SignIn(TimeSpan.FromMinutes(30));
+            await SignInWithTokensLasting(TimeSpan.FromMinutes(30));
             S.CurrentClaimId = 7;
 
-            var ex = await Assert.ThrowsAsync<ServerResponseErrorException>(() => Get<IAuthTokenRequestService>().RequestToken(Email, "wrong"));
+            var ex = await Assert.ThrowsAsync<ServerResponseErrorException>(() => Get<IAuthTokenRequestService>().RequestToken(AppSession.Email, "wrong"));
 
             Assert.Equal(HttpStatusCode.BadRequest, ex.HttpStatusCode);
             Assert.Equal("The user name or password is incorrect.", ex.Message);
@@ -179,7 +176,7 @@ namespace Freedom7.Tests
         [Fact]
         public async Task TheVideoAddressesAreTheServersOwn()
         {
-            await SignIn(TimeSpan.FromMinutes(30));
+            await SignInWithTokensLasting(TimeSpan.FromMinutes(30));
             Assert.StartsWith(TestHost.ServerUrl + "/", UrlConstants.PraSubmitVideoUrl);
 
             Assert.NotEmpty(await Get<IPraSubmitVideoService>().DownloadVideo("MOBILE_PRASUBMITVIDEO_FILENAME"));

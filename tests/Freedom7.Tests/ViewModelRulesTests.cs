@@ -440,7 +440,7 @@ namespace Freedom7.Tests
                 new CheckListItem { Task = new TaskModel { Description = "Book movers", CategoryId = "XYZ", DueDate = DateTimeOffset.Now.AddDays(2) } });
             var edit = await Sections.Shown<TaskEditViewModel>(e => e.Categories != null);
 
-            Sections.Tap(Galvifen.Freedom7.Mobile.Droid.Resource.Id.menu_update);
+            AppSession.Tap(Galvifen.Freedom7.Mobile.Droid.Resource.Id.menu_update);
             await Sections.Until(() => edit.ValidationErrors.ContainsKey("CategoryId"));
 
             Assert.Equal("Select a category.", AppSession.Shown("ValidationErrors['CategoryId']"));
