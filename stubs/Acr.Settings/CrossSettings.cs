@@ -12,8 +12,6 @@ namespace Acr.Settings
         T Get<T>(string key, T defaultValue);
         void Set<T>(string key, T value);
         bool Remove(string key);
-        bool Contains(string key);
-        void Clear();
         event EventHandler<SettingChangeEventArgs> Changed;
     }
 
@@ -89,23 +87,6 @@ namespace Acr.Settings
             }
             Changed?.Invoke(this, new SettingChangeEventArgs(key));
             return true;
-        }
-
-        public bool Contains(string key)
-        {
-            lock (_lock)
-            {
-                return Load().ContainsKey(key);
-            }
-        }
-
-        public void Clear()
-        {
-            lock (_lock)
-            {
-                Save(new JObject());
-            }
-            Changed?.Invoke(this, new SettingChangeEventArgs(null));
         }
 
         private static string FilePath

@@ -169,12 +169,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             set => ThisAdapter.ItemsSource = value;
         }
 
-        public int ItemTemplateId
-        {
-            get => ThisAdapter?.ItemTemplateId ?? 0;
-            set => ThisAdapter.ItemTemplateId = value;
-        }
-
         public new ICommand ItemClick { get; set; }
 
         public new ICommand ItemLongClick { get; set; }
@@ -471,8 +465,8 @@ namespace MvvmCross.DroidX.RecyclerView
     }
 
     /// <summary>
-    /// A recycler view bound through ItemsSource, ItemTemplateId and ItemClick, which stay with
-    /// the adapter the app sets.
+    /// A recycler view bound through ItemsSource and ItemClick, which stay with the adapter the
+    /// app sets (with the item template).
     /// </summary>
     public class MvxRecyclerView : RecyclerViewBase
     {
@@ -504,12 +498,6 @@ namespace MvvmCross.DroidX.RecyclerView
         {
             get => Adapter?.ItemsSource;
             set => Adapter.ItemsSource = value;
-        }
-
-        public int ItemTemplateId
-        {
-            get => Adapter?.ItemTemplateId ?? 0;
-            set => Adapter.ItemTemplateId = value;
         }
 
         public ICommand ItemClick

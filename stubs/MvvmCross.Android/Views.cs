@@ -84,9 +84,6 @@ namespace MvvmCross.Platforms.Android.Views
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) => ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup);
 
-        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot) =>
-            ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup, attachToRoot);
-
         public override void SetContentView(int layoutResID) => SetContentView(BindingInflate(layoutResID, null));
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -189,10 +186,6 @@ namespace MvvmCross.Platforms.Android.Views
         where TMvxAndroidSetup : MvvmCross.Platforms.Android.Core.MvxAndroidSetup<TApplication>, new()
         where TApplication : class, IMvxApplication
     {
-        public MvxAndroidApplication()
-        {
-            MvxAndroidSetupSingleton.RegisterSetupType<TMvxAndroidSetup>();
-        }
 
         public MvxAndroidApplication(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
@@ -460,8 +453,6 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
             return fragment;
         }
 
-        public override bool IsViewFromObject(View view, Java.Lang.Object obj) => (obj as Fragment)?.View == view;
-
         public override Java.Lang.ICharSequence GetPageTitleFormatted(int position) => new Java.Lang.String(FragmentsInfo[position].Title);
     }
 }
@@ -469,7 +460,7 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
 namespace MvvmCross.Platforms.Android.Views.AppCompat
 {
     /// <summary>
-    /// The drawer toggle with DrawerOpened and DrawerClosed events.
+    /// The drawer toggle with the DrawerOpened event (the stand-in's drawer stays closed).
     /// </summary>
     public class MvxActionBarDrawerToggle : ActionBarDrawerToggle
     {
@@ -479,19 +470,5 @@ namespace MvvmCross.Platforms.Android.Views.AppCompat
         }
 
         public event EventHandler DrawerOpened;
-
-        public event EventHandler DrawerClosed;
-
-        public override void OnDrawerOpened(View drawerView)
-        {
-            base.OnDrawerOpened(drawerView);
-            DrawerOpened?.Invoke(this, EventArgs.Empty);
-        }
-
-        public override void OnDrawerClosed(View drawerView)
-        {
-            base.OnDrawerClosed(drawerView);
-            DrawerClosed?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

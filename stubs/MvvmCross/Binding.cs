@@ -33,15 +33,6 @@ namespace MvvmCross.Binding.Extensions
 {
     public static class MvxBindingExtensions
     {
-        public static int Count(this IEnumerable enumerable)
-        {
-            var count = 0;
-            foreach (var item in enumerable)
-            {
-                count++;
-            }
-            return count;
-        }
 
         /// <summary>
         /// Makes value fit a property of propertyType: null becomes the type's default, strings,
@@ -716,7 +707,6 @@ namespace MvvmCross.Binding.BindingContext
     public interface IMvxBindingContext
     {
         object DataContext { get; set; }
-        event EventHandler DataContextChanged;
         void RegisterBinding(object target, IMvxUpdateableBinding binding);
         void ClearAllBindings();
     }
@@ -739,8 +729,6 @@ namespace MvvmCross.Binding.BindingContext
             _dataContext = dataContext;
         }
 
-        public event EventHandler DataContextChanged;
-
         public object DataContext
         {
             get => _dataContext;
@@ -751,7 +739,6 @@ namespace MvvmCross.Binding.BindingContext
                 {
                     binding.DataContext = value;
                 }
-                DataContextChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -830,11 +817,6 @@ namespace MvvmCross.Binding.BindingContext
             _owner = bindingContextOwner;
         }
 
-        public MvxFluentBindingDescription<TOwningTarget, TSource> Bind()
-        {
-            return Bind(_owner);
-        }
-
         public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget) where TChildTarget : class
         {
             var description = new MvxFluentBindingDescription<TChildTarget, TSource>(Apply);
@@ -887,34 +869,9 @@ namespace MvvmCross.Binding.BindingContext
             return To(MvxBindingContextOwnerExtensions.PathOf(sourcePropertyPath));
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
-        {
-            Description.Converter = converter;
-            Description.ConverterParameter = converterParameter;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
-        {
-            MvxSetup.RegisterCoreServices();
-            return WithConversion(Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>().Find(converterName), converterParameter);
-        }
-
         public MvxFluentBindingDescription<TTarget, TSource> OneWay()
         {
             Description.Mode = MvxBindingMode.OneWay;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> TwoWay()
-        {
-            Description.Mode = MvxBindingMode.TwoWay;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> OneTime()
-        {
-            Description.Mode = MvxBindingMode.OneTime;
             return this;
         }
 

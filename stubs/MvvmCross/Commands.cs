@@ -16,7 +16,6 @@ namespace MvvmCross.Commands
     public interface IMvxCommand<T> : IMvxCommand
     {
         void Execute(T parameter);
-        bool CanExecute(T parameter);
     }
 
     public interface IMvxAsyncCommand : IMvxCommand

@@ -106,7 +106,6 @@ namespace MvvmCross.Converters
 
     public interface IMvxValueConverterRegistry
     {
-        void AddOrOverwrite(string name, IMvxValueConverter converter);
         IMvxValueConverter Find(string name);
     }
 

@@ -25,17 +25,12 @@ namespace MvvmCross.IoC
     public interface IMvxIoCProvider
     {
         bool CanResolve<T>() where T : class;
-        bool CanResolve(Type type);
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
         bool TryResolve<T>(out T resolved) where T : class;
-        bool TryResolve(Type type, out object resolved);
         T IoCConstruct<T>() where T : class;
         object IoCConstruct(Type type);
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
         void RegisterSingleton(Type tInterface, Func<object> theConstructor);
-        void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom;
-        void RegisterType(Type tFrom, Type tTo);
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
         void LazyConstructAndRegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class;
     }
@@ -56,7 +51,6 @@ namespace MvvmCross.IoC
         private sealed class Registration
         {
             public Func<object> Factory;
-            public bool IsSingleton;
             public bool HasInstance;
             public object Instance;
             public bool Constructing;
@@ -110,10 +104,6 @@ namespace MvvmCross.IoC
 
         private static object GetValue(Registration registration, Type type)
         {
-            if (!registration.IsSingleton)
-            {
-                return registration.Factory();
-            }
             lock (registration)
             {
                 if (registration.HasInstance)
@@ -200,22 +190,12 @@ namespace MvvmCross.IoC
 
         public void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class
         {
-            Register(typeof(TInterface), new Registration { IsSingleton = true, HasInstance = true, Instance = theObject });
+            Register(typeof(TInterface), new Registration { HasInstance = true, Instance = theObject });
         }
 
         public void RegisterSingleton(Type tInterface, Func<object> theConstructor)
         {
-            Register(tInterface, new Registration { IsSingleton = true, Factory = theConstructor });
-        }
-
-        public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom
-        {
-            RegisterType(typeof(TFrom), typeof(TTo));
-        }
-
-        public void RegisterType(Type tFrom, Type tTo)
-        {
-            Register(tFrom, new Registration { Factory = () => IoCConstruct(tTo) });
+            Register(tInterface, new Registration { Factory = theConstructor });
         }
 
         public void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface

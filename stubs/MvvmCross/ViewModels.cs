@@ -239,7 +239,6 @@ namespace MvvmCross.ViewModels
 
     public interface IMvxInteraction
     {
-        event EventHandler Requested;
     }
 
     public class MvxInteraction : IMvxInteraction
@@ -415,9 +414,7 @@ namespace MvvmCross.ViewModels
     public interface IMvxAppStart
     {
         void Start(object hint = null);
-        Task StartAsync(object hint = null);
         bool IsStarted { get; }
-        void ResetStart();
     }
 
     /// <summary>
@@ -450,11 +447,6 @@ namespace MvvmCross.ViewModels
                 return;
             }
             await NavigateToFirstViewModel(hint);
-        }
-
-        public void ResetStart()
-        {
-            _started = 0;
         }
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);

@@ -6,10 +6,6 @@ namespace Com.Github.Chrisbanes.Photoview
 {
     public class PhotoView : Android.Widget.ImageView
     {
-        public PhotoView(Context context) : base(context)
-        {
-        }
-
         public PhotoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -21,10 +17,6 @@ namespace ImageViews.Photo
     /// <summary>The same view under the namespace of the library's older binding.</summary>
     public class PhotoView : Com.Github.Chrisbanes.Photoview.PhotoView
     {
-        public PhotoView(Context context) : base(context)
-        {
-        }
-
         public PhotoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

@@ -46,9 +46,6 @@ namespace Android.App
     /// <summary>The process-wide application object; its OnCreate runs before the first activity.</summary>
     public class Application : ContextWrapper
     {
-        public Application()
-        {
-        }
 
         public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
@@ -70,10 +67,6 @@ namespace Android.App
         private Window _window;
 
         public Activity()
-        {
-        }
-
-        protected Activity(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -147,14 +140,6 @@ namespace Android.App
         }
 
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
-        {
-        }
-
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-        {
-        }
-
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
         {
         }
 
@@ -277,7 +262,6 @@ namespace Android.App
     {
         private static readonly object Gate = new object();
         private static readonly List<Activity> Stack = new List<Activity>();
-        private static readonly List<string> ToastList = new List<string>();
         private static readonly List<Dialog> DialogList = new List<Dialog>();
         private static readonly List<OutsideIntent> IntentList = new List<OutsideIntent>();
         private static readonly List<PopupMenu> PopupList = new List<PopupMenu>();
@@ -295,11 +279,6 @@ namespace Android.App
         public static Activity CurrentActivity
         {
             get { lock (Gate) return Stack.LastOrDefault(); }
-        }
-
-        public static IReadOnlyList<string> Toasts
-        {
-            get { lock (Gate) return ToastList.ToArray(); }
         }
 
         public static IReadOnlyList<Dialog> Dialogs
@@ -510,11 +489,7 @@ namespace Android.App
 
         internal static void RaiseShown(object view) => Shown?.Invoke(view);
 
-        internal static void RecordToast(string text)
-        {
-            Console.WriteLine("[toast] " + text);
-            lock (Gate) ToastList.Add(text);
-        }
+        internal static void RecordToast(string text) => Console.WriteLine("[toast] " + text);
 
         internal static void RecordPopup(PopupMenu menu)
         {
@@ -567,8 +542,6 @@ namespace Android.App
             _content.AddView(view);
         }
 
-        public T FindViewById<T>(int id) where T : View => _content.FindViewById<T>(id);
-
         public virtual void Show()
         {
             IsShowing = true;
@@ -585,8 +558,6 @@ namespace Android.App
             IsShowing = false;
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-
-        public void Cancel() => Dismiss();
 
         public override string ToString() => Title ?? "";
     }
@@ -762,11 +733,6 @@ namespace Android.App
     {
         private static readonly List<Request> Requests = new List<Request>();
 
-        public static IReadOnlyList<Request> Enqueued
-        {
-            get { lock (Requests) return Requests.ToArray(); }
-        }
-
         public long Enqueue(Request request)
         {
             Console.WriteLine("[download] " + request.Uri);
@@ -779,7 +745,6 @@ namespace Android.App
 
         public class Request : Java.Lang.Object
         {
-            private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
 
             public Request(Android.Net.Uri uri)
             {
@@ -788,19 +753,13 @@ namespace Android.App
 
             public Android.Net.Uri Uri { get; }
 
-            public IReadOnlyDictionary<string, string> Headers => _headers;
-
             public string Title { get; private set; }
 
             public string MimeType { get; private set; }
 
             public Android.Net.Uri Destination { get; private set; }
 
-            public Request AddRequestHeader(string header, string value)
-            {
-                _headers[header] = value;
-                return this;
-            }
+            public Request AddRequestHeader(string header, string value) => this;
 
             public Request SetTitle(string title)
             {

@@ -72,16 +72,9 @@ namespace Android.Content
         {
         }
 
-        public ContextWrapper(Context baseContext)
-        {
-            BaseContext = baseContext;
-        }
-
         protected ContextWrapper(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
-
-        public Context BaseContext { get; }
     }
 
     [Flags]
@@ -139,8 +132,6 @@ namespace Android.Content
         public ActivityFlags Flags { get; set; }
 
         public Android.OS.Bundle Extras { get; private set; }
-
-        public IList<string> Categories => _categories;
 
         public static Intent CreateChooser(Intent target, string title)
         {
@@ -202,17 +193,6 @@ namespace Android.Content
 
         public Intent PutExtra(string name, Intent value) => PutValue(name, value);
 
-        public Intent PutExtras(Android.OS.Bundle extras)
-        {
-            Extras ??= new Android.OS.Bundle();
-            Extras.PutAll(extras);
-            return this;
-        }
-
-        public string GetStringExtra(string name) => Extras?.GetString(name);
-
-        public bool HasExtra(string name) => Extras != null && Extras.ContainsKey(name);
-
         private Intent PutValue(string name, object value)
         {
             Extras ??= new Android.OS.Bundle();
@@ -242,17 +222,10 @@ namespace Android.Content
 
         public int ItemCount => _items.Count;
 
-        public void AddItem(Item item) => _items.Add(item);
-
         public Item GetItemAt(int index) => _items[index];
 
         public class Item : Java.Lang.Object
         {
-            public Item(Android.Net.Uri uri)
-            {
-                Uri = uri;
-            }
-
             public Android.Net.Uri Uri { get; }
         }
     }
@@ -261,15 +234,10 @@ namespace Android.Content
     public class ContentResolver : Java.Lang.Object
     {
         public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
-
-        public string GetType(Android.Net.Uri uri) => null;
     }
 
     public interface IDialogInterface
     {
-        void Dismiss();
-
-        void Cancel();
     }
 
     public interface IDialogInterfaceOnClickListener
@@ -362,24 +330,9 @@ namespace Android.OS
         {
         }
 
-        public bool ContainsKey(string key) => _values.ContainsKey(key);
-
         public void Put(string key, object value) => _values[key] = value;
 
         public object Get(string key) => _values.TryGetValue(key, out var value) ? value : null;
-
-        public void PutAll(Bundle other)
-        {
-            foreach (var pair in other._values)
-            {
-                _values[pair.Key] = pair.Value;
-            }
-        }
-
-        public void PutString(string key, string value) => Put(key, value);
-
-        public string GetString(string key) => Get(key) as string;
-
     }
 
     public sealed class PersistableBundle : Bundle

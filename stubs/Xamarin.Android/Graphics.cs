@@ -24,8 +24,6 @@ namespace Android.Graphics
 
         public static Color Gray => new Color(unchecked((int)0xFF888888));
 
-        public static Color Blue => new Color(unchecked((int)0xFF0000FF));
-
         /// <summary>Reads #RRGGBB or #AARRGGBB.</summary>
         public static Color ParseColor(string colorString)
         {

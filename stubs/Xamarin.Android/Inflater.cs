@@ -223,12 +223,6 @@ namespace Android
 
             public void UpdateConfiguration(Configuration config, DisplayMetrics metrics) => Configuration = config;
 
-            public string GetString(int id)
-            {
-                var name = ResourceTable.GetName(id);
-                return (name.Type == "string" ? ResourceTable.GetValue("string", name.Name) : null) ?? throw new NotFoundException("String resource ID #0x" + id.ToString("x"));
-            }
-
             public Android.Graphics.Color GetColor(int id, Theme theme)
             {
                 var name = ResourceTable.GetName(id);
@@ -270,12 +264,6 @@ namespace Android
         /// <summary>The attributes of one layout element.</summary>
         public interface IAttributeSet
         {
-            int AttributeCount { get; }
-
-            string GetAttributeName(int index);
-
-            string GetAttributeValue(int index);
-
             /// <summary>The value of an attribute; a null namespace matches any namespace.</summary>
             string GetAttributeValue(string namespaceUri, string name);
 
@@ -302,12 +290,6 @@ namespace Android
 
             /// <summary>The layout element itself.</summary>
             public XElement Element { get; }
-
-            public int AttributeCount => _attributes.Length;
-
-            public string GetAttributeName(int index) => _attributes[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => _attributes[index].Value;
 
             public string GetAttributeValue(string namespaceUri, string name) =>
                 _attributes.FirstOrDefault(a => a.Name.LocalName == name && (namespaceUri == null || a.Name.NamespaceName == namespaceUri))?.Value;

@@ -45,11 +45,6 @@ namespace Java.Lang
 
     public sealed class Integer : Object
     {
-        public Integer(int value)
-        {
-            Value = value;
-        }
-
         public int Value { get; }
 
         public int IntValue() => Value;
@@ -74,8 +69,6 @@ namespace Java.IO
         public string Path { get; }
 
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
     }
 }
 

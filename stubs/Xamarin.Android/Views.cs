@@ -38,11 +38,6 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action)
-        {
-            Action = action;
-        }
-
         public MotionEventActions Action { get; }
     }
 
@@ -82,15 +77,9 @@ namespace Android.Views
             _enabled = attrs.GetAttributeBooleanValue(AttributeSet.AndroidNamespace, "enabled", true);
         }
 
-        protected View(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public Context Context { get; }
 
         public int Id { get; set; } = NoId;
-
-        public object Tag { get; set; }
 
         public IViewParent Parent { get; internal set; }
 
@@ -111,8 +100,6 @@ namespace Android.Views
         public bool FocusableInTouchMode { get; set; }
 
         public bool Clickable { get; set; }
-
-        public bool Selected { get; set; }
 
         public bool Activated { get; set; }
 
@@ -302,10 +289,6 @@ namespace Android.Views
         {
         }
 
-        protected ViewGroup(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
         {
         }
@@ -347,12 +330,6 @@ namespace Android.Views
 
         /// <summary>The layout parameters of a child, read from its layout_width and layout_height.</summary>
         public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new MarginLayoutParams(LayoutParams.Size(attrs, "layout_width"), LayoutParams.Size(attrs, "layout_height"));
-
-        public void AddView(View child, LayoutParams layoutParams)
-        {
-            child.LayoutParameters = layoutParams;
-            AddView(child);
-        }
 
         public virtual void RemoveView(View view)
         {
@@ -440,8 +417,6 @@ namespace Android.Views
     {
         int ItemId { get; }
 
-        int GroupId { get; }
-
         string TitleFormatted { get; }
 
         bool IsVisible { get; }
@@ -453,8 +428,6 @@ namespace Android.Views
         IMenuItem SetTitle(string title);
 
         IMenuItem SetVisible(bool visible);
-
-        IMenuItem SetEnabled(bool enabled);
 
         IMenuItem SetChecked(bool isChecked);
 
@@ -477,13 +450,7 @@ namespace Android.Views
 
         IMenuItem GetItem(int index);
 
-        int Size();
-
         void RemoveItem(int id);
-
-        void RemoveGroup(int groupId);
-
-        void Clear();
 
         bool PerformIdentifierAction(int id, int flags);
     }
@@ -517,8 +484,6 @@ namespace Android.Views
         public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
 
         public IMenuItem GetItem(int index) => Items[index];
-
-        public int Size() => Items.Count;
 
         public void RemoveItem(int id)
         {
@@ -577,12 +542,6 @@ namespace Android.Views
             public IMenuItem SetVisible(bool visible)
             {
                 IsVisible = visible;
-                return this;
-            }
-
-            public IMenuItem SetEnabled(bool enabled)
-            {
-                IsEnabled = enabled;
                 return this;
             }
 

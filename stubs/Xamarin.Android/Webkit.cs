@@ -154,7 +154,6 @@ namespace Android.Webkit
 
     public interface IWebResourceRequest
     {
-        Android.Net.Uri Url { get; }
     }
 
     public abstract class WebResourceError : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Android.Widget: widgets keep their text, checked state, values and adapters; list views lay out one child view per adapter item; toasts are recorded in AndroidHost.Toasts and printed.
+// Stand-in for Xamarin.Android's Android.Widget: widgets keep their text, checked state, values and adapters; list views lay out one child view per adapter item; toasts are printed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,7 @@ namespace Android.Widget
         Long = 1,
     }
 
-    /// <summary>A short message: Show records it in AndroidHost.Toasts and prints it.</summary>
+    /// <summary>A short message: Show prints it.</summary>
     public class Toast : Java.Lang.Object
     {
         private readonly string _text;
@@ -99,9 +99,6 @@ namespace Android.Widget
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
 
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -210,10 +207,6 @@ namespace Android.Widget
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public int SelectionStart { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = index;
     }
 
     public class Button : TextView
@@ -230,18 +223,12 @@ namespace Android.Widget
     public interface ICheckable
     {
         bool Checked { get; set; }
-
-        void Toggle();
     }
 
     /// <summary>A two-state button: it keeps Checked; a click toggles it; a change raises CheckedChange.</summary>
     public class CompoundButton : Button, ICheckable
     {
         private bool _checked;
-
-        public CompoundButton(Context context) : base(context)
-        {
-        }
 
         /// <summary>Built by the layout inflater: also reads android:checked.</summary>
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -293,40 +280,14 @@ namespace Android.Widget
 
     public class CheckBox : CompoundButton
     {
-        public CheckBox(Context context) : base(context)
-        {
-        }
 
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }
 
-    public class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context)
-        {
-        }
-
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        /// <summary>A radio button is only checked by a click, never unchecked.</summary>
-        public override void Toggle()
-        {
-            if (!Checked)
-            {
-                Checked = true;
-            }
-        }
-    }
-
     public class Switch : CompoundButton
     {
-        public Switch(Context context) : base(context)
-        {
-        }
 
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -344,8 +305,6 @@ namespace Android.Widget
         }
 
         public bool Checked { get; set; }
-
-        public void Toggle() => Checked = !Checked;
     }
 
     /// <summary>An image view: it keeps the resource, bitmap or drawable set on it; nothing is drawn.</summary>
@@ -370,10 +329,6 @@ namespace Android.Widget
         public void SetImageBitmap(Bitmap bitmap) => ImageBitmap = bitmap;
 
         public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-
-        public void SetColorFilter(Color color)
-        {
-        }
     }
 
     public class ImageButton : ImageView
@@ -397,10 +352,6 @@ namespace Android.Widget
         {
         }
 
-        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
         public int Max { get; set; } = 100;
 
         public virtual int Progress { get; set; }
@@ -412,10 +363,6 @@ namespace Android.Widget
     public class SeekBar : ProgressBar
     {
         private int _progress;
-
-        public SeekBar(Context context) : base(context)
-        {
-        }
 
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -456,10 +403,6 @@ namespace Android.Widget
         private int _value;
         private IOnValueChangeListener _listener;
 
-        public NumberPicker(Context context) : base(context)
-        {
-        }
-
         public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -497,10 +440,6 @@ namespace Android.Widget
         private int _minute;
 
         public TimePicker(Context context) : base(context)
-        {
-        }
-
-        public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -570,10 +509,6 @@ namespace Android.Widget
     {
         int Count { get; }
 
-        Java.Lang.Object GetItem(int position);
-
-        long GetItemId(int position);
-
         View GetView(int position, View convertView, ViewGroup parent);
 
         void RegisterDataSetObserver(Android.Database.DataSetObserver observer);
@@ -598,13 +533,7 @@ namespace Android.Widget
         {
         }
 
-        protected BaseAdapter(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public abstract int Count { get; }
-
-        public virtual Java.Lang.Object GetItem(int position) => null;
 
         public abstract long GetItemId(int position);
 
@@ -667,10 +596,6 @@ namespace Android.Widget
     public abstract class AdapterView : ViewGroup
     {
         private readonly Android.Database.DataSetObserver _observer;
-
-        protected AdapterView(Context context) : this(context, null)
-        {
-        }
 
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -868,9 +793,6 @@ namespace Android.Widget
 
     public class Spinner : AdapterView
     {
-        public Spinner(Context context) : this(context, null)
-        {
-        }
 
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -1070,10 +992,6 @@ namespace Android.Widget
         }
     }
 
-    public class Filter : Java.Lang.Object
-    {
-    }
-
     /// <summary>Playback controls do nothing here.</summary>
     public class MediaController : FrameLayout
     {
@@ -1101,9 +1019,6 @@ namespace Android.Widget
     /// <summary>A video view keeps its source; nothing is played.</summary>
     public class VideoView : View, MediaController.IMediaPlayerControl
     {
-        public VideoView(Context context) : base(context)
-        {
-        }
 
         public VideoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

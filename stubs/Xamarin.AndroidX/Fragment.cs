@@ -124,8 +124,6 @@ namespace AndroidX.Fragment.App
 
         public bool IsHidden { get; internal set; }
 
-        public bool IsVisible => IsAdded && !IsHidden && View != null;
-
         public bool RetainInstance { get; set; }
 
         public bool MenuVisible { get; private set; } = true;
@@ -149,8 +147,6 @@ namespace AndroidX.Fragment.App
         public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(Activity, this);
 
         internal FragmentManager ChildManagerIfAny => _childFragmentManager;
-
-        public LayoutInflater LayoutInflater => OnGetLayoutInflater(null);
 
         public FragmentActivity RequireActivity() => Activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to an activity.");
 
@@ -356,14 +352,7 @@ namespace AndroidX.Fragment.App
             get { lock (_added) return _added.ToList(); }
         }
 
-        public int BackStackEntryCount
-        {
-            get { lock (_backStack) return _backStack.Count; }
-        }
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-        public Fragment FindFragmentById(int id) => Fragments.LastOrDefault(f => f.ContainerId == id);
 
         public Fragment FindFragmentByTag(string tag) => Fragments.LastOrDefault(f => f.Tag == tag);
 
@@ -378,17 +367,9 @@ namespace AndroidX.Fragment.App
             return popped;
         }
 
-        public bool ExecutePendingTransactions() => true;
-
         /// <summary>A commit waits while another lifecycle change runs: it is carried out when that change is over, or when the host moves on (as Android runs pending transactions when the activity starts).</summary>
-        internal void Commit(BackStackRecord record, bool now)
+        internal void Commit(BackStackRecord record)
         {
-            if (now)
-            {
-                Execute(record);
-                return;
-            }
-
             lock (_pending) _pending.Add(record);
             AndroidHost.Run(ExecutePending);
         }
@@ -440,9 +421,8 @@ namespace AndroidX.Fragment.App
                         record.Removed.Add(op.Fragment);
                         Remove(op.Fragment, record.AddToBackStack);
                         break;
-                    case OpKind.Show:
                     case OpKind.Hide:
-                        SetHidden(op.Fragment, op.Kind == OpKind.Hide);
+                        SetHidden(op.Fragment, true);
                         break;
                 }
             }
@@ -489,9 +469,8 @@ namespace AndroidX.Fragment.App
                         case OpKind.Replace:
                             Remove(op.Fragment, false);
                             break;
-                        case OpKind.Show:
                         case OpKind.Hide:
-                            SetHidden(op.Fragment, op.Kind == OpKind.Show);
+                            SetHidden(op.Fragment, false);
                             break;
                     }
                 }
@@ -711,7 +690,6 @@ namespace AndroidX.Fragment.App
             Add,
             Replace,
             Remove,
-            Show,
             Hide,
         }
 
@@ -755,8 +733,6 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction Remove(Fragment fragment) => Op(FragmentManager.OpKind.Remove, fragment, fragment.ContainerId, null);
 
-        public FragmentTransaction Show(Fragment fragment) => Op(FragmentManager.OpKind.Show, fragment, fragment.ContainerId, null);
-
         public FragmentTransaction Hide(Fragment fragment) => Op(FragmentManager.OpKind.Hide, fragment, fragment.ContainerId, null);
 
         public FragmentTransaction AddToBackStack(string name)
@@ -768,11 +744,9 @@ namespace AndroidX.Fragment.App
 
         public int Commit()
         {
-            _manager.Commit(_record, false);
+            _manager.Commit(_record);
             return 0;
         }
-
-        public void CommitNow() => _manager.Commit(_record, true);
 
         private FragmentTransaction Op(FragmentManager.OpKind kind, Fragment fragment, int containerId, string tag)
         {
@@ -812,17 +786,11 @@ namespace AndroidX.AppCompat.App
 
         public int HomeAsUpIndicator { get; private set; }
 
-        public bool IsShowing { get; private set; } = true;
-
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
 
         public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
 
         public void SetHomeAsUpIndicator(int resId) => HomeAsUpIndicator = resId;
-
-        public void Show() => IsShowing = true;
-
-        public void Hide() => IsShowing = false;
     }
 
     public static class AppCompatDelegate
@@ -858,10 +826,6 @@ namespace AndroidX.AppCompat.App
                 toolbar.Title = _title;
             }
         }
-    }
-
-    public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment
-    {
     }
 
     /// <summary>AppCompat's alert dialog; see Android.App.AlertDialog (buttons, log of shown dialogs).</summary>
@@ -921,14 +885,6 @@ namespace AndroidX.AppCompat.App
         }
 
         public void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
-        {
-        }
-
-        public virtual void OnDrawerOpened(View drawerView)
-        {
-        }
-
-        public virtual void OnDrawerClosed(View drawerView)
         {
         }
     }

@@ -9,42 +9,14 @@ using Android.Widget;
 
 namespace AndroidX.AppCompat.Widget
 {
-    /// <summary>A toolbar: it keeps its title and its menu; Menu.PerformIdentifierAction(id, 0) raises MenuItemClick.</summary>
+    /// <summary>A toolbar: it keeps its title.</summary>
     public class Toolbar : ViewGroup
     {
-        private MenuBuilder _menu;
-
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public string Title { get; set; }
-
-        public MenuBuilder Menu => _menu ??= new MenuBuilder(Context, item =>
-        {
-            var args = new MenuItemClickEventArgs(true, item);
-            MenuItemClick?.Invoke(this, args);
-            return MenuItemClick != null && args.Handled;
-        });
-
-        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-
-        public class MenuItemClickEventArgs : EventArgs
-        {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item)
-            {
-                Handled = handled;
-                Item = item;
-            }
-
-            public bool Handled { get; set; }
-
-            public IMenuItem Item { get; }
-        }
     }
 
     public class AppCompatEditText : EditText
@@ -52,18 +24,10 @@ namespace AndroidX.AppCompat.Widget
         public AppCompatEditText(Context context) : base(context)
         {
         }
-
-        public AppCompatEditText(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
     }
 
     public class AppCompatButton : Button
     {
-        public AppCompatButton(Context context) : base(context)
-        {
-        }
-
         public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -82,10 +46,6 @@ namespace AndroidX.AppCompat.Widget
 
     public class AppCompatImageButton : ImageButton
     {
-        public AppCompatImageButton(Context context) : base(context)
-        {
-        }
-
         public AppCompatImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -93,10 +53,6 @@ namespace AndroidX.AppCompat.Widget
 
     public class SwitchCompat : CompoundButton
     {
-        public SwitchCompat(Context context) : base(context)
-        {
-        }
-
         public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -169,10 +125,6 @@ namespace AndroidX.RecyclerView.Widget
         private Adapter _adapter;
         private LayoutManager _layoutManager;
 
-        public RecyclerView(Context context) : base(context)
-        {
-        }
-
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -227,16 +179,12 @@ namespace AndroidX.RecyclerView.Widget
             }
         }
 
-        /// <summary>Supplies the items: NotifyDataSetChanged and the other Notify calls lay the lists out again.</summary>
+        /// <summary>Supplies the items: NotifyDataSetChanged lays the lists out again.</summary>
         public abstract class Adapter : Java.Lang.Object
         {
             internal readonly List<RecyclerView> Observers = new List<RecyclerView>();
 
             protected Adapter()
-            {
-            }
-
-            protected Adapter(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
             {
             }
 
@@ -248,25 +196,7 @@ namespace AndroidX.RecyclerView.Widget
 
             public virtual int GetItemViewType(int position) => 0;
 
-            public virtual long GetItemId(int position) => -1;
-
-            public void NotifyDataSetChanged() => Relayout();
-
-            public void NotifyItemChanged(int position) => Relayout();
-
-            public void NotifyItemInserted(int position) => Relayout();
-
-            public void NotifyItemRemoved(int position) => Relayout();
-
-            public void NotifyItemRangeChanged(int positionStart, int itemCount) => Relayout();
-
-            public void NotifyItemRangeInserted(int positionStart, int itemCount) => Relayout();
-
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Relayout();
-
-            public void NotifyItemMoved(int fromPosition, int toPosition) => Relayout();
-
-            private void Relayout()
+            public void NotifyDataSetChanged()
             {
                 foreach (var view in Observers.ToArray())
                 {
@@ -280,10 +210,6 @@ namespace AndroidX.RecyclerView.Widget
             protected ViewHolder(View itemView)
             {
                 ItemView = itemView;
-            }
-
-            protected ViewHolder(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-            {
             }
 
             public View ItemView { get; }
@@ -365,17 +291,10 @@ namespace AndroidX.ViewPager.Widget
     /// <summary>Supplies the pages of a ViewPager.</summary>
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        internal readonly List<ViewPager> Observers = new List<ViewPager>();
 
         public abstract int Count { get; }
 
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
-
-        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj)
-        {
-        }
-
-        public abstract bool IsViewFromObject(View view, Java.Lang.Object obj);
 
         public virtual void StartUpdate(ViewGroup container)
         {
@@ -390,14 +309,6 @@ namespace AndroidX.ViewPager.Widget
         }
 
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
-
-        public virtual void NotifyDataSetChanged()
-        {
-            foreach (var pager in Observers.ToArray())
-            {
-                pager.Populate();
-            }
-        }
     }
 
     /// <summary>
@@ -410,10 +321,6 @@ namespace AndroidX.ViewPager.Widget
         private PagerAdapter _adapter;
         private int _currentItem;
 
-        public ViewPager(Context context) : base(context)
-        {
-        }
-
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -423,11 +330,9 @@ namespace AndroidX.ViewPager.Widget
             get => _adapter;
             set
             {
-                _adapter?.Observers.Remove(this);
                 _adapter = value;
                 _pages.Clear();
                 _currentItem = 0;
-                value?.Observers.Add(this);
                 Populate();
             }
         }
@@ -481,18 +386,11 @@ namespace AndroidX.ViewPager.Widget
 
 namespace AndroidX.DrawerLayout.Widget
 {
-    /// <summary>A side drawer: it keeps whether it is open and tells its listeners when that changes.</summary>
+    /// <summary>A side drawer: nothing opens it here, so it stays closed and tells its listeners of no change.</summary>
     public class DrawerLayout : ViewGroup
     {
         public const int LockModeUnlocked = 0;
         public const int LockModeLockedClosed = 1;
-
-        private readonly List<IDrawerListener> _listeners = new List<IDrawerListener>();
-        private bool _open;
-
-        public DrawerLayout(Context context) : base(context)
-        {
-        }
 
         public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -502,43 +400,18 @@ namespace AndroidX.DrawerLayout.Widget
 
         public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
 
-        public void AddDrawerListener(IDrawerListener listener) => _listeners.Add(listener);
-
-        public bool IsDrawerOpen(int gravity) => _open;
-
-        public void OpenDrawer(int gravity)
+        public void AddDrawerListener(IDrawerListener listener)
         {
-            if (_open)
-            {
-                return;
-            }
-
-            _open = true;
-            foreach (var listener in _listeners.ToArray())
-            {
-                listener.OnDrawerOpened(this);
-            }
         }
+
+        public bool IsDrawerOpen(int gravity) => false;
 
         public void CloseDrawers()
         {
-            if (!_open)
-            {
-                return;
-            }
-
-            _open = false;
-            foreach (var listener in _listeners.ToArray())
-            {
-                listener.OnDrawerClosed(this);
-            }
         }
 
         public interface IDrawerListener
         {
-            void OnDrawerOpened(View drawerView);
-
-            void OnDrawerClosed(View drawerView);
         }
     }
 }
@@ -548,9 +421,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
     /// <summary>Pull to refresh: Refreshing is kept; a pull raises Refresh.</summary>
     public class SwipeRefreshLayout : ViewGroup
     {
-        public SwipeRefreshLayout(Context context) : base(context)
-        {
-        }
 
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {

@@ -9,12 +9,9 @@ using Android.Widget;
 
 namespace Google.Android.Material.TextField
 {
-    /// <summary>A text field frame: it keeps its hint, error and password toggle settings.</summary>
+    /// <summary>A text field frame: it keeps its hint and password toggle settings.</summary>
     public class TextInputLayout : LinearLayout
     {
-        public TextInputLayout(Context context) : base(context)
-        {
-        }
 
         public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -23,37 +20,15 @@ namespace Google.Android.Material.TextField
 
         public string Hint { get; set; }
 
-        public string Error { get; set; }
-
         public bool PasswordVisibilityToggleEnabled { get; set; }
 
         public int PasswordVisibilityToggleDrawable { get; private set; }
-
-        /// <summary>The text field inside.</summary>
-        public EditText EditText
-        {
-            get
-            {
-                foreach (var view in FindAll())
-                {
-                    if (view is EditText editText)
-                    {
-                        return editText;
-                    }
-                }
-
-                return null;
-            }
-        }
 
         public void SetPasswordVisibilityToggleDrawable(int resId) => PasswordVisibilityToggleDrawable = resId;
     }
 
     public class TextInputEditText : EditText
     {
-        public TextInputEditText(Context context) : base(context)
-        {
-        }
 
         public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -71,10 +46,6 @@ namespace Google.Android.Material.Tabs
 
         private readonly List<Tab> _tabs = new List<Tab>();
         private AndroidX.ViewPager.Widget.ViewPager _pager;
-
-        public TabLayout(Context context) : base(context)
-        {
-        }
 
         public TabLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -186,9 +157,6 @@ namespace Google.Android.Material.AppBar
     /// <summary>An app bar: OffsetChanged is raised when the bar is moved (SetExpanded).</summary>
     public class AppBarLayout : LinearLayout
     {
-        public AppBarLayout(Context context) : base(context)
-        {
-        }
 
         public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -199,14 +167,6 @@ namespace Google.Android.Material.AppBar
 
         public class OffsetChangedEventArgs : EventArgs
         {
-            public OffsetChangedEventArgs(AppBarLayout appBarLayout, int verticalOffset)
-            {
-                AppBarLayout = appBarLayout;
-                VerticalOffset = verticalOffset;
-            }
-
-            public AppBarLayout AppBarLayout { get; }
-
             public int VerticalOffset { get; }
         }
 
@@ -264,10 +224,6 @@ namespace Google.Android.Material.Navigation
     public class NavigationView : FrameLayout
     {
         private IOnNavigationItemSelectedListener _listener;
-
-        public NavigationView(Context context) : this(context, null)
-        {
-        }
 
         public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Xamarin Google Play Services Maps and Places bindings: the map keeps its markers (nothing is drawn, no tiles are fetched); the place search fragment shows a search field and a clear button and raises PlaceSelected when told a place.
+// Stand-in for the Xamarin Google Play Services Maps and Places bindings: the map keeps the area the camera was moved to (nothing is drawn, no tiles are fetched); the place search fragment shows a search field and a clear button.
 using System;
 using System.Collections.Generic;
 using Android.OS;
@@ -121,15 +121,12 @@ namespace Android.Gms.Maps
         public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int width, int height, int padding) => new CameraUpdate(bounds);
     }
 
-    /// <summary>A map: it keeps its markers and the area the camera was moved to.</summary>
+    /// <summary>A map: it keeps the area the camera was moved to.</summary>
     public class GoogleMap : Java.Lang.Object
     {
         public const int MapTypeNormal = 1;
 
-        private readonly List<Marker> _markers = new List<Marker>();
         private LatLngBounds _visible = new LatLngBounds(new LatLng(0, 0), new LatLng(0, 0));
-
-        public IReadOnlyList<Marker> Markers => _markers;
 
         public Projection Projection => new Projection(_visible);
 
@@ -137,14 +134,11 @@ namespace Android.Gms.Maps
 
         public event EventHandler<MarkerClickEventArgs> MarkerClick;
 
-        public void Clear() => _markers.Clear();
-
-        public Marker AddMarker(MarkerOptions options)
+        public void Clear()
         {
-            var marker = new Marker(options);
-            _markers.Add(marker);
-            return marker;
         }
+
+        public Marker AddMarker(MarkerOptions options) => new Marker(options);
 
         public void MoveCamera(CameraUpdate update)
         {
@@ -152,19 +146,8 @@ namespace Android.Gms.Maps
             CameraIdle?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Acts as a tap on a marker.</summary>
-        public void PerformMarkerClick(Marker marker) => MarkerClick?.Invoke(this, new MarkerClickEventArgs(true, marker));
-
         public class MarkerClickEventArgs : EventArgs
         {
-            public MarkerClickEventArgs(bool handled, Marker marker)
-            {
-                Handled = handled;
-                Marker = marker;
-            }
-
-            public bool Handled { get; set; }
-
             public Marker Marker { get; }
         }
     }
@@ -218,12 +201,6 @@ namespace Android.Gms.Common.Apis
 {
     public class Statuses : Java.Lang.Object
     {
-        public Statuses(int statusCode, string statusMessage)
-        {
-            StatusCode = statusCode;
-            StatusMessage = statusMessage;
-        }
-
         public int StatusCode { get; }
 
         public string StatusMessage { get; }
@@ -234,11 +211,6 @@ namespace Android.Gms.Location.Places
 {
     public class Place : Java.Lang.Object
     {
-        public Place(string id)
-        {
-            Id = id;
-        }
-
         public string Id { get; }
     }
 
@@ -269,21 +241,11 @@ namespace Android.Gms.Location.Places
 
     public class PlaceSelectedEventArgs : EventArgs
     {
-        public PlaceSelectedEventArgs(Place place)
-        {
-            Place = place;
-        }
-
         public Place Place { get; }
     }
 
     public class PlaceErrorEventArgs : EventArgs
     {
-        public PlaceErrorEventArgs(Android.Gms.Common.Apis.Statuses status)
-        {
-            Status = status;
-        }
-
         public Android.Gms.Common.Apis.Statuses Status { get; }
     }
 }
@@ -292,7 +254,7 @@ namespace Android.Gms.Location.Places.UI
 {
     /// <summary>
     /// The place search box: its view holds a search field and a clear button under the app's ids place_autocomplete_search_input
-    /// and place_autocomplete_clear_button; it keeps its filter and bias; SelectPlace acts as the user choosing a suggestion.
+    /// and place_autocomplete_clear_button; it keeps its filter and bias.
     /// </summary>
     public class SupportPlaceAutocompleteFragment : AndroidX.Fragment.App.Fragment
     {
@@ -307,8 +269,6 @@ namespace Android.Gms.Location.Places.UI
         public void SetFilter(AutocompleteFilter filter) => Filter = filter;
 
         public void SetBoundsBias(Android.Gms.Maps.Model.LatLngBounds bounds) => BoundsBias = bounds;
-
-        public void SelectPlace(Place place) => PlaceSelected?.Invoke(this, new PlaceSelectedEventArgs(place));
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
