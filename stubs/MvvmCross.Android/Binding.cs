@@ -25,7 +25,6 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
     {
         IMvxLayoutInflaterHolder LayoutInflaterHolder { get; }
         View BindingInflate(int resourceId, ViewGroup viewGroup);
-        View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
     /// <summary>

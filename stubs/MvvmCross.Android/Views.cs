@@ -197,6 +197,61 @@ namespace MvvmCross.Platforms.Android.Views
 namespace MvvmCross.Platforms.Android.Views.Fragments
 {
     /// <summary>
+    /// What MvxFragment and MvxDialogFragment pass of their lifecycle to their view model (each of
+    /// their lifecycle overrides runs its step here, which calls base): a fragment given no data
+    /// context gets a view model built for its type, the view model hears of the view's creation,
+    /// appearing, disappearing and destruction, and the bindings go with the fragment's view.
+    /// </summary>
+    internal static class MvxFragmentLifecycle
+    {
+        public static void OnCreate<TFragment>(TFragment fragment, Action baseOnCreate) where TFragment : IMvxView, IMvxBindingContextOwner
+        {
+            baseOnCreate();
+            if (fragment.BindingContext.DataContext == null)
+            {
+                fragment.ViewModel = MvxViewModelLoader.Load(MvxViewModelLoader.FindViewModelType(fragment.GetType()));
+            }
+            fragment.ViewModel?.ViewCreated();
+        }
+
+        public static void OnStart(IMvxView fragment, Action baseOnStart)
+        {
+            baseOnStart();
+            fragment.ViewModel?.ViewAppearing();
+        }
+
+        public static void OnResume(IMvxView fragment, Action baseOnResume)
+        {
+            baseOnResume();
+            fragment.ViewModel?.ViewAppeared();
+        }
+
+        public static void OnPause(IMvxView fragment, Action baseOnPause)
+        {
+            fragment.ViewModel?.ViewDisappearing();
+            baseOnPause();
+        }
+
+        public static void OnStop(IMvxView fragment, Action baseOnStop)
+        {
+            fragment.ViewModel?.ViewDisappeared();
+            baseOnStop();
+        }
+
+        public static void OnDestroyView(IMvxBindingContextOwner fragment, Action baseOnDestroyView)
+        {
+            fragment.BindingContext.ClearAllBindings();
+            baseOnDestroyView();
+        }
+
+        public static void OnDestroy(IMvxView fragment, Action baseOnDestroy)
+        {
+            fragment.ViewModel?.ViewDestroy();
+            baseOnDestroy();
+        }
+    }
+
+    /// <summary>
     /// A fragment showing a view model (set by the presenter, a pager or the app before it is
     /// added; else one built for its type). Bindings made while its view exists are cleared when
     /// the view goes.
@@ -242,51 +297,19 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) => ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup);
 
-        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot) =>
-            ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup, attachToRoot);
+        public override void OnCreate(Bundle savedInstanceState) => MvxFragmentLifecycle.OnCreate(this, () => base.OnCreate(savedInstanceState));
 
-        public override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
-            ViewModel ??= MvxViewModelLoader.Load(MvxViewModelLoader.FindViewModelType(GetType()));
-            ViewModel?.ViewCreated();
-        }
+        public override void OnStart() => MvxFragmentLifecycle.OnStart(this, base.OnStart);
 
-        public override void OnStart()
-        {
-            base.OnStart();
-            ViewModel?.ViewAppearing();
-        }
+        public override void OnResume() => MvxFragmentLifecycle.OnResume(this, base.OnResume);
 
-        public override void OnResume()
-        {
-            base.OnResume();
-            ViewModel?.ViewAppeared();
-        }
+        public override void OnPause() => MvxFragmentLifecycle.OnPause(this, base.OnPause);
 
-        public override void OnPause()
-        {
-            ViewModel?.ViewDisappearing();
-            base.OnPause();
-        }
+        public override void OnStop() => MvxFragmentLifecycle.OnStop(this, base.OnStop);
 
-        public override void OnStop()
-        {
-            ViewModel?.ViewDisappeared();
-            base.OnStop();
-        }
+        public override void OnDestroyView() => MvxFragmentLifecycle.OnDestroyView(this, base.OnDestroyView);
 
-        public override void OnDestroyView()
-        {
-            BindingContext.ClearAllBindings();
-            base.OnDestroyView();
-        }
-
-        public override void OnDestroy()
-        {
-            ViewModel?.ViewDestroy();
-            base.OnDestroy();
-        }
+        public override void OnDestroy() => MvxFragmentLifecycle.OnDestroy(this, base.OnDestroy);
     }
 
     public class MvxFragment<TViewModel> : MvxFragment where TViewModel : class, IMvxViewModel
@@ -329,54 +352,19 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) => ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup);
 
-        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot) =>
-            ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup, attachToRoot);
+        public override void OnCreate(Bundle savedInstanceState) => MvxFragmentLifecycle.OnCreate(this, () => base.OnCreate(savedInstanceState));
 
-        public override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
-            if (DataContext == null)
-            {
-                ViewModel = MvxViewModelLoader.Load(MvxViewModelLoader.FindViewModelType(GetType()));
-            }
-            ViewModel?.ViewCreated();
-        }
+        public override void OnStart() => MvxFragmentLifecycle.OnStart(this, base.OnStart);
 
-        public override void OnStart()
-        {
-            base.OnStart();
-            ViewModel?.ViewAppearing();
-        }
+        public override void OnResume() => MvxFragmentLifecycle.OnResume(this, base.OnResume);
 
-        public override void OnResume()
-        {
-            base.OnResume();
-            ViewModel?.ViewAppeared();
-        }
+        public override void OnPause() => MvxFragmentLifecycle.OnPause(this, base.OnPause);
 
-        public override void OnPause()
-        {
-            ViewModel?.ViewDisappearing();
-            base.OnPause();
-        }
+        public override void OnStop() => MvxFragmentLifecycle.OnStop(this, base.OnStop);
 
-        public override void OnStop()
-        {
-            ViewModel?.ViewDisappeared();
-            base.OnStop();
-        }
+        public override void OnDestroyView() => MvxFragmentLifecycle.OnDestroyView(this, base.OnDestroyView);
 
-        public override void OnDestroyView()
-        {
-            BindingContext.ClearAllBindings();
-            base.OnDestroyView();
-        }
-
-        public override void OnDestroy()
-        {
-            ViewModel?.ViewDestroy();
-            base.OnDestroy();
-        }
+        public override void OnDestroy() => MvxFragmentLifecycle.OnDestroy(this, base.OnDestroy);
     }
 
     public class MvxDialogFragment<TViewModel> : MvxDialogFragment where TViewModel : class, IMvxViewModel
