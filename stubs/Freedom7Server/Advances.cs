@@ -113,13 +113,8 @@ namespace Freedom7Server
         static (MoveRecord, List<AdvanceListModel>) Of(HttpContext ctx, Store store, int moveId) =>
             (Moves.Owned(ctx, store, moveId), store.ForMove<AdvanceListModel>(moveId));
 
-        static AdvanceRecord Find(List<AdvanceListModel> list, int advanceId)
-        {
-            var a = list.OfType<AdvanceRecord>().FirstOrDefault(x => x.AdvanceId == advanceId);
-            if (a == null)
-                Api.Fail(404, "The advance was not found.");
-            return a;
-        }
+        static AdvanceRecord Find(List<AdvanceListModel> list, int advanceId) =>
+            Api.Found(list.OfType<AdvanceRecord>().FirstOrDefault(x => x.AdvanceId == advanceId), "The advance was not found.");
 
         static AdvanceModel Out(AdvanceRecord a) => new AdvanceModel
         {

@@ -72,6 +72,14 @@ namespace Freedom7Server
 
         public static void Fail(int status, string message) => throw new ApiException(status, message);
 
+        /// <summary>The item found; none fails the request with 404 and the message.</summary>
+        public static T Found<T>(T item, string message) where T : class
+        {
+            if (item == null)
+                Fail(404, message);
+            return item;
+        }
+
         /// <summary>
         /// The OData query options the app puts on some list addresses: $filter with "Property eq
         /// literal" terms joined by "and" (literals: true, false, numbers, 'text'), $orderby

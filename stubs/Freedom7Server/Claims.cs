@@ -244,13 +244,8 @@ namespace Freedom7Server
         static (MoveRecord, List<ClaimListModel>) Of(HttpContext ctx, Store store, int moveId) =>
             (Moves.Owned(ctx, store, moveId), store.ForMove<ClaimListModel>(moveId));
 
-        static ClaimRecord Find(List<ClaimListModel> list, int claimId)
-        {
-            var c = list.OfType<ClaimRecord>().FirstOrDefault(x => x.ClaimId == claimId);
-            if (c == null)
-                Api.Fail(404, "The claim was not found.");
-            return c;
-        }
+        static ClaimRecord Find(List<ClaimListModel> list, int claimId) =>
+            Api.Found(list.OfType<ClaimRecord>().FirstOrDefault(x => x.ClaimId == claimId), "The claim was not found.");
 
         static ClaimDraft DraftOf(ClaimRecord c)
         {

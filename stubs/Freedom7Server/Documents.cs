@@ -83,19 +83,10 @@ namespace Freedom7Server
 
         static List<SeedItem> Categories(Store store) => store.Dictionaries.GetValueOrDefault("documentcategories") ?? new List<SeedItem>();
 
-        static List<DocumentRecord> Of(HttpContext ctx, Store store, int moveId)
-        {
-            Moves.Owned(ctx, store, moveId);
-            return store.ForMove<DocumentRecord>(moveId);
-        }
+        static List<DocumentRecord> Of(HttpContext ctx, Store store, int moveId) => Moves.Owned<DocumentRecord>(ctx, store, moveId);
 
-        static DocumentRecord Find(List<DocumentRecord> list, int fileId)
-        {
-            var d = list.FirstOrDefault(x => x.Info.FileId == fileId);
-            if (d == null)
-                Api.Fail(404, "The document was not found.");
-            return d;
-        }
+        static DocumentRecord Find(List<DocumentRecord> list, int fileId) =>
+            Api.Found(list.FirstOrDefault(x => x.Info.FileId == fileId), "The document was not found.");
 
         /// <summary>
         /// One file into a folder and category of the move, within the limits: a file of at most

@@ -87,19 +87,10 @@ namespace Freedom7Server
             IsTripExpenseCategory = c.IsTripExpenseCategory
         }).ToList();
 
-        public static List<ExpenseModel> Of(HttpContext ctx, Store store, int moveId)
-        {
-            Moves.Owned(ctx, store, moveId);
-            return store.ForMove<ExpenseModel>(moveId);
-        }
+        public static List<ExpenseModel> Of(HttpContext ctx, Store store, int moveId) => Moves.Owned<ExpenseModel>(ctx, store, moveId);
 
-        public static ExpenseModel Find(List<ExpenseModel> list, int expenseId)
-        {
-            var e = list.FirstOrDefault(x => x.ExpenseId == expenseId);
-            if (e == null)
-                Api.Fail(404, "The expense was not found.");
-            return e;
-        }
+        public static ExpenseModel Find(List<ExpenseModel> list, int expenseId) =>
+            Api.Found(list.FirstOrDefault(x => x.ExpenseId == expenseId), "The expense was not found.");
 
         /// <summary>
         /// The rules of the expense form: a known category and one of its sub-types, a total

@@ -2,6 +2,7 @@
 // move to a registration or adding one to an account (AccountService.RegisterMove/ConfirmMove, and
 // ConfirmMoveRegistrationAsync by user name), and the consent of a move (AccountService.GetConsentInfo/SubmitConsent).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
@@ -49,12 +50,14 @@ namespace Freedom7Server
         /// <summary>
         /// The signed-in user's move with this id, else 404.
         /// </summary>
-        public static MoveRecord Owned(HttpContext ctx, Store store, int moveId)
+        public static MoveRecord Owned(HttpContext ctx, Store store, int moveId) =>
+            Api.Found(store.MovesOf(Api.User(ctx)).FirstOrDefault(m => m.Move.MoveId == moveId), "The move was not found.");
+
+        /// <summary>The records of type T of a move of the signed-in user (404 for any other move).</summary>
+        public static List<T> Owned<T>(HttpContext ctx, Store store, int moveId)
         {
-            var move = store.MovesOf(Api.User(ctx)).FirstOrDefault(m => m.Move.MoveId == moveId);
-            if (move == null)
-                Api.Fail(404, "The move was not found.");
-            return move;
+            Owned(ctx, store, moveId);
+            return store.ForMove<T>(moveId);
         }
 
         public static bool Matches(MoveChooserItem move, MoveInfoSendModel info) =>

@@ -117,19 +117,10 @@ namespace Freedom7Server
 
         static List<SeedItem> Dictionary(Store store, string name) => store.Dictionaries.GetValueOrDefault(name) ?? new List<SeedItem>();
 
-        static List<SessionDetails> Of(HttpContext ctx, Store store, int moveId)
-        {
-            Moves.Owned(ctx, store, moveId);
-            return store.ForMove<SessionDetails>(moveId);
-        }
+        static List<SessionDetails> Of(HttpContext ctx, Store store, int moveId) => Moves.Owned<SessionDetails>(ctx, store, moveId);
 
-        static SessionDetails Find(List<SessionDetails> sessions, int sessionId)
-        {
-            var s = sessions.FirstOrDefault(x => x.Id == sessionId);
-            if (s == null)
-                Api.Fail(404, "The planning session was not found.");
-            return s;
-        }
+        static SessionDetails Find(List<SessionDetails> sessions, int sessionId) =>
+            Api.Found(sessions.FirstOrDefault(x => x.Id == sessionId), "The planning session was not found.");
 
         public static bool IsOpen(SessionDetails s) => s.Status == "New" || s.Status == "Confirmed";
 

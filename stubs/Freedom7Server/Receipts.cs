@@ -80,19 +80,10 @@ namespace Freedom7Server
             user.MapPost("/move/{moveId:int}/finances1/receipts/upload/{type}", Upload);
         }
 
-        static List<ReceiptRecord> Of(HttpContext ctx, Store store, int moveId)
-        {
-            Moves.Owned(ctx, store, moveId);
-            return store.ForMove<ReceiptRecord>(moveId);
-        }
+        static List<ReceiptRecord> Of(HttpContext ctx, Store store, int moveId) => Moves.Owned<ReceiptRecord>(ctx, store, moveId);
 
-        static ReceiptRecord Find(List<ReceiptRecord> list, int receiptId)
-        {
-            var r = list.FirstOrDefault(x => x.Info.ReceiptId == receiptId);
-            if (r == null)
-                Api.Fail(404, "The receipt was not found.");
-            return r;
-        }
+        static ReceiptRecord Find(List<ReceiptRecord> list, int receiptId) =>
+            Api.Found(list.FirstOrDefault(x => x.Info.ReceiptId == receiptId), "The receipt was not found.");
 
         /// <summary>
         /// The receipt with its status, expense and that expense's amount as the move's expenses and

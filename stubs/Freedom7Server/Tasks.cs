@@ -57,19 +57,10 @@ namespace Freedom7Server
             user.MapGet("/move/{moveId:int}/checklist", CheckList);
         }
 
-        static List<TaskModel> Of(HttpContext ctx, Store store, int moveId)
-        {
-            Moves.Owned(ctx, store, moveId);
-            return store.ForMove<TaskModel>(moveId);
-        }
+        static List<TaskModel> Of(HttpContext ctx, Store store, int moveId) => Moves.Owned<TaskModel>(ctx, store, moveId);
 
-        static TaskModel Find(List<TaskModel> tasks, int taskId)
-        {
-            var task = tasks.FirstOrDefault(t => t.TaskId == taskId);
-            if (task == null)
-                Api.Fail(404, "The task was not found.");
-            return task;
-        }
+        static TaskModel Find(List<TaskModel> tasks, int taskId) =>
+            Api.Found(tasks.FirstOrDefault(t => t.TaskId == taskId), "The task was not found.");
 
         /// <summary>
         /// The rules of the task form: a name of at most 200 characters, a due date, a known

@@ -124,13 +124,8 @@ namespace Freedom7Server
         static (MoveRecord, List<TripRecord>) Of(HttpContext ctx, Store store, int moveId) =>
             (Moves.Owned(ctx, store, moveId), store.ForMove<TripRecord>(moveId));
 
-        static TripRecord Find(List<TripRecord> list, string tripId)
-        {
-            var r = list.FirstOrDefault(x => x.Trip.TripId == tripId);
-            if (r == null)
-                Api.Fail(404, "NotFound");
-            return r;
-        }
+        static TripRecord Find(List<TripRecord> list, string tripId) =>
+            Api.Found(list.FirstOrDefault(x => x.Trip.TripId == tripId), "NotFound");
 
         static TripTypeSeed Type(Store store, int typeId) => store.Content.Trips.Types.FirstOrDefault(t => t.TripTypeId == typeId);
 
