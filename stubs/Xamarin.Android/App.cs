@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Android.App: activities with their lifecycle, the application, dialogs and the stand-in host (AndroidHost) that starts and finishes activities and records toasts, dialogs, pop-up menus and outside intents.
+// Stand-in for Xamarin.Android's Android.App: activities with their lifecycle, the application, dialogs and the stand-in host (AndroidHost) that starts and finishes activities, prints toasts and records dialogs, pop-up menus and outside intents.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -256,7 +256,7 @@ namespace Android.App
 
     /// <summary>
     /// The stand-in for Android's system side: it keeps the activity stack, runs activity lifecycles on the calling thread,
-    /// and records what the app shows (toasts, dialogs, pop-up menus) or asks of other apps (outside intents).
+    /// prints toasts and records what the app shows (dialogs, pop-up menus) or asks of other apps (outside intents).
     /// </summary>
     public static class AndroidHost
     {

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Android.Views: views keep what is set on them (id, visibility, enabled, focus, tag, listeners), PerformClick raises Click, ViewGroups hold their children, menus hold their items.
+// Stand-in for Xamarin.Android's Android.Views: views keep what is set on them (id, visibility, enabled, focus, listeners), PerformClick raises Click, ViewGroups hold their children, menus hold their items.
 using System;
 using System.Collections.Generic;
 using System.Linq;
