@@ -81,10 +81,14 @@ namespace Freedom7.Tests
             return Screen<LoginViewModel>();
         }
 
-        /// <summary>Signs out through the menu's sign-out row, when the signed-in app is shown.</summary>
+        /// <summary>
+        /// Signs out through the menu's sign-out row, when the signed-in app is shown. A session that a service call ended
+        /// or replaced behind the screens (its current move gone) is not gone back through: its pages would load again
+        /// with no move.
+        /// </summary>
         public static async Task SignOut()
         {
-            var menu = Menu();
+            var menu = Galvifen.Freedom7.Mobile.Services.Helpers.AppSettings.CurrentMove == null ? null : Menu();
             if (menu != null)
             {
                 // The screens that appeared again on the way back to the menu load first, and what the signed-out screens

@@ -217,6 +217,8 @@ namespace Freedom7.Tests
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             AppSession.Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            // The fields show the trip once its load has ended.
+            await Until(() => !string.IsNullOrEmpty(AppSession.Shown(nameof(edit.DepartureCity))));
             Assert.Equal(("TRIP_BOOKEDSTATUS", "Moncton"), (AppSession.Shown(nameof(edit.StatusLabel)), AppSession.Shown(nameof(edit.DepartureCity))));
             await AppSession.PickDate(nameof(edit.SetReturnDateCommand), edit.ReturnDate.Value.Date.AddDays(2));
             AppSession.Tap(Resource.Id.menu_save);

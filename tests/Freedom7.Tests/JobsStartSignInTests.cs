@@ -50,7 +50,7 @@ namespace Freedom7.Tests
         /// </summary>
         public async Task DisposeAsync()
         {
-            if (AppSession.Menu() == null || AppSettings.CurrentMove?.MoveId != 1001)
+            if (AppSettings.CurrentMove?.MoveId != 1001 || AppSession.Menu() == null)
             {
                 await AppSession.SignIn();
             }
