@@ -27,10 +27,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         public bool IsNumeric => _isNumeric;
         public bool HasTooltip => _hasTooltip;
         public ICommand Command => _command;
-        /// <summary>
-        /// The row is there for its command, as a read-only row's HasCommand.
-        /// </summary>
-        public bool HasCommand { get; }
         public bool IsLessThan50Char => _isLessThan50Char;
 
         public string Question => _question;
@@ -52,7 +48,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
 
         public ItemEditSimple(int groupId, string question, bool isEditable, Func<T> getAnswer, Action<T> setAnswer, IValidatorOwner parent, string key = null, string title = null, string extraTitle = null, bool hasTooltip = false, ICommand command = null ,bool isNumeric = false, bool isLessThan50Char = false, bool isForCommand = false) : base(groupId,  title, parent, key)
         {
-            HasCommand = isForCommand;
             _question = question;
             IsEditable = isEditable;
             _getAnswer = getAnswer;

@@ -223,7 +223,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
         }
         /// <summary>
-        /// Hands the parameter on to the next step; pages that use the page-node manager leave it empty.
+        /// Overridden by the older expense detail pages; no step of the present flow calls it.
         /// </summary>
         protected virtual void PassModel()
         {
