@@ -192,7 +192,17 @@ namespace Freedom7Server
         static PasswordReset ValidReset(Store store, string code)
         {
             lock (store)
-                return store.Resets.FirstOrDefault(r => string.Equals(r.Code, code?.Trim(), StringComparison.OrdinalIgnoreCase) && !r.Used && r.Expires > DateTimeOffset.UtcNow);
+                return store.Resets.FirstOrDefault(r => string.Equals(r.Code, code?.Trim(), StringComparison.OrdinalIgnoreCase) && Open(r));
+        }
+
+        static bool Open(PasswordReset r) => !r.Used && r.Expires > DateTimeOffset.UtcNow;
+
+        /// <summary>The account gets the password; the code is used up and the account's sessions end.</summary>
+        static void Reset(Store store, PasswordReset reset, UserAccount account, string password)
+        {
+            account.SetPassword(password);
+            reset.Used = true;
+            store.RevokeAll(account);
         }
 
         /// <summary>
@@ -220,13 +230,11 @@ namespace Freedom7Server
         {
             lock (store)
             {
-                var reset = store.Resets.FirstOrDefault(r => id != 0 && r.Id == id && !r.Used && r.Expires > DateTimeOffset.UtcNow);
+                var reset = store.Resets.FirstOrDefault(r => id != 0 && r.Id == id && Open(r));
                 if (reset == null)
                     return Api.Json(false);
                 var account = store.FindAccount(reset.Email);
-                account.SetPassword(store.SendCode(account.Email, "Freedom7 password reset: your new password"));
-                reset.Used = true;
-                store.RevokeAll(account);
+                Reset(store, reset, account, store.SendCode(account.Email, "Freedom7 password reset: your new password"));
             }
             return Api.Json(true);
         }
@@ -248,9 +256,7 @@ namespace Freedom7Server
                     Api.Fail(400, "The answer to the security question is incorrect.");
                 if (string.IsNullOrEmpty(m.NewPassword))
                     Api.Fail(400, "A new password is required.");
-                account.SetPassword(m.NewPassword);
-                reset.Used = true;
-                store.RevokeAll(account);
+                Reset(store, reset, account, m.NewPassword);
             }
             return Api.Json(true);
         }

@@ -424,9 +424,7 @@ namespace Freedom7Server
         static async Task<IResult> Assess(int moveId, int advanceId, HttpContext ctx, Store store)
         {
             var decision = await Api.Read<AdvanceDecision>(ctx);
-            var move = store.Moves.FirstOrDefault(m => m.Move.MoveId == moveId);
-            if (move == null)
-                Api.Fail(404, "The move was not found.");
+            var move = Api.Found(store.Moves.FirstOrDefault(m => m.Move.MoveId == moveId), "The move was not found.");
             lock (store)
             {
                 var a = Find(store.ForMove<AdvanceListModel>(moveId), advanceId);

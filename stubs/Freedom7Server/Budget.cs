@@ -1,8 +1,9 @@
 // Stand-in for the Freedom7 server: the move's budget (BudgetService: budgets by category and
-// sub-type, funding and total details, of one category or envelope when asked), payment history (PaymentHistoryService) and the final
-// statement with its reconciliation consent (ReconRecoveryService). Estimates, the amounts paid
-// to third parties and earlier payments are the office's (seeded with the move), the core
-// envelope has no limit; what was claimed and advanced comes from the store's claims and advances.
+// sub-type, funding and total details, of one category or envelope when asked), payment history
+// (PaymentHistoryService) and the final statement with its reconciliation consent
+// (ReconRecoveryService). Estimates, the amounts paid to third parties and earlier payments are
+// the office's (seeded with the move), the core envelope has no limit; what was claimed and
+// advanced comes from the store's claims and advances.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -873,9 +873,7 @@ namespace Freedom7Server
         static async Task<IResult> Assess(int moveId, int claimId, HttpContext ctx, Store store)
         {
             var decision = await Api.Read<ClaimDecision>(ctx);
-            var move = store.Moves.FirstOrDefault(m => m.Move.MoveId == moveId);
-            if (move == null)
-                Api.Fail(404, "The move was not found.");
+            var move = Api.Found(store.Moves.FirstOrDefault(m => m.Move.MoveId == moveId), "The move was not found.");
             lock (store)
             {
                 var c = Find(store.ForMove<ClaimListModel>(moveId), claimId);
@@ -1026,7 +1024,7 @@ namespace Freedom7Server
             outside = false;
             if (string.IsNullOrEmpty(zone))
                 return 0;
-            var rate = Finance.Policy(store).MealRates.FirstOrDefault(r => r.Zones.Contains(zone, StringComparer.OrdinalIgnoreCase));
+            var rate = Finance.MealRateIn(store, zone);
             outside = rate == null;
             return rate == null ? Math.Max(sent, 0) : meal(rate);
         }
@@ -1223,9 +1221,8 @@ namespace Freedom7Server
             var req = await Api.Read<ClaimCeillingRateInput>(ctx);
             Moves.Owned(ctx, store, moveId);
             var policy = Finance.Policy(store);
-            var ceiling = policy.Ceilings.FirstOrDefault(x => string.Equals(x.SubType, req.SubType, StringComparison.OrdinalIgnoreCase));
-            if (ceiling == null)
-                Api.Fail(404, "The policy sets no ceiling for this expense.");
+            var ceiling = Api.Found(policy.Ceilings.FirstOrDefault(x => string.Equals(x.SubType, req.SubType, StringComparison.OrdinalIgnoreCase)),
+                "The policy sets no ceiling for this expense.");
             if (req.SalePrice < 0)
                 Api.Fail(400, "The sale price cannot be negative.");
             var amount = Finance.Round(ceiling.Fixed + req.SalePrice * ceiling.Percent / 100);

@@ -53,9 +53,7 @@ namespace Freedom7Server
                 Api.Json(Of(ctx, store, moveId).Emails.OrderByDescending(e => e.MessageTime).Select(e => Email(ctx, e))));
             user.MapGet(comm + "/email/{emailId}/body", (int moveId, string emailId, HttpContext ctx, Store store) =>
             {
-                var email = Of(ctx, store, moveId).Emails.FirstOrDefault(e => e.Id == emailId);
-                if (email == null)
-                    Api.Fail(404, "The e-mail was not found.");
+                var email = Api.Found(Of(ctx, store, moveId).Emails.FirstOrDefault(e => e.Id == emailId), "The e-mail was not found.");
                 return Api.Json(email.Body ?? "");
             });
             user.MapGet(comm + "/chats", (int moveId, HttpContext ctx, Store store) =>
@@ -63,9 +61,7 @@ namespace Freedom7Server
                     .Select(c => new ChatInfo { Id = c.Id, StartTime = c.StartTime, Participants = c.Participants })));
             user.MapGet(comm + "/chat/{chatId}", (int moveId, string chatId, HttpContext ctx, Store store) =>
             {
-                var chat = Of(ctx, store, moveId).Chats.FirstOrDefault(c => c.Id == chatId);
-                if (chat == null)
-                    Api.Fail(404, "The chat was not found.");
+                var chat = Api.Found(Of(ctx, store, moveId).Chats.FirstOrDefault(c => c.Id == chatId), "The chat was not found.");
                 return Api.Json(chat.Messages.OrderBy(m => m.Time));
             });
             user.MapGet(comm + "/recordings", (int moveId, HttpContext ctx, Store store) =>
@@ -77,9 +73,7 @@ namespace Freedom7Server
                 if (account == null)
                     return Api.Error(401, Api.Unauthorized);
                 ctx.Items[typeof(UserAccount)] = account;
-                var recording = Of(ctx, store, moveId).Recordings.FirstOrDefault(r => r.Id == recordingId);
-                if (recording == null)
-                    Api.Fail(404, "The recording was not found.");
+                var recording = Api.Found(Of(ctx, store, moveId).Recordings.FirstOrDefault(r => r.Id == recordingId), "The recording was not found.");
                 return Results.File(Media.SilentWav(recording.Duration), "audio/wav", $"recording-{recordingId}.wav", enableRangeProcessing: true);
             });
             user.MapGet("/transferee/SensitiveFileDonotCommunicate/{moveId:int}", (int moveId, HttpContext ctx, Store store) =>

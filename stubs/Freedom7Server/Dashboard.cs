@@ -41,18 +41,16 @@ namespace Freedom7Server
                 Api.Json(Api.Query(ctx, store.Content.DashboardItems.OrderBy(i => i.Position))));
             user.MapGet("/move/{moveId:int}/communications/notifications", (int moveId, HttpContext ctx, Store store) =>
             {
-                Moves.Owned(ctx, store, moveId);
+                var list = Moves.Owned<Notification>(ctx, store, moveId);
                 lock (store)
-                    return Api.Json(Api.Query(ctx, store.ForMove<Notification>(moveId).OrderByDescending(n => n.Date)));
+                    return Api.Json(Api.Query(ctx, list.OrderByDescending(n => n.Date)));
             });
             user.MapPut("/move/{moveId:int}/communications/notificationviewed/{notificationId:int}", (int moveId, int notificationId, HttpContext ctx, Store store) =>
             {
-                Moves.Owned(ctx, store, moveId);
+                var list = Moves.Owned<Notification>(ctx, store, moveId);
                 lock (store)
                 {
-                    var n = store.ForMove<Notification>(moveId).FirstOrDefault(x => x.NotificationId == notificationId);
-                    if (n == null)
-                        Api.Fail(404, "The notification was not found.");
+                    var n = Api.Found(list.FirstOrDefault(x => x.NotificationId == notificationId), "The notification was not found.");
                     n.IsViewed = true;
                 }
                 return Results.Ok();

@@ -1,6 +1,7 @@
 // Stand-in for the Freedom7 server: the reference lists of DictionaryService (seeded, in English or
 // French by the Accept-Language the app sends; the meal zones also as those where a meal is paid at
-// a zone's rate) and the app version check that MainLoginActivity reads (UrlConstants.mobileVersionUri).
+// a zone's rate) and the app version check, common/curMobVer, that MainLoginActivity asks for at its
+// own address and AppSettingsService at UrlConstants.mobileVersionUri.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,8 +37,11 @@ namespace Freedom7Server
                     return Api.Error(404, $"The dictionary '{key}' was not found.");
                 items = new List<SeedItem> { new SeedItem { Id = "Other", Title = "Other", TitleFr = "Autre" } };
             }
-            return Api.Json(items.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) }));
+            return Api.Json(Items(ctx, items));
         }
+
+        static IEnumerable<DictionaryItem> Items(HttpContext ctx, IEnumerable<SeedItem> items) =>
+            items.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) });
 
         /// <summary>
         /// The meal zones where a meal ("BF", "LUN", "DIN"; the incidentals without one) is paid at
@@ -56,10 +60,9 @@ namespace Freedom7Server
             };
             if (rateOf == null)
                 return Api.Error(404, $"The meal '{meal}' is not known.");
-            var rates = Finance.Policy(store).MealRates;
-            decimal? RateIn(string zone) => rates.Where(r => r.Zones.Contains(zone, StringComparer.OrdinalIgnoreCase)).Select(r => (decimal?)rateOf(r)).FirstOrDefault();
-            var zones = store.Dictionaries["MealZones"].Where(z => zoneId == "" || RateIn(z.Id) == RateIn(zoneId));
-            return Api.Json(zones.Select(i => new DictionaryItem { Id = i.Id, Title = i.TitleIn(Api.IsFrench(ctx)) }));
+            decimal? RateIn(string zone) => Finance.MealRateIn(store, zone) is MealRate r ? rateOf(r) : null;
+            var asked = RateIn(zoneId);
+            return Api.Json(Items(ctx, store.Dictionaries["MealZones"].Where(z => zoneId == "" || RateIn(z.Id) == asked)));
         }
     }
 }

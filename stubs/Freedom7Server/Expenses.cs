@@ -70,9 +70,7 @@ namespace Freedom7Server
             user.MapGet(fin + "/expense/subtype/{subTypeId:int}/dynamicfields", (int moveId, int subTypeId, HttpContext ctx, Store store) =>
             {
                 Moves.Owned(ctx, store, moveId);
-                var subType = Finance.SubType(store, subTypeId);
-                if (subType == null)
-                    Api.Fail(404, "The expense type was not found.");
+                var subType = Api.Found(Finance.SubType(store, subTypeId), "The expense type was not found.");
                 return Api.Json(Finance.Fields(store, subType.Fields));
             });
         }

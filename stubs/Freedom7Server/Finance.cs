@@ -134,15 +134,13 @@ namespace Freedom7Server
         /// <summary>
         /// The category, else 404.
         /// </summary>
-        public static ExpenseCategorySeed KnownCategory(Store store, int categoryId)
-        {
-            var category = Category(store, categoryId);
-            if (category == null)
-                Api.Fail(404, "The expense category was not found.");
-            return category;
-        }
+        public static ExpenseCategorySeed KnownCategory(Store store, int categoryId) =>
+            Api.Found(Category(store, categoryId), "The expense category was not found.");
 
         public static ExpenseSubTypeSeed SubType(Store store, int subTypeId) => Policy(store).SubTypes.FirstOrDefault(s => s.ExpenseSubTypeId == subTypeId);
+
+        /// <summary>The meal rates that cover the meal zone, else null.</summary>
+        public static MealRate MealRateIn(Store store, string zone) => Policy(store).MealRates.FirstOrDefault(r => r.Zones.Contains(zone, StringComparer.OrdinalIgnoreCase));
 
         public static List<ExpenseSubTypeSeed> SubTypes(Store store, int categoryId) => Policy(store).SubTypes.Where(s => s.ExpenseCategoryId == categoryId).ToList();
 

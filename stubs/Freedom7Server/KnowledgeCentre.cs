@@ -59,9 +59,7 @@ namespace Freedom7Server
             // The app's addresses carry a double slash before the page name.
             app.MapGet(Kc + "/content/pages/transferee/{**name}", (string name, HttpContext ctx, Store store) =>
             {
-                var page = store.Content.KnowledgeCentre.Pages.GetValueOrDefault(name?.Trim('/') ?? "");
-                if (page == null)
-                    Api.Fail(404, "The page was not found.");
+                var page = Api.Found(store.Content.KnowledgeCentre.Pages.GetValueOrDefault(name?.Trim('/') ?? ""), "The page was not found.");
                 var french = Api.IsFrench(ctx);
                 return Api.Json(new MediaPresentationPageModel { Title = page.TitleIn(french), HtmlContent = page.TextIn(french) });
             });
@@ -86,9 +84,7 @@ namespace Freedom7Server
             });
             app.MapGet(Kc + "/content/files/{id:int}/{file}", (int id, string file, HttpContext ctx, Store store) =>
             {
-                var item = Items(store, "factsheets").FirstOrDefault(f => f.Id == id && f.File == file);
-                if (item == null)
-                    Api.Fail(404, "The file was not found.");
+                var item = Api.Found(Items(store, "factsheets").FirstOrDefault(f => f.Id == id && f.File == file), "The file was not found.");
                 var french = Api.IsFrench(ctx);
                 return Results.File(Media.Pdf(item.TitleIn(french), item.TextIn(french)), "application/pdf", file);
             });
@@ -108,9 +104,7 @@ namespace Freedom7Server
         /// </summary>
         static IResult MobilePage(HttpContext ctx, Store store, string name)
         {
-            var page = store.Content.KnowledgeCentre.Pages.GetValueOrDefault(name);
-            if (page == null)
-                Api.Fail(404, "The page was not found.");
+            var page = Api.Found(store.Content.KnowledgeCentre.Pages.GetValueOrDefault(name), "The page was not found.");
             var french = Api.IsFrench(ctx);
             var html = new StringBuilder($"<!DOCTYPE html><html lang=\"{(french ? "fr" : "en")}\"><head><meta charset=\"utf-8\"><title>{WebUtility.HtmlEncode(page.TitleIn(french))}</title></head><body>");
             html.Append($"<h1>{WebUtility.HtmlEncode(page.TitleIn(french))}</h1>{page.TextIn(french)}");

@@ -70,9 +70,7 @@ namespace Freedom7Server
                 var list = Of(ctx, store, moveId);
                 lock (store)
                 {
-                    var r = list.FirstOrDefault(x => x.Data.ContainsKey(pageId));
-                    if (r == null)
-                        Api.Fail(404, "The receipt page was not found.");
+                    var r = Api.Found(list.FirstOrDefault(x => x.Data.ContainsKey(pageId)), "The receipt page was not found.");
                     var page = r.Info.Pages.First(p => p.ReceiptPageId == pageId);
                     return Results.File(r.Data[pageId], page.ContentType, page.FileName);
                 }

@@ -89,9 +89,7 @@ namespace Freedom7Server
             user.MapGet(fin + "/types/{typeId:int}/dynamicfields", (int moveId, int typeId, HttpContext ctx, Store store) =>
             {
                 Moves.Owned(ctx, store, moveId);
-                var type = Type(store, typeId);
-                if (type == null)
-                    Api.Fail(404, "The trip type was not found.");
+                var type = Api.Found(Type(store, typeId), "The trip type was not found.");
                 return Api.Json(Fields(store, type));
             });
             user.MapGet(fin + "/vehicleSizes", (int moveId, HttpContext ctx, Store store) =>
