@@ -33,8 +33,8 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
     /// <summary>
     /// The view is a fragment shown in the view with id fragmentContentId of the activity whose view
     /// model is activityHostViewModelType (the current activity when null), added or replacing
-    /// what is there, optionally on the back stack (covering the fragments of the other containers until it is popped).
-    /// Animations and caching do nothing here.
+    /// what is there, optionally on the back stack (covering the fragments of the other containers
+    /// until it is popped). Animations and caching do nothing here.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class MvxFragmentPresentationAttribute : Attribute

@@ -186,7 +186,6 @@ namespace MvvmCross.Platforms.Android.Views
         where TMvxAndroidSetup : MvvmCross.Platforms.Android.Core.MvxAndroidSetup<TApplication>, new()
         where TApplication : class, IMvxApplication
     {
-
         public MvxAndroidApplication(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             MvxAndroidSetupSingleton.RegisterSetupType<TMvxAndroidSetup>();
@@ -426,15 +425,16 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
                 return cached;
             }
             var info = FragmentsInfo[position];
+            var instance = (info.Request as MvxViewModelInstanceRequest)?.ViewModelInstance;
             var tag = string.IsNullOrEmpty(info.Tag) ? "android:switcher:" + container.Id + ":" + position : info.Tag;
-            if (_fragmentManager.FindFragmentByTag(tag) is IMvxView kept && kept.ViewModel == (info.Request as MvxViewModelInstanceRequest)?.ViewModelInstance)
+            if (_fragmentManager.FindFragmentByTag(tag) is IMvxView kept && kept.ViewModel == instance)
             {
                 return _fragments[position] = (Fragment)kept;
             }
             var fragment = (Fragment)Activator.CreateInstance(info.FragmentType);
             if (fragment is IMvxView view)
             {
-                view.ViewModel = (info.Request as MvxViewModelInstanceRequest)?.ViewModelInstance ?? MvxViewModelLoader.Load(info.Request?.ViewModelType);
+                view.ViewModel = instance ?? MvxViewModelLoader.Load(info.Request?.ViewModelType);
             }
             _fragments[position] = fragment;
             _fragmentManager.BeginTransaction().Add(container.Id, fragment, tag).Commit();

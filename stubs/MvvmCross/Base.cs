@@ -50,7 +50,6 @@ namespace MvvmCross.Exceptions
 {
     public class MvxException : Exception
     {
-
         public MvxException(string format, params object[] args) : base(args.Length == 0 ? format : string.Format(format, args))
         {
         }

@@ -33,7 +33,6 @@ namespace MvvmCross.Binding.Extensions
 {
     public static class MvxBindingExtensions
     {
-
         /// <summary>
         /// Makes value fit a property of propertyType: null becomes the type's default, strings,
         /// enums and numbers are converted; other values pass unchanged.

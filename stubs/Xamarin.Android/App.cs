@@ -46,7 +46,6 @@ namespace Android.App
     /// <summary>The process-wide application object; its OnCreate runs before the first activity.</summary>
     public class Application : ContextWrapper
     {
-
         public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -525,8 +524,6 @@ namespace Android.App
 
         public string Title { get; private set; }
 
-        public bool Cancelable { get; private set; } = true;
-
         /// <summary>The view the dialog shows (its content).</summary>
         public View ContentView => _content?.ChildCount > 0 ? _content.GetChildAt(0) : null;
 
@@ -534,7 +531,9 @@ namespace Android.App
 
         public virtual void SetTitle(string title) => Title = title;
 
-        public void SetCancelable(bool flag) => Cancelable = flag;
+        public void SetCancelable(bool flag)
+        {
+        }
 
         public void SetContentView(View view)
         {
@@ -731,21 +730,16 @@ namespace Android.App
     /// <summary>Download requests are recorded and printed; nothing is fetched.</summary>
     public class DownloadManager : Java.Lang.Object
     {
-        private static readonly List<Request> Requests = new List<Request>();
+        private static long _count;
 
         public long Enqueue(Request request)
         {
             Console.WriteLine("[download] " + request.Uri);
-            lock (Requests)
-            {
-                Requests.Add(request);
-                return Requests.Count;
-            }
+            return System.Threading.Interlocked.Increment(ref _count);
         }
 
         public class Request : Java.Lang.Object
         {
-
             public Request(Android.Net.Uri uri)
             {
                 Uri = uri;
@@ -753,27 +747,13 @@ namespace Android.App
 
             public Android.Net.Uri Uri { get; }
 
-            public string Title { get; private set; }
-
-            public string MimeType { get; private set; }
-
-            public Android.Net.Uri Destination { get; private set; }
-
             public Request AddRequestHeader(string header, string value) => this;
 
-            public Request SetTitle(string title)
-            {
-                Title = title;
-                return this;
-            }
+            public Request SetTitle(string title) => this;
 
             public Request SetDescription(string description) => this;
 
-            public Request SetMimeType(string mimeType)
-            {
-                MimeType = mimeType;
-                return this;
-            }
+            public Request SetMimeType(string mimeType) => this;
 
             public Request SetNotificationVisibility(DownloadVisibility visibility) => this;
 
@@ -783,11 +763,7 @@ namespace Android.App
 
             public Request SetAllowedOverRoaming(bool allow) => this;
 
-            public Request SetDestinationUri(Android.Net.Uri uri)
-            {
-                Destination = uri;
-                return this;
-            }
+            public Request SetDestinationUri(Android.Net.Uri uri) => this;
         }
     }
 }

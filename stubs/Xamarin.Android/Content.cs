@@ -166,13 +166,7 @@ namespace Android.Content
             return this;
         }
 
-        public string Package { get; private set; }
-
-        public Intent SetPackage(string packageName)
-        {
-            Package = packageName;
-            return this;
-        }
+        public Intent SetPackage(string packageName) => this;
 
         /// <summary>The activity that would handle the intent: one of the app's own, or none (no other apps are installed here).</summary>
         public ComponentName ResolveActivity(PackageManager pm) => ComponentType != null ? new ComponentName(ComponentType) : null;

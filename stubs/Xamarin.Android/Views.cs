@@ -149,9 +149,6 @@ namespace Android.Views
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
-        /// <summary>The touch listener set on the view (touches are not simulated here).</summary>
-        public IOnTouchListener TouchListener { get; private set; }
-
         /// <summary>Acts as a tap: raises Click (and the click listener); returns whether anything handled it.</summary>
         public virtual bool PerformClick()
         {
@@ -168,7 +165,9 @@ namespace Android.Views
 
         public void SetOnClickListener(IOnClickListener listener) => _clickListener = listener;
 
-        public void SetOnTouchListener(IOnTouchListener listener) => TouchListener = listener;
+        public void SetOnTouchListener(IOnTouchListener listener)
+        {
+        }
 
         public bool RequestFocus()
         {
@@ -527,10 +526,6 @@ namespace Android.Views
 
             public bool IsEnabled { get; private set; } = true;
 
-            public bool IsCheckable { get; private set; }
-
-            public int IconRes { get; private set; }
-
             public View ActionView { get; private set; }
 
             public IMenuItem SetTitle(string title)
@@ -551,17 +546,9 @@ namespace Android.Views
                 return this;
             }
 
-            public IMenuItem SetCheckable(bool checkable)
-            {
-                IsCheckable = checkable;
-                return this;
-            }
+            public IMenuItem SetCheckable(bool checkable) => this;
 
-            public IMenuItem SetIcon(int iconRes)
-            {
-                IconRes = iconRes;
-                return this;
-            }
+            public IMenuItem SetIcon(int iconRes) => this;
 
             public IMenuItem SetIcon(Drawable icon)
             {

@@ -99,7 +99,6 @@ namespace Android.Widget
 
     public class RelativeLayout : ViewGroup
     {
-
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -168,8 +167,6 @@ namespace Android.Widget
 
         public ActionMode.ICallback CustomSelectionActionModeCallback { get; set; }
 
-        public bool IsCursorVisible { get; private set; } = true;
-
         public InputTypes InputType { get; set; }
 
         public PaintFlags PaintFlags { get; set; }
@@ -182,7 +179,9 @@ namespace Android.Widget
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
 
-        public void SetCursorVisible(bool visible) => IsCursorVisible = visible;
+        public void SetCursorVisible(bool visible)
+        {
+        }
 
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
 
@@ -280,7 +279,6 @@ namespace Android.Widget
 
     public class CheckBox : CompoundButton
     {
-
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -288,7 +286,6 @@ namespace Android.Widget
 
     public class Switch : CompoundButton
     {
-
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -320,13 +317,13 @@ namespace Android.Widget
 
         public int ImageResource { get; private set; }
 
-        public Bitmap ImageBitmap { get; private set; }
-
         public Drawable Drawable { get; private set; }
 
         public void SetImageResource(int resId) => ImageResource = resId;
 
-        public void SetImageBitmap(Bitmap bitmap) => ImageBitmap = bitmap;
+        public void SetImageBitmap(Bitmap bitmap)
+        {
+        }
 
         public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
     }
@@ -781,7 +778,6 @@ namespace Android.Widget
 
     public class Spinner : AdapterView
     {
-
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -1007,7 +1003,6 @@ namespace Android.Widget
     /// <summary>A video view keeps its source; nothing is played.</summary>
     public class VideoView : View, MediaController.IMediaPlayerControl
     {
-
         public VideoView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -1020,10 +1015,10 @@ namespace Android.Widget
         {
         }
 
-        /// <summary>The listener is kept; the stand-in never prepares a video, so it is not called.</summary>
-        public Android.Media.MediaPlayer.IOnPreparedListener OnPreparedListener { get; private set; }
-
-        public void SetOnPreparedListener(Android.Media.MediaPlayer.IOnPreparedListener listener) => OnPreparedListener = listener;
+        /// <summary>The stand-in never prepares a video, so the listener is not called.</summary>
+        public void SetOnPreparedListener(Android.Media.MediaPlayer.IOnPreparedListener listener)
+        {
+        }
 
         public void Start()
         {

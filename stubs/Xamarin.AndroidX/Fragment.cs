@@ -780,17 +780,17 @@ namespace AndroidX.AppCompat.App
             }
         }
 
-        public bool DisplayHomeAsUpEnabled { get; private set; }
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
+        {
+        }
 
-        public bool HomeButtonEnabled { get; private set; }
+        public void SetHomeButtonEnabled(bool enabled)
+        {
+        }
 
-        public int HomeAsUpIndicator { get; private set; }
-
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
-
-        public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
-
-        public void SetHomeAsUpIndicator(int resId) => HomeAsUpIndicator = resId;
+        public void SetHomeAsUpIndicator(int resId)
+        {
+        }
     }
 
     public static class AppCompatDelegate

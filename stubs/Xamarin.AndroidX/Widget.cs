@@ -291,7 +291,6 @@ namespace AndroidX.ViewPager.Widget
     /// <summary>Supplies the pages of a ViewPager.</summary>
     public abstract class PagerAdapter : Java.Lang.Object
     {
-
         public abstract int Count { get; }
 
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
@@ -396,9 +395,9 @@ namespace AndroidX.DrawerLayout.Widget
         {
         }
 
-        public int DrawerLockMode { get; private set; }
-
-        public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
+        public void SetDrawerLockMode(int lockMode)
+        {
+        }
 
         public void AddDrawerListener(IDrawerListener listener)
         {
@@ -421,7 +420,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
     /// <summary>Pull to refresh: Refreshing is kept; a pull raises Refresh.</summary>
     public class SwipeRefreshLayout : ViewGroup
     {
-
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

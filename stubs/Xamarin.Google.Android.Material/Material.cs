@@ -9,10 +9,9 @@ using Android.Widget;
 
 namespace Google.Android.Material.TextField
 {
-    /// <summary>A text field frame: it keeps its hint and password toggle settings.</summary>
+    /// <summary>A text field frame: it keeps its hint and password toggle setting.</summary>
     public class TextInputLayout : LinearLayout
     {
-
         public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Hint = global::Android.ResourceTable.ResolveText(attrs?.GetAttributeValue(AttributeSet.AndroidNamespace, "hint"));
@@ -22,14 +21,13 @@ namespace Google.Android.Material.TextField
 
         public bool PasswordVisibilityToggleEnabled { get; set; }
 
-        public int PasswordVisibilityToggleDrawable { get; private set; }
-
-        public void SetPasswordVisibilityToggleDrawable(int resId) => PasswordVisibilityToggleDrawable = resId;
+        public void SetPasswordVisibilityToggleDrawable(int resId)
+        {
+        }
     }
 
     public class TextInputEditText : EditText
     {
-
         public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -157,7 +155,6 @@ namespace Google.Android.Material.AppBar
     /// <summary>An app bar: OffsetChanged is raised when the bar is moved (SetExpanded).</summary>
     public class AppBarLayout : LinearLayout
     {
-
         public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

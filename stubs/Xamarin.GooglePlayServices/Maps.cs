@@ -89,13 +89,7 @@ namespace Android.Gms.Maps
 
     public class GoogleMapOptions : Java.Lang.Object
     {
-        public int MapType { get; private set; }
-
-        public GoogleMapOptions InvokeMapType(int mapType)
-        {
-            MapType = mapType;
-            return this;
-        }
+        public GoogleMapOptions InvokeMapType(int mapType) => this;
 
         public GoogleMapOptions InvokeZoomControlsEnabled(bool enabled) => this;
 
@@ -260,15 +254,15 @@ namespace Android.Gms.Location.Places.UI
     {
         public AutocompleteFilter Filter { get; private set; }
 
-        public Android.Gms.Maps.Model.LatLngBounds BoundsBias { get; private set; }
-
         public event EventHandler<PlaceSelectedEventArgs> PlaceSelected;
 
         public event EventHandler<PlaceErrorEventArgs> Error;
 
         public void SetFilter(AutocompleteFilter filter) => Filter = filter;
 
-        public void SetBoundsBias(Android.Gms.Maps.Model.LatLngBounds bounds) => BoundsBias = bounds;
+        public void SetBoundsBias(Android.Gms.Maps.Model.LatLngBounds bounds)
+        {
+        }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
