@@ -1,5 +1,5 @@
 // Stand-in for the Freedom7 server: the move's correspondence with the office (CommunicationsService):
-// the current advisor, e-mails and their bodies, chats and their messages, the recorded calls with
+// the current advisor, e-mails (with their bodies), chats and their messages, the recorded calls with
 // their files, and the sensitive-file status. What the office wrote, said and recorded is seeded
 // per move (seed.json "communications"); the advisor's availability follows the office hours and
 // the move's confirmed planning session. Recording files are streamed with the access token in the
@@ -51,11 +51,6 @@ namespace Freedom7Server
             user.MapGet(comm + "/advisor", CurrentAdvisor);
             user.MapGet(comm + "/emails", (int moveId, HttpContext ctx, Store store) =>
                 Api.Json(Of(ctx, store, moveId).Emails.OrderByDescending(e => e.MessageTime).Select(e => Email(ctx, e))));
-            user.MapGet(comm + "/email/{emailId}/body", (int moveId, string emailId, HttpContext ctx, Store store) =>
-            {
-                var email = Api.Found(Of(ctx, store, moveId).Emails.FirstOrDefault(e => e.Id == emailId), "The e-mail was not found.");
-                return Api.Json(email.Body ?? "");
-            });
             user.MapGet(comm + "/chats", (int moveId, HttpContext ctx, Store store) =>
                 Api.Json(Of(ctx, store, moveId).Chats.OrderByDescending(c => c.StartTime)
                     .Select(c => new ChatInfo { Id = c.Id, StartTime = c.StartTime, Participants = c.Participants })));
