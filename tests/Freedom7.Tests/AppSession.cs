@@ -472,6 +472,10 @@ namespace Freedom7.Tests
             var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{moveId}/{what}/assess", new System.Net.Http.StringContent("{\"status\":\"" + status + "\"" + more + "}", System.Text.Encoding.UTF8, "application/json"));
             response.EnsureSuccessStatusCode();
         }
+
+        /// <summary>The one view of that type in the newest shown fragment of that type.</summary>
+        public static TView ViewIn<TFragment, TView>() where TFragment : Fragment where TView : View =>
+            Fragments.OfType<TFragment>().Last().View.FindAll().OfType<TView>().Single();
     }
 
     /// <summary>

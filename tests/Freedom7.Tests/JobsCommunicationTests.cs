@@ -64,8 +64,7 @@ namespace Freedom7.Tests
             Assert.Equal(new[] { "Your house hunting trip", "Welcome to your relocation" }, AppUi.Children(nameof(list.Correspondence)).Select(t => t[0]));
 
             // The hub's notifications, kept to one day.
-            AppSession.TapMenu(MenuType.Communication);
-            await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+            await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_NOTIFICATIONS");
             var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
             await AppUi.Until(() => notifications.Notifications?.SelectMany(g => g).Any(n => n.Title == "Welcome to Freedom7") == true);
@@ -81,8 +80,7 @@ namespace Freedom7.Tests
             Assert.Contains("Welcome to Freedom7", AppUi.Children(nameof(notifications.Notifications)).Select(t => t[0]));
 
             // Recordings: videos only, one handed to the video view, then all again and an audio call played.
-            AppSession.TapMenu(MenuType.Communication);
-            await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+            await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
             AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_RECORDINGS");
             var recordings = await AppUi.Shown<RecordingListViewModel, CommunicationRecordingListFragment>();
             await AppUi.Until(() => recordings.Recordings?.Count > 1);
@@ -94,7 +92,7 @@ namespace Freedom7.Tests
             Assert.Equal(new[] { "Real estate briefing" }, AppUi.Children(nameof(recordings.Recordings)).Select(t => t[0]));
             AppSession.TapRow(nameof(recordings.Recordings), r => (r as RecordingListItem)?.TopicDiscussed == "Real estate briefing");
             await AppUi.Shown<RecordingsVideoViewModel, RecordingsVideoFragment>();
-            var player = AppSession.Fragments.OfType<RecordingsVideoFragment>().Last().View.FindAll().OfType<SmartVideoView>().Single();
+            var player = AppSession.ViewIn<RecordingsVideoFragment, SmartVideoView>();
             Assert.Equal(recordings.Recordings.Single().Single().StreamUrl, player.VideoUri.ToString());
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<RecordingsVideoViewModel>() == null);
@@ -138,8 +136,7 @@ namespace Freedom7.Tests
                 await Sections.Until(() => welcome.IsViewed && Position() < 0);
 
                 await AppUi.Until(() => AppSession.Menu() != null && Count() == (before > 1 ? (before - 1).ToString() : ""));
-                AppSession.TapMenu(MenuType.Communication);
-                await AppUi.Shown<CommunicationViewModel, CommunicationFragment>();
+                await AppUi.Open<CommunicationViewModel, CommunicationFragment>(MenuType.Communication);
                 AppSession.TapRow(nameof(CommunicationViewModel.Items), i => ((CommunicationViewModel.Item)i).Title == "_MOBILE_NOTIFICATIONS");
                 var notifications = await AppUi.Shown<NotificationListViewModel, CommunicationNotificationListFragment>();
                 await AppUi.Settled(() => notifications.Notifications);

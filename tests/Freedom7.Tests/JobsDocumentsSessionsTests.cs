@@ -38,8 +38,7 @@ namespace Freedom7.Tests
             Pick(Fragment(), "posting-message.pdf", 2048);
             Assert.Contains("posting-message.pdf", AppUi.Texts(AppSession.Rows(AppSession.Bound(nameof(DocumentUploadViewModel.Documents), "ItemsSource")).Single()));
             AppSession.Tap(Resource.Id.action_upload);
-            await Until(() => LastDialog()?.Title == "DOCUMENTUPLOAD_NEWDOCUMENTSADDED");
-            await AppSession.Confirm();
+            await AppSession.Confirm("DOCUMENTUPLOAD_NEWDOCUMENTSADDED");
 
             // Back on the list, the folder's row opens on the new document; tapping it opens the file.
             await Until(() => AppSession.Screen<DocumentUploadViewModel>() == null
@@ -89,7 +88,7 @@ namespace Freedom7.Tests
             AndroidHost.PressBack();
             await Shown<SessionListViewModel>(l => l.Sessions != null);
             AppSession.Tap(Resource.Id.action_new_item);
-            Assert.Equal("CREATE_SESSION_DIALOG_MESSAGE", LastDialog().Message);
+            Assert.Equal("CREATE_SESSION_DIALOG_MESSAGE", (await AppSession.Dialog()).Message);
 
             Fragment().View.FindViewById<ListView>(Resource.Id.fragment_session_list_list_view).PerformItemClick(null, 1, 1);
             await Shown<SessionDetailViewModel>(d => d.CanEditOrDelete);

@@ -131,7 +131,7 @@ namespace Freedom7.Tests
 
             AppSession.TapMenu(MenuType.Support);
             await AppUi.Shown<SupportViewModel, SupportFragment>();
-            var support = AppSession.Fragments.OfType<SupportFragment>().Last().View.FindAll().OfType<WebView>().Single();
+            var support = AppSession.ViewIn<SupportFragment, WebView>();
             await AppUi.Until(() => support.Url != null);
             Assert.Contains("?name=Alex%20Tremblay&lang=en&refnumber=F7-1001&email=", support.Url);
 
@@ -216,7 +216,7 @@ namespace Freedom7.Tests
 
         /// <summary>The HTML in the web view of the shown page.</summary>
         private static string WebText<TFragment>() where TFragment : Fragment =>
-            AppSession.Fragments.OfType<TFragment>().Last().View.FindAll().OfType<WebView>().Single().Data;
+            AppSession.ViewIn<TFragment, WebView>().Data;
 
         /// <summary>
         /// The web view of a knowledge-centre page once the page from the knowledge-centre host is in it.
@@ -224,7 +224,7 @@ namespace Freedom7.Tests
         private static async Task<WebView> Page<T, TFragment>(string text) where T : class where TFragment : Fragment
         {
             await AppUi.Shown<T, TFragment>();
-            var web = AppSession.Fragments.OfType<TFragment>().Last().View.FindAll().OfType<WebView>().Single();
+            var web = AppSession.ViewIn<TFragment, WebView>();
             await AppUi.Until(() => web.Data?.Contains(text) == true);
             return web;
         }

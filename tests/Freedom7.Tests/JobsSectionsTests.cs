@@ -172,7 +172,7 @@ namespace Freedom7.Tests
             // A harmless mistake: a dependant without a TIN in the move profile.
             await Tick(edit, "DependantsTravelling", "true");
             AppSession.Tap(Resource.Id.menu_save);
-            await Until(() => LastDialog()?.Message == "_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE");
+            await AppSession.Dialog("_MOBILE_TRIPVALIDATIONMOVEPROFILEMESSAGE");
             await Tick(edit, "DependantsTravelling", "false");
             AppSession.Tap(Resource.Id.menu_save);
             await Until(() => store.Any(r => r.Trip.DepartureCity == "Moncton"));

@@ -59,8 +59,6 @@ namespace Freedom7.Tests
         /// <summary>The bottom navigation's next button of the shown step.</summary>
         static Task Next() => AppSession.TapAndWait(nameof(BottomNavigationViewModel.RightNavigationClickCommand));
 
-        static string LastDialog => AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().LastOrDefault()?.Message;
-
         /// <summary>The user solves the reCAPTCHA page shown in the screen's web view: the page hands its token to the app.</summary>
         static async Task SolveRecaptcha()
         {
@@ -98,7 +96,7 @@ namespace Freedom7.Tests
         {
             var login = await AppSession.SignIn(password: "Freedom7!Wrong");
 
-            Assert.Equal("The user name or password is incorrect.", LastDialog);
+            Assert.Equal("The user name or password is incorrect.", (await AppSession.Dialog()).Message);
             Assert.Same(login, AppSession.Screen<LoginViewModel>());
             Assert.Equal(string.Empty, AppSettings.AccessToken);
         }
@@ -170,7 +168,7 @@ namespace Freedom7.Tests
             await Next();
             AppSession.Type(nameof(RegisterEmailViewModel.ConfirmationCode), "WRONG");
             await Next();
-            Assert.Equal("REGISTRATION_INVALIDTOKEN", LastDialog);
+            Assert.Equal("REGISTRATION_INVALIDTOKEN", (await AppSession.Dialog()).Message);
             AppSession.Type(nameof(RegisterEmailViewModel.ConfirmationCode), await MailedCode(email));
             await Next();
 
@@ -197,8 +195,7 @@ namespace Freedom7.Tests
             await AppSession.SignIn(email, "Freedom7Sam");
             Assert.IsType<AcknowledgementActivity>(AndroidHost.CurrentActivity);
             await AppSession.TapAndWait(nameof(BottomNavigationViewModel.LeftNavigationClickCommand));
-            Assert.Equal("ACCOUNT_DECLINECONSENTDLG", LastDialog);
-            AndroidHost.Dialogs.OfType<Android.App.AlertDialog>().Last().GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            await AppSession.Confirm("ACCOUNT_DECLINECONSENTDLG");
             await AppSession.Until(() => AppSession.Screen<LoginViewModel>() != null);
             await AppSession.SignIn(email, "Freedom7Sam");
             Assert.Equal("ACCOUNT_ACCEPTBTN", AppSession.Shown(nameof(BottomNavigationViewModel.RightNavigationLabel)));

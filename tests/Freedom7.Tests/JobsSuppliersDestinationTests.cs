@@ -148,7 +148,7 @@ namespace Freedom7.Tests
             var lists = new PlacesByCategoryViewModel[] { destination.RestaurantList, destination.SchoolList, destination.StoreList, destination.HospitalList };
             await AppUi.Until(() => lists.All(l => l.Places?.Count > 0) && destination.CurrentMoveGeometry != null && Places<RestaurantListFragment>().Length == 4);
             Assert.Equal("Bluenose Grill,Lighthouse Pub,Lobster Pot Kitchen,Pier 21 Café", string.Join(",", Places<RestaurantListFragment>().Select(r => AppUi.Texts(r)[0])));
-            var tabs = AppSession.Fragments.OfType<DestinationFragment>().Last().View.FindAll().OfType<TabLayout>().Single();
+            var tabs = AppSession.ViewIn<DestinationFragment, TabLayout>();
             tabs.GetTabAt(3).Select();
             Assert.Equal("Halifax Harbour Hospital", AppUi.Texts(Places<HospitalListFragment>().Single())[0]);
             tabs.GetTabAt(2).Select();

@@ -148,7 +148,7 @@ namespace Freedom7.Tests
                     var dialogs = AndroidHost.Dialogs.Count;
                     AppSession.Tap(Resource.Id.trip_remove_button);
                     Assert.Equal(dialogs + 1, AndroidHost.Dialogs.Count);
-                    Assert.Equal(removeMessage, LastDialog().Message);
+                    Assert.Equal(removeMessage, (await AppSession.Dialog()).Message);
                 }
             }
             finally
@@ -280,8 +280,7 @@ namespace Freedom7.Tests
                     Assert.DoesNotContain(TestHost.Store.ForMove<Freedom7Server.DocumentRecord>(1001), d => d.Info.FileName == name);
                     return;
                 }
-                await Until(() => LastDialog()?.Title == title);
-                Assert.Equal(message, LastDialog().Message);
+                Assert.Equal(message, (await AppSession.Dialog(title)).Message);
                 Assert.DoesNotContain(TestHost.Store.ForMove<Freedom7Server.DocumentRecord>(1001), d => d.Info.FileName == name);
             }
             finally
@@ -354,8 +353,7 @@ namespace Freedom7.Tests
                     await Shown<UserProfileViewModel>(p => p.LanguagePreferences != null && !p.IsBusy);
                     AppSession.TapRow(nameof(UserProfileViewModel.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
                     AppSession.Tap(Resource.Id.header_save_button, answersTrue: false);
-                    await Until(() => LastDialog()?.Message == "PROFILE_PROFILESUCCESS");
-                    await AppSession.Confirm();
+                    await AppSession.Confirm("PROFILE_PROFILESUCCESS");
                     AppSession.TapMenu(MenuType.Support);
                     Assert.Contains("&lang=fr&", await SupportPage());
                 }
@@ -371,7 +369,7 @@ namespace Freedom7.Tests
         private static async Task<string> SupportPage()
         {
             await Shown<SupportViewModel>(s => s.URL != null);
-            var page = AppSession.Fragments.OfType<Galvifen.Freedom7.Mobile.Droid.Fragments.Support.SupportFragment>().Last().View.FindViewById<Android.Webkit.WebView>(Resource.Id.fragment_support_web_view);
+            var page = AppSession.ViewIn<Galvifen.Freedom7.Mobile.Droid.Fragments.Support.SupportFragment, Android.Webkit.WebView>();
             await Until(() => page.Url != null);
             return page.Url;
         }
@@ -402,11 +400,8 @@ namespace Freedom7.Tests
         {
             await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
             AppSession.Tap(Resource.Id.action_new_item);
-            var save = await Shown<SessionSaveViewModel>(s => true);
-            save.SelectTimeCommand.Execute();
-            var picker = AndroidHost.Dialogs.OfType<DatePickerDialog>().Last();
-            picker.DatePicker.DateTime = Enumerable.Range(2, 7).Select(d => DateTime.Today.AddDays(d)).First(d => d.DayOfWeek == day);
-            picker.GetButton((int)Android.Content.DialogButtonType.Positive).PerformClick();
+            await Shown<SessionSaveViewModel>(s => true);
+            await AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Enumerable.Range(2, 7).Select(d => DateTime.Today.AddDays(d)).First(d => d.DayOfWeek == day));
 
             var offered = await Shown<SessionSaveRequestTimeViewModel>(t => t.CompletedDataCheck);
             Assert.Equal(times, offered.Times.Count);

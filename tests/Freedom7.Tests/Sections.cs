@@ -106,8 +106,6 @@ namespace Freedom7.Tests
 
         public static AndroidX.Fragment.App.Fragment Fragment() => AppSession.Fragments.Last();
 
-        public static AlertDialog LastDialog() => AndroidHost.Dialogs.LastOrDefault() as AlertDialog;
-
         /// <summary>The first weekday at least that many days ahead.</summary>
         public static DateTime Weekday(int days)
         {
