@@ -12,6 +12,8 @@ using AndroidX.Fragment.App;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Login;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Menu;
+using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
@@ -471,6 +473,32 @@ namespace Freedom7.Tests
             using var http = new System.Net.Http.HttpClient();
             var response = await http.PostAsync($"{TestHost.ServerUrl}/_office/{moveId}/{what}/assess", new System.Net.Http.StringContent("{\"status\":\"" + status + "\"" + more + "}", System.Text.Encoding.UTF8, "application/json"));
             response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item, once the list has laid it out.</summary>
+        public static async Task TapRowOnceShown(string itemsSource, Func<object, bool> item, View under = null)
+        {
+            await Row(itemsSource, item, under);
+            TapRow(itemsSource, item, under);
+        }
+
+        /// <summary>
+        /// An advance of one home purchase category (commented "Deposit"), requested and submitted through the advance
+        /// service once the advances still waiting for the office are rejected (one advance of a category waits at a time).
+        /// </summary>
+        public static async Task<int> SubmittedAdvance(int moveId, decimal amount)
+        {
+            foreach (var waiting in Store<AdvanceListModel>(moveId).Where(a => a.Status == AdvanceStatus.Submitted))
+            {
+                await Office(moveId, $"advances/{waiting.AdvanceId}", "Rejected");
+            }
+            var service = Mvx.IoCProvider.Resolve<IAdvanceService>();
+            var advance = await service.CreateAdvance(moveId, new AdvanceModel
+            {
+                Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = amount, Comments = "Deposit" } }
+            });
+            await service.SubmitAdvance(moveId, advance.AdvanceId);
+            return advance.AdvanceId;
         }
 
         /// <summary>The one view of that type in the newest shown fragment of that type.</summary>

@@ -12,7 +12,6 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
@@ -140,33 +139,21 @@ namespace Freedom7.Tests
 
         /// <summary>
         /// An advance's category opens the office's comment once the office has not acknowledged
-        /// the advance, and the member's own once it has approved it.
+        /// the advance (JobsFinanceTests sees the member's own opened once it has approved it).
         /// </summary>
-        [Theory]
-        [InlineData("NotAcknowledged", "Send the signed offer first.")]
-        [InlineData("Approved", "Deposit")]
-        public void AnAdvanceCategoryOpensTheOfficesCommentOnceTheAdvanceIsNotAcknowledged(string decision, string comment) => Sections.OnUiThread(async () =>
+        [Fact]
+        public void AnAdvanceCategoryOpensTheOfficesCommentOnceTheAdvanceIsNotAcknowledged() => Sections.OnUiThread(async () =>
         {
-            var advances = Mvx.IoCProvider.Resolve<IAdvanceService>();
-            // One advance of a category waits for the office at a time.
-            var waiting = new List<AdvanceListModel>();
-            Sections.InStore(() => waiting = TestHost.Store.ForMove<AdvanceListModel>(MoveId).Where(a => a.Status == AdvanceStatus.Submitted).ToList());
-            foreach (var other in waiting)
-                await AppSession.Office(MoveId, $"advances/{other.AdvanceId}", "Rejected");
-            var advance = await advances.CreateAdvance(MoveId, new AdvanceModel { Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = 50, Comments = "Deposit" } } });
-            await advances.SubmitAdvance(MoveId, advance.AdvanceId);
-            await AppSession.Office(MoveId, $"advances/{advance.AdvanceId}", decision, ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
+            var advance = await AppSession.SubmittedAdvance(MoveId, 50);
+            await AppSession.Office(MoveId, $"advances/{advance}", "NotAcknowledged", ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
 
             await AppSession.Finances(1);
-            var tab = AppSession.FinancesTab(1);
-            bool Decided(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
-            await Sections.Until(() => AppSession.Items(AppSession.Bound("Advances", "ItemsSource", tab)).Cast<object>().Any(Decided));
-            AppSession.TapRow("Advances", Decided, tab);
+            await AppSession.TapRowOnceShown("Advances", row => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance, AppSession.FinancesTab(1));
             var details = await Sections.Shown<AdvanceDetailsViewModel>(d => d.DataLoaded);
             // Its category row's comment button.
             Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand), "Click").Visibility);
             AppSession.Tap(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand));
-            Assert.Equal(comment, (await Sections.Shown<AdvanceShowCommentViewModel>(s => true)).Comment);
+            Assert.Equal("Send the signed offer first.", (await Sections.Shown<AdvanceShowCommentViewModel>(s => true)).Comment);
         });
 
         /// <summary>The claims tab's full list, opened from the menu, once it shows the claim; it tells whether a row shows a claim.</summary>
@@ -193,8 +180,7 @@ namespace Freedom7.Tests
             AppSession.TapRow("Claims", await ClaimList(claim.ClaimId));
             bool Expenses(ClaimDetailViewModel.Item i) => i.PType == ClaimDetailViewModel.PropertyType.Expense && i.ItemType == ItemType.Select;
             var detail = await Sections.Shown<ClaimDetailViewModel>(d => d.Items?.Any(Expenses) == true);
-            await AppSession.Row("Items", i => i == detail.Items.First(Expenses));
-            AppSession.TapRow("Items", i => Expenses((ClaimDetailViewModel.Item)i));
+            await AppSession.TapRowOnceShown("Items", i => i == detail.Items.First(Expenses));
             var expenses = await Sections.Shown<ClaimDetailExpensesViewModel>(e => e.ExpenseList?.Any() == true);
             AppSession.Tap("ShowExpenseCommand", await AppSession.Row("ExpenseList", e => e == expenses.ExpenseList.Single()));
             await Sections.Shown<ExpenseDetailViewModel>(e => e.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
@@ -282,7 +268,6 @@ namespace Freedom7.Tests
             await AppSession.Finances(3);
             await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.NewClaimCommand), AppSession.FinancesTab(3));
             var page = await Sections.Shown<ClaimTypeViewModel>(p => true);
-            var flow = AndroidHost.CurrentActivity;
             await Sections.Until(() => AppSession.Rows(AppSession.Bound("Items.Buttons", "ItemsSource")).Length > 0);
             // The page validates a choice once it has read the move's claims, as it does on each
             // appearance (a refresh under way is let finish first).
@@ -292,8 +277,7 @@ namespace Freedom7.Tests
             await Sections.Until(() => Equals(page.SelectedItem, type));
             await AppSession.Settle();
             var message = AppSession.Shown(nameof(page.ErrorMessage));
-            AppSession.Tap(nameof(page.CloseModalCommand));
-            await Sections.Until(() => flow.IsDestroyed);
+            await CloseFlow();
             return message;
         }
 
@@ -439,6 +423,7 @@ namespace Freedom7.Tests
             Assert.Equal(new[] { "CLAIMS_SUBTYPEFILTER_ALL", "BusinessMissions", "CostCenterOrBudget", "PersonalDevelopment", "EmployeeWellBeing", "SharedCars" }, filter.Fundings.Select(s => s.Title));
             Assert.Equal(funding?.ToString() ?? "CLAIMS_SUBTYPEFILTER_ALL", filter.Fundings.Selected.Title);
         }
+
         /// <summary>
         /// A new claim taken back, page by page, from the page after its category to its type page:
         /// the category page keeps the draft at the step the type page starts a claim with.

@@ -8,7 +8,6 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
-using Galvifen.Freedom7.Mobile.ViewModels.Models;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
@@ -197,9 +196,13 @@ namespace Freedom7.Tests
                 var summary = (await AppSession.Finances(3)).Claims;
                 await AppSession.Until(() => summary.RecentClaims != null);
                 await AppSession.TapAndWait(nameof(summary.NewClaimCommand));
-                await ChooseAndGoOn("Items.Buttons", type);
+                await JobsFinanceTests.Pick(type);
+                await JobsFinanceTests.Next();
                 if (category != null)
-                    await ChooseAndGoOn("ClaimCategoryList.Buttons", category.Value);
+                {
+                    await JobsFinanceTests.Pick(category.Value);
+                    await JobsFinanceTests.Next();
+                }
                 await fillInAndGoOn();
 
                 await ClaimRulesTests.CloseFlow();
@@ -223,20 +226,6 @@ namespace Freedom7.Tests
             File.WriteAllBytes(form, new byte[] { 0x89, 0x50, 0x4E, 0x47, 7, 8, 9 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + form) });
             await AppSession.Until(attached);
-        }
-
-        /// <summary>Taps that choice among the claim flow page's buttons until the page takes it, then goes on.</summary>
-        private static async Task ChooseAndGoOn<T>(string buttons, T choice)
-        {
-            var page = AppSession.Screen<ClaimBaseViewModel>();
-            // Once the page has read the move's profile and claims (its Next needs them).
-            await Task.Delay(300);
-            await AppSession.Until(() => !page.IsBusy);
-            await AppSession.Until(() => AppSession.Bindings().Any(b => b.Member == buttons && AppSession.Items(b.View).Cast<object>().Any()));
-            var button = AppSession.Items(AppSession.Bound(buttons, "ItemsSource")).Cast<ButtonSelectModel<T>>().Single(b => Equals(b.Data, choice));
-            await AppSession.TapChoiceUntil(buttons, choice, () => button.IsSelected && page.IsValid);
-            await AppSession.TapAndWait(nameof(page.NextCommand));
-            await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
         private static async Task<FinalStatementViewModel> FinalStatement()

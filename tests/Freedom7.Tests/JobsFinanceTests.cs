@@ -89,7 +89,7 @@ namespace Freedom7.Tests
             var draft = Shown("RecentClaims").Cast<RecentClaimViewModel>().Last(r => r.Model.ExpenseCategoryId == 11 && r.Model.Status == ClaimStatus.Draft);
             Assert.Equal(ViewStates.Visible, AppSession.Bound("ActionCommand", "Click", await AppSession.Row("RecentClaims", r => r == draft)).Visibility);
             Assert.Equal(ViewStates.Gone, AppSession.Bound("ActionCommand", "Click", await AppSession.Row("RecentClaims", r => ((RecentClaimViewModel)r).Model.ClaimId == sundry.ClaimId)).Visibility);
-            await TapRowOnceShown("RecentClaims", r => r == draft);
+            await AppSession.TapRowOnceShown("RecentClaims", r => r == draft);
             Assert.Equal("DIT", (await Page<EligibilityViewModel>()).ClaimDraftShortName);
             await ClaimRulesTests.CloseFlow();
 
@@ -132,7 +132,7 @@ namespace Freedom7.Tests
 
             await AppSession.TapAndWait(nameof(ClaimsSummaryViewModel.ViewAllCommand));
             await AppSession.Until(() => Shown("Claims").Any(Opened));
-            await TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
+            await AppSession.TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
             // A draft is edited from the menu.
             var detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.navigation_add) != null);
@@ -148,12 +148,12 @@ namespace Freedom7.Tests
 
             // Mileage: the car comes with the move; a motorcycle is added.
             await InRow(async () => ((CheckBox)AppSession.Bound("IsChecked", "Checked", await Field(i => i.PType == ClaimEditViewModel.PropertyType.ClaimMileage))).Checked = true);
-            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
+            await AppSession.TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
             await AppSession.Until(() => Shown("Vehicles").Count() == 1);
             AppSession.Tap(nameof(mileage.AddVehicleCommand));
             await Page<ClaimAddVehicleViewModel>();
-            await TapRowOnceShown("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
+            await AppSession.TapRowOnceShown("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");
             AppSession.Tap(Resource.Id.save_option);
             await AppSession.Until(() => Shown("Vehicles").Count() == 2);
             // The vehicle type's help opens over the mileage and closes back to it.
@@ -169,9 +169,9 @@ namespace Freedom7.Tests
             await InRow(async () => Assert.Equal("$ 229.6", AppSession.Shown("Text", await Field(i => i.Title == "_MOBILE_TOTALMEALAMOUNT"))));
             // A day offers the zones paid Nova Scotia's incidentals and, for each meal, those paid
             // its rate there (the provinces, not the territories, the US or the other countries).
-            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Allowance, ViewOf<ClaimEditViewModel>());
+            await AppSession.TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Allowance, ViewOf<ClaimEditViewModel>());
             await Page<ClaimDetailAllowanceViewModel>();
-            await TapRowOnceShown("Items", i => true, ViewOf<ClaimDetailAllowanceViewModel>());
+            await AppSession.TapRowOnceShown("Items", i => true, ViewOf<ClaimDetailAllowanceViewModel>());
             await Page<ClaimDetailOneAllowanceViewModel>();
             await AppSession.Until(() => Shown("DinnerLocations").Any());
             string[] Zones(string list) => Shown(list).Skip(1).Select(z => ((DictionaryItemStringModel)z).Id).ToArray();
@@ -182,7 +182,7 @@ namespace Freedom7.Tests
             AndroidHost.PressBack();
             await AppSession.Until(() => AppSession.Screen<ClaimDetailAllowanceViewModel>() == null);
 
-            await TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
+            await AppSession.TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.AddComment, ViewOf<ClaimEditViewModel>());
             await Page<ClaimCommentsViewModel>();
             AppSession.Type(nameof(ClaimCommentsViewModel.NewComment), "Two days of visits");
             AppSession.Tap(Resource.Id.navigation_submit);
@@ -205,12 +205,12 @@ namespace Freedom7.Tests
             await AppSession.Until(() => Shown("Claims").Any(Opened));
             ViewOf<ClaimListViewModel>().FindViewById<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(Resource.Id.swiperefresh).PerformRefresh();
             await AppSession.Until(() => Shown("Claims").Any(Opened));
-            await TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
+            await AppSession.TapRowOnceShown("Claims", Opened, ViewOf<ClaimListViewModel>());
             detail = await Page<ClaimDetailViewModel>();
             await AppSession.Until(() => detail.ExpenseCategories != null);
             // The taxi opens from the claim's expenses, with its amount's help; its comment is
             // written on its own form and saved.
-            await TapRowOnceShown("Items", i => ((ClaimDetailViewModel.Item)i).PType == ClaimDetailViewModel.PropertyType.Expense && ((ClaimDetailViewModel.Item)i).ItemType == ItemType.Select, ViewOf<ClaimDetailViewModel>());
+            await AppSession.TapRowOnceShown("Items", i => ((ClaimDetailViewModel.Item)i).PType == ClaimDetailViewModel.PropertyType.Expense && ((ClaimDetailViewModel.Item)i).ItemType == ItemType.Select, ViewOf<ClaimDetailViewModel>());
             await Page<ClaimDetailExpensesViewModel>();
             AppSession.Tap("ShowExpenseCommand", await AppSession.Row("ExpenseList", e => ((ClaimDetailExpensesViewModel.ExpenseListItemWrapper)e).Item.ExpenseId == taxi.ExpenseId));
             var expense = await Page<ExpenseDetailViewModel>();
@@ -302,15 +302,15 @@ namespace Freedom7.Tests
 
             await AppSession.TapAndWait(nameof(AdvanceListViewModel.AddCommand), AppSession.FinancesTab(1));
             await Page<AdvanceSelectCategoriesViewModel>();
-            await TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
-            await TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
+            await AppSession.TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home purchase");
+            await AppSession.TapRowOnceShown("Items", i => ((AdvanceSelectCategoriesViewModel.CategoryInfo)i).Name == "Home sale");
             AppSession.Tap(Resource.Id.submit);
             var edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded && Shown("Categories").Count() == 2);
             foreach (AdvanceExpenseCategoryModel category in Shown("Categories"))
             {
                 await Page<AdvanceEditViewModel>();
-                await TapRowOnceShown("Categories", c => c == category);
+                await AppSession.TapRowOnceShown("Categories", c => c == category);
                 await Page<AdvanceCategoryViewModel>();
                 AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), category.ExpenseCategoryId == 3 ? "1500" : "500");
                 AppSession.Type(nameof(AdvanceCategoryViewModel.Comments), "Deposit");
@@ -334,14 +334,14 @@ namespace Freedom7.Tests
             // Opened from the list: edited (the amount changes), then submitted.
             bool Requested(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == advance.AdvanceId;
             await AppSession.Until(() => Shown("Advances").Any(Requested));
-            await TapRowOnceShown("Advances", Requested, AppSession.FinancesTab(1));
+            await AppSession.TapRowOnceShown("Advances", Requested, AppSession.FinancesTab(1));
             var details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
             Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
             AppSession.Tap(Resource.Id.menu_edit);
             edit = await Page<AdvanceEditViewModel>();
             await AppSession.Until(() => edit.DataLoaded);
-            await TapRowOnceShown("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
+            await AppSession.TapRowOnceShown("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 4);
             await Page<AdvanceCategoryViewModel>();
             AppSession.Type(nameof(AdvanceCategoryViewModel.RequestedAmountString), "700");
             AppSession.Tap(Resource.Id.itemSubmit);
@@ -371,7 +371,8 @@ namespace Freedom7.Tests
 
         /// <summary>
         /// Once the office has approved an advance, its detail shows it approved and offers no
-        /// submit; the relo card shows the amount loaded for it and the total estimate its amounts.
+        /// submit, and its category's comment is the member's own; the relo card shows the amount
+        /// loaded for it and the total estimate its amounts.
         /// </summary>
         [Fact]
         public void AnApprovedAdvancesDetailReloCardAndEstimateShowTheirAmounts() => OnUiThread(async () =>
@@ -379,18 +380,21 @@ namespace Freedom7.Tests
             var approved = 0;
             await AppSession.SignInAgainIfSignedOut(calls: async () =>
             {
-                foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
-                    await AppSession.Office(MoveId, $"advances/{waiting.AdvanceId}", "Rejected");
-                approved = await SubmittedAdvance(70.35m);
-                await AppSession.Office(MoveId, $"advances/{approved}", "Approved");
+                approved = await AppSession.SubmittedAdvance(MoveId, 70.35m);
+                await AppSession.Office(MoveId, $"advances/{approved}", "Approved", ",\"categories\":[{\"expenseCategoryId\":3,\"approvedComments\":\"Send the signed offer first.\"}]");
             });
             await AppSession.Finances(1);
             bool Approved(object row) => ((AdvanceListModelWrapper)row).Item.AdvanceId == approved;
             await AppSession.Until(() => Shown("Advances").Any(Approved));
-            await TapRowOnceShown("Advances", Approved, AppSession.FinancesTab(1));
+            await AppSession.TapRowOnceShown("Advances", Approved, AppSession.FinancesTab(1));
             var details = await Page<AdvanceDetailsViewModel>();
             await AppSession.Until(() => AppSession.Shown(nameof(details.StatusLabel)) == "ADVANCES_APPROVEDST");
             Assert.Equal(ViewStates.Gone, AppSession.Bound(nameof(details.SubmitCommand), "Click").Visibility);
+            // Its category row's comment is the member's own, though the office wrote one.
+            Assert.Equal(ViewStates.Visible, AppSession.Bound(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand), "Click").Visibility);
+            AppSession.Tap(nameof(AdvanceCategoryReadonlyModelWrapper.ShowCommentCommand));
+            Assert.Equal("Deposit", (await Page<AdvanceShowCommentViewModel>()).Comment);
+            AndroidHost.PressBack();
 
             AndroidHost.PressBack();
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
@@ -418,7 +422,7 @@ namespace Freedom7.Tests
             var budgets = Shown("Budgets").Cast<MyBudgetModelWrapper>().ToList();
 
             // A category opens with its items; the funding filter applies on the next refresh.
-            await TapRowOnceShown("Budgets", b => b == budgets[0], AppSession.FinancesTab(0));
+            await AppSession.TapRowOnceShown("Budgets", b => b == budgets[0], AppSession.FinancesTab(0));
             await Page<MyBudgetExpenseCategoryViewModel>();
             await AppSession.Until(() => AppSession.Rows(AppSession.Bound("Budgets", "ItemsSource", ViewOf<MyBudgetExpenseCategoryViewModel>())).Length == budgets[0].Items.Count());
             AndroidHost.PressBack();
@@ -444,7 +448,7 @@ namespace Freedom7.Tests
             File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             AndroidHost.OutsideIntents.Last().Reply(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.Parse("file://" + file) });
             await AppSession.Until(() => Shown("Receipts").Count() == before + 1);
-            await TapRowOnceShown("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), AppSession.FinancesTab(2));
+            await AppSession.TapRowOnceShown("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), AppSession.FinancesTab(2));
             var receipt = await Page<ReceiptDetailsViewModel>();
             await AppSession.Until(() => receipt.ReceiptsViewModels?.Count == 1);
             await AppSession.TapAndWait(nameof(receipt.DownloadAndShowReceiptCommand));
@@ -458,13 +462,10 @@ namespace Freedom7.Tests
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
 
             // Payments: an advance the office approved is paid. The final statement can't be
-            // certified while another advance waits for the office, which says so. Advances other
-            // tests left waiting are rejected first (one advance of a category waits at a time).
-            foreach (var waiting in Advances().Where(a => a.Status == AdvanceStatus.Submitted))
-                await AppSession.Office(MoveId, $"advances/{waiting.AdvanceId}", "Rejected");
-            var paid = await SubmittedAdvance(300);
+            // certified while another advance waits for the office, which says so.
+            var paid = await AppSession.SubmittedAdvance(MoveId, 300);
             await AppSession.Office(MoveId, $"advances/{paid}", "Approved");
-            await SubmittedAdvance(200);
+            await AppSession.SubmittedAdvance(MoveId, 200);
             await AppSession.Finances(4);
             await AppSession.Until(() => Shown("PaymentHistory").Any(p => ((PaymentHistoryModel)p).ExpenseClaimNameValue == $"Advance {paid}"));
             await AppSession.Finances(5);
@@ -474,18 +475,6 @@ namespace Freedom7.Tests
             await AppSession.TapAndWait(nameof(recon.AgreeCommand));
             await AppSession.Confirm("The final statement can be certified once the office has processed every claim and advance.");
         });
-
-        /// <summary>An advance of one home purchase category, requested and submitted through the advance service.</summary>
-        private static async Task<int> SubmittedAdvance(decimal amount)
-        {
-            var service = Mvx.IoCProvider.Resolve<IAdvanceService>();
-            var advance = await service.CreateAdvance(MoveId, new AdvanceModel
-            {
-                Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 3, RequestedAmount = amount, Comments = "Deposit" } }
-            });
-            await service.SubmitAdvance(MoveId, advance.AdvanceId);
-            return advance.AdvanceId;
-        }
 
         // ---- helpers ----
 
@@ -545,18 +534,18 @@ namespace Freedom7.Tests
         private static Task<T> Page<T>() where T : class => Sections.Shown<T>(page => true);
 
         /// <summary>Waits until it is done, declining the app-rating question that a submit may ask.</summary>
-        private static async Task Answer(Func<bool> done)
+        private static Task Answer(Func<bool> done) => AppSession.Until(() =>
         {
-            for (var i = 0; i < 200 && !done(); i++)
+            if (done())
             {
-                foreach (var rating in AndroidHost.Dialogs.OfType<AndroidX.AppCompat.App.AlertDialog>().Where(d => d.IsShowing && d.Title == "APP_FEEDBACK"))
-                {
-                    rating.GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
-                }
-                await Task.Delay(25);
+                return true;
             }
-            Assert.True(done(), "The app did not get there in time.");
-        }
+            foreach (var rating in AndroidHost.Dialogs.OfType<AndroidX.AppCompat.App.AlertDialog>().Where(d => d.IsShowing && d.Title == "APP_FEEDBACK"))
+            {
+                rating.GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+            }
+            return false;
+        });
 
         /// <summary>The claims tab, signed in with bank details in the profile (claims are paid to them).</summary>
         private static async Task<ClaimsSummaryViewModel> ClaimsTab()
@@ -586,10 +575,10 @@ namespace Freedom7.Tests
             return await Page<T>();
         }
 
-        /// <summary>Taps the claim type once the page listens to its buttons.</summary>
-        private static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
+        /// <summary>Taps the claim type once the page has loaded and listens to its buttons.</summary>
+        internal static async Task<ClaimTypeViewModel> Pick(ClaimTypes type)
         {
-            var page = await Page<ClaimTypeViewModel>();
+            var page = await Loaded<ClaimTypeViewModel>();
             await AppSession.TapChoiceUntil("Items.Buttons", type, () => page.SelectedItem.Equals(type) && page.IsValid);
             return page;
         }
@@ -598,30 +587,32 @@ namespace Freedom7.Tests
         /// Taps the category once the page has read the move's profile and claims (before that a
         /// tap is not validated); the page then goes on or shows why it can't.
         /// </summary>
-        private static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
+        internal static async Task<ClaimCategoryViewModel> Pick(ClaimCategories category)
         {
-            var page = await Page<ClaimCategoryViewModel>();
+            var page = await Loaded<ClaimCategoryViewModel>();
             await AppSession.TapChoiceUntil("ClaimCategoryList.Buttons", category, () => page.IsValid || !string.IsNullOrEmpty(AppSession.Shown("ErrorMessage")));
             return page;
         }
 
         /// <summary>Taps the page's next button and waits for the next page.</summary>
-        private static async Task Next(string command = "NextCommand")
+        internal static async Task Next(string command = "NextCommand")
         {
             var page = AppSession.Screen<ClaimBaseViewModel>();
             await AppSession.TapAndWait(command);
             await AppSession.Until(() => AppSession.Screen<ClaimBaseViewModel>() != page);
         }
 
+        /// <summary>The claim-flow page once it has read the move's profile and claims (its Next needs them).</summary>
+        private static async Task<T> Loaded<T>() where T : ClaimBaseViewModel
+        {
+            var page = await Page<T>();
+            await Task.Delay(300);
+            await AppSession.Until(() => !page.IsBusy);
+            return page;
+        }
+
         /// <summary>The items that the shown lists bound to that member show (none while no list shows them).</summary>
         private static IEnumerable<object> Shown(string itemsSource) =>
             AppSession.Bindings().Where(b => b.Member == itemsSource && b.Target == "ItemsSource").Select(b => b.View).Distinct().SelectMany(l => AppSession.Items(l).Cast<object>()).ToList();
-
-        /// <summary>Taps the row of the list bound to that member (in that view) that shows the item, once the list has laid it out.</summary>
-        private static async Task TapRowOnceShown(string itemsSource, Func<object, bool> item, View under = null)
-        {
-            await AppSession.Row(itemsSource, item, under);
-            AppSession.TapRow(itemsSource, item, under);
-        }
     }
 }
