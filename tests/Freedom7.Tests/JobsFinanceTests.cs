@@ -371,7 +371,8 @@ namespace Freedom7.Tests
 
         /// <summary>
         /// Once the office has approved an advance, its detail shows it approved and offers no
-        /// submit; the relo card shows the amount loaded for it and the total estimate its amounts.
+        /// submit; the relo card shows the amount loaded for it and the day it was loaded, and the total
+        /// estimate its amounts.
         /// </summary>
         [Fact]
         public void AnApprovedAdvancesDetailReloCardAndEstimateShowTheirAmounts() => OnUiThread(async () =>
@@ -400,7 +401,8 @@ namespace Freedom7.Tests
             await Page<AdvanceRemainingEstimateDetailViewModel>();
             var loaded = string.Format("${0:#,#.00}", 70.35m);
             var card = await AppSession.Row("Items", i => (((AdvanceRemainingEstimateDetailViewModel.Item)i).Info as AdvanceRemainingEstimateDetailViewModel.RelocardInfo)?.Amount == loaded);
-            Assert.Equal(("Home purchase", loaded), (AppSession.Shown("Info.CategoryName", card), AppSession.Shown("Info.Amount", card)));
+            var processed = Advances().Single(a => a.AdvanceId == approved).ProcessDate.Value.UtcDateTime.ToString("dd'/'MM'/'yyyy");
+            Assert.Equal(("Home purchase", processed, loaded), (AppSession.Shown("Info.CategoryName", card), AppSession.Shown("Info.Date", card), AppSession.Shown("Info.Amount", card)));
             AndroidHost.PressBack();
             AppSession.Tap(nameof(AdvanceRemainingEstimateViewModel.ViewTotalEstimateCommand));
             var estimate = await Page<AdvanceRemainingEstimateDetailViewModel>();
