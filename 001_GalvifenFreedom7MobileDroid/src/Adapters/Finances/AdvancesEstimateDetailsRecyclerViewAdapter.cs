@@ -1,5 +1,4 @@
 using Android.Views;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
@@ -23,7 +22,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Adapters.Finances
         /// </summary>
         public override int GetItemViewType(int position)
         {
-            switch (((AdvanceRemainingEstimateDetailViewModel.Item)GetItem(position)).CellType)
+            switch (((Item)GetItem(position)).CellType)
             {
                 case CellType.Total: return Resource.Layout.item_advance_estimate_total;
                 case CellType.ReloCard: return Resource.Layout.item_advance_estimate_relo_card;
