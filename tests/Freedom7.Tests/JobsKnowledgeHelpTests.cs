@@ -208,6 +208,20 @@ namespace Freedom7.Tests
             {
                 Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
             }
+
+            // The registration screens' menu opens the same pages one over the other: back makes help again, with its text.
+            await AppSession.TapAndWait(nameof(LoginViewModel.RegisterLinkClickCommand));
+            await AppUi.Shown<RegisterEmailViewModel, SetupUsernameFragment>();
+            var registrationMenu = AppSession.Fragments.OfType<RegistrationMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.nav_view).Menu;
+            Assert.True(registrationMenu.PerformIdentifierAction((int)RegistrationNavigationMenu.NeedHelp, 0));
+            await AppUi.Shown<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment>();
+            await AppUi.Until(() => WebText<NeedHelpRegistrationFragment>() == help);
+            Assert.True(registrationMenu.PerformIdentifierAction((int)RegistrationNavigationMenu.PrivacyPolicy, 0));
+            await AppUi.Shown<PrivacyPolicyRegistrationMenuViewModel, PrivacyPolicyRegistrationFragment>();
+            await AppUi.Until(() => WebText<PrivacyPolicyRegistrationFragment>()?.Contains("never sold") == true);
+            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
+            await AppUi.Shown<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment>();
+            Assert.Equal(help, WebText<NeedHelpRegistrationFragment>());
         });
 
         /// <summary>The items of the sign-in screen's menu that shows.</summary>

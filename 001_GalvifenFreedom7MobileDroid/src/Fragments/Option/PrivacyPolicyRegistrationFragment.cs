@@ -43,6 +43,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
                     }
                 }
             };
+            if (!string.IsNullOrEmpty(ViewModel.Text))
+            {
+                _webView.LoadData(ViewModel.Text, "text/html", "Unicode");
+            }
 
             return view;
         }
