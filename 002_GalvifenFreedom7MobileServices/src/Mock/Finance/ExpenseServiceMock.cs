@@ -89,13 +89,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance
         }
 
         /// <summary>
-        /// True when the expense was there to delete.
+        /// True when DeleteExpense took an expense out of the list.
         /// </summary>
         public async Task<bool> Delete(int moveId, int expenseId)
         {
-            var found = _expenses.Any(s => s.ExpenseId == expenseId && s.Status != ExpenseStatus.Submitted);
+            var count = _expenses.Count;
             await DeleteExpense(moveId, expenseId);
-            return found;
+            return _expenses.Count < count;
         }
 
         public Task<bool> DeleteExpense(int expenseId) => Delete(0, expenseId);
