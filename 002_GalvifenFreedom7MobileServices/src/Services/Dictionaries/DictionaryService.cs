@@ -77,7 +77,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Dictionaries
 
         public Task<List<DictionaryItem>> GetMealZonesAsync(string zoneId)
         {
-            return HttpService.Get<List<DictionaryItem>>(UrlConstants.GetDictionaries(DictionaryConstants.MealZones) + "?zoneId=" + System.Uri.EscapeDataString(zoneId ?? ""));
+            return GetMealLocations("", zoneId);
         }
 
         public Task<List<DictionaryItem>> GetMealLocations(string meal, string zoneId)
