@@ -60,7 +60,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
 
         public Task<List<FundingDetailModel>> GetFundingTotals(int moveId, string expenseCategoryId, FundingEnvelopeType funding)
         {
-            string url = UrlConstants.GetMyBudgetFundingDetails(moveId, funding) + "?expenseCategoryId=" + expenseCategoryId;
+            string url = UrlConstants.GetMyBudgetFundingDetails(moveId, funding) + $"?expenseCategoryId={expenseCategoryId}";
             return HttpService.Get<List<FundingDetailModel>>(url);
         }
     }
