@@ -148,19 +148,11 @@ namespace Freedom7.Tests
             // The menu (the first commit's drawer over the login screens) opens one page over the other: back from it
             // makes the page below again, after its text came, and its text shows.
             const string help = "<p>Call 1-800-555-0134 or write to help@relocation.example.</p>";
-            var loginMenu = LoginMenu();
-            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.NeedHelp, 0));
-            await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
-            await AppUi.Until(() => WebText<NeedHelpFragment>() == help);
-            Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
-            await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
-            await AppUi.Until(() => WebText<PrivacyPolicyMenuLoginFragment>()?.Contains("never sold") == true);
-            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
-            await AppUi.Shown<NeedHelpViewModel, NeedHelpFragment>();
-            Assert.Equal(help, WebText<NeedHelpFragment>());
+            await PolicyOverHelpAndBack<NeedHelpViewModel, NeedHelpFragment, PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>(
+                LoginMenu(), (int)LoginNavigationMenu.NeedHelp, (int)LoginNavigationMenu.PrivacyPolicy, help);
             AndroidHost.PressBack();
             await AppUi.Shown<LoginMenuViewModel, LoginMenuFragment>();
-            loginMenu = LoginMenu();
+            var loginMenu = LoginMenu();
             Assert.True(loginMenu.PerformIdentifierAction((int)LoginNavigationMenu.PrivacyPolicy, 0));
             await AppUi.Shown<PrivacyPolicyLoginMenuViewModel, PrivacyPolicyMenuLoginFragment>();
             await AppUi.Until(() => WebText<PrivacyPolicyMenuLoginFragment>()?.Contains("never sold") == true);
@@ -212,17 +204,28 @@ namespace Freedom7.Tests
             // The registration screens' menu opens the same pages one over the other: back makes help again, with its text.
             await AppSession.TapAndWait(nameof(LoginViewModel.RegisterLinkClickCommand));
             await AppUi.Shown<RegisterEmailViewModel, SetupUsernameFragment>();
-            var registrationMenu = AppSession.Fragments.OfType<RegistrationMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.nav_view).Menu;
-            Assert.True(registrationMenu.PerformIdentifierAction((int)RegistrationNavigationMenu.NeedHelp, 0));
-            await AppUi.Shown<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment>();
-            await AppUi.Until(() => WebText<NeedHelpRegistrationFragment>() == help);
-            Assert.True(registrationMenu.PerformIdentifierAction((int)RegistrationNavigationMenu.PrivacyPolicy, 0));
-            await AppUi.Shown<PrivacyPolicyRegistrationMenuViewModel, PrivacyPolicyRegistrationFragment>();
-            await AppUi.Until(() => WebText<PrivacyPolicyRegistrationFragment>()?.Contains("never sold") == true);
-            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
-            await AppUi.Shown<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment>();
-            Assert.Equal(help, WebText<NeedHelpRegistrationFragment>());
+            await PolicyOverHelpAndBack<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment, PrivacyPolicyRegistrationMenuViewModel, PrivacyPolicyRegistrationFragment>(
+                AppSession.Fragments.OfType<RegistrationMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.nav_view).Menu,
+                (int)RegistrationNavigationMenu.NeedHelp, (int)RegistrationNavigationMenu.PrivacyPolicy, help);
         });
+
+        /// <summary>
+        /// Opens help from that menu, then the privacy policy over it, and goes back with the policy's back button: help,
+        /// made again after its text came, shows the text.
+        /// </summary>
+        private static async Task PolicyOverHelpAndBack<THelp, THelpPage, TPolicy, TPolicyPage>(IMenu menu, int helpItem, int policyItem, string help)
+            where THelp : class where THelpPage : Fragment where TPolicy : class where TPolicyPage : Fragment
+        {
+            Assert.True(menu.PerformIdentifierAction(helpItem, 0));
+            await AppUi.Shown<THelp, THelpPage>();
+            await AppUi.Until(() => WebText<THelpPage>() == help);
+            Assert.True(menu.PerformIdentifierAction(policyItem, 0));
+            await AppUi.Shown<TPolicy, TPolicyPage>();
+            await AppUi.Until(() => WebText<TPolicyPage>()?.Contains("never sold") == true);
+            await AppSession.TapAndWait(nameof(PrivacyPolicyViewModel.BackBtnClickCommand));
+            await AppUi.Shown<THelp, THelpPage>();
+            Assert.Equal(help, WebText<THelpPage>());
+        }
 
         /// <summary>The items of the sign-in screen's menu that shows.</summary>
         private static IMenu LoginMenu() =>
