@@ -179,6 +179,11 @@ namespace Freedom7.Tests
                 AppSession.Items(AppSession.Bound("DestinationIntentions", "ItemsSource")).Cast<DictionaryItemStringModel>().Select(i => i.Id));
             AppSession.TapRow("DestinationIntentions", i => ((DictionaryItemStringModel)i).Id == "RENT");
             Assert.Equal("RENT", AppSession.Screen<GeneralEligibilityHomeownerViewModel>().DestinationIntentions.Selected.Id);
+            // A renter's lease that ends before it starts shows the range's error.
+            AppSession.Tap("PropertyLocationOfHGandE.NoSelectedCommand");
+            await AppSession.PickDate("RenterDates.SetStartDateCommand", new DateTime(2025, 6, 1));
+            await AppSession.PickDate("RenterDates.SetEndDateCommand", new DateTime(2025, 5, 1));
+            Assert.Equal("CLAIMS_START_DATE_LESS_THAN_END_DATE", AppSession.Shown("RenterDates.DateRangeErrorMessage"));
         });
 
         /// <summary>

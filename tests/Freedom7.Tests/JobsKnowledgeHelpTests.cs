@@ -201,12 +201,16 @@ namespace Freedom7.Tests
                 Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
             }
 
-            // The registration screens' menu opens the same pages one over the other: back makes help again, with its text.
+            // The registration screens' menu opens the same pages one over the other: back makes help again, with its text,
+            // and back from help leads to the registration screen.
             await AppSession.TapAndWait(nameof(LoginViewModel.RegisterLinkClickCommand));
             await AppUi.Shown<RegisterEmailViewModel, SetupUsernameFragment>();
             await PolicyOverHelpAndBack<NeedHelpRegistrationViewModel, NeedHelpRegistrationFragment, PrivacyPolicyRegistrationMenuViewModel, PrivacyPolicyRegistrationFragment>(
                 AppSession.Fragments.OfType<RegistrationMenuFragment>().Last().View.FindViewById<NavigationView>(Resource.Id.nav_view).Menu,
                 (int)RegistrationNavigationMenu.NeedHelp, (int)RegistrationNavigationMenu.PrivacyPolicy, help);
+            AndroidHost.PressBack();
+            await AppUi.Shown<RegisterEmailViewModel, SetupUsernameFragment>();
+            Assert.IsNotType<NeedHelpRegistrationFragment>(AppSession.Fragments.Last());
         });
 
         /// <summary>

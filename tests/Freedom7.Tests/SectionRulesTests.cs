@@ -393,18 +393,17 @@ namespace Freedom7.Tests
             Assert.True(address.ShowProvinceOther);
         }
 
-        [Theory]
-        [InlineData(DayOfWeek.Saturday, 0)]
-        [InlineData(DayOfWeek.Monday, 4)]
-        public void FreeTimesAreOfferedOnWeekdays(DayOfWeek day, int times) => OnUiThread(async () =>
+        /// <summary>The weekday's four times are offered in the planning-session job test.</summary>
+        [Fact]
+        public void NoFreeTimeIsOfferedOnAWeekend() => OnUiThread(async () =>
         {
             await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions != null);
             AppSession.Tap(Resource.Id.action_new_item);
             await Shown<SessionSaveViewModel>(s => true);
-            await AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Enumerable.Range(2, 7).Select(d => DateTime.Today.AddDays(d)).First(d => d.DayOfWeek == day));
+            await AppSession.PickDate(nameof(SessionSaveViewModel.SelectTimeCommand), Enumerable.Range(2, 7).Select(d => DateTime.Today.AddDays(d)).First(d => d.DayOfWeek == DayOfWeek.Saturday));
 
             var offered = await Shown<SessionSaveRequestTimeViewModel>(t => t.CompletedDataCheck);
-            Assert.Equal(times, offered.Times.Count);
+            Assert.Empty(offered.Times);
         });
     }
 }

@@ -55,7 +55,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
                 if (backListener != null)
                 {
                     backListener.OnBackPressed();
-                    return;
+                    if (backListener.BackPressHandled)
+                        return;
                 }
             }
             base.OnBackPressed();
