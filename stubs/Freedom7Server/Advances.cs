@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -449,18 +448,7 @@ namespace Freedom7Server
                 a.ProcessDate = DateTimeOffset.UtcNow;
                 AddComment(a, "Relocation office", decision.Comment);
                 if (a.Status == AdvanceStatus.Approved)
-                    store.ForMove<PaymentHistoryDTO>(moveId).Add(new PaymentHistoryDTO
-                    {
-                        ApprovalDate = DateTime.UtcNow,
-                        TransactiontType = "Advance",
-                        ExpenseClaimName = $"Advance {a.AdvanceId}",
-                        ClaimCategory = a.ExpenseCategoryName,
-                        SubmittedDate = a.SubmitedDate.Value.UtcDateTime,
-                        SubmittedAmount = (double)a.RequestedAmount,
-                        TotalAmount = (double)a.ApprovedAmount,
-                        Paid = (double)a.ApprovedAmount,
-                        OutstandingAmount = 0
-                    });
+                    Finance.Paid(store, moveId, "Advance", $"Advance {a.AdvanceId}", a.ExpenseCategoryName, a.SubmitedDate.Value, a.RequestedAmount, a.ApprovedAmount);
                 Dashboard.Notify(store, moveId, "Advance decided", $"Your advance request {a.AdvanceId} was {a.Status.ToString().ToLowerInvariant()}: {a.ApprovedAmount:0.00} $.");
                 return Api.Json(Readonly(store, move, a));
             }

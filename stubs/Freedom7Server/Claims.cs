@@ -20,7 +20,6 @@ using Galvifen.Freedom7.Mobile.Services.DTO.Finance;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -923,18 +922,7 @@ namespace Freedom7Server
                 Api.Fail(400, "Only a reconciled claim with an eligible amount can be paid.");
             c.Status = ClaimStatus.Paid;
             Recompute(store, move, c);
-            store.ForMove<PaymentHistoryDTO>(move.Move.MoveId).Add(new PaymentHistoryDTO
-            {
-                ApprovalDate = DateTime.UtcNow,
-                TransactiontType = "Claim",
-                ExpenseClaimName = c.Name,
-                ClaimCategory = c.ExpenseCategoryName,
-                SubmittedDate = c.SubmittedDate.Value.UtcDateTime,
-                SubmittedAmount = (double)c.Amount,
-                TotalAmount = (double)c.EligibleAmount,
-                Paid = (double)c.EligibleAmount,
-                OutstandingAmount = 0
-            });
+            Finance.Paid(store, move.Move.MoveId, "Claim", c.Name, c.ExpenseCategoryName, c.SubmittedDate.Value, c.Amount, c.EligibleAmount);
             Dashboard.Notify(store, move.Move.MoveId, "Claim paid", $"Your claim {c.Name} was paid: {c.EligibleAmount:0.00} $.");
             return Api.Json(Out(store, c));
         }

@@ -181,6 +181,21 @@ namespace Freedom7Server
         /// <summary>
         /// The member's name, as the office writes it on comments.
         /// </summary>
+        /// <summary>Records that the office paid the member what it approved of an advance or a claim.</summary>
+        public static void Paid(Store store, int moveId, string type, string name, string category, DateTimeOffset submitted, decimal requested, decimal? paid) =>
+            store.ForMove<PaymentHistoryDTO>(moveId).Add(new PaymentHistoryDTO
+            {
+                ApprovalDate = DateTime.UtcNow,
+                TransactiontType = type,
+                ExpenseClaimName = name,
+                ClaimCategory = category,
+                SubmittedDate = submitted.UtcDateTime,
+                SubmittedAmount = (double)requested,
+                TotalAmount = (double)paid,
+                Paid = (double)paid,
+                OutstandingAmount = 0
+            });
+
         public static string Member(MoveRecord move) => $"{move.Move.FirstName} {move.Move.LastName}";
 
         public static decimal Round(decimal amount) => Math.Round(amount, 2, MidpointRounding.AwayFromZero);
