@@ -178,9 +178,6 @@ namespace Freedom7Server
             }
         }
 
-        /// <summary>
-        /// The member's name, as the office writes it on comments.
-        /// </summary>
         /// <summary>Records that the office paid the member what it approved of an advance or a claim.</summary>
         public static void Paid(Store store, int moveId, string type, string name, string category, DateTimeOffset submitted, decimal requested, decimal? paid) =>
             store.ForMove<PaymentHistoryDTO>(moveId).Add(new PaymentHistoryDTO
@@ -196,6 +193,9 @@ namespace Freedom7Server
                 OutstandingAmount = 0
             });
 
+        /// <summary>
+        /// The member's name, as the office writes it on comments.
+        /// </summary>
         public static string Member(MoveRecord move) => $"{move.Move.FirstName} {move.Move.LastName}";
 
         public static decimal Round(decimal amount) => Math.Round(amount, 2, MidpointRounding.AwayFromZero);
