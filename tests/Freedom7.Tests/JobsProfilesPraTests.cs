@@ -14,6 +14,7 @@ using Galvifen.Freedom7.Mobile.Droid.Activities.PraSubmitVideo;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dialogs;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Option;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile;
 using Galvifen.Freedom7.Mobile.Services.DTO.Communications;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
@@ -23,6 +24,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.LanguagePreferences;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA;
@@ -267,7 +269,12 @@ namespace Freedom7.Tests
                 AndroidHost.PressBack();
 
                 await Settled(profile);
-                AppSession.TapRow(nameof(profile.LanguagePreferences), l => ((DictionaryItemModel)l).Id == (int)Language.FR);
+                // The language row opens the language screen; the language picked there shows on the profile.
+                AppSession.Tap(nameof(profile.ChangeLanguageCommand));
+                await AppSession.Until(() => AppSession.Fragments.Last() is LanguagePreferencesFragment);
+                AppSession.TapRow(nameof(LanguagePreferencesViewModel.LanguageTableItems), l => ((LanguagePreferencesViewModel.LanguageItem)l).Id == Language.FR);
+                await Settled(profile);
+                await AppSession.Until(() => AppSession.Shown(nameof(profile.LanguagePreference)) == "Français");
                 AppSession.Tap(Resource.Id.header_save_button, answersTrue: false);
                 await AppSession.Confirm("PROFILE_PROFILESUCCESS");
                 Assert.Equal((Language?)Language.FR, account.Profile.LanguagePreference);

@@ -127,6 +127,9 @@ namespace Freedom7.Tests
             AppSession.Tap(Resource.Id.menu_task_delete);
             await AppSession.Confirm();
             await Until(() => !store.Any(t => t.TaskId == created.TaskId));
+            // The list shown drops the deleted row, though a task was added from it first.
+            await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).All(w => w.Dto.TaskId != created.TaskId));
+            Assert.DoesNotContain("Buy boxes", Texts("Dto.Description"));
 
             // The office's task is marked viewed when opened.
             main = await OnTop<TasksMainViewModel>(m => m.TaskList.TaskGroups.SelectMany(g => g).Any(w => w.Dto.TaskId == system.TaskId && w.IsNew));

@@ -106,8 +106,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 IsCompleted = false
             };
-            // A task saved or deleted on another screen is read again, as long as the view lives.
-            _changedToken = Messenger.Subscribe<TaskChangedMessage>(async message => await LaunchServAction(RefreshData, false));
         }
         public override async Task Initialize()
         {
@@ -117,6 +115,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 await OnMessage(message);
             });
+            // A task saved or deleted on another screen is read again. ViewDestroy ends this
+            // subscription when the list's view is made again, so each Initialize subscribes anew.
+            Messenger.Unsubscribe<TaskChangedMessage>(_changedToken);
+            _changedToken = Messenger.Subscribe<TaskChangedMessage>(async message => await LaunchServAction(RefreshData, false));
 
             await MonitorAppSettings(true);
         }

@@ -288,6 +288,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
             {
                 return;
             }
+            // The language picked on the language screen outlives the reloads (see RefreshData),
+            // so it is the one saved.
+            if (_isNewLanguageSet && LanguagePreference != null)
+            {
+                UserProfileDto.LanguagePreference = LanguagePreference;
+            }
             await LaunchServAction(() => _dataService.UpdateUserProfile(UserProfileDto));
             if (!ServiceSucceeded)
             {
@@ -340,7 +346,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
             // Set before navigating, so any later RefreshData keeps the language picked rather
             // than resetting it to the profile value.
             _isNewLanguageSet = true;
-            await Navigator.Navigate<LanguagePreferencesViewModel, bool>(false);
+            LanguagePreference = await Navigator.Navigate<LanguagePreferencesViewModel, bool, Language?>(false);
         }));
 
         public IMvxCommand SignOutBtnClickCommand => _signOutBtnClickCommand ?? (_signOutBtnClickCommand = new MvxAsyncCommand(async () =>
