@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Android.OS;
 using Android.Views;
 using AndroidX.AppCompat.Widget;
@@ -28,6 +29,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Common
         /// Toolbar
         /// </summary>
         protected Toolbar Toolbar { get; private set; }
+
+        private PropertyChangedEventHandler _propertyChangedHandler;
         #endregion
 
         #region FORMS METHODS
@@ -49,7 +52,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Common
             SetContentView(FragmentId);
 
             // Set Events
-            ViewModel.PropertyChanged += (s, e) =>
+            _propertyChangedHandler = (s, e) =>
             {
                 // Only a ServiceError change shows a message; other property changes on the view
                 // model are ignored.
@@ -58,12 +61,23 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Common
                     ShowError();
                 }
             };
+            ViewModel.PropertyChanged += _propertyChangedHandler;
 
             // Set Default ViewState
             ShowError();
 
             // Toolbar
             SetUpActionBar();
+        }
+
+        protected override void OnDestroy()
+        {
+            if (ViewModel != null)
+            {
+                ViewModel.PropertyChanged -= _propertyChangedHandler;
+            }
+
+            base.OnDestroy();
         }
         #endregion
 
