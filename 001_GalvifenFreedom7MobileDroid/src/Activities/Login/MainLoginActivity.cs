@@ -58,11 +58,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
 
             AppCenter.LogLevel = Microsoft.AppCenter.LogLevel.Debug;
 
-            // Blocks on the async crash queries with .Result so the last-session crash is reported
-            // before the view model is shown.
-            if (Crashes.HasCrashedInLastSessionAsync().Result == true)
+            // Awaits the async crash queries off the UI thread so the last-session crash is reported
+            // without holding up the view model.
+            System.Threading.Tasks.Task.Run(async () =>
             {
-                var report = Crashes.GetLastSessionCrashReportAsync().Result;
+            if (await Crashes.HasCrashedInLastSessionAsync() == true)
+            {
+                var report = await Crashes.GetLastSessionCrashReportAsync();
 
                 // A crash with no report is still logged as an event, without details.
                 if (report == null)
@@ -81,6 +83,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
 
                 Analytics.TrackEvent($"AppCrashedInLastLaunch: " + report.ToString(), dict);
             }
+            });
         }
 
         /// <summary>
@@ -98,7 +101,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
             locale = Java.Util.Locale.English;
             config.Locale = locale;
             if ((int)Android.OS.Build.VERSION.SdkInt >= 17)
-                CreateConfigurationContext(config);
+                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             else
                 Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             Java.Util.Locale.Default = locale;
@@ -220,6 +223,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
                 // Opens the store listing through a market: link, which needs a store app to
                 // handle the intent.
                 GooglePlayAppUrl = "market://details?id=com.galvifen.Freedom7&hl=en";
+
+                if (IsFinishing) return;
 
                 var alert = new AndroidX.AppCompat.App.AlertDialog.Builder(this);
                 alert.SetTitle(title);
