@@ -161,10 +161,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.PRA
             var locale = eventArgs.Value == Services.DTO.Language.Language.EN ? Java.Util.Locale.English : Java.Util.Locale.CanadaFrench;
 
             config.Locale = locale;
-            // On API 17 and later the configuration goes through CreateConfigurationContext; older
-            // versions update the resources in place.
+            // On API 17 and later the configuration goes through CreateConfigurationContext and the
+            // resulting configuration is applied to the resources; older versions update them in place.
             if ((int)Android.OS.Build.VERSION.SdkInt >= 17)
-                CreateConfigurationContext(config);
+                Resources.UpdateConfiguration(CreateConfigurationContext(config).Resources.Configuration, Resources.DisplayMetrics);
             else
                 Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             // Setting the JVM default locale also affects later locale-sensitive formatting in the
