@@ -268,7 +268,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Base
                 _moveSheetBehavior.State = BottomSheetBehavior.StateCollapsed;
             }
             
-            if (_moveSheetBehavior.State == BottomSheetBehavior.StateCollapsed || _moveSheetBehavior.State == BottomSheetBehavior.StateHidden)
+            else if (_moveSheetBehavior.State == BottomSheetBehavior.StateCollapsed || _moveSheetBehavior.State == BottomSheetBehavior.StateHidden)
             {
                 _moveSheetBehavior.State = BottomSheetBehavior.StateExpanded;
             }
