@@ -27,6 +27,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
         private TextView textview_position;
         private TextView totalDuration;
         private bool metaDataDownloaded;
+        private EventHandler<StateChangedEventArgs> _stateChangedHandler;
+        private EventHandler<MediaItemEventArgs> _mediaItemChangedHandler;
        
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
@@ -47,7 +49,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
 
             // When playback stops, the player goes back to the start and the cached position is
             // cleared so the bar and time label read zero again.
-            ViewModel.MediaPlayer.StateChanged += (s, e) =>
+            _stateChangedHandler = (s, e) =>
             {
 
                 if (e.State == MediaPlayerState.Stopped)
@@ -67,8 +69,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
                         });
                 }
             };
+            ViewModel.MediaPlayer.StateChanged += _stateChangedHandler;
 
-            ViewModel.MediaPlayer.MediaItemChanged += (sender, e) =>
+            _mediaItemChangedHandler = (sender, e) =>
             {
                 // The item can change after the fragment has lost its activity; the event is
                 // ignored then.
@@ -103,6 +106,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
                     });
 
             };
+            ViewModel.MediaPlayer.MediaItemChanged += _mediaItemChangedHandler;
 
 
             // Only user drags seek, so setting Progress in code does not start a seek loop.
@@ -188,6 +192,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
         {
             base.OnAttach(activity);
             _activity = activity;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.MediaPlayer.StateChanged -= _stateChangedHandler;
+            ViewModel.MediaPlayer.MediaItemChanged -= _mediaItemChangedHandler;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => Resource.Layout.fragment_recordingsaudio;
