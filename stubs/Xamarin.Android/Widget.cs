@@ -1020,6 +1020,11 @@ namespace Android.Widget
         {
         }
 
+        /// <summary>The stand-in plays nothing, so no error is reported.</summary>
+        public void SetOnErrorListener(Android.Media.MediaPlayer.IOnErrorListener listener)
+        {
+        }
+
         public void Start()
         {
         }

@@ -51,6 +51,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
             _controller.SetAnchorView(_videoView);
             _videoView.SetMediaController(_controller);
             _videoView.SetOnPreparedListener(this);
+            _videoView.SetOnErrorListener(this);
 
             // With an empty stream URL no source is set, so OnPrepared never runs and IsBusy stays
             // true.
