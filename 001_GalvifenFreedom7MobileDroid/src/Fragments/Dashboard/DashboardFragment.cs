@@ -206,13 +206,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard
 
         private void SetLayouManagerForKCRecyclerView()
         {
-            // Falls back to one column while KCItems is null. The grid never uses more than five
-            // columns.
+            // Falls back to one column while KCItems is null or empty. The grid never uses more than
+            // five columns.
             var itemsPerPage = 1;
             if (ViewModel.KCItems != null)
-                itemsPerPage = Math.Min(5, ViewModel.KCItems.Count);
-            // An empty KCItems list would give a span count of 0, which GridLayoutManager does not
-            // accept.
+                itemsPerPage = Math.Max(1, Math.Min(5, ViewModel.KCItems.Count));
+            // An empty KCItems list keeps one column, as GridLayoutManager does not accept a span
+            // count of 0.
             var layoutManager = new AndroidX.RecyclerView.Widget.GridLayoutManager(Context, itemsPerPage);
             _kcRecyclerView.SetLayoutManager(layoutManager);
 
@@ -348,7 +348,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard
         {
             // Measures the height the view wants at wrap content, which becomes the target of the
             // animation.
-            v.Measure(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+            v.Measure(View.MeasureSpec.MakeMeasureSpec(((View)v.Parent).Width, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
             int targetHeight = v.MeasuredHeight;
 
             // Older versions of android (pre API 21) cancel animations for views with a height of 0.
