@@ -93,6 +93,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Destination
             // commit.
             var transaction = Activity.SupportFragmentManager.BeginTransaction();
 
+            if (mapFragment != null)
+                transaction.Remove(mapFragment);
+            if (autocompleteFragment != null)
+                transaction.Remove(autocompleteFragment);
+
             mapFragment = SupportMapFragment.NewInstance(mapOptions);
 
             transaction.Add(Resource.Id.map, mapFragment);
