@@ -25,6 +25,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
         MvxRecyclerView _expensesRecyclerView;
         private LinearLayout _emptyView;
         private TextView _emptyTextView;
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             HasOptionsMenu = true;
@@ -41,7 +42,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 
             // A CanSave change rebuilds the menu so the save item appears or disappears. The empty
             // check only runs when loading ends (IsBusy goes false).
-            ViewModel.PropertyChanged += (s, e) =>
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == nameof(ClaimAddExpenseViewModel.CanSave))
                     CrossCurrentActivity.Current.Activity.InvalidateOptionsMenu();
@@ -53,7 +54,15 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
                         CheckForEmptyList();
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            _viewModelPropertyChanged = null;
+            base.OnDestroyView();
         }
             
         protected override int FragmentId => Resource.Layout.selected_finance_fragment;
