@@ -59,6 +59,17 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
             }
         }
 
+        public override void OnPause()
+        {
+            if (ViewModel is SubmitClaimViewModel viewModel)
+            {
+                viewModel.OnSubmitFinished -= ViewModel_SubmitFinished;
+                viewModel.OnBankInfoNeeded -= ViewModel_BankInfoNeeded;
+            }
+
+            base.OnPause();
+        }
+
         private void ViewModel_SubmitFinished(object sender, EventArgs e)
         {
             // Dialog texts come from the view model at the moment submission finishes, not when
