@@ -194,6 +194,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
             Console.WriteLine("J");
         }
 
+        public override void OnStart()
+        {
+            base.OnStart();
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
         public override void OnStop()
         {
             base.OnStop();
