@@ -167,11 +167,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
                         FileSystemHelper.DownloadFile(fileURL, fileName, Activity, ViewModel);
                     });
                 }
-                else if (status != PermissionStatus.Unknown)
+                else if (status == PermissionStatus.Unknown)
                 {
                     System.Console.WriteLine("G");
 
-                    // This dialog appears for any final status other than Granted or Unknown.
+                    // This dialog appears when the final status is Unknown.
                     AlertDialog.Builder builder1 = new AlertDialog.Builder(Context);
                     builder1.SetTitle(TextSource.GetText("DOWNLOAD_PERMISSIONS_STATUS_UNKNOWN"));
                     builder1.SetMessage(TextSource.GetText("DOWNLOAD_PERMISSIONS_TRY_AGAIN_TITLE"));
