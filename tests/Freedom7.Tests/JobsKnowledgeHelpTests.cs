@@ -60,11 +60,14 @@ namespace Freedom7.Tests
             // shown in the PDF viewer.
             var link = Regex.Match(factSheets.Data, "href=\"([^\"]+Planning_your_move.pdf)\"").Groups[1].Value;
             factSheets.StartDownload(link, "attachment; filename=Planning_your_move.pdf", "application/pdf");
-            await AppUi.Until(() => factSheets.Url == "https://drive.google.com/viewerng/viewer?embedded=true&url=" + link);
+            await AppUi.Until(() => factSheets.Url == "https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(link));
             using (var file = await new HttpClient().GetAsync(link))
             {
                 Assert.Equal("application/pdf", file.Content.Headers.ContentType.MediaType);
             }
+            // A link with its own query, named without quotes, is shown whole.
+            factSheets.StartDownload(link + "?lang=en&download=true", "attachment; filename=Planning your move.pdf", "application/pdf");
+            await AppUi.Until(() => factSheets.Url.EndsWith(Uri.EscapeDataString(link + "?lang=en&download=true")));
 
             // Search from help, kept to fact sheets.
             await AppUi.Open<HelpViewModel, HelpFragment>(MenuType.Help);

@@ -148,7 +148,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.KnowlegeCenter
                     // viewer is not wrapped twice.
                     if (!url.Contains("https://drive.google.com/viewerng"))
                     {
-                        url = "https://drive.google.com/viewerng/viewer?embedded=true&url=" + url;
+                        url = "https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(url);
                     }
 
 
@@ -251,8 +251,16 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.KnowlegeCenter
             var fileName = "GALVIFEN";
             if(string.IsNullOrEmpty(e.ContentDisposition) == false)
             {
-                var contentDisposition = new ContentDisposition(e.ContentDisposition);
-                fileName = WebUtility.UrlDecode(contentDisposition.FileName);
+                try
+                {
+                    var contentDisposition = new ContentDisposition(e.ContentDisposition);
+                    fileName = WebUtility.UrlDecode(contentDisposition.FileName);
+                }
+                catch (FormatException ex)
+                {
+                    // A malformed header keeps the fallback name.
+                    Console.WriteLine("Exception: " + ex.Message);
+                }
             }
             var mimetype = e.Mimetype;
             // When PDF viewing is enabled, downloads are shown in the viewer and storage
