@@ -33,7 +33,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
             var myView = this.BindingInflate(Resource.Layout.fragment_menu, null);
 
             // Closing the drawer after the floating action button is handled depends on this
-            // subscription, which is not removed here.
+            // subscription, which is removed in OnDestroyView.
             ViewModel.FabClickDone += ViewModel_FabClickDone;
             _navigationView = myView.FindViewById<NavigationView>(Resource.Id.navigation_view);
 
@@ -76,6 +76,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
         private void ViewModel_FabClickDone(object sender, EventArgs e)
         {
             ((MainActivity)Activity).DrawerLayout.CloseDrawers();
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.FabClickDone -= ViewModel_FabClickDone;
+            base.OnDestroyView();
         }
 
         protected override System.Type EnumType => typeof(NavigationMenu);
