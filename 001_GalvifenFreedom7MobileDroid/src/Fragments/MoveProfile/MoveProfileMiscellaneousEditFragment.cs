@@ -51,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
         {
             _addressFragment = new AddressInfoEditFragment();
 
-            FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
+            FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
 
             transaction.Replace(ResourceId, _addressFragment);
 
