@@ -40,9 +40,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
             // The view model is assigned once here rather than bound, so later replacement of
             // AddressInfo is not reflected.
             _addressFragment.ViewModel = viewModel;
-            // Uses the activity's fragment manager, not the child manager, so the container id is
-            // looked up in the activity's view hierarchy.
-            FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
+            // Uses the child fragment manager, so the container id is
+            // looked up in this fragment's view hierarchy.
+            FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
 
             transaction.Replace(ResourceId, _addressFragment);
 
