@@ -47,7 +47,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
 
             // All four replacements share one transaction, so they are committed together or not
             // at all.
-            FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
+            FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
 
             transaction.Replace(Resource.Id.address_info, _addressFragment);
             transaction.Replace(Resource.Id.renter_address_info, _renterAddressFragment);
