@@ -36,6 +36,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.PlanningSessions {
             bindingSet.Apply();
 
             _sessionDetailList = view.FindViewById<ListView>(Resource.Id.fragment_session_details_list_view);
+            if (ViewModel.TableRowItems != null) {
+                _sessionDetailList.Adapter = new SimpleListAdapter(ViewModel.TableRowItems);
+            }
 
             // Unsubscribing first keeps a single handler when the view is recreated for the same
             // view model.
