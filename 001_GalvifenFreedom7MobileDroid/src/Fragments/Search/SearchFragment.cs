@@ -99,7 +99,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Search
 
             _searchView.QueryTextSubmit += async (s, e) =>
             {
-                await ViewModel.DoSearch(e.NewText);
+                await ViewModel.DoSearch(e.Query);
                 _searchView.ClearFocus();
                 e.Handled = true;
             };
