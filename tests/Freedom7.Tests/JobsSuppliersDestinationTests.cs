@@ -47,6 +47,7 @@ namespace Freedom7.Tests
             AppSession.TapRow(nameof(area.ServiceAreas), a => true);
             await AppUi.Shown<SelectSupplierViewModel, SelectSupplierFragment>();
             await AppUi.Until(() => AppUi.Shows(nameof(select.ParticipatedSuppliers), s => (s as SelectSupplierItemWrapper)?.Item.Name == "Rideau Notaries"));
+            Assert.True(AppSession.ViewById<Android.Widget.ExpandableListView>(Resource.Id.ilSupplierParticipatesIn).IsGroupExpanded(0));
             await AppUi.TapIn(nameof(select.ParticipatedSuppliers), s => (s as SelectSupplierItemWrapper)?.Item.Name == "Rideau Notaries", nameof(SelectSupplierItemWrapper.ShowSupplierDetailsCommand));
             await AppUi.Shown<SupplierDetailsViewModel, SupplierDetailsFragment>();
             Assert.Equal("Lawyer or notary", AndroidHost.CurrentActivity.Title);

@@ -152,8 +152,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Supplier
             _searchView = actionView.JavaCast<SearchView>();
             _searchView.QueryTextSubmit += (s, e) =>
             {
-                ViewModel.Search(e.NewText);
-                _searchString = e.NewText;
+                ViewModel.Search(e.Query);
+                _searchString = e.Query;
                 _searchView.ClearFocus();
                 // Marking the submit as handled stops the default SearchView action from running
                 // as well.
@@ -206,14 +206,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Supplier
         /// </summary>
         private void SetUpParticiaptedList()
         {
-            if (_mySuppliers.IsGroupExpanded(0))
+            if (_participatedSuppliers.IsGroupExpanded(0))
             {
-                _mySuppliers.CollapseGroup(0);
+                _participatedSuppliers.CollapseGroup(0);
             }
             // Group 0 is measured as collapsed here, so it is counted as about to expand; then it
             // is expanded.
-            SetListViewHeight(_mySuppliers, 0);
-            _mySuppliers.ExpandGroup(0);
+            SetListViewHeight(_participatedSuppliers, 0);
+            _participatedSuppliers.ExpandGroup(0);
         }
 
         /// <summary>
