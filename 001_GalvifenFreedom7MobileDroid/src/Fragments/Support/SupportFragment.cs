@@ -74,6 +74,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Support {
 
             // Loading runs off the UI thread, and the URL itself is set on the UI thread inside
             // the load step.
+            _isLoaded = false;
             Task.Run(async () => {
                 await LoadURL();
             });
@@ -95,7 +96,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Support {
 
         private async Task LoadURL() {
 
-            // Loads the page at most once; if the URL is not yet known, a later property change
+            // Loads the page at most once per web view; if the URL is not yet known, a later property change
             // tries again.
             if (ViewModel.URL == null || _isLoaded == true) {
                 return;
