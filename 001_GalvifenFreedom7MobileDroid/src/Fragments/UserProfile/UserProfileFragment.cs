@@ -87,11 +87,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile
             Locale newLocale = eventArgs.Value == Language.EN ? Locale.English : Locale.CanadaFrench;
             config.Locale = newLocale;
 
-            // On API 17 and later the configuration context is created but its result is
-            // discarded, so only Locale.Default and the shared config change there.
+            // On API 17 and later the configuration context is created and the resources are
+            // also updated with the new configuration.
             if ((global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.JellyBeanMr1))
             {
                 Activity.CreateConfigurationContext(config);
+                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             }
             else
             {
