@@ -35,13 +35,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             // Own messages get left padding; others get right padding.
             if (IsMe)
             {
-                // The opposite side keeps its current padding, so a recycled view can keep padding
-                // from an earlier message.
-                _targetView.SetPadding(size, _targetView.PaddingTop, _targetView.PaddingRight, _targetView.PaddingBottom);
+                // The opposite side is cleared, so a recycled view drops padding from an earlier
+                // message.
+                _targetView.SetPadding(size, _targetView.PaddingTop, 0, _targetView.PaddingBottom);
             }
             else
             {
-                _targetView.SetPadding(_targetView.PaddingLeft, _targetView.PaddingTop, size, _targetView.PaddingBottom);
+                _targetView.SetPadding(0, _targetView.PaddingTop, size, _targetView.PaddingBottom);
             }
         }
 
@@ -59,11 +59,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
 
             if (IsMe)
             {
-                _targetView.SetPadding(size, _targetView.PaddingTop, _targetView.PaddingRight, _targetView.PaddingBottom);
+                _targetView.SetPadding(size, _targetView.PaddingTop, 0, _targetView.PaddingBottom);
             }
             else
             {
-                _targetView.SetPadding(_targetView.PaddingLeft, _targetView.PaddingTop, size, _targetView.PaddingBottom);
+                _targetView.SetPadding(0, _targetView.PaddingTop, size, _targetView.PaddingBottom);
             }
         }
 
