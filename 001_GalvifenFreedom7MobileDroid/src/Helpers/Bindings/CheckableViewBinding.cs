@@ -29,6 +29,24 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
 				((ICheckable)target).Checked = (bool)value;
 		}
 
+		public override void SubscribeToEvents()
+		{
+			if (Target is CompoundButton button)
+				button.CheckedChange += OnCheckedChange;
+		}
+
+		private void OnCheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+		{
+			FireValueChanged(e.IsChecked);
+		}
+
+		protected override void Dispose(bool isDisposing)
+		{
+			if (isDisposing && Target is CompoundButton button)
+				button.CheckedChange -= OnCheckedChange;
+			base.Dispose(isDisposing);
+		}
+
 		public override MvxBindingMode DefaultMode => MvxBindingMode.TwoWay;
 	}
 }
