@@ -56,7 +56,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
         /// </summary>
         protected View FindParentRecursively(View view, int targetId)
         {
-            if (view.Id == targetId)
+            if (view?.Id == targetId)
             {
                 return view;
             }
