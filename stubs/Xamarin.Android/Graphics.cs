@@ -203,6 +203,10 @@ namespace Android.Graphics.Drawables
         public void SetColorFilter(Color color, PorterDuff.Mode mode)
         {
         }
+
+        public void ClearColorFilter()
+        {
+        }
     }
 
     public class ColorDrawable : Drawable

@@ -35,8 +35,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             _targetView.Enabled = enabled;
             var drawable = _targetView.Drawable;
 			
-            // Re-enabling reuses the current drawable, so a gray filter set earlier is not
-            // removed.
+            // Re-enabling reuses the current drawable, so a gray filter set earlier is
+            // cleared from it.
+            if (enabled)
+            {
+                drawable?.ClearColorFilter();
+            }
             var newDrawable = enabled ? drawable : ConvertDrawableToGrayScale(drawable);
             _targetView.SetImageDrawable(newDrawable);
         }
