@@ -254,6 +254,7 @@ namespace Android.Text
     {
         ClassText = 1,
         ClassNumber = 2,
+        TextVariationPassword = 128,
         TextFlagCapWords = 8192,
     }
 

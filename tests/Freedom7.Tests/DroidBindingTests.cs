@@ -195,7 +195,7 @@ namespace Freedom7.Tests
         }
 
         [Theory]
-        [InlineData(InputType.Password, Android.Text.InputTypes.ClassText)]
+        [InlineData(InputType.Password, Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword)]
         [InlineData(InputType.Text, (Android.Text.InputTypes)0)]
         [InlineData(null, (Android.Text.InputTypes)0)]
         public void EditTextTypeSetsTheKeyboard(InputType? type, Android.Text.InputTypes keyboard)

@@ -35,10 +35,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
 
             switch (type)
             {
-                // Password maps to plain text with no password flag, so typed characters are
-                // shown.
                 case InputType.Password:
-                    _targetView.InputType = InputTypes.ClassText;
+                    _targetView.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
                     return;
                 case InputType.Regular:
                     _targetView.InputType = InputTypes.ClassNumber;
@@ -67,7 +65,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             switch (type)
             {
                 case InputType.Password:
-                    _targetView.InputType = InputTypes.ClassText;
+                    _targetView.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
                     return;
                 case InputType.Regular:
                     _targetView.InputType = InputTypes.ClassNumber;
