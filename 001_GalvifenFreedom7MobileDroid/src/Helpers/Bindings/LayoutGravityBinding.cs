@@ -35,9 +35,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             if (value == null) return;
 
             var gravity = (GravityFlags)value;
-            // Replaces any existing params with match-parent width and wrap-content height, so
-            // earlier margins or weight are dropped.
-            var layoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+            // Keeps the existing LinearLayout params when present; otherwise creates wrap-content
+            // params so the gravity can take effect.
+            var layoutParams = _targetView.LayoutParameters as LinearLayout.LayoutParams
+                ?? new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
             layoutParams.Gravity = gravity;
             _targetView.LayoutParameters = layoutParams;
         }
