@@ -46,6 +46,8 @@ namespace Android.Graphics
 
         public static implicit operator int(Color color) => color._argb;
 
+        public int ToArgb() => _argb;
+
         public override string ToString() => "#" + _argb.ToString("X8");
     }
 

@@ -223,6 +223,8 @@ namespace Android
 
             public void UpdateConfiguration(Configuration config, DisplayMetrics metrics) => Configuration = config;
 
+            public Android.Graphics.Color GetColor(int id) => GetColor(id, null);
+
             public Android.Graphics.Color GetColor(int id, Theme theme)
             {
                 var name = ResourceTable.GetName(id);

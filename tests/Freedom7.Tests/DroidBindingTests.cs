@@ -289,7 +289,7 @@ namespace Freedom7.Tests
         {
             var view = Bind(card ? new CardView(Context) : new View(Context), "ShapeBackground", Resource.Drawable.shape_solid_blue);
 
-            Assert.Equal(card ? Resource.Drawable.shape_solid_blue : 0, (view as CardView)?.CardBackgroundColor ?? 0);
+            Assert.Equal(card ? ColorOf(Resource.Drawable.shape_solid_blue) : 0, (view as CardView)?.CardBackgroundColor ?? 0);
             Assert.Equal(card ? 0 : Resource.Drawable.shape_solid_blue, view.Background?.ResourceId ?? 0);
         }
 

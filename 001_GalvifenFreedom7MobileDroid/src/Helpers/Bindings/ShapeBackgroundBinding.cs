@@ -26,10 +26,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             var cardView = _targetView as CardView;
             if (cardView != null)
             {
-                // For a CardView the int is used as a colour value, but for other views it is used
-                // as a resource id, so the bound value means different things depending on the
-                // view type.
-                cardView.SetCardBackgroundColor((int)value);
+                cardView.SetCardBackgroundColor(cardView.Resources.GetColor((int)value).ToArgb());
                 return;
             }
 
@@ -43,7 +40,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             var cardView = _targetView as CardView;
             if (cardView != null)
             {
-                cardView.SetCardBackgroundColor((int) value);
+                cardView.SetCardBackgroundColor(cardView.Resources.GetColor((int) value).ToArgb());
                 return;
             }
 
