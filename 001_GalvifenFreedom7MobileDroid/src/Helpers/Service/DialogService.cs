@@ -43,7 +43,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
             {
                 ViewModel = viewModel
             };
-            confirmEmailFrag.Show((Plugin.CurrentActivity.CrossCurrentActivity.Current.AppContext as MainActivity).SupportFragmentManager, null);
+            confirmEmailFrag.Show((Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity as MainActivity).SupportFragmentManager, null);
         }
 
         public void ShowInformationDialog(string message, string positiveButton)
@@ -126,7 +126,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
             if ((int)Build.VERSION.SdkInt > 25)
                 ok = true;
 
-            var timePicker = new CusomTimePickerDialog(Plugin.CurrentActivity.CrossCurrentActivity.Current.AppContext, (o, e) =>
+            var timePicker = new CusomTimePickerDialog(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity, (o, e) =>
             {
                 if (!ok)
                     return;
