@@ -82,7 +82,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Utility
             // The buffer is sized from the reported length, which must fit in an int; a single
             // Read may return fewer bytes than that.
             var data = new byte[(int)fileInfo.Length()];
-            xStream.Read(data, 0, (int)fileInfo.Length());
+            int offset = 0, read;
+            while (offset < data.Length && (read = xStream.Read(data, offset, data.Length - offset)) > 0) offset += read;
             var file = new ReceiptPageModel
             {
                 FileName = fileInfo.Name,
