@@ -32,14 +32,14 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
 
         /// <summary>
         /// Looks up the stored claim by the incoming ClaimId and changes that stored instance, not
-        /// the argument. First throws InvalidOperationException when no stored claim has that id,
-        /// including id 0 unless a claim with id 0 was added earlier.
+        /// the argument. A new claim with id 0 is used as passed. First throws
+        /// InvalidOperationException when no stored claim has a non-zero incoming id.
         /// </summary>
         public async Task<ClaimModel> SubmitClaim(int moveid, ClaimModel claim) {
             await Task.Delay(0);
 
             // Task.Delay(0) completes at once, so this method does not yield before the lookup.
-            var submitedClaim = _claims.Where(s => s.ClaimId == claim.ClaimId).First(); 
+            var submitedClaim = claim.ClaimId == 0 ? claim : _claims.Where(s => s.ClaimId == claim.ClaimId).First(); 
             submitedClaim.Status = ClaimStatus.Submitted;
             submitedClaim.SubmittedDate = DateTimeOffset.Now;
 
