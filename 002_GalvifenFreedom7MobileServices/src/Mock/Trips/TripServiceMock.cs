@@ -206,6 +206,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Trips
 
     void SetupMockData()
     {
+      _parentTrips = new List<ParentTripModel>();
+
       // PersonIds 1–4 here are the ids referenced by the Persons of the sample trips below. They
       // cover one member, one spouse and two dependents.
       relocatingPersons = new List<TripPersonDataModel>
