@@ -27,8 +27,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.MoveChooser
         /// <returns>Selected move</returns>
         public async Task<MoveChooserItem> GetCurrentMove()
         {
-            // Reads the current move from the server's IsCurrent flag, not from
-            // AppSettings.CurrentMove, and fetches the whole list each time.
+            // Returns AppSettings.CurrentMove when set; otherwise reads the current move from the
+            // server's IsCurrent flag, fetching the whole list.
+            if (AppSettings.CurrentMove != null)
+                return AppSettings.CurrentMove;
+
             List<MoveChooserItem> moves = await GetAllMoves();
 
             // Null when no move is flagged current; if several are, the first in server order
