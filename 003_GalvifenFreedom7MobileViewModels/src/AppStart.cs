@@ -65,9 +65,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels
                 throw exception.MvxWrap("Problem navigating to ViewModel {0}", typeof(TViewModel).Name);
             }
 
-            // The method returns null instead of a task, so a caller that awaits the result gets a
-            // null reference.
-            return null;
+            // The method returns an already completed task, since navigation has finished by now.
+            return Task.CompletedTask;
         }
 
         /// <summary>
