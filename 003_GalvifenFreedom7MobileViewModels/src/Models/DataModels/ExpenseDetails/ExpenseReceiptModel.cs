@@ -96,8 +96,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
 
         public ExpenseReceiptModel()
         {
-            _lostReceiptCheckedMessage = TextSource.GetText("EXPENSES_RECEIPTLOSTMSG");
-            _lostReceiptNotCheckedMessage = TextSource.GetText("EXPENSES_RECEIPTLOSTMSG_CHECKED");
+            _lostReceiptCheckedMessage = TextSource.GetText("EXPENSES_RECEIPTLOSTMSG_CHECKED");
+            _lostReceiptNotCheckedMessage = TextSource.GetText("EXPENSES_RECEIPTLOSTMSG");
 
             LostReceiptMessage = _lostReceiptNotCheckedMessage;
 
