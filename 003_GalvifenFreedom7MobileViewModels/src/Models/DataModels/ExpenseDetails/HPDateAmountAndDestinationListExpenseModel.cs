@@ -25,9 +25,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
             set
             {
                 SetProperty(ref _destination, value);
-                // The match uses Id here, but the selection callback writes the Title back into
-                // Destination, so this lookup only succeeds where Id and Title are equal.
-                var matchingItem = DestinationList.FirstOrDefault(d => d.Id == value);
+                // The match uses Title, the same value the selection callback writes back into
+                // Destination.
+                var matchingItem = DestinationList.FirstOrDefault(d => d.Title == value);
                 if(matchingItem != null) DestinationList.Selected = matchingItem;
             }
         }
