@@ -67,7 +67,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Utility
             }
             else
             {
-                Selectables.Selected = Selectables.FirstOrDefault(x => x.Id == id);
+                var match = Selectables.FirstOrDefault(x => x.Id == id);
+                if (match != null)
+                {
+                    Selectables.Selected = match;
+                }
             }
         }
 
