@@ -217,6 +217,12 @@ namespace Freedom7.Tests
             try
             {
                 var forgot = AppSession.Screen<ForgotPasswordViewModel>();
+                // An address with no account is refused with the server's message, and the screen stays.
+                AppSession.Type(nameof(forgot.Email), "nobody@example.com");
+                await SolveRecaptcha();
+                AppSession.Tap(nameof(forgot.RightNavigationClickCommand));
+                await AppSession.Confirm("No account is registered with this e-mail address.");
+                Assert.False(forgot.Succeed);
                 AppSession.Type(nameof(forgot.Email), AppSession.Email);
                 await SolveRecaptcha();
                 AppSession.Tap(nameof(forgot.RightNavigationClickCommand));

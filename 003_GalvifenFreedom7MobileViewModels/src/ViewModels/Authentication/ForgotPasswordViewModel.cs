@@ -119,10 +119,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                }
 
 
-                               // Succeed is set only after the request returns. If the service
-                               // throws, Succeed stays false and the screen does not change state.
-                               await _accountService.RequestPasswordReset(_dto);
-                               Succeed = true;
+                               // Succeed is set only after the request succeeds. If the service
+                               // throws, its error is shown and Succeed stays false.
+                               await LaunchServAction(() => _accountService.RequestPasswordReset(_dto));
+                               Succeed = ServiceSucceeded;
 
                            }));
             }
@@ -172,8 +172,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                     }
 
 
-                    await _accountService.RequestPasswordReset(_dto);
-                    Succeed = true;
+                    await LaunchServAction(() => _accountService.RequestPasswordReset(_dto));
+                    Succeed = ServiceSucceeded;
 
                 }));
             }
