@@ -95,13 +95,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
             get { return TextSource.GetText("REGISTRATION_COSDATE"); }
         }
 
+        private Item[] _items;
         public Item[] Items
         {
             get
             {
-                // A new array is built on every read, so rows are not reused between calls, and
-                // RaiseValidationProperties works on fresh instances.
-                return new Item[]
+                // The array is built on the first read and reused afterwards, so
+                // RaiseValidationProperties works on the same rows that are displayed.
+                return _items ?? (_items = new Item[]
                 {
                     new Item(this, nameof(FirstName))
                     {
@@ -136,7 +137,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                         GetDate = () => COSDate?.DateTime,
                         SetDate = s =>  COSDate = s,
                     }
-                };
+                });
             }
         }
 
