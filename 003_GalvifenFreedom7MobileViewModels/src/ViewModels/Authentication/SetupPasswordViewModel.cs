@@ -198,12 +198,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
         public override void AddValidationRules()
         {
             // Questions is null until StartAsync loads it; if the load fails or returns null, this
-            // rule throws during validation.
+            // rule reports that no question is chosen.
             Validator.AddRule(nameof(Questions), () =>
             {
                 // The rule reads the list's selected item, not _dto.SecurityQuestionId, so a
                 // selection counts as valid even if it was never copied into the model.
-                return RuleResult.Assert(Questions.Selected.Id != EmptyValueKey, TextSource.GetText("PROFILE_SECURQUESTREQUIRED"));
+                return RuleResult.Assert(Questions?.Selected != null && Questions.Selected.Id != EmptyValueKey, TextSource.GetText("PROFILE_SECURQUESTREQUIRED"));
             });
             Validator.AddRequiredRule(()=>Answer, TextSource.GetText("REGISTRATION_SECURANSWERREQUIRED"));
 
