@@ -34,6 +34,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
        
         private Advisor _advisor;
         private IMvxCommand _itemClick;
+        private IMvxCommand _itemClickiOS;
         private ICommand _filterCommand;
         private IMvxCommand _callToAdvisorCommand;
         private IMvxCommand _emailToAdvisorCommand;
@@ -164,10 +165,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         }));
 
         /// <summary>
-        /// Shares the cached _itemClick field with ItemClick, so whichever of the two is read first
-        /// decides the handler both return.
+        /// Cached in its own field, so it does not depend on whether ItemClick was read first.
         /// </summary>
-        public IMvxCommand ItemClickiOS => _itemClick ?? (_itemClick = new MvxCommand<Recording>(item =>
+        public IMvxCommand ItemClickiOS => _itemClickiOS ?? (_itemClickiOS = new MvxCommand<Recording>(item =>
         {
             Navigator.Navigate<RecordingDetailViewModel, Recording>(item);
          }));
