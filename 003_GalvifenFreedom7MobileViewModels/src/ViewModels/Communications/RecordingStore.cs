@@ -16,8 +16,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         public static Recording GetPreviousRecording(Recording current)
         {
             if (Recordings == null) return null;
-            // If no group matches the recording's day, groups is null and the next line throws.
+            // If no group matches the recording's day, there is no recording to return.
             var groups = Recordings.Where(s => s.Date == current.StartTime.Date).FirstOrDefault();
+            if (groups == null) return null;
             // Despite the name, this returns the earliest other recording at or after the current
             // start on the same day. A matching StreamUrl excludes the current recording itself.
             var currents = groups.OrderBy(s => s.StartTime).Where(s => s.StartTime.Date == current.StartTime.Date && s.StartTime >= current.StartTime && s.StreamUrl != current.StreamUrl);
@@ -30,6 +31,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             if (Recordings == null) return null;
             var groups = Recordings.Where(s => s.Date == current.StartTime.Date).FirstOrDefault();
+            if (groups == null) return null;
             // This is the mirror case: it returns the latest other recording at or before the
             // current start.
             var currents = groups.OrderByDescending(s => s.StartTime).Where(s => s.StartTime.Date == current.StartTime.Date && s.StartTime <= current.StartTime && s.StreamUrl != current.StreamUrl);
