@@ -387,11 +387,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                     }
                     catch (ApiErrorException ex)
                     {
-                        // With no entered values, the request_amount error is dropped; First
-                        // throws if that error is absent.
+                        // With no entered values, the request_amount error is dropped when
+                        // present.
                         if (!requestedAmount)
                         {
-                            ex.ErrorProperties.Remove(ex.ErrorProperties.First(p => p.fieldName == "request_amount"));
+                            ex.ErrorProperties.Remove(ex.ErrorProperties.FirstOrDefault(p => p.fieldName == "request_amount"));
                         }
                         else if (
                                 (category.RequestedAmount == decimal.Zero && !category.DynamicFields.Any())
