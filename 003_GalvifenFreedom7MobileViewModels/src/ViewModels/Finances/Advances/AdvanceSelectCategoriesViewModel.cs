@@ -43,7 +43,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             }
         }
 
-        public string Title { get; set; }
+        private string _title;
+        public string Title
+        {
+            get
+            {
+                return _title;
+            }
+            set
+            {
+                _title = value;
+                RaisePropertyChanged(() => Title);
+            }
+        }
 
         public override void Prepare(AdvanceSelectCategoriesParameter parameter)
         {
@@ -257,8 +269,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             var count = Items.Where(s => s.IsSelected).Count();
             if(count > 0)
             {
-                // Title is a plain auto-property with no change notification, so a bound view may
-                // not show the new text.
+                // Title raises a change notification, so a bound view shows the new text.
                 Title = $"{count} {TextSource.GetText("ADVANCES_DOCSSELECTED")}";
             }
             else
