@@ -43,7 +43,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
         private MoveChooserItem _currentMove;
 
         private bool _init = false;
-        public string Title { get; set; }
+        private string _title;
+        public string Title
+        {
+            get { return _title; }
+            set
+            {
+                _title = value;
+                this.RaisePropertyChanged("Title");
+            }
+        }
 
         public override void Prepare(AdvanceExpenseCategoryModel parameter)
         {
