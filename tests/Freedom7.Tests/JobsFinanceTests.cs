@@ -418,7 +418,20 @@ namespace Freedom7.Tests
         public void BudgetReceiptsPaymentsAndFinalStatement() => OnUiThread(async () =>
         {
             await AppSession.SignInAgainIfSignedOut();
-            await AppSession.Finances(0);
+            // A funding with cents shows them all.
+            var envelopes = TestHost.Store.Moves.Single(m => m.Move.MoveId == MoveId).Budget;
+            var personalised = envelopes.PersonalisedFunding;
+            envelopes.PersonalisedFunding = 8500.05m;
+            try
+            {
+                await AppSession.Finances(0);
+                var card = await AppSession.Row("Fundings", f => f is FundingWrapper w && w.FundingType == "STATEMENT_PERSONALIZED" && w.TotalFundingAmount != "$" + 8500.0.ToString("N"), AppSession.FinancesTab(0));
+                Assert.Equal("$" + 8500.05.ToString("N"), AppSession.Shown(nameof(FundingWrapper.TotalFundingAmount), card));
+            }
+            finally
+            {
+                envelopes.PersonalisedFunding = personalised;
+            }
             await AppSession.Until(() => Shown("Budgets").Any());
             var budgets = Shown("Budgets").Cast<MyBudgetModelWrapper>().ToList();
 
