@@ -122,6 +122,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             {
                 Title = item.ExpenseCategoryName;
             }
+            else
+            {
+                return;
+            }
 
             // Budgets holds only the requested envelope (every item when none is), while the totals
             // and BudgetList below use every item in the category.
