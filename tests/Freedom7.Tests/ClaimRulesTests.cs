@@ -105,6 +105,24 @@ namespace Freedom7.Tests
         }
 
         [Fact]
+        public async Task TheAddExpenseListOffersTheCategorysExpensesNotOnTheClaim()
+        {
+            var claim = await Stored("AIR", false);
+            var taxi = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(MoveId, new ExpenseModel
+            {
+                Name = "Taxi", MerchantName = "Halifax Cabs", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero),
+                ExpenseCategoryId = 12, ExpenseSubTypeId = 1201, Amount = 40, ReceiptIsLost = true
+            });
+            AppSettings.CurrentClaimId = claim.ClaimId;
+            var add = ViewModelHost.Make<ClaimAddExpenseViewModel>();
+
+            await add.Initialize();
+
+            Assert.Contains(add.Items, i => i.ExpenseId == taxi.ExpenseId);
+            Assert.DoesNotContain(add.Items, i => claim.Expenses.Any(e => e.ExpenseId == i.ExpenseId));
+        }
+
+        [Fact]
         public async Task AnEndDateChangedOnAStoredClaimsFormPricesEachDayOfTheNewDates()
         {
             var edit = await Edit((await Stored("AIR", false)).ClaimId);

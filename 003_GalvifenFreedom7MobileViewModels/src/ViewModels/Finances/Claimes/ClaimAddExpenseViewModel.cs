@@ -49,10 +49,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             Claim = await ClaimService.GetClaim(moveId, _claimId);
             _allExpenses = await ClaimService.GetExpenseByCategory(moveId, Claim.ExpenseCategoryId);
 
-            var curExpenses = Claim.Expenses == null || Claim.Expenses.Count == 0 ? Claim.Expenses : Claim.Expenses.Where(e => IsNotInClaim(e)).ToList();
+            var curExpenses = Claim.Expenses == null || Claim.Expenses.Count == 0 ? _allExpenses : _allExpenses.Where(e => IsNotInClaim(e)).ToList();
 
             // A null list yields an empty Items list; rows are sorted by expense name.
             Items = (curExpenses ?? new List<ClaimExpenseModel>()).Select(d => CreateExpenseInfo(d)).OrderBy(s => s.ExpenseName).ToList();
+            RaisePropertyChanged(nameof(Items));
         }
 
         /// <summary>
