@@ -19,6 +19,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
     public class ClaimAllowancesExpensesFilterViewModel : BaseViewModel<ClaimAllowancesExpensesFilterParameter>
     {
         private ClaimAllowancesExpensesFilterParameter _filterParameters;
+        private string _subtypeName;
+        private FundingEnvelopeType? _funding;
 
 
         private IExpenseService _expenseService;
@@ -31,9 +33,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         public override void Prepare(ClaimAllowancesExpensesFilterParameter parameter)
         {
-            // With no parameter a fresh one is created, so the selection handlers can always write
-            // to it.
+            // With no parameter a fresh one is created, so submit can always write to it.
             _filterParameters = parameter ?? new ClaimAllowancesExpensesFilterParameter();
+            _subtypeName = _filterParameters.SubtypeName;
+            _funding = _filterParameters.Funding;
         }
 
         public override async Task Initialize()
@@ -46,8 +49,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             var subtypes = await ExpenseService.GetExpenseSubTypes(AppSettings.CurrentMove.MoveId, _filterParameters.ExpenseCategoryId);
 
-            // Selection callbacks write straight into _filterParameters, so every selection change
-            // mutates the caller's object even before submit.
+            // Selection callbacks write into pending fields, which are copied into
+            // _filterParameters only on submit.
             var all = new SelectableListModel<DictionaryItemModel>(subtypes.ConvertAll(s => new DictionaryItemModel(s.ExpenseSubTypeId, s.Name)), OnSubtypeSelected);
             if (_filterParameters?.SubtypeName != null)
             {
@@ -100,10 +103,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             if (rt.Id == int.MinValue)
             {
-                _filterParameters.SubtypeName = null;
+                _subtypeName = null;
                 return;
             }
-            _filterParameters.SubtypeName = rt.Title;
+            _subtypeName = rt.Title;
         }
 
         /// <summary>
@@ -113,10 +116,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         {
             if (rt.Id == int.MinValue)
             {
-                _filterParameters.Funding = null;
+                _funding = null;
                 return;
             }
-            _filterParameters.Funding = (FundingEnvelopeType)rt.Id;
+            _funding = (FundingEnvelopeType)rt.Id;
         }
 
         public string Title => TextSource.GetText("_MOBILE_FILTER");
@@ -161,10 +164,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         private IMvxCommand _submitCommand;
 
         /// <summary>
-        /// Publishes the same parameter instance that the handlers edited, then closes the screen.
+        /// Copies the pending selections into the parameter instance, publishes it, then closes the screen.
         /// </summary>
         public IMvxCommand SubmitCommand => _submitCommand ?? (_submitCommand = new MvxCommand(async () =>
         {
+            _filterParameters.SubtypeName = _subtypeName;
+            _filterParameters.Funding = _funding;
             var message = new ClaimAllowancesExpensesFilterMessage(this)
             {
                 Parameters = _filterParameters
@@ -175,7 +180,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
         private IMvxCommand _resetFilterCommand;
         /// <summary>
-        /// Reset only changes the selections; the parameters change only through the selection
+        /// Reset only changes the selections; the pending values change only through the selection
         /// callbacks.
         /// </summary>
         public IMvxCommand ResetFilterCommand => _resetFilterCommand ?? (_resetFilterCommand = new MvxCommand(() =>
