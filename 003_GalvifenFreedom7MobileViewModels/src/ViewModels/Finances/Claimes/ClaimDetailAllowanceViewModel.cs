@@ -130,12 +130,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         public string AllowanceTitle => TextSource.GetText("_MOBILE_MEALS_ALLOWANCE_TITLE").ToUpper();
 
         /// <summary>
-        /// FirstOrDefault yields null when the claim has no meal allowances, so reading this flag
-        /// then throws; the first day's setting is taken to stand for every day.
+        /// FirstOrDefault yields null when the claim has no meal allowances, so this flag then
+        /// reads false; the first day's setting is taken to stand for every day.
         /// </summary>
-        public bool ShowMiscellaneousAmount => Claim.MealAllowances.FirstOrDefault().ShowMiscellaneousAmount;
+        public bool ShowMiscellaneousAmount => Claim.MealAllowances.FirstOrDefault()?.ShowMiscellaneousAmount ?? false;
 
-        public bool ShowIncidentalAmount => Claim.MealAllowances.FirstOrDefault().ShowIncidentalAmount;
+        public bool ShowIncidentalAmount => Claim.MealAllowances.FirstOrDefault()?.ShowIncidentalAmount ?? false;
 
         /// <summary>
         /// A new command is built on every read of this property. The message carries the claim's
