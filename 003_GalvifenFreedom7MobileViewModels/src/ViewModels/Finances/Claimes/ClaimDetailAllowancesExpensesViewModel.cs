@@ -54,16 +54,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         }
 
         /// <summary>
-        /// async void because it overrides a lifecycle method; an exception in RefreshData leaves
-        /// IsBusy set to true.
+        /// async void because it overrides a lifecycle method; an exception in RefreshData is caught
+        /// here and IsBusy is always cleared.
         /// </summary>
         public override async void ViewAppearing()
         {
             IsBusy = true;
 
-            await RefreshData();
-
-            IsBusy = false;
+            try
+            {
+                await RefreshData();
+            }
+            catch (Exception)
+            {
+                // The previously loaded data stays shown when the claim cannot be fetched.
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
 
@@ -97,6 +106,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             {
                 _expenses = value;
                 RaisePropertyChanged(() => Expenses);
+                RaisePropertyChanged(() => TotalRequestedAmount);
+                RaisePropertyChanged(() => TotalEligibleAmount);
             }
         }
 
