@@ -120,7 +120,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 }
             }
             catch (Exception ex) {
-                ; 
+                Services.Logger.Instance.Error(ex);
             }
         }
 
@@ -179,13 +179,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return new MvxAsyncCommand(async () =>
                 {
                     // Publishing comes before Close so listeners get the expense list while this
-                    // screen is still open. This assumes Claim was set by a successful
-                    // RefreshData.
-                    ClaimExpenseMessage claimExpenseMessage =
-                        new ClaimExpenseMessage(this)
-                        { Expenses = Claim.Expenses };
+                    // screen is still open. Nothing is published when no claim has been loaded.
+                    if (Claim != null)
+                    {
+                        ClaimExpenseMessage claimExpenseMessage =
+                            new ClaimExpenseMessage(this)
+                            { Expenses = Claim.Expenses };
 
-                    Messenger.Publish(claimExpenseMessage);
+                        Messenger.Publish(claimExpenseMessage);
+                    }
 
                     await Navigator.Close(this);
 
@@ -240,9 +242,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
 		private async Task OnExpenseMessage(ClaimExpenseMessage message) 
 		{
-			// Claim must already be loaded here. The incoming list replaces the claim's expenses
+			// When a claim is loaded, the incoming list replaces the claim's expenses
 			// and the refresh then recomputes the total and rebuilds the rows.
-			Claim.Expenses = message.Expenses;
+			if (Claim != null)
+				Claim.Expenses = message.Expenses;
 			await RefreshData();
 		}
 
