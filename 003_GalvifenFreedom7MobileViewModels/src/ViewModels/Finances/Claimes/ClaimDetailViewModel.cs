@@ -315,8 +315,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     {
                         _dItems = await DictionaryService.Get(fieldInfo.TypeInfo.AdditionalInfo);
                         // List rows show the title of the dictionary item that matches the field's
-                        // default id, not the saved value.
-                        var dItem = _dItems.Where(s => s.Id == fieldInfo.DefaultValue).FirstOrDefault();
+                        // saved value, which falls back to the default id when nothing is saved.
+                        var dItem = _dItems.Where(s => s.Id == (dynamicFieldValue.FieldValue ?? fieldInfo.DefaultValue)).FirstOrDefault();
                         if (dItem != null)
                             item.Text = dItem.Title;
                     }
@@ -374,9 +374,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         {
                             bool _isValid = false;
                             // A Boolean field passes only when its value parses as "true". A
-                            // missing field throws here, because _currentDynamicField is
-                            // dereferenced without a null check.
-                            if (bool.TryParse(_currentDynamicField.FieldValue, out _isValid))
+                            // missing field fails validation.
+                            if (bool.TryParse(_currentDynamicField?.FieldValue, out _isValid))
                             {
                                 _res = _isValid;
                             }
@@ -606,9 +605,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 return _viewMileageCommand ?? (_viewMileageCommand = new MvxAsyncCommand(async () =>
                 {
 
-                    // Dereferences ModeOfTravelDynamicFieldId.Value, so this throws when the
-                    // category has no mode-of-travel field configured.
-                    _mileageTransferModel.ModeOfTravelId = DynamicFieldsWrapper.FirstOrDefault(d => d.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value)?.DynamicFieldValue?.FieldValue;
+                    // The mode of travel is null when the category has no mode-of-travel field
+                    // configured.
+                    _mileageTransferModel.ModeOfTravelId = DynamicFieldsWrapper.FirstOrDefault(d => d.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId)?.DynamicFieldValue?.FieldValue;
 
                     _mileageTransferModel.CommercialTravelAllowances = ClaimM.CommercialTravelAllowances;
                     _mileageTransferModel.PMVTravelAllowances = ClaimM.PMVTravelAllowances;
@@ -712,12 +711,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                                 _transfer.ModeOfTravelId = _mileageTravelId;
 
                                 // The mileage start date comes from the meal allowance start
-                                // field. Parse throws when the field is missing or empty.
-                                var _startDateStr = ClaimM.DynamicFields.FirstOrDefault(d => d.FieldId == _claimSettings.MealAllowancesStartDateDynamicFieldId).FieldValue;
+                                // field. It is left unset when the field is missing or empty.
+                                var _startDateStr = ClaimM.DynamicFields.FirstOrDefault(d => d.FieldId == _claimSettings.MealAllowancesStartDateDynamicFieldId)?.FieldValue;
 
-                                DateTimeOffset _startDate = DateTimeOffset.Parse(_startDateStr);
-
-                                _transfer.StartDate = _startDate;
+                                if (DateTimeOffset.TryParse(_startDateStr, out DateTimeOffset _startDate))
+                                    _transfer.StartDate = _startDate;
 
                                 _transfer.CommercialTravelAllowances = ClaimM.CommercialTravelAllowances;
                                 _transfer.PMVTravelAllowances = ClaimM.PMVTravelAllowances;
