@@ -638,7 +638,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 {
                     // The cast truncates fractional seconds. A submission date in the future gives
                     // a negative count, which makes the wait longer than 300 seconds.
-                    var secondsFromSubmit = (int)(DateTime.Now - claimSubmittedDate.Value.DateTime).TotalSeconds;
+                    var secondsFromSubmit = (int)(DateTimeOffset.UtcNow - claimSubmittedDate.Value).TotalSeconds;
                     if (secondsFromSubmit < PendingSecondsAfterClaimSubmitted)
                     {
                         pausePendingMessageForSeconds = PendingSecondsAfterClaimSubmitted - secondsFromSubmit;
