@@ -205,7 +205,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 // An expense passed in through Prepare is appended to the loaded claim, so it
                 // appears before the first save.
                 if (_newExpence != null)
+                {
                     ClaimDto.Expenses.Add(_newExpence);
+                    _newExpence = null;
+                }
 
                 _mileageTransferModel = new ClaimEditMileageTransferModel
                 {
@@ -617,10 +620,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             if (createdClaim.Status == ClaimStatus.Returned)
             {
                 ClaimDto.Status = ClaimStatus.Returned;
-                ClaimService.UpdateCurrentClaim(ClaimDto);
+                await ClaimService.UpdateCurrentClaim(ClaimDto);
             }
-            // The Prepare expense is appended again here, in addition to the append in
-            // RefreshData.
+            // The Prepare expense is appended here only if RefreshData has not already
+            // appended it.
             if (_newExpence != null)
                 ClaimDto.Expenses.Add(_newExpence);
 
@@ -1147,7 +1150,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
         private async Task OnDropDownChanged(DynamicFieldDetailsWrapper wrapper)
         {
             wrapper.DynamicFieldValidationMessage = null;
-            if (wrapper.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value)
+            wrapper.DynamicFieldValue.FieldValue = wrapper.DropDownValues?.Selected?.Id;
+            if (wrapper.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId)
             {
                 await OnModeOfTravelDropDownChanged();
             }
@@ -1183,10 +1187,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             }
 
 
-            // The mode-of-travel wrapper is always the one updated, whatever dropdown raised the
-            // change.
-            var changedField = DynamicFieldsWrapper.Where(d => d.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId.Value).FirstOrDefault();
-            changedField.DynamicFieldValue.FieldValue = changedField.DropDownValues?.Selected?.Id;
+            // The mode-of-travel wrapper is re-read after any dropdown change, so mileage follows
+            // its current selection.
+            var changedField = DynamicFieldsWrapper.Where(d => d.DynamicFieldInfo.FieldId == _claimSettings.ModeOfTravelDynamicFieldId).FirstOrDefault();
+            if (changedField != null)
+                changedField.DynamicFieldValue.FieldValue = changedField.DropDownValues?.Selected?.Id;
 
             _mileageTransferModel.ModeOfTravelId = changedField?.DynamicFieldValue?.FieldValue;
             _mileageTravelId = _mileageTransferModel.ModeOfTravelId;
