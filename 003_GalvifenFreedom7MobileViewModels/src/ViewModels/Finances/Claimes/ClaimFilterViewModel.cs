@@ -299,8 +299,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             new MvxCommand<int>(sortByID =>
             {
                 // This writes the sort id into the incoming parameters object, which SubmitCommand
-                // does not read; SubmitCommand publishes _sortBy.
+                // does not read, and into _sortBy, which SubmitCommand publishes.
                 _filterParameters.SortById = sortByID;
+                _sortBy = sortByID;
             }));
 
         public IMvxCommand SetFromCreatedDateCommand => _setFromCreatedDateCommand ?? (_setFromCreatedDateCommand =
