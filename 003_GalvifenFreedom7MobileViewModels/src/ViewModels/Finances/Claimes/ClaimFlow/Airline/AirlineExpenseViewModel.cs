@@ -79,7 +79,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             try
             {
-                IsValid = true;
+                IsBusy = true;
                 // The draft is updated with the step to resume at before it is saved, so a
                 // reopened draft resumes forward.
                 _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.Airline, _pageNodeManager.NextStep);
