@@ -393,7 +393,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // field is null, and the attach methods add nothing.
             _expenseToAttachReceipt = sender as ExpenseReceiptModel;
             AttachFormClicked?.Invoke(null, EventArgs.Empty);
-            PickDocumentAction();
+            RaisePickingInteraction();
         }
 
         protected void OnShowMessage(string message)
