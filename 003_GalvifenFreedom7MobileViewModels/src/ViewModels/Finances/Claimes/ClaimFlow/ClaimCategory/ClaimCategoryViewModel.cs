@@ -300,10 +300,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // flow, so they are removed before the new category's steps are added.
                     _pageNodeManager.ClearPagesAfterCurrentPage();
 
-                    // Uses the _claimService field directly rather than DataService; the field is
-                    // only assigned once DataService has been read, which OnRefresh does when a
-                    // current move exists.
-                    var claimDraft = await _claimService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    // Goes through DataService, which resolves the claim service on first use.
+                    var claimDraft = await DataService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
                     // The flow state is rebuilt from the server's copy before the id is written
                     // into it, so the id assignment must come after this call.
                     _parameter.DraftState.RefreshUserFlowState(claimDraft);
@@ -325,7 +323,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // the draft may have just been replaced by a new instance whose Id is unset.
                     _parameter.DraftState.UserFlowState.claimId = claimId;
                     _parameter.DraftState.ClaimDraft.Id = claimId;
-                    var claimDraft = await _claimService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    var claimDraft = await DataService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
                     _parameter.DraftState.RefreshUserFlowState(claimDraft);
                 }
 
