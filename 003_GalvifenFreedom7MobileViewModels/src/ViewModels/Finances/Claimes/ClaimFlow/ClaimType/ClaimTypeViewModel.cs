@@ -298,7 +298,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // before the new draft is created.
                     _pageNodeManager.ClearPagesAfterCurrentPage();
 
-                    var draftResult = await _claimService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    var draftResult = await DataService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
 
                     // The current claim id changes only when a new draft is created. Updates keep
                     // the id already stored.
@@ -311,7 +311,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // server record.
                     _parameter.DraftState.UserFlowState.claimId = draftId;
 
-                    var draftResult = await _claimService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    var draftResult = await DataService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
                     _parameter.DraftState.RefreshUserFlowState(draftResult);
                 }
             }
@@ -331,7 +331,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     _pageNodeManager.ClearPagesAfterCurrentPage();
 
-                    var draftResult = await _claimService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    var draftResult = await DataService.CreateClaimDraft(_parameter.DraftState.ClaimDraft);
 
                     AppSettings.CurrentClaimId = draftResult.Id;
                     _parameter.DraftState.RefreshUserFlowState(draftResult);
@@ -340,7 +340,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     _parameter.DraftState.UserFlowState.claimId = draftId;
 
-                    var draftResult = await _claimService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
+                    var draftResult = await DataService.UpdateClaimDraft(_parameter.DraftState.ClaimDraft);
                     _parameter.DraftState.RefreshUserFlowState(draftResult);
                 }
             }
