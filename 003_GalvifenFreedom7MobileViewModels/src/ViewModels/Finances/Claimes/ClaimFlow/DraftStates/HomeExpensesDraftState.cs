@@ -339,6 +339,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 					// depending on the offset.
 					expense.date = e.ExpenseModel.ValidDateRange.StartDate.Value.UtcDateTime.Date;
 				}
+				if (e.HSHomeEquityAssistanceExpenseModel.ValidClosingDateRange.StartDate.HasValue)
+				{
+					expense.start = e.HSHomeEquityAssistanceExpenseModel.ValidClosingDateRange.StartDate.Value.UtcDateTime.Date;
+				}
 				expense.type = expenseType;
 
 				UpdateExpenseDetailsModelReceiptsAndDocument(e, expense);
@@ -1212,8 +1216,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			location.PrincipalAddress = expense?.address?.address;
 			location.City = expense?.address?.city;
 			location.PostalCode = expense?.address?.postalCode;
-			await SetupLocationOfDestination(location, dictionaryService, expense?.address?.country, expense?.address?.province);
 			SetExpenseDetailsModelReceiptsAndDocuments(e, expense);
+			try
+			{
+				await SetupLocationOfDestination(location, dictionaryService, expense?.address?.country, expense?.address?.province);
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		public async Task SetupLocationOfDestination(
