@@ -173,7 +173,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             string originProvince = AppSettings.CurrentMove?.OriginProvince ?? String.Empty;
             string destProvince = AppSettings.CurrentMove?.DestinationProvince ?? String.Empty;
-            var canadaString = TextSource.GetText("COUNTRY_CANADA");
+            var canadaString = TextSource.GetText("COUNTRY_CANADA")?.ToLowerInvariant();
             var originCountry = AppSettings.CurrentMove?.OriginCountry.ToLowerInvariant();
             var destCountry = AppSettings.CurrentMove?.DestinationCountry.ToLowerInvariant();
 
