@@ -74,7 +74,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
 
                 SetIsInternational();
-                UpdateDraftEligibility(nextStep: _pageNodeManager.NextStep);
+                await UpdateDraftEligibility(nextStep: _pageNodeManager.NextStep);
                 await UpdateMoveProfileIfNeeded();
 
                 await SaveDraft();
@@ -101,7 +101,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 IsBusy = true;
 
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfileIfNeeded();
 
                 await SaveDraft();
