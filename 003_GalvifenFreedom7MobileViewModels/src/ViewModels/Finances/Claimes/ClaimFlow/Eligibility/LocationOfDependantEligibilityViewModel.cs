@@ -364,7 +364,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 					provinceDictionary.Select(x => new DictionaryItemStringModel(x)),
 					OnProvinceSelected);
 				// A new country preselects its first province, or nothing when the list is empty,
-				// and OnProvinceSelected is not called for it.
+				// and OnProvinceSelected is called for it so the profile holds the same id.
 				LocationOfDependant.Provinces.Selected = LocationOfDependant.Provinces.FirstOrDefault();
 			}
 			finally
