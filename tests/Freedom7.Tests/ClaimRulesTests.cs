@@ -366,6 +366,9 @@ namespace Freedom7.Tests
             await Sections.Shown<ClaimBaseViewModel>(p => p.GetType().Name == next);
             lock (TestHost.Store)
                 Assert.EndsWith(dates, TestHost.Store.ForMove<ClaimListModel>(MoveId).Last(c => c.ExpenseCategoryId == (int)category).Name);
+            // The packing days run from the pack date, the timeline's first, to leaving.
+            if (page is MtdEligibilityViewModel)
+                Assert.Equal(new DateTime(2025, 3, 3), page.TravelDraftState.PackingStart?.Date);
         });
 
         /// <summary>

@@ -447,11 +447,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 };
             }
 
-            // A packing range is kept only when unpacking is dated before leaving. If either date
+            // A packing range is kept only when packing is dated before leaving. If either date
             // is empty the comparison is false and the range is cleared.
-            if (Unpack.Date.Date < LeaveForDestination.Date.Date)
+            if (Pack.Date.Date < LeaveForDestination.Date.Date)
             {
-                TravelDraftState.PackingStart = Unpack.Date.Date;
+                TravelDraftState.PackingStart = Pack.Date.Date;
                 TravelDraftState.PackingEnd = LeaveForDestination.Date.Date;
             }
             else
