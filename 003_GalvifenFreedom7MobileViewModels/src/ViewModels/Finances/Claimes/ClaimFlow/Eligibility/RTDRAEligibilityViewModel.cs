@@ -24,6 +24,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     {
         private bool _initializingCountryLookup = false;
         private bool _updatingProvinceLookup = false;
+        private string _draftProvinceId;
         IMoveProfileService _moveProfileService => Mvx.IoCProvider.Resolve<IMoveProfileService>();
         private Services.DTO.MoveProfile.MoveProfile _moveProfile;
 
@@ -561,12 +562,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 DestinationAddress.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnDestinationProvinceSelected);
 
                 // A new country invalidates the old province, so the first province of the new
-                // list is preselected. If the list is empty, FirstOrDefault leaves nothing
-                // selected and the province rule reports the missing value.
-                DestinationAddress.Provinces.Selected = DestinationAddress.Provinces.FirstOrDefault();
+                // list is preselected, or the draft's province while the draft is restored. If
+                // the list is empty, FirstOrDefault leaves nothing selected and the province rule
+                // reports the missing value.
+                DestinationAddress.Provinces.Selected = DestinationAddress.Provinces.FirstOrDefault(p => _draftProvinceId == null || p.Id == _draftProvinceId);
             }
             finally
             {
+                _draftProvinceId = null;
                 _updatingProvinceLookup = false;
             }
         }
@@ -618,9 +621,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 DestinationAddress.PostalCode = eligibilityModel.DestinationAddressDetails.PostalCode;
 
                 // If the draft's ids are not in the loaded lists, the selection becomes null and
-                // validation reports it.
+                // validation reports it. A draft country other than the profile's reloads the
+                // provinces, and that reload picks the draft's province.
+                _draftProvinceId = eligibilityModel.DestinationAddressDetails.ProvinceId;
                 DestinationAddress.Countries.Selected = DestinationAddress.Countries.FirstOrDefault(c => c.Id == eligibilityModel.DestinationAddressDetails.CountryId);
-                DestinationAddress.Provinces.Selected = DestinationAddress.Provinces.FirstOrDefault(c => c.Id == eligibilityModel.DestinationAddressDetails.ProvinceId);
+                if (!_updatingProvinceLookup)
+                {
+                    _draftProvinceId = null;
+                    DestinationAddress.Provinces.Selected = DestinationAddress.Provinces.FirstOrDefault(c => c.Id == eligibilityModel.DestinationAddressDetails.ProvinceId);
+                }
             }
 
             #endregion 
