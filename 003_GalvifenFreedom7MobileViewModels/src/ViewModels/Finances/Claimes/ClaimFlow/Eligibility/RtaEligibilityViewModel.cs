@@ -178,9 +178,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 // The move profile pre-answers the storage question: located in a third location
                 // means yes, missing or false means no.
-                _moveProfile = await _moveProfileService?.GetMoveProfile(AppSettings.CurrentMove.MoveId);
+                try
+                {
+                    _moveProfile = await _moveProfileService?.GetMoveProfile(AppSettings.CurrentMove.MoveId);
+                }
+                catch (Exception)
+                {
+                    _moveProfile = null;
+                }
 
-                if (_moveProfile.BasicInfo.LocatedInThirdLocation.GetValueOrDefault())
+                if (_moveProfile?.BasicInfo?.LocatedInThirdLocation == true)
                 {
                     LongTermStorage.YesSelectedCommand.Execute();
                 }
