@@ -270,7 +270,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 SpouseFirstName = FirstName,
                 SpouseLastName = LastName,
-                SpouseDateOfBirth = DateOfBirth?.Date ?? (DateTimeOffset)DateTime.MinValue,
+                SpouseDateOfBirth = DateOfBirth?.Date ?? DateTimeOffset.MinValue,
                 SpouseLocation = Location.Location
             };
             TravelDraftState.UpdateEligibility(eligibility);
