@@ -24,6 +24,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     {
         private bool _initializingCountryLookup;
         private bool _updatingProvinceLookup;
+        private int _provinceReloadCount;
+        private bool _reselectingOriginCountry;
         private List<DictionaryItem> _countryDictionary;
         private Services.DTO.MoveProfile.MoveProfile _moveProfile;
         private bool? _showLocationOfDependant;
@@ -765,7 +767,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                         await Task.Delay(10);
                         OriginAddress.Countries = new SelectableListModel<DictionaryItemStringModel>(
                             _countryDictionary.Select(x => new DictionaryItemStringModel(x)), OnOriginCountrySelected);
-                        OriginAddress.Countries.Selected = OriginAddress.Countries.FirstOrDefault(x => x.Id == item.Id);
+                        _reselectingOriginCountry = true;
+                        try
+                        {
+                            OriginAddress.Countries.Selected = OriginAddress.Countries.FirstOrDefault(x => x.Id == item.Id);
+                        }
+                        finally
+                        {
+                            _reselectingOriginCountry = false;
+                        }
                     });
                 }
 
@@ -780,7 +790,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // During initialization, the province list is built by InitializeOriginProvince
                 // instead of being reloaded here.
-                if (!_initializingCountryLookup)
+                if (!_initializingCountryLookup && !_reselectingOriginCountry)
                 {
                     UpdateOriginProvinces(item.Id);
                 }
@@ -832,6 +842,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             try
             {
+                _provinceReloadCount++;
                 _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
@@ -841,10 +852,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             finally
             {
-                _updatingProvinceLookup = false;
-                // The selection is made after the flag is cleared, so the change goes through the
-                // normal validation path. The first province of the new country becomes the
-                // selection.
+                _provinceReloadCount--;
+                _updatingProvinceLookup = _provinceReloadCount > 0;
+                // The selection is made after this reload releases the flag, so the change goes
+                // through the normal validation path once no other reload is running. The first
+                // province of the new country becomes the selection.
                 DestinationAddress.Provinces.Selected = DestinationAddress?.Provinces?.FirstOrDefault();
             }
         }
@@ -853,6 +865,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             try
             {
+                _provinceReloadCount++;
                 _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
@@ -865,9 +878,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             finally
             {
-                _updatingProvinceLookup = false;
+                _provinceReloadCount--;
+                _updatingProvinceLookup = _provinceReloadCount > 0;
                 // Resets the dependants' province to the first entry of the reloaded list after
-                // the flag is cleared.
+                // this reload releases the flag.
                 LocationOfDependant.Provinces.Selected = LocationOfDependant?.Provinces?.FirstOrDefault();
             }
         }
@@ -876,6 +890,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             try
             {
+                _provinceReloadCount++;
                 _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
@@ -885,9 +900,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
             finally
             {
-                _updatingProvinceLookup = false;
-                // Resets the origin province to the first entry of the reloaded list after the
-                // flag is cleared.
+                _provinceReloadCount--;
+                _updatingProvinceLookup = _provinceReloadCount > 0;
+                // Resets the origin province to the first entry of the reloaded list after this
+                // reload releases the flag.
                 OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault();
             }
         }
