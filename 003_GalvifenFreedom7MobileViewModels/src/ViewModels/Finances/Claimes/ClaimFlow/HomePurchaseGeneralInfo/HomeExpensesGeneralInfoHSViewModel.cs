@@ -288,17 +288,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                         }
                     }
 
-                    // Values from the move profile overwrite the ones just read from the draft, so
-                    // on every refresh the profile wins for appraised value, sale price, shares,
-                    // flags and closing date, even when the draft holds different numbers.
+                    // Values from the move profile fill only the ones the draft does not hold, so
+                    // the draft wins for appraised value, sale price, shares, flags and closing
+                    // date when it has them.
                     var homeOwnerInfo = _moveProfile?.MoveDetails?.HomeOwnerInfo;
-                    appraisedValue = homeOwnerInfo?.AppraisedValue;
-                    salePrice = homeOwnerInfo?.SalePrice;
-                    ownedPercent = homeOwnerInfo?.OwnedPercent;
-                    isCoOwned = homeOwnerInfo?.IsPropertyCoOwned;
-                    isIncomeProducing = homeOwnerInfo?.IncomeProducing;
-                    occuiedAsPrincipal = homeOwnerInfo?.OccupiedAsPrincipalResidencePercent;
-                    _closingDate = homeOwnerInfo?.ClosingDate;
+                    appraisedValue ??= homeOwnerInfo?.AppraisedValue;
+                    salePrice ??= homeOwnerInfo?.SalePrice;
+                    ownedPercent ??= homeOwnerInfo?.OwnedPercent;
+                    isCoOwned ??= homeOwnerInfo?.IsPropertyCoOwned;
+                    isIncomeProducing ??= homeOwnerInfo?.IncomeProducing;
+                    occuiedAsPrincipal ??= homeOwnerInfo?.OccupiedAsPrincipalResidencePercent;
+                    _closingDate ??= homeOwnerInfo?.ClosingDate;
                     // PrincipalResidence is reached with a plain dot here, unlike the
                     // null-conditional chain before it, so a profile whose MoveDetails has no
                     // PrincipalResidence throws at this line.
@@ -316,11 +316,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     SalePrice = new ValidAmount() { StringAmount = $"{salePrice:f2}" };
                     SalePrice.PropertyChanged += SalePrice_PropertyChanged;
 
-                    // Value on a null bool? throws InvalidOperationException, so this line expects
-                    // the profile's HomeOwnerInfo to carry both IsPropertyCoOwned and
-                    // IncomeProducing.
-                    var coowed = isCoOwned.Value;
-                    var incomeProd = isIncomeProducing.Value;
+                    // A flag missing from both the draft and the profile's HomeOwnerInfo counts
+                    // as No.
+                    var coowed = isCoOwned == true;
+                    var incomeProd = isIncomeProducing == true;
 
                     OwnedPercent = new ValidPercentage() { StringPercentage = $"{ownedPercent}" };
                     OwnedPercent.PropertyChanged += OwnedPercent_PropertyChanged;
@@ -385,13 +384,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         /// <summary>
         /// Copies the origin and principal addresses saved in the draft onto the address models.
-        /// Each province list is then loaded on a background task, so the province selection can
+        /// Each province list is then loaded without blocking, so the province selection can
         /// arrive after this method returns.
         /// </summary>
         protected void RefreshEligibilityFromDraft()
         {
 
             var originAddress = HSDraftState?.UserFlowState?.details?.originAddress;
+            var primaryAddress = HSDraftState?.UserFlowState?.details?.primaryAddress;
+            Func<Task> loadOriginProvinces = null;
+            Func<Task> loadPrimaryProvinces = null;
+
+            // _updatingProvinceLookup is held from before the countries are selected until both
+            // province lists are loaded, so a country-driven province update that starts meanwhile
+            // returns at once without loading provinces.
+            if (originAddress is not null || primaryAddress is not null)
+                _updatingProvinceLookup = true;
 
             if (originAddress is not null)
             {
@@ -402,28 +410,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // that list selects null.
                 OriginAddress.Countries.Selected = OriginAddress?.Countries?.FirstOrDefault(c => c.Id == originAddress.CountryId);
 
-                // _updatingProvinceLookup is held for the whole fetch, so a country-driven
-                // province update that starts meanwhile returns at once without loading provinces.
-                // Both tasks below set and clear the same flag.
-                System.Threading.Tasks.Task.Run(async () =>
+                loadOriginProvinces = async () =>
                 {
-                    _updatingProvinceLookup = true;
-                    try
-                    {
-                        var provinces = await _dictionaryService.Get("provinces", originAddress.CountryId);
-                        OriginAddress.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnOriginProvinceSelected);
-                        // The province is matched by the Id saved in the draft, not the first
-                        // entry, so the draft's choice is kept.
-                        OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault(c => c.Id == originAddress.ProvinceId);
-                    }
-                    finally
-                    {
-                        _updatingProvinceLookup = false;
-                    }
-                });
+                    var provinces = await _dictionaryService.Get("provinces", originAddress.CountryId);
+                    OriginAddress.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnOriginProvinceSelected);
+                    // The province is matched by the Id saved in the draft, not the first
+                    // entry, so the draft's choice is kept.
+                    OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault(c => c.Id == originAddress.ProvinceId);
+                };
             }
-
-            var primaryAddress = HSDraftState?.UserFlowState?.details?.primaryAddress;
 
             if (primaryAddress is not null)
             {
@@ -432,20 +427,30 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 LocationOfDependant.PostalCode = primaryAddress.PostalCode;
                 LocationOfDependant.Countries.Selected = LocationOfDependant?.Countries?.FirstOrDefault(c => c.Id == primaryAddress.CountryId);
 
-                System.Threading.Tasks.Task.Run(async () =>
+                loadPrimaryProvinces = async () =>
                 {
-                    _updatingProvinceLookup = true;
-                    try
-                    {
-                        var provinces = await _dictionaryService.Get("provinces", primaryAddress.CountryId);
-                        LocationOfDependant.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnLocationOfDependantProvinceSelected);
-                        LocationOfDependant.Provinces.Selected = LocationOfDependant?.Provinces?.FirstOrDefault(c => c.Id == primaryAddress.ProvinceId);
-                    }
-                    finally
-                    {
-                        _updatingProvinceLookup = false;
-                    }
-                });
+                    var provinces = await _dictionaryService.Get("provinces", primaryAddress.CountryId);
+                    LocationOfDependant.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnLocationOfDependantProvinceSelected);
+                    LocationOfDependant.Provinces.Selected = LocationOfDependant?.Provinces?.FirstOrDefault(c => c.Id == primaryAddress.ProvinceId);
+                };
+            }
+
+            if (originAddress is not null || primaryAddress is not null)
+                _ = LoadDraftProvinces(loadOriginProvinces, loadPrimaryProvinces);
+        }
+
+        private async Task LoadDraftProvinces(Func<Task> loadOriginProvinces, Func<Task> loadPrimaryProvinces)
+        {
+            try
+            {
+                if (loadOriginProvinces is not null)
+                    await loadOriginProvinces();
+                if (loadPrimaryProvinces is not null)
+                    await loadPrimaryProvinces();
+            }
+            finally
+            {
+                _updatingProvinceLookup = false;
             }
         }
 
