@@ -375,8 +375,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
 
         /// <summary>
-        /// Async void because it is a selection callback; any exception from UpdateProvinces cannot
-        /// be awaited by the caller.
+        /// Async void because it is a selection callback; the caller cannot await it, so an
+        /// exception from UpdateProvinces is caught and reported here.
         /// </summary>
         private async void OnCountrySelected(DictionaryItemStringModel item)
         {
@@ -392,7 +392,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
            
             if (!_initializingCountryLookup)
             {
-                await UpdateProvinces(item.Id);
+                try
+                {
+                    await UpdateProvinces(item.Id);
+                }
+                catch (Exception ex)
+                {
+                    Crashes.TrackError(ex);
+                }
             }
         }
 
