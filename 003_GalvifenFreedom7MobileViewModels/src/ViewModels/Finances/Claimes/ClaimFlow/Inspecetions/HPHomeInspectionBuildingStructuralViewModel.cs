@@ -46,6 +46,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public bool IsHPDraftState => this.HomeExpensesDraftState is HPDraftState;
         public bool IsHSDraftState => this.HomeExpensesDraftState is HSDraftState;
         private ExpenseType _expenseType = ExpenseType.Inspection_Structural_Building;
+        private Action<HPDateAndAmountExpenseDetailsModel> _applyCeilingRate;
         public HPHomeInspectionBuildingStructuralViewModel() : base()
         {
             this.ExpenseAdded += ViewModel_ExpenseAdded;
@@ -61,7 +62,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 item.ExpenseReceiptModel.AttachInvoiceMessage = TextSource.GetText("INSPECTION_BUILDING_STRUCTURAL_RECEIPTS");
             }
-
+            _applyCeilingRate?.Invoke(item);
         }
         protected override async Task OnLoad()
         {
@@ -135,7 +136,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             // The ceiling is applied to this.Expenses after RefreshExpenses, not to data, so it
             // lands on the models the page actually binds.
-            foreach (var item in this.Expenses)
+            _applyCeilingRate = item =>
             {
                 item.HPDateAndAmountExpenseModel.CeilingRate = ceilingRate;
                 // The message takes the ceiling and the tax part of it. For example, a ceiling of
@@ -148,6 +149,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Runs the check once straight away, so amounts loaded from the draft show the
                 // warning without being edited.
                 item.HPDateAndAmountExpenseModel.ValidateCeillingRate("");
+            };
+            foreach (var item in this.Expenses)
+            {
+                _applyCeilingRate(item);
             }
 
             await base.OnRefresh();
