@@ -65,9 +65,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         async Task GetButtons()
         {
             var buttonsList = await DataService.GetSessionsAsync(AppSettings.CurrentMove.MoveId, AppSettings.CurrentClaimId);
-            // If the service returns null, ButtonList becomes null, and SetCategories would then
-            // throw on its first Where call.
-            ButtonList = buttonsList?.ToList();
+            // If the service returns null, ButtonList becomes an empty list, so SetCategories shows
+            // no optional categories.
+            ButtonList = buttonsList?.ToList() ?? new List<ScreenButton>();
         }
 
         private void SetCategories()
