@@ -656,8 +656,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             };
 
             // Inclusive count: a start on the 3rd and an end on the 5th at the same time give 2 +
-            // 1 = 3 days. Casting to int drops any part day.
-            var numOfDays = (int)(_parameter.EndDate - _parameter.StartDate).TotalDays + 1;
+            // 1 = 3 days. Only calendar dates are counted, so times of day do not matter.
+            var numOfDays = (int)(_parameter.EndDate.Date - _parameter.StartDate.Date).TotalDays + 1;
             for (int i = 0; i < numOfDays; i++)
             {
                 var dateModel = new TravelDateMealModel
