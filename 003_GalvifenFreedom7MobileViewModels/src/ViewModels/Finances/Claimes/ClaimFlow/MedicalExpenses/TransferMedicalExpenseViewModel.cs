@@ -207,14 +207,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                             }
 
                             // The model is rebuilt on every refresh so edits made on the
-                            // add-relative screen show up here. DateOfBirth is not set in this
-                            // block, unlike the one in OnLoad.
+                            // add-relative screen show up here. DateOfBirth is set in this
+                            // block, as in the one in OnLoad.
                             m.Model = new TravellersDetailModel
                             {
                                 DependantId = dependent.DependentId,
                                 FirstName = dependent.Person.FirstName,
                                 MiddleName = dependent.Person.MiddleName,
                                 LastName = dependent.Person.LastName,
+                                DateOfBirth = dependent.Person.DateOfBirth.GetValueOrDefault(),
                                 Type = 1,
                                 TIN = dependent.Person.TIN,
                                 Gender = dependent.Person.Gender,
@@ -233,14 +234,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     if (_moveProfile.FamilyDetails.Spouse is not null && !string.IsNullOrEmpty(_moveProfile.FamilyDetails.Spouse.FirstName))
                     {
                         // Looks up the spouse entry that OnLoad built (Type 2). If OnLoad added no
-                        // spouse because the first name was empty then, this lookup returns null.
+                        // spouse because the first name was empty then, this lookup returns null
+                        // and a new unticked spouse entry is appended.
                         var s = Dependents.FirstOrDefault(x => x.Model.Type == 2);
+                        bool newSpouse = s is null;
+                        if (newSpouse)
+                            s = new DependentViewModel { IsSelectedInExpense = false };
 
                         s.Model = new TravellersDetailModel
                         {
                             FirstName = _moveProfile.FamilyDetails.Spouse.FirstName,
                             LastName = _moveProfile.FamilyDetails.Spouse.LastName,
                             MiddleName = _moveProfile.FamilyDetails.Spouse.MiddleName,
+                            DateOfBirth = _moveProfile.FamilyDetails.Spouse.DateOfBirth.GetValueOrDefault(),
                             Type = 2,
                             IsRelocating = _moveProfile.FamilyDetails.Spouse.IsRelocating,
                             Gender = _moveProfile.FamilyDetails.Spouse.Gender,
@@ -248,6 +254,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                             IsServiceCouple = _moveProfile.FamilyDetails.IsServiceCouple,
                             TIN = _moveProfile.FamilyDetails.Spouse.TIN
                         };
+
+                        if (newSpouse)
+                            Dependents.Add(s);
                     }
                 }
 
