@@ -71,8 +71,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // equality checks to match.
             var country = "canada";
 
-            var orCountry = AppSettings.CurrentMove?.OriginCountry.ToLowerInvariant();
-            var detCountry = AppSettings.CurrentMove?.DestinationCountry.ToLowerInvariant();
+            var orCountry = AppSettings.CurrentMove?.OriginCountry?.ToLowerInvariant();
+            var detCountry = AppSettings.CurrentMove?.DestinationCountry?.ToLowerInvariant();
 
             // With no current move, both countries come out null and the first clause marks the
             // move as international.
