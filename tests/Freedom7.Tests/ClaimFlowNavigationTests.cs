@@ -66,6 +66,8 @@ namespace Freedom7.Tests
         [InlineData(6, "{'step':'ClaimType'}", "ClaimTypeViewModel", 1, "ClaimType ClaimCategory SundrySpecialized")]
         [InlineData(6, "{'step':'AutomatedTellerMachine','details':{'sundryExpenses':{'cc':true,'atm':true}}}", "AutomatedTellerMachineViewModel", 4,
             "AutomatedTellerMachine CratingCharges SSOther SSSummary")]
+        // Rental expenses: the overview comes once.
+        [InlineData(5, "{'step':'RE_GENERAL_ELIGIBILITY'}", "GeneralEligibilityHomeownerViewModel", 2, "RE_GENERAL_ELIGIBILITY RE_OVERVIEW")]
         public async Task DraftOpensItsStepAndKeepsTheFlowsPageOrder(int userFlowId, string state, string openedScreen, int pageNumber, string pagesFromThere)
         {
             var manager = await LoadDraft(userFlowId, state);

@@ -42,7 +42,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(ClaimTypeViewModel))));
             pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(GeneralEligibilityHomeownerViewModel))));
-            pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(REOverviewViewModel))));
             pageNodes.Add(CreateOverviewPageNode());
             // The trailing pages depend on TPSPViewModel, not the overview. They appear only after
             // the user has gone past that step, which is the same condition that unlocks the
