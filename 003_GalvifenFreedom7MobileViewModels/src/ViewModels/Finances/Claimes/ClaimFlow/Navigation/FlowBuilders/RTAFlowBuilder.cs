@@ -110,14 +110,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                             DraftState.GetClaimStep(typeof(PmvpComCarrierExpenseViewModel)));
                     }
 
-                    if (DraftState.UserFlowState.details.toCarrier.pt)
+                    if (DraftState.UserFlowState.details.toCarrier.pv)
                     {
                         carrierExpenses.Add(
                             DraftState.GetClaimStep(typeof(PmvComCarrierExpenseViewModel)));
                     }
                     
-                    // The pt flag gates both this page and the one above, so setting pt adds two
-                    // pages.
+                    // The pt flag gates the public transportation carrier page.
                     if (DraftState.UserFlowState.details.toCarrier.pt)
                     {
                         carrierExpenses.Add(
