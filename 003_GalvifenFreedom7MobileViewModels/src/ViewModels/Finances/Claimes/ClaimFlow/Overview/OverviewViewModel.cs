@@ -831,6 +831,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // never lists steps for a draft that was not saved.
                 _pageNodeManager.ClearPagesAtCurrentPage();
                 _pageNodeManager.RemovePagesAfterCurrentPage();
+                throw;
             }
             finally
             {
