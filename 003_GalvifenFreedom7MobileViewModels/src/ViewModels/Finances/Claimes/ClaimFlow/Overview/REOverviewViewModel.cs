@@ -185,10 +185,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             this.overviewDataModel.IsCleaningAtDestinationSelected
                 = otherRentalSelections.Any(x => x.Data == OthersEnum.CleaningAtDestination);
 
-            // This runs after the Rental assignment above, so the stored inspection flag ends up
-            // following the OthersRental button.
+            // This runs after the Rental assignment above, so the stored inspection flag is set
+            // when either inspection button is selected.
             this.overviewDataModel.IsRentalInspectionSelected
-                = otherRentalSelections.Any(x => x.Data == OthersEnum.RentalInspection);
+                = this.overviewDataModel.IsRentalInspectionSelected
+                  || otherRentalSelections.Any(x => x.Data == OthersEnum.RentalInspection);
 
             return this.overviewDataModel;
         }
