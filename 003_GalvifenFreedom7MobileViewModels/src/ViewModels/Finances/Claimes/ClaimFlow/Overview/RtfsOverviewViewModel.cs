@@ -145,6 +145,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Validity is recomputed only after every group is restored. Setting it earlier
                 // would judge the page from a half-filled state.
                 IsValid = RequiredSelectionsMade;
+                IsBusy = false;
             }
             catch (Exception)
             {
