@@ -154,6 +154,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // Validation stays off while fields are filled from the profile, so the setters below
             // do not show errors before the user has touched anything.
             _canValidate = false;
+            try
+            {
 
             _moveProfile = await _moveProfileService.GetMoveProfile(AppSettings.CurrentMove.MoveId);
 
@@ -209,8 +211,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     PetTravelMethods.FirstOrDefault(x => x.Id == _moveProfile?.Miscellaneous?.MethodOfPetsTravelId) :
                     PetTravelMethods.FirstOrDefault(x => x.Id == empty.Id);
             }
-            IsBusy = false;
-            _canValidate = true;
+            }
+            finally
+            {
+                IsBusy = false;
+                _canValidate = true;
+            }
         }
 
         /// <summary>
@@ -258,7 +264,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 _parameter.DraftState.UpdatePetExpenses(NumberOfPetsRelocating, TypeOfPets, Expenses, ExpenseType.PetBoarding, petTravelMethodsSelectedId);
             }
-            catch (Exception)
+            finally
             {
                 IsBusy = false;
             }
@@ -391,7 +397,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // so it stays unchanged otherwise.
             if (ShowPetTravelMethods)
             {
-                _moveProfile.Miscellaneous.MethodOfPetsTravelId = PetTravelMethods.Selected.Id;
+                _moveProfile.Miscellaneous.MethodOfPetsTravelId = PetTravelMethods?.Selected?.Id;
             }
             await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, _moveProfile), false);
         }
