@@ -198,7 +198,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             // Returns false without calling the service when either selection is missing, so a
             // half-filled vehicle is never written to the profile.
-            if (string.IsNullOrEmpty(TypeOfVehicles?.SelectedItem?.Id) || string.IsNullOrEmpty(Provinces?.SelectedItem?.Id))
+            if (_moveProfile == null || string.IsNullOrEmpty(TypeOfVehicles?.SelectedItem?.Id) || string.IsNullOrEmpty(Provinces?.SelectedItem?.Id))
             {
                 return false;
             }
@@ -218,8 +218,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     IsRegistered = true
                 };
 
-                // _moveProfile is dereferenced here with no null check, so this path needs a
-                // profile returned by GetMoveProfile in OnRefresh.
+                // _moveProfile is dereferenced here; the early return above ensures a profile
+                // was returned by GetMoveProfile in OnRefresh.
                 if (_moveProfile.Miscellaneous == null)
                 {
                     _moveProfile.Miscellaneous = new MoveProfileMiscellaneous();
