@@ -704,9 +704,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                         }
                         if (string.IsNullOrEmpty(propertyName) || propertyName.Equals(nameof(OriginAddress.SelectedCountry)) || propertyName.Equals(OriginAddressSelectedCountry))
                         {
-                            // The required-country message is only shown when no country title is
-                            // set at all.
-                            if (string.IsNullOrEmpty(LocationOfDependant.SelectedCountry.Title))
+                            // The required-country message is only shown when no origin country is
+                            // selected at all.
+                            if (string.IsNullOrEmpty(OriginAddress.CountriesWithDefault?.Selectables?.Selected?.Id))
                             {
                                 var validationError = ValidationErrors.FirstOrDefault(x => x.Key.Equals(OriginAddressSelectedCountry));
                                 OriginAddress.CountryError = validationError.Value;
