@@ -184,6 +184,17 @@ namespace Freedom7.Tests
             await AppSession.PickDate("RenterDates.SetStartDateCommand", new DateTime(2025, 6, 1));
             await AppSession.PickDate("RenterDates.SetEndDateCommand", new DateTime(2025, 5, 1));
             Assert.Equal("CLAIMS_START_DATE_LESS_THAN_END_DATE", AppSession.Shown("RenterDates.DateRangeErrorMessage"));
+            // With the lease in order and the origin address in, the page goes on; the profile has not said whether
+            // there is a second residence, whose hidden fields are then not asked for.
+            var page = AppSession.Screen<GeneralEligibilityHomeownerViewModel>();
+            await AppSession.PickDate("RenterDates.SetEndDateCommand", new DateTime(2025, 7, 1));
+            AppSession.TapRow("OriginAddress.Countries", c => ((DictionaryItemStringModel)c).Id == "CAN");
+            await AppSession.Until(() => page.OriginAddress.SelectedProvince != null);
+            AppSession.Type("OriginAddress.PrincipalAddress", "12 Elm Street");
+            AppSession.Type("OriginAddress.City", "Ottawa");
+            AppSession.Type("OriginAddress.PostalCode", "K1A 0B1");
+            await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
+            await AppSession.Until(() => AppSession.Screen<REOverviewViewModel>() != null);
         });
 
         /// <summary>

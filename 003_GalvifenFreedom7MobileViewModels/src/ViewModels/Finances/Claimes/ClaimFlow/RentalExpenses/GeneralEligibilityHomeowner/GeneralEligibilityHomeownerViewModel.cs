@@ -278,16 +278,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         protected override EligibilityModel RefreshEligibilityFromDraft()
         {
             var model = base.RefreshEligibilityFromDraft();
+            Task originProvinceTask = Task.CompletedTask;
             if (model.OriginAddressDetails != null)
             {
                 OriginAddress.PrincipalAddress = model.OriginAddressDetails.Address;
                 OriginAddress.City = model.OriginAddressDetails.City;
                 OriginAddress.PostalCode = model.OriginAddressDetails.PostalCode;
+                _initializingCountryLookup = true;
                 OriginAddress.Countries.Selected = OriginAddress.Countries.FirstOrDefault(c => c.Id == model.OriginAddressDetails.CountryId);
+                _initializingCountryLookup = false;
                 // The province list depends on the country chosen in the draft, so it is reloaded
                 // in the background. The flag keeps the resulting SelectedProvince change from
                 // triggering validation.
-                Task.Run(async () =>
+                originProvinceTask = Task.Run(async () =>
                 {
                     _updatingProvinceLookup = true;
                     try
@@ -313,11 +316,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // can be null here.
                 if (LocationOfDependant.Countries != null)
                 {
+                    _initializingCountryLookup = true;
                     LocationOfDependant.Countries.Selected = LocationOfDependant.Countries?.FirstOrDefault(c => c.Id == model.AddressDetails.CountryId);
+                    _initializingCountryLookup = false;
                 }
 
                 Task.Run(async () =>
                 {
+                    await originProvinceTask;
                     _updatingProvinceLookup = true;
                     try
                     {
@@ -554,26 +560,26 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private void AddLocationOfDependantValidationRules()
         {
-            // Each second-residence rule passes when ShowLocationOfDependant is false. When it is
-            // null or true, the field is required.
+            // Each second-residence rule passes unless ShowLocationOfDependant is true. When it is
+            // true, the field is required.
             Validator.AddRule("LocationOfDependant.PrincipalAddress", () =>
-                RuleResult.Assert(ShowLocationOfDependant == false || !string.IsNullOrEmpty(LocationOfDependant.PrincipalAddress),
+                RuleResult.Assert(ShowLocationOfDependant != true || !string.IsNullOrEmpty(LocationOfDependant.PrincipalAddress),
                                     TextSource.GetText("MOVEPROFILE_ADDRESSREQUIRED")));
 
             Validator.AddRule("LocationOfDependant.City", () =>
-                RuleResult.Assert(ShowLocationOfDependant == false || !string.IsNullOrEmpty(LocationOfDependant.City),
+                RuleResult.Assert(ShowLocationOfDependant != true || !string.IsNullOrEmpty(LocationOfDependant.City),
                                     TextSource.GetText("_MOBILE_ENTERCITY")));
 
             Validator.AddRule("LocationOfDependant.PostalCode", () =>
-                RuleResult.Assert(ShowLocationOfDependant == false || !string.IsNullOrEmpty(LocationOfDependant.PostalCode),
+                RuleResult.Assert(ShowLocationOfDependant != true || !string.IsNullOrEmpty(LocationOfDependant.PostalCode),
                                     TextSource.GetText("PRAVALIDATION_POSTALCODEREQUIRED")));
 
             Validator.AddRule("LocationOfDependant.SelectedProvince", () =>
-                RuleResult.Assert(ShowLocationOfDependant == false || (LocationOfDependant.SelectedProvince != null),
+                RuleResult.Assert(ShowLocationOfDependant != true || (LocationOfDependant.SelectedProvince != null),
                                     TextSource.GetText("PLEASE_SELECT_PROVINCE_STATE")));
 
             Validator.AddRule("LocationOfDependant.SelectedCountry", () =>
-                RuleResult.Assert(ShowLocationOfDependant == false || (LocationOfDependant.SelectedCountry != null),
+                RuleResult.Assert(ShowLocationOfDependant != true || (LocationOfDependant.SelectedCountry != null),
                                     TextSource.GetText("PLEASE_SELECT_COUNTRY")));
 
 
@@ -683,7 +689,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // The profile's PrincipalResidence tracks the origin address only when there is no
                 // second residence. Otherwise it tracks LocationOfDependant.
-                if (ShowLocationOfDependant == false)
+                if (ShowLocationOfDependant == false && _moveProfile?.MoveDetails?.PrincipalResidence != null)
                 {
                     _moveProfile.MoveDetails.PrincipalResidence.ProvinceId = item.Id;
                     _moveProfile.MoveDetails.PrincipalResidence.ProvinceOther = item.Title;
@@ -741,7 +747,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 }
                 OriginAddress.SelectedCountry = item;
 
-                if (ShowLocationOfDependant == false)
+                if (ShowLocationOfDependant == false && _moveProfile?.MoveDetails?.PrincipalResidence != null)
                 {
                     _moveProfile.MoveDetails.PrincipalResidence.CountryId = item.Id;
                 }
@@ -761,19 +767,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         {
             LocationOfDependant.SelectedProvince = item;
 
-            _moveProfile.MoveDetails.PrincipalResidence.ProvinceId = item.Id;
-            _moveProfile.MoveDetails.PrincipalResidence.ProvinceOther = item.Title;
+            if (item != null && _moveProfile?.MoveDetails?.PrincipalResidence != null)
+            {
+                _moveProfile.MoveDetails.PrincipalResidence.ProvinceId = item.Id;
+                _moveProfile.MoveDetails.PrincipalResidence.ProvinceOther = item.Title;
+            }
         }
 
         private void OnLocationOfDependantCountrySelected(DictionaryItemStringModel item)
         {
             LocationOfDependant.SelectedCountry = item;
 
-            _moveProfile.MoveDetails.PrincipalResidence.CountryId = item.Id;
+            if (item != null && _moveProfile?.MoveDetails?.PrincipalResidence != null)
+            {
+                _moveProfile.MoveDetails.PrincipalResidence.CountryId = item.Id;
+            }
 
             // Same as for the origin: during the initial country load, the province list is built
             // later by InitializeLocationOfDependantProvince.
-            if (!_initializingCountryLookup)
+            if (item != null && !_initializingCountryLookup)
             {
                 UpdateLocationOfDependantProvinces(item.Id);
             }
