@@ -142,8 +142,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                // Going back skips the Location copy done in OnNext, so an address edited on this
-                // screen is not copied to Location before saving.
+                // Going back also copies the address to Location, as OnNext does, before saving.
+                foreach (var expense in Expenses)
+                {
+                    expense.ReBaseExpenseModel.Location = expense.ReBaseExpenseModel.PrincipalAddress;
+                }
                 _parameter.DraftState.UpdateExpenses(Expenses, ExpenseType.MRT_RENTAL_INSPECTION, _pageNodeManager.PreviousStep);
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
