@@ -53,7 +53,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 FirstKey = maleGen.Id,
                 SecondOptionText = femaleGen.Title,
                 SecondKey = femaleGen.Id,
-                SelectedKey = TravellerInformationModel.TravellersDetail.Gender.ToUpper()
+                SelectedKey = TravellerInformationModel.TravellersDetail.Gender?.ToUpper()
             };
         }
 
