@@ -173,10 +173,23 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                     if (spouse != null && !string.IsNullOrEmpty(spouse.FirstName))
                     {
-                        // The spouse row is found by Type 2. It exists only when OnLoad found a
-                        // spouse with a first name.
+                        // The spouse row is found by Type 2. If OnLoad found no spouse with a
+                        // first name, a new row is built and wired here.
                         var spouseViewModel =
                             Dependents.FirstOrDefault(x => x.Model.Type == 2);
+
+                        if (spouseViewModel == null)
+                        {
+                            spouseViewModel = new DependentViewModel
+                            {
+                                Question = string.Format(TextSource.GetText("DYNAMIC_DID_INDIVIDUAL_GO"), _parameter?.DraftState?.ShortName?.ShortNameToLocalizedString(TextSource)),
+                                RelationshipFormatted = TextSource.GetText("CLAIMS_RELATIONSHIP_SPOUSE")
+                            };
+
+                            spouseViewModel.EditProfile += OnEditProfile;
+                            spouseViewModel.WentOnHouseHuntingTrip.YesSelected += SelectedTravellers_Changed;
+                            spouseViewModel.WentOnHouseHuntingTrip.NoSelected += SelectedTravellers_Changed;
+                        }
 
                         spouseViewModel.Model = new TravellersDetailModel
                         {
@@ -193,6 +206,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                         if (spouse.DateOfBirth.HasValue)
                             spouseViewModel.Model.DateOfBirth = spouse.DateOfBirth.Value;
+
+                        if (!Dependents.Contains(spouseViewModel))
+                            Dependents.Add(spouseViewModel);
 
                         if (_parameter.DraftState.IsSpouseTravellingWith())
                         {
