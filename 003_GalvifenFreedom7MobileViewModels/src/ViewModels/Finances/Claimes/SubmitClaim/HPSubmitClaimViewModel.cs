@@ -79,10 +79,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.Submit
             RemoveExpensesType(legalAndTax.ldf, ExpenseType.LegalFeesAndDisbursements);
             RemoveExpensesType(legalAndTax.mltt, ExpenseType.MunicipalLandTransferTax);
             RemoveExpensesType(legalAndTax.ti, ExpenseType.TitleInsurancePremium);
-            // The land transfer flag maps to MunicipalLandTransferTax here, the same type as the
-            // line above, while the provider check removes LandTransferTax; editing either mapping
-            // changes which drafts survive.
-            RemoveExpensesType(legalAndTax.ltwt, ExpenseType.MunicipalLandTransferTax);
+            // The land transfer flag maps to LandTransferTax here, the same type the provider
+            // check removes; editing either mapping changes which drafts survive.
+            RemoveExpensesType(legalAndTax.ltwt, ExpenseType.LandTransferTax);
 
             RemoveExpensesType(inspections.hibs, ExpenseType.HomeInspectionBuildingSurvey);
             RemoveExpensesType(inspections.scl, ExpenseType.SurveyorsCertificateOfLocation);
