@@ -638,10 +638,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 ItemType = Utility.ItemType.Text
             });
 
-            // Needs ReceiptPages to be non-null whenever ReceiptId is set. InitImages sets
+            // ReceiptPages may be null even when ReceiptId is set. InitImages sets
             // ReceiptPages only when the receipt fetch returned something, so a missing receipt
-            // would make Any() throw here.
-            if (ReceiptId != null && ReceiptPages.Any())
+            // leaves the receipt row out.
+            if (ReceiptId != null && ReceiptPages != null && ReceiptPages.Any())
             {
                 lists.Add(new Item
                 {
