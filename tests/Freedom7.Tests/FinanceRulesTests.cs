@@ -80,8 +80,8 @@ namespace Freedom7.Tests
             try
             {
                 var statement = await FinalStatement();
-                Assert.Equal((345.78M.ToString("C2"), 0M.ToString("C2"), 245.78M.ToString("C2"), "FSA_DEMO_DEFAULT_CERTIFICATION"),
-                    (statement.StepTwoAmount, statement.StepThreeAmount, statement.TPSPClaimAmount, statement.FSACertificationText));
+                Assert.Equal((345.78M.ToString("C2"), 0M.ToString("C2"), 100M.ToString("C2"), 245.78M.ToString("C2"), "FSA_DEMO_DEFAULT_CERTIFICATION"),
+                    (statement.StepTwoAmount, statement.StepThreeAmount, statement.MemberClaimAmount, statement.TPSPClaimAmount, statement.FSACertificationText));
             }
             finally
             {

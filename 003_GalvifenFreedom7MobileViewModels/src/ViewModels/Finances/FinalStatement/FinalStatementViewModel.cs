@@ -286,7 +286,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
             // strings agree.
             StepTwoBalanceDescription = string.Format(TextSource.GetText("FSA_STEPTWO_BALANCE_DESCRIPTION"), currentDate);
             StepThreeAmount = _response.ReconAmount.FormatCurrencyString();
-            MemberClaimAmount = _response.EmployeeManual.FormatCurrencyString();
+            MemberClaimAmount = _response.EmployeeClaims.FormatCurrencyString();
             TPSPClaimAmount = _response.TPSP.FormatCurrencyString();
 
             // This must stay the last step, after all amount and text properties are set.
@@ -304,7 +304,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
             
             // The consent text is fetched again at submit time rather than trusting IsEditable. A
             // consent change after the page loaded still blocks submission.
-            bool passConsentCheck = festCertText.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || festCertText.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON"));
+            bool passConsentCheck = festCertText != null && (festCertText.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || festCertText.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON")));
             return passConsentCheck;
         }
 
@@ -326,7 +326,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
             // Consent counts as given when the service text contains either the enable keyword or
             // the agree button caption. IsEditable is set here as a side effect, so this call must
             // finish before GetFinalStatementModels reads it.
-            bool passConsentCheck = text.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || text.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON"));
+            bool passConsentCheck = text != null && (text.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || text.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON")));
             IsEditable = passConsentCheck;
             
             // An empty consent text shows the demo default certification. Otherwise the text is
