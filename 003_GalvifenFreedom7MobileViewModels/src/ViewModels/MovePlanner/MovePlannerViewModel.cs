@@ -297,10 +297,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MovePlanner
                     // The chosen location is stored in AppSettings before navigating, because
                     // SupplierServicesViewModel reads it from there rather than from a parameter.
                     case ItemType.Origin:
+                        if (Origin == null)
+                            break;
                         AppSettings.CurrentSupplierLocation = Origin.Location;
                         Navigator.Navigate<SupplierServicesViewModel>();
                         break;
                     case ItemType.Destination:
+                        if (Destination == null)
+                            break;
                         AppSettings.CurrentSupplierLocation = Destination.Location;
                         Navigator.Navigate<SupplierServicesViewModel>();
                         break;
