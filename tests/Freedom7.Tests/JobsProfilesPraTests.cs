@@ -54,6 +54,8 @@ namespace Freedom7.Tests
         {
             var move = TestHost.Store.Moves.First(m => m.Move.MoveId == 1001);
             var kept = Copy(move.Profile);
+            // Not a release move: the years of service are hidden and may stay empty.
+            move.Profile.BasicInfo.YearsOfService = null;
             try
             {
                 var details = await OpenMoveProfile();

@@ -358,9 +358,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                () => RuleResult.Assert(MobilePhone?.Length <= 50, TextSource.GetText("MOVEPROFILE_MAXLENGTH50")));
 
             // A null value compares as false, so an empty years-of-service value also fails this
-            // rule.
+            // rule on a release move; elsewhere the field is hidden and may stay empty.
             Validator.AddRule(() => YearsOfService,
-                () => RuleResult.Assert(YearsOfService >= 0, TextSource.GetText("_MOBILE_PLEASEENTERNONNEGATIVENUMBER")));
+                () => RuleResult.Assert(YearsOfService >= 0 || !IsReleaseMoveType && YearsOfService == null, TextSource.GetText("_MOBILE_PLEASEENTERNONNEGATIVENUMBER")));
         }
 
         /// <summary>
