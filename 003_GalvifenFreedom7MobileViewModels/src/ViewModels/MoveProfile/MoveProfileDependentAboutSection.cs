@@ -51,7 +51,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                 new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_FIRSTNAME"), true, () => _dto.FirstName, (s) => _dto.FirstName = s, _dto, nameof(_dto.FirstName)),
                 new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_MIDDLENAME"), true, () => _dto.MiddleName, (s) => _dto.MiddleName = s, _dto, nameof(_dto.MiddleName)),
                 new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_LASTNAME"), true, () => _dto.LastName, (s) => _dto.LastName = s, _dto, nameof(_dto.LastName)),
-                new ItemEditSimple<DateTime?>(10, b.GetText("MOVEPROFILE_DOB"), true, () => _dto.DateOfBirth.HasValue ? _dto.DateOfBirth.Value.DateTime : default(DateTime), (s) => _dto.DateOfBirth = s, _dto, nameof(_dto.DateOfBirth))
+                new ItemEditSimple<DateTime?>(10, b.GetText("MOVEPROFILE_DOB"), true, () => _dto.DateOfBirth.HasValue ? _dto.DateOfBirth.Value.DateTime : (DateTime?)null, (s) => _dto.DateOfBirth = s, _dto, nameof(_dto.DateOfBirth))
             };
         }
     }
