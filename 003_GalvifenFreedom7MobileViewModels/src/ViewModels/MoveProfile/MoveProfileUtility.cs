@@ -108,10 +108,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
                     rowType: 1,
                     title: ts.GetText("PRA_VEHICLEREGISTERED"),
                     value: () => vehicle.IsRegistered
-                                                        ? vehicle.IsRegistered
                                                             ? ts.GetText("MOVEPROFILE_YESLBL")
                                                             : ts.GetText("MOVEPROFILE_NOLBL")
-                                                        : String.Empty
                 )
             };
         }
