@@ -64,9 +64,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             TypesIsValid = IntentionsIsValid = ProvinciesIsValid = VINIsValid = PlateNumberIsValid = MakeModelIsValid = true;
             // Each list reports "Selected" as the property name, which ValidateEligibility matches
             // through nameof(X.Selected) to pick the error for that list.
-            Provincies.Selected.PropertyChanged += Selected_PropertyChanged;
-            Types.Selected.PropertyChanged += Selected_PropertyChanged;
-            Intentions.Selected.PropertyChanged += Selected_PropertyChanged;
+            ((INotifyPropertyChanged)Provincies).PropertyChanged += Selected_PropertyChanged;
+            ((INotifyPropertyChanged)Types).PropertyChanged += Selected_PropertyChanged;
+            ((INotifyPropertyChanged)Intentions).PropertyChanged += Selected_PropertyChanged;
             // Set after RefreshData has already run, so while the initial type is selected the
             // ShowVIN setter still sees the default false here and does not clear VIN.
             _allowMakeEmpty = allowMakeEmpty;
