@@ -124,6 +124,12 @@ namespace Freedom7.Tests
                 Assert.Equal(("ABC 123", "DESRES"), (saved.Miscellaneous.Vehicles.Single().PlateNumber, saved.MoveDetails.DestinationPropertyInfo.IntentionId));
                 var destination = saved.MoveDetails.DestinationPropertyInfo.PropertyAddress;
                 Assert.Equal(("FRA", "Other", "Provence"), (destination.CountryId, destination.ProvinceId, destination.ProvinceOther));
+
+                // Edited again, the saved province and its text show as they were saved.
+                var again = await EditMoveProfile();
+                await AppSession.Until(() => again.MoveDetails.DestinationAddressInfoViewModel?.Provincies?.Any(p => p.Id == "Other") == true);
+                var address = again.MoveDetails.DestinationAddressInfoViewModel;
+                Assert.Equal(("Other", "Provence"), (address.Provincies.Selected?.Id, address.ProvinceOther));
             }
             finally
             {

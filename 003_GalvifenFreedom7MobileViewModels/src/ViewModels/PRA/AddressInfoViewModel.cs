@@ -260,11 +260,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 });
 
             // Starts from the hint and then moves to the saved province if it is in the new list;
-            // if it is not found the selection becomes null.
+            // if it is not found the hint stays.
+            var savedProvinceId = AddressInfoDto?.ProvinceId;
+            var savedProvinceOther = AddressInfoDto?.ProvinceOther;
             Provincies.Selected = provinceList.FirstOrDefault(p => p.Id == DropdownHintId);
 
-            if (string.IsNullOrEmpty(AddressInfoDto?.ProvinceId) == false)
-                Provincies.Selected = provinceList.FirstOrDefault(p => p.Id == AddressInfoDto.ProvinceId);
+            if (string.IsNullOrEmpty(savedProvinceId) == false)
+            {
+                Provincies.Selected = provinceList.FirstOrDefault(p => p.Id == savedProvinceId) ?? Provincies.Selected;
+                if (ShowProvinceOther)
+                    ProvinceOther = savedProvinceOther;
+            }
         }
 
     }
