@@ -151,6 +151,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                         previewPageTitle = q.Text ?? string.Empty;
                         editPageCommand = q.Page.SelectThisPageCommand;
                         list.RemoveAt(0);
+                        if (list.Count == 0)
+                            return new List<object>[0];
                         q = list.First();
                     }
 
@@ -293,7 +295,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 .Select(g => new
                 {
                     ElementId = g.Key,
-                    IsHidden = !g.Any(x => answer == null ? x.Answer.Equals(answer) : x.Answer.ToString().ToLower() == answer.ToString().ToLower())
+                    IsHidden = !g.Any(x => answer == null ? x.Answer == null : x.Answer.ToString().ToLower() == answer.ToString().ToLower())
                 })
                 .ToArray();
 
