@@ -599,10 +599,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                                  if (answerText != null)
                                  {
                                      decimal percVal;
-                                     // Text that does not parse as a number passes this rule; only
-                                     // a parsed number outside 0 to 100 fails. For example, "150"
-                                     // fails, "abc" passes and "42.5" passes.
-                                     isPrcentVal = !decimal.TryParse(answerText, out percVal) || 0 <= percVal && percVal <= 100;
+                                     // Text must parse as a number from 0 to 100 to pass this
+                                     // rule. For example, "150" fails, "abc" fails and "42.5"
+                                     // passes.
+                                     isPrcentVal = decimal.TryParse(answerText, out percVal) && 0 <= percVal && percVal <= 100;
                                  }
                                  else
                                  {
@@ -654,14 +654,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                     break;
                 case QuestionType.ListOfVehicles:
                     _isVehiclesValid = true;
-                    // Unlike dependents, this loop does not check for null or hidden, so
-                    // ListOfVehicles must have been built by SetDefaultAnswers before Validate
-                    // runs.
-                    foreach (var vehicle in ListOfVehicles)
+                    if (ListOfVehicles != null && !IsHidden)
                     {
-                        if (!vehicle.Validate())
+                        foreach (var vehicle in ListOfVehicles)
                         {
-                            _isVehiclesValid = false;
+                            if (!vehicle.Validate())
+                            {
+                                _isVehiclesValid = false;
+                            }
                         }
                     }
                     break;
