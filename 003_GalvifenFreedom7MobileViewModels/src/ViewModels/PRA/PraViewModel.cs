@@ -444,9 +444,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
                 Text = "PRA.CONFIRMATIONTEXT",
                 Hide = false,
             };
-            // pages.Last() throws on an empty list, so the preview page needs at least one
-            // questionnaire page.
-            var lastPage = pages.Last();
+            // pages.LastOrDefault() gives null on an empty list, so the preview page can still be
+            // built with no questionnaire pages.
+            var lastPage = pages.LastOrDefault();
             var confirmationModel = new PraQuestionViewModel(lastPage, confirmationQuestion);
             questions.Add(confirmationModel);
             var previewPage =
