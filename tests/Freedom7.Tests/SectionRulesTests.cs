@@ -317,6 +317,25 @@ namespace Freedom7.Tests
             }
         });
 
+        /// <summary>After a past session and one of today, later sessions on two dates each get their own date group.</summary>
+        [Fact]
+        public void LaterSessionsOnTwoDatesEachGetTheirGroup() => OnUiThread(async () =>
+        {
+            var store = TestHost.Store.ForMove<SessionDetails>(1001);
+            var sessions = new[] { -3, 0, 3, 4 }.Select(d => new SessionDetails { Id = 900100 + d, MoveId = 1001, MeetingDateTime = DateTime.Today.AddDays(d).AddHours(9), MeetingDateTimeString = "9:00 AM", Status = "Cancelled", InventoryID = 1 }).ToList();
+            InStore(() => store.AddRange(sessions));
+            try
+            {
+                var list = await Open<SessionListViewModel>(MenuType.PlanningSessions, l => l.Sessions?.Count > 0);
+                Assert.Equal(new[] { "PAST_APPOINTMENTS", "CURRENT_APPOINTMENT", ((DateTimeOffset)sessions[2].MeetingDateTime).ToLocalizedDateFormat(), ((DateTimeOffset)sessions[3].MeetingDateTime).ToLocalizedDateFormat() },
+                    list.Sessions.Select(g => g.HeaderText));
+            }
+            finally
+            {
+                InStore(() => sessions.ForEach(s => store.Remove(s)));
+            }
+        });
+
         [Fact]
         public async Task AnEmailWithoutAttachmentsOpensWithItsBody()
         {

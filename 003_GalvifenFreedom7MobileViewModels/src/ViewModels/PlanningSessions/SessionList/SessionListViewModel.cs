@@ -66,7 +66,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
         {
             IsBusy = true;
             base.ViewCreated();
-            await RefreshData();
+            try
+            {
+                await LaunchServAction(RefreshData, false);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         protected override async Task OnCurrentMoveSettingInit()
@@ -156,9 +163,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
 
                 // A new date group gets the largest key so far plus one. For keys 1 and 3, the
                 // next is 4.
-                key = dict.Count > 0 ? dict.Keys.Last() + 1 : 0;
+                key = dict.Count > 0 ? dict.Keys.Max() + 1 : 0;
 
-                int found = 0;
+                int found = -1;
                 foreach (var entry in dict)
                 {
                     if (entry.Value.HeaderText == ObjDateString(item.MeetingDateTime))
@@ -168,9 +175,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
                     }
                 }
 
-                // Zero stands for "not found", so a date group stored at key 0 is never matched
-                // again and a second group with the same header is made.
-                if (found == 0)
+                // Minus one stands for "not found"; keys are never negative, so a date group at
+                // any key, including 0, is matched again.
+                if (found == -1)
                 {
                     var newList = new SessionGroup(ObjDateString(item.MeetingDateTime), ObjDateString(item.MeetingDateTime));
                     newList.Add(item);
