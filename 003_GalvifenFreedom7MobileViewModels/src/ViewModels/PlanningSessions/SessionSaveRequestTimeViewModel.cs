@@ -93,13 +93,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         }
 
         /// <summary>
-        /// async void: a failure in GetSession is not observed, and CompletedDataCheck stays false.
+        /// async void: a failure in GetSession is caught here, and CompletedDataCheck stays false.
         /// </summary>
         public override async void ViewCreated()
         {
             base.ViewCreated();
             CompletedDataCheck = false;
-            await GetSession();
+            try
+            {
+                await GetSession();
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
         }
 
         protected override async Task OnCurrentMoveSettingInit()
