@@ -205,6 +205,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
         private async Task OnMessage(TaskChangedMessage message)
         {
+            if (_taskId == 0)
+                return;
+
             await LaunchServAction(RefreshData, false);
             // Raised after the reload finishes, so listeners see the new data.
             TaskChanged?.Invoke();
