@@ -650,7 +650,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
                     {
                         Hint = TextSource.GetText(nameof(UIResource.TASK_COPMLETEDDATE)),
                         ItemType = ItemType.Date,
-                        GetDate = () => CompletedDate.Value.DateTime,
+                        GetDate = () => CompletedDate?.DateTime,
                         SetDate = s => CompletedDate = s,
                     }
                 });
