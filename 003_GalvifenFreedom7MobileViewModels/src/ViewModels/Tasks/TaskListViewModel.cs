@@ -111,6 +111,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
         {
             // The token must be kept so ViewDestroy can unsubscribe; without it the handler stays
             // subscribed after the view is gone.
+            if (_token != null)
+            {
+                Messenger.Unsubscribe<TaskFilterMessage>(_token);
+            }
+
             _token = Messenger.Subscribe<TaskFilterMessage>(async message =>
             {
                 await OnMessage(message);
@@ -188,11 +193,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
 
             var currentGroup = TaskGroups.FirstOrDefault(gr => gr.StartWeek.Date == currentMonday.Date);
 
-            // With no group for this week the previous index stays as it was, and it can point
-            // past the end of a shorter new list.
+            // With no group for this week the previous index stays as it was, unless it would
+            // point past the end of a shorter new list.
             if (currentGroup != null)
             {
                 CurrentGroupIndex = TaskGroups.IndexOf(currentGroup);
+            }
+            else if (CurrentGroupIndex >= TaskGroups.Count)
+            {
+                CurrentGroupIndex = null;
             }
         }
 
