@@ -79,15 +79,22 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                     {
                         // The confirmation callback is an async lambda passed as a plain Action,
                         // so it runs fire-and-forget and an exception thrown by the delete or
-                        // refresh is not caught here.
+                        // refresh is caught here and shown to the user.
                         DialogService.ShowConfirmationDialog(TextSource.GetText("SHORTDIALOG_TITLECONFIRM"), TextSource.GetText("TRIP_DELETEDLG"), TextSource.GetText("TASK_OKBTN"), TextSource.GetText("TRIP_CANCELBTN"), new Action(async () =>
                         {
-                            // The delete is scoped to the move in app settings at the moment of
-                            // confirmation, not the move in place when the row was built.
-                            await _viewModel.DataService.DeleteTrip(AppSettings.CurrentMove.MoveId, _childTripModel.TripId);
-                            // Reloads the list after the delete so the removed row disappears;
-                            // this runs only once the delete call has completed.
-                            await _viewModel.RefreshData();
+                            try
+                            {
+                                // The delete is scoped to the move in app settings at the moment of
+                                // confirmation, not the move in place when the row was built.
+                                await _viewModel.DataService.DeleteTrip(AppSettings.CurrentMove.MoveId, _childTripModel.TripId);
+                                // Reloads the list after the delete so the removed row disappears;
+                                // this runs only once the delete call has completed.
+                                await _viewModel.RefreshData();
+                            }
+                            catch (Exception e)
+                            {
+                                DialogService.ShowInformationDialog(e.Message, "OK");
+                            }
                         }));
                     }));
             }
