@@ -629,7 +629,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         }
 
         /// <summary>
-        /// Matches the display names of the travel modes; any other name gives an empty string.
+        /// Matches the names of the travel modes; any other name gives an empty string.
         /// </summary>
         private string TranslateModeOfTransportToFrench(string modeOfTransport)
         {
@@ -641,7 +641,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 case "Train":
                     return TextSource.GetText("TRIP_TRIPMODEOFTRAVELTRAIN");
 
-                case "Car rental":
+                case "CarRental":
                     return TextSource.GetText("TRIP_TRIPMODEOFTRAVELCARRENTAL");
                 default:
                     return "";
@@ -682,8 +682,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
             items.AddRange(new List<IEditableTableViewItem>
             {
-                new TripDetailsViewModel.Item { GroupId = 0, Title = TextSource.GetText("TRIP_PREFDEPARTTIME"), Text = TranslateTimeToFrench(PreferredDepartureTime), Type = TripDetailsViewModel.TypeOfCell.Read, HasTooltip = true, ToolitMargin = 30, Command = ShowPrefferedDepartureTimeTooltipCommand },
-                new TripDetailsViewModel.Item { GroupId = 0, Title = TextSource.GetText("TRIP_PREFRETURNTIME"), Text = TranslateTimeToFrench(PreferredReturnTime), Type = TripDetailsViewModel.TypeOfCell.Read, HasTooltip = true, ToolitMargin = 30, Command = ShowPrefferedReturnTimeTooltipCommand },
+                new TripDetailsViewModel.Item { GroupId = 0, Title = TextSource.GetText("TRIP_PREFDEPARTTIME"), Text = TranslateTimeToFrench(TripDto.PreferredDepartureTime.ToString()), Type = TripDetailsViewModel.TypeOfCell.Read, HasTooltip = true, ToolitMargin = 30, Command = ShowPrefferedDepartureTimeTooltipCommand },
+                new TripDetailsViewModel.Item { GroupId = 0, Title = TextSource.GetText("TRIP_PREFRETURNTIME"), Text = TranslateTimeToFrench(TripDto.PreferredReturnTime.ToString()), Type = TripDetailsViewModel.TypeOfCell.Read, HasTooltip = true, ToolitMargin = 30, Command = ShowPrefferedReturnTimeTooltipCommand },
                 new TripDetailsViewModel.Item { GroupId = 1, GetDynamicDicts = () => DynamicFieldsWrapper, Type = TripDetailsViewModel.TypeOfCell.Button },
                 new TripDetailsViewModel.Item { GroupId = 2, Title = TextSource.GetText("TRIP_TRIPMODEOFTRAVELCARRENTAL"), Type = TripDetailsViewModel.TypeOfCell.CarRental, Text = TextSource.GetText("_MOBILE_CARRENTALREQUIREDATDEST"), Answer = CarRentalRequiredAtDest }
             });
