@@ -91,6 +91,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         /// </summary>
         public IMvxCommand SubmitCommand => _submitCommand ?? (_submitCommand = new MvxCommand(async () =>
         {
+            if (Dependants == null)
+                return;
             DataService.SetSelectedDependants(Dependants.Where(s => s.Selected).Select(s => s.Dependant.PersonId).ToList());
             await Navigator.Close(this);
         }));
