@@ -1022,10 +1022,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 										}
 										else
 										{
-											// bool.Parse throws on any value other than "true" or
-											// "false", ignoring case.
+											// Any value other than "true" or "false", ignoring
+											// case, counts as unchecked.
 											isValid = !string.IsNullOrEmpty(fieldValue.FieldValue) &&
-												   bool.Parse(fieldValue.FieldValue);
+												   bool.TryParse(fieldValue.FieldValue, out var isChecked) && isChecked;
 										}
 									}
 
@@ -1160,9 +1160,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 						{
 							var fieldValue = TripDto.DynamicFields.FirstOrDefault(s => s.FieldId == dynamicField.DynamicFieldInfo.FieldId);
 							// A missing field value throws here rather than failing validation,
-							// unlike the save path. bool.Parse also throws on text that is not a
-							// boolean.
-							bool isInvalid = string.IsNullOrEmpty(fieldValue.FieldValue) || !bool.Parse(fieldValue.FieldValue);
+							// unlike the save path. Text that is not a boolean counts as
+							// unchecked.
+							bool isInvalid = string.IsNullOrEmpty(fieldValue.FieldValue) || !(bool.TryParse(fieldValue.FieldValue, out var isChecked) && isChecked);
 
 							string message = null;
 							if (dynamicField.DynamicFieldInfo.ValidationsInfo != null && dynamicField.DynamicFieldInfo.ValidationsInfo.Count > 0)
