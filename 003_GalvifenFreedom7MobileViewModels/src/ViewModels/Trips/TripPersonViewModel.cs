@@ -102,14 +102,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         }
 
         /// <summary>
-        /// The properties below dereference person, so reading them before a successful load throws
-        /// NullReferenceException.
+        /// The properties below read from person, so they return null before a successful load.
         /// </summary>
         TripPersonDataModel person;
-        public string Name => person.Name;
-        public string Gender => person.Gender;
-        public DateTimeOffset? DateOfBirth => person.DateOfBirth;
-        public string TIN => person.TIN;
+        public string Name => person?.Name;
+        public string Gender => person?.Gender;
+        public DateTimeOffset? DateOfBirth => person?.DateOfBirth;
+        public string TIN => person?.TIN;
 
 
 
