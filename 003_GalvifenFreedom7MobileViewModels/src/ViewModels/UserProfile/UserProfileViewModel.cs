@@ -266,10 +266,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
 
 
         /// <summary>
-        /// A new set of items is built on every read. The items are never cached, so state kept on
-        /// them does not carry over between reads.
+        /// A new set of items is built on every read. Only the latest set is kept, so validation
+        /// can reach the bound rows; state kept on them does not carry over between reads.
         /// </summary>
-        public Item[][] Items2D => CreateItems2D();
+        public Item[][] Items2D => _items2D = CreateItems2D();
+
+        private Item[][] _items2D;
 
         public string AlertTitle => TextSource.GetText("_MOBILE_WARNING");
         public string AlertMessage => TextSource.GetText("_MOBILE_CHANGEEMAILDIALOG");
@@ -594,7 +596,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
         /// </summary>
         void RaiseValidationProperties()
         {
-            foreach (var section in Items2D)
+            foreach (var section in _items2D ?? Items2D)
                 foreach (var item in section)
                     item.RaiseValidationProperties();
         }
