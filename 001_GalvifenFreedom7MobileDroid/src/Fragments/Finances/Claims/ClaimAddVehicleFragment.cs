@@ -20,6 +20,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimAddVehicleFragment")]
     public class ClaimAddVehicleFragment : BaseFragment<ClaimAddVehicleViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         MvxRecyclerView _vehicleRecyclerView;
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -35,16 +36,23 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 
             // A CanSave change rebuilds the menu. Unlike the expenses screen, there is no
             // empty-list handling here.
-            ViewModel.PropertyChanged += (s, e) =>
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == nameof(ClaimAddVehicleViewModel.CanSave))
                     CrossCurrentActivity.Current.Activity.InvalidateOptionsMenu();
                 if (e.PropertyName == nameof(ClaimAddVehicleViewModel.Title))
                     Activity.Title = ViewModel.Title;
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
             return view;
         }
             
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
+        }
+
         protected override int FragmentId => Resource.Layout.selected_vehicle_expense_fragment;
 
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
