@@ -18,6 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.ClaimDetailFragment")]
     public class ClaimDetailFragment : BaseFragment<ClaimDetailViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         private MvxRecyclerView _dynamicFieldsRecyclerView;
         private int _categoryId;
 
@@ -79,16 +80,23 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
             set.Apply();
 
             // Delete depends on CanEditOrDelete, so the menu is rebuilt whenever that flag
-            // changes. The handler is added on every view creation and is never removed.
-            ViewModel.PropertyChanged += (s, e) =>
+            // changes. The handler is added on every view creation and removed in OnDestroyView.
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == nameof(ClaimDetailViewModel.CanEditOrDelete))
                 {
                     CrossCurrentActivity.Current.Activity.InvalidateOptionsMenu();
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
 
             return ignored;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => Resource.Layout.view_fragment_claim_detail;
