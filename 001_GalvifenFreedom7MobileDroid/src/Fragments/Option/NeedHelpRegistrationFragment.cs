@@ -15,6 +15,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
     [Register("galvifen.freedom7.mobile.droid.fragments.option.NeedHelpRegistrationFragment")]
     public class NeedHelpRegistrationFragment : BaseFragment<NeedHelpRegistrationViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         private WebView _webView;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -32,7 +33,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
             _webView.Settings.JavaScriptEnabled = true;
             _webView.Settings.TextZoom = 100;
 
-            ViewModel.PropertyChanged += (s, e) =>
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == "Text")
                 {
@@ -42,12 +43,19 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
                     }
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
             if (!string.IsNullOrEmpty(ViewModel.Text))
             {
                 _webView.LoadData(ViewModel.Text, "text/html", "Unicode");
             }
 
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => Resource.Layout.fragment_option_help;
