@@ -17,6 +17,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
     [Register("galvifen.freedom7.mobile.droid.fragments.option.PrivacyPolicyFragment")]
     public class PrivacyPolicyFragment : BaseFragment<PrivacyPolicyViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         private WebView _webView;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -34,7 +35,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
             _webView.Settings.JavaScriptEnabled = true;
             _webView.Settings.TextZoom = 100;
 
-            ViewModel.PropertyChanged += (s, e) =>
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == "Text")
                 {
@@ -44,8 +45,15 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
                     }
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
 
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => 2131493317;
