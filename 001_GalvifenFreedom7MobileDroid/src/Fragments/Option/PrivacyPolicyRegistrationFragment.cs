@@ -16,6 +16,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
     [Register("galvifen.freedom7.mobile.droid.fragments.option.PrivacyPolicyRegistrationFragment")]
     public class PrivacyPolicyRegistrationFragment : BaseFragment<PrivacyPolicyRegistrationMenuViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
         private WebView _webView;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -33,7 +34,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
             _webView.Settings.JavaScriptEnabled = true;
             _webView.Settings.TextZoom = 100;
 
-            ViewModel.PropertyChanged += (s, e) =>
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == "Text")
                 {
@@ -43,12 +44,19 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
                     }
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
             if (!string.IsNullOrEmpty(ViewModel.Text))
             {
                 _webView.LoadData(ViewModel.Text, "text/html", "Unicode");
             }
 
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => 2131493317;
