@@ -24,6 +24,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Trips
     [global::Android.Runtime.Register("galvifen.freedom7.mobile.droid.fragments.trips.TripDetailsFragment")]
     public class TripDetailsFragment : BaseFragment<TripDetailsViewModel>
     {
+        private System.ComponentModel.PropertyChangedEventHandler _viewModelPropertyChanged;
+
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= _viewModelPropertyChanged;
+            base.OnDestroyView();
+        }
+
         protected override int FragmentId => Resource.Layout.trip_details_fragment;
 
 
@@ -49,9 +57,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Trips
             // Casts the host to MainActivity, so this fragment only works inside that activity.
             _dynamicFieldsRecyclerView.Adapter = new ExpenseDetailsRecyclerViewAdapter((MvvmCross.Platforms.Android.Binding.BindingContext.IMvxAndroidBindingContext)(((MainActivity)Activity)).BindingContext);
 
-            // The anonymous handler is never removed, so it lives as long as the view model and
-            // holds a reference to this fragment's views.
-            ViewModel.PropertyChanged += (s, e) =>
+            // The handler is removed in OnDestroyView, so it does not outlive this fragment's
+            // views.
+            _viewModelPropertyChanged = (s, e) =>
             {
                 if (e.PropertyName == nameof(ViewModel.DataLoaded))
                 {
@@ -69,6 +77,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Trips
                     }
                 }
             };
+            ViewModel.PropertyChanged += _viewModelPropertyChanged;
 
             return view;
         }
