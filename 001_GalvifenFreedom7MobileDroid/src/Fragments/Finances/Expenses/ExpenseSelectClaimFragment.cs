@@ -41,6 +41,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Expenses
             return view;
         }
 
+        public override void OnDestroyView()
+        {
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            base.OnDestroyView();
+        }
+
         public override void OnDestroy()
         {
             base.OnDestroy();
