@@ -41,7 +41,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
             _navigationView.SetNavigationItemSelectedListener(this);
             SetUpMenuItems();
             // The handler rebuilds the menu so item titles follow the selected language; it is
-            // never unsubscribed here.
+            // unsubscribed in OnDestroyView.
             ViewModel.LanguageChanged += OnLanguageChanged;
             return myView;
         }
@@ -58,6 +58,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
                     ViewModel.ShowNeedHelpCommand.Execute();
                     break;
             }
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.LanguageChanged -= OnLanguageChanged;
+            base.OnDestroyView();
         }
 
         protected override System.Type EnumType => typeof(LoginNavigationMenu);
