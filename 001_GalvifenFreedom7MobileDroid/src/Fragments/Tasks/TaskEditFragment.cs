@@ -20,16 +20,19 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks
     [Register("galvifen.freedom7.mobile.droid.fragments.tasks.TaskEditFragment")]
     public class TaskEditFragment : BaseFragment<TaskEditViewModel>, View.IOnTouchListener
     {
+        private System.Action _titleInitialized;
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {          
             HasOptionsMenu = true;
                     
             // Title is set only when the view model reports it is ready, and again whenever the
             // menu is built.
-            this.ViewModel.TitleInitialized += () =>
+            _titleInitialized = () =>
             {
                 Activity.Title = ViewModel.Title;
             };
+            this.ViewModel.TitleInitialized += _titleInitialized;
 
             var view = base.OnCreateView(inflater, container, savedInstanceState);
             var notes = view.FindViewById<EditText>(Resource.Id.task_edit_note);
@@ -51,6 +54,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks
             ((MainActivity)this.Activity).SupportActionBar.SetHomeAsUpIndicator(Resource.Drawable.menu_close);        
 
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            ViewModel.TitleInitialized -= _titleInitialized;
+            base.OnDestroyView();
         }
 
         protected override int FragmentId => Resource.Layout.fragment_task_edit;
