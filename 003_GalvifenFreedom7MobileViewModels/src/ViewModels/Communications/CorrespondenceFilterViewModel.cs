@@ -23,6 +23,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         IMvxCommand _iosSubmitCommand;
         IMvxCommand _cancelCommand;
         IMvxCommand _resetDatesFilter;
+        IMvxCommand _resetDatesFilteriOS;
         DictionaryItemModel _typeAllItemsValue;
 
         SelectableListModel<DictionaryItemModel> _correspondenceTypes;
@@ -77,8 +78,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             get
             {
-                // ResetFilterCommand and ResetDatesFilteriOS share this backing field, so
-                // whichever property is read first decides the body both return.
                 _resetDatesFilter = _resetDatesFilter ?? new MvxCommand(() =>
                 {
                     FromDate = null;
@@ -92,7 +91,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         {
             get
             {
-                _resetDatesFilter = _resetDatesFilter ?? new MvxCommand(() =>
+                _resetDatesFilteriOS = _resetDatesFilteriOS ?? new MvxCommand(() =>
                 {
                     FromDate = null;
                     ToDate = null;
@@ -101,7 +100,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                     // skipped, and each Clear resets its date or type.
                     Items.SelectMany(d => d).All(s => { s.Clear(); return true; });
                 });
-                return _resetDatesFilter;
+                return _resetDatesFilteriOS;
             }
         }
         public IMvxCommand SetFromDateCommand
