@@ -84,6 +84,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         public string Date => TextSource.GetText("_MOBILE_DATE").ToUpper();
 
         private IMvxCommand _resetDatesFilter;
+        private IMvxCommand _resetDatesFilteriOS;
         public IMvxCommand ResetFilterCommand => _resetDatesFilter ??
                                             (_resetDatesFilter = new MvxCommand(() =>
                                             {
@@ -92,11 +93,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                                             }));
 
         /// <summary>
-        /// Shares its backing field with ResetFilterCommand, so whichever property is read first
-        /// decides the action both return.
+        /// Cached in its own field, so it does not depend on whether ResetFilterCommand was read first.
         /// </summary>
-        public IMvxCommand ResetDatesFilteriOS => _resetDatesFilter ??
-                                                  (_resetDatesFilter = new MvxCommand(() =>
+        public IMvxCommand ResetDatesFilteriOS => _resetDatesFilteriOS ??
+                                                  (_resetDatesFilteriOS = new MvxCommand(() =>
                                                   {
                                                       FromDate = null;
                                                       ToDate = null;
