@@ -28,6 +28,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         private IMvxCommand _iosSubmitCommand;
 		private IMvxCommand _cancelCommand;
 		private IMvxCommand _resetDatesFilter;
+		private IMvxCommand _resetDatesFilteriOS;
 
 		private IDictionaryService _dictionaryService;
 		private IDialogService _dialogService;
@@ -127,10 +128,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 		}));
 
         /// <summary>
-        /// Shares the _resetDatesFilter field with ResetFilterCommand, so whichever property is
-        /// read first creates the command that both return.
+        /// Cached in its own field, so it does not depend on whether ResetFilterCommand was read first.
         /// </summary>
-        public IMvxCommand ResetDatesFilteriOS => _resetDatesFilter ?? (_resetDatesFilter = new MvxCommand(() =>
+        public IMvxCommand ResetDatesFilteriOS => _resetDatesFilteriOS ?? (_resetDatesFilteriOS = new MvxCommand(() =>
         {
             FromDate = null;
             ToDate = null;
