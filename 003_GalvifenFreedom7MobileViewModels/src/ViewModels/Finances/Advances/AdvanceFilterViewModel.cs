@@ -93,6 +93,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 		private IMvxCommand _cancelCommand;
 		private IMvxCommand _submitCommand;
 		private IMvxCommand _resetFilterCommand;
+		private IMvxCommand _resetFilterCommandiOS;
 		private SelectableListModel<DictionaryItemModel> _statuses;
 		public AdvanceFilterViewModel()
 		{
@@ -219,10 +220,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
 		}
 
 		/// <summary>
-		/// Shares the _resetFilterCommand field with ResetFilterCommand, so whichever property is
-		/// read first decides which reset logic both return.
+		/// Cached in its own field, so it does not depend on whether ResetFilterCommand was read first.
 		/// </summary>
-		public IMvxCommand ResetDatesFilteriOS => _resetFilterCommand ?? (_resetFilterCommand = new MvxCommand(() =>
+		public IMvxCommand ResetDatesFilteriOS => _resetFilterCommandiOS ?? (_resetFilterCommandiOS = new MvxCommand(() =>
 		{
 			FromDate = null;
 			ToDate = null;
