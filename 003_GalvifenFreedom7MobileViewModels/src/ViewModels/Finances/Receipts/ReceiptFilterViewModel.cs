@@ -25,6 +25,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         private IMvxCommand _setUploadDateToCommand;
         private IMvxCommand _submitCommand;
         private IMvxCommand _resetFilterCommand;
+        private IMvxCommand _resetFilterCommandiOS;
         private IMvxCommand _cancelCommand;
         public Group[] Items { get; private set; }
 
@@ -114,10 +115,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         }));
 
         /// <summary>
-        /// Shares the _resetFilterCommand field with ResetFilterCommand, so whichever property is
-        /// read first decides the command both return.
+        /// Cached in its own field, so it does not depend on whether ResetFilterCommand was read first.
         /// </summary>
-        public IMvxCommand ResetDatesFilteriOS => _resetFilterCommand ?? (_resetFilterCommand = new MvxCommand(() =>
+        public IMvxCommand ResetDatesFilteriOS => _resetFilterCommandiOS ?? (_resetFilterCommandiOS = new MvxCommand(() =>
         {
             FromUploadDate = null;
             ToUploadDate = null;
