@@ -68,9 +68,10 @@ namespace Freedom7.Tests
             "AutomatedTellerMachine CratingCharges SSOther SSSummary")]
         // Rental expenses: the overview comes once.
         [InlineData(5, "{'step':'RE_GENERAL_ELIGIBILITY'}", "GeneralEligibilityHomeownerViewModel", 2, "RE_GENERAL_ELIGIBILITY RE_OVERVIEW")]
-        // Return trip assist: the private vehicle carrier page follows its own answer (pv), not
-        // public transportation (pt).
+        // Return trip assist and finalize sale: the private vehicle carrier page follows its own
+        // answer (pv), not public transportation (pt).
         [InlineData(14, "{'step':'SelectCarrierTravel','details':{'toDestination':'ct','toCarrier':{'pv':true},'onSite':{},'lodging':{}}}", "CarrierTravelViewModel", 7, "SelectCarrierTravel PmvComCarrierList MealsIncidentalsCustom AllowableList SubmitClaim")]
+        [InlineData(16, "{'step':'CarrierTravel','details':{'toDestination':'ct','toCarrier':{'pv':true},'onSite':{},'lodging':{}}}", "CarrierTravelViewModel", 8, "CarrierTravel To_PMV_ComCarrier To_MealsIncidentalsCustom To_OtherExpense Submit_RTFS")]
         public async Task DraftOpensItsStepAndKeepsTheFlowsPageOrder(int userFlowId, string state, string openedScreen, int pageNumber, string pagesFromThere)
         {
             var manager = await LoadDraft(userFlowId, state);

@@ -135,12 +135,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                     if (DraftState.UserFlowState.details.toCarrier.pp)
                     {
-                        // The pp flag adds the private-vehicle page; pt adds both the next two
-                        // pages, so one flag yields two entries.
+                        // The pp flag adds the private-vehicle passenger page; pv and pt each
+                        // add one of the next two pages.
                         steps.Add(DraftState.GetClaimStep(typeof(PmvpComCarrierExpenseViewModel)));
                     }
 
-                    if (DraftState.UserFlowState.details.toCarrier.pt)
+                    if (DraftState.UserFlowState.details.toCarrier.pv)
                     {
                         steps.Add(DraftState.GetClaimStep(typeof(PmvComCarrierExpenseViewModel)));
                     }
