@@ -638,19 +638,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
 
         /// <summary>
-        /// Dates left empty are saved as DateTime.MinValue rather than null. Free-text province is
+        /// Dates left empty are saved as DateTimeOffset.MinValue rather than null. Free-text province is
         /// taken from the selected province's title.
         /// </summary>
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
             EligibilityModel eligibilityModel = new EligibilityModel()
             {
-                ClosingDate = ClosingDate?.Date ?? DateTime.MinValue,
-                COSDate = COSDate?.Date ?? DateTime.MinValue,
-                PosessionDate = PossessionDate?.Date ?? DateTime.MinValue,
-                LoadDate = LoadDate?.Date ?? DateTime.MinValue,
-                PackDate = PackDate?.Date ?? DateTime.MinValue,
-                CleanDate = CleanDate?.Date ?? DateTime.MinValue,
+                ClosingDate = ClosingDate?.Date ?? DateTimeOffset.MinValue,
+                COSDate = COSDate?.Date ?? DateTimeOffset.MinValue,
+                PosessionDate = PossessionDate?.Date ?? DateTimeOffset.MinValue,
+                LoadDate = LoadDate?.Date ?? DateTimeOffset.MinValue,
+                PackDate = PackDate?.Date ?? DateTimeOffset.MinValue,
+                CleanDate = CleanDate?.Date ?? DateTimeOffset.MinValue,
                 Receipts = Form.AttachedReceipts?.Select(x => new ClaimReceipt { fileName = x.Filename, receiptId = x.ReceiptId })?.ToList(),
                 DestinationAddressDetails = new AddressDetails()
                 {
