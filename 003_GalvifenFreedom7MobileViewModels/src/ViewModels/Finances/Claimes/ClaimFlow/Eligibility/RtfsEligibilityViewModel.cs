@@ -250,7 +250,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 _moveProfile.MoveDetails.HomeOwnerInfo ??= new HomeOwnerPropertyInfo();
 
                 // The minimum date is treated as unset. This matters because
-                // UpdateDraftEligibility stores missing dates as DateTime.MinValue, and that value
+                // UpdateDraftEligibility stores missing dates as DateTimeOffset.MinValue, and that value
                 // must not overwrite a real profile date.
                 if (ClosingDate.Date != null && ClosingDate.Date != new DateTimeOffset(1, 1, 1, 0, 0, 0, TimeSpan.Zero))
                 {
@@ -343,14 +343,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
-            // Missing dates are stored as DateTime.MinValue rather than null.
+            // Missing dates are stored as DateTimeOffset.MinValue rather than null.
             EligibilityModel eligibilityModel = new EligibilityModel
             {
-                StartDate = (TravelDates.StartDate ?? DateTime.MinValue).Date,
-                EndDate = (TravelDates.EndDate ?? DateTime.MinValue).Date,
-                ListAgreementDate = (ListingAgreementDate?.Date) ?? DateTime.MinValue,
-                ClosingDate = (ClosingDate?.Date) ?? DateTime.MinValue,
-                PosessionDate = (PossessionDate?.Date) ?? DateTime.MinValue,
+                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
+                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                ListAgreementDate = (ListingAgreementDate?.Date) ?? DateTimeOffset.MinValue,
+                ClosingDate = (ClosingDate?.Date) ?? DateTimeOffset.MinValue,
+                PosessionDate = (PossessionDate?.Date) ?? DateTimeOffset.MinValue,
                 Receipts = Form.AttachedReceipts?.Select(x => new ClaimReceipt()
                 {
                     fileName = x.Filename,
