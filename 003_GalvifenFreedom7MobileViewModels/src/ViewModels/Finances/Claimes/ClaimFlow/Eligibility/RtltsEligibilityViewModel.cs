@@ -82,12 +82,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
-            // A missing start or end date is stored as DateTime.MinValue, not null, so readers of
+            // A missing start or end date is stored as DateTimeOffset.MinValue, not null, so readers of
             // the draft must treat that value as "not set".
             EligibilityModel eligibility = new EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTime.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTime.MinValue,
+                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
+                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
                 HgeStorage = LongTermStorage.IsYesSelected,
                 IsOriginHomeFurnished = OriginHomeFurnished.IsYesSelected,
                 IsDestinationHomeFurnished = DestinationHomeFurnished.IsYesSelected,
