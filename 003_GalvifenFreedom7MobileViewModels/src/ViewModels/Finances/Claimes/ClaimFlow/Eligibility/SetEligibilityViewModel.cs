@@ -204,8 +204,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             EligibilityModel eligibility = new EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTime.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTime.MinValue,
+                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
+                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
                 Destination = DestinationLocation,
                 NextStep = nextStep,
             };
