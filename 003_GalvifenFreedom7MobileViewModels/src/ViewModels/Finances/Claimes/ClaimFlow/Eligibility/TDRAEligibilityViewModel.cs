@@ -769,15 +769,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 		protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
 		{
-			// Dates left empty are stored in the draft as DateTime.MinValue.
+			// Dates left empty are stored in the draft as DateTimeOffset.MinValue.
 			var model = new EligibilityModel
 			{
-				ListAgreementDate = ListingDate?.Date ?? DateTime.MinValue,
-				AppraisalDate = AppraisalDate?.Date ?? DateTime.MinValue,
-				PosessionDate = PossessionDate?.Date ?? DateTime.MinValue,
-				LoadDate = LoadDate?.Date ?? DateTime.MinValue,
-				PackDate = PackDate?.Date ?? DateTime.MinValue,
-				CleanDate = CleanDate?.Date ?? DateTime.MinValue,
+				ListAgreementDate = ListingDate?.Date ?? DateTimeOffset.MinValue,
+				AppraisalDate = AppraisalDate?.Date ?? DateTimeOffset.MinValue,
+				PosessionDate = PossessionDate?.Date ?? DateTimeOffset.MinValue,
+				LoadDate = LoadDate?.Date ?? DateTimeOffset.MinValue,
+				PackDate = PackDate?.Date ?? DateTimeOffset.MinValue,
+				CleanDate = CleanDate?.Date ?? DateTimeOffset.MinValue,
 				Receipts = Form.AttachedReceipts?.Select(x=>new ClaimReceipt { fileName = x.Filename, receiptId = x.ReceiptId })?.ToList()
 			};
 
