@@ -107,12 +107,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(Finance1Models.ClaimStep? nextStep = default)
         {
-            // Missing dates are stored as DateTime.MinValue and the time of day is dropped, so the
+            // Missing dates are stored as DateTimeOffset.MinValue and the time of day is dropped, so the
             // draft always holds date-only values.
             var eligibilityInfo = new Eligibility.EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTime.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTime.MinValue,
+                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
+                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
                 ThirdLocation = ThirdLocation,
                 NextStep = nextStep
             };
