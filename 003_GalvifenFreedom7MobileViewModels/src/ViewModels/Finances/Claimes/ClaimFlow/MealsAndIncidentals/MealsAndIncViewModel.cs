@@ -286,9 +286,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             MiscAllowancePlaceholder = TextSource.GetText("PRA_MISCELLANRPAGE") + " " + MiscDailyFormatted;
 
             // Count of calendar days, both ends included: a start date of the 1st and an end date
-            // of the 5th give (5 - 1) + 1 = 5 days. Only the Days part of the TimeSpan is used, so
-            // a time-of-day gap under 24 hours is dropped.
-            int firstServiceDayStartDate = (_parameter.EndDate - _parameter.StartDate).Days + 1;
+            // of the 5th give (5 - 1) + 1 = 5 days. Only calendar dates are counted, so times of
+            // day do not matter.
+            int firstServiceDayStartDate = (_parameter.EndDate.Date - _parameter.StartDate.Date).Days + 1;
 
             if (_parameter.DraftState.UserFlowState.details.leaveEndDate.HasValue)
             {
@@ -403,7 +403,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             var mealData = new List<ClaimMealAllowancesModel>();
             // The same inclusive day count as LoadAllowanceCard. One meal line is built per day,
             // starting at StartDate.
-            int firstServiceDayStartDate = (_parameter.EndDate - _parameter.StartDate).Days + 1;
+            int firstServiceDayStartDate = (_parameter.EndDate.Date - _parameter.StartDate.Date).Days + 1;
             int numberOfDependents = _parameter.DraftState.NumberOfDependents();
             int numberOfMembers = _parameter.DraftState.NumberOfMembers();
             int numberOfSpouses = _parameter.DraftState.NumberOfSpouses();
