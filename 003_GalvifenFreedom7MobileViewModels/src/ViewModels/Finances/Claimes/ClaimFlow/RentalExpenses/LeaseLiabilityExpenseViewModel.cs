@@ -78,6 +78,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 }
             }
+            catch (Exception)
+            {
+                // The card stays usable without the prefilled address.
+            }
             finally
             {
                 IsBusy = false;
