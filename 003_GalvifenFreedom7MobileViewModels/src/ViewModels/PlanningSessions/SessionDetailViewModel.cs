@@ -108,14 +108,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         }
 
         /// <summary>
-        /// async void: an exception from GetSession is not observed by the caller, and
-        /// CompletedDataCheck stays false.
+        /// async void: an exception from GetSession is caught here, and CompletedDataCheck stays
+        /// false.
         /// </summary>
         public override async void ViewCreated()
         {
             base.ViewCreated();
             CompletedDataCheck = false;
-            await GetSession();
+            try
+            {
+                await GetSession();
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
         }
 
         protected override async Task OnCurrentMoveSettingInit()
