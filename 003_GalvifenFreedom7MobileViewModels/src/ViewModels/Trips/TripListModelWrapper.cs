@@ -39,8 +39,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
         {
             DialogService.ShowConfirmationDialog(TextSource.GetText("SHORTDIALOG_TITLECONFIRM"), TextSource.GetText("TRIP_DELETEDLG"), TextSource.GetText("TASK_OKBTN"), TextSource.GetText("TRIP_CANCELBTN"), async () =>
             {
-                await _viewModel.DataService.DeleteTrip(AppSettings.CurrentMove.MoveId, _parentTripModel.TripId);
-                await _viewModel.RefreshData();
+                try
+                {
+                    await _viewModel.DataService.DeleteTrip(AppSettings.CurrentMove.MoveId, _parentTripModel.TripId);
+                    await _viewModel.RefreshData();
+                }
+                catch (System.Exception e)
+                {
+                    DialogService.ShowInformationDialog(e.Message, "OK");
+                }
             });
         }));
 
