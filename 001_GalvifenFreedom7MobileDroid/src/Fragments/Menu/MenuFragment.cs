@@ -37,9 +37,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Menu
             ViewModel.FabClickDone += ViewModel_FabClickDone;
             _navigationView = myView.FindViewById<NavigationView>(Resource.Id.navigation_view);
 
-            // The header layout is given by raw resource id; header and footer must be added
-            // before SetAdapter, as older Android list views require.
-            View header = this.BindingInflate(2131493249, null);
+            // Header and footer must be added before SetAdapter, as older Android list views
+            // require.
+            View header = this.BindingInflate(Resource.Layout.fragment_menu_header, null);
             View footer = this.BindingInflate(Resource.Layout.left_side_footer, null);
 
             MvxExpandableListView menuLV = myView.FindViewById<MvxExpandableListView>(Resource.Id.menu);

@@ -36,9 +36,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
             // hosted by MainActivity; any other host fails on the cast.
             _vehicles.Adapter = new VehicleAdapter((IMvxAndroidBindingContext)((MainActivity)Activity).BindingContext);
 
-            // The child editor is placed by raw resource id, so the id must exist in the current
-            // layout hierarchy or the transaction fails.
-            AddFragment(2131296866);
+            // The child editor's container id must exist in the current layout hierarchy or the
+            // transaction fails.
+            AddFragment(Resource.Id.miscellaneous_address_edit);
 
             // Must run after AddFragment, because the binding targets _addressFragment and would
             // bind to null otherwise.

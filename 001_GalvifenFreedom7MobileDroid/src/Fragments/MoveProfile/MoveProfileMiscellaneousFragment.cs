@@ -29,7 +29,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
             var vm = ViewModel as MoveProfileMiscellaneousViewModel;
             if (vm != null)
             {
-                AddFragment(2131296867, vm.AddressInfo);
+                AddFragment(Resource.Id.miscellaneous_address_info, vm.AddressInfo);
             }
             return myView;
         }

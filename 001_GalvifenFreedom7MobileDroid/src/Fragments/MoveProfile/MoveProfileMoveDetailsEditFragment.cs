@@ -27,9 +27,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
-            // The layout is given as a raw resource id; it must hold the four containers replaced
-            // below.
-            var myView = this.BindingInflate(2131493274, null);
+            // The layout must hold the four containers replaced below.
+            var myView = this.BindingInflate(Resource.Layout.fragment_move_profile_move_details_edit, null);
 
             AddFragments();
             SetBinding();

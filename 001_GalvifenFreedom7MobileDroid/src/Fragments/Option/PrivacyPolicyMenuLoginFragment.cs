@@ -59,7 +59,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Option
             base.OnDestroyView();
         }
 
-        protected override int FragmentId => 2131493317;
+        protected override int FragmentId => Resource.Layout.fragment_privacy_policy;
     }
 
 }

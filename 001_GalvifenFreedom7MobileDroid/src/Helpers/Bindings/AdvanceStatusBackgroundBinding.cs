@@ -75,24 +75,21 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
 
         public override MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
 
-        /// <summary>
-        /// Resource ids are raw numbers that only match the current generated resource table.
-        /// </summary>
         private int GetResourceIdByStatus(AdvanceStatus status)
         {
             switch (status)
             {
                 case AdvanceStatus.Completed:
-                    return 2131231203;
+                    return Droid.Resource.Drawable.status_bg_synchronized;
                 case AdvanceStatus.Rejected:
-                    return 2131231191;
+                    return Droid.Resource.Drawable.status_bg_pending;
                 case AdvanceStatus.Unknown:
-                    return 2131231200;
+                    return Droid.Resource.Drawable.status_bg_ok;
                 // Unlisted statuses share the Pending background, which matches their white text
                 // only if that background suits it.
                 default:
                 case AdvanceStatus.Pending:
-                    return 2131231197;
+                    return Droid.Resource.Drawable.status_bg_saved;
             }
         }
     }

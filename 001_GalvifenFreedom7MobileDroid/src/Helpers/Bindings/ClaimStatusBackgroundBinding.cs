@@ -44,11 +44,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             {
                 // Ok and Missing use colour resources resolved through ContextCompat so they
                 // follow the current theme and configuration.
-                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, 2131099730)));
+                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, Droid.Resource.Color.claim_status_ok_text)));
             }
             else if (status == ClaimStatus.Missing)
             {
-                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, 2131099735)));
+                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, Droid.Resource.Color.claim_status_missing_text)));
             }
 
             // A status not listed above keeps its previous text colour. Only the background is
@@ -74,11 +74,11 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             }
             else if (status == ClaimStatus.Ok)
             {
-                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, 2131099730)));
+                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, Droid.Resource.Color.claim_status_ok_text)));
             }
             else if (status == ClaimStatus.Missing)
             {
-                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, 2131099735)));
+                _targetView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(_targetView.Context, Droid.Resource.Color.claim_status_missing_text)));
             }
 
             int resourceId = GetResourceIdByStatus(status);
@@ -90,26 +90,25 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
         public override MvvmCross.Binding.MvxBindingMode DefaultMode => MvvmCross.Binding.MvxBindingMode.OneWay;
 
         /// <summary>
-        /// Maps each status to a background drawable id. These ids are fixed numbers and must
-        /// change if the generated resource ids change.
+        /// Maps each status to a background drawable id.
         /// </summary>
         private int GetResourceIdByStatus(ClaimStatus status)
         {
             switch (status)
             {
                 case ClaimStatus.Saved:
-                    return 2131231197;
+                    return Droid.Resource.Drawable.status_bg_saved;
                 case ClaimStatus.Pending:
-                    return 2131231191;
+                    return Droid.Resource.Drawable.status_bg_pending;
                 case ClaimStatus.Ok:
-                    return 2131231200;
+                    return Droid.Resource.Drawable.status_bg_ok;
                 case ClaimStatus.Missing:
-                    return 2131231198;
+                    return Droid.Resource.Drawable.status_bg_missing;
                 case ClaimStatus.Synchronized:
-                    return 2131231203;
+                    return Droid.Resource.Drawable.status_bg_synchronized;
                 default:
                     // Unknown statuses fall back to the same drawable as Saved.
-                    return 2131231197;
+                    return Droid.Resource.Drawable.status_bg_saved;
             }
         }
     }

@@ -77,13 +77,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
                 // Unlisted statuses share the Unknown background.
                 default:
                 case ExpenseStatus.Unknown:
-                    return 2131231193;
+                    return Droid.Resource.Drawable.status_bg_unknown;
                 case ExpenseStatus.Pending:
-                    return 2131231197;
+                    return Droid.Resource.Drawable.status_bg_saved;
                 case ExpenseStatus.Approved:
-                    return 2131231192;
+                    return Droid.Resource.Drawable.status_bg_approved;
                 case ExpenseStatus.Refused:
-                    return 2131231203;
+                    return Droid.Resource.Drawable.status_bg_synchronized;
             }
         }
     }

@@ -22,9 +22,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             if (value == null) return;
 
             var isSelected = (bool) value;
-            // The value must be a boxed bool. The id is a fixed resource id and stays valid only
-            // while the generated resource table keeps that value.
-            _targetView.SetBackgroundResource(isSelected ? 2131100128 : Android.Resource.Color.Transparent);
+            // The value must be a boxed bool.
+            _targetView.SetBackgroundResource(isSelected ? Droid.Resource.Color.selected_row_background : Android.Resource.Color.Transparent);
         }
 
         public override void SetValue(object value)
@@ -32,7 +31,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             if (value == null) return;
 
             var isSelected = (bool) value;
-            _targetView.SetBackgroundResource(isSelected ? 2131100128 : Android.Resource.Color.Transparent);
+            _targetView.SetBackgroundResource(isSelected ? Droid.Resource.Color.selected_row_background : Android.Resource.Color.Transparent);
         }
 
         public override Type TargetType => _targetView == null ? typeof(View) : _targetView.GetType();

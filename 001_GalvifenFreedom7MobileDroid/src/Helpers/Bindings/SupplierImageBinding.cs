@@ -23,7 +23,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             if (value == null) return;
 
             var isDrarozoSupplier = (bool) value;
-            var drawableResId = isDrarozoSupplier ? 2131231206 : 2131231207;
+            var drawableResId = isDrarozoSupplier ? Droid.Resource.Drawable.ic_supplier_drarozo : Droid.Resource.Drawable.ic_supplier_other;
             // SetImageResource replaces the image content and leaves the background as it is.
             _targetView.SetImageResource(drawableResId);
         }
@@ -33,7 +33,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             if (value == null) return;
 
             var isDrarozoSupplier = (bool) value;
-            var drawableResId = isDrarozoSupplier ? 2131231206 : 2131231207;
+            var drawableResId = isDrarozoSupplier ? Droid.Resource.Drawable.ic_supplier_drarozo : Droid.Resource.Drawable.ic_supplier_other;
             _targetView.SetImageResource(drawableResId);
         }
 

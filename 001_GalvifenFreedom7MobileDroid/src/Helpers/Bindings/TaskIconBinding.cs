@@ -30,14 +30,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             // new nor overdue can keep the previous row's icon.
             if (wrapper.IsNew)
             { 
-                _targetView.SetImageResource(2131231064);
+                _targetView.SetImageResource(Droid.Resource.Drawable.ic_task_new);
             }
 
             // Overdue is checked after new, so when a task is both new and overdue the overdue
             // icon wins.
             if (wrapper.IsOverdue)
             {
-                _targetView.SetImageResource(2131231065);
+                _targetView.SetImageResource(Droid.Resource.Drawable.ic_task_overdue);
             }
         }
 
@@ -53,12 +53,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
 
             if (wrapper.IsNew)
             {
-                _targetView.SetImageResource(2131231064);
+                _targetView.SetImageResource(Droid.Resource.Drawable.ic_task_new);
             }
 
             if (wrapper.IsOverdue)
             {
-                _targetView.SetImageResource(2131231065);
+                _targetView.SetImageResource(Droid.Resource.Drawable.ic_task_overdue);
             }
         }
 

@@ -73,18 +73,18 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             {
                 case TripStatus.Called:
                 case TripStatus.InProgress:
-                    return 2131231195;
+                    return Droid.Resource.Drawable.status_bg_called;
                 case TripStatus.Accepted:
                 case TripStatus.Assigned:
                     // This is the same drawable id that ClaimStatus.Synchronized uses for claims.
-                    return 2131231203;
+                    return Droid.Resource.Drawable.status_bg_synchronized;
                 case TripStatus.Completed:
-                    return 2131231201;
+                    return Droid.Resource.Drawable.status_bg_completed;
                 case TripStatus.Arrived:
-                    return 2131231194;
+                    return Droid.Resource.Drawable.status_bg_arrived;
                 case TripStatus.NonInvoiced:
                 default:
-                    return 2131231197;
+                    return Droid.Resource.Drawable.status_bg_saved;
             }
         }
     }

@@ -13,11 +13,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Converters
         {
             if (value)
             {
-                // Raw resource ids are tied to one build of the generated resource table and can
-                // point elsewhere after resources change.
-                return 2131231180;
+                return Droid.Resource.Drawable.item_background_selected;
             }
-            return 2131231171;
+            return Droid.Resource.Drawable.item_background_unselected;
         }
     }
 }

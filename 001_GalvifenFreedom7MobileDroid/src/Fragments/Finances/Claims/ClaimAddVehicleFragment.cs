@@ -28,7 +28,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
             Activity.Title = ViewModel.Title;
             View view = base.OnCreateView(inflater, container, savedInstanceState);
             var layoutManager = new LinearLayoutManager(Activity);
-            _vehicleRecyclerView = view.FindViewById<MvxRecyclerView>(2131296460);
+            _vehicleRecyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.claimVehicle_recycler_view);
             _vehicleRecyclerView.SetLayoutManager(layoutManager);
             // Same adapter as the expenses screen, but with the vehicle row layout and an extra
             // true flag.

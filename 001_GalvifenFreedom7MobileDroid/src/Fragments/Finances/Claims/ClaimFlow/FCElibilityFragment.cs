@@ -30,9 +30,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.FCElibilityFragment")]
     public class FCElibilityFragment : DocumentPickerFragment<FCEligibilityViewModel>
     {
-        /// <summary>
-        /// Layout given as a literal id rather than a Resource constant; it is returned unchanged.
-        /// </summary>
-        protected override int FragmentId { get { return 2131493130; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_fc_eligibility; } }
     }
 }

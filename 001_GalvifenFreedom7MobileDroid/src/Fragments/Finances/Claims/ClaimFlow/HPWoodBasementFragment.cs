@@ -30,9 +30,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.HPWoodBasementFragment")]
     public class HPWoodBasementFragment : DocumentPickerFragment<HPWoodBasementViewModel>
     {
-        /// <summary>
-        /// Layout given as a literal id rather than a Resource constant; it is returned unchanged.
-        /// </summary>
-        protected override int FragmentId { get { return 2131493206; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_h_p_wood_basement; } }
     }
 }

@@ -24,6 +24,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.HomeExpensesGeneralInfoHSFragment")]
     public class HomeExpensesGeneralInfoHSFragment : BaseFragment<HomeExpensesGeneralInfoHSViewModel>
     {
-        protected override int FragmentId { get { return 2131493148; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_general_info_hs; } }
     }
 }

@@ -31,9 +31,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     public class MedicalExamExpenseFragment : DocumentPickerFragment<MedicalExamViewModel>
     {
         /// <summary>
-        /// Literal layout id, the same value TransferMedicalExpenseFragment returns, so both
+        /// The same layout as TransferMedicalExpenseFragment returns, so both
         /// medical screens share one layout.
         /// </summary>
-        protected override int FragmentId { get { return 2131493124; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_expense_medical; } }
     }
 }

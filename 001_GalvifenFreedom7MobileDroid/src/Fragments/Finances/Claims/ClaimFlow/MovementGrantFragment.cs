@@ -36,9 +36,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     {
         protected override int FragmentId
         {
-            // Layout given as a literal id rather than a Resource constant; it is returned
-            // unchanged.
-            get { return 2131493285; }
+            get { return Resource.Layout.fragment_movement_grant; }
         }
 
         public override void OnResume()

@@ -31,9 +31,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     [Register("galvifen.freedom7.mobile.droid.fragments.finances.claims.REGeneralHomeownerEligibilityFragment")]
     public class REGeneralHomeownerEligibilityFragment : BaseFragment<GeneralEligibilityHomeownerViewModel>
     {
-        /// <summary>
-        /// Layout given as a literal id rather than a Resource constant; it is returned unchanged.
-        /// </summary>
-        protected override int FragmentId { get { return 2131493397; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_re_general_homeowner_eligibility; } }
     }
 }

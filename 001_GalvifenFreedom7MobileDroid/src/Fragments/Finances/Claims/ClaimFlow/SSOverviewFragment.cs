@@ -34,9 +34,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     public class SSOverviewFragment : BaseFragment<SSOverviewViewModel>
     {
         /// <summary>
-        /// Layout given as a literal id rather than a Resource constant, unlike FCOverviewFragment
+        /// Its own layout, fragment_ss_overview, unlike FCOverviewFragment
         /// which uses fragment_claim_overview.
         /// </summary>
-        protected override int FragmentId { get { return 2131493466; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_ss_overview; } }
     }
 }

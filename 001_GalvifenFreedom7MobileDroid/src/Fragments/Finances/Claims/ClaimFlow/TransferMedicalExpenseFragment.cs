@@ -31,9 +31,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
     public class TransferMedicalExpenseFragment : DocumentPickerFragment<TransferMedicalExpenseViewModel>
     {
         /// <summary>
-        /// Literal layout id, the same value MedicalExamExpenseFragment returns; changing one does
+        /// The same layout as MedicalExamExpenseFragment returns; changing one does
         /// not change the other.
         /// </summary>
-        protected override int FragmentId { get { return 2131493124; } }
+        protected override int FragmentId { get { return Resource.Layout.fragment_expense_medical; } }
     }
 }
