@@ -34,14 +34,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
         {
             if (isSelected)
             {
-                int num1 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.CustomPrimary);
-                Color color = new Color(num1);
+                int selectedColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.CustomPrimary);
+                Color color = new Color(selectedColor);
                 target.SetTextColor(color);
             }
             else
             {
-                int num2 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Gray4);
-                Color color = new Color(num2);
+                int unselectedColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Gray4);
+                Color color = new Color(unselectedColor);
                 target.SetTextColor(color);
             }
         }

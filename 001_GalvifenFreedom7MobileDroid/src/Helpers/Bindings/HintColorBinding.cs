@@ -33,15 +33,15 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
             // branch.
             if (!String.IsNullOrEmpty(value as string) && (string)value != "0")
             {
-                int num1 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Blue);
-                Color color = new Color(num1);
+                int valueColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Blue);
+                Color color = new Color(valueColor);
                 target.SetTextColor(color);
             }
                 
             else
             {
-                int num2 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.SubtleGray);
-                Color color = new Color(num2);
+                int noValueColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.SubtleGray);
+                Color color = new Color(noValueColor);
                 target.SetTextColor(color);
             }
                 

@@ -35,14 +35,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Bindings
         {
             if (isdisabled)
             {
-                int num1 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.s2DarkGray);
-                Color color = new Color(num1);
+                int disabledColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.s2DarkGray);
+                Color color = new Color(disabledColor);
                 target.SetTextColor(color);
             }
             else
             {
-                int num2 = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Gray4);
-                Color color = new Color(num2);
+                int enabledColor = AndroidX.Core.Content.ContextCompat.GetColor(target.Context, Droid.Resource.Color.Gray4);
+                Color color = new Color(enabledColor);
                 target.SetTextColor(color);
             }
         }
