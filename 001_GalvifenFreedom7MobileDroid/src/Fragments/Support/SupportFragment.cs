@@ -147,12 +147,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Support {
             }
             // Returning true tells the web view the request is being handled, so the upload
             // callback is expected to be answered later.
-            bool __rm = true;
+            bool handled = true;
             // Keeps the Java-bound arguments alive until the method returns.
             GC.KeepAlive(webView);
             GC.KeepAlive(uploadMsg);
             GC.KeepAlive(fileChooserParams);
-            return __rm;
+            return handled;
         }
     }
 
