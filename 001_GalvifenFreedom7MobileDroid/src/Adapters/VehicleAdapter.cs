@@ -27,9 +27,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Adapters
 
             var view = itemBindingContext.BindingInflate(Resource.Layout.list_communication_normal_item_vehicle, parent, false);
 
-            var vh = new VehicleItemViewHolder(view, itemBindingContext);
-
-            return vh;
+            return new VehicleItemViewHolder(view, itemBindingContext);
         }
     }
 }

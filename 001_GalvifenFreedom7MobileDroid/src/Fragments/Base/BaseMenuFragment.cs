@@ -30,8 +30,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Base
 
             // The view returned by the base call is dropped; the drawer layout inflated here is
             // what the screen shows.
-            var _view = this.BindingInflate(Resource.Layout.layout_drawer_navigation, null);
-            return _view;
+            return this.BindingInflate(Resource.Layout.layout_drawer_navigation, null);
         }
 
         public bool OnNavigationItemSelected(IMenuItem item)

@@ -20,9 +20,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Destination
             var view = base.OnCreateView(inflater, container, savedInstanceState);
             // The inflated view is returned in place of the base view, so the base result goes
             // unused.
-            var v = this.BindingInflate(Resource.Layout.fragment_disclaimer, null);
-
-            return v;
+            return this.BindingInflate(Resource.Layout.fragment_disclaimer, null);
         }
     }
 }

@@ -40,8 +40,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Generic {
 
             });
 
-            var dialog = builder.Create();
-            return dialog;
+            return builder.Create();
         }
 
     }

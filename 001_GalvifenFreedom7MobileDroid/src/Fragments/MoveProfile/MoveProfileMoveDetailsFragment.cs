@@ -19,9 +19,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.MoveProfile
             var view = base.OnCreateView(inflater, container, savedInstanceState);
             // The inflated binding view is returned instead of the base view so the layout's
             // bindings use this fragment's view model.
-            var myView = this.BindingInflate(Resource.Layout.fragment_move_profile_move_details, null);
-
-            return myView;
+            return this.BindingInflate(Resource.Layout.fragment_move_profile_move_details, null);
         }
     }
 }

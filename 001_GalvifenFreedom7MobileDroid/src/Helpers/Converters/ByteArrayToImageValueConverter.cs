@@ -28,9 +28,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Converters
             options.InSampleSize = CalculateInSampleSize(options, 100, 200);
 
             options.InJustDecodeBounds = false;
-            Bitmap newBitmap = BitmapFactory.DecodeByteArray(value, 0, value.Length, options);
-
-            return newBitmap;
+            return BitmapFactory.DecodeByteArray(value, 0, value.Length, options);
         }
 
         /// <summary>

@@ -84,14 +84,13 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Utility
             var data = new byte[(int)fileInfo.Length()];
             int offset = 0, read;
             while (offset < data.Length && (read = xStream.Read(data, offset, data.Length - offset)) > 0) offset += read;
-            var file = new ReceiptPageModel
+            return new ReceiptPageModel
             {
                 FileName = fileInfo.Name,
                 ContentType = fileInfo.Type,
                 Size = fileInfo.Length(),
                 RawData = data
             };
-            return file;
         }
     }
 }

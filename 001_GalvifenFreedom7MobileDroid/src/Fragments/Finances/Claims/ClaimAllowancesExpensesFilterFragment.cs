@@ -20,8 +20,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
         {
             HasOptionsMenu = true;
             Activity.Title = ViewModel.Title;
-            View view = base.OnCreateView(inflater, container, savedInstanceState);
-            return view;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
             
         protected override int FragmentId => Resource.Layout.claim_allowances_expenses_list_filter_layout;

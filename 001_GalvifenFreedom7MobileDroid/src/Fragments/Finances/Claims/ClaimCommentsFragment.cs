@@ -19,9 +19,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
 
             Activity.Title = ViewModel.Title;
 
-            var ignored = base.OnCreateView(inflater, container, savedInstanceState);
-
-            return ignored;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         /// <summary>

@@ -18,9 +18,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
             HasOptionsMenu = !ViewModel.IsGrantAccountableCategory && ViewModel.IsEditable;
             Activity.Title = ViewModel.Title;
 
-            var ignored = base.OnCreateView(inflater, container, savedInstanceState);
-
-            return ignored;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         protected override int FragmentId => Resource.Layout.view_fragment_expenses;

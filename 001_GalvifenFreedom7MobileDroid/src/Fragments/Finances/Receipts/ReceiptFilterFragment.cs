@@ -29,9 +29,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
             var activity = Activity as Android.App.Activity;
             activity.Title = ViewModel.Title;
 
-            var view = base.OnCreateView(inflater, container, savedInstanceState);
-
-            return view;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         protected override int FragmentId => Resource.Layout.fragment_receipt_filter;

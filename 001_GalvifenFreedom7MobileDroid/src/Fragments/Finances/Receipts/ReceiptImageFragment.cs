@@ -22,8 +22,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
             var result = base.OnCreateView(inflater, container, savedInstanceState);
             // The base result is not returned; the view comes from binding-inflating the receipt
             // image layout with no parent, so layout params from the container are not applied.
-            var binding = this.BindingInflate(Resource.Layout.fragment_receipt_image, null);
-            return binding;
+            return this.BindingInflate(Resource.Layout.fragment_receipt_image, null);
         }
     }
 }

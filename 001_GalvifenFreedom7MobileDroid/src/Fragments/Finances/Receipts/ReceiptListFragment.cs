@@ -264,9 +264,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Receipts
             }
 
             // Get file name.
-            var receiptPageModel = new Services.DTO.Finances.Receipts.ReceiptPageModel() { FileName = docFile.Name, ContentType = docFile.Type, Size = docFile.Length(), RawData =  fileData };
-
-            return receiptPageModel;
+            return new Services.DTO.Finances.Receipts.ReceiptPageModel() { FileName = docFile.Name, ContentType = docFile.Type, Size = docFile.Length(), RawData =  fileData };
         }
 
         /// <summary>
