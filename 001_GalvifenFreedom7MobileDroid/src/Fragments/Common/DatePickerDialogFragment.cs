@@ -120,8 +120,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Common
                 {
                     // Looks up a view by its id in the platform's own resources. If the id is
                     // absent, the view is null and the failure is swallowed below.
-                    var yearId = Resources.GetIdentifier("date_picker_header_date", "id", "android");
-                    headerTextView = dialog.DatePicker.FindViewById<TextView>(yearId);
+                    var headerDateId = Resources.GetIdentifier("date_picker_header_date", "id", "android");
+                    headerTextView = dialog.DatePicker.FindViewById<TextView>(headerDateId);
                     headerDatePatternLocale = Android.Text.Format.DateFormat.GetBestDateTimePattern(locale, "EMMMd");
                     monthDayFormatLocale = new SimpleDateFormat(headerDatePatternLocale, locale);
                     headerTextView.TextChanged += (object sender, TextChangedEventArgs e) =>

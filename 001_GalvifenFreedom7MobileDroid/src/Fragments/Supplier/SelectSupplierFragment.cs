@@ -256,15 +256,15 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Supplier
                 }
             }
 
-            ViewGroup.LayoutParams params2 = listView.LayoutParameters;
+            ViewGroup.LayoutParams layoutParams = listView.LayoutParameters;
             var height = totalHeight
                     + (listView.DividerHeight * (listAdapter.GroupCount - 1));
             // A height under 10 px falls back to 200 px, so an empty list still takes up space.
             if (height < 10)
                 height = 200;
 
-            params2.Height = height;
-            listView.LayoutParameters = params2;
+            layoutParams.Height = height;
+            listView.LayoutParameters = layoutParams;
             listView.RequestLayout();
         }
 

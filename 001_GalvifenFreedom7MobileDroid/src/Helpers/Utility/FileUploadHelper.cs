@@ -78,12 +78,12 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Utility
             {
                 throw new BadImageFormatException("File format is not valid!");
             }
-            var xStream = activity.ContentResolver.OpenInputStream(fileInfo.Uri);
+            var inputStream = activity.ContentResolver.OpenInputStream(fileInfo.Uri);
             // The buffer is sized from the reported length, which must fit in an int; a single
             // Read may return fewer bytes than that.
             var data = new byte[(int)fileInfo.Length()];
             int offset = 0, read;
-            while (offset < data.Length && (read = xStream.Read(data, offset, data.Length - offset)) > 0) offset += read;
+            while (offset < data.Length && (read = inputStream.Read(data, offset, data.Length - offset)) > 0) offset += read;
             return new ReceiptPageModel
             {
                 FileName = fileInfo.Name,
