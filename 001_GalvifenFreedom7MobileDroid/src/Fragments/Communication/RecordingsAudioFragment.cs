@@ -65,7 +65,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
 							ViewModel.RaisePropertyChanged(() => ViewModel.Position);
 							ViewModel.RaisePropertyChanged(() => ViewModel.PositionOffset);
 
-                            UpdateProgressProgress();
+                            UpdateProgress();
                         });
                 }
             };
@@ -97,7 +97,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
                             ViewModel._position = null;
                             ViewModel._downloaded = null;
                             
-                            UpdateProgressProgress();
+                            UpdateProgress();
                         }
                         catch (Exception ex)
                         {
@@ -129,7 +129,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
             try
             {
                 UpdateDuration();
-                UpdateProgressProgress();
+                UpdateProgress();
 
             }
             catch (Exception ex)
@@ -145,7 +145,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
                 if (e.PropertyName == "Position")
                 {
                     UpdateDuration();
-                    UpdateProgressProgress();
+                    UpdateProgress();
                 }
 
                 if (e.PropertyName == "DataLoaded")
@@ -153,7 +153,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
                     try
                     {
                         UpdateDuration();
-                        UpdateProgressProgress();
+                        UpdateProgress();
                     }
                     catch (Exception ex)
                     {
@@ -171,7 +171,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Communication
         /// Moves the bar, the elapsed time text and the downloaded portion to the view model's
         /// current values.
         /// </summary>
-        void UpdateProgressProgress()
+        void UpdateProgress()
         {
             _seekBar.Progress = ViewModel.Position;
             textview_position.Text = ViewModel.PositionOffset;
