@@ -27,14 +27,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks
 
             // The XML-configured list is reused only for its templates and items source; a custom
             // adapter replaces its own adapter.
-            var binder = (MvxExpandableListView)view.FindViewById(Resource.Id.check_list_content);
+            var listView = (MvxExpandableListView)view.FindViewById(Resource.Id.check_list_content);
             var adapter = new CustomMvxExpandableListAdapter(Context, (IMvxAndroidBindingContext)base.BindingContext);
-            adapter.ItemTemplateId = binder.ItemTemplateId;
+            adapter.ItemTemplateId = listView.ItemTemplateId;
             // GroupTemplateId is cast to int, so it must be set in the layout.
-            adapter.GroupTemplateId = (int)binder.GroupTemplateId;
-            adapter.ItemsSource = binder.ItemsSource;          
+            adapter.GroupTemplateId = (int)listView.GroupTemplateId;
+            adapter.ItemsSource = listView.ItemsSource;          
 
-            binder.SetAdapter(adapter);
+            listView.SetAdapter(adapter);
 
             return view;
         }

@@ -23,14 +23,14 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var binder = (MvxExpandableListView)view.FindViewById(Resource.Id.task_list_content);
+            var listView = (MvxExpandableListView)view.FindViewById(Resource.Id.task_list_content);
             var adapter = new CustomMvxExpandableListAdapter(this.Context, (IMvxAndroidBindingContext)base.BindingContext);
-            adapter.ItemTemplateId = binder.ItemTemplateId;
+            adapter.ItemTemplateId = listView.ItemTemplateId;
             // The cast requires GroupTemplateId to be set in the layout XML.
-            adapter.GroupTemplateId = (int)binder.GroupTemplateId;
+            adapter.GroupTemplateId = (int)listView.GroupTemplateId;
             // The items source is copied once here, at creation time.
-            adapter.ItemsSource = binder.ItemsSource;
-            binder.SetAdapter(adapter);
+            adapter.ItemsSource = listView.ItemsSource;
+            listView.SetAdapter(adapter);
 
             return view;
         }
