@@ -70,9 +70,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // The request code 7 matches the one passed by Dialog_ChoosePhotoSelected; any other
+            // The request code matches the one passed by Dialog_ChoosePhotoSelected; any other
             // code is ignored.
-            if (requestCode == 7)
+            if (requestCode == FileUploadHelper.SaveRequestCode)
             {
                 switch (resultCode)
                 {
@@ -120,7 +120,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims.ClaimFlow
             Intent intent = new Intent(Intent.ActionOpenDocument);
             intent.SetType("*/*");
             intent.PutExtra(Intent.ExtraMimeTypes, acceptedFilesTypes);
-            this.StartActivityForResult(intent, 7);
+            this.StartActivityForResult(intent, FileUploadHelper.SaveRequestCode);
         }
 
         private void Dialog_TakePhotoSelected(object sender, EventArgs e)
