@@ -221,10 +221,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
             AddAcceptLanguageHeader(struri);
 
 
-            // Only routes outside the IsTokenNeeded list trigger a refresh, so token, registration
+            // Only routes outside the IsTokenNotNeeded list trigger a refresh, so token, registration
             // and notification calls go out even with an expired token. The recursive call passes
             // tryingAgain = true, so a request refreshes at most once.
-            if (!tryingAgain && !IsTokenNeeded(struri) && IsTokenExpired())
+            if (!tryingAgain && !IsTokenNotNeeded(struri) && IsTokenExpired())
             {
                 using (await syncRoot.LockAsync())
                 {
@@ -425,7 +425,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
             return AppSettings.AccessTokenExpiresIn <= DateTime.Now.ToLocalTime();
         }
 
-        private bool IsTokenNeeded(string uri)
+        private bool IsTokenNotNeeded(string uri)
         {
             return uri.StartsWith(UrlConstants.AccessToken)
                 || uri.StartsWith(UrlConstants.RegisterMovePrefix)
