@@ -140,22 +140,22 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Documents
 
             // Copies the input so skipped names can be removed without touching the caller's
             // sequence.
-            var d = docs.ToList();
+            var toUpload = docs.ToList();
 
             // Snapshot of the target folder taken once, so names are checked only against files
             // already present, not against others in the same batch.
             var folderFiles = _documents.Where(s => s.FolderId == folderId).ToList();
 
-            for(int i=0;i<d.Count;i++)
+            for(int i=0;i<toUpload.Count;i++)
             {
-                var doc = d[i];
+                var doc = toUpload[i];
                 // Case-insensitive match: "Form.PDF" is skipped when "form.pdf" is already in the
                 // folder.
                 var exists = folderFiles.FirstOrDefault(s => doc.FileName?.ToLower() == s.FileName?.ToLower()) != null;
 
                 if (exists)
                 {
-                    d.RemoveAt(i);
+                    toUpload.RemoveAt(i);
                     // Steps back after RemoveAt so the element that shifted into slot i is still
                     // checked.
                     i--;
@@ -164,7 +164,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Documents
 
             // Uploads run one after another, since each new FileId depends on the previous one
             // being added.
-            foreach (var doc in d)
+            foreach (var doc in toUpload)
             {
                 await UploadDocument(moveId, folderId, category, doc);
             }
@@ -219,23 +219,23 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Documents
                 }
             }
 
-            var d = docs.ToList();
+            var toUpload = docs.ToList();
 
             var folderFiles = _documents.Where(s => s.FolderId == folderId).ToList();
 
-            for (int i = 0; i < d.Count; i++)
+            for (int i = 0; i < toUpload.Count; i++)
             {
-                var doc = d[i];
+                var doc = toUpload[i];
                 var exists = folderFiles.FirstOrDefault(s => doc.FileName?.ToLower() == s.FileName?.ToLower()) != null;
 
                 if (exists)
                 {
-                    d.RemoveAt(i);
+                    toUpload.RemoveAt(i);
                     i--;
                 }
             }
 
-            foreach (var doc in d)
+            foreach (var doc in toUpload)
             {
                 await UploadSyncDocument(moveId, folderId, category, doc);
             }

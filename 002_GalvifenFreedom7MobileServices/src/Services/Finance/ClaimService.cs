@@ -356,10 +356,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Finance
         /// Each name and value is URL-encoded on its own before joining with '&amp;'; an empty list
         /// still gives a lone "?".
         /// </summary>
-        private string ToQueryString(List<Tuple<string, string>> t)
+        private string ToQueryString(List<Tuple<string, string>> queryParams)
         {
             var list = new List<string>();
-            foreach (var item in t)
+            foreach (var item in queryParams)
             {
                 list.Add(WebUtility.UrlEncode(item.Item1) + "=" + WebUtility.UrlEncode(item.Item2));
             }

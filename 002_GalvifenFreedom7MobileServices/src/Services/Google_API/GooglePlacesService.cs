@@ -160,11 +160,11 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Google_API
 
         private async Task<List<GooglePlace>> GetPlaces(string country, string province, string city, string type)
         {
-            var rese = city + " " + province + " " + country;
+            var address = city + " " + province + " " + country;
             using (var httpClient = new HttpClient())
             {
                 // The type is both appended to the free-text query and passed as the type filter.
-                var requestUri = string.Format($"{GooglePlacesUrl}?key=" + APIKey + "&query=" + rese + " " + type + "&type=" + type + "&language=en");
+                var requestUri = string.Format($"{GooglePlacesUrl}?key=" + APIKey + "&query=" + address + " " + type + "&type=" + type + "&language=en");
                 var jsonResult = await httpClient.GetStringAsync(requestUri);
 
                 // Deserialization runs on the thread pool to keep it off the caller's thread.
