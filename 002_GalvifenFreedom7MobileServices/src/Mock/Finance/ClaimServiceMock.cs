@@ -1037,7 +1037,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Finance {
             // Days counts whole days only and the +1 includes both ends. A start on day 1 and an
             // end on day 3 give 2 + 1 = 3 entries. An end before the start gives zero or fewer,
             // which creates no entries.
-            var days = (int)(model.EndDate - model.StartDate).Days + 1;
+            var days = (model.EndDate - model.StartDate).Days + 1;
 
             // When the caller has no entries yet, or the count does not match the date range,
             // blank entries are built and returned without any rates. Rates are only computed on a

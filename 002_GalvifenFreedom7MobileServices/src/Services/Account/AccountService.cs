@@ -83,7 +83,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Account
             // This posts to the same URL that is used to read the reset info, keyed by the stored
             // reset-password token.
             string url = UrlConstants.GetResetPasswordInfo(AppSettings.ResetPasswordToken);
-            return HttpService.Post(url, (object)model);
+            return HttpService.Post(url, model);
         }
 
         public Task<string> SendResetPasswordInfo(ForgotPasswordModel model)
