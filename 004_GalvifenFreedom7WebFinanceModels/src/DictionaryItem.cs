@@ -13,9 +13,7 @@ namespace Galvifen.Freedom7.Web.FinanceModels
         /// </summary>
         public DictionaryItem Clone()
         {
-            DictionaryItem dictionaryItem = (DictionaryItem)this.MemberwiseClone();
-
-            return dictionaryItem;
+            return (DictionaryItem)this.MemberwiseClone();
         }
     }
 }

@@ -371,7 +371,6 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
 
         private StringContent MakeContent(object model)
         {
-            StringContent ret;
             // The converter passed here replaces the converters in SerializerSettings, so the
             // camel-case resolver is not used on this path unless the converter applies it itself.
             var json = JsonConvert.SerializeObject(model, WriteDateTimeOffsetConverter);
@@ -384,8 +383,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Http
                 Crashes.TrackError(e);
             }
 
-            ret = new StringContent(json, Encoding.UTF8, "application/json");
-            return ret;
+            return new StringContent(json, Encoding.UTF8, "application/json");
         }
 
 		private void AddAcceptLanguageHeader(string uri)

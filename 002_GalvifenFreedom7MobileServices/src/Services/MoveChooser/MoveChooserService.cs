@@ -36,9 +36,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.MoveChooser
 
             // Null when no move is flagged current; if several are, the first in server order
             // wins.
-            MoveChooserItem selectedMove = moves.FirstOrDefault(m => m.IsCurrent);
-
-            return selectedMove;
+            return moves.FirstOrDefault(m => m.IsCurrent);
         }
 
         /// <summary>

@@ -60,8 +60,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Notifications
         public async Task<string> GetInternalNotification()
         {
             var url = UrlConstants.InternalNotification;
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
         /// <summary>
         /// Get the external notification for the banner
@@ -69,8 +68,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Notifications
         public async Task<string> GetExternalNotification()
         {
             var url = UrlConstants.ExternalNotification;
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
     }

@@ -17,25 +17,19 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PlanningSessions
         public async Task<List<SessionDetails>> GetSessionsAsync(int moveId)
         {
             var url = UrlConstants.GetMeetings(moveId);
-            List<SessionDetails> result = await HttpService.Get<List<SessionDetails>>(url);
-
-            return result;
+            return await HttpService.Get<List<SessionDetails>>(url);
         }
 
         public async Task<List<PhoneNumberModel>> GetPhoneNumbersAsync(int moveId)
         {
             var url = UrlConstants.GetPhoneNumbers(moveId);
-            List<PhoneNumberModel> result = await HttpService.Get<List<PhoneNumberModel>>(url);
-
-            return result;
+            return await HttpService.Get<List<PhoneNumberModel>>(url);
         }
 
         public async Task<List<AvailableTimesResponse>> GetAvailableTimeAsync(int moveId, AvailableTimesRequest model)
         {
             var url = UrlConstants.GetAvailableMeetingTimes(moveId);
-            List<AvailableTimesResponse> result = await HttpService.Post<List<AvailableTimesResponse>>(url, model);
-
-            return result;
+            return await HttpService.Post<List<AvailableTimesResponse>>(url, model);
         }
 
         /// <summary>
@@ -45,9 +39,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PlanningSessions
         public async Task<List<AvailableTimesResponse>> GetAvailableStringTimeAsync(int moveId,AvailableTimesStringRequest model)
         {
             var url = UrlConstants.GetAvailableMeetingTimes(moveId);
-            List<AvailableTimesResponse> result = await HttpService.Post<List<AvailableTimesResponse>>(url, model);
-
-            return result;
+            return await HttpService.Post<List<AvailableTimesResponse>>(url, model);
         }
 
         /// <summary>
@@ -57,25 +49,19 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PlanningSessions
         public async Task<bool> CreateSessionAsync(int moveId, SessionDetails model)
         {
             var url = UrlConstants.MeetingCreateOrUpdate(moveId, -1);
-            var result = await HttpService.Post<bool>(url, model);
-
-            return result;
+            return await HttpService.Post<bool>(url, model);
         }
 
         public async Task<bool> UpdateSessionAsync(int moveId, SessionDetails model)
         {
             var url = UrlConstants.MeetingCreateOrUpdate(moveId, model.Id);
-            var result = await HttpService.Put<bool>(url, model);
-
-            return result;
+            return await HttpService.Put<bool>(url, model);
         }
 
         public async Task<bool> DeleteSessionAsync(int moveId, int sessionId)
         {
             var url = UrlConstants.MeetingViewOrDelete(moveId, sessionId);
-            var result = await HttpService.Delete<bool>(url);
-
-            return result;
+            return await HttpService.Delete<bool>(url);
         }
 
         /// <summary>
@@ -85,9 +71,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PlanningSessions
         public async Task<SessionDetails> GetSessionAsync(int moveId, int sessionId)
         {
             var url = UrlConstants.MeetingViewOrDelete(moveId, sessionId);
-            var result = await HttpService.Get<SessionDetails>(url);
-
-            return result;
+            return await HttpService.Get<SessionDetails>(url);
         }
 
         /// <summary>
@@ -122,39 +106,31 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.PlanningSessions
         public async Task<List<CountryCodeDetails>> GetCountryDetailsAsync(int moveId)
         {
             var url = UrlConstants.GetCountryCodeDetails(moveId);
-            List<CountryCodeDetails> result = await HttpService.Get<List<CountryCodeDetails>>(url);
-
-            return result;
+            return await HttpService.Get<List<CountryCodeDetails>>(url);
         }
 
         public async Task<List<PrefContactMethodResponse>> GetPrefContactMethodsAsync(int moveId)
         {
             var url = UrlConstants.GetPrefContactMethods(moveId);
-            List<PrefContactMethodResponse> result = await HttpService.Get<List<PrefContactMethodResponse>>(url);
-
-            return result;
+            return await HttpService.Get<List<PrefContactMethodResponse>>(url);
         }
 
         public async Task<List<TransfereeFamilyDetails>> TransfereeFamilyDetailsAsync(int moveId)
         {
             var url = UrlConstants.GetTransfereeFamilyDetails(moveId);
-            List<TransfereeFamilyDetails> result = await HttpService.Get<List<TransfereeFamilyDetails>>(url);
-
-            return result;
+            return await HttpService.Get<List<TransfereeFamilyDetails>>(url);
         }
 
         public async Task<string> GetSensitiveMessageAsync(int moveId)
         {
             var url = UrlConstants.GetSensitiveMessage(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
         public async Task<List<SessionCategories>> SessionCategoriesAsync(int moveId) 
         {
             var url = UrlConstants.GetCategories(moveId);
-            List<SessionCategories> result = await HttpService.Get<List<SessionCategories>>(url);
-            return result;
+            return await HttpService.Get<List<SessionCategories>>(url);
         }
     }
 }

@@ -17,15 +17,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.ReconRecovery
         public async Task<string> GetMemberReconStatus(int moveId)
         {
             var url = UrlConstants.GetMemberReconStatus(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
         public async Task<string> GetTAApprovalDate(int moveId)
         {
             var url = UrlConstants.GetTAApprovalDate(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
 
@@ -36,23 +34,20 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.ReconRecovery
         public async Task<string> GetReconConsentStatus(int moveId)
         {
             var url = UrlConstants.GetReconStatus(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
         public async Task<string> SubmitReconConsent(int moveId)
         {
             var url = UrlConstants.SubmitReconConsent(moveId);
             // Consent is recorded by the move in the URL alone, so the PUT body is null.
-            string result = await HttpService.Put<string>(url, null);
-            return result;
+            return await HttpService.Put<string>(url, null);
         }
 
         public async Task<FinalStatementDTO> GetFinalStatement(int moveId)
         {
             var url = UrlConstants.FinalStatement(moveId);
-            var result = await HttpService.Get<FinalStatementDTO>(url);
-            return result;
+            return await HttpService.Get<FinalStatementDTO>(url);
         }
 
         /// <summary>
@@ -61,15 +56,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.ReconRecovery
         public async Task<string> GetFSAReconConsentStatus(int moveId)
         {
             var url = UrlConstants.GetFSAReconStatus(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
         public async Task<string> GetFSAReport(int moveId)
         {
             var url = UrlConstants.GetFSAReport(moveId);
-            string result = await HttpService.Get<string>(url);
-            return result;
+            return await HttpService.Get<string>(url);
         }
 
     }

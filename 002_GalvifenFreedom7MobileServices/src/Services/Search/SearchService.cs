@@ -23,8 +23,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Search
 				Categories = categories.ToList()
 			};
 
-			var response = HttpService.Post<List<SearchResult>>(endpoint, model);
-			return response;
+			return HttpService.Post<List<SearchResult>>(endpoint, model);
 		}
 
 		public Task<List<SearchKnowledgeCenterResult>> SearchKnowledgeCenter(string what, IEnumerable<SearchCategory> categories)
@@ -36,8 +35,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Search
 				TemplateCodes = categories.Select(c => c.ToString()).ToList()
 			};
 
-			var response = HttpService.Post<List<SearchKnowledgeCenterResult>>(endpoint, model);
-			return response;
+			return HttpService.Post<List<SearchKnowledgeCenterResult>>(endpoint, model);
 		}
 	}
 }

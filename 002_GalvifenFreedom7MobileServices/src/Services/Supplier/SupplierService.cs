@@ -20,15 +20,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 		public Task<List<MoveSupplierServiceTypeModel>> GetServiceTypes(int moveId)
 		{
 			var endpoint = UrlConstants.GetSuppliersServiceTypes(moveId);
-			var response = HttpService.Get<List<MoveSupplierServiceTypeModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<MoveSupplierServiceTypeModel>>(endpoint);
 		}
 
 		public Task<List<SupplierModel>> GetSuppliers(int moveId, int serviceAreaId, string servicetypeId)
 		{
 			var endpoint = UrlConstants.GetSuppliers(moveId, serviceAreaId, servicetypeId);
-			var response = HttpService.Get<List<SupplierModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<SupplierModel>>(endpoint);
 		}
 
 		/// <summary>
@@ -38,15 +36,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 		public Task<List<SupplierModel>> GetNPSuppliers(int moveId, int serviceAreaId, string servicetypeId, int location)
 		{
 			var endpoint = UrlConstants.GetNpSuppliers(moveId, serviceAreaId, servicetypeId, location);
-			var response = HttpService.Get<List<SupplierModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<SupplierModel>>(endpoint);
 		}
 
 		public Task<MoveSupplierModel> AssignSupplier(int moveId, MoveSupplierModel supplier)
 		{
 			var endpoint = UrlConstants.AssignSupplier(moveId);
-			var response = HttpService.Post<MoveSupplierModel>(endpoint, supplier);
-			return response;
+			return HttpService.Post<MoveSupplierModel>(endpoint, supplier);
 		}
 
 		public Task<List<MoveSupplierServiceTypeModel>> GetCurrentMoveSuppliersDone()
@@ -67,8 +63,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 		public Task UnassignSupplier(int moveId, string supplierId, int location, string serviceTypeId)
 		{
 			var endpoint = UrlConstants.DeleteSupplier(moveId, supplierId, location, serviceTypeId);
-			var response = HttpService.Delete(endpoint);
-			return response;
+			return HttpService.Delete(endpoint);
 		}
 
 		/// <summary>
@@ -77,29 +72,25 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 		public Task<SupplierModel> CreateNPSupplier(int moveId, SupplierModel supplier)
 		{
 			var endpoint = UrlConstants.ChangeNpSupplier(moveId);
-			var response = HttpService.Post<SupplierModel>(endpoint, supplier);
-			return response;
+			return HttpService.Post<SupplierModel>(endpoint, supplier);
 		}
 
 		public Task<SupplierModel> ModifyNPSupplier(int moveId, SupplierModel supplier)
 		{
 			var endpoint = UrlConstants.ChangeNpSupplier(moveId);
-			var response = HttpService.Put<SupplierModel>(endpoint, supplier);
-			return response;
+			return HttpService.Put<SupplierModel>(endpoint, supplier);
 		}
 
 		public Task UnassignAndDeleteNPSupplier(int moveId, string supplierId, int location)
 		{
 			var endpoint = UrlConstants.UnassignDeleteNpSupplier(moveId, supplierId, location);
-			var response = HttpService.Delete(endpoint);
-			return response;
+			return HttpService.Delete(endpoint);
 		}
 
 		public Task<MoveSupplierModel> AssignNPSupplier(int moveId, MoveSupplierModel supplier)
 		{
 			var endpoint = UrlConstants.AssignNpSupplier(moveId);
-			var response = HttpService.Post<MoveSupplierModel>(endpoint, supplier);
-			return response;
+			return HttpService.Post<MoveSupplierModel>(endpoint, supplier);
 		}
 
 		public Task UnassignNPSupplier(int moveId, string supplierId, int location, string serviceTypeId)
@@ -107,8 +98,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 			// Argument order differs from DeleteSupplier: serviceTypeId comes before location
 			// here.
 			var endpoint = UrlConstants.UnassignNpSupplier(moveId, supplierId, serviceTypeId, location);
-			var response = HttpService.Delete(endpoint);
-			return response;
+			return HttpService.Delete(endpoint);
 		}
 
 		/// <summary>
@@ -118,8 +108,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Supplier
 		public Task<IEnumerable<SupplierModel>> CheckExists(int moveId, SupplierModel supplier)
 		{
 			var endpoint = UrlConstants.CheckExistsNpSupplier(moveId);
-			var response = HttpService.Post<IEnumerable<SupplierModel>>(endpoint, supplier);
-			return response;
+			return HttpService.Post<IEnumerable<SupplierModel>>(endpoint, supplier);
 		}
 
 		public Task<IEnumerable<SupplierModel>> GetDuplicateCandidates(SupplierModel supplier)

@@ -18,29 +18,25 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Tasks
 		public Task<List<CheckListGroup>> GetCheckList(int moveId)
 		{
 			string endpoint = UrlConstants.Checklist(moveId);
-			var response = HttpService.Get<List<CheckListGroup>>(endpoint);
-			return response;
+			return HttpService.Get<List<CheckListGroup>>(endpoint);
 		}
 
 		public Task<IEnumerable<TaskModel>> GetTasks(int moveId)
 		{
 			var endpoint = UrlConstants.GetTasks(moveId);
-			var response = HttpService.Get<IEnumerable<TaskModel>>(endpoint);
-			return response;
+			return HttpService.Get<IEnumerable<TaskModel>>(endpoint);
 		}
 
 		public Task<TaskModel> Get(int moveId, int taskId)
 		{
 			var endpoint = UrlConstants.Task(moveId, taskId);
-			var response = HttpService.Get<TaskModel>(endpoint);
-			return response;
+			return HttpService.Get<TaskModel>(endpoint);
 		}
 
 		public Task<TaskModel> Create(int moveId, TaskModel task)
 		{
 			var endpoint = UrlConstants.SendTask(moveId);
-			var response = HttpService.Post<TaskModel>(endpoint, task);
-			return response;
+			return HttpService.Post<TaskModel>(endpoint, task);
 		}
 
 		/// <summary>
@@ -49,23 +45,20 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Tasks
 		public Task<TaskModel> Update(int moveId, TaskModel task)
 		{
 			var endpoint = UrlConstants.SendTask(moveId);
-			var response = HttpService.Put<TaskModel>(endpoint, task);
-			return response;
+			return HttpService.Put<TaskModel>(endpoint, task);
 		}
 
 		public Task Delete(int moveId, int taskId)
 		{
 			var endpoint = UrlConstants.Task(moveId, taskId);
-			var response = HttpService.Delete(endpoint);
-			return response;
+			return HttpService.Delete(endpoint);
 		}
 
 		public Task SetTaskViewed(int moveId, int taskId)
 		{
 			var endpoint = UrlConstants.TaskViewed(moveId, taskId);
 			// Sends an empty string as the body, so the endpoint alone marks the task as viewed.
-			var response = HttpService.Put(endpoint, string.Empty);
-			return response;
+			return HttpService.Put(endpoint, string.Empty);
 		}
 
 		public Task<ResultModel<TaskModel>> GetTaskAsync(int taskId, MoveChooserItem move)

@@ -19,66 +19,57 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Trip
 			// Posts to the submit endpoint built from the move id alone, creating and submitting
 			// in one request, unlike SubmitTrip, which needs an existing trip id.
 			var endpoint = UrlConstants.SubmitTrip(moveId);
-			var response = HttpService.Post<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Post<TripModel>(endpoint, tripModel);
 		}
 		
 		public Task<TripModel> CreateTrip(int moveId, TripModel tripModel)
 		{
 			// Creation posts to the same endpoint that GetTrips reads from.
 			var endpoint = UrlConstants.GetTrips(moveId);
-			var response = HttpService.Post<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Post<TripModel>(endpoint, tripModel);
 		}
 
 		public Task<bool> DeleteTrip(int moveId, string tripId)
 		{
 			var endpoint = UrlConstants.RemoveTrip(moveId, tripId);
-			var response = HttpService.Delete<bool>(endpoint);
-			return response;
+			return HttpService.Delete<bool>(endpoint);
 		}
 
 		public Task<bool> CancelTrip(int moveId, string tripId)
 		{
 			var endpoint = UrlConstants.CancelTrip(moveId, tripId);
 			// Cancelling is done with a GET request, not a DELETE or PUT.
-			var response = HttpService.Get<bool>(endpoint);
-			return response;
+			return HttpService.Get<bool>(endpoint);
 		}
 
 		public Task<List<DynamicFieldInfo>> GetDynamicFields(int moveId, int typeId)
 		{
 			var endpoint = UrlConstants.GetTripTypeDynamicFields(moveId, typeId);
-			var response = HttpService.Get<List<DynamicFieldInfo>>(endpoint);
-			return response;
+			return HttpService.Get<List<DynamicFieldInfo>>(endpoint);
 		}
 
 		public Task<TripModel> CreateNewTrip(int moveId, TripModel tripModel)
 		{
 			var endpoint = UrlConstants.CreateNewTrip(moveId);
-			var response = HttpService.Post<TripModel>(endpoint,tripModel);
-			return response;
+			return HttpService.Post<TripModel>(endpoint,tripModel);
 		}
 
 		public Task<TripModel> SaveNewTrip(int moveId, TripModel tripModel)
 		{
 			var endpoint = UrlConstants.SaveNewTrip(moveId);
-			var response = HttpService.Post<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Post<TripModel>(endpoint, tripModel);
 		}
 
 		public Task<List<RentalVehicleSize>> GetMatrixOfVehicleSize(int moveId)
 		{
 			var endpoint = UrlConstants.GetMatrixOfVehicleSize(moveId);
-			var response = HttpService.Get<List<RentalVehicleSize>>(endpoint);
-			return response;
+			return HttpService.Get<List<RentalVehicleSize>>(endpoint);
 		}
 
 		public Task<List<TripPersonDataModel>> GetMovePersons(int moveId)
 		{
 			var endpoint = UrlConstants.GetRelocatingPersons(moveId);
-			var response = HttpService.Get<List<TripPersonDataModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<TripPersonDataModel>>(endpoint);
 		}
 
 		TripModel _currentTrip;
@@ -96,21 +87,18 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Trip
 		{
 			var endpoint = UrlConstants.GetTrips(moveId);
 			// The filter parameters are not sent, so the server returns its unfiltered list.
-			var response = HttpService.Get<List<TripListModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<TripListModel>>(endpoint);
 		}
 
 		public Task<List<ParentTripModel>> GetParentTrips(int moveId, TripFilterParameters filterParameters)
 		{
 			var endpoint = UrlConstants.GetParentTrips(moveId);
-			var response = HttpService.Get<List<ParentTripModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<ParentTripModel>>(endpoint);
 		}
 		public Task<List<TripTypeModel>> GetTripTypes(int moveId)
 		{
 			var endpoint = UrlConstants.GetTripTypes(moveId);
-			var response = HttpService.Get<List<TripTypeModel>>(endpoint);
-			return response;
+			return HttpService.Get<List<TripTypeModel>>(endpoint);
 		}
 
 		public async Task<List<DTO.ScreenTextModel>> GetTripScreenTextByPolicy(int moveId)
@@ -130,29 +118,25 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.Trip
 		{
 			string endpoint = UrlConstants.SubmitTrip(moveId, tripId);
 			// Sends no body; the trip id in the endpoint identifies what to submit.
-			var response = HttpService.Put<TripModel>(endpoint, null);
-			return response;
+			return HttpService.Put<TripModel>(endpoint, null);
 		}
 
 		public Task<TripModel> UpdateAndSubmitTrip(int moveId, TripModel tripModel)
 		{
 			var endpoint = UrlConstants.SubmitParentTrip(moveId);
-			var response = HttpService.Put<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Put<TripModel>(endpoint, tripModel);
 		}
 
 		public Task<TripModel> SubmitChildTrip(int moveId, TripModel tripModel)
 		{
 			var endpoint = UrlConstants.SubmitChildTrip(moveId);
-			var response = HttpService.Put<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Put<TripModel>(endpoint, tripModel);
 		}
 
 		public Task<TripModel> UpdateTrip(int moveId, TripModel tripModel)
 		{
 			var endpoint = UrlConstants.UpdateTrip(moveId);
-			var response = HttpService.Put<TripModel>(endpoint, tripModel);
-			return response;
+			return HttpService.Put<TripModel>(endpoint, tripModel);
 		}
 
 		/// <summary>

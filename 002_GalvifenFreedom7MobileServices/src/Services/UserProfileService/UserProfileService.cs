@@ -17,16 +17,13 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.UserProfileService
 		{
 			string endpoint = string.Format(UrlConstants.UserProfile);
 
-			var response = await HttpService.Get<UserProfileInfo>(endpoint);
-			return response;
+			return await HttpService.Get<UserProfileInfo>(endpoint);
 		}
 
 		public async Task<bool> UpdatePassword(ChangePasswordModel password)
 		{
 			string endpoint = string.Format(UrlConstants.UserProfilePassword);
-			var response = await HttpService.Post<bool>(endpoint, password);
-
-			return response;
+			return await HttpService.Post<bool>(endpoint, password);
 		}
 
 		public async Task UpdateUserProfile(UserProfileInfo userProfile)
@@ -40,24 +37,19 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.UserProfileService
 		public async Task<string> ChangeEmail(ChangeEmailModel email)
 		{
 			string endpoint = UrlConstants.UserProfileEmail;
-			var response = await HttpService.Post<string>(endpoint, email);
-
-			return response;
+			return await HttpService.Post<string>(endpoint, email);
 		}
 
 		public async Task<bool> ConfirmEmail(ChangeEmailConfirmationModel email)
 		{
 			string endpoint = UrlConstants.UserProfileEmailConfirm;
-			var response = await HttpService.Post<bool>(endpoint, email);
-
-			return response;
+			return await HttpService.Post<bool>(endpoint, email);
 		}
 
 		public async Task<List<BankInfo>> GetAllBanks()
 		{
 			string endpoint = UrlConstants.UserProfileGetAllBanks;
-			var response = await HttpService.Get<List<BankInfo>>(endpoint);
-			return response;
+			return await HttpService.Get<List<BankInfo>>(endpoint);
 		}
 
 		/// <summary>
@@ -67,8 +59,7 @@ namespace Galvifen.Freedom7.Mobile.Services.Services.UserProfileService
 		public async Task<string> UserHasBankInfo(int moveId)
 		{
 			string endpoint = UrlConstants.HasBankInfo(moveId);
-			var response = await HttpService.GetString(endpoint);
-			return response;
+			return await HttpService.GetString(endpoint);
 		}
 	}
 }
