@@ -44,8 +44,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         public MoveTimeline()
         {
-            string text1 = TextSource.GetText("TEXT_INTERIM_MEAL_LOGGING");
-            string text2 = TextSource.GetText("TEXT_TRAVEL_NEW_LOCATION");
+            string interimMealLoggingText = TextSource.GetText("TEXT_INTERIM_MEAL_LOGGING");
+            string travelNewLocationText = TextSource.GetText("TEXT_TRAVEL_NEW_LOCATION");
             Instruction = TextSource.GetText("INSTR_BUILD_MOVE_TIMELINE");
             // Bold spans are found by searching the instruction for each phrase; if a phrase is
             // absent, IndexOf gives -1 and the span becomes (-1, length - 1), so the renderer must
@@ -55,8 +55,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 Text = Instruction,
                 BoldSpans = new List<BoldSpan>()
                 {
-                    new BoldSpan{Start = Instruction.IndexOf(text1), End = Instruction.IndexOf(text1) + text1.Length },
-                    new BoldSpan{Start = Instruction.IndexOf(text2), End = Instruction.IndexOf(text2) + text2.Length }
+                    new BoldSpan{Start = Instruction.IndexOf(interimMealLoggingText), End = Instruction.IndexOf(interimMealLoggingText) + interimMealLoggingText.Length },
+                    new BoldSpan{Start = Instruction.IndexOf(travelNewLocationText), End = Instruction.IndexOf(travelNewLocationText) + travelNewLocationText.Length }
                 }
             };
         }
