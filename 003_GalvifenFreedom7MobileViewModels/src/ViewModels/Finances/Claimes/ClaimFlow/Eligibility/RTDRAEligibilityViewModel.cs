@@ -221,12 +221,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // The cutoff is built in UTC so the comparison is not shifted by the device's
                     // time zone.
                     DateTime cutOfDate = new DateTime(2021, 4, 1, 0, 0, 0, DateTimeKind.Utc);
-                    DateTime? dortaLixPolicyDate = _moveProfile?.BasicInfo?.CafPolicyDate;
+                    DateTime? cafPolicyDate = _moveProfile?.BasicInfo?.CafPolicyDate;
 
                     // A policy date equal to the cutoff counts as the new policy, because Compare
                     // returns zero and the test is ">= 0". Only dates strictly earlier get the
                     // older instructions.
-                    bool isNewPolicy = DateTime.Compare(dortaLixPolicyDate.Value, cutOfDate) >= 0;
+                    bool isNewPolicy = DateTime.Compare(cafPolicyDate.Value, cutOfDate) >= 0;
                     // This replaces the instructions that Prepare set. Both texts take two line
                     // breaks as format arguments, so each resource string must contain
                     // placeholders {0} and {1}.
