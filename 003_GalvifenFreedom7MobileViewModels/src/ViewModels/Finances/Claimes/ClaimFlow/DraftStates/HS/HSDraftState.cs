@@ -74,12 +74,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         public override int GetAttachmentsCount()
         {
             // A missing state, details or hsDocs list counts as 0 rather than throwing.
-            var count1 = UserFlowState?.details?.hsDocs?.Count() ?? 0;
+            var hsDocsCount = UserFlowState?.details?.hsDocs?.Count() ?? 0;
             // In Sum over int?, an expense counts only when both its receipts and documents lists
             // are present, because adding to null gives null, and Sum skips nulls.
-            var count2 = UserFlowState?.expenses?.Sum(x => x?.receipts?.Count() + x?.documents?.Count());
-            // The + binds before ??, so if count2 is null the whole sum falls back to 0.
-            return count1 + count2 ?? 0;
+            var expenseAttachmentsCount = UserFlowState?.expenses?.Sum(x => x?.receipts?.Count() + x?.documents?.Count());
+            // The + binds before ??, so if expenseAttachmentsCount is null the whole sum falls back to 0.
+            return hsDocsCount + expenseAttachmentsCount ?? 0;
         }
 
         /// <summary>
