@@ -68,9 +68,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // The total counts the purchase documents on the details plus the receipts and
             // documents on every expense. A missing details object, expense list, expense or
             // collection counts as zero, so the result is never negative and never throws on null.
-            var count = (UserFlowState?.details?.hpDocs?.Count() ?? 0) +
+            return (UserFlowState?.details?.hpDocs?.Count() ?? 0) +
             (UserFlowState?.expenses?.Sum(x => (x?.receipts?.Count() ?? 0) + (x?.documents?.Count() ?? 0)) ?? 0);
-            return count;
         }
 
         /// <summary>
