@@ -743,8 +743,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     if (string.IsNullOrEmpty(propertyName) || propertyName.Equals(nameof(IsFormAttached)))
                     {
-                        var isFormAttack = ValidationErrors.FirstOrDefault(x => x.Key.Equals(nameof(IsFormAttached)));
-                        MissingFormError = isFormAttack.Value;
+                        var error = ValidationErrors.FirstOrDefault(x => x.Key.Equals(nameof(IsFormAttached)));
+                        MissingFormError = error.Value;
                     }
                 }
                 else
