@@ -1188,7 +1188,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 IsEditable = isEditable;
             }
 
-            private string _dc;
+            private string _decimalString;
             /// <summary>
             /// Parses the typed text, treating empty text as 0, and writes the value to the vehicle
             /// or to the commercial distance depending on PType. The recalculation callback is
@@ -1198,7 +1198,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             /// </summary>
             public string DecimalString
             {
-                get => _dc;
+                get => _decimalString;
                 set
                 {
                     bool res = decimal.TryParse((string.IsNullOrEmpty(value)) ? "0" : value, out decimal val);
@@ -1224,17 +1224,17 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                     if (PType == PropertyType.Distance)
                     {
-                        _dc = Vehicle.OnSiteDistance.ToString();
+                        _decimalString = Vehicle.OnSiteDistance.ToString();
                     }
 
                     if (PType == PropertyType.ComDistance)
                     {
-                        _dc = Model.DistanceToCommercialCarrier.ToString();                 
+                        _decimalString = Model.DistanceToCommercialCarrier.ToString();                 
                     }
 
-                    if (_dc == "0")
+                    if (_decimalString == "0")
                     {
-                        _dc = string.Empty;
+                        _decimalString = string.Empty;
                     }
 
                     RaisePropertyChanged(() => DecimalString);
