@@ -72,7 +72,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             // Funding options come from a fixed set of envelope types, with the enum value as id
             // and the enum name as title.
-            var dicsts = new SelectableListModel<DictionaryItemModel>(new[]
+            var fundings = new SelectableListModel<DictionaryItemModel>(new[]
             {
                 FundingEnvelopeType.BusinessMissions,
                 FundingEnvelopeType.CostCenterOrBudget,
@@ -82,16 +82,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             }.Select(t => new DictionaryItemModel((int) t, t.ToString())).ToList(), OnFundingSelected);
             if (_filterParameters?.Funding != null)
             {
-                dicsts.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")), true);
+                fundings.Add(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")), true);
                 // A saved funding is matched by its enum value cast to int.
-                dicsts.SelectItem(s => s.Id == (int)_filterParameters.Funding.Value);
+                fundings.SelectItem(s => s.Id == (int)_filterParameters.Funding.Value);
             }
             else
             {
-                dicsts.AddAndSelect(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
+                fundings.AddAndSelect(new DictionaryItemModel(int.MinValue, TextSource.GetText("CLAIMS_SUBTYPEFILTER_ALL")));
             }
-            dicsts.Sort((a, b) => a.Id.CompareTo(b.Id));
-            Fundings = dicsts;
+            fundings.Sort((a, b) => a.Id.CompareTo(b.Id));
+            Fundings = fundings;
 
             CreateItems();
         }
