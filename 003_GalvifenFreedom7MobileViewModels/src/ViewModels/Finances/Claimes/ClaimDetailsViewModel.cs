@@ -405,12 +405,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     approvedByStatus.Status = TextSource.GetText("ADVANCES_APPROVEDST");
                     approvedByStatus.Expenses = new List<ExpenseDetail>();
 
-                    int approvedExpenseStatusNumber2 = 4;
-                    int rejectedExpenseStatusNumber2 = 5;
-                    int partiallyApprovedExpenseStatusNumber2 = 6;
+                    int approvedExpenseStatusNumber = 4;
+                    int rejectedExpenseStatusNumber = 5;
+                    int partiallyApprovedExpenseStatusNumber = 6;
 
                     // Expenses whose status is not 0, 4, 5 or 6 appear in none of the groups.
-                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == rejectedExpenseStatusNumber2))
+                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == rejectedExpenseStatusNumber))
                     {
                         ExpenseDetail detail = new ExpenseDetail
                         {
@@ -430,7 +430,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
                     // An expense status of 0 is listed together with the partially approved
                     // expenses.
-                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == partiallyApprovedExpenseStatusNumber2 || x.ExpenseStatus == 0))
+                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == partiallyApprovedExpenseStatusNumber || x.ExpenseStatus == 0))
                     {
                         ExpenseDetail detail = new ExpenseDetail
                         {
@@ -448,7 +448,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         partialByStatus.Expenses.Add(detail);
                     }
 
-                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == approvedExpenseStatusNumber2))
+                    foreach (var expense in claimComments.Expenses.Where(x => x.ExpenseStatus == approvedExpenseStatusNumber))
                     {
                         ExpenseDetail detail = new ExpenseDetail
                         {
