@@ -367,9 +367,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
                         foreach (var val in ExpenseDto.DynamicFields)
                         {
-                            var tget = System.Threading.Tasks.Task.Run(async () => await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
+                            var subtypeFieldsTask = System.Threading.Tasks.Task.Run(async () => await DataService.GetSubtypeDynamicFields(_currentMove.MoveId, ExpenseDto.ExpenseSubTypeId));
 
-                            var fieldInfo = tget.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
+                            var fieldInfo = subtypeFieldsTask.Result.FirstOrDefault(s => s.FieldId == val.FieldId);
                             if (fieldInfo != null && fieldInfo.TypeInfo.FieldType == DynamicFieldType.Integer && fieldInfo.AmountMultiplier != null)
                             {
                                 val.FieldValue = Convert.ToInt32((TotalAmount / fieldInfo.AmountMultiplier)).ToString();
