@@ -482,7 +482,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     {
                         // Validation type 0 is asserted as a case-insensitive comparison: the rule
                         // passes when the value differs from the validation's Value.
-                        if(fieldInfo.ValidationsInfo[y].ValidationType == 0)
+                        if(fieldInfo.ValidationsInfo[y].ValidationType == DynamicFieldValidationType.Required)
                         {
                             var regex = fieldInfo.ValidationsInfo[y].Value;
                             var message = fieldInfo.ValidationsInfo[y].ErrorMessage;
