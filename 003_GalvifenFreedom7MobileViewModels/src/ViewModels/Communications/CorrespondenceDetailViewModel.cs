@@ -23,7 +23,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         private EmailInfo _emailInfo;
         private CorrespondenceListItem _correspondence;
         private CorrespondenceListGroup _correspondenceGroup;
-        private CorrespondenceType _cType;
+        private CorrespondenceType _correspondenceType;
         private int _itemNumber;
         private string _itemId;
         private string _prevItemId;
@@ -213,10 +213,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
         public CorrespondenceType CType
         {
-            get => _cType;
+            get => _correspondenceType;
             set
             {
-                _cType = value;
+                _correspondenceType = value;
                 RaisePropertyChanged(() => CType);
             }
         }

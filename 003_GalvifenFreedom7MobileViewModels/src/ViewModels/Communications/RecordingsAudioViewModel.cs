@@ -44,8 +44,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         string _streamUrl;
         DateTimeOffset _startTime;
         string _desc;
-        string _nd;
-        string _nad;
+        string _nameAndDuration;
+        string _nameAndAudioDuration;
 
         public int? _duration = 0;
         public int? _position = 0;
@@ -386,20 +386,20 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
         public string NameAndDuration
         {
-            get { return _nd; }
+            get { return _nameAndDuration; }
             set
             {
-                _nd = value;
+                _nameAndDuration = value;
                 RaisePropertyChanged(() => NameAndDuration);
             }
         }
 
         public string NameAndAudioDuration
         {
-            get { return _nad; }
+            get { return _nameAndAudioDuration; }
             set
             {
-                _nad = value;
+                _nameAndAudioDuration = value;
                 RaisePropertyChanged(() => NameAndAudioDuration);
             }
         }

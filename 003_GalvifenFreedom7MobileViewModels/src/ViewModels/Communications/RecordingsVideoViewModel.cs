@@ -30,7 +30,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         private string _streamUrl;
         private DateTimeOffset _startTime;
         private string _desc;
-        private string _nd;
+        private string _nameAndDuration;
         private string _title;
         private int _drawableId;
      
@@ -223,10 +223,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         
         public string NameAndDuration
         {
-            get => _nd;
+            get => _nameAndDuration;
             set
             {
-                _nd = value;
+                _nameAndDuration = value;
                 RaisePropertyChanged(() => NameAndDuration);
             }
         } 
