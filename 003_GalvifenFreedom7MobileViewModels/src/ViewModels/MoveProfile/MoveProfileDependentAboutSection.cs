@@ -13,15 +13,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Builds the name and birth date rows of one dependent, read-only when isReadMode is true,
         /// editable otherwise.
         /// </summary>
-        public MoveProfileDependentAboutSection(bool isReadMode, DependentInfoViewModel _dto)
+        public MoveProfileDependentAboutSection(bool isReadMode, DependentInfoViewModel dependent)
         {
             if (isReadMode)
             {
-                AddRange(CreateItemsRead(_dto));
+                AddRange(CreateItemsRead(dependent));
             }
             else
             {
-                AddRange(CreateItemsEdit(_dto));
+                AddRange(CreateItemsEdit(dependent));
             }
         }
 
@@ -29,14 +29,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Every row reads the dependent through a lambda, so the displayed value follows later
         /// changes to the dependent.
         /// </summary>
-        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_FIRSTNAME"), () => _dto.FirstName),
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_MIDDLENAME"), () => _dto.MiddleName),
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_LASTNAME"), () => _dto.LastName),
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_DOB"), () => _dto.DateOfBirth.HasValue ? _dto.DateOfBirth.Value.ToString("dd'/'MM'/'yyyy") : string.Empty),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_FIRSTNAME"), () => dependent.FirstName),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_MIDDLENAME"), () => dependent.MiddleName),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_LASTNAME"), () => dependent.LastName),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_DOB"), () => dependent.DateOfBirth.HasValue ? dependent.DateOfBirth.Value.ToString("dd'/'MM'/'yyyy") : string.Empty),
             };
         }
 
@@ -44,14 +44,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Each editor writes straight back into the dependent and passes the property name along
         /// with it.
         /// </summary>
-        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_FIRSTNAME"), true, () => _dto.FirstName, (s) => _dto.FirstName = s, _dto, nameof(_dto.FirstName)),
-                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_MIDDLENAME"), true, () => _dto.MiddleName, (s) => _dto.MiddleName = s, _dto, nameof(_dto.MiddleName)),
-                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_LASTNAME"), true, () => _dto.LastName, (s) => _dto.LastName = s, _dto, nameof(_dto.LastName)),
-                new ItemEditSimple<DateTime?>(10, b.GetText("MOVEPROFILE_DOB"), true, () => _dto.DateOfBirth.HasValue ? _dto.DateOfBirth.Value.DateTime : (DateTime?)null, (s) => _dto.DateOfBirth = s, _dto, nameof(_dto.DateOfBirth))
+                new ItemEditSimple<string>(10, textSource.GetText("MOVEPROFILE_FIRSTNAME"), true, () => dependent.FirstName, (s) => dependent.FirstName = s, dependent, nameof(dependent.FirstName)),
+                new ItemEditSimple<string>(10, textSource.GetText("MOVEPROFILE_MIDDLENAME"), true, () => dependent.MiddleName, (s) => dependent.MiddleName = s, dependent, nameof(dependent.MiddleName)),
+                new ItemEditSimple<string>(10, textSource.GetText("MOVEPROFILE_LASTNAME"), true, () => dependent.LastName, (s) => dependent.LastName = s, dependent, nameof(dependent.LastName)),
+                new ItemEditSimple<DateTime?>(10, textSource.GetText("MOVEPROFILE_DOB"), true, () => dependent.DateOfBirth.HasValue ? dependent.DateOfBirth.Value.DateTime : (DateTime?)null, (s) => dependent.DateOfBirth = s, dependent, nameof(dependent.DateOfBirth))
             };
         }
     }

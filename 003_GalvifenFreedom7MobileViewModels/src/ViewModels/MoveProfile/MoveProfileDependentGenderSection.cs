@@ -11,16 +11,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// <summary>
         /// Gender is always shown read-only, whatever mode the other sections are in.
         /// </summary>
-        public MoveProfileDependentGenderSection(DependentInfoViewModel _dto)
+        public MoveProfileDependentGenderSection(DependentInfoViewModel dependent)
         {
-            AddRange(CreateItemsRead(_dto));
+            AddRange(CreateItemsRead(dependent));
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_GENDER"), () => _dto.Genders?.Selected?.Title ?? ""),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_GENDER"), () => dependent.Genders?.Selected?.Title ?? ""),
             };
         }
 

@@ -19,26 +19,26 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Builds the relocating row and titles the section with the add dependant label followed
         /// by number, for example the label then 2 for the second dependent.
         /// </summary>
-        public MoveProfileDependentIsRelocatingSection(bool IsReadMode, DependentInfoViewModel _dto, int number)
+        public MoveProfileDependentIsRelocatingSection(bool IsReadMode, DependentInfoViewModel dependent, int number)
         {
             if (IsReadMode)
             {
-                AddRange(CreateItemsRead(_dto));
+                AddRange(CreateItemsRead(dependent));
             }
             else
             {
-                AddRange(CreateItemsEdit(_dto));
+                AddRange(CreateItemsEdit(dependent));
             }
 
             // The title is set after the rows are added; it only needs to be set before the view
             // reads ListTitle.
-            _title = string.Format("{0} {1}", _dto.TextSource.GetText("MOVEPROFILE_ADDDEPENDANTBTN"), number);
+            _title = string.Format("{0} {1}", dependent.TextSource.GetText("MOVEPROFILE_ADDDEPENDANTBTN"), number);
 
             // The remove command is attached only when the dependent's IsRemoved flag is set; in
             // every other case Command stays null.
-            if (_dto.IsRemoved)
+            if (dependent.IsRemoved)
             {
-                _command = _dto.RemoveDependentCommand;
+                _command = dependent.RemoveDependentCommand;
             }
             else
             {
@@ -46,19 +46,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
             }
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel dependent)
         {
-            var ts = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemReadSimple(10, ts.GetText("_MOBILE_ISRELOCATINGWITHYOU"), () => _dto.IsRelocating ? ts.GetText("MOVEPROFILE_YESLBL") : ts.GetText("MOVEPROFILE_NOLBL")),
+                new ItemReadSimple(10, textSource.GetText("_MOBILE_ISRELOCATINGWITHYOU"), () => dependent.IsRelocating ? textSource.GetText("MOVEPROFILE_YESLBL") : textSource.GetText("MOVEPROFILE_NOLBL")),
             };
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemEditSimple<bool>(10, b.GetText("_MOBILE_ISRELOCATINGWITHYOU"), false, () => _dto.IsRelocating, (s) => _dto.IsRelocating = s, _dto),
+                new ItemEditSimple<bool>(10, textSource.GetText("_MOBILE_ISRELOCATINGWITHYOU"), false, () => dependent.IsRelocating, (s) => dependent.IsRelocating = s, dependent),
             };
         }
     }

@@ -12,32 +12,32 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Builds the relation to member row, read-only or as a choice from the dependent's
         /// relationship list.
         /// </summary>
-        public MoveProfileDependentRelationToMemberSection(bool isReadMode, DependentInfoViewModel _dto)
+        public MoveProfileDependentRelationToMemberSection(bool isReadMode, DependentInfoViewModel dependent)
         {
             if (isReadMode)
             {
-                AddRange(CreateItemsRead(_dto));
+                AddRange(CreateItemsRead(dependent));
             }
             else
             {
-                AddRange(CreateItemsEdit(_dto));
+                AddRange(CreateItemsEdit(dependent));
             }
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_DEPENDANTRELATION"), () => _dto.RelationshipsToMembersIOS.Selected.Title)
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_DEPENDANTRELATION"), () => dependent.RelationshipsToMembersIOS.Selected.Title)
             };
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel _dto)
+        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel dependent)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemEditDicts<DictionaryItemStringModel>(10, true, () => _dto.RelationshipsToMembersIOS, _dto,
-                nameof(_dto.RelationshipsToMembersIOS), title: b.GetText("MOVEPROFILE_DEPENDANTRELATION")),
+                new ItemEditDicts<DictionaryItemStringModel>(10, true, () => dependent.RelationshipsToMembersIOS, dependent,
+                nameof(dependent.RelationshipsToMembersIOS), title: textSource.GetText("MOVEPROFILE_DEPENDANTRELATION")),
             };
         }
     }

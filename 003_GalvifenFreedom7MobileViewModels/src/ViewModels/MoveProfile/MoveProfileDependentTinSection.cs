@@ -13,31 +13,31 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.MoveProfile
         /// Builds the tax number row; the given command is attached in both modes, so tapping the
         /// row runs it even when read-only.
         /// </summary>
-        public MoveProfileDependentTinSection(bool isReadMode, DependentInfoViewModel dto, ICommand command)
+        public MoveProfileDependentTinSection(bool isReadMode, DependentInfoViewModel dependent, ICommand command)
         {
             if (isReadMode)
             {
-                AddRange(CreateItemsRead(dto, command));
+                AddRange(CreateItemsRead(dependent, command));
             }
             else
             {
-                AddRange(CreateItemsEdit(dto, command));
+                AddRange(CreateItemsEdit(dependent, command));
             }
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel _dto, ICommand command)
+        IEnumerable<IEditableTableViewItem> CreateItemsRead(DependentInfoViewModel dependent, ICommand command)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemReadSimple(10, b.GetText("MOVEPROFILE_TIN"), () => _dto.TIN, hasCommand:true, command:command),
+                new ItemReadSimple(10, textSource.GetText("MOVEPROFILE_TIN"), () => dependent.TIN, hasCommand:true, command:command),
             };
         }
 
-        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel _dto, ICommand command)
+        IEnumerable<IEditableTableViewItem> CreateItemsEdit(DependentInfoViewModel dependent, ICommand command)
         {
-            var b = _dto.TextSource;
+            var textSource = dependent.TextSource;
             return new IEditableTableViewItem[]{
-                new ItemEditSimple<string>(10, b.GetText("MOVEPROFILE_TIN"), true, () => _dto.TIN, (s) => _dto.TIN = s, _dto, nameof(_dto.TIN), isForCommand:true, command: command),
+                new ItemEditSimple<string>(10, textSource.GetText("MOVEPROFILE_TIN"), true, () => dependent.TIN, (s) => dependent.TIN = s, dependent, nameof(dependent.TIN), isForCommand:true, command: command),
             };
         }
     }
