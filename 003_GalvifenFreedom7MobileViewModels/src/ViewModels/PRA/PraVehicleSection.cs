@@ -37,26 +37,26 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PRA
 
 		private static IEnumerable<object> CreateItems(PraVehicleViewModel vehicle, bool isPreview)
 		{
-			var d = vehicle.TextSource;
+			var textSource = vehicle.TextSource;
 
 			var items = new List<object>()
 			{
-				new DictItem(vehicle, nameof(vehicle.Intentions), d.GetText("PRA_DESTINTENTION"), () => vehicle.Intentions, isPreview),
-				new Item<bool>(vehicle, nameof(vehicle.IsRegistered), d.GetText("PRA_VEHICLEREGISTERED"), () => vehicle.IsRegistered, b => vehicle.IsRegistered = b, isPreview),
-				new Item<string>(vehicle, nameof(vehicle.MakeModel), d.GetText("PRA_VEHICLEMODEL"), () => vehicle.MakeModel, s => vehicle.MakeModel = s, isPreview),
-				new Item<string>(vehicle, nameof(vehicle.PlateNumber), d.GetText("PRA_VEHICLEPLATENUMBER"), () => vehicle.PlateNumber, s => vehicle.PlateNumber = s, isPreview),
-				new DictItem(vehicle, nameof(vehicle.Types), d.GetText("PRA_VEHICLETYPE"), () => vehicle.Types, isPreview),
+				new DictItem(vehicle, nameof(vehicle.Intentions), textSource.GetText("PRA_DESTINTENTION"), () => vehicle.Intentions, isPreview),
+				new Item<bool>(vehicle, nameof(vehicle.IsRegistered), textSource.GetText("PRA_VEHICLEREGISTERED"), () => vehicle.IsRegistered, b => vehicle.IsRegistered = b, isPreview),
+				new Item<string>(vehicle, nameof(vehicle.MakeModel), textSource.GetText("PRA_VEHICLEMODEL"), () => vehicle.MakeModel, s => vehicle.MakeModel = s, isPreview),
+				new Item<string>(vehicle, nameof(vehicle.PlateNumber), textSource.GetText("PRA_VEHICLEPLATENUMBER"), () => vehicle.PlateNumber, s => vehicle.PlateNumber = s, isPreview),
+				new DictItem(vehicle, nameof(vehicle.Types), textSource.GetText("PRA_VEHICLETYPE"), () => vehicle.Types, isPreview),
 			};
 
 			// Inserted at index 2 so the province row follows the registration flag; it exists
 			// only while the vehicle is registered.
 			if (vehicle.IsRegistered)
-				items.Insert(2, new DictItem(vehicle, nameof(vehicle.Provincies), d.GetText("_MOBILE_PROVINCE"), () => vehicle.Provincies, isPreview));
+				items.Insert(2, new DictItem(vehicle, nameof(vehicle.Provincies), textSource.GetText("_MOBILE_PROVINCE"), () => vehicle.Provincies, isPreview));
 
 			// The VIN row is appended last, after the type, and only when ShowVIN is set by
 			// choosing the "PERSON" type.
 			if (vehicle.ShowVIN)
-				items.Add(new Item<string>(vehicle, nameof(vehicle.VIN), d.GetText("PRA_VIN"), () => vehicle.VIN, s => vehicle.VIN = s, isPreview));
+				items.Add(new Item<string>(vehicle, nameof(vehicle.VIN), textSource.GetText("PRA_VIN"), () => vehicle.VIN, s => vehicle.VIN = s, isPreview));
 
 			return items;
 		}
