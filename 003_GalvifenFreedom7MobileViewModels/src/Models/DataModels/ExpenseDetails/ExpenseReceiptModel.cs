@@ -109,10 +109,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
             LostReceiptCommand = new MvxCommand(OnLostReceipt);
         }
 
-        public void AttachReceipt(ReceiptItemModel r)
+        public void AttachReceipt(ReceiptItemModel receipt)
         {
-            r.Deleted += ReceiptOrDocument_Deleted;
-            AttachedReceipts.Add(r);
+            receipt.Deleted += ReceiptOrDocument_Deleted;
+            AttachedReceipts.Add(receipt);
             // Attaching clears the lost flag. The setter re-enables attaching and runs Validate,
             // so Validate runs twice per attach.
             LostReceipt = false;
@@ -123,10 +123,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models.DataModels.ExpenseDetails
             RaisePropertyChanged(() => IsValid);
         }
 
-        public void AttachDocument(DocumentItemModel r)
+        public void AttachDocument(DocumentItemModel document)
         {
-            r.Deleted += ReceiptOrDocument_Deleted;
-            AttachedReceipts.Add(r);
+            document.Deleted += ReceiptOrDocument_Deleted;
+            AttachedReceipts.Add(document);
             LostReceipt = false;
             AttachedAtleastOneReceipt = true;
 
