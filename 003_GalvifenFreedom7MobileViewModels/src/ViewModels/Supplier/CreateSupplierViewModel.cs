@@ -398,7 +398,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
         /// </summary>
         public override bool Validate()
         {
-            var b = base.Validate();
+            var isValid = base.Validate();
             foreach (var row in Items)
             {
                 foreach (var item in row.OfType<ValidatedItemModel>())
@@ -407,7 +407,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
                 }
             }
             RaisePropertyChanged(() => Items);
-            return b;
+            return isValid;
         }
 
         public void RaiseItems()

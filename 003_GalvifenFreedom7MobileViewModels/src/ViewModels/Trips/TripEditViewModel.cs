@@ -1238,9 +1238,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 		/// </summary>
 		public override bool Validate()
 		{
-			var r = base.Validate();
+			var isValid = base.Validate();
 			RaiseValidationProperties();
-			return r;
+			return isValid;
 		}
 
 		private void RaiseValidationProperties()
