@@ -133,7 +133,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.ModelList
 						// The exception is rethrown unchanged, so a failed navigation still faults
 						// the async command.
 						try { return item.Navigate(Navigator); }
-						catch (Exception e) { var x = e.Message; throw; }
+						catch (Exception) { throw; }
 					});
 				}
 				return _selectCommand;

@@ -340,8 +340,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
             if (PostalCode == null)
                 return null;
 
-            var postalCode = await _commonService.GetAddressByPostalCode(PostalCode);
-            return postalCode;
+            return await _commonService.GetAddressByPostalCode(PostalCode);
         }
 
         public IMvxCommand CancelCommand

@@ -156,8 +156,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 			if (ServiceSucceeded)
 			{
 
-				var s = existingSuppliers.Select(r => new SupplierListItemWrapper(r, this));
-				Suppliers = new ObservableCollection<SupplierListItemWrapper>(s);
+				Suppliers = new ObservableCollection<SupplierListItemWrapper>(existingSuppliers.Select(r => new SupplierListItemWrapper(r, this)));
 			}
 
 			await CompletedTask;
