@@ -158,7 +158,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks
             {
                 // Days back to Monday, wrapping Sunday to 6 via the +7 and modulo; e.g. Sunday
                 // gives (7 + (0 - 1)) % 7 = 6, Wednesday gives (7 + 2) % 7 = 2.
-                int diff = (7 + (date.DayOfWeek - DayOfWeek.Monday)) % 7;
+                int diff = (WeekDaysNumber + (date.DayOfWeek - DayOfWeek.Monday)) % WeekDaysNumber;
                 var weekStart = date.Date.AddDays(-1 * diff);
                 // A due date defaulted to DateTimeOffset.MinValue lands in year 1; moving it
                 // forward 1899 years keeps such tasks in one group dated year 1900 instead of at
