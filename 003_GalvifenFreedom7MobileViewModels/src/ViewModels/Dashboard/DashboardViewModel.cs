@@ -367,16 +367,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard
                 TaskList = (await taskTask)?.Where(s => !s.IsCompleted)?.OrderBy(s => s.DueDate)?.ToList();
                 KCItems = (await kcTask)?.Select(item => new KCItemWrapper(this, item)).ToList();
 
-                var mi = await moveTask;
+                var moves = await moveTask;
                 // Looks for the move that is already selected in the new list. CurrentMove must be
                 // set before this runs, because its MoveId is read here.
-                var currentMove = mi?.FirstOrDefault(s => s.MoveId == CurrentMove.MoveId);
+                var currentMove = moves?.FirstOrDefault(s => s.MoveId == CurrentMove.MoveId);
 
                 if (currentMove == null)
                 {
                     // When the selected move is not in the list, the first move returned is used
                     // instead, which is null when the list is empty.
-                    await ChangeCurrentMove(mi?.FirstOrDefault()).ConfigureAwait(false);
+                    await ChangeCurrentMove(moves?.FirstOrDefault()).ConfigureAwait(false);
                 }
                 else
                 {
