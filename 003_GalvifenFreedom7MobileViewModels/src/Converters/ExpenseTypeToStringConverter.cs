@@ -22,368 +22,368 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
         {
             // Any category without a case, including values added to the enum later, shows as an
             // empty string.
-            var des = "";
+            var description = "";
             switch (value) {
                     case ExpenseType.AirTickets:
-                        des=TextSource.GetText("TITLE_AIRLINE");
+                        description=TextSource.GetText("TITLE_AIRLINE");
                         break;
                     // The three vehicle-for-driver members share one title.
                     case ExpenseType.PersonalMotorVehicle:
                     case ExpenseType.Kilometrage:
                     case ExpenseType.Personal_Motor_Vehicle_per_km__for_driver_:
-                        des=TextSource.GetText("PERSONAL_MOTOR_VEHICLE_PMV");
+                        description=TextSource.GetText("PERSONAL_MOTOR_VEHICLE_PMV");
                         break;
                     // The three rental members share one title.
                     case ExpenseType.CarRental:
                     case ExpenseType.Car_rental:
                     case ExpenseType.RENTAL_TRUCK___40:
-                        des=TextSource.GetText("CLAIMS_RENTALCAR");
+                        description=TextSource.GetText("CLAIMS_RENTALCAR");
                         break;
                     case ExpenseType.PublicTransportation:
                     case ExpenseType.Public_transportation:
-                        des= TextSource.GetText("CLAIMS_PUBLICTRANSPORTATION");
+                        description= TextSource.GetText("CLAIMS_PUBLICTRANSPORTATION");
                         break;
                     case ExpenseType.TaxiService:
                     case ExpenseType.Taxi_services:
-                        des= TextSource.GetText("CLAIMS_TAXISERVICE");
+                        description= TextSource.GetText("CLAIMS_TAXISERVICE");
                         break;
                     // Passenger vehicle members are kept separate from the driver title above.
                     case ExpenseType.OtherPersonalMotorVehicle:
                     case ExpenseType.Personal_Motor_Vehicle_per_km__for_passsenger_:
-                        des= TextSource.GetText("CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER");
+                        description= TextSource.GetText("CLAIMS_PERSONAL_MOTOR_VEHICLE_PASSENGER");
                         break;
                     case ExpenseType.OtherTransportation:
-                        des= TextSource.GetText("CLAIMS_OTHER_TRANSPORTATION");
+                        description= TextSource.GetText("CLAIMS_OTHER_TRANSPORTATION");
                         break;
                     case Web.Finance1Models.ExpenseType.OtherStepTransportation:
-                        des = TextSource.GetText("PRADESTINTENTIONDICT_OTHER");
+                        description = TextSource.GetText("PRADESTINTENTIONDICT_OTHER");
                         break;
                     case ExpenseType.IndividuallyQuoted:
-                        des= TextSource.GetText("ClAIM_ITEM_TEXT");
+                        description= TextSource.GetText("ClAIM_ITEM_TEXT");
                         break;
                     case ExpenseType.TollsRoad:
-                        des= TextSource.GetText("ClAIM_TOLLS_TEXT");
+                        description= TextSource.GetText("ClAIM_TOLLS_TEXT");
                         break;
                     case ExpenseType.GasMileage:
-                        des= TextSource.GetText("ClAIM_GAS_TEXT");
+                        description= TextSource.GetText("ClAIM_GAS_TEXT");
                         break;
                     case ExpenseType.FerryIce:
-                        des= TextSource.GetText("ClAIM_FERRY_TEXT");
+                        description= TextSource.GetText("ClAIM_FERRY_TEXT");
                         break;
                     case ExpenseType.LodgingNumber:
-                        des= TextSource.GetText("TITLE_LOGGIN_NUMBER");
+                        description= TextSource.GetText("TITLE_LOGGIN_NUMBER");
                         break;
                     case ExpenseType.LodgingDependant:
-                        des= TextSource.GetText("TITLE_LOGGING_DEPENDANT");
+                        description= TextSource.GetText("TITLE_LOGGING_DEPENDANT");
                         break;
                     case ExpenseType.RVLodging:
-                        des= TextSource.GetText("CLAIMS_RV_LODGING_TITLE");
+                        description= TextSource.GetText("CLAIMS_RV_LODGING_TITLE");
                         break;
                     case ExpenseType.PrivateLodging:
-                        des= TextSource.GetText("CLAIMS_PRIVATELODGING");
+                        description= TextSource.GetText("CLAIMS_PRIVATELODGING");
                         break;
                     case ExpenseType.Meals:
-                        des= TextSource.GetText("CLAIMS_MEALSTITLE");
+                        description= TextSource.GetText("CLAIMS_MEALSTITLE");
                         break;
                     // Both baggage fee members share one title.
                     case ExpenseType.AdditionalBaggageFee1:
                     case ExpenseType.AdditionalBaggageFee2:
-                        des= TextSource.GetText("CLAIMS_UNACCOMPANIED_BAGGAGE_TITLE");
+                        description= TextSource.GetText("CLAIMS_UNACCOMPANIED_BAGGAGE_TITLE");
                         break;
                     case ExpenseType.MiscellaneousDocument:
-                        des= TextSource.GetText("VGJGTXUTVXBCIHQY");
+                        description= TextSource.GetText("VGJGTXUTVXBCIHQY");
                         break;
                     case ExpenseType.LodgingDependentCommercial:
-                        des= TextSource.GetText("TITLE_COMMERCIAL_DEPENDANT_CARE");
+                        description= TextSource.GetText("TITLE_COMMERCIAL_DEPENDANT_CARE");
                         break;
                     case ExpenseType.LodgingDependentPrivate:
-                        des= TextSource.GetText("PRIVATE_DEPENDANT_CARE");
+                        description= TextSource.GetText("PRIVATE_DEPENDANT_CARE");
                         break;
                     case ExpenseType.ThirdParty:
-                        des= TextSource.GetText("TITLE_THIRD_PARTY");
+                        description= TextSource.GetText("TITLE_THIRD_PARTY");
                         break;
                     case ExpenseType.PetBoarding:
-                        des= TextSource.GetText("PET_BOARDING");
+                        description= TextSource.GetText("PET_BOARDING");
                         break;
                     case ExpenseType.PetShipping:
-                        des= TextSource.GetText("CLAIMS_PET_SHIPPING_TITLE");
+                        description= TextSource.GetText("CLAIMS_PET_SHIPPING_TITLE");
                         break;
                     case ExpenseType.Phone:
-                        des= TextSource.GetText("CLAIMS_PHONETITLE");
+                        description= TextSource.GetText("CLAIMS_PHONETITLE");
                         break;
                     case ExpenseType.BaggageExcess:
-                        des= TextSource.GetText("EXCESS_BAGGAGE_FEE");
+                        description= TextSource.GetText("EXCESS_BAGGAGE_FEE");
                         break;
                     case ExpenseType.Miscellaneous:
-                        des= TextSource.GetText("PRA_MISCELLANRPAGE");
+                        description= TextSource.GetText("PRA_MISCELLANRPAGE");
                         break;
                     case ExpenseType.UsaVisaPhoto:
-                        des= TextSource.GetText("TITLE_PASSPORT_PHOTO");
+                        description= TextSource.GetText("TITLE_PASSPORT_PHOTO");
                         break;
                     case ExpenseType.USFederalFee:
-                        des= TextSource.GetText("TITLE_US_FEDERAL");
+                        description= TextSource.GetText("TITLE_US_FEDERAL");
                         break;
                     case ExpenseType.VisaExpenses:
-                        des= TextSource.GetText("TITLE_VISA_EXPENSE");
+                        description= TextSource.GetText("TITLE_VISA_EXPENSE");
                         break;
                     case ExpenseType.CurrencyExchangeFee:
-                        des= TextSource.GetText("TITLE_CURRENCY_EXCHANGE_FEE");
+                        description= TextSource.GetText("TITLE_CURRENCY_EXCHANGE_FEE");
                         break;
                     case ExpenseType.TravelDocObtaining:
-                        des= TextSource.GetText("TITLE_TRAVEL_OBTAINING");
+                        description= TextSource.GetText("TITLE_TRAVEL_OBTAINING");
                         break;
                     case ExpenseType.LossOnExchange:
-                        des= TextSource.GetText("TITLE_LOSS_ON_EXCHANGE");
+                        description= TextSource.GetText("TITLE_LOSS_ON_EXCHANGE");
                         break;
                     case ExpenseType.MedicalExamination:
-                        des= TextSource.GetText("TITLE_MEDICAL_EXAM");
+                        description= TextSource.GetText("TITLE_MEDICAL_EXAM");
                         break;
                     case ExpenseType.TransferOfMedicalFile:
-                        des= TextSource.GetText("TRANSFER_MED");
+                        description= TextSource.GetText("TRANSFER_MED");
                         break;
                     case ExpenseType.LetterOfConformance:
-                        des= TextSource.GetText("LETTER_OF_COMPLAIENCE");
+                        description= TextSource.GetText("LETTER_OF_COMPLAIENCE");
                         break;
                     case ExpenseType.WeaponsCollectiblesAppraisal:
-                        des= TextSource.GetText("COLLECTION_ANTIQUES_APPR");
+                        description= TextSource.GetText("COLLECTION_ANTIQUES_APPR");
                         break;
                     case ExpenseType.CratingCharges:
-                        des= TextSource.GetText("TITLE_CRATING_CHARGES");
+                        description= TextSource.GetText("TITLE_CRATING_CHARGES");
                         break;
                     case ExpenseType.ExtraStopAtm:
-                        des= TextSource.GetText("AUTOMATED_TELLER_MACHIN");
+                        description= TextSource.GetText("AUTOMATED_TELLER_MACHIN");
                         break;
                     case ExpenseType.ChangeOfAddress:
-                        des= TextSource.GetText("TITLE_CHANGE_ADDRESS");
+                        description= TextSource.GetText("TITLE_CHANGE_ADDRESS");
                         break;
                     case ExpenseType.OverWeight:
-                        des= TextSource.GetText("OVERWEIGHT_COST");
+                        description= TextSource.GetText("OVERWEIGHT_COST");
                         break;
                     case ExpenseType.StorageInTransitSectionSit:
-                        des= TextSource.GetText("TITLE_SIT_COST");
+                        description= TextSource.GetText("TITLE_SIT_COST");
                         break;
                     case ExpenseType.MF_AppraisalFee:
-                        des= TextSource.GetText("MORTGAGE_FINANCING_APPRAISAL_FEE_TITLE");
+                        description= TextSource.GetText("MORTGAGE_FINANCING_APPRAISAL_FEE_TITLE");
                         break;
                     case ExpenseType.MF_InterestRate_Differential:
-                        des= TextSource.GetText("MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_TITLE");
+                        description= TextSource.GetText("MORTGAGE_FINANCING_INTEREST_RATE_DIFFERENTIAL_TITLE");
                         break;
                     case ExpenseType.MF_Bridge_HELOC_Financing:
-                        des= TextSource.GetText("MORTGAGE_FINANCING_BRIDGE_FINANCING_TITLE");
+                        description= TextSource.GetText("MORTGAGE_FINANCING_BRIDGE_FINANCING_TITLE");
                         break;
                     case ExpenseType.MF_Default_Insurance:
-                        des= TextSource.GetText("MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE"); 
+                        description= TextSource.GetText("MORTGAGE_FINANCING_DEFAULT_INSURANCE_TITLE"); 
                         break; 
                     case Web.Finance1Models.ExpenseType.MF_Short_Term_Loan:       
-                        des= TextSource.GetText("MORTGAGE_FINANCING_SHORT_TERM_LOAN_TITLE");  
+                        description= TextSource.GetText("MORTGAGE_FINANCING_SHORT_TERM_LOAN_TITLE");  
                         break;           
                     case ExpenseType.MF_SecondOrUnsoldResidence:  
-                        des= TextSource.GetText("MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_TITLE");
+                        description= TextSource.GetText("MORTGAGE_FINANCING_SECOND_UNSOLD_RESIDENCE_TITLE");
                         break;       
                     case ExpenseType.LF_Attending_Power_of_attorney:      
-                        des= TextSource.GetText("LEGAL_FEES_ATTENDING_POWER_ATTORNEY_TITLE");  
+                        description= TextSource.GetText("LEGAL_FEES_ATTENDING_POWER_ATTORNEY_TITLE");  
                         break;       
                     case ExpenseType.LF_LawyerFeesAndDisbursements:       
-                        des= TextSource.GetText("HOME_PURCHASE_LEGALFEE_DISBURSEMENT_TITLE");  
+                        description= TextSource.GetText("HOME_PURCHASE_LEGALFEE_DISBURSEMENT_TITLE");  
                         break;     
                     case ExpenseType.LF_MunicipalLandTransferTax:  
-                        des= TextSource.GetText("LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_TITLE");      
+                        description= TextSource.GetText("LEGAL_FEES_MUNICIPAL_LAND_TRANSFER_TITLE");      
                         break;     
                     case ExpenseType.LF_TitleInssurance:  
-                        des= TextSource.GetText("LEGAL_FEES_TITLE_INSURANCE_TITLE");       
+                        description= TextSource.GetText("LEGAL_FEES_TITLE_INSURANCE_TITLE");       
                         break;    
                     case ExpenseType.LF_LandTransferTax:  
-                        des= TextSource.GetText("LEGAL_FEES_LAND_TRANSFER_TITLE");     
+                        description= TextSource.GetText("LEGAL_FEES_LAND_TRANSFER_TITLE");     
                         break;    
                     case ExpenseType.OS_CleaningAtDestination:    
-                        des= TextSource.GetText("OTHER_SERVICES_CLEANING_AT_DESTINATION_TITLE"); 
+                        description= TextSource.GetText("OTHER_SERVICES_CLEANING_AT_DESTINATION_TITLE"); 
                         break;  
                     case ExpenseType.OS_RenovationsForDisabled:   
-                        des= TextSource.GetText("OTHER_SERVICES_RENOVATIONS_FOR_DISABLED_TITLE");
+                        description= TextSource.GetText("OTHER_SERVICES_RENOVATIONS_FOR_DISABLED_TITLE");
                         break;  
                     case ExpenseType.OS_RenovationsForDisabled__NewHomeWarranty:  
-                        des= TextSource.GetText("OTHER_SERVICES_NEW_HOME_WARRANTY_TITLE");       
+                        description= TextSource.GetText("OTHER_SERVICES_NEW_HOME_WARRANTY_TITLE");       
                         break;   
                     case ExpenseType.OS_OtherServicesAlteringLocks:      
-                        des= TextSource.GetText("OTHER_SERVICES_ALTERING_LOCKS_TITLE");   
+                        description= TextSource.GetText("OTHER_SERVICES_ALTERING_LOCKS_TITLE");   
                         break;   
                     case ExpenseType.TerminateInspection_TermiteInspection:      
-                        des= TextSource.GetText("INSPECTIONS_TERMITE_TITLE");    
+                        description= TextSource.GetText("INSPECTIONS_TERMITE_TITLE");    
                         break;   
                     case ExpenseType.TerminateInspection_PyriteInspection:       
-                        des= TextSource.GetText("INSPECTIONS_PYRITE_TITLE");     
+                        description= TextSource.GetText("INSPECTIONS_PYRITE_TITLE");     
                         break;   
                     case ExpenseType.TerminateInspection_SepticSystemInspection: 
-                        des= TextSource.GetText("INSPECTIONS_SEPTIC_SYSTEM_TITLE");   
+                        description= TextSource.GetText("INSPECTIONS_SEPTIC_SYSTEM_TITLE");   
                         break;   
                     case ExpenseType.TerminateInspection_WaterPotabilityInspection:      
-                        des= TextSource.GetText("INSPECTIONS_WATER_POTABILITY_TITLE");   
+                        description= TextSource.GetText("INSPECTIONS_WATER_POTABILITY_TITLE");   
                         break;  
                     case ExpenseType.TerminateInspection_SpecializedInspection:  
-                        des= TextSource.GetText("INSPECTIONS_SPECIALIZED_TITLE");     
+                        description= TextSource.GetText("INSPECTIONS_SPECIALIZED_TITLE");     
                         break;  
                     case ExpenseType.TerminateInspection_SurveyForLocationOfWaterLines: 
-                        des= TextSource.GetText("INSPECTIONS_SURVEY_LOCATION_TITLE");  
+                        description= TextSource.GetText("INSPECTIONS_SURVEY_LOCATION_TITLE");  
                         break;  
                     case ExpenseType.TerminateInspection_OtherHomeOrBuilding:    
-                        des= TextSource.GetText("TITLE_HOME_INSP_BUIL_STRUC");       
+                        description= TextSource.GetText("TITLE_HOME_INSP_BUIL_STRUC");       
                         break;  
                     case ExpenseType.TerminateInspection_HVACInspection:         
-                        des= TextSource.GetText("CLAIMS_HVAC_TITLE");  
+                        description= TextSource.GetText("CLAIMS_HVAC_TITLE");  
                         break;  
                     case ExpenseType.TerminateInspection_WoodEnergyRESERent:     
-                        des= TextSource.GetText("INSPECTIONS_WOOD_BASEMENT_TITLE");      
+                        description= TextSource.GetText("INSPECTIONS_WOOD_BASEMENT_TITLE");      
                         break;  
                     case ExpenseType.TerminateInspection_InspectionOrDe_ratingVentilationSystemsAndWoodBurningAppliancesForResale:     
-                        des= TextSource.GetText("INSPECTIONS_WOOD_ENERGY_TITLE");    
+                        description= TextSource.GetText("INSPECTIONS_WOOD_ENERGY_TITLE");    
                         break;  
                     case ExpenseType.TerminateInspection_TREPerformanceApplicationFee:   
-                        des= TextSource.GetText("TITLE_RODON");  
+                        description= TextSource.GetText("TITLE_RODON");  
                         break; 
                     case ExpenseType.TerminateInspection_HydroActivation:        
-                        des= TextSource.GetText("TITLE_HYDRO_CONENCT");    
+                        description= TextSource.GetText("TITLE_HYDRO_CONENCT");    
                         break; 
                     case ExpenseType.TerminateInspection_WaterConnection:        
-                        des= TextSource.GetText("TITLE_WATTER_CONNECT");    
+                        description= TextSource.GetText("TITLE_WATTER_CONNECT");    
                         break; 
                     case ExpenseType.TerminateInspection_ElectricalAppliancesConnection:         
-                        des= TextSource.GetText("TITLE_ELECTRICAL_CONNECT"); 
+                        description= TextSource.GetText("TITLE_ELECTRICAL_CONNECT"); 
                         break; 
                     case ExpenseType.TerminateInspection_GasActivationForStoveAndHeating:        
-                        des= TextSource.GetText("TITLE_GAS_CONNECT");  
+                        description= TextSource.GetText("TITLE_GAS_CONNECT");  
                         break; 
                     case ExpenseType.TerminateInspection_CableAndSatelitte:      
-                        des= TextSource.GetText("TITLE_CABLE_SETEILLITE");   
+                        description= TextSource.GetText("TITLE_CABLE_SETEILLITE");   
                         break; 
                     case ExpenseType.TerminateInspection_InternetConnection:     
-                        des= TextSource.GetText("TITLE_INTERNET_CONNECT");   
+                        description= TextSource.GetText("TITLE_INTERNET_CONNECT");   
                         break; 
                     case ExpenseType.TerminateInspection_Connect2Followme:       
-                        des= TextSource.GetText("TITLE_TELE_CONNECT"); 
+                        description= TextSource.GetText("TITLE_TELE_CONNECT"); 
                         break; 
                     case ExpenseType.TerminateInspection_HotTub_Pool_Chimney_ElevatorService_Inspection:         
-                        des= TextSource.GetText("TITLE_HOT_TUBE");   
+                        description= TextSource.GetText("TITLE_HOT_TUBE");   
                         break; 
                     case ExpenseType.TerminateInspection_FireAlarmSystemInspection:      
-                        des= TextSource.GetText("TITLE_ALLERM");   
+                        description= TextSource.GetText("TITLE_ALLERM");   
                         break; 
                     case ExpenseType.TD_Driver_s_license:         
-                        des= TextSource.GetText("TITLE_DRIVER_LICENSE");     
+                        description= TextSource.GetText("TITLE_DRIVER_LICENSE");     
                         break; 
                     case ExpenseType.TD_Vehicle_safety_certificate:      
-                        des= TextSource.GetText("VEHICLE_SAFETY_CERTIFICATE");    
+                        description= TextSource.GetText("VEHICLE_SAFETY_CERTIFICATE");    
                         break; 
                     case ExpenseType.TD_Vehicle_registration:    
-                        des= TextSource.GetText("TITLE_VEHICLE_REGISTRATION");    
+                        description= TextSource.GetText("TITLE_VEHICLE_REGISTRATION");    
                         break; 
                     case ExpenseType.TD_PMV_modification:        
-                        des= TextSource.GetText("TITLE_PMV_MODIFICATION"); 
+                        description= TextSource.GetText("TITLE_PMV_MODIFICATION"); 
                         break; 
                     case ExpenseType.TD_DrivingRecord:   
-                        des=TextSource.GetText("TITLE_DRIVING_RECORD"); 
+                        description=TextSource.GetText("TITLE_DRIVING_RECORD"); 
                         break; 
                     case ExpenseType.TD_International_Drivers_licence:   
-                        des=TextSource.GetText("TITLE_INTERNATIONAL_DRIVING_LICENSE"); 
+                        description=TextSource.GetText("TITLE_INTERNATIONAL_DRIVING_LICENSE"); 
                         break; 
                     case ExpenseType.TD_Vehicle_preparation:      
-                        des= TextSource.GetText("TITLE_PMV_PREPARATION");        
+                        description= TextSource.GetText("TITLE_PMV_PREPARATION");        
                         break; 
                     case ExpenseType.TD_Shipment_of_vehicle:      
-                        des= TextSource.GetText("TITLE_SHIPMNT_VEHICLE");      
+                        description= TextSource.GetText("TITLE_SHIPMNT_VEHICLE");      
                         break; 
                     case ExpenseType.TD_Travel_to_the_Depot_for_the_Movers__truck_seal:  
-                        des=TextSource.GetText("TITLE_TRAVEL_DEPOT");      
+                        description=TextSource.GetText("TITLE_TRAVEL_DEPOT");      
                         break; 
                     case ExpenseType.TD_PMV_Commercial_Insurance_Documents:      
-                        des= TextSource.GetText("TITLE_PMV_COMERCIAL");    
+                        description= TextSource.GetText("TITLE_PMV_COMERCIAL");    
                         break; 
                     case ExpenseType.TD_Shipment_of_vehicle_Bond_Fee:    
-                        des= TextSource.GetText("TITLE_SHIPMENT_VEHICLE"); 
+                        description= TextSource.GetText("TITLE_SHIPMENT_VEHICLE"); 
                         break; 
                     case ExpenseType.FC_Mortgage_Interest:       
-                        des= TextSource.GetText("TITLE_MORTGAGE_INTEREST");    
+                        description= TextSource.GetText("TITLE_MORTGAGE_INTEREST");    
                         break; 
                     case ExpenseType.FC_Property_Insurance:      
-                        des= TextSource.GetText("TITLE_PROPERTY_INSURANCE");     
+                        description= TextSource.GetText("TITLE_PROPERTY_INSURANCE");     
                         break; 
                     case ExpenseType.FC_Phone_and_Internet:      
-                        des= TextSource.GetText("TITLE_MIBILE_PAD");          
+                        description= TextSource.GetText("TITLE_MIBILE_PAD");          
                         break; 
                     case ExpenseType.FC_Property_Tax:    
-                        des= TextSource.GetText("TITLE_TAXES_PROPERTY");     
+                        description= TextSource.GetText("TITLE_TAXES_PROPERTY");     
                         break; 
                     case ExpenseType.FC_Utitlites:       
-                        des= TextSource.GetText("TITLE_UTILITIES");     
+                        description= TextSource.GetText("TITLE_UTILITIES");     
                         break; 
                     case ExpenseType.FC_Rental_Accommodation__Properties_maintenance:            
-                        des= TextSource.GetText("TITLE_PROPERTY_MAINTANANCE");   
+                        description= TextSource.GetText("TITLE_PROPERTY_MAINTANANCE");   
                         break; 
                     case ExpenseType.HP_EquityAssistence:        
-                        des= TextSource.GetText("HOME_PURCHASE_EQUITY_ASSISTANCE_TITLE");    
+                        description= TextSource.GetText("HOME_PURCHASE_EQUITY_ASSISTANCE_TITLE");    
                         break; 
                     case ExpenseType.MF_EarlyRepaymentPenalty:   
-                        des= TextSource.GetText("MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_TITLE");  
+                        description= TextSource.GetText("MORTGAGE_FINANCING_EARLY_REPAYMENT_PENALTY_TITLE");  
                         break; 
                     case ExpenseType.LF_DischargeMortgage_conversionSubdivisionToLandTitlesAct:  
-                        des= TextSource.GetText("LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_TITLE");
+                        description= TextSource.GetText("LEGAL_FEES_DISCHARGE_LAND_TITLES_CONVERSION_TITLE");
                         break; 
                     case ExpenseType.LF_CourierServices:         
-                        des= TextSource.GetText("LEGAL_FEES_COURIER_SERVICE_TITLE");   
+                        description= TextSource.GetText("LEGAL_FEES_COURIER_SERVICE_TITLE");   
                         break; 
                     case ExpenseType.SC_PrivateExpenses:         
-                        des= TextSource.GetText("SELLING_COSTS_PRIVATE_EXPENSES_TITLE");   
+                        description= TextSource.GetText("SELLING_COSTS_PRIVATE_EXPENSES_TITLE");   
                         break; 
                     case ExpenseType.SC_RealEstateCommissions:   
-                        des= TextSource.GetText("SELLING_COSTS_REAL_ESTATE_COMMISSIONS_TITLE");  
+                        description= TextSource.GetText("SELLING_COSTS_REAL_ESTATE_COMMISSIONS_TITLE");  
                         break; 
                     case ExpenseType.SC_MarketingIncentive:      
-                        des= TextSource.GetText("SELLING_COSTS_MARKETING_INCENTIVE_TITLE");    
+                        description= TextSource.GetText("SELLING_COSTS_MARKETING_INCENTIVE_TITLE");    
                         break; 
                     case ExpenseType.SC_HomeStaging:     
-                        des= TextSource.GetText("SELLING_COSTS_HOME_STAGING_TITLE");     
+                        description= TextSource.GetText("SELLING_COSTS_HOME_STAGING_TITLE");     
                         break; 
                     case ExpenseType.OS_CleaningAtOrigin:        
-                        des= TextSource.GetText("OTHER_SERVICES_CLEANING_AT_ORIGIN_TITLE");    
+                        description= TextSource.GetText("OTHER_SERVICES_CLEANING_AT_ORIGIN_TITLE");    
                         break; 
                     case ExpenseType.OS_Appraisal_Income_Acreage:        
-                        des= TextSource.GetText("OTHER_SERVICES_APPRAISAL_INCOME_ACREAGE_TITLE"); 
+                        description= TextSource.GetText("OTHER_SERVICES_APPRAISAL_INCOME_ACREAGE_TITLE"); 
                         break; 
                     case ExpenseType.LF_TransmittalFiles:        
-                        des= TextSource.GetText("TITLE_TRANSMITTAL_FILES");     
+                        description= TextSource.GetText("TITLE_TRANSMITTAL_FILES");     
                         break; 
                     case ExpenseType.T_CVResume:      
-                        des= TextSource.GetText("TITLE_CV_RESUME");     
+                        description= TextSource.GetText("TITLE_CV_RESUME");     
                         break; 
                     case ExpenseType.T_RegistrationFees:         
-                        des= TextSource.GetText("REGISTRATION_WITH_NEW_PROFESSIONAL_ASSOCIATE");   
+                        description= TextSource.GetText("REGISTRATION_WITH_NEW_PROFESSIONAL_ASSOCIATE");   
                         // FC_RentInAdvance and FC_RentInAdvanced are separate members with
                         // different keys. Changing one does not affect the other.
                         break; 
                     case ExpenseType.FC_Lease_liability_to_former_Owners:        
-                        des= TextSource.GetText("TITLE_LEASE_LIABILITY");    
+                        description= TextSource.GetText("TITLE_LEASE_LIABILITY");    
                         break; 
                     case ExpenseType.FC_RentInAdvance:   
-                        des= TextSource.GetText("TITLE_RENT_IN_ADVANCE");  
+                        description= TextSource.GetText("TITLE_RENT_IN_ADVANCE");  
                         break; 
                     case ExpenseType.FC_RentInAdvanced:  
-                        des= TextSource.GetText("RENT_IN_ADVANCED");  
+                        description= TextSource.GetText("RENT_IN_ADVANCED");  
                         break; 
                     case ExpenseType.FC_RentInspection:  
-                        des= TextSource.GetText("FTUROBQGFLRBIDDI");  
+                        description= TextSource.GetText("FTUROBQGFLRBIDDI");  
                         break; 
                     case ExpenseType.TerminateInspection_RentalInspection:       
-                        des= TextSource.GetText("TITLE_RENTAL_INSPECTOIN");  
+                        description= TextSource.GetText("TITLE_RENTAL_INSPECTOIN");  
                         break; 
                     case ExpenseType.TD_CreditReport:    
-                        des= TextSource.GetText("TITLE_CREDIT_VERIFICATION"); 
+                        description= TextSource.GetText("TITLE_CREDIT_VERIFICATION"); 
                         break; 
                     // Returns an empty string rather than the enum name, so unmapped categories
                     // render blank.
                     default:      
-                        des= "";    
+                        description= "";    
                         break; 
             }
-            return des;   
+            return description;   
         }   
         
               
