@@ -168,7 +168,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
                 int found = -1;
                 foreach (var entry in dict)
                 {
-                    if (entry.Value.HeaderText == ObjDateString(item.MeetingDateTime))
+                    if (entry.Value.HeaderText == DateHeaderText(item.MeetingDateTime))
                     {
                         found = entry.Key;
                         break;
@@ -179,7 +179,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
                 // any key, including 0, is matched again.
                 if (found == -1)
                 {
-                    var newList = new SessionGroup(ObjDateString(item.MeetingDateTime), ObjDateString(item.MeetingDateTime));
+                    var newList = new SessionGroup(DateHeaderText(item.MeetingDateTime), DateHeaderText(item.MeetingDateTime));
                     newList.Add(item);
                     dict.Add(key, newList);
                 }
@@ -219,7 +219,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions.Sessio
         /// <summary>
         /// The header of a date group: the date in the user's date format.
         /// </summary>
-        private string ObjDateString(DateTime date)
+        private string DateHeaderText(DateTime date)
         {
             return ((DateTimeOffset)date).ToLocalizedDateFormat();
         }
