@@ -163,7 +163,7 @@ namespace Freedom7Server
             pages.Pages.SelectMany(p => (p.Questions ?? new List<PraQuestion>()).Where(q => !q.Hide).Select(q => (p, q)));
 
         static string Scalar(PraQuestion q) =>
-            q.Answers?.FirstOrDefault() is JObject a ? (string)(a.GetValue("answer", StringComparison.OrdinalIgnoreCase) as JValue)?.ToString(CultureInfo.InvariantCulture) : null;
+            q.Answers?.FirstOrDefault() is JObject a ? (a.GetValue("answer", StringComparison.OrdinalIgnoreCase) as JValue)?.ToString(CultureInfo.InvariantCulture) : null;
 
         static List<T> Items<T>(PraQuestion q) => (q.Answers ?? new List<object>()).OfType<JObject>().Select(j => j.ToObject<T>()).ToList();
 

@@ -197,7 +197,7 @@ namespace Freedom7Server
                     var areaId = (location == (int)SupplierLocation.Origin ? move.OriginServiceAreaId : move.DestinationServiceAreaId) ?? 0;
                     var province = location == (int)SupplierLocation.Origin ? move.OriginProvince : move.DestinationProvince;
                     var suppliers = assigned.Where(a => a.Info.ServiceTypeID == t.Id && a.Info.SupplierLocation == location)
-                        .Select(a => (SupplierModel)(a.Np ? own.FirstOrDefault(s => s.Id == a.Info.SupplierId) : office.Suppliers.FirstOrDefault(s => s.Id == a.Info.SupplierId)))
+                        .Select(a => a.Np ? own.FirstOrDefault(s => s.Id == a.Info.SupplierId) : office.Suppliers.FirstOrDefault(s => s.Id == a.Info.SupplierId))
                         .Where(s => s != null).Select(s => Copy(s, location)).ToList();
                     var done = store.ForMove<ServiceTypeDone>(moveId).FirstOrDefault(d => d.ServiceTypeId == t.Id && d.Location == location);
                     return new MoveSupplierServiceTypeModel

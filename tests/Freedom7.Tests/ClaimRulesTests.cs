@@ -36,7 +36,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
-using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Navigation.EventArguments;
 using Newtonsoft.Json;
@@ -144,7 +143,7 @@ namespace Freedom7.Tests
             navigator.DidClose += handler;
             try
             {
-                await ((IMvxAsyncCommand)edit.AcknowledgeClaimCommand).ExecuteAsync();
+                await edit.AcknowledgeClaimCommand.ExecuteAsync();
             }
             finally
             {
