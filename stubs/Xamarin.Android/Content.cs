@@ -62,8 +62,6 @@ namespace Android.Content
         {
             AndroidHost.StartActivity(this, intent, null);
         }
-
-        public virtual Context CreateConfigurationContext(Configuration overrideConfiguration) => this;
     }
 
     public class ContextWrapper : Context

@@ -100,10 +100,7 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.Login
 
             locale = Java.Util.Locale.English;
             config.Locale = locale;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 17)
-                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
-            else
-                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
+            Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             Java.Util.Locale.Default = locale;
         }
 

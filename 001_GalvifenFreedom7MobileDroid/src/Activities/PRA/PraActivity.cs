@@ -161,12 +161,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Activities.PRA
             var locale = eventArgs.Value == Services.DTO.Language.Language.EN ? Java.Util.Locale.English : Java.Util.Locale.CanadaFrench;
 
             config.Locale = locale;
-            // On API 17 and later the configuration goes through CreateConfigurationContext and the
-            // resulting configuration is applied to the resources; older versions update them in place.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 17)
-                Resources.UpdateConfiguration(CreateConfigurationContext(config).Resources.Configuration, Resources.DisplayMetrics);
-            else
-                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
+            // The configuration is applied to the resources in place, on every API level.
+            Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
             // Setting the JVM default locale also affects later locale-sensitive formatting in the
             // process.
             Java.Util.Locale.Default = locale;

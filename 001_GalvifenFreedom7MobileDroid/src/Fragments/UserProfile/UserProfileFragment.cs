@@ -87,17 +87,8 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.UserProfile
             Locale newLocale = eventArgs.Value == Language.EN ? Locale.English : Locale.CanadaFrench;
             config.Locale = newLocale;
 
-            // On API 17 and later the configuration context is created and the resources are
-            // also updated with the new configuration.
-            if ((global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.JellyBeanMr1))
-            {
-                Activity.CreateConfigurationContext(config);
-                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
-            }
-            else
-            {
-                Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
-            }
+            // The configuration is applied to the resources in place, on every API level.
+            Resources.UpdateConfiguration(config, Resources.DisplayMetrics);
 
             Locale.Default = newLocale;
         }
