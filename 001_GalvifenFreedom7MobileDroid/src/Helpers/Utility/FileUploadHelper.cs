@@ -80,10 +80,10 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Utility
             }
             var inputStream = activity.ContentResolver.OpenInputStream(fileInfo.Uri);
             // The buffer is sized from the reported length, which must fit in an int; a single
-            // Read may return fewer bytes than that.
+            // Read may return fewer bytes than that, so reading goes on until the buffer is full or
+            // the stream ends.
             var data = new byte[(int)fileInfo.Length()];
-            int offset = 0, read;
-            while (offset < data.Length && (read = inputStream.Read(data, offset, data.Length - offset)) > 0) offset += read;
+            inputStream.ReadAtLeast(data, data.Length, throwOnEndOfStream: false);
             return new ReceiptPageModel
             {
                 FileName = fileInfo.Name,
