@@ -61,7 +61,6 @@ namespace Galvifen.Freedom7.Mobile.Droid.Fragments.Finances.Claims
         public override void OnDestroyView()
         {
             ViewModel.PropertyChanged -= _viewModelPropertyChanged;
-            _viewModelPropertyChanged = null;
             base.OnDestroyView();
         }
             
