@@ -49,14 +49,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
 
             // Available funding uses the raw inputs before they are truncated below, and is
             // truncated to cents rather than rounded, e.g. 100 - 33.337 = 66.663 gives 66.66.
-            double availableFunding = Math.Truncate(Math.Round((limit - claimed) * 100, 6)) / 100;
+            double availableFunding = TruncateToCents(limit - claimed);
             // A negative balance is shown as "$0.00" instead of a negative amount.
             AvailableFunding = (limit - claimed < 0 ? "$0.00" : "$" + availableFunding.ToString("N")) + " " + TextSource.GetText("RECEIPTS_AVAILABLEST");
 
             // Truncation to cents, e.g. 12.349 becomes 12.34, so the displayed amounts never round
             // up.
-            claimed = Math.Truncate(Math.Round(claimed * 100, 6)) / 100;
-            limit = Math.Truncate(Math.Round(limit * 100, 6)) / 100;
+            claimed = TruncateToCents(claimed);
+            limit = TruncateToCents(limit);
 
             ExpensesClaimedAmount = claimed < 0 ? "$0.00" : "$" + claimed.ToString("N");
             TotalFundingAmount = limit < 0 ? "$0.00" : "$" + limit.ToString("N");
@@ -85,6 +85,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Budget
             // above 1.
             iOSClaimedPercentage = ClaimedPercentage / 100f;
         }
+
+        /// <summary>
+        /// Cuts an amount to whole cents. The cents are rounded to six places first, so a binary
+        /// floating-point error such as 8500.05 * 100 = 850004.99... does not lose a cent.
+        /// </summary>
+        private static double TruncateToCents(double amount) => Math.Truncate(Math.Round(amount * 100, 6)) / 100;
 
         public IDialogService DialogService => _dialogService ??= Mvx.IoCProvider.Resolve<IDialogService>();
 
