@@ -304,9 +304,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
             
             // The consent text is fetched again at submit time rather than trusting IsEditable. A
             // consent change after the page loaded still blocks submission.
-            bool passConsentCheck = festCertText != null && (festCertText.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || festCertText.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON")));
+            bool passConsentCheck = IsConsentGiven(festCertText);
             return passConsentCheck;
         }
+
+        /// <summary>
+        /// Consent counts as given when the service text contains either the enable keyword or
+        /// the agree button caption; no text gives no consent.
+        /// </summary>
+        private bool IsConsentGiven(string text) =>
+            text != null && (text.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || text.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON")));
 
         private async Task<string> GetFSACertificationText(Boolean isEditable)
         {
@@ -323,10 +330,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.FinalStatement
                 text = demoModeText;
             }
 
-            // Consent counts as given when the service text contains either the enable keyword or
-            // the agree button caption. IsEditable is set here as a side effect, so this call must
-            // finish before GetFinalStatementModels reads it.
-            bool passConsentCheck = text != null && (text.Contains(TextSource.GetText("FSA_KEYWORD_ENABLE")) || text.Contains(TextSource.GetText("_MODAL_AGREE_BUTTON")));
+            // IsEditable is set here as a side effect, so this call must finish before
+            // GetFinalStatementModels reads it.
+            bool passConsentCheck = IsConsentGiven(text);
             IsEditable = passConsentCheck;
             
             // An empty consent text shows the demo default certification. Otherwise the text is
