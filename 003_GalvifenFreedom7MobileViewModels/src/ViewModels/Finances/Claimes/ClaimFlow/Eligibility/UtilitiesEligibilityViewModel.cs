@@ -23,8 +23,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
     public class UtilitiesEligibilityViewModel : BaseTravelEligibilityViewModel
     {
         private bool _initializingCountryLookup;
-        private bool _updatingProvinceLookup;
         private int _provinceReloadCount;
+        private bool _updatingProvinceLookup => _provinceReloadCount > 0;
         private bool _reselectingOriginCountry;
         private List<DictionaryItem> _countryDictionary;
         private Services.DTO.MoveProfile.MoveProfile _moveProfile;
@@ -843,7 +843,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 _provinceReloadCount++;
-                _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
 
@@ -853,7 +852,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             finally
             {
                 _provinceReloadCount--;
-                _updatingProvinceLookup = _provinceReloadCount > 0;
                 // The selection is made after this reload releases the flag, so the change goes
                 // through the normal validation path once no other reload is running. The first
                 // province of the new country becomes the selection.
@@ -866,7 +864,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 _provinceReloadCount++;
-                _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
 
@@ -879,7 +876,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             finally
             {
                 _provinceReloadCount--;
-                _updatingProvinceLookup = _provinceReloadCount > 0;
                 // Resets the dependants' province to the first entry of the reloaded list after
                 // this reload releases the flag.
                 LocationOfDependant.Provinces.Selected = LocationOfDependant?.Provinces?.FirstOrDefault();
@@ -891,7 +887,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 _provinceReloadCount++;
-                _updatingProvinceLookup = true;
                 var provinces = await _dictionaryService.Get("provinces",
                     SelectedCountryId);
 
@@ -901,7 +896,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             finally
             {
                 _provinceReloadCount--;
-                _updatingProvinceLookup = _provinceReloadCount > 0;
                 // Resets the origin province to the first entry of the reloaded list after this
                 // reload releases the flag.
                 OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault();
