@@ -121,7 +121,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex);
+                Services.Logger.Instance.Error(ex);
             }
         }
 
