@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -413,6 +414,20 @@ namespace Freedom7.Tests
         public void CategoryToImageShowsTheCategorysIconAndKeepsTheImageForOthers(SearchCategory category, int image)
         {
             Assert.Equal(image, Bind(new ImageView(Context), "CategoryToImage", category).ImageResource);
+        }
+
+        [Fact]
+        public void TimePickersOkButtonReportsThePickedTime()
+        {
+            DateTime? picked = null;
+            var shown = AndroidHost.Dialogs.Count;
+            Mvx.IoCProvider.Resolve<Galvifen.Freedom7.Mobile.ViewModels.Contracts.IDialogService>().ShowTimePicker(new DateTime(2024, 3, 5, 8, 30, 0), time => picked = time, () => { });
+            var dialog = AndroidHost.Dialogs.Skip(shown).OfType<TimePickerDialog>().Last();
+            ((TimePicker)dialog.ContentView).Hour = 21;
+
+            dialog.GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+
+            Assert.Equal(new DateTime(2000, 1, 1, 21, 30, 0), picked);
         }
 
         /// <summary>Creates the binding Setup registered under the name, and sets the value as the binding engine does.</summary>

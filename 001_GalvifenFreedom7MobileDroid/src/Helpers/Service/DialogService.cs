@@ -137,9 +137,9 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.Service
 
             }, !date.HasValue ? 0 : date.Value.Hour, !date.HasValue ? 0 : date.Value.Minute, true);
 
-            timePicker.SetButton((int)DialogButtonType.Negative, TextSource.GetText("REGISTRATION_OKBTN"), (selected, e) =>
+            timePicker.SetButton((int)DialogButtonType.Negative, TextSource.GetText("REGISTRATION_OKBTN"), (s, e) =>
             {
-                setUpDateAction((DateTime)selected);
+                setUpDateAction(new DateTime(2000, 1, 1, timePicker.Hour, timePicker.Minute, 0));
             });
 
             timePicker.SetButton((int)DialogButtonType.Positive, TextSource.GetText("REGISTRATION_CANCELBTN"), (s, e) =>
