@@ -72,10 +72,10 @@ namespace Galvifen.Freedom7.Mobile.Services.DTO.Finance.ReconRecovery
         public FinalStatementModel()
         {
             // Each title is the localized text in upper case with a trailing colon.
-            FundingTitle = (TextSource.GetText("SUBMITTED_DATE")).ToUpper() + ":";
-            ExpensesClaimedTitle = (TextSource.GetText("TRANSACTION_TYPE")).ToUpper() + ":";
-            BalanceTitle = (TextSource.GetText("ADVANCES_COLUMNCATEGORY")).ToUpper() + ":";
-            AdvanceTitle = (TextSource.GetText("AMOUNT_SUBMITTED")).ToUpper() + ":";
+            FundingTitle = (TextSource.GetText("STATEMENT_TOTAL_FUNDING")).ToUpper() + ":";
+            ExpensesClaimedTitle = (TextSource.GetText("STATEMENT_EXPENSES_CLAIMED")).ToUpper() + ":";
+            BalanceTitle = (TextSource.GetText("ADVANCE_BALANCE")).ToUpper() + ":";
+            AdvanceTitle = (TextSource.GetText("_MOBILE_ADVANCES")).ToUpper() + ":";
         }
     }
 }
