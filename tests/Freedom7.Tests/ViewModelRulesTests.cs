@@ -88,6 +88,22 @@ namespace Freedom7.Tests
         }
 
         [Fact]
+        public void EachAnswerOfAYesNoChoiceRaisesItsOwnEvent()
+        {
+            ViewModelHost.Start();
+            var choice = new Galvifen.Freedom7.Mobile.ViewModels.Models.YesNoModel();
+            var raised = new List<string>();
+            choice.YesSelected += (s, e) => raised.Add("Yes");
+            choice.NoSelected += (s, e) => raised.Add("No");
+
+            choice.YesSelectedCommand.Execute();
+            choice.NoSelectedCommand.Execute();
+            choice.YesSelectedCommand.Execute();
+
+            Assert.Equal(new[] { "Yes", "No", "Yes" }, raised);
+        }
+
+        [Fact]
         public void MainLoginOpensSignIn()
         {
             var opened = new List<IMvxViewModel>();

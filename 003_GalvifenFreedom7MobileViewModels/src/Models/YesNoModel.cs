@@ -126,8 +126,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Models
         /// </summary>
         void OnNoSelected()
         {
-            IsYesSelected = false;
             IsNoSelected = true;
+            IsYesSelected = false;
         }
     }
 }
