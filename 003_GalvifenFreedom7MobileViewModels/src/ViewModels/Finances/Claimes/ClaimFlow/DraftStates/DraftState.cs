@@ -530,12 +530,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         }
 
         /// <summary>
-        /// Fills in empty onSite and lodging objects first, because every flag below is written
-        /// unconditionally.
+        /// Fills in empty details, onSite and lodging objects first, because every flag below is
+        /// written unconditionally.
         /// </summary>
         public virtual void UpdateOverview(OverviewDataModel overviewDataModel, ClaimStep? nextStep = null) {
             if(nextStep != null) {
                 UserFlowState.step = nextStep.Value;
+            }
+
+            if (UserFlowState.details == null) {
+                UserFlowState.details = new ClaimDetails();
             }
 
             if (UserFlowState.details.onSite == null) {
