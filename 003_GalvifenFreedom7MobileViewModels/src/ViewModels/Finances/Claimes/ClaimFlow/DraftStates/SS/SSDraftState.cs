@@ -75,16 +75,18 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         /// <summary>
         /// Writes the overview checkboxes into the draft's sundry flags, optionally advancing the
-        /// saved step first. Assumes details is already set; it is dereferenced without a null
-        /// check here.
+        /// saved step first. Details are created when missing, as GetOverviewData allows.
         /// </summary>
         public override void UpdateOverview(OverviewDataModel overviewDataModel, ClaimStep? nextStep = null)
         {
             if(nextStep != null)
                 this.UserFlowState.step = (ClaimStep)nextStep;
 
-            // Creates the flag holder on first use so the assignments below cannot hit a null
-            // target.
+            // Creates details and the flag holder on first use so the assignments below cannot
+            // hit a null target.
+            if(this.UserFlowState.details == null)
+                this.UserFlowState.details = new ClaimDetails();
+
             if(this.UserFlowState.details.sundryExpenses == null)
                 this.UserFlowState.details.sundryExpenses = new SundryExpenses();
 
