@@ -174,16 +174,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             (UserFlowState?.expenses?.Sum(x => x?.receipts?.Count()) ?? 0);
 
         /// <summary>
-        /// nextStep is optional; when it is omitted, the current step stays as it was. This method
-        /// assumes details is non-null, unlike GetOverviewData.
+        /// nextStep is optional; when it is omitted, the current step stays as it was. Missing
+        /// details are created here, as GetOverviewData allows them to be null.
         /// </summary>
         public override void UpdateOverview(OverviewDataModel overviewDataModel, ClaimStep? nextStep = null)
         {
             if (nextStep != null)
                 UserFlowState.step = nextStep.Value;
 
-            // The services object is created lazily, so the first save on the overview page works
-            // on a draft that has never had categories chosen.
+            // Details and the services object are created lazily, so the first save on the
+            // overview page works on a draft that has never had categories chosen.
+            if (UserFlowState.details == null)
+                UserFlowState.details = new ClaimDetails();
+
             if (UserFlowState.details.draServices == null)
                 UserFlowState.details.draServices = new DRAServices();
 
