@@ -142,9 +142,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 UserFlowState.step = nextStep ?? ClaimStep.FE;
             }
 
-            // Each details section is created if missing before the flags are written, so the
-            // assignments below cannot hit a null section. Sections that already exist are kept
-            // and only their flags are overwritten.
+            // Details and each of their sections are created if missing before the flags are
+            // written, so the assignments below cannot hit a null section. Sections that already
+            // exist are kept and only their flags are overwritten.
+            if (UserFlowState.details == null)
+            {
+                UserFlowState.details = new ClaimDetails();
+            }
             if (UserFlowState.details.fcCategories == null)
             {
                 UserFlowState.details.fcCategories = new FCCategories();
