@@ -199,8 +199,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (nextStep != null)
                 UserFlowState.step = (ClaimStep) nextStep;
 
-            // Both containers are created on first use so the flag assignments below never hit
-            // null, whichever page saves the overview first.
+            // Details and both containers are created on first use so the flag assignments below
+            // never hit null, whichever page saves the overview first.
+            if (UserFlowState.details == null)
+                UserFlowState.details = new ClaimDetails();
+
             if (UserFlowState.details.rentalExpenses == null)
                 UserFlowState.details.rentalExpenses = new Galvifen.Freedom7.Web.Finance1Models.RentalExpenses();
 
