@@ -171,8 +171,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (nextStep.HasValue)
                 UserFlowState.step = nextStep.Value;
             
-            // A missing selection object is created here, so every overview save leaves all six
-            // flags set from the model, including false for unselected costs.
+            // Missing details and selection object are created here, so every overview save leaves
+            // all six flags set from the model, including false for unselected costs.
+            UserFlowState.details = UserFlowState.details ?? new ClaimDetails();
             UserFlowState.details.draServices = UserFlowState.details.draServices ?? new DRAServices();
            
             UserFlowState.details.draServices.mi = overviewDataModel.IsMortgageInterestSelected;
