@@ -188,7 +188,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             }
 
             // The overview selections are written into the existing expense-kind object, created
-            // here only when missing.
+            // here, with the details holding it, only when missing.
+            if (UserFlowState.details == null)
+            {
+                UserFlowState.details = new ClaimDetails();
+            }
+
             if (UserFlowState.details.spouseEmployment == null)
             {
                 UserFlowState.details.spouseEmployment = new SpouseEmploymentExpenseType();
