@@ -154,9 +154,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 				UserFlowState.step = nextStep.Value;
 			}
 
-			// The four detail groups are created only when missing, so selections already saved in
-			// them survive, and the writes below cannot hit a null group. UserFlowState.details
-			// itself must already be non-null here.
+			// Details and the four detail groups are created only when missing, so selections
+			// already saved in them survive, and the writes below cannot hit a null group.
+			if (UserFlowState.details == null)
+			{
+				UserFlowState.details = new ClaimDetails();
+			}
+
 			if (UserFlowState.details.usCategories == null)
 			{
 				UserFlowState.details.usCategories = new USCategories();
