@@ -6,6 +6,7 @@ using Galvifen.Freedom7.Mobile.Services.DTO.MoveChooser;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Web.Finance1Models;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -86,6 +87,31 @@ namespace Freedom7.Tests
             }
             Assert.Equal(pagesFromThere, string.Join(" ", steps));
             await Assert.ThrowsAsync<Exception>(() => manager.Next(null, _parameter, false));
+        }
+
+        /// <summary>
+        /// A draft saved without details, which GetOverviewData reads as nothing chosen, keeps
+        /// what its overview saves.
+        /// </summary>
+        [Theory]
+        [InlineData(9, "vsdco", "IsDriversLicenseSelected")]
+        [InlineData(6, "SundrySpecialized", "IsAutomatedTellerChargesSelected")]
+        [InlineData(7, "TDRAOverview", "IsMortgageInterestSelected")]
+        [InlineData(21, "rtdraOverviewState", "IsMortgageInterestSelected")]
+        [InlineData(24, "SEEOverview", "IsCopyTransmittalSelected")]
+        [InlineData(5, "RE_OVERVIEW", "IsCleaningAtOriginSelected")]
+        [InlineData(2, "FCOverview", "IsPassportPhotoSelected")]
+        [InlineData(8, "PT_U_2", "IsHydroSelected")]
+        [InlineData(28, "MTD_OVERVIEW", "IsReceiveMealAllowanceSelected")]
+        public async Task AnOverviewSavedOnADraftWithoutDetailsKeepsItsChoices(int userFlowId, string step, string choice)
+        {
+            await LoadDraft(userFlowId, "{'step':'" + step + "'}");
+            var chosen = new OverviewDataModel();
+            typeof(OverviewDataModel).GetProperty(choice).SetValue(chosen, true);
+
+            _parameter.DraftState.UpdateOverview(chosen);
+
+            Assert.True((bool)typeof(OverviewDataModel).GetProperty(choice).GetValue(_parameter.DraftState.GetOverviewData()));
         }
 
         [Fact]

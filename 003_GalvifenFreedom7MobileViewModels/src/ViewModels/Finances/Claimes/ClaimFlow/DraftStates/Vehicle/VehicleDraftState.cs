@@ -158,8 +158,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // even when that screen comes from the overview.
             if (nextStep.HasValue)
                 UserFlowState.step = nextStep.Value;
-            // Both sections are created on first use so the flag writes below never hit null.
-            // After the first overview save, both sections always exist.
+            // Details and both sections are created on first use so the flag writes below never
+            // hit null. After the first overview save, both sections always exist.
+            if (UserFlowState.details == null)
+            {
+                UserFlowState.details = new ClaimDetails();
+            }
+
             if (UserFlowState.details.vehicleDocumentation == null)
             {
                 UserFlowState.details.vehicleDocumentation = new VehicleDocumentation();
