@@ -318,27 +318,27 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 steps.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
             }
 
-            if (DraftState.UserFlowState.details.onSite.rc)
+            if (DraftState.UserFlowState.details.onSite?.rc == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(RentalCarOnSiteExpenseViewModel)));
             }
-            if (DraftState.UserFlowState.details.onSite.pv)
+            if (DraftState.UserFlowState.details.onSite?.pv == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PmvOnSiteExpenseViewModel)));
             }
-            if (DraftState.UserFlowState.details.onSite.pp)
+            if (DraftState.UserFlowState.details.onSite?.pp == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PmvpOnSiteExpenseViewModel)));
             }
-            if (DraftState.UserFlowState.details.onSite.ts)
+            if (DraftState.UserFlowState.details.onSite?.ts == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(TaxiServiceOnSiteViewModel)));
             }
-            if (DraftState.UserFlowState.details.onSite.pt)
+            if (DraftState.UserFlowState.details.onSite?.pt == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(PublicTransportationOnSiteViewModel)));
             }
-            if (DraftState.UserFlowState.details.onSite.ot)
+            if (DraftState.UserFlowState.details.onSite?.ot == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(OtherTranOnSiteViewModel)));
             }
@@ -346,11 +346,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // Both branches add the same step; the else keeps it from being added twice when both
             // a rental car and a personal vehicle apply.
             if (DraftState.UserFlowState.details.toDestination == ToDestination.rc ||
-                DraftState.UserFlowState.details.onSite.rc)
+                DraftState.UserFlowState.details.onSite?.rc == true)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
             }
-            else if (DraftState.UserFlowState.details.onSite.pv ||
+            else if (DraftState.UserFlowState.details.onSite?.pv == true ||
                      DraftState.UserFlowState.details.toDestination == ToDestination.pv)
             {
                 steps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
