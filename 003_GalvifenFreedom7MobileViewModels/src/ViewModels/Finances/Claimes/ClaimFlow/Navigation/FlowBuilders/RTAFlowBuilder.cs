@@ -197,7 +197,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             // The additional fees step is added for PMV travel or when on-site pv is set, even
             // when no travel-mode step was added above. For example, a rental car trip with pv set
             // yields the rental car step followed by the fees step.
-            if (DraftState.UserFlowState.details.onSite.pv ||
+            if (DraftState.UserFlowState.details.onSite?.pv == true ||
                 DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 toDestSteps.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
 
