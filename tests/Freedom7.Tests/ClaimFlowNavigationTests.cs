@@ -73,6 +73,11 @@ namespace Freedom7.Tests
         // answer (pv), not public transportation (pt).
         [InlineData(14, "{'step':'SelectCarrierTravel','details':{'toDestination':'ct','toCarrier':{'pv':true},'onSite':{},'lodging':{}}}", "CarrierTravelViewModel", 7, "SelectCarrierTravel PmvComCarrierList MealsIncidentalsCustom AllowableList SubmitClaim")]
         [InlineData(16, "{'step':'CarrierTravel','details':{'toDestination':'ct','toCarrier':{'pv':true},'onSite':{},'lodging':{}}}", "CarrierTravelViewModel", 8, "CarrierTravel To_PMV_ComCarrier To_MealsIncidentalsCustom To_OtherExpense Submit_RTFS")]
+        // Trips saved past their overview without an on-site block open as having none.
+        [InlineData(11, "{'step':'DitPmvToDest','details':{'toDestination':'pv','lodging':{},'fullMeals':true}}", "PmvToDestExpenseViewModel", 7, "DitPmvToDest DitAdditionalFees DitMealsAndIncidentals DitOtherExpense DitReviewSubmit")]
+        [InlineData(12, "{'step':'HHT_TravelCredit_ToDest_PersonallyOwnedVehicle','details':{'toDestination':'pv','lodging':{},'fullMeals':true}}", "PmvToDestExpenseViewModel", 7,
+            "HHT_TravelCredit_ToDest_PersonallyOwnedVehicle HHT_AdditionalFees HHT_TravelCredit_Meals_Entry HHT_TravelCredit_OtherExpense HHT_SubmitClaim")]
+        [InlineData(14, "{'step':'PmvLocalCarrierList','details':{'toDestination':'pv','lodging':{},'fullMeals':true}}", "PmvToDestExpenseViewModel", 5, "PmvLocalCarrierList RentalCarAdditionalFees MealsAndIncidentals AllowableList SubmitClaim")]
         public async Task DraftOpensItsStepAndKeepsTheFlowsPageOrder(int userFlowId, string state, string openedScreen, int pageNumber, string pagesFromThere)
         {
             var manager = await LoadDraft(userFlowId, state);

@@ -270,24 +270,24 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             else if (DraftState.UserFlowState.details.toDestination == ToDestination.rc)
                 stepsList.Add(DraftState.GetClaimStep(typeof(RentalCarToDestExpenseViewModel)));
 
-            if (DraftState.UserFlowState.details.onSite.rc)
+            if (DraftState.UserFlowState.details.onSite?.rc == true)
                stepsList.Add(DraftState.GetClaimStep(typeof(RentalCarOnSiteExpenseViewModel)));
-            if (DraftState.UserFlowState.details.onSite.pv)
+            if (DraftState.UserFlowState.details.onSite?.pv == true)
                 stepsList.Add(DraftState.GetClaimStep(typeof(PmvOnSiteExpenseViewModel)));
-            if (DraftState.UserFlowState.details.onSite.pp)
+            if (DraftState.UserFlowState.details.onSite?.pp == true)
                 stepsList.Add(DraftState.GetClaimStep(typeof(PmvpOnSiteExpenseViewModel)));
-            if (DraftState.UserFlowState.details.onSite.ts)
+            if (DraftState.UserFlowState.details.onSite?.ts == true)
                stepsList.Add(DraftState.GetClaimStep(typeof(TaxiServiceOnSiteViewModel)));
-            if (DraftState.UserFlowState.details.onSite.pt)
+            if (DraftState.UserFlowState.details.onSite?.pt == true)
                 stepsList.Add(DraftState.GetClaimStep(typeof(PublicTransportationOnSiteViewModel)));
-            if (DraftState.UserFlowState.details.onSite.ot)
+            if (DraftState.UserFlowState.details.onSite?.ot == true)
                 stepsList.Add(DraftState.GetClaimStep(typeof(OtherTranOnSiteViewModel)));
 
             // The fees step is added at most once, even when a rental car and a private vehicle
             // are both used.
-            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc || DraftState.UserFlowState.details.onSite.rc)
+            if (DraftState.UserFlowState.details.toDestination == ToDestination.rc || DraftState.UserFlowState.details.onSite?.rc == true)
                 stepsList.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
-            else if (DraftState.UserFlowState.details.onSite.pv || DraftState.UserFlowState.details.toDestination == ToDestination.pv)
+            else if (DraftState.UserFlowState.details.onSite?.pv == true || DraftState.UserFlowState.details.toDestination == ToDestination.pv)
                 stepsList.Add(DraftState.GetClaimStep(typeof(AdditionalFeesViewModel)));
 
             return stepsList;
