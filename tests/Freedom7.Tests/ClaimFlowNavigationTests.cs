@@ -78,6 +78,8 @@ namespace Freedom7.Tests
         [InlineData(12, "{'step':'HHT_TravelCredit_ToDest_PersonallyOwnedVehicle','details':{'toDestination':'pv','lodging':{},'fullMeals':true}}", "PmvToDestExpenseViewModel", 7,
             "HHT_TravelCredit_ToDest_PersonallyOwnedVehicle HHT_AdditionalFees HHT_TravelCredit_Meals_Entry HHT_TravelCredit_OtherExpense HHT_SubmitClaim")]
         [InlineData(14, "{'step':'PmvLocalCarrierList','details':{'toDestination':'pv','lodging':{},'fullMeals':true}}", "PmvToDestExpenseViewModel", 5, "PmvLocalCarrierList RentalCarAdditionalFees MealsAndIncidentals AllowableList SubmitClaim")]
+        // Vehicle: the documentation overview comes once, with the shipping overview under it.
+        [InlineData(9, "{'step':'vsddl','details':{'vehicleDocumentation':{'dlpf':true},'vehicleShippingStorage':{}}}", "DriverLicenseExpenseViewModel", 5, "vsddl vsother vssu")]
         public async Task DraftOpensItsStepAndKeepsTheFlowsPageOrder(int userFlowId, string state, string openedScreen, int pageNumber, string pagesFromThere)
         {
             var manager = await LoadDraft(userFlowId, state);

@@ -41,9 +41,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(ClaimTypeViewModel))));
             pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(ClaimCategoryViewModel))));
-            // The docs overview appears both here as its own page and as the root of the node
-            // built next.
-            pageNodes.Add(new PageNode(DraftState.GetClaimStep(typeof(VehicleDocsOverviewViewModel))));
             pageNodes.Add(CreateOverviewPageNode());
 
             // Trailing pages are gated on the shipping overview, the later of the two, so they
