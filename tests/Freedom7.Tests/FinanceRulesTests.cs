@@ -160,8 +160,11 @@ namespace Freedom7.Tests
             AppSession.Type("OriginAddress.PostalCode", "K1A 0B1");
             await AttachAForm(() => page.IsFormAttached);
 
+            var sent = TestHost.Sent.Count;
             await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
             await AppSession.Until(() => AppSession.Screen<TDRAOverviewViewModel>() != null);
+            // The page saves the profile twice, the second save once the first has ended.
+            Assert.Equal("+-+-", string.Concat(TestHost.Sent.Skip(sent).Where(r => r.Substring(1).StartsWith("PUT ") && r.EndsWith("/profile")).Select(r => r[0])));
             var draft = JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(((Freedom7Server.ClaimRecord)AppSession.Store<ClaimListModel>(MoveId).Last()).Draft.UserFlowStateJson).details;
             Assert.Equal(("12 Elm Street", "CAN", 310000m, new DateTime(2025, 3, 9), 1), (draft.originAddress.Address, draft.originAddress.CountryId, draft.appraisalValue, draft.possessionDate?.Date, draft.tdraForms.Count));
         });

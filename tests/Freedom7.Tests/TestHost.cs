@@ -57,6 +57,9 @@ namespace Freedom7.Tests
         /// <summary>The HTTP requests sent in this process and not yet answered.</summary>
         public static int RequestsUnderWay => Volatile.Read(ref _requestsUnderWay);
 
+        /// <summary>Each request's start ("+PUT /path") and end ("-PUT /path"), in the order they came.</summary>
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
         /// <summary>Counts the requests HttpClient sends, from its diagnostic events.</summary>
         private sealed class Requests : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
         {
@@ -70,13 +73,16 @@ namespace Freedom7.Tests
 
             public void OnNext(KeyValuePair<string, object> e)
             {
+                var request = e.Value?.GetType().GetProperty("Request")?.GetValue(e.Value) as System.Net.Http.HttpRequestMessage;
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start")
                 {
                     Interlocked.Increment(ref _requestsUnderWay);
+                    Sent.Enqueue($"+{request?.Method} {request?.RequestUri?.AbsolutePath}");
                 }
                 else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
                 {
                     Interlocked.Decrement(ref _requestsUnderWay);
+                    Sent.Enqueue($"-{request?.Method} {request?.RequestUri?.AbsolutePath}");
                 }
             }
 

@@ -846,7 +846,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 				SetIsInternational();
 
-				UpdateDraftEligibility(_pageNodeManager.NextStep);
+				await UpdateDraftEligibility(_pageNodeManager.NextStep);
 
 				await UpdateMoveProfileIfNeeded();
 
@@ -866,7 +866,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 			{
 				IsBusy = true;
 
-				UpdateDraftEligibility();
+				await UpdateDraftEligibility();
 
 				//Save Locations
 				await UpdateMoveProfileIfNeeded();
