@@ -699,7 +699,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // then navigate. The draft and profile hold the latest values before the next step
                 // loads.
                 SetIsInternational();
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
 
                 await UpdateMoveProfileIfNeeded();
 
@@ -722,7 +722,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
 
                 await UpdateMoveProfileIfNeeded();
 
