@@ -752,7 +752,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // saving, so the saved draft reflects the final answers before the page moves on.
                 SetIsInternational();
 
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
                 UpdateClaimFlowTravelDates();
                 await UpdateMoveProfileIfNeeded();
 
@@ -776,7 +776,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 IsBusy = true;
 
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfileIfNeeded();
 
                 await SaveDraft();
