@@ -963,7 +963,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 {
                     // Called before the draft is updated and saved.
                     SetIsInternational();
-                    UpdateDraftEligibility(_pageNodeManager.NextStep);
+                    await UpdateDraftEligibility(_pageNodeManager.NextStep);
                     await UpdateMoveProfileIfNeeded();
                     await SaveDraft();
 
@@ -982,7 +982,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 IsBusy = true;
                 // Going back saves without validating, so unfinished input is kept.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfileIfNeeded();
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
