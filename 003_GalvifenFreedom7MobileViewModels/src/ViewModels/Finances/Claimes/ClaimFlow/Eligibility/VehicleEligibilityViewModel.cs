@@ -245,7 +245,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // The next step is stored in the draft before saving so the draft records where
                 // the flow continues.
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
 
                 await SaveDraft();
 
@@ -265,7 +265,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Going back saves edits without validation and without a next step, so unfinished
                 // vehicle data is kept.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
 
                 await SaveDraft();
 
