@@ -294,8 +294,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     return;
                 }
                 SetIsInternational();
-                // Not awaited, and it already saves the profile; the next line saves it again.
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                // It already saves the profile; the next line saves it again.
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
                 await UpdateMoveProfileIfNeeded();
 
                 await SaveDraft();
@@ -314,7 +314,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // Back stores the answers without validation so incomplete input survives
                 // navigation.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfileIfNeeded();
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
