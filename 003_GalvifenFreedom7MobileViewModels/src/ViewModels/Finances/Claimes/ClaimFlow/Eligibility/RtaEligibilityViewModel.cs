@@ -234,7 +234,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // The next step goes into the draft only when moving forward; going back saves
                 // with no next step.
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
 
                 await UpdateMoveProfileIfNeeded();
 
@@ -257,7 +257,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Going back saves the current answers without validating, so partly filled data
                 // is kept.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
 
                 await UpdateMoveProfileIfNeeded();
 
