@@ -299,7 +299,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 SetIsInternational();
                 // UpdateDraftEligibility also calls UpdateMoveProfile, so the profile update runs
                 // from there as well as from the next line.
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
                 await UpdateMoveProfile();
                 await SaveDraft();
 
@@ -319,7 +319,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Going back saves without validating, so partial entries are kept in the draft
                 // and the profile.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfile();
                 await SaveDraft();
 
