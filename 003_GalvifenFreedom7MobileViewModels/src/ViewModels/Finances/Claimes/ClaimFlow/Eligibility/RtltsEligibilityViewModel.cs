@@ -271,9 +271,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 UpdateClaimFlowTravelDates();
                 SetIsInternational();
 
-                // Not awaited: it also saves the move profile, which may run alongside the
-                // explicit UpdateMoveProfile call below, so the profile can be sent twice.
-                UpdateDraftEligibility(_pageNodeManager.NextStep);
+                // It also saves the move profile, and the explicit UpdateMoveProfile call below
+                // sends it again once that save is done.
+                await UpdateDraftEligibility(_pageNodeManager.NextStep);
                 await UpdateMoveProfile();
 
                 await SaveDraft();
@@ -292,7 +292,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 IsBusy = true;
                 // Back saves the current answers without validating, so partial input is kept in
                 // the draft.
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfile();
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
