@@ -946,7 +946,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             try
             {
                 IsBusy = true;
-                UpdateDraftEligibility();
+                await UpdateDraftEligibility();
                 await UpdateMoveProfileIfNeeded();
                 await SaveDraft();
                 await _pageNodeManager.Back(this, _parameter);
