@@ -206,8 +206,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                             : PetTravelMethods.FirstOrDefault(x => x.Id == Empty.Id);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    SetError(ex.Message);
                 }
                 finally
                 {
