@@ -31,6 +31,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Parking;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Pmv;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
@@ -392,6 +393,42 @@ namespace Freedom7.Tests
             finally
             {
                 await Claims.Delete(MoveId, draft.Id);
+                restore();
+            }
+        });
+
+        /// <summary>
+        /// Drafts reopened at pages that read the move's profile and lists, as the claims tab opens
+        /// them: the personal vehicle page opens on the profile's vehicle that has a type but no
+        /// province yet and asks for the province; the pet shipment page that cannot read its pet
+        /// types reports the error.
+        /// </summary>
+        [Fact]
+        public void PagesOpenOnAProfileOrListTheyCannotFullyUse() => Sections.OnUiThread(async () =>
+        {
+            var restore = KeepTheProfile();
+            var petTypes = TestHost.Store.Dictionaries["pettypes"];
+            var pmv = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 28, ClaimCategory = 28, UserFlowStateJson = "{\"step\":\"MTD_PMV_TO_DEST\",\"details\":{\"toDestination\":\"Home\",\"onSite\":{},\"lodging\":{}}}" });
+            var pets = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 28, ClaimCategory = 28, UserFlowStateJson = "{\"step\":\"UF_TS_PET_PPSVQ_EXP\",\"details\":{\"toDestination\":\"Home\",\"onSite\":{},\"lodging\":{},\"petServices\":{\"sh\":true}}}" });
+            try
+            {
+                Sections.InStore(() => Freedom7Server.MoveProfiles.Complete(TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId)).Miscellaneous.Vehicles = new List<VehicleInfo> { new VehicleInfo { VehicleTypeId = "PERSON" } });
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(pmv, true);
+                var page = await Sections.Shown<PmvToDestExpenseViewModel>(p => p.Provinces != null && !p.IsBusy);
+                await AppSession.TapAndWait(nameof(page.ValidateThenNextCommand));
+                Assert.Equal("MOVEPROFILE_PROVINCEREQUIRED", AppSession.Shown(nameof(page.ProvincesErrorMessage)));
+                await CloseFlow();
+
+                Sections.InStore(() => TestHost.Store.Dictionaries.Remove("pettypes"));
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(pets, true);
+                Assert.Contains("pettypes", (await Sections.Shown<PetShipmentViewModel>(p => p.ServiceError.Value != null)).ServiceError.Value);
+                await CloseFlow();
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.Dictionaries["pettypes"] = petTypes);
+                await Claims.Delete(MoveId, pmv.Id);
+                await Claims.Delete(MoveId, pets.Id);
                 restore();
             }
         });

@@ -137,7 +137,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 TypeOfVehicles.SelectId(_firstVehicleFromMoveProfile.VehicleTypeId);
 
                 //Ensure to show  empty on field if value not supported by API UC2-9816,8713
-                if (Provinces.Selectables.Any(x => _firstVehicleFromMoveProfile.ProvinceOfRegistrationId.Equals(x.Id)))
+                if (Provinces.Selectables.Any(x => x.Id == _firstVehicleFromMoveProfile.ProvinceOfRegistrationId))
                     Provinces.SelectId(_firstVehicleFromMoveProfile.ProvinceOfRegistrationId);
                 else
                     Provinces.SelectId(null);
