@@ -236,8 +236,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             if (!IsValid)
                 return;
 
-            // The finally block always fires UpdateSuccess and closes the screen. This happens
-            // whether the save succeeded, failed or threw.
+            // UpdateSuccess fires and the screen closes only once the save has succeeded; a failed
+            // save leaves the screen open with its error.
             try
             {
                 IsBusy = true;
@@ -296,13 +296,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 Services.DTO.MoveProfile.MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
                 BeforeSave(dtoToSave);
                 await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, dtoToSave));
+                if (!ServiceSucceeded)
+                {
+                    // The screen stays open for another try, so the dependant appended above is
+                    // taken out again rather than being sent twice.
+                    if (IsAddingNewDependent)
+                        dtoToSave.FamilyDetails.Dependents.RemoveAt(dtoToSave.FamilyDetails.Dependents.Count - 1);
+                    return;
+                }
             }
             finally
             {
                 IsBusy = false;
-                UpdateSuccess?.Invoke(null, EventArgs.Empty);
-                await Navigator.Close(this);
             }
+            UpdateSuccess?.Invoke(null, EventArgs.Empty);
+            await Navigator.Close(this);
         }
 
         /// <summary>
