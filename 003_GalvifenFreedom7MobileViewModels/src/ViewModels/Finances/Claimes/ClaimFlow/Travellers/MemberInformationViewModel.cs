@@ -91,13 +91,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 Services.DTO.MoveProfile.MoveProfile dtoToSave = TravellerInformationModel.MoveProfile;
                 BeforeSave(dtoToSave);
                 await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, dtoToSave));
+                if (!ServiceSucceeded)
+                    return;
             }
             finally
             {
                 IsBusy = false;
-                UpdateSuccess?.Invoke(null, EventArgs.Empty);
-                await Navigator.Close(this);
             }
+            UpdateSuccess?.Invoke(null, EventArgs.Empty);
+            await Navigator.Close(this);
         }
 
         /// <summary>
