@@ -227,14 +227,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 var dto = TravellerInformationModel.MoveProfile;
                 BeforeSave(dto);
                 await LaunchServAction(() => _moveProfileService.UpdateMoveProfile(AppSettings.CurrentMove.MoveId, dto), false);
-
+                if (!ServiceSucceeded)
+                    return;
             }
             finally
             {
                 IsBusy = false;
-                UpdateSuccess?.Invoke(null, EventArgs.Empty);
-                await Navigator.Close(this);
             }
+            UpdateSuccess?.Invoke(null, EventArgs.Empty);
+            await Navigator.Close(this);
 
 
         }
