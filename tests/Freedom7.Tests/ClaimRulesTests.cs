@@ -27,11 +27,13 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimType;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.MedicalExpenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Parking;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.PetBoarding;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Pmv;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.VehicleShipping;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts;
@@ -429,6 +431,55 @@ namespace Freedom7.Tests
                 Sections.InStore(() => TestHost.Store.Dictionaries["pettypes"] = petTypes);
                 await Claims.Delete(MoveId, pmv.Id);
                 await Claims.Delete(MoveId, pets.Id);
+                restore();
+            }
+        });
+
+        /// <summary>
+        /// A foreign costs draft reopened at its medical exam page: its family rows keep their dates
+        /// of birth when the page reads the profile again; a dependant added there whose TIN the
+        /// server refuses leaves the form open with the server's message, and once the TIN is put
+        /// right the dependant is saved once.
+        /// </summary>
+        [Fact]
+        public void TheMedicalExamPageKeepsTheFamilysBirthDatesAndARefusedDependantKeepsItsForm() => Sections.OnUiThread(async () =>
+        {
+            var restore = KeepTheProfile();
+            var relationships = TestHost.Store.Dictionaries["relationships"];
+            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 2, ClaimCategory = 2, UserFlowStateJson = "{\"step\":\"Exam\",\"details\":{\"fcCategories\":{\"med\":true},\"medExpenses\":{\"mei\":true}}}" });
+            try
+            {
+                // The relationships that the dependant form offers.
+                Sections.InStore(() => TestHost.Store.Dictionaries["relationships"] = relationships.Append(new Freedom7Server.SeedItem { Id = "CHIDEP", Title = "Dependent child" }).Append(new Freedom7Server.SeedItem { Id = "CARGIV", Title = "Caregiver" }).ToList());
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
+                var page = await Sections.Shown<MedicalExamViewModel>(p => p.Dependents.Count == 3 && !p.IsBusy);
+                await Sections.Until(() => page.RefreshCommand.CanExecute(null));
+                await page.RefreshCommand.ExecuteAsync();
+                Assert.Equal(new[] { new DateTime(2015, 5, 20), new DateTime(2019, 11, 2), new DateTime(1987, 9, 14) }, page.Dependents.Select(d => d.Model.DateOfBirth.Date));
+
+                AppSession.Tap(nameof(page.AddDependantCommand));
+                var form = await Sections.Shown<DependentInformationViewModel>(f => f.RelationToMemberBinaryOptionModel.FirstKey == "CHIDEP");
+                AppSession.Type(nameof(form.FirstName), "Liam");
+                AppSession.Type(nameof(form.LastName), "Tremblay");
+                await AppSession.PickDate(nameof(form.SetDateOfBirthCommand), new DateTime(2021, 4, 5));
+                AppSession.Tap("MaleOrFemaleBinaryOptionModel.FirstOptionSelectedCommand");
+                AppSession.Tap("RelationToMemberBinaryOptionModel.FirstOptionSelectedCommand");
+                AppSession.Tap("RelocateWithDep.YesSelectedCommand");
+                AppSession.Type(nameof(form.TIN), "555 333 444 555 333 444 555 333 444 555 333 444 555");
+                await AppSession.TapAndWait(nameof(form.OkCommand));
+                Assert.Equal(("The dependant's TIN must be at most 50 characters.", form), (form.ServiceError.Value, AppSession.Screen<DependentInformationViewModel>()));
+
+                AppSession.Type(nameof(form.TIN), "555333444");
+                await AppSession.TapAndWait(nameof(form.OkCommand));
+                await Sections.Until(() => AppSession.Screen<DependentInformationViewModel>() == null);
+                lock (TestHost.Store)
+                    Assert.Single(TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Dependents, d => d.Person.FirstName == "Liam");
+                await CloseFlow();
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.Dictionaries["relationships"] = relationships);
+                await Claims.Delete(MoveId, draft.Id);
                 restore();
             }
         });
