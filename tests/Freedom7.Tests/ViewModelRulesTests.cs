@@ -382,6 +382,26 @@ namespace Freedom7.Tests
             category.ViewDestroy();
         }
 
+        /// <summary>
+        /// A document the category already holds is deleted, once confirmed, from the category and its rows.
+        /// </summary>
+        [Fact]
+        public async Task AdvanceCategoryDeletesADocumentItAlreadyHolds()
+        {
+            await AppSession.SignIn();
+            var model = new AdvanceExpenseCategoryModel { ExpenseCategoryId = 7, Documents = new List<AdvanceDocumentModel> { new AdvanceDocumentModel { FileId = 5, FileName = "offer.pdf" } } };
+            var category = ViewModelHost.Make<AdvanceCategoryViewModel>();
+            category.Prepare(new AdvanceExpenseCategoryParemeter { AdvanceExpenseCategoryModel = model });
+            await category.Initialize();
+
+            category.Items.Last().Single(i => i.Id == 5).DeleteDocumentCommand.Execute();
+            await AppSession.Confirm("ADVANCES_REMOVEFILEDLG");
+
+            Assert.Empty(model.Documents);
+            Assert.DoesNotContain(category.Items.Last(), i => i.Id == 5);
+            category.ViewDestroy();
+        }
+
         [Fact]
         public async Task EachReceiptUploadListsAllTheMovesReceipts()
         {

@@ -56,6 +56,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             // do not alter the snapshot restored by the back command. Null stays null when the
             // category has no documents.
             documentsBeforEdit = AdvanceCategoryDTO.Documents?.Select(s => s).ToList();
+            // The category's own document rows can be deleted before any document message arrives.
+            _documents = new ObservableCollection<AdvanceDocumentModelWrapper>((AdvanceCategoryDTO.Documents ?? new List<AdvanceDocumentModel>()).Select(CreateDocumentWrapper));
             // Takes the same list reference, not a copy, so edits made in place to these field
             // values carry through into the restored state.
             dynamicFieldsBeforEdit = AdvanceCategoryDTO.DynamicFields;
@@ -701,14 +703,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                 TextSource.GetText("ADVANCES_REMOVEFILEDLG"),
                 "Yes", "Cancel", () =>
                 {
-                    // Runs only once the dialog is confirmed. DeleteDocument refreshes the rows
-                    // before that, so the removed row still shows until the next refresh.
+                    // Runs only once the dialog is confirmed, so the rows are refreshed here to
+                    // drop the removed one.
                     Documents.Remove(doc);
                     var removeDoc = AdvanceCategoryDTO.Documents.FirstOrDefault(s => s.FileId == doc.Item.FileId);
                     if (removeDoc != null)
                     {
                         AdvanceCategoryDTO.Documents.Remove(removeDoc);
                     }
+                    UpdateDocumentItems();
                 });
         }
 
