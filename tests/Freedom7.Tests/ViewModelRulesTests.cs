@@ -383,6 +383,23 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// A new expense (no dynamic fields yet) opens, and is not saved until its transaction date is set.
+        /// </summary>
+        [Fact]
+        public async Task ANewExpenseNeedsATransactionDate()
+        {
+            await AppSession.SignIn();
+            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
+            expense.Prepare(null);
+            await expense.Initialize();
+            await AppSession.Until(() => expense.ExpenseDto != null && expense.Tax2List?.Selected != null);
+
+            Assert.False(expense.Validate());
+            AssertError(expense, "TransactionDate", "EXPENSES_TRANSDATEREQUIRED");
+            expense.ViewDestroy();
+        }
+
+        /// <summary>
         /// A document the category already holds is deleted, once confirmed, from the category and its rows.
         /// </summary>
         [Fact]

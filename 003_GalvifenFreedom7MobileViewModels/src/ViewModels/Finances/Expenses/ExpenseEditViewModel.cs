@@ -548,8 +548,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 return;
             }
 
-            // Throws if DynamicFieldsWrapper is null.
-            if (DynamicFieldsWrapper.Count > 0)
+            // DynamicFieldsWrapper is null while the expense has no dynamic fields.
+            if (DynamicFieldsWrapper?.Count > 0)
             {
                 var receiptField = DynamicFieldsWrapper.FirstOrDefault(
                     s => s.DynamicFieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanReceiptRequired);
@@ -910,9 +910,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
         public DateTimeOffset? TransactionDate
         {
-            // Falls back to default(DateTimeOffset) rather than null when there is no expense, so
-            // the date rule sees a value.
-            get => ExpenseDto?.TransactionDate ?? default(DateTimeOffset);
+            // Null while no date is set, so the date rule asks for one.
+            get => ExpenseDto?.TransactionDate;
             set
             {
                 ExpenseDto.TransactionDate = value;
