@@ -400,6 +400,17 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// An expense's detail shows no date while it has none (before its expense loads).
+        /// </summary>
+        [Fact]
+        public void AnExpenseDetailShowsNoDateWhileItHasNone()
+        {
+            var detail = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseDetailViewModel>();
+            var row = detail.Items2D.SelectMany(g => g).OfType<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseDetailViewModel.Item>().Single(i => i.Title == "EXPENSES_COLUMNTRANSDATE");
+            Assert.Equal("", row.Text);
+        }
+
+        /// <summary>
         /// A document the category already holds is deleted, once confirmed, from the category and its rows.
         /// </summary>
         [Fact]

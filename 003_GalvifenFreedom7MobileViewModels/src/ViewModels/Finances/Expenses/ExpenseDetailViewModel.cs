@@ -440,10 +440,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
             }
         }
         /// <summary>
-        /// When there is no expense this yields default(DateTimeOffset) and not null, so the date
-        /// row shows 01/01/0001 instead of an empty string.
+        /// Null when there is no expense or no date, so the date row shows an empty string.
         /// </summary>
-        public DateTimeOffset? TransactionDate => ExpenseDto?.TransactionDate ?? default(DateTimeOffset);
+        public DateTimeOffset? TransactionDate => ExpenseDto?.TransactionDate;
         public string CategoryName => ExpenseDto?.ExpenseCategoryName ?? "";
         public int CategoryId => ExpenseDto?.ExpenseCategoryId ?? 0;
 
