@@ -86,20 +86,31 @@ namespace Freedom7.Tests
             await AppUi.Until(() => existing.Suppliers != null && AppSession.Rows(AppSession.Bound(nameof(existing.Suppliers), "ItemsSource")).Length == 1);
             await AppUi.TapIn(nameof(existing.Suppliers), s => true, nameof(SupplierListItemWrapper.SelectSupplierCommand));
             await AppUi.Until(() => AppSession.Screen<SupplierListViewModel>() == null);
-            AndroidHost.PressBack();
+            // A supplier of the network as well for the same service.
+            await AppUi.TapIn(nameof(select.ParticipatedSuppliers), s => (s as SelectSupplierItemWrapper)?.Item.Name == "Bluenose Home Inspections", nameof(SelectSupplierItemWrapper.SelectSupplierCommand));
+            AppSession.Tap(Resource.Id.action_save_supplier);
             await AppUi.Until(() => AppSession.Screen<SelectSupplierViewModel>() == null);
             AppSession.TapRow(nameof(services.Services), Service("INS"));
             var selected = await AppUi.Shown<SelectedSuppliersListViewModel, SelectedListSupplierFragment>();
-            await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource")).Length == 1);
+            await AppUi.Until(() => AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource")).Length == 2);
             Assert.Equal("Home inspector", ((Android.Widget.TextView)AppSession.Bound(nameof(selected.Title))).Text);
-            Assert.Equal("Ann Moore", AppSession.Shown("Name", AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource"))[0]));
+            Assert.Equal("Ann Moore", AppSession.Shown("Name", AppSession.Rows(AppSession.Bound(nameof(selected.Suppliers), "ItemsSource"))[1]));
 
-            // Unselected again once confirmed.
-            await AppUi.TapIn(nameof(selected.Suppliers), s => true, nameof(SelectedSupplierWrapper.RemoveSupplierCommand));
-            ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
-            await AppUi.Until(() => AppSession.Screen<SelectedSuppliersListViewModel>() == null);
-            var types = await Mvx.IoCProvider.Resolve<ISupplierService>().GetServiceTypes(1001);
-            Assert.Empty(types.Single(t => t.Type.ServiceTypeId == "INS" && t.Location == SupplierLocation.Destination).Suppliers);
+            // Unselected again once confirmed: the service stays done while another supplier is
+            // kept for it, and is to be done again once its last one goes.
+            foreach (var (name, left) in new[] { ("Ann Moore", 1), ("Ian MacLeod", 0) })
+            {
+                if (AppSession.Screen<SelectedSuppliersListViewModel>() == null)
+                {
+                    AppSession.TapRow(nameof(services.Services), Service("INS"));
+                    selected = await AppUi.Shown<SelectedSuppliersListViewModel, SelectedListSupplierFragment>(selected);
+                }
+                await AppUi.TapIn(nameof(selected.Suppliers), s => (s as SelectedSupplierWrapper)?.Name == name, nameof(SelectedSupplierWrapper.RemoveSupplierCommand));
+                ((AlertDialog)AndroidHost.Dialogs.Last()).GetButton((int)DialogButtonType.Positive).PerformClick();
+                await AppUi.Until(() => AppSession.Screen<SelectedSuppliersListViewModel>() == null);
+                var ins = (await Mvx.IoCProvider.Resolve<ISupplierService>().GetServiceTypes(1001)).Single(t => t.Type.ServiceTypeId == "INS" && t.Location == SupplierLocation.Destination);
+                Assert.Equal((left, left > 0), (ins.Suppliers.Count, ins.IsDone));
+            }
         });
 
         /// <summary>The service of that type in the services list.</summary>

@@ -107,14 +107,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Supplier
 			var sameServiceTypes = supplierServiceTypes
 				.Where(s => s.Location == _supplierService.CurrentSupplierType.Location &&
 				            s.Type.ServiceTypeId == _supplierService.CurrentSupplierType.Type.ServiceTypeId).ToList();
-			// When only one matching entry exists, the type is marked as not done before the
+			// When no other supplier is kept for the type, it is marked as not done before the
 			// removal, so it shows as needing a supplier again.
-			if (sameServiceTypes.Count == 1)
+			if (sameServiceTypes.SelectMany(s => s.Suppliers).All(s => s.Id == supplier.Id))
 			{
 				//If there is no other suppliers with the same service type
 				//Mark the service type as to be selected
 				_supplierService.CurrentSupplierType.IsDone = false;
 				await _supplierService.UpdateCurrentMoveSupplierDone(_supplierService.CurrentSupplierType);
+				sameServiceTypes.First().IsDone = false;
 			}
 
 			//Remove the supplier (the list was read afresh, so it holds its own copy of it)
