@@ -109,6 +109,14 @@ namespace Freedom7.Tests
                 CrossMediaManager.Current.Queue.Current.MediaUri);
             Assert.Equal(Android.Views.ViewStates.Visible, AppSession.Bound(nameof(call.IsPrevRecording)).Visibility);
             await CrossMediaManager.Current.Stop();
+
+            // Once closed, the screen hears the player no more.
+            AndroidHost.PressBack();
+            await AppUi.Until(() => AppSession.Screen<RecordingsAudioViewModel>() == null);
+            var heard = 0;
+            call.PropertyChanged += (sender, e) => heard++;
+            await CrossMediaManager.Current.SeekTo(TimeSpan.FromSeconds(5));
+            Assert.Equal(0, heard);
         });
 
         /// <summary>

@@ -92,8 +92,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             _record.StreamUrl = Uri.EscapeUriString(_record.StreamUrl);
             StreamURL = _record.StreamUrl;
 
-            // These handlers attach to the process-wide CrossMediaManager.Current, and nothing in
-            // this class detaches them.
+            // These handlers attach to the process-wide CrossMediaManager.Current; ViewDestroy
+            // detaches them.
             _mediaPlayer.MediaItemFailed += _mediaPlayer_MediaItemFailed;
             _mediaPlayer.StateChanged += _mediaPlayer_StateChanged;
             _mediaPlayer.PositionChanged += _mediaPlayer_PositionChanged;
@@ -206,6 +206,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             }
 
             DataLoaded = true;
+        }
+
+        public override void ViewDestroy()
+        {
+            base.ViewDestroy();
+            _mediaPlayer.MediaItemFailed -= _mediaPlayer_MediaItemFailed;
+            _mediaPlayer.StateChanged -= _mediaPlayer_StateChanged;
+            _mediaPlayer.PositionChanged -= _mediaPlayer_PositionChanged;
         }
         
         bool URLEqualWithoutToken(string url1, string url2)
