@@ -320,11 +320,17 @@ namespace Freedom7.Tests
                 AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
                 Assert.Equal("PROFILE_CONFIRMNEWEMAILREQUIRED", ((TextView)AppSession.Bound(nameof(ValidatedItemModel.ErrorMessage), "TextViewError", await FieldRow(nameof(ChangeEmailViewModel.ConfirmEmail)))).Error);
                 await TypeRow(nameof(ChangeEmailViewModel.ConfirmEmail), "alex.tremblay@example.com");
-                AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
-                var codeDialog = await AppSession.Dialog("_MOBILE_CONFIRM_INFO_MSG");
-                ((EditText)codeDialog.ContentView).Text = TestHost.Store.Mailbox.Last(m => m.To == "alex.tremblay@example.com").Code;
-                codeDialog.GetButton((int)DialogButtonType.Positive).PerformClick();
-                AppSession.Tap(nameof(ChangeEmailViewModel.SubmitBtnClickCommand));
+                // A wrong code first: it tells no success, and the change is asked for again.
+                var before = AndroidHost.Dialogs.Count;
+                foreach (var wrong in new[] { true, false })
+                {
+                    AppSession.Tap(Resource.Id.header_edit_button, answersTrue: false);
+                    var codeDialog = await AppSession.Dialog("_MOBILE_CONFIRM_INFO_MSG");
+                    Assert.DoesNotContain(AndroidHost.Dialogs.Skip(before).OfType<AlertDialog>(), d => d.Message == "PROFILE_EMAILCONFIRMSUCCESS");
+                    ((EditText)codeDialog.ContentView).Text = wrong ? "not the code" : TestHost.Store.Mailbox.Last(m => m.To == "alex.tremblay@example.com").Code;
+                    codeDialog.GetButton((int)DialogButtonType.Positive).PerformClick();
+                    AppSession.Tap(nameof(ChangeEmailViewModel.SubmitBtnClickCommand));
+                }
                 await AppSession.Confirm("PROFILE_EMAILCONFIRMSUCCESS");
                 Assert.Same(account, TestHost.Store.FindAccount("alex.tremblay@example.com"));
                 await AppSession.Until(() => AppSession.Screen<UserProfileViewModel>() == profile);

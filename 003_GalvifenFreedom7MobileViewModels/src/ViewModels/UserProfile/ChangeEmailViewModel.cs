@@ -148,7 +148,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile
                         // Overwrites any value set through the ConfirmationCode property with the
                         // one from the dialog.
                         _changeEmailConfirmationDto.ConfirmationCode = code;
-                        await _dataService.ConfirmEmail(_changeEmailConfirmationDto);
+                        // A code the server refuses changes nothing, so no success is shown.
+                        if (!await _dataService.ConfirmEmail(_changeEmailConfirmationDto))
+                            return;
                         await _dialogService.ShowConfirmationDialogAsync
                         (
                             TextSource.GetText("PROFILE_EMAILDLGHEADER"),
