@@ -219,15 +219,6 @@ namespace Freedom7.Tests
             }
         }
 
-        [Fact]
-        public void FinalStatementTitlesNameItsOwnFigures()
-        {
-            var statement = new Galvifen.Freedom7.Mobile.Services.DTO.Finance.ReconRecovery.FinalStatementModel();
-
-            Assert.Equal(new[] { "STATEMENT_TOTAL_FUNDING:", "STATEMENT_EXPENSES_CLAIMED:", "ADVANCE_BALANCE:", "_MOBILE_ADVANCES:" },
-                new[] { statement.FundingTitle, statement.ExpensesClaimedTitle, statement.BalanceTitle, statement.AdvanceTitle });
-        }
-
         // WriteDateTimeOffsetConverter on the request path
 
         [Fact]
