@@ -445,12 +445,9 @@ namespace Freedom7.Tests
         public void TheMedicalExamPageKeepsTheFamilysBirthDatesAndARefusedDependantKeepsItsForm() => Sections.OnUiThread(async () =>
         {
             var restore = KeepTheProfile();
-            var relationships = TestHost.Store.Dictionaries["relationships"];
             var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 2, ClaimCategory = 2, UserFlowStateJson = "{\"step\":\"Exam\",\"details\":{\"fcCategories\":{\"med\":true},\"medExpenses\":{\"mei\":true}}}" });
             try
             {
-                // The relationships that the dependant form offers.
-                Sections.InStore(() => TestHost.Store.Dictionaries["relationships"] = relationships.Append(new Freedom7Server.SeedItem { Id = "CHIDEP", Title = "Dependent child" }).Append(new Freedom7Server.SeedItem { Id = "CARGIV", Title = "Caregiver" }).ToList());
                 await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
                 var page = await Sections.Shown<MedicalExamViewModel>(p => p.Dependents.Count == 3 && !p.IsBusy);
                 await Sections.Until(() => page.RefreshCommand.CanExecute(null));
@@ -478,7 +475,6 @@ namespace Freedom7.Tests
             }
             finally
             {
-                Sections.InStore(() => TestHost.Store.Dictionaries["relationships"] = relationships);
                 await Claims.Delete(MoveId, draft.Id);
                 restore();
             }
