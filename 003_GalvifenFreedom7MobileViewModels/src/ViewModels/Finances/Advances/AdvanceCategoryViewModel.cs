@@ -720,7 +720,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             // With no match, doc is null and the dialog's removal finds nothing to remove.
             var doc = Documents.Where(s => s.Item.FileId == docId).FirstOrDefault();
             RemoveDocument(doc);
-            UpdateDocumentItems();
         }
 
         public IMvxCommand AddDocumentCommand =>
