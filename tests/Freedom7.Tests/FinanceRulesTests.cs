@@ -138,6 +138,25 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
+        /// A trip claim started from the claims tab and taken back from its eligibility page with the trip's dates left
+        /// empty keeps no dates: the draft keeps the claim's own name.
+        /// </summary>
+        [Theory]
+        [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripAssist)]
+        [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripFinalizeSale)]
+        [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripLongTermStorage)]
+        [InlineData(ClaimTypes.Travel, ClaimCategories.SpousalEmploymentTrip)]
+        public void ATripTakenBackWithoutItsDatesKeepsNone(ClaimTypes type, ClaimCategories category) => InANewClaim(type, category, async () =>
+        {
+            var page = await Sections.Shown<BaseTravelEligibilityViewModel>(p => !p.IsBusy);
+            await Sections.Until(() => page.RefreshCommand.CanExecute(null));
+            await AppSession.TapAndWait(nameof(page.BackCommand));
+            await Sections.Shown<ClaimCategoryViewModel>(p => !p.IsBusy);
+            var draft = (Freedom7Server.ClaimRecord)AppSession.Store<ClaimListModel>(MoveId).Last();
+            Assert.Equal((page.TravelDraftState.LongName, null), (draft.Name, JsonConvert.DeserializeObject<Galvifen.Freedom7.Web.Finance1Models.ClaimDraftUserFlowState>(draft.Draft.UserFlowStateJson).details.start));
+        });
+
+        /// <summary>
         /// A temporary dual residence claim is started from the claims tab; its eligibility page is filled in its views
         /// (the sale's and the move's dates, the appraised value, the origin address, the form) and goes on to the
         /// overview. The draft keeps them.

@@ -286,11 +286,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
-            // Missing dates are stored as DateTimeOffset.MinValue instead of null.
+            // Missing dates stay null, so the draft keeps no date and its name none.
             var eligibility = new EligibilityModel()
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                StartDate = TravelDates.StartDate?.Date,
+                EndDate = TravelDates.EndDate?.Date,
                 HgeStorage = LongTermStorage.IsYesSelected,
                 Receipts = Form.AttachedReceipts?.Select(x => new ClaimReceipt()
                 {

@@ -343,11 +343,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
-            // Missing dates are stored as DateTimeOffset.MinValue rather than null.
+            // Missing travel dates stay null, so the draft keeps no date and its name none. Missing
+            // sale dates are passed as DateTimeOffset.MinValue, which RTFSDraftState does not store.
             EligibilityModel eligibilityModel = new EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                StartDate = TravelDates.StartDate?.Date,
+                EndDate = TravelDates.EndDate?.Date,
                 ListAgreementDate = (ListingAgreementDate?.Date) ?? DateTimeOffset.MinValue,
                 ClosingDate = (ClosingDate?.Date) ?? DateTimeOffset.MinValue,
                 PosessionDate = (PossessionDate?.Date) ?? DateTimeOffset.MinValue,

@@ -82,12 +82,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(ClaimStep? nextStep = null)
         {
-            // A missing start or end date is stored as DateTimeOffset.MinValue, not null, so readers of
-            // the draft must treat that value as "not set".
+            // A missing start or end date stays null, so the draft keeps no date and its name none.
             EligibilityModel eligibility = new EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                StartDate = TravelDates.StartDate?.Date,
+                EndDate = TravelDates.EndDate?.Date,
                 HgeStorage = LongTermStorage.IsYesSelected,
                 IsOriginHomeFurnished = OriginHomeFurnished.IsYesSelected,
                 IsDestinationHomeFurnished = DestinationHomeFurnished.IsYesSelected,

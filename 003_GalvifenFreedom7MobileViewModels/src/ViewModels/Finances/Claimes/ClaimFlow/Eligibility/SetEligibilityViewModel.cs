@@ -204,8 +204,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
             EligibilityModel eligibility = new EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                StartDate = TravelDates.StartDate?.Date,
+                EndDate = TravelDates.EndDate?.Date,
                 Destination = DestinationLocation,
                 NextStep = nextStep,
             };
