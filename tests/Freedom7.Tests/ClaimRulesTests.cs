@@ -480,6 +480,36 @@ namespace Freedom7.Tests
             }
         });
 
+        /// <summary>
+        /// A house hunting trip draft reopened at its travellers page: the spouse's form opened from
+        /// the page's row shows the spouse's TIN, and saving the form keeps it in the profile.
+        /// </summary>
+        [Fact]
+        public void TheSpousesFormFromTheTravellersPageKeepsTheSpousesTin() => Sections.OnUiThread(async () =>
+        {
+            var restore = KeepTheProfile();
+            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 12, ClaimCategory = 12, UserFlowStateJson = "{\"step\":\"HHT_Travelers\",\"details\":{\"onSite\":{},\"lodging\":{}}}" });
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
+                var page = await Sections.Shown<TravellersViewModel>(p => p.Dependents.Any(d => d.Model.Type == 2) && !p.IsBusy);
+                AppSession.Tap(nameof(DependentViewModel.EditProfileCommand), await AppSession.Row(nameof(page.Dependents), d => ((DependentViewModel)d).Model.Type == 2));
+                var form = await Sections.Shown<SpouseInformationViewModel>(f => f.MaleOrFemaleBinaryOptionModel != null);
+                Assert.Equal("987654321", AppSession.Shown(nameof(form.TIN)));
+
+                await AppSession.TapAndWait(nameof(form.OkCommand));
+                await Sections.Until(() => AppSession.Screen<SpouseInformationViewModel>() == null);
+                lock (TestHost.Store)
+                    Assert.Equal("987654321", TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Spouse.TIN);
+                await CloseFlow();
+            }
+            finally
+            {
+                await Claims.Delete(MoveId, draft.Id);
+                restore();
+            }
+        });
+
         /// <summary>Puts the move's profile, which the claim flow's pages save to, back as it is now.</summary>
         private static Action KeepTheProfile()
         {

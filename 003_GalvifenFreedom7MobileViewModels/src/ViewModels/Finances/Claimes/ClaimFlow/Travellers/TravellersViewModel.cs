@@ -348,7 +348,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                 IsRelocating = spouse.IsRelocating,
                                 Gender = spouse.Gender,
                                 IsDisclosureInformation = _moveProfile.FamilyDetails.IsDisclosureInfromation,
-                                IsServiceCouple = _moveProfile.FamilyDetails.IsServiceCouple
+                                IsServiceCouple = _moveProfile.FamilyDetails.IsServiceCouple,
+                                TIN = spouse.TIN
                             },
                             RelationshipFormatted = TextSource.GetText("CLAIMS_RELATIONSHIP_SPOUSE")
                         };
