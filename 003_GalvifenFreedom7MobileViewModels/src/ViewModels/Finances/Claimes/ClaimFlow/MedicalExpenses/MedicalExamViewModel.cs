@@ -123,6 +123,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                 Gender = spouse.Gender,
                                 IsDisclosureInformation = _moveProfile.FamilyDetails.IsDisclosureInfromation,
                                 IsServiceCouple = _moveProfile.FamilyDetails.IsServiceCouple,
+                                TIN = spouse.TIN
                             },
                             IsSelectedInExpense = false
                         };
