@@ -121,6 +121,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                                     Gender = _moveProfile.FamilyDetails.Spouse.Gender,
                                     IsDisclosureInformation = _moveProfile.FamilyDetails.IsDisclosureInfromation,
                                     IsServiceCouple = _moveProfile.FamilyDetails.IsServiceCouple,
+                                    TIN = _moveProfile.FamilyDetails.Spouse.TIN
                                 },
                                 IsSelectedInExpense = false,
                             };
