@@ -868,7 +868,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 model.LeaseStartDate = RenterDates.StartDate;
                 model.LeaseEndDate = RenterDates.EndDate;
             }
-            model.IntentionId = Intentions.Selected.Id;
+            // Intentions are built only once the owner/renter question is answered.
+            model.IntentionId = Intentions?.Selected?.Id;
             // A profile without a destination intention leaves none selected until one is picked.
             model.DestIntentionId = DestinationIntentions.Selected?.Id;
 
