@@ -146,6 +146,7 @@ namespace Freedom7.Tests
         [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripFinalizeSale)]
         [InlineData(ClaimTypes.ReturnTrips, ClaimCategories.ReturnTripLongTermStorage)]
         [InlineData(ClaimTypes.Travel, ClaimCategories.SpousalEmploymentTrip)]
+        [InlineData(ClaimTypes.Travel, ClaimCategories.UnaccompaniedTravel)]
         public void ATripTakenBackWithoutItsDatesKeepsNone(ClaimTypes type, ClaimCategories category) => InANewClaim(type, category, async () =>
         {
             var page = await Sections.Shown<BaseTravelEligibilityViewModel>(p => !p.IsBusy);

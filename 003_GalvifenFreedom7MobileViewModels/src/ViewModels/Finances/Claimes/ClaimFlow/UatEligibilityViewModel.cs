@@ -107,12 +107,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         protected override async Task UpdateDraftEligibility(Finance1Models.ClaimStep? nextStep = default)
         {
-            // Missing dates are stored as DateTimeOffset.MinValue and the time of day is dropped, so the
-            // draft always holds date-only values.
+            // Missing dates stay null and the time of day is dropped, so the draft holds date-only values
+            // and keeps no date, nor a name with one, for a date left empty.
             var eligibilityInfo = new Eligibility.EligibilityModel
             {
-                StartDate = TravelDates.StartDate?.Date ?? DateTimeOffset.MinValue,
-                EndDate = TravelDates.EndDate?.Date ?? DateTimeOffset.MinValue,
+                StartDate = TravelDates.StartDate?.Date,
+                EndDate = TravelDates.EndDate?.Date,
                 ThirdLocation = ThirdLocation,
                 NextStep = nextStep
             };
