@@ -11,6 +11,7 @@ using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Activities.Dashboard;
 using Galvifen.Freedom7.Mobile.Droid.Activities.PRA;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Dashboard;
+using Galvifen.Freedom7.Mobile.Droid.Fragments.Login;
 using Galvifen.Freedom7.Mobile.Droid.Helpers;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
@@ -28,6 +29,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Main.Droid;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -204,6 +206,37 @@ namespace Freedom7.Tests
             Assert.True(registered.ConsentSubmitted);
             Assert.Equal((1002, Language.FR), (AppSettings.CurrentMove.MoveId, AppSettings.CurrentLanguage));
             Mvx.IoCProvider.Resolve<ILanguageService>().SetUpLanguage(Language.EN);
+        }
+
+        /// <summary>
+        /// The move confirmation screen (opened as the app's screen list opens it): once the server takes the move, the
+        /// success dialog shows over the screen and its Continue opens sign-in.
+        /// </summary>
+        [Fact]
+        public async Task ConfirmedMoveOpensSignInFromTheSuccessDialogOnly()
+        {
+            await AppSession.SignInScreen();
+            AppSettings.RegistrationEmail = AppSession.Email;
+            AppSettings.MoveInfo = new MoveInfoModel { MoveNumber = "MV-1003" };
+            var signIns = 0;
+            Action<object> shown = s => signIns += s is SignInFragment ? 1 : 0;
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ConfirmMoveViewModel>();
+                await AppSession.Until(() => AppSession.Screen<ConfirmMoveViewModel>() != null);
+                AndroidHost.Shown += shown;
+                AppSession.Tap(nameof(ConfirmMoveViewModel.RightNavigationClickCommand));
+                await AppSession.Dialog("REGISTRATION_REQUEST_SENT_CONTENT");
+                Assert.Equal(0, signIns);
+                await AppSession.Confirm("REGISTRATION_REQUEST_SENT_CONTENT");
+                await AppSession.Until(() => signIns > 0 && AppSession.Screen<ConfirmMoveViewModel>() == null);
+            }
+            finally
+            {
+                AndroidHost.Shown -= shown;
+                TestHost.Store.Moves.Single(m => m.Move.MoveId == 1003).Owner = null;
+                AppSettings.RemoveRegistrationKeys();
+            }
         }
 
         // Job 4: forgot and reset password

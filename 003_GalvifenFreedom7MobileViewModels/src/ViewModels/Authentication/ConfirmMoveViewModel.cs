@@ -77,10 +77,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                               if (!success)
                                  return;
 
-                              // Goes to login before the success dialog opens, and the dialog's
-                              // Continue callback opens login again.
-                              await Navigator.Navigate<LoginViewModel>();
-
+                              // Login opens once, from the success dialog's Continue callback.
                              void Continue()
                              {
                                  Navigator.Navigate<LoginViewModel>();
