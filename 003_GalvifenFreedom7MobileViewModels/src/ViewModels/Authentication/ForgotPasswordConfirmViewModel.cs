@@ -84,16 +84,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Authentication
                                    return;
                                }
 
-                               // The id from the code-check response is the only input to step 3,
-                               // so step 3 is sent only after the code check has returned.
-                               var accountStep2Resp = await _accountService.CheckConfirmationCode(_checkModel);
-                               var confirmed = await _accountService.ResetPasswordRequestStep3(accountStep2Resp.Id);
-                               // With `is true`, both false and null keep the user on this screen,
-                               // and only a confirmed reset goes back to sign-in.
-                               if (confirmed is true)
+                               try
                                {
-                                   Navigator.Navigate<LoginViewModel>();
+                                   // The id from the code-check response is the only input to step 3,
+                                   // so step 3 is sent only after the code check has returned.
+                                   var accountStep2Resp = await _accountService.CheckConfirmationCode(_checkModel);
+                                   var confirmed = await _accountService.ResetPasswordRequestStep3(accountStep2Resp.Id);
+                                   // With `is true`, both false and null keep the user on this screen,
+                                   // and only a confirmed reset goes back to sign-in.
+                                   if (confirmed is true)
+                                   {
+                                       Navigator.Navigate<LoginViewModel>();
 
+                                   }
+                               }
+                               catch (Exception ex)
+                               {
+                                   // A failed call or an empty code-check response is shown as the
+                                   // screen's error instead of escaping this async void handler.
+                                   OnError(this, new ErrorEventArgs { Exception = ex });
                                }
 
                            }));
