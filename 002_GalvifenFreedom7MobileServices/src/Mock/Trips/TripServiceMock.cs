@@ -108,10 +108,10 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Trips
     {
       await Task.Delay(250);
 
-      // Returns the first trip whose TripTypeId is 1, whatever moveId and tripId are passed. First
-      // throws InvalidOperationException if no such trip is left, for example after DeleteTrip or
+      // Returns the first trip with the requested tripId, whatever moveId is passed. First throws
+      // InvalidOperationException if no such trip is left, for example after DeleteTrip or
       // CancelTrip has removed it.
-      return trips.First(s => s.TripTypeId == 1);
+      return trips.First(s => s.TripId == tripId);
     }
 
     public async Task<List<TripListModel>> GetTrips(int moveId, TripFilterParameters filterParameters)
@@ -347,8 +347,8 @@ namespace Galvifen.Freedom7.Mobile.Services.Mock.Trips
         new TripModel
         {
           // The three trips cover the Draft, Booked and Submitted states, with Air, Train and
-          // CarRental modes. Only this first trip has TripTypeId 1, which makes it the one GetTrip
-          // returns. Its dates are null, so the not-yet-filled case can be exercised.
+          // CarRental modes. Only this first trip has TripTypeId 1. Its dates are null, so the
+          // not-yet-filled case can be exercised.
           TripId = "1",
           TripStatus = TripStatus.Draft,
           TripTypeId = 1,
