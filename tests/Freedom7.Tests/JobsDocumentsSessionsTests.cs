@@ -77,12 +77,16 @@ namespace Freedom7.Tests
             var session = store.Single(s => s.Status == "New");
             Assert.Equal(Weekday(3).AddHours(10.5), session.MeetingDateTime);
 
+            // The office files it under a category; no contact method was chosen.
+            InStore(() => session.Category = "1");
+
             // The list shows the header and the session; the session's row opens it.
             var rows = Fragment().View.FindViewById<ListView>(Resource.Id.fragment_session_list_list_view);
             Assert.Equal(2, rows.ChildCount);
             Assert.Equal("CURRENT_APPOINTMENT", rows.GetChildAt(0).FindViewById<TextView>(Resource.Id.row_session_time).Text);
             rows.PerformItemClick(null, 1, 1);
-            await Shown<SessionDetailViewModel>(d => d.TableRowItems != null);
+            var detail = await Shown<SessionDetailViewModel>(d => d.TableRowItems != null);
+            Assert.Contains(detail.TableRowItems, r => r.SubTitle == "Pre-move planning");
 
             // While it is open a second request is refused with the code's message.
             AndroidHost.PressBack();

@@ -181,8 +181,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
         }
 
         /// <summary>
-        /// Row label is the CategoryDescription of the phone entry whose Method equals PrefPh;
-        /// value is the matching category description.
+        /// Row label is the CategoryDescription of the phone entry whose Method equals PrefPh, or
+        /// none when no entry matches; value is the matching category description.
         /// </summary>
         private async Task<SimpleListItem> CategoryDescriptionProcessing(SessionDetails sessionDetails)
         {
@@ -194,7 +194,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions
             // not used.
             if (!string.IsNullOrWhiteSpace(sessionDetails.Category))
             {
-                return new SimpleListItem(phoneNoResult.FirstOrDefault(x => x.Method == sessionDetails.PrefPh).CategoryDescription, await GetCategory(sessionDetails.Category));
+                return new SimpleListItem(phoneNoResult.FirstOrDefault(x => x.Method == sessionDetails.PrefPh)?.CategoryDescription, await GetCategory(sessionDetails.Category));
             }
 
             return null;
