@@ -183,7 +183,8 @@ namespace Freedom7.Tests
             Assert.Equal((TripStatus.Submitted, 1, 1), (trip.TripStatus, trip.Persons.Single().PersonId, trip.CarRentalRequiredAtDest));
             bool Listed(object row) => ((TripListModelWrapper)row).Item.TripId == trip.TripId;
 
-            // Edited: a dependant travels too.
+            // Edited: a dependant travels too, to a new destination; the edits outlast the dependants screen and a
+            // refused save.
             await OnTop<TripListViewModel>(l => l.Trips?.Any(Listed) == true);
             AppSession.TapRow(nameof(TripListViewModel.Trips), Listed);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
@@ -196,6 +197,8 @@ namespace Freedom7.Tests
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
             AppSession.Tap(Resource.Id.trip_edit_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0);
+            AppSession.Type(nameof(edit.DestinationCity), "Sydney");
+            await AppSession.PickDate(nameof(edit.SetDepartureDateCommand), DateTime.Today.AddDays(-5));
             await Tick(edit, "DependantsTravelling", "true");
             AppSession.Tap(nameof(TripsDynamicFieldDetailsWrapper.PersonInfoCommand), await FieldRow("DependantsTravelling"));
             var dependants = await OnTop<TripEditDependantsViewModel>(d => d.Dependants != null);
@@ -205,8 +208,14 @@ namespace Freedom7.Tests
             }
             AppSession.Tap(Resource.Id.header_save_button);
             edit = await OnTop<TripEditViewModel>(e => e.DynamicFieldsWrapper?.Count > 0 && AppSession.Screen<TripEditDependantsViewModel>() == null);
+            await AppUi.Settled(() => edit.TripTypes);
+            Assert.Equal("Sydney", AppSession.Shown(nameof(edit.DestinationCity)));
+            AppSession.Tap(Resource.Id.menu_save);
+            await AppSession.Confirm("The departure date is in the past.");
+            await AppSession.PickDate(nameof(edit.SetDepartureDateCommand), DateTime.Today.AddDays(21));
             AppSession.Tap(Resource.Id.menu_save);
             await Until(() => store.Single(r => r.Trip.TripId == trip.TripId).Trip.Persons.Count == 2);
+            Assert.Equal("Sydney", store.Single(r => r.Trip.TripId == trip.TripId).Trip.DestinationCity);
             await OnTop<TripDetailsViewModel>(d => d.DataLoaded);
 
             // The travel agency books it; a change then is a child trip of it, listed under it.

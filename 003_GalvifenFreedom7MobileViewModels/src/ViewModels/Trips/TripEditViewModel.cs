@@ -174,16 +174,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 
                 var trip = await DataService.GetTrip(cpk.MoveId, _currentTripId);
                 // A TripDto that is already set, for example after a failed submit refreshes the
-                // data, takes precedence over the server copy for status, dynamic fields and
-                // persons, so unsaved edits are not lost. Dependants fill in only when the server
-                // copy has none. The empty trip the bindings made before the load is not this trip.
+                // data or the screen appears again, is kept over the server copy, so unsaved edits
+                // are not lost. Dynamic fields and persons come from the server copy only when the
+                // edits have none; dependants fill in only when the server copy has none. The empty
+                // trip the bindings made before the load is not this trip.
                 if (TripDto?.TripId == _currentTripId)
                 {
-                    trip.NewDependants = trip.NewDependants ?? TripDto?.NewDependants;
-                    trip.TripStatus = TripDto?.TripStatus ?? trip.TripStatus;
-                    trip.currentStatus = TripDto?.currentStatus ?? trip.currentStatus;
-                    trip.DynamicFields = TripDto?.DynamicFields ?? trip.DynamicFields;
-                    trip.Persons = TripDto?.Persons ?? trip.Persons;
+                    TripDto.NewDependants = trip.NewDependants ?? TripDto.NewDependants;
+                    TripDto.DynamicFields = TripDto.DynamicFields ?? trip.DynamicFields;
+                    TripDto.Persons = TripDto.Persons ?? trip.Persons;
+                    trip = TripDto;
                 }
 
                 TripDto = trip;
@@ -1098,6 +1098,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
 			}
 
             TripModel resultTrip = null;
+            // A refused call throws out of this action, so the check below must read this call's
+            // outcome, not a refusal an earlier save left in the flag.
+            ServiceSucceeded = true;
             // A trip with no id is created. A booked trip is changed by submitting a child trip.
             // Any other trip is updated and submitted.
             if (String.IsNullOrEmpty(TripDto.TripId) )
