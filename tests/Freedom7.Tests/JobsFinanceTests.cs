@@ -151,6 +151,8 @@ namespace Freedom7.Tests
             await AppSession.TapRowOnceShown("Items", i => ((ClaimEditViewModel.Item)i).PType == ClaimEditViewModel.PropertyType.Mileage && ((ClaimEditViewModel.Item)i).ItemType == ItemType.Info, ViewOf<ClaimEditViewModel>());
             var mileage = await Page<ClaimEditMileageViewModel>();
             await AppSession.Until(() => Shown("Vehicles").Count() == 1);
+            // The form's rows are built on opening, the car's province row among them.
+            Assert.Contains(mileage.Items, i => i.PType == ClaimEditMileageViewModel.PropertyType.PMVProvince);
             AppSession.Tap(nameof(mileage.AddVehicleCommand));
             await Page<ClaimAddVehicleViewModel>();
             await AppSession.TapRowOnceShown("Vehicles", v => ((VehicleWrapper)v).VehicleDto.Id == "MOTO");

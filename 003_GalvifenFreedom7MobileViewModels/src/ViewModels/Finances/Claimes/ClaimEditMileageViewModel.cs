@@ -231,6 +231,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 IsEligibleForMileage = true;
                 ShowPMVTravelAllowances = true;
                 InitializePMVTravelAllowances();
+                CreateItems();
             }           
         }
 
