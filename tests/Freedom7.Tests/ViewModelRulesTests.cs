@@ -400,6 +400,43 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// A lodging expense's nights (no amount multiplier) are edited without touching its total,
+        /// and once the expense is moved to a subtype without nights they no longer block its save.
+        /// </summary>
+        [Fact]
+        public async Task AnExpensesNightsLeaveItsTotalAndGoWithItsSubtype()
+        {
+            await AppSession.SignIn();
+            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+            {
+                Name = "Hotel", MerchantName = "Harbour Inn", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
+                ExpenseSubTypeId = 1202, Amount = 300, ReceiptIsLost = true, DynamicFields = new() { new() { FieldId = 205, FieldValue = "3" } }
+            });
+            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
+            try
+            {
+                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
+                await expense.Initialize();
+                await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 1);
+                var nights = expense.DynamicFieldsWrapper.Single().DynamicFieldValue;
+
+                foreach (var typed in new[] { "2", "2.5", "" })
+                    nights.FieldValue = typed;
+                Assert.Equal(300m, expense.TotalAmount);
+
+                nights.FieldValue = "2";
+                expense.SubTypes.Selected = expense.SubTypes.Single(s => s.Id == 1201);
+                await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 0);
+                Assert.True(expense.Validate());
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
+                expense.ViewDestroy();
+            }
+        }
+
+        /// <summary>
         /// An expense's detail shows no date while it has none (before its expense loads).
         /// </summary>
         [Fact]

@@ -430,6 +430,11 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         /// </summary>
         private async Task RefreshDynamicFields()
         {
+            // The rules of the fields shown before go first, so a field the new subtype lacks
+            // blocks no save.
+            _dynamicFieldsRules.ForEach(Validator.RemoveRule);
+            _dynamicFieldsRules.Clear();
+
             if (ExpenseDto.DynamicFields == null)
             {
                 DynamicFieldsWrapper = null;
@@ -454,14 +459,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 w.DynamicFieldValue = vi;
                 vi.PropertyChanged += (s, e) =>
                 {
-                    if (e.PropertyName == "FieldValue")
+                    // Only a multiplier field sets the total; other fields leave it as it is.
+                    if (e.PropertyName == "FieldValue" && fieldInfo.AmountMultiplier != null)
                     {
                         if (!string.IsNullOrEmpty(vi.FieldValue))
                         {
                             // Editing a multiplier field recomputes the total as multiplier times
-                            // the integer value, for example 0.5 × 300 = 150. Convert.ToInt32
-                            // throws on text that is not an integer.
-                            TotalAmount = fieldInfo.AmountMultiplier * Convert.ToInt32(vi.FieldValue);
+                            // the integer value, for example 0.5 × 300 = 150. Text that is not an
+                            // integer leaves the total as it was.
+                            if (int.TryParse(vi.FieldValue, out var count))
+                                TotalAmount = fieldInfo.AmountMultiplier * count;
                             RaisePropertyChanged(() => Items2D);
                         }
                         else
@@ -472,7 +479,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                 };
 
                 // AddNumericRule receives the required flag and the validations for the field.
-                vi.AddNumericRule(fieldInfo.Required, fieldInfo.ValidationsInfo);
+                var numericRule = vi.AddNumericRule(fieldInfo.Required, fieldInfo.ValidationsInfo);
+                if (numericRule != null)
+                    _dynamicFieldsRules.Add(numericRule);
 
                 lst.Add(w);
 
@@ -488,7 +497,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                             var message = fieldInfo.ValidationsInfo[y].ErrorMessage;
 
                             // Rules are added to the validator on each refresh and also kept in
-                            // _dynamicFieldsRules.
+                            // _dynamicFieldsRules, so the next refresh removes them.
                             _dynamicFieldsRules.Add(Validator.AddRule(
                                 fieldInfo.FieldName + "Regex",
                                 () => RuleResult.Assert((string.Compare(val.FieldValue, regex, true) != 0), TextSource.GetTextOrDef(fieldInfo.FieldName + "Regex", message)))
