@@ -437,6 +437,40 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// An expense keeps its receipt when the removal of the receipt is cancelled.
+        /// </summary>
+        [Fact]
+        public async Task AnExpenseKeepsItsReceiptWhenItsRemovalIsCancelled()
+        {
+            await AppSession.SignIn();
+            var receipts = await Mvx.IoCProvider.Resolve<IReceiptService>().UploadReceipt(1001, "single", new[] { new ReceiptPageModel { RawData = new byte[] { 1 }, FileName = "inn.png" } });
+            var receiptId = receipts.Single(r => r.Pages.Any(p => p.FileName == "inn.png")).ReceiptId;
+            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+            {
+                Name = "Hotel", MerchantName = "Harbour Inn", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
+                ExpenseSubTypeId = 1201, Amount = 300, ReceiptId = receiptId
+            });
+            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
+            try
+            {
+                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
+                await expense.Initialize();
+                await AppSession.Until(() => expense.ReceiptPages?.Count() == 1);
+
+                await expense.DeleteReceiptFromExpenseCommand.ExecuteAsync();
+                (await AppSession.Dialog("DIALOG_RECEIPT_DELETE_BODY")).GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+
+                Assert.Equal(receiptId, expense.ReceiptId);
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
+                Sections.InStore(() => TestHost.Store.ForMove<Freedom7Server.ReceiptRecord>(1001).RemoveAll(r => r.Info.ReceiptId == receiptId));
+                expense.ViewDestroy();
+            }
+        }
+
+        /// <summary>
         /// An expense's detail shows no date while it has none (before its expense loads).
         /// </summary>
         [Fact]

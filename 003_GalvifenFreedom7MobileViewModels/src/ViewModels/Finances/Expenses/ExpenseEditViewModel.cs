@@ -741,10 +741,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
                     _deleteReceiptFromExpenseCommand = new MvxAsyncCommand(
                         async () =>
                         {
-                            // The receipt id is cleared before the confirmation dialog opens, so
-                            // cancelling leaves it cleared; DeleteReceipt runs only on confirm.
-                            ReceiptId = null;
-
+                            // The receipt id is cleared by DeleteReceipt, which runs only on
+                            // confirm, so cancelling keeps the receipt.
                             var cancel = TextSource.GetText("CLIENTUSER_CANCELBTN");
                             var title = TextSource.GetText("DIALOG_RECEIPT_DELETE_TITLE");
                             var body = TextSource.GetText("DIALOG_RECEIPT_DELETE_BODY");
@@ -758,11 +756,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         }
 
         /// <summary>
-        /// With the id cleared, UpdateReceiptInfo marks the receipt lost and empties the dynamic
-        /// fields before the expense is saved.
+        /// Clears the receipt id; UpdateReceiptInfo then marks the receipt lost and empties the
+        /// dynamic fields before the expense is saved.
         /// </summary>
         private async void DeleteReceipt()
         {
+            ReceiptId = null;
             await UpdateReceiptInfo(true);
             SaveCommand.Execute();
         }
