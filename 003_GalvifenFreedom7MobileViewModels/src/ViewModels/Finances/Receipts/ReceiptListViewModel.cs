@@ -121,9 +121,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
             if (_filterParameters != null)
             {
 
-                // A date picker left blank can hand back DateTime.MinValue; that value is treated
-                // as "no bound" and turned into null.
-                if (_filterParameters.FromUploadDate == DateTime.MinValue.ToUniversalTime())
+                // A date picker left blank can hand back MinValue; that value, whatever its
+                // offset, is treated as "no bound" and turned into null.
+                if (_filterParameters.FromUploadDate?.DateTime == DateTime.MinValue)
                 {
                     _filterParameters.FromUploadDate = null;
                 }
@@ -135,7 +135,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
                     _filterParameters.FromUploadDate = _filterParameters.FromUploadDate.Value.Date;
                 }
 
-                if (_filterParameters.ToUploadDate == DateTime.MinValue.ToUniversalTime())
+                if (_filterParameters.ToUploadDate?.DateTime == DateTime.MinValue)
                 {
                     _filterParameters.ToUploadDate = null;
                 }
