@@ -476,6 +476,10 @@ namespace Freedom7.Tests
             await Page<ReceiptFilterViewModel>();
             AppSession.Tap(Resource.Id.action_save);
             await AppSession.Until(() => AppSession.Fragments.Last() is FinancesFragment);
+            // The receipt deleted from its row, once confirmed, leaves the list.
+            AppSession.Tap(nameof(ReceiptItemWrapper.DeleteReceiptCommand), await AppSession.Row("Receipts", r => ((ReceiptItemWrapper)r).Item.Pages.Any(p => p.FileName == "taxi-receipt.png"), AppSession.FinancesTab(2)));
+            await AppSession.Confirm("RECEIPTS_DELETERECEIPTDLG");
+            await AppSession.Until(() => Shown("Receipts").Count() == before);
 
             // Payments: an advance the office approved is paid. The final statement can't be
             // certified while another advance waits for the office, which says so.

@@ -290,13 +290,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Receipts
         }
 
         /// <summary>
-        /// IsLoading frames only the service call.
+        /// IsLoading frames only the service call; the list is then loaded again, so it no longer
+        /// shows the deleted receipt.
         /// </summary>
         private async Task Delete(int receiptId)
         {
             IsLoading = true;
             var response = await ReceiptService.Delete(_currentMove.MoveId, receiptId);
             IsLoading = false;
+            await RefreshData();
 
             TextSource.GetText(response ? "RECEIPTS_DELETERESPONSE" : "RECEIPTS_DELETEFAILDRESPONSE");
         }
