@@ -110,6 +110,17 @@ namespace Freedom7.Tests
             Assert.Equal(Android.Views.ViewStates.Visible, AppSession.Bound(nameof(call.IsPrevRecording)).Visibility);
             await CrossMediaManager.Current.Stop();
 
+            // Stepped to its neighbour and back, the call streams from the same address again.
+            var address = CrossMediaManager.Current.Queue.Current.MediaUri;
+            AppSession.Tap(nameof(call.PrevioustRecordingClick));
+            var neighbour = await AppUi.Shown<RecordingsVideoViewModel, RecordingsVideoFragment>();
+            AppSession.Tap(nameof(neighbour.NextRecordingClick));
+            call = await AppUi.Shown<RecordingsAudioViewModel, RecordingsAudioFragment>(call);
+            AppSession.Tap(nameof(call.PlayPause));
+            await AppUi.Until(() => CrossMediaManager.Current.State == MediaPlayerState.Playing);
+            Assert.Equal(address, CrossMediaManager.Current.Queue.Current.MediaUri);
+            await CrossMediaManager.Current.Stop();
+
             // Once closed, the screen hears the player no more.
             AndroidHost.PressBack();
             await AppUi.Until(() => AppSession.Screen<RecordingsAudioViewModel>() == null);

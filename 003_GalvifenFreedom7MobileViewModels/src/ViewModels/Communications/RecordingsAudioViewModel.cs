@@ -86,11 +86,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             // group.
             Title = string.Format("{0} ({1} of {2})", _record.StartTime.ToString("dd MMMM, yyyy"), _record.Index, _record.GroupItemsCount);
 
-            // This escapes the stream URL and writes it back to the shared Recording, so the
-            // stored URL stays escaped after the screen closes. Later comparisons in this class
-            // then run on the escaped form.
-            _record.StreamUrl = Uri.EscapeUriString(_record.StreamUrl);
-            StreamURL = _record.StreamUrl;
+            // The escaped stream URL is kept on this screen only; the shared Recording keeps the
+            // URL as it came, so opening it again does not escape it twice. Later comparisons in
+            // this class run on the escaped form.
+            StreamURL = Uri.EscapeUriString(_record.StreamUrl);
 
             // These handlers attach to the process-wide CrossMediaManager.Current; ViewDestroy
             // detaches them.
@@ -181,7 +180,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                 // Only a different recording resets the queue; the same one (even with a different
                 // bearer token) keeps its live position, which is why the fields were nulled above
                 // so the getters read from the player.
-                if (!URLEqualWithoutToken(url, _record.StreamUrl))
+                if (!URLEqualWithoutToken(url, StreamURL))
                 {
                     await _mediaPlayer.Stop();
 
@@ -190,7 +189,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                     _duration = Convert.ToInt32(_record.Duration.TotalSeconds);
 
                     _mediaPlayer.Queue.Clear();
-                    _mediaPlayer.Queue.Add(new MediaItem(_record.StreamUrl));
+                    _mediaPlayer.Queue.Add(new MediaItem(StreamURL));
                 }
             }
             else
@@ -202,7 +201,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
                 _duration = Convert.ToInt32(_record.Duration.TotalSeconds);
 
                 _mediaPlayer.Queue.Clear();
-                _mediaPlayer.Queue.Add(new MediaItem(_record.StreamUrl));
+                _mediaPlayer.Queue.Add(new MediaItem(StreamURL));
             }
 
             DataLoaded = true;
