@@ -241,6 +241,36 @@ namespace Freedom7.Tests
             list.ViewDestroy();
         }
 
+        /// <summary>
+        /// The correspondence detail (the screen the list opens off Android): it loads the e-mail its group flags and
+        /// tells its view so; a message it cannot load, such as a chat, is reported as an error.
+        /// </summary>
+        [Fact]
+        public async Task TheCorrespondenceDetailShowsTheFlaggedEmailOrReportsTheFailure()
+        {
+            await AppSession.SignIn();
+            var list = ViewModelHost.Make<CorrespondenceListViewModel>();
+            await list.Initialize();
+            CorrespondenceDetailViewModel Detail(string id)
+            {
+                var detail = ViewModelHost.Make<CorrespondenceDetailViewModel>();
+                detail.Prepare(BaseCorrespondenceViewModel.GetGroup(list.Correspondence.SelectMany(g => g).Single(i => i.Id == id), list.Correspondence));
+                return detail;
+            }
+            var email = Detail("E-1001-2");
+            var told = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            email.PropertyChanged += (sender, e) => told.Enqueue(e.PropertyName);
+            await email.Initialize();
+            Assert.Equal("Your house hunting trip", email.EmailItem?.Subject);
+            await AppUi.Until(() => told.Contains(nameof(email.EmailItem)));
+            var chat = Detail("C-1001-1");
+            await chat.Initialize();
+            Assert.False(string.IsNullOrEmpty(chat.ServiceError.Value));
+            list.ViewDestroy();
+            email.ViewDestroy();
+            chat.ViewDestroy();
+        }
+
         private static DateTimeOffset? Day(string date) => date == null ? null : new DateTimeOffset(DateTime.Parse(date));
     }
 

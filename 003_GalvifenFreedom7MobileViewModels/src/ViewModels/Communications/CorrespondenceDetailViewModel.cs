@@ -77,15 +77,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
         public EmailInfo EmailItem
         {
             get { return _emailInfo; }
-            // Raises a change for Messages rather than EmailItem, so views bound to EmailItem
-            // itself are not told of the new value.
-            set { _emailInfo = value; RaisePropertyChanged(() => this.Messages); }
+            set { _emailInfo = value; RaisePropertyChanged(() => this.EmailItem); }
         }
 
         public CorrespondenceListItem CorrespondenceItem
         {
             get { return _correspondence; }
-            set { _correspondence = value; RaisePropertyChanged(() => this.Messages); }
+            set { _correspondence = value; RaisePropertyChanged(() => this.CorrespondenceItem); }
         }
 
         public CorrespondenceListGroup CorrespondenceGroup
@@ -118,8 +116,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
 
             try
             {
-                // Reads CorrespondenceItem, which neither Prepare nor the stepping methods assign
-                // here, so the loaded email does not follow the IsCurrentItem flag.
+                // The loaded email follows the item the group flags as current.
+                this.CorrespondenceItem = this.CorrespondenceGroup.FirstOrDefault(c => c.IsCurrentItem);
                 this.EmailItem = await _communicationsService.GetEmailInfo(move.MoveId, this.CorrespondenceItem.Id);
                 // Attachments that already have ImageData are left as they are; only the rest get
                 // their bytes fetched, one request at a time in list order.
@@ -131,7 +129,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             }
             catch (Exception e)
             {
-
+                ServiceError = new KeyValuePair<string, string>(TextSource.GetText("Error"), e.Message);
             }
         }
 
