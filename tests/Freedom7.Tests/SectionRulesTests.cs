@@ -158,6 +158,48 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
+        /// A draft whose submit the server refuses is submitted again once the office mends it: the details screen then
+        /// closes, as after a first submit.
+        /// </summary>
+        [Fact]
+        public void ATripSubmittedAfterARefusalClosesItsDetails() => OnUiThread(async () =>
+        {
+            var store = TestHost.Store.ForMove<Freedom7Server.TripRecord>(1001);
+            var trip = new TripModel
+            {
+                TripId = "rule-" + Guid.NewGuid().ToString("N"),
+                TripTypeId = 1,
+                TripStatus = TripStatus.Draft,
+                DepartureCity = "Moncton",
+                DestinationCity = "Halifax",
+                DepartureDate = DateTimeOffset.Now.AddDays(-5),
+                ReturnDate = DateTimeOffset.Now.AddDays(-2),
+                Persons = new List<TripPersonModel> { new TripPersonModel { PersonId = Freedom7Server.Trips.MemberPersonId, Type = PersonDataType.Member } },
+                DynamicFields = new List<DynamicFieldValue> { new DynamicFieldValue { FieldId = 104, FieldValue = "true" } }
+            };
+            InStore(() => store.Add(new Freedom7Server.TripRecord { Trip = trip }));
+            try
+            {
+                await Open<TripListViewModel>(MenuType.Trips, l => l.Trips?.Any(t => t.Item.TripId == trip.TripId) == true);
+                AppSession.TapRow(nameof(TripListViewModel.Trips), t => ((TripListModelWrapper)t).Item.TripId == trip.TripId);
+                await Shown<TripDetailsViewModel>(d => d.DataLoaded);
+                AppSession.ViewById<Android.Views.View>(Resource.Id.submit_button).PerformClick();
+                await AppSession.Confirm();
+                await AppSession.Confirm("The departure date is in the past.");
+
+                InStore(() => (trip.DepartureDate, trip.ReturnDate) = (DateTimeOffset.Now.AddDays(10), DateTimeOffset.Now.AddDays(13)));
+                AppSession.ViewById<Android.Views.View>(Resource.Id.submit_button).PerformClick();
+                await AppSession.Confirm();
+                await Shown<TripListViewModel>(l => AppSession.Screen<TripDetailsViewModel>() == null);
+                Assert.Equal(TripStatus.Submitted, store.Single(r => r.Trip.TripId == trip.TripId).Trip.TripStatus);
+            }
+            finally
+            {
+                InStore(() => store.RemoveAll(r => r.Trip.TripId == trip.TripId));
+            }
+        });
+
+        /// <summary>
         /// A divider among a trip type's fields gets no row (and no value) on the trip edit screen.
         /// </summary>
         [Fact]

@@ -420,10 +420,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips
                 }
             }
 
+            // A refused call throws out of this action, so the check below must read this call's
+            // outcome, not a refusal an earlier submit left in the flag.
+            ServiceSucceeded = true;
             var tripDto = await DataService.SubmitTrip(cpk.MoveId, TripDto.TripId);
 
-            // On success the screen closes; otherwise the trip is reloaded, under the id returned
-            // by the service if there is one.
+            // On success the screen closes.
             if (ServiceSucceeded)
             {
                 await Navigator.Close(this);
