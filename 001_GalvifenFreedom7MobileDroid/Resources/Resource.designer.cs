@@ -812,5 +812,9 @@ namespace Galvifen.Freedom7.Mobile.Droid
             public const int SplashMyTheme_Splash = 0x7f120002;
             public const int ViolationTitleStyle = 0x7f120003;
         }
+        public partial class Xml
+        {
+            public const int file_paths = 0x7f130000;
+        }
     }
 }

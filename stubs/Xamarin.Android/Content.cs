@@ -1,7 +1,9 @@
-// Stand-in for Xamarin.Android's Android.Content, Android.OS, Android.Net and Android.Provider: contexts, intents with extras, bundles and file uris on the stand-in host.
+// Stand-in for Xamarin.Android's Android.Content, Android.OS, Android.Net and Android.Provider: contexts, intents with extras, bundles, and file and FileProvider content uris on the stand-in host.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -78,6 +80,7 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
+        GrantReadUriPermission = 0x00000001,
         NewTask = 0x10000000,
         ClearTask = 0x00008000,
     }
@@ -222,10 +225,27 @@ namespace Android.Content
         }
     }
 
-    /// <summary>Opens file and path uris on the local disk.</summary>
+    /// <summary>Opens file and path uris on the local disk, and content uris of the app's FileProvider as the files they name.</summary>
     public class ContentResolver : Java.Lang.Object
     {
-        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
+        public Stream OpenInputStream(Android.Net.Uri uri)
+        {
+            // content://authority/name/path: the file is path under the root the provider's paths xml names.
+            var parts = uri.ToString().StartsWith("content://") ? uri.ToString().Substring(10).Split('/', 3) : null;
+            var root = parts == null ? null : ProviderRoots(parts[0]).FirstOrDefault(r => r.Name == System.Uri.UnescapeDataString(parts[1])).Root
+                ?? throw new FileNotFoundException("No content provider: " + uri);
+            return File.OpenRead(parts == null ? uri.Path : Path.Combine(root, System.Uri.UnescapeDataString(parts[2])));
+        }
+
+        /// <summary>The external-path roots (external storage is the user's profile folder, as in Environment) of the manifest's provider with this authority.</summary>
+        internal static IEnumerable<(string Name, string Root)> ProviderRoots(string authority)
+        {
+            XNamespace android = Android.Util.AttributeSet.AndroidNamespace;
+            var provider = ResourceTable.Manifest?.Descendants("provider").FirstOrDefault(p => (string)p.Attribute(android + "authorities") == authority);
+            var paths = ((string)provider?.Element("meta-data")?.Attribute(android + "resource"))?.Substring("@xml/".Length);
+            return paths == null ? Enumerable.Empty<(string, string)>() : ResourceTable.LoadXml("xml", ResourceTable.GetId("xml", paths)).Elements("external-path").Select(e =>
+                ((string)e.Attribute("name"), Path.GetFullPath(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), (string)e.Attribute("path"))).TrimEnd(Path.DirectorySeparatorChar)));
+        }
     }
 
     public interface IDialogInterface

@@ -50,8 +50,14 @@ namespace Freedom7.Tests
             await AppUi.TapIn(nameof(DocumentListViewModel.Documents), d => (d as DocumentListModelWrapper)?.Item.FileName == "posting-message.pdf", nameof(DocumentListModelWrapper.DownloadAndShowDocumentCommand));
             await Until(() => AndroidHost.OutsideIntents.Count > before);
             var opened = AndroidHost.OutsideIntents.Last().Intent;
-            Assert.Equal((Intent.ActionView, 2048L), (opened.Action, new FileInfo(opened.Data.Path).Length));
-            File.Delete(opened.Data.Path);
+            // The viewer gets a content uri with read access (a file uri throws on Android 7+) and reads the file's bytes through it.
+            Assert.Equal((Intent.ActionView, "content://com.galvifen.Freedom7.fileprovider/", true), (opened.Action, opened.Data.ToString().Substring(0, 45), opened.Flags.HasFlag(ActivityFlags.GrantReadUriPermission)));
+            using (var stream = Application.Context.ContentResolver.OpenInputStream(opened.Data))
+            {
+                Assert.Equal(uploaded.Data, new BinaryReader(stream).ReadBytes(4096));
+            }
+
+            File.Delete(Path.Combine(Galvifen.Freedom7.Mobile.Droid.Helpers.FileSystemHelper.AppDirectory.AbsolutePath, "posting-message.pdf"));
             InStore(() => store.Remove(uploaded));
         });
 

@@ -1,7 +1,7 @@
 using System.IO;
 using Android.Content;
-using Android.Net;
 using Android.Webkit;
+using AndroidX.Core.Content;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Java.IO;
 using Plugin.CurrentActivity;
@@ -18,11 +18,15 @@ namespace Galvifen.Freedom7.Mobile.Droid.Helpers.FileStorage
             // Substring(1) strips the leading dot, so filePath must have an extension.
             string mimeExtensionResult = types.GetMimeTypeFromExtension(Path.GetExtension(filePath).Substring(1));
 
-            intent.SetDataAndType(Uri.FromFile(new Java.IO.File(filePath)), mimeExtensionResult);
+            // A file uri throws on Android 7+, so the viewer gets a content uri of the app's FileProvider
+            // with read access to it.
+            var context = CrossCurrentActivity.Current.AppContext;
+            intent.SetDataAndType(FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", new Java.IO.File(filePath)), mimeExtensionResult);
             // NewTask is required because the activity is started from the application context
             // rather than an activity.
             intent.SetFlags(ActivityFlags.NewTask);
-            CrossCurrentActivity.Current.AppContext.StartActivity(intent);
+            intent.AddFlags(ActivityFlags.GrantReadUriPermission);
+            context.StartActivity(intent);
         }
 
         public void WriteFile(byte[] data, string fileName, bool autoOpen = true)
