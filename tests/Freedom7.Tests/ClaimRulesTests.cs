@@ -378,25 +378,13 @@ namespace Freedom7.Tests
         /// type picked is the one the drop-down shows once the page has dropped its hint row.
         /// </summary>
         [Fact]
-        public void APetTypePickedStaysShownWhenThePageDropsTheHintRow() => Sections.OnUiThread(async () =>
+        public void APetTypePickedStaysShownWhenThePageDropsTheHintRow() => InADraft(11, "{\"step\":\"DitPetBoarding\",\"details\":{\"onSite\":{},\"lodging\":{},\"petBoarding\":true}}", async () =>
         {
-            var restore = KeepTheProfile();
-            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 11, ClaimCategory = 11, UserFlowStateJson = "{\"step\":\"DitPetBoarding\",\"details\":{\"onSite\":{},\"lodging\":{},\"petBoarding\":true}}" });
-            try
-            {
-                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
-                var page = await Sections.Shown<PetBoardingViewModel>(p => p.PetTypes != null && !p.IsBusy);
-                await Pick(nameof(page.PetTypes), "DOG");
+            var page = await Sections.Shown<PetBoardingViewModel>(p => p.PetTypes != null && !p.IsBusy);
+            await Pick(nameof(page.PetTypes), "DOG");
 
-                var types = (Spinner)AppSession.Bound(nameof(page.PetTypes), "ItemsSource");
-                Assert.Equal("DOG", ((DictionaryItemStringModel)AppSession.Items(types).Cast<object>().ElementAt(types.SelectedItemPosition)).Id);
-                await CloseFlow();
-            }
-            finally
-            {
-                await Claims.Delete(MoveId, draft.Id);
-                restore();
-            }
+            var types = (Spinner)AppSession.Bound(nameof(page.PetTypes), "ItemsSource");
+            Assert.Equal("DOG", ((DictionaryItemStringModel)AppSession.Items(types).Cast<object>().ElementAt(types.SelectedItemPosition)).Id);
         });
 
         /// <summary>
@@ -442,42 +430,30 @@ namespace Freedom7.Tests
         /// right the dependant is saved once.
         /// </summary>
         [Fact]
-        public void TheMedicalExamPageKeepsTheFamilysBirthDatesAndARefusedDependantKeepsItsForm() => Sections.OnUiThread(async () =>
+        public void TheMedicalExamPageKeepsTheFamilysBirthDatesAndARefusedDependantKeepsItsForm() => InADraft(2, "{\"step\":\"Exam\",\"details\":{\"fcCategories\":{\"med\":true},\"medExpenses\":{\"mei\":true}}}", async () =>
         {
-            var restore = KeepTheProfile();
-            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 2, ClaimCategory = 2, UserFlowStateJson = "{\"step\":\"Exam\",\"details\":{\"fcCategories\":{\"med\":true},\"medExpenses\":{\"mei\":true}}}" });
-            try
-            {
-                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
-                var page = await Sections.Shown<MedicalExamViewModel>(p => p.Dependents.Count == 3 && !p.IsBusy);
-                await Sections.Until(() => page.RefreshCommand.CanExecute(null));
-                await page.RefreshCommand.ExecuteAsync();
-                Assert.Equal(new[] { new DateTime(2015, 5, 20), new DateTime(2019, 11, 2), new DateTime(1987, 9, 14) }, page.Dependents.Select(d => d.Model.DateOfBirth.Date));
+            var page = await Sections.Shown<MedicalExamViewModel>(p => p.Dependents.Count == 3 && !p.IsBusy);
+            await Sections.Until(() => page.RefreshCommand.CanExecute(null));
+            await page.RefreshCommand.ExecuteAsync();
+            Assert.Equal(new[] { new DateTime(2015, 5, 20), new DateTime(2019, 11, 2), new DateTime(1987, 9, 14) }, page.Dependents.Select(d => d.Model.DateOfBirth.Date));
 
-                AppSession.Tap(nameof(page.AddDependantCommand));
-                var form = await Sections.Shown<DependentInformationViewModel>(f => f.RelationToMemberBinaryOptionModel.FirstKey == "CHIDEP");
-                AppSession.Type(nameof(form.FirstName), "Liam");
-                AppSession.Type(nameof(form.LastName), "Tremblay");
-                await AppSession.PickDate(nameof(form.SetDateOfBirthCommand), new DateTime(2021, 4, 5));
-                AppSession.Tap("MaleOrFemaleBinaryOptionModel.FirstOptionSelectedCommand");
-                AppSession.Tap("RelationToMemberBinaryOptionModel.FirstOptionSelectedCommand");
-                AppSession.Tap("RelocateWithDep.YesSelectedCommand");
-                AppSession.Type(nameof(form.TIN), "555 333 444 555 333 444 555 333 444 555 333 444 555");
-                await AppSession.TapAndWait(nameof(form.OkCommand));
-                Assert.Equal(("The dependant's TIN must be at most 50 characters.", form), (form.ServiceError.Value, AppSession.Screen<DependentInformationViewModel>()));
+            AppSession.Tap(nameof(page.AddDependantCommand));
+            var form = await Sections.Shown<DependentInformationViewModel>(f => f.RelationToMemberBinaryOptionModel.FirstKey == "CHIDEP");
+            AppSession.Type(nameof(form.FirstName), "Liam");
+            AppSession.Type(nameof(form.LastName), "Tremblay");
+            await AppSession.PickDate(nameof(form.SetDateOfBirthCommand), new DateTime(2021, 4, 5));
+            AppSession.Tap("MaleOrFemaleBinaryOptionModel.FirstOptionSelectedCommand");
+            AppSession.Tap("RelationToMemberBinaryOptionModel.FirstOptionSelectedCommand");
+            AppSession.Tap("RelocateWithDep.YesSelectedCommand");
+            AppSession.Type(nameof(form.TIN), "555 333 444 555 333 444 555 333 444 555 333 444 555");
+            await AppSession.TapAndWait(nameof(form.OkCommand));
+            Assert.Equal(("The dependant's TIN must be at most 50 characters.", form), (form.ServiceError.Value, AppSession.Screen<DependentInformationViewModel>()));
 
-                AppSession.Type(nameof(form.TIN), "555333444");
-                await AppSession.TapAndWait(nameof(form.OkCommand));
-                await Sections.Until(() => AppSession.Screen<DependentInformationViewModel>() == null);
-                lock (TestHost.Store)
-                    Assert.Single(TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Dependents, d => d.Person.FirstName == "Liam");
-                await CloseFlow();
-            }
-            finally
-            {
-                await Claims.Delete(MoveId, draft.Id);
-                restore();
-            }
+            AppSession.Type(nameof(form.TIN), "555333444");
+            await AppSession.TapAndWait(nameof(form.OkCommand));
+            await Sections.Until(() => AppSession.Screen<DependentInformationViewModel>() == null);
+            lock (TestHost.Store)
+                Assert.Single(TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Dependents, d => d.Person.FirstName == "Liam");
         });
 
         /// <summary>
@@ -485,22 +461,31 @@ namespace Freedom7.Tests
         /// the page's row shows the spouse's TIN, and saving the form keeps it in the profile.
         /// </summary>
         [Fact]
-        public void TheSpousesFormFromTheTravellersPageKeepsTheSpousesTin() => Sections.OnUiThread(async () =>
+        public void TheSpousesFormFromTheTravellersPageKeepsTheSpousesTin() => InADraft(12, "{\"step\":\"HHT_Travelers\",\"details\":{\"onSite\":{},\"lodging\":{}}}", async () =>
+        {
+            var page = await Sections.Shown<TravellersViewModel>(p => p.Dependents.Any(d => d.Model.Type == 2) && !p.IsBusy);
+            AppSession.Tap(nameof(DependentViewModel.EditProfileCommand), await AppSession.Row(nameof(page.Dependents), d => ((DependentViewModel)d).Model.Type == 2));
+            var form = await Sections.Shown<SpouseInformationViewModel>(f => f.MaleOrFemaleBinaryOptionModel != null);
+            Assert.Equal("987654321", AppSession.Shown(nameof(form.TIN)));
+
+            await AppSession.TapAndWait(nameof(form.OkCommand));
+            await Sections.Until(() => AppSession.Screen<SpouseInformationViewModel>() == null);
+            lock (TestHost.Store)
+                Assert.Equal("987654321", TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Spouse.TIN);
+        });
+
+        /// <summary>
+        /// Opens a draft of this flow at the step its state names, as the claims tab opens a draft, runs the test on its
+        /// page and closes the flow; the draft and the move's profile are put back afterwards.
+        /// </summary>
+        private static void InADraft(int flow, string stateJson, Func<Task> test) => Sections.OnUiThread(async () =>
         {
             var restore = KeepTheProfile();
-            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 12, ClaimCategory = 12, UserFlowStateJson = "{\"step\":\"HHT_Travelers\",\"details\":{\"onSite\":{},\"lodging\":{}}}" });
+            var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = flow, ClaimCategory = flow, UserFlowStateJson = stateJson });
             try
             {
                 await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
-                var page = await Sections.Shown<TravellersViewModel>(p => p.Dependents.Any(d => d.Model.Type == 2) && !p.IsBusy);
-                AppSession.Tap(nameof(DependentViewModel.EditProfileCommand), await AppSession.Row(nameof(page.Dependents), d => ((DependentViewModel)d).Model.Type == 2));
-                var form = await Sections.Shown<SpouseInformationViewModel>(f => f.MaleOrFemaleBinaryOptionModel != null);
-                Assert.Equal("987654321", AppSession.Shown(nameof(form.TIN)));
-
-                await AppSession.TapAndWait(nameof(form.OkCommand));
-                await Sections.Until(() => AppSession.Screen<SpouseInformationViewModel>() == null);
-                lock (TestHost.Store)
-                    Assert.Equal("987654321", TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile.FamilyDetails.Spouse.TIN);
+                await test();
                 await CloseFlow();
             }
             finally
