@@ -93,6 +93,14 @@ namespace Freedom7.Tests
         }
 
         [Theory]
+        [InlineData(null, "_MOBILE_NO")]
+        [InlineData("_mobile_true", "_MOBILE_YES")]
+        public void BooleanTextShowsYesOnlyForTheTrueWord(string value, string shown)
+        {
+            Assert.Equal(shown, Convert(new BooleanStringToStringValueConverter(), value));
+        }
+
+        [Theory]
         [InlineData(true, false, false)]
         [InlineData(false, false, true)]
         public void TaskEditDisplayShowsOnlyWhenNeitherFlagIsSet(bool value, bool parameter, bool shown)

@@ -8,7 +8,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
 {
     /// <summary>
     /// True only when the text equals the localized "_MOBILE_TRUE" string, ignoring case; anything
-    /// else shows "No". Null input throws.
+    /// else, null included, shows "No".
     /// </summary>
     public class BooleanStringToStringValueConverter: MvxValueConverter<string, string>
     {
@@ -19,7 +19,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.Converters
 
         protected override string Convert(string value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool result = (value.ToLower() == TextSource.GetText("_MOBILE_TRUE").ToLower());
+            bool result = (value?.ToLower() == TextSource.GetText("_MOBILE_TRUE").ToLower());
 
             if (!result)
             {
