@@ -249,15 +249,15 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // target.
                 _moveProfile.MoveDetails.HomeOwnerInfo ??= new HomeOwnerPropertyInfo();
 
-                // The minimum date is treated as unset. This matters because
-                // UpdateDraftEligibility stores missing dates as DateTimeOffset.MinValue, and that value
-                // must not overwrite a real profile date.
-                if (ClosingDate.Date != null && ClosingDate.Date != new DateTimeOffset(1, 1, 1, 0, 0, 0, TimeSpan.Zero))
+                // The minimum date, in any offset, is treated as unset, as RTFSDraftState does. This
+                // matters because UpdateDraftEligibility passes missing dates as DateTimeOffset.MinValue,
+                // and that value must not overwrite a real profile date.
+                if (ClosingDate.Date != null && ClosingDate.Date.Value.Date != DateTimeOffset.MinValue.Date)
                 {
                     _moveProfile.MoveDetails.HomeOwnerInfo.ClosingDate = ClosingDate.Date;
                 }
 
-                if (ListingAgreementDate.Date != null && ListingAgreementDate.Date != new DateTimeOffset(1, 1, 1, 0, 0, 0, TimeSpan.Zero))
+                if (ListingAgreementDate.Date != null && ListingAgreementDate.Date.Value.Date != DateTimeOffset.MinValue.Date)
                 {
                     _moveProfile.MoveDetails.HomeOwnerInfo.ListingEffectiveDate = ListingAgreementDate.Date;
                 }
