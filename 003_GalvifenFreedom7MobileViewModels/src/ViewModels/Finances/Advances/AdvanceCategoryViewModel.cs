@@ -58,9 +58,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
             documentsBeforEdit = AdvanceCategoryDTO.Documents?.Select(s => s).ToList();
             // The category's own document rows can be deleted before any document message arrives.
             _documents = new ObservableCollection<AdvanceDocumentModelWrapper>((AdvanceCategoryDTO.Documents ?? new List<AdvanceDocumentModel>()).Select(CreateDocumentWrapper));
-            // Takes the same list reference, not a copy, so edits made in place to these field
-            // values carry through into the restored state.
-            dynamicFieldsBeforEdit = AdvanceCategoryDTO.DynamicFields;
+            // Copies each field value, so edits made in place to these field values do not alter
+            // the snapshot restored by the back command.
+            dynamicFieldsBeforEdit = AdvanceCategoryDTO.DynamicFields?.Select(s => new DynamicFieldValue { FieldValueId = s.FieldValueId, FieldId = s.FieldId, FieldValue = s.FieldValue }).ToList();
             commentBeforeEdit = AdvanceCategoryDTO.Comments;
             requestedAmountBeforeEdit = AdvanceCategoryDTO.RequestedAmount;
 
