@@ -554,10 +554,6 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                             case DynamicFieldType.BooleanRequired:
                             case DynamicFieldType.BooleanTripPersonSelect:
                             case DynamicFieldType.BooleanReceiptRequired:
-                            // Multi-select drop-downs and file uploads are shown as a plain
-                            // true/false check.
-                            case DynamicFieldType.MultiSelectDropDown:
-                            case DynamicFieldType.FileUpload:
                                 ditem.ItemType = ItemType.Check;
                                 if (Boolean.TryParse((string)ditem.Info, out var valuebool))
                                 {
@@ -571,6 +567,12 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances
                                 // stored as "False".
                                 ditem.Wrapper.DynamicFieldValue.FieldValue = ditem.Info.ToString();
                                 ditem.ShowInfo = IsInfoCategory;
+                                break;
+                            // A multi-select drop-down's selection and a file upload's file are not
+                            // true/false values, so they are shown as read and kept as stored.
+                            case DynamicFieldType.MultiSelectDropDown:
+                            case DynamicFieldType.FileUpload:
+                                ditem.ItemType = ItemType.Read;
                                 break;
                             case DynamicFieldType.Decimal:
                                 ditem.ItemType = ItemType.Decimal;
