@@ -12,6 +12,7 @@ using Galvifen.Freedom7.Mobile.Droid.Fragments.Finances;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.PaymentHistory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Comment;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
@@ -414,6 +415,61 @@ namespace Freedom7.Tests
             await AppSession.Until(() => estimate.Items != null);
             var total = await AppSession.Row("Items", i => i == estimate.Items.Last());
             Assert.Equal(("ADVANCES_TOTAL", ((AdvanceRemainingEstimateDetailViewModel.TotalInfo)estimate.Items.Last().Info).Amount), (AppSession.Shown("Info.Title", total), AppSession.Shown("Info.Amount", total)));
+        });
+
+        /// <summary>
+        /// A category opened from a draft advance shows the selection stored for its multi-select
+        /// field, and a reason typed in it and left with back is not kept.
+        /// </summary>
+        [Fact]
+        public void AnAdvanceCategoryKeepsItsStoredValuesAndBackDropsTheEdits() => OnUiThread(async () =>
+        {
+            var policy = TestHost.Store.Content.Finance;
+            var modes = new DynamicFieldInfo { FieldId = 290, FieldName = "Modes", Title = "Modes", DefaultValue = "", TypeInfo = new DynamicFieldTypeInfo { FieldType = DynamicFieldType.MultiSelectDropDown, AdditionalInfo = "modesoftravel" } };
+            InStore(() =>
+            {
+                policy.Fields.Add(modes);
+                policy.Categories.Single(c => c.ExpenseCategoryId == 7).AdvanceFields.Add(modes.FieldId);
+            });
+            var draft = 0;
+            try
+            {
+                await AppSession.SignInAgainIfSignedOut(calls: async () => draft = (await Mvx.IoCProvider.Resolve<IAdvanceService>().CreateAdvance(MoveId, new AdvanceModel
+                {
+                    Categories = new List<AdvanceExpenseCategoryModel> { new AdvanceExpenseCategoryModel { ExpenseCategoryId = 7, RequestedAmount = 100m, Comments = "Rent", DynamicFields = new List<DynamicFieldValue>
+                    {
+                        new DynamicFieldValue { FieldId = 204, FieldValue = "Overlap" },
+                        new DynamicFieldValue { FieldId = modes.FieldId, FieldValue = "PMV,AIR" }
+                    } } }
+                })).AdvanceId);
+                await AppSession.Finances(1);
+                await AppSession.TapRowOnceShown("Advances", a => ((AdvanceListModelWrapper)a).Item.AdvanceId == draft, AppSession.FinancesTab(1));
+                var details = await Page<AdvanceDetailsViewModel>();
+                await AppSession.Until(() => details.DataLoaded && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.menu_edit) != null);
+                AppSession.Tap(Resource.Id.menu_edit);
+                var edit = await Page<AdvanceEditViewModel>();
+                await AppSession.Until(() => edit.DataLoaded);
+                await AppSession.TapRowOnceShown("Categories", c => ((AdvanceExpenseCategoryModel)c).ExpenseCategoryId == 7);
+                await Page<AdvanceCategoryViewModel>();
+                Task<View> Field(int id) => AppSession.Row("DynamicFieldsWrapper", w => ((DynamicFieldDetailsWrapper)w).DynamicFieldInfo.FieldId == id);
+                var shown = await Field(modes.FieldId);
+                await AppSession.Settle();
+                Assert.Equal("PMV,AIR", AppSession.Shown("DynamicFieldValue.FieldValue", shown));
+
+                AppSession.Type("DynamicFieldValue.FieldValue", "Changed", await Field(204));
+                AndroidHost.PressBack();
+                await AppSession.Until(() => AppSession.Screen<AdvanceCategoryViewModel>() == null);
+                Assert.Equal("Overlap", edit.Categories.Single(c => c.ExpenseCategoryId == 7).DynamicFields.Single(f => f.FieldId == 204).FieldValue);
+            }
+            finally
+            {
+                InStore(() =>
+                {
+                    policy.Fields.Remove(modes);
+                    policy.Categories.Single(c => c.ExpenseCategoryId == 7).AdvanceFields.Remove(modes.FieldId);
+                    TestHost.Store.ForMove<AdvanceListModel>(MoveId).RemoveAll(a => a.AdvanceId == draft);
+                });
+            }
         });
 
         [Fact]
