@@ -6,6 +6,7 @@ using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Account;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finances.Receipts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
@@ -466,6 +467,54 @@ namespace Freedom7.Tests
             {
                 Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
                 Sections.InStore(() => TestHost.Store.ForMove<Freedom7Server.ReceiptRecord>(1001).RemoveAll(r => r.Info.ReceiptId == receiptId));
+                expense.ViewDestroy();
+            }
+        }
+
+        /// <summary>
+        /// A receipt-type field asks for a receipt (hint and rule) only while it holds the value
+        /// that demands one and no receipt is attached; its other value blocks no save.
+        /// </summary>
+        [Fact]
+        public async Task AnExpensesReceiptFieldAsksForAReceiptOnlyWhenSetToItsValue()
+        {
+            await AppSession.SignIn();
+            var meals = Freedom7Server.Finance.SubType(TestHost.Store, 1203);
+            Sections.InStore(() =>
+            {
+                Freedom7Server.Finance.Policy(TestHost.Store).Fields.Add(new DynamicFieldInfo
+                {
+                    FieldId = 299, FieldName = "PaidInCash", Title = "Paid in cash", ValidationsInfo = new(),
+                    TypeInfo = new DynamicFieldTypeInfo { FieldType = DynamicFieldType.BooleanReceiptRequired, AdditionalInfo = "True" }
+                });
+                meals.Fields.Add(299);
+            });
+            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+            {
+                Name = "Lunch", MerchantName = "Harbour Cafe", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
+                ExpenseSubTypeId = 1203, Amount = 40, DynamicFields = new() { new() { FieldId = 299, FieldValue = "False" } }
+            });
+            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
+            try
+            {
+                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
+                await expense.Initialize();
+                await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 1 && expense.Tax2List?.Selected != null);
+                Assert.True(expense.Validate());
+
+                expense.DynamicFieldsWrapper.Single().DynamicFieldValue.FieldValue = "True";
+                Assert.Equal("EXPENSES_RECEIPTREQUIRED", expense.ReceiptRequired);
+                Assert.False(expense.Validate());
+                AssertError(expense, "PaidInCash", "REPORT_VALUENOTEMPTY");
+            }
+            finally
+            {
+                Sections.InStore(() =>
+                {
+                    TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId);
+                    Freedom7Server.Finance.Policy(TestHost.Store).Fields.RemoveAll(f => f.FieldId == 299);
+                    meals.Fields.Remove(299);
+                });
                 expense.ViewDestroy();
             }
         }

@@ -508,14 +508,14 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
 
                 if (fieldInfo.TypeInfo.FieldType == DynamicFieldType.BooleanReceiptRequired)
                 {
-                    // A receipt-type field passes when its value equals AdditionalInfo, ignoring
-                    // case, or when ReceiptId is not null. ReceiptId reads 0 rather than null
-                    // while an expense is loaded.
+                    // A receipt-type field passes when its value differs from AdditionalInfo,
+                    // ignoring case (the value that asks for a receipt, as in the hint), or when
+                    // ReceiptId is not null.
                     _dynamicFieldsRules.Add(Validator.AddRule(
                         fieldInfo.FieldName,
                         () => RuleResult.Assert(
                                 ExpenseDto.DynamicFields.FirstOrDefault(s => s.FieldId == fieldInfo.FieldId)?.FieldValue?.ToLower()
-                                == fieldInfo.TypeInfo.AdditionalInfo.ToLower() || ReceiptId != null,
+                                != fieldInfo.TypeInfo.AdditionalInfo.ToLower() || ReceiptId != null,
                                 fieldInfo.ValidationsInfo?.FirstOrDefault()?.ErrorMessage
                                     ?? TextSource.GetText("REPORT_VALUENOTEMPTY"))));
 
@@ -894,7 +894,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses
         public int? ReceiptId
         {
             // Returns 0 when there is no expense, so callers check both null and 0.
-            get => ExpenseDto?.ReceiptId ?? 0;
+            get => ExpenseDto == null ? 0 : ExpenseDto.ReceiptId;
             set
             {
                 ExpenseDto.ReceiptId = value;
