@@ -132,8 +132,8 @@ namespace Freedom7Server
 
         /// <summary>
         /// Fills the names from the policy and works out IsValid: every required field filled, a
-        /// "receipt required" field answered as its sub-type expects or a receipt attached, and a
-        /// receipt or a lost-receipt note where the sub-type requires one.
+        /// "receipt required" field not set to the value that asks for a receipt (its AdditionalInfo),
+        /// or a receipt attached, and a receipt or a lost-receipt note where the sub-type requires one.
         /// </summary>
         static void Complete(Store store, ExpenseModel e)
         {
@@ -145,7 +145,7 @@ namespace Freedom7Server
             e.DynamicFields = Finance.Normalize(store, e.DynamicFields);
             var fields = Finance.Fields(store, subType.Fields);
             var receiptAnswered = fields.Where(f => f.TypeInfo?.FieldType == DynamicFieldType.BooleanReceiptRequired)
-                .All(f => e.ReceiptId != null || string.Equals(Finance.Value(e.DynamicFields, f.FieldId), f.TypeInfo.AdditionalInfo, StringComparison.OrdinalIgnoreCase));
+                .All(f => e.ReceiptId != null || !string.Equals(Finance.Value(e.DynamicFields, f.FieldId), f.TypeInfo.AdditionalInfo, StringComparison.OrdinalIgnoreCase));
             e.IsValid = Finance.MissingRequired(fields, e.DynamicFields) == null && receiptAnswered
                 && (!subType.IsReceiptRequired || e.ReceiptId != null || e.ReceiptIsLost);
         }
