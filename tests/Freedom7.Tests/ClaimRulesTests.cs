@@ -158,6 +158,24 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// A claim's mileage to the carrier by a car registered where the province list does not
+        /// reach opens its commercial form, with no province chosen.
+        /// </summary>
+        [Fact]
+        public async Task MileageByACarRegisteredOutsideTheProvinceListOpensItsCommercialForm()
+        {
+            var mileage = ViewModelHost.Make<ClaimEditMileageViewModel>();
+            mileage.Prepare(new ClaimEditMileageTransferModel
+            {
+                ExpenseCategoryId = 12, ModeOfTravelId = "AIR", IsEditable = true,
+                CommercialTravelAllowances = new ClaimCommercialTravelAllowances { TransportToCommercialCarrier = TransportToCommercialCarrierType.PMV, ProvinceOfVehicleRegistrationId = "NY" }
+            });
+            await mileage.Initialize();
+            Assert.Contains(mileage.Items, i => i.PType == ClaimEditMileageViewModel.PropertyType.ComProvince);
+            mileage.ViewDestroy();
+        }
+
+        /// <summary>
         /// An advance's category opens the office's comment once the office has not acknowledged
         /// the advance (JobsFinanceTests sees the member's own opened once it has approved it).
         /// </summary>

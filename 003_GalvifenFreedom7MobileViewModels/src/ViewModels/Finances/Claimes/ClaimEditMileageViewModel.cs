@@ -191,8 +191,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
 
             int mileageRate = 0;
 
-            decimal.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "MileageRate")?.Id, out decimal mileage);
-            int.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "CommercialTravelAllowanceMileageRate")?.Id, out mileageRate);
+            decimal.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "MileageRate")?.Title, out decimal mileage);
+            int.TryParse(dictionaryItems.FirstOrDefault(v => v.Id == "CommercialTravelAllowanceMileageRate")?.Title, out mileageRate);
 
             if (_parameter.CommercialTravelAllowances != null)
             {
@@ -958,7 +958,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         Title = TextSource.GetText("CLAIMS_VEHICLEPROVINCE"),
                         PType = PropertyType.ComProvince,
                         Text = MileageRate,
-                        Zone = CommercialProvinces.Selected.Title,
+                        Zone = CommercialProvinces.Selected?.Title,
                         GetStringDicts = () => CommercialProvinces,
                         IsVisible = !CustomMileageRateVisible
                     });
@@ -1099,7 +1099,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                         Id = car.Id,
                         PType = PropertyType.PMVProvince,
                         Text = car.MileageRate,
-                        Zone = car.Provinces.Selected.Title,
+                        Zone = car.Provinces.Selected?.Title,
                         GetStringDicts = () => car.Provinces
                     });
 
