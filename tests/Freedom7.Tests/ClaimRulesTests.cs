@@ -158,6 +158,34 @@ namespace Freedom7.Tests
         }
 
         /// <summary>
+        /// A claim form whose load fails shows the server's error: a mode of travel list the server
+        /// lacks stops the form's fields, and a category list it cannot give leaves the form
+        /// without rows instead of failing to open.
+        /// </summary>
+        [Fact]
+        public async Task AClaimFormWhoseLoadFailsShowsTheError()
+        {
+            var claimId = (await Stored("AIR", false)).ClaimId;
+            var policy = Freedom7Server.Finance.Policy(TestHost.Store);
+            var (modes, categories) = (TestHost.Store.Dictionaries["modesoftravel"], policy.Categories);
+            try
+            {
+                Sections.InStore(() => TestHost.Store.Dictionaries.Remove("modesoftravel"));
+                Assert.Contains("modesoftravel", (await Edit(claimId)).ServiceError.Value);
+
+                await Claims.GetClaim(MoveId, claimId);
+                Sections.InStore(() => policy.Categories = null);
+                var edit = ViewModelHost.Make<ClaimEditViewModel>();
+                await edit.Initialize();
+                Assert.False(string.IsNullOrEmpty(edit.ServiceError.Value));
+            }
+            finally
+            {
+                Sections.InStore(() => (TestHost.Store.Dictionaries["modesoftravel"], policy.Categories) = (modes, categories));
+            }
+        }
+
+        /// <summary>
         /// A claim's mileage to the carrier by a car registered where the province list does not
         /// reach opens its commercial form, with no province chosen.
         /// </summary>

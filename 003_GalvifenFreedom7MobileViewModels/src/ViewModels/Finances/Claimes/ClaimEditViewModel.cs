@@ -183,12 +183,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             await MonitorAppSettings(true);
             await LaunchServAction(RefreshData);
 
-            // The item list depends on Categories built in RefreshData. Create mode shows only the
-            // name, category and comment rows.
-            if (IsEditMode)
-                CreateItems();
-            else
-                CreateEmptyItems();
+            // The item list depends on Categories built in RefreshData, so a load that failed
+            // before them (its error shown) builds none. Create mode shows only the name, category
+            // and comment rows.
+            if (Categories != null)
+            {
+                if (IsEditMode)
+                    CreateItems();
+                else
+                    CreateEmptyItems();
+            }
 
             _isInit = false;
 
@@ -258,9 +262,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                     await RefreshDynamicFields();
                 }
             }
-            catch (Exception )
+            catch (Exception ex)
             {
-
+                SetError(ex.Message);
             }
         }
 
@@ -831,7 +835,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
             {
                 // This needs ClaimDto.ExpenseCategoryId to match a loaded category. FirstOrDefault
                 // returning null makes .Id throw, and the catch below then ends the refresh with
-                // no settings or wrappers built.
+                // no settings or wrappers built and shows the error.
                 _claimSettings = await ClaimService.GetCategorySettings(new CategorySettingsRequest(_currentMove.MoveId, _expenseCategories.FirstOrDefault(c => c.ExpenseCategoryId == ClaimDto.ExpenseCategoryId).ExpenseCategoryId.ToString(), ClaimDto.ExpenseCategoryId, ClaimDto.ClaimId));
                 var dynamicFieldsInfo = (await ClaimService.GetDynamicFields(_currentMove.MoveId, ClaimDto.ExpenseCategoryId)).ToList();
                 // The list from GetDynamicFields is reversed before wrappers are built, so the
@@ -1045,8 +1049,9 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes
                 CreateItems();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SetError(ex.Message);
             }
         }
 
