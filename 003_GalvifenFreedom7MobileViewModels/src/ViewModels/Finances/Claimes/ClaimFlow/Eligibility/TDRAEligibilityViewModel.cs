@@ -538,12 +538,13 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 		{
 
 			// The origin province list is filled from the profile only when the origin is the
-			// profile's residence. Otherwise it starts with just a placeholder, and the list is
-			// filled once a country is picked.
-			if(ShowLocationOfDependant == false)
+			// profile's residence, as its country is: the flag is false or unset. With a third
+			// location it starts with just a placeholder, and the list is filled once a country
+			// is picked.
+			if(ShowLocationOfDependant != true)
 			{
 				var provinces = await _dictionaryService.Get("provinces",
-					ShowLocationOfDependant == false ? !string.IsNullOrEmpty(_moveProfile?.MoveDetails?.PrincipalResidence?.CountryId) ? _moveProfile?.MoveDetails?.PrincipalResidence?.CountryId : ProvinceCanadaId : ProvinceCanadaId);
+					ShowLocationOfDependant != true ? !string.IsNullOrEmpty(_moveProfile?.MoveDetails?.PrincipalResidence?.CountryId) ? _moveProfile?.MoveDetails?.PrincipalResidence?.CountryId : ProvinceCanadaId : ProvinceCanadaId);
 				var provinceIdInProfile = _moveProfile?.MoveDetails?.PrincipalResidence?.ProvinceId;
 				//Set Origin Provinces 
 				OriginAddress.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnOriginProvinceSelected);
@@ -733,16 +734,21 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 				if (!string.IsNullOrWhiteSpace(model.OriginAddressDetails.CountryId))
 				{
+					// The handler's own reload is held back, so the reload below is the only one
+					// and no later list replaces the draft's province with its first entry.
+					_initializingCountryLookup = true;
 					OriginAddress.Countries.Selected = OriginAddress.Countries.FirstOrDefault(c => c.Id == model.OriginAddressDetails.CountryId);
+					_initializingCountryLookup = false;
 				}
 
 				// Provinces are reloaded for the draft's country before the draft's province can
-				// be matched against the list.
-				Task.Run(async () =>
+				// be matched against the list. The reload starts on this (UI) thread and goes on
+				// there, so the lists and their validation change on one thread only.
+				new Func<Task>(async () =>
 				{
 					await UpdateOriginProvinces(model.OriginAddressDetails?.CountryId);
 					OriginAddress.Provinces.Selected = OriginAddress.Provinces.FirstOrDefault(c => c.Id == model.OriginAddressDetails.ProvinceId);
-				});
+				})();
 			}
 
 
@@ -755,12 +761,16 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 				if (LocationOfDependant.Countries is not null)
 				{
+					// As for the origin, only the reload below, on this thread, loads the draft
+					// country's provinces.
+					_initializingCountryLookup = true;
 					LocationOfDependant.Countries.Selected = LocationOfDependant.Countries.FirstOrDefault(c => c.Id == model.AddressDetails.CountryId);
-					Task.Run(async () =>
+					_initializingCountryLookup = false;
+					new Func<Task>(async () =>
 			{
 						await UpdateLocationOfDependantProvinces(model.AddressDetails?.CountryId);
 					LocationOfDependant.Provinces.Selected = LocationOfDependant.Provinces.FirstOrDefault(c => c.Id == model.AddressDetails.ProvinceId);
-				});
+				})();
 				}
 			}			
 
