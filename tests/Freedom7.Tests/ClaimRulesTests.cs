@@ -171,12 +171,15 @@ namespace Freedom7.Tests
             try
             {
                 Sections.InStore(() => TestHost.Store.Dictionaries.Remove("modesoftravel"));
-                Assert.Contains("modesoftravel", (await Edit(claimId)).ServiceError.Value);
+                var failed = await Edit(claimId);
+                failed.ViewDestroy();
+                Assert.Contains("modesoftravel", failed.ServiceError.Value);
 
                 await Claims.GetClaim(MoveId, claimId);
                 Sections.InStore(() => policy.Categories = null);
                 var edit = ViewModelHost.Make<ClaimEditViewModel>();
                 await edit.Initialize();
+                edit.ViewDestroy();
                 Assert.False(string.IsNullOrEmpty(edit.ServiceError.Value));
             }
             finally
