@@ -371,7 +371,7 @@ namespace Freedom7.Tests
 
             await AppSession.Finances(2);
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ReceiptDetailsViewModel, ReceiptModel>(await receipts.Get(MoveId, receiptId));
-            await Sections.Until(() => AppSession.Screen<ReceiptDetailsViewModel>() != null && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.action_download) != null);
+            await Sections.Until(() => AppSession.Screen<ReceiptDetailsViewModel>()?.ReceiptsViewModels?.Count == 1 && !AppSession.Screen<ReceiptDetailsViewModel>().IsLoading && AndroidHost.CurrentActivity.OptionsMenu?.FindItem(Resource.Id.action_download) != null);
             Assert.Null(AndroidHost.CurrentActivity.OptionsMenu.FindItem(Resource.Id.action_delete));
         });
 
