@@ -7,6 +7,7 @@ using Android.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
+using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
@@ -19,6 +20,9 @@ using Galvifen.Freedom7.Mobile.ViewModels.Contracts;
 using Galvifen.Freedom7.Mobile.ViewModels.Utility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
@@ -29,6 +33,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using MvvmCross;
+using Newtonsoft.Json;
 using Xunit;
 using static Freedom7.Tests.Sections;
 
@@ -465,6 +470,57 @@ namespace Freedom7.Tests
 
             var offered = await Shown<SessionSaveRequestTimeViewModel>(t => t.CompletedDataCheck);
             Assert.Empty(offered.Times);
+        });
+
+        /// <summary>
+        /// A utilities draft reopened at its eligibility page, its destination in a country whose provinces the app has
+        /// not read yet, for a profile that has not said whether the dependants are in a third location: the origin shows
+        /// the profile's province and the destination the draft's.
+        /// </summary>
+        [Fact]
+        public void AUtilitiesDraftReopensOnTheProfilesAndItsOwnProvinces()
+        {
+            InStore(() => TestHost.Store.Dictionaries["provinces/USA"] = new List<Freedom7Server.SeedItem> { new Freedom7Server.SeedItem { Id = "AL", Title = "Alabama" }, new Freedom7Server.SeedItem { Id = "NY", Title = "New York" } });
+            try
+            {
+                InADraft<UtilitiesEligibilityViewModel>(8, "PT_U_1", null, "{\"destinAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
+                    p => (p.OriginAddress?.SelectedProvince?.Id, p.DestinationAddress?.SelectedProvince?.Id), ("ON", "NY"));
+            }
+            finally
+            {
+                InStore(() => TestHost.Store.Dictionaries.Remove("provinces/USA"));
+            }
+        }
+
+        /// <summary>
+        /// Opens a draft of that flow at that step with those details, as the claims tab opens a draft, for a profile
+        /// whose residence is in Ontario and whose third-location flag is as given, and waits for the page to show that
+        /// and still show it once its requests have ended; the draft and the profile are put back.
+        /// </summary>
+        private static void InADraft<T>(int flow, string step, bool? thirdLocation, string details, Func<T, object> shown, object expected) where T : ClaimBaseViewModel => OnUiThread(async () =>
+        {
+            await AppSession.SignIn();
+            var move = TestHost.Store.Moves.Single(m => m.Move.MoveId == 1001);
+            var profile = move.Profile;
+            var changed = JsonConvert.DeserializeObject<MoveProfile>(JsonConvert.SerializeObject(profile));
+            changed.BasicInfo.LocatedInThirdLocation = thirdLocation;
+            (changed.MoveDetails.PrincipalResidence.CountryId, changed.MoveDetails.PrincipalResidence.ProvinceId) = ("CAN", "ON");
+            InStore(() => move.Profile = changed);
+            var claims = Mvx.IoCProvider.Resolve<IClaimService>();
+            var draft = await claims.CreateClaimDraft(new ClaimDraft { MoveId = 1001, UserFlowId = flow, ClaimCategory = flow, UserFlowStateJson = "{\"step\":\"" + step + "\",\"details\":" + details + "}" });
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
+                var page = await Shown<T>(p => !p.IsBusy && Equals(shown(p), expected));
+                await AppSession.Settle();
+                Assert.Equal(expected, shown(page));
+                await ClaimRulesTests.CloseFlow();
+            }
+            finally
+            {
+                await claims.Delete(1001, draft.Id);
+                InStore(() => move.Profile = profile);
+            }
         });
     }
 }

@@ -98,8 +98,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     _moveProfile = await _moveProfileService?.GetMoveProfile(AppSettings.CurrentMove.MoveId);
                     TravelDraftState.SetMoveTypeByName(_moveProfile?.BasicInfo?.MoveType);
                     // This is nullable. A null value passes neither the "== true" nor the "==
-                    // false" checks below, so the dependants' fields and the profile-seeded origin
-                    // fields are both skipped.
+                    // false" checks below, so the dependants' fields are skipped and the origin
+                    // model is not given the profile.
                     ShowLocationOfDependant = _moveProfile?.BasicInfo?.LocatedInThirdLocation;
 
                     DestinationAddress = new LocationOfDependantModel(_moveProfile)
@@ -215,8 +215,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                 // Poll every 10 ms until any province reload has finished, then apply the draft's
                 // province. Picking the country just above can start a province reload that
                 // replaces the list and selects its first entry; waiting keeps that reload from
-                // overwriting the saved province.
-                Task.Run(async () =>
+                // overwriting the saved province. The wait runs on this (UI) thread, as the
+                // reload does, so it cannot look between the reload's end and its selection, and
+                // the lists and their validation change on one thread only.
+                new Func<Task>(async () =>
                 {
                     while (_updatingProvinceLookup)
                     {
@@ -224,7 +226,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     }
 
                     OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault(c => c.Id == model.OriginAddressDetails.ProvinceId);
-                });
+                })();
             }
 
             if (model.AddressDetails != null)
@@ -239,7 +241,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     // Same wait as for the origin address: the dependants' saved province is
                     // applied only after any province reload started by the country selection has
                     // replaced the list.
-                    Task.Run(async () =>
+                    new Func<Task>(async () =>
                     {
                         while (_updatingProvinceLookup)
                         {
@@ -247,7 +249,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                         }
 
                         LocationOfDependant.Provinces.Selected = LocationOfDependant?.Provinces?.FirstOrDefault(c => c.Id == model.AddressDetails.ProvinceId);
-                    });
+                    })();
                 }
             }
 
@@ -260,7 +262,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
                 // Same wait for the destination address, so the draft's province is applied to the
                 // final province list rather than to one that is about to be replaced.
-                Task.Run(async () =>
+                new Func<Task>(async () =>
                 {
                     while (_updatingProvinceLookup)
                     {
@@ -268,7 +270,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
                     }
 
                     DestinationAddress.Provinces.Selected = DestinationAddress?.Provinces?.FirstOrDefault(c => c.Id == model.DestinationAddressDetails.ProvinceId);
-                });
+                })();
             }
 
             return model;
@@ -636,7 +638,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private async Task InitializeOriginProvince()
         {
-            if (ShowLocationOfDependant == false)
+            // Unset counts as false: the origin is the profile's residence, its country preselected.
+            if (ShowLocationOfDependant != true)
             {
                 // Falls back to the "CAN" id when the principal residence has no country.
                 var provinces = await _dictionaryService.Get("provinces",
