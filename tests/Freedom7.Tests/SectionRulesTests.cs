@@ -23,6 +23,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.PlanningSessions;
@@ -491,6 +492,14 @@ namespace Freedom7.Tests
                 InStore(() => TestHost.Store.Dictionaries.Remove("provinces/USA"));
             }
         }
+
+        /// <summary>
+        /// A profile that has not said whether the dependants are in a third location gives the rental expenses page's
+        /// origin its residence: the country and, from that country's list, the province.
+        /// </summary>
+        [Fact]
+        public void TheRentalExpensesOriginShowsTheProfilesProvinceWhenTheThirdLocationIsUnsaid() =>
+            InADraft<GeneralEligibilityHomeownerViewModel>(5, "RE_GENERAL_ELIGIBILITY", null, "{}", p => (p.OriginAddress?.SelectedCountry?.Id, p.OriginAddress?.SelectedProvince?.Id), ("CAN", "ON"));
 
         /// <summary>
         /// Opens a draft of that flow at that step with those details, as the claims tab opens a draft, for a profile

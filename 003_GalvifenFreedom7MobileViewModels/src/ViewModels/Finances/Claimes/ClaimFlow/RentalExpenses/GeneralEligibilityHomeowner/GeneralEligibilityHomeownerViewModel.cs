@@ -655,9 +655,10 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
         private async Task InitializeOriginProvince()
         {
-            if (ShowLocationOfDependant == false)
+            // Unset counts as false: the origin is the profile's residence, its country preselected.
+            if (ShowLocationOfDependant != true)
             {
-                var provinces = await _dictionaryService.Get("provinces", ShowLocationOfDependant == false ? !string.IsNullOrEmpty(_moveProfile?.MoveDetails?.PrincipalResidence?.CountryId)
+                var provinces = await _dictionaryService.Get("provinces", ShowLocationOfDependant != true ? !string.IsNullOrEmpty(_moveProfile?.MoveDetails?.PrincipalResidence?.CountryId)
                                                                                                                                               ? _moveProfile?.MoveDetails?.PrincipalResidence?.CountryId
                                                                                                                                               : ProvinceCanadaId
                                                                                                                        : ProvinceCanadaId);
