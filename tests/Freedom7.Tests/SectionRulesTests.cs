@@ -22,6 +22,7 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
+using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.HomePurchaseGeneralInfo;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
@@ -500,6 +501,16 @@ namespace Freedom7.Tests
         [Fact]
         public void TheRentalExpensesOriginShowsTheProfilesProvinceWhenTheThirdLocationIsUnsaid() =>
             InADraft<GeneralEligibilityHomeownerViewModel>(5, "RE_GENERAL_ELIGIBILITY", null, "{}", p => (p.OriginAddress?.SelectedCountry?.Id, p.OriginAddress?.SelectedProvince?.Id), ("CAN", "ON"));
+
+        /// <summary>
+        /// The home sale page's origin shows the profile's province when the profile has not said whether the dependants
+        /// are in a third location, and a reopened draft's province when they are.
+        /// </summary>
+        [Theory]
+        [InlineData(null, "{}", "ON")]
+        [InlineData(true, "{\"originAddress\":{\"Address\":\"12 Elm Street\",\"CountryId\":\"CAN\",\"ProvinceId\":\"NS\"}}", "NS")]
+        public void AHomeSaleDraftReopensOnItsOriginsProvince(bool? thirdLocation, string details, string province) =>
+            InADraft<HomeExpensesGeneralInfoHSViewModel>(4, "GeneralCategoryHSViewModel", thirdLocation, details, p => p.OriginAddress?.SelectedProvince?.Id, province);
 
         /// <summary>
         /// Opens a draft of that flow at that step with those details, as the claims tab opens a draft, for a profile

@@ -222,7 +222,8 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
 
 
                     // Both flags get the same profile value, and a null stays null. Later checks
-                    // compare with == true or == false, so null matches neither of those branches.
+                    // compare with == true or == false, so null matches neither of those branches;
+                    // the origin's provinces, as its country, are the profile's unless it is true.
                     LocatedInThirdLocation = ShowLocationOfDependant = _moveProfile?.BasicInfo?.LocatedInThirdLocation;
 
                     // The origin address takes its starting values from the profile only when the
@@ -538,20 +539,25 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
             {
                 if (OriginAddress.Countries.Any(x => x.Id == "Select"))
                 {
-                    Task.Run(async () =>
+                    new Func<Task>(async () =>
                     {
                         // The short delay lets the current selection finish before the list
                         // holding it is replaced. The rebuilt list calls this handler again with
-                        // the same Id, and by then there is no placeholder, so it does not loop.
+                        // the same Id, and by then there is no placeholder, so it does not loop;
+                        // its province reload is held back, so the provinces already loaded for
+                        // that country (a reopened draft's among them) keep their selection. It
+                        // all runs on this (UI) thread.
                         await Task.Delay(10);
                         var list = new SelectableListModel<DictionaryItemStringModel>(_countryDictionary
    .Select(
        x => new DictionaryItemStringModel(x)),
        OnOriginCountrySelected);
                         OriginAddress.Countries = list;
+                        _initializingCountryLookup = true;
                         OriginAddress.Countries.Selected = OriginAddress.Countries?.FirstOrDefault(x => x.Id == item.Id);
+                        _initializingCountryLookup = false;
 
-                    });
+                    })();
                 }
 
                 OriginAddress.SelectedCountry = item;
@@ -639,19 +645,19 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimF
         /// <returns></returns>
         private async Task InitializeOriginProvince()
         {
-            //Assign the selected item and move profile provinceid where ShowLocationOfDependant is false
+            //Assign the selected item and move profile provinceid where ShowLocationOfDependant is false or unset
             //Because we are only displaying Origin Address, else it will be initialized when user selects from the picker.
-            if (ShowLocationOfDependant == false)
+            if (ShowLocationOfDependant != true)
             {
                 //Assign the provinces to the view
                 var countryIdInProfile = _moveProfile?.MoveDetails?.PrincipalResidence?.CountryId;
                 // The outer condition is always true inside this branch. The profile country is
                 // used, and "CAN" only when the profile country is null or empty.
-                var provinces = await _dictionaryService.Get("provinces", ShowLocationOfDependant == false ? (!string.IsNullOrEmpty(countryIdInProfile) ? countryIdInProfile : "CAN") : "CAN");
+                var provinces = await _dictionaryService.Get("provinces", ShowLocationOfDependant != true ? (!string.IsNullOrEmpty(countryIdInProfile) ? countryIdInProfile : "CAN") : "CAN");
                 var provinceIdInProfile = _moveProfile?.MoveDetails?.PrincipalResidence?.ProvinceId;
 
                 OriginAddress.Provinces = new SelectableListModel<DictionaryItemStringModel>(provinces.Select(x => new DictionaryItemStringModel(x)), OnOriginProvinceSelected);
-                // Here ShowLocationOfDependant is false, so only the item with the profile's
+                // Here ShowLocationOfDependant is not true, so only the item with the profile's
                 // province Id is matched. No match leaves the selection null.
                 OriginAddress.Provinces.Selected = OriginAddress?.Provinces?.FirstOrDefault(x => ShowLocationOfDependant == true || x.Id == provinceIdInProfile);
             }
