@@ -524,12 +524,13 @@ namespace Freedom7.Tests
         });
 
         /// <summary>
-        /// Opens a draft of this flow at the step its state names, as the claims tab opens a draft, runs the test on its
-        /// page and closes the flow; the draft and the move's profile are put back afterwards.
+        /// Opens a draft of this flow at the step its state names, as the claims tab opens a draft, for the move's profile
+        /// changed as given, runs the test on its page and closes the flow; the draft and the profile are put back afterwards.
         /// </summary>
-        private static void InADraft(int flow, string stateJson, Func<Task> test) => Sections.OnUiThread(async () =>
+        internal static void InADraft(int flow, string stateJson, Func<Task> test, Action<MoveProfile> change = null) => Sections.OnUiThread(async () =>
         {
             var restore = KeepTheProfile();
+            Sections.InStore(() => change?.Invoke(TestHost.Store.Moves.First(m => m.Move.MoveId == MoveId).Profile));
             var draft = await Claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = flow, ClaimCategory = flow, UserFlowStateJson = stateJson });
             try
             {

@@ -7,14 +7,12 @@ using Android.App;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Advances;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
-using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
 using Galvifen.Freedom7.Mobile.Services.Helpers;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Advances;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.ClaimCategory;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Overview;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Travellers;
@@ -201,8 +199,8 @@ namespace Freedom7.Tests
             Sections.InStore(() => TestHost.Store.Dictionaries["provinces/USA"] = new List<Freedom7Server.SeedItem> { new Freedom7Server.SeedItem { Id = "AL", Title = "Alabama" }, new Freedom7Server.SeedItem { Id = "NY", Title = "New York" } });
             try
             {
-                InADualResidenceDraft(p => p.BasicInfo.LocatedInThirdLocation = true, "{\"originAddress\":{\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"},\"depHgeAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
-                    page => (page.OriginAddress.SelectedProvince?.Id, page.LocationOfDependant.SelectedProvince?.Id), ("NY", "NY"));
+                SectionRulesTests.InADraft<TDRAEligibilityViewModel>(7, "TDRAEligibility", true, "{\"originAddress\":{\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"},\"depHgeAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
+                    page => (page.OriginAddress?.SelectedProvince?.Id, page.LocationOfDependant?.SelectedProvince?.Id), ("NY", "NY"));
             }
             finally
             {
@@ -215,11 +213,8 @@ namespace Freedom7.Tests
         /// origin its residence: the country and, from that country's list, the province.
         /// </summary>
         [Fact]
-        public void TheDualResidenceOriginShowsTheProfilesProvinceWhenTheThirdLocationIsUnsaid() => InADualResidenceDraft(p =>
-        {
-            p.MoveDetails.PrincipalResidence.CountryId = "CAN";
-            p.MoveDetails.PrincipalResidence.ProvinceId = "ON";
-        }, "{}", page => (page.OriginAddress.SelectedCountry?.Id, page.OriginAddress.SelectedProvince?.Id), ("CAN", "ON"));
+        public void TheDualResidenceOriginShowsTheProfilesProvinceWhenTheThirdLocationIsUnsaid() => SectionRulesTests.InADraft<TDRAEligibilityViewModel>(7, "TDRAEligibility", null, "{}",
+            page => (page.OriginAddress?.SelectedCountry?.Id, page.OriginAddress?.SelectedProvince?.Id), ("CAN", "ON"));
 
         /// <summary>
         /// A rental expenses claim is started from the claims tab; its eligibility page offers the destination
@@ -284,35 +279,6 @@ namespace Freedom7.Tests
                     await Mvx.IoCProvider.Resolve<IClaimService>().Delete(MoveId, draft.ClaimId);
                 lock (TestHost.Store)
                     Move().Profile = profile;
-            }
-        });
-
-        /// <summary>
-        /// Opens a temporary dual residence draft with those details at its eligibility page, as the claims tab opens a
-        /// draft, the move's profile changed as given, and waits for the page to show that and still show it once its
-        /// requests have ended; the draft and the profile are put back.
-        /// </summary>
-        private static void InADualResidenceDraft(Action<MoveProfile> change, string details, Func<TDRAEligibilityViewModel, object> shown, object expected) => Sections.OnUiThread(async () =>
-        {
-            await AppSession.SignIn();
-            var profile = Move().Profile;
-            var changed = JsonConvert.DeserializeObject<MoveProfile>(JsonConvert.SerializeObject(profile));
-            change(changed);
-            Sections.InStore(() => Move().Profile = changed);
-            var claims = Mvx.IoCProvider.Resolve<IClaimService>();
-            var draft = await claims.CreateClaimDraft(new ClaimDraft { MoveId = MoveId, UserFlowId = 7, ClaimCategory = 7, UserFlowStateJson = "{\"step\":\"TDRAEligibility\",\"details\":" + details + "}" });
-            try
-            {
-                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
-                var page = await Sections.Shown<TDRAEligibilityViewModel>(p => p.OriginAddress != null && !p.IsBusy && Equals(shown(p), expected));
-                await AppSession.Settle();
-                Assert.Equal(expected, shown(page));
-                await ClaimRulesTests.CloseFlow();
-            }
-            finally
-            {
-                await claims.Delete(MoveId, draft.Id);
-                Sections.InStore(() => Move().Profile = profile);
             }
         });
 

@@ -7,7 +7,6 @@ using Android.App;
 using Galvifen.Freedom7.Mobile.Droid;
 using Galvifen.Freedom7.Mobile.Droid.Fragments.Tasks;
 using Galvifen.Freedom7.Mobile.Services.Contracts;
-using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Claims;
 using Galvifen.Freedom7.Mobile.Services.DTO.Finance.Dynamic;
 using Galvifen.Freedom7.Mobile.Services.DTO.Language;
 using Galvifen.Freedom7.Mobile.Services.DTO.MoveProfile;
@@ -23,7 +22,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Dashboard;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Eligibility;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.HomePurchaseGeneralInfo;
-using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.Navigation;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Claimes.ClaimFlow.RentalExpenses.GeneralEligibilityHomeowner;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Document;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Menu;
@@ -35,7 +33,6 @@ using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Tasks;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Trips;
 using Galvifen.Freedom7.Mobile.ViewModels.ViewModels.UserProfile;
 using MvvmCross;
-using Newtonsoft.Json;
 using Xunit;
 using static Freedom7.Tests.Sections;
 
@@ -515,32 +512,21 @@ namespace Freedom7.Tests
         /// <summary>
         /// Opens a draft of that flow at that step with those details, as the claims tab opens a draft, for a profile
         /// whose residence is in Ontario and whose third-location flag is as given, and waits for the page to show that
-        /// and still show it once its requests have ended; the draft and the profile are put back.
+        /// and still show it once its requests have ended.
         /// </summary>
-        private static void InADraft<T>(int flow, string step, bool? thirdLocation, string details, Func<T, object> shown, object expected) where T : ClaimBaseViewModel => OnUiThread(async () =>
+        internal static void InADraft<T>(int flow, string step, bool? thirdLocation, string details, Func<T, object> shown, object expected) where T : ClaimBaseViewModel
         {
-            await AppSession.SignIn();
-            var move = TestHost.Store.Moves.Single(m => m.Move.MoveId == 1001);
-            var profile = move.Profile;
-            var changed = JsonConvert.DeserializeObject<MoveProfile>(JsonConvert.SerializeObject(profile));
-            changed.BasicInfo.LocatedInThirdLocation = thirdLocation;
-            (changed.MoveDetails.PrincipalResidence.CountryId, changed.MoveDetails.PrincipalResidence.ProvinceId) = ("CAN", "ON");
-            InStore(() => move.Profile = changed);
-            var claims = Mvx.IoCProvider.Resolve<IClaimService>();
-            var draft = await claims.CreateClaimDraft(new ClaimDraft { MoveId = 1001, UserFlowId = flow, ClaimCategory = flow, UserFlowStateJson = "{\"step\":\"" + step + "\",\"details\":" + details + "}" });
-            try
+            AppSession.SignIn().GetAwaiter().GetResult();
+            ClaimRulesTests.InADraft(flow, "{\"step\":\"" + step + "\",\"details\":" + details + "}", async () =>
             {
-                await Mvx.IoCProvider.Resolve<IPageNodeManager>().LoadDraft(draft, true);
                 var page = await Shown<T>(p => !p.IsBusy && Equals(shown(p), expected));
                 await AppSession.Settle();
                 Assert.Equal(expected, shown(page));
-                await ClaimRulesTests.CloseFlow();
-            }
-            finally
+            }, p =>
             {
-                await claims.Delete(1001, draft.Id);
-                InStore(() => move.Profile = profile);
-            }
-        });
+                p.BasicInfo.LocatedInThirdLocation = thirdLocation;
+                (p.MoveDetails.PrincipalResidence.CountryId, p.MoveDetails.PrincipalResidence.ProvinceId) = ("CAN", "ON");
+            });
+        }
     }
 }
