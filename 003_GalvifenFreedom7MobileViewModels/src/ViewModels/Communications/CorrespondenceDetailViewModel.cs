@@ -129,7 +129,7 @@ namespace Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Communications
             }
             catch (Exception e)
             {
-                ServiceError = new KeyValuePair<string, string>(TextSource.GetText("Error"), e.Message);
+                SetError(e.Message);
             }
         }
 
