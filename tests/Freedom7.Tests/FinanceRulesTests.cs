@@ -194,19 +194,9 @@ namespace Freedom7.Tests
         /// the app has not read yet (the dependants in a third location): each address shows the draft's province.
         /// </summary>
         [Fact]
-        public void ADualResidenceDraftReopensOnItsAddressesProvinces()
-        {
-            Sections.InStore(() => TestHost.Store.Dictionaries["provinces/USA"] = new List<Freedom7Server.SeedItem> { new Freedom7Server.SeedItem { Id = "AL", Title = "Alabama" }, new Freedom7Server.SeedItem { Id = "NY", Title = "New York" } });
-            try
-            {
-                SectionRulesTests.InADraft<TDRAEligibilityViewModel>(7, "TDRAEligibility", true, "{\"originAddress\":{\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"},\"depHgeAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
-                    page => (page.OriginAddress?.SelectedProvince?.Id, page.LocationOfDependant?.SelectedProvince?.Id), ("NY", "NY"));
-            }
-            finally
-            {
-                Sections.InStore(() => TestHost.Store.Dictionaries.Remove("provinces/USA"));
-            }
-        }
+        public void ADualResidenceDraftReopensOnItsAddressesProvinces() => SectionRulesTests.WithUsaProvinces(() =>
+            SectionRulesTests.InADraft<TDRAEligibilityViewModel>(7, "TDRAEligibility", true, "{\"originAddress\":{\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"},\"depHgeAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
+                page => (page.OriginAddress?.SelectedProvince?.Id, page.LocationOfDependant?.SelectedProvince?.Id), ("NY", "NY")));
 
         /// <summary>
         /// A profile that has not said whether the dependants are in a third location gives the dual residence page's

@@ -479,16 +479,8 @@ namespace Freedom7.Tests
         [Fact]
         public void AUtilitiesDraftReopensOnTheProfilesAndItsOwnProvinces()
         {
-            InStore(() => TestHost.Store.Dictionaries["provinces/USA"] = new List<Freedom7Server.SeedItem> { new Freedom7Server.SeedItem { Id = "AL", Title = "Alabama" }, new Freedom7Server.SeedItem { Id = "NY", Title = "New York" } });
-            try
-            {
-                InADraft<UtilitiesEligibilityViewModel>(8, "PT_U_1", null, "{\"destinAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
-                    p => (p.OriginAddress?.SelectedProvince?.Id, p.DestinationAddress?.SelectedProvince?.Id), ("ON", "NY"));
-            }
-            finally
-            {
-                InStore(() => TestHost.Store.Dictionaries.Remove("provinces/USA"));
-            }
+            WithUsaProvinces(() => InADraft<UtilitiesEligibilityViewModel>(8, "PT_U_1", null, "{\"destinAddress\":{\"Address\":\"3 Main Street\",\"CountryId\":\"USA\",\"ProvinceId\":\"NY\"}}",
+                p => (p.OriginAddress?.SelectedProvince?.Id, p.DestinationAddress?.SelectedProvince?.Id), ("ON", "NY")));
         }
 
         /// <summary>
@@ -508,6 +500,22 @@ namespace Freedom7.Tests
         [InlineData(true, "{\"originAddress\":{\"Address\":\"12 Elm Street\",\"CountryId\":\"CAN\",\"ProvinceId\":\"NS\"}}", "NS")]
         public void AHomeSaleDraftReopensOnItsOriginsProvince(bool? thirdLocation, string details, string province) =>
             InADraft<HomeExpensesGeneralInfoHSViewModel>(4, "GeneralCategoryHSViewModel", thirdLocation, details, p => p.OriginAddress?.SelectedProvince?.Id, province);
+
+        /// <summary>
+        /// Runs the test while the server has a province list for the USA, which the app has not read yet.
+        /// </summary>
+        internal static void WithUsaProvinces(Action test)
+        {
+            InStore(() => TestHost.Store.Dictionaries["provinces/USA"] = new List<Freedom7Server.SeedItem> { new Freedom7Server.SeedItem { Id = "AL", Title = "Alabama" }, new Freedom7Server.SeedItem { Id = "NY", Title = "New York" } });
+            try
+            {
+                test();
+            }
+            finally
+            {
+                InStore(() => TestHost.Store.Dictionaries.Remove("provinces/USA"));
+            }
+        }
 
         /// <summary>
         /// Opens a draft of that flow at that step with those details, as the claims tab opens a draft, for a profile

@@ -408,16 +408,12 @@ namespace Freedom7.Tests
         public async Task AnExpensesNightsLeaveItsTotalAndGoWithItsSubtype()
         {
             await AppSession.SignIn();
-            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+            await OnAStoredExpense(new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
             {
                 Name = "Hotel", MerchantName = "Harbour Inn", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
                 ExpenseSubTypeId = 1202, Amount = 300, ReceiptIsLost = true, DynamicFields = new() { new() { FieldId = 205, FieldValue = "3" } }
-            });
-            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
-            try
+            }, async expense =>
             {
-                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
-                await expense.Initialize();
                 await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 1);
                 var nights = expense.DynamicFieldsWrapper.Single().DynamicFieldValue;
 
@@ -429,12 +425,7 @@ namespace Freedom7.Tests
                 expense.SubTypes.Selected = expense.SubTypes.Single(s => s.Id == 1201);
                 await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 0);
                 Assert.True(expense.Validate());
-            }
-            finally
-            {
-                Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
-                expense.ViewDestroy();
-            }
+            });
         }
 
         /// <summary>
@@ -446,28 +437,25 @@ namespace Freedom7.Tests
             await AppSession.SignIn();
             var receipts = await Mvx.IoCProvider.Resolve<IReceiptService>().UploadReceipt(1001, "single", new[] { new ReceiptPageModel { RawData = new byte[] { 1 }, FileName = "inn.png" } });
             var receiptId = receipts.Single(r => r.Pages.Any(p => p.FileName == "inn.png")).ReceiptId;
-            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
-            {
-                Name = "Hotel", MerchantName = "Harbour Inn", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
-                ExpenseSubTypeId = 1201, Amount = 300, ReceiptId = receiptId
-            });
-            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
             try
             {
-                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
-                await expense.Initialize();
-                await AppSession.Until(() => expense.ReceiptPages?.Count() == 1);
+                await OnAStoredExpense(new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+                {
+                    Name = "Hotel", MerchantName = "Harbour Inn", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
+                    ExpenseSubTypeId = 1201, Amount = 300, ReceiptId = receiptId
+                }, async expense =>
+                {
+                    await AppSession.Until(() => expense.ReceiptPages?.Count() == 1);
 
-                await expense.DeleteReceiptFromExpenseCommand.ExecuteAsync();
-                (await AppSession.Dialog("DIALOG_RECEIPT_DELETE_BODY")).GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
+                    await expense.DeleteReceiptFromExpenseCommand.ExecuteAsync();
+                    (await AppSession.Dialog("DIALOG_RECEIPT_DELETE_BODY")).GetButton((int)Android.Content.DialogButtonType.Negative).PerformClick();
 
-                Assert.Equal(receiptId, expense.ReceiptId);
+                    Assert.Equal(receiptId, expense.ReceiptId);
+                });
             }
             finally
             {
-                Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
                 Sections.InStore(() => TestHost.Store.ForMove<Freedom7Server.ReceiptRecord>(1001).RemoveAll(r => r.Info.ReceiptId == receiptId));
-                expense.ViewDestroy();
             }
         }
 
@@ -489,32 +477,50 @@ namespace Freedom7.Tests
                 });
                 meals.Fields.Add(299);
             });
-            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
-            {
-                Name = "Lunch", MerchantName = "Harbour Cafe", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
-                ExpenseSubTypeId = 1203, Amount = 40, DynamicFields = new() { new() { FieldId = 299, FieldValue = "False" } }
-            });
-            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
             try
             {
-                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
-                await expense.Initialize();
-                await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 1 && expense.Tax2List?.Selected != null);
-                Assert.True(expense.Validate());
+                await OnAStoredExpense(new Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel
+                {
+                    Name = "Lunch", MerchantName = "Harbour Cafe", TransactionDate = new DateTimeOffset(2025, 3, 3, 0, 0, 0, TimeSpan.Zero), ExpenseCategoryId = 12,
+                    ExpenseSubTypeId = 1203, Amount = 40, DynamicFields = new() { new() { FieldId = 299, FieldValue = "False" } }
+                }, async expense =>
+                {
+                    await AppSession.Until(() => expense.DynamicFieldsWrapper?.Count == 1 && expense.Tax2List?.Selected != null);
+                    Assert.True(expense.Validate());
 
-                expense.DynamicFieldsWrapper.Single().DynamicFieldValue.FieldValue = "True";
-                Assert.Equal("EXPENSES_RECEIPTREQUIRED", expense.ReceiptRequired);
-                Assert.False(expense.Validate());
-                AssertError(expense, "PaidInCash", "REPORT_VALUENOTEMPTY");
+                    expense.DynamicFieldsWrapper.Single().DynamicFieldValue.FieldValue = "True";
+                    Assert.Equal("EXPENSES_RECEIPTREQUIRED", expense.ReceiptRequired);
+                    Assert.False(expense.Validate());
+                    AssertError(expense, "PaidInCash", "REPORT_VALUENOTEMPTY");
+                });
             }
             finally
             {
                 Sections.InStore(() =>
                 {
-                    TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId);
                     Freedom7Server.Finance.Policy(TestHost.Store).Fields.RemoveAll(f => f.FieldId == 299);
                     meals.Fields.Remove(299);
                 });
+            }
+        }
+
+        /// <summary>
+        /// Stores this expense for the move, opens its edit form and runs the test on it; the form is closed and the
+        /// expense deleted afterwards.
+        /// </summary>
+        private static async Task OnAStoredExpense(Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel stored, Func<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel, Task> test)
+        {
+            var saved = await Mvx.IoCProvider.Resolve<IExpenseService>().CreateExpense(1001, stored);
+            var expense = ViewModelHost.Make<Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditViewModel>();
+            try
+            {
+                expense.Prepare(new Galvifen.Freedom7.Mobile.ViewModels.ViewModels.Finances.Expenses.ExpenseEditParameter { ExpenseId = saved.ExpenseId });
+                await expense.Initialize();
+                await test(expense);
+            }
+            finally
+            {
+                Sections.InStore(() => TestHost.Store.ForMove<Galvifen.Freedom7.Mobile.Services.DTO.Finance.Expenses.ExpenseModel>(1001).RemoveAll(e => e.ExpenseId == saved.ExpenseId));
                 expense.ViewDestroy();
             }
         }
